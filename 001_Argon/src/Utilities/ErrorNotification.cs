@@ -1,0 +1,12 @@
+namespace Argon.Utilities
+{
+    /// <summary>
+    /// Show, Clear or Preserve an error notification.
+    /// </summary>
+    public enum ErrorNotification
+    {
+        Show,
+        Clear,
+        Preserve
+    }
+}

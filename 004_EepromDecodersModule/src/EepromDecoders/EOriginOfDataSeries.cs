@@ -1,0 +1,11 @@
+namespace EepromDecodersModule.EepromDecoders;
+
+/// <summary>
+/// Records where the data of a series came from.
+/// </summary>
+public enum EOriginOfDataSeries
+{
+    IndividualCharacterizationMeasurement,
+    BatchCharacterizationMeasurement,
+    ProductDefaultData
+}

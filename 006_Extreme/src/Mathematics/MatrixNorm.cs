@@ -1,0 +1,32 @@
+using Extreme.Mathematics;
+using Extreme.Collections;
+using Extreme.Mathematics.Curves;
+
+namespace Extreme.Mathematics
+{
+    /// <summary>
+    /// Norms for matrices.
+    /// </summary>
+    public enum MatrixNorm
+    {
+        /// <summary>
+        /// Frobenius norm, also described as "sum of squares" norm.
+        /// </summary>
+        Frobenius,
+        /// <summary>
+        /// One norm. The One norm of a matrix is the maximum absolute column sum.
+        /// </summary>
+        OneNorm,
+        /// <summary>
+        /// Infinity norm. The infinity norm of a matrix norm is the maximum absolute
+        /// row sum.
+        /// </summary>
+        InfinityNorm,
+        /// <summary>
+        /// Maximum norm. The maximum norm is the largest value of matrix elements.
+        /// </summary>
+        Maximum
+    }
+
+    
+}

@@ -1,0 +1,27 @@
+using Extreme.Mathematics.Curves;
+
+namespace Extreme.Mathematics
+{
+    /// <summary>
+    /// Describes some common matrix operations.
+    /// </summary>
+    public enum TransposeOperation
+    {
+        /// <summary>
+        /// No operation.
+        /// </summary>
+        None, 
+        /// <summary>
+        /// The transpose.
+        /// </summary>
+        Transpose, 
+        /// <summary>
+        /// The conjugate transpose.
+        /// </summary>
+        ConjugateTranspose = 3,
+        /// <summary>
+        /// The complex conjugate.
+        /// </summary>
+        Conjugate = 2
+    }
+}

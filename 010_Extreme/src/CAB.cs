@@ -1,0 +1,4 @@
+namespace Extreme {
+  internal class CAB {
+  }
+}

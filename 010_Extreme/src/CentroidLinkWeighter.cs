@@ -1,0 +1,21 @@
+namespace Extreme
+{
+    using Extreme.Statistics.Multivariate;
+
+    internal class CentroidLinkWeighter : LinkWeighter
+    {
+        public CentroidLinkWeighter(SimilarityMatrix similarityMatrix) : base(similarityMatrix)
+        {
+        }
+
+        protected override double ComputeSimilarity(int m, int i, int j)
+        {
+            // Ratio of the old sizes of j and i, taken before i's size is increased.
+            double num = ((double)base.GetClusterSize(j)) / ((double)base.GetClusterSize(i));
+            SimilarityMatrix num2 = base.Matrix;
+            // A Lance-Williams style update: weights num and 1 - num, with a penalty on the
+            // distance between i and j.
+            return ((((num * num2[j, m]) + ((1.0 - num) * num2[i, m])) - ((num * (1.0 - num)) * num2[i, j])));
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+namespace Extreme.Mathematics.Algorithms;
+public enum VectorConvergenceErrorMeasure
+{
+	Norm,
+	[Obsolete("Use the Elementwise value instead.")]
+	Componentwise,
+	Elementwise
+}

@@ -1,0 +1,9 @@
+namespace Extreme.Mathematics.Calculus.OrdinaryDifferentialEquations;
+public enum OdeKind
+{
+	/// <summary>
+	/// NonStiff is 0, the value an unset OdeKind takes.
+	/// </summary>
+	NonStiff,
+	Stiff
+}

@@ -1,0 +1,17 @@
+using Extreme.Mathematics;
+using Extreme.Mathematics.Optimization;
+namespace Extreme {
+	/// <summary>
+	/// Quadratic program data: the data held by the base type plus the quadratic objective term.
+	/// </summary>
+	internal class QuadraticProgramData:LO {
+		internal Matrix<double> QuadraticTerm;
+		internal QuadraticProgramData(int variableCount,int constraintCount,double[] objectiveCoefficients,double[] lowerBounds,double[] upperBounds)
+			:base(variableCount,constraintCount,objectiveCoefficients,lowerBounds,upperBounds){ }
+		internal QuadraticProgramData(QuadraticProgram program):
+			base(program){
+			// QuadraticTerm is left null by the other constructor.
+			this.QuadraticTerm=program.O;
+		}
+	}
+}

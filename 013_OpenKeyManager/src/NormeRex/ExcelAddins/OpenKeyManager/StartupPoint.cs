@@ -1,0 +1,14 @@
+using NormeRex.ExcelAddins.SetupRegistryManager;
+
+namespace NormeRex.ExcelAddins.OpenKeyManager
+{
+	internal class StartupPoint
+	{
+		static void Main(string[] args)
+		{
+			var parametersParser = new OpenKeysManager(LaunchParametersParser.Parse(args));
+			// Any failure during setup is swallowed, so the helper reports no error.
+			parametersParser.SetupOpenKeys();
+		}
+	}
+}

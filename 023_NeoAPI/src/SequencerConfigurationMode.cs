@@ -1,0 +1,11 @@
+namespace NeoAPI
+{
+    /// <summary>
+    /// Off is 0 and On is 1.
+    /// </summary>
+    public enum SequencerConfigurationMode
+    {
+        Off, 
+        On, 
+    }
+}

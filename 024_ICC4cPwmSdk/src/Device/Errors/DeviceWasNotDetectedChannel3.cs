@@ -1,0 +1,20 @@
+using LorsaLix.Dtos;
+
+namespace ICC4cPwmSdk.Device.Errors
+{
+    /// <summary>
+    /// Latched form of 0x10000, one bit higher.
+    /// </summary>
+    public class DeviceWasNotDetectedChannel3 : IDeviceErrorState
+    {
+        public EDeviceErrorType ErrorType
+        {
+            get { return EDeviceErrorType.Notification; }
+        }
+
+        public int Code
+        {
+            get { return 0x20000; }
+        }
+    }
+}

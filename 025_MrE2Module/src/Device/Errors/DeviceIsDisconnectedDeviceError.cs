@@ -1,0 +1,14 @@
+using MrE2ModuleSdk.Device.Errors;
+using MrE2Module.Resources.Localization;
+using LorsaLix.Dtos;
+
+namespace MrE2Module.Device.Errors
+{
+    /// <summary>
+    /// Adds localized message text to the shared DeviceIsDisconnected error type.
+    /// </summary>
+    public class DeviceIsDisconnectedDeviceError : DeviceIsDisconnected, IDeviceError
+    {
+        public string ErrorMessage => Localization.DeviceError_DeviceIsDisconnected;
+    }
+}

@@ -1,0 +1,24 @@
+using ExcelDna.Integration;
+using ExcelDna.Integration.Rtd;
+using ExcelDna.IntelliSense;
+using NormeRex.CurveFits;
+using NormeRex.DependencyContainer;
+using NormeRex.DependencyContainer.Attributes;
+
+namespace NormeRex.ExcelAddins.MyCurveFits
+{
+    public class IntelliSenseAddIn : IExcelAddIn
+    {
+        public void AutoOpen()
+        {
+            // Installs the in-cell function help when the add-in opens; AutoClose removes it
+            // again.
+            IntelliSenseServer.Install();
+        }
+
+        public void AutoClose()
+        {
+            IntelliSenseServer.Uninstall();
+        }
+    }
+}

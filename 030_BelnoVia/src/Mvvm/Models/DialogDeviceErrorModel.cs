@@ -1,0 +1,9 @@
+namespace BelnoVia.Mvvm.Models
+{
+	/// <summary>
+	/// Empty model for the device error dialog.
+	/// </summary>
+	public class DialogDeviceErrorModel
+	{
+	}
+}

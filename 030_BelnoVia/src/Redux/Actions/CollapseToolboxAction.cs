@@ -1,0 +1,8 @@
+namespace BelnoVia.Redux.Actions;
+
+/// <summary>
+/// Carries no data; the action type alone is the request.
+/// </summary>
+public class CollapseToolboxAction : global::Redux.IAction
+{
+}

@@ -1,0 +1,10 @@
+using Redux;
+
+namespace BelnoVia.Redux.Actions;
+
+/// <summary>
+/// Carries no data; the action type alone is the request.
+/// </summary>
+public class ToggleShadowWindowAction : IAction
+{
+}

@@ -1,0 +1,60 @@
+using System.Linq;
+
+using BelnoVia.Redux.State;
+
+using GeneralModuleUi.Redux;
+
+using BelnoVia.Redux.Actions;
+using BelnoVia.Redux.Reducers.Products;
+
+using EvmeVo.Dtos;
+
+using LorsaLix.Dtos;
+
+namespace BelnoVia.Redux.Reducers.Electronics
+{
+    public class RenameElectronicsReducer : AbstractRenameReducer<ElectronicItemState>
+    {
+        protected override ReduxState ExecuteReducer(ReduxState state, RenameItemAction<ElectronicItemState> action)
+        {
+            var newState = state.Copy();
+
+            // A new item is built with the same inner id and the new name.
+            var renamedProduct = GetRenamedProduct(action.ItemToRename, action.NewName);
+
+            UpdateProducts(state, action.ItemToRename, newState, renamedProduct);
+            // Only widgets tied directly to the electronic are renamed, meaning those with a
+            // matching electronic id and no product id. Widgets for products are left alone.
+            UpdateWidgets(action.ItemToRename, newState, renamedProduct);
+
+            return newState;
+        }
+
+        private void UpdateWidgets(ElectronicItemState itemToRename, ReduxState newState, ElectronicItemState renamedProduct)
+        {
+            foreach (var dashboard in newState.WorkspaceState.Dashboards)
+            {
+                foreach (var widget in dashboard.WidgetList.Where(widget => Equals(widget.WidgetWrapperId.WidgetId.ElectronicId, itemToRename.Id) && Equals(widget.WidgetWrapperId.WidgetId.ProductId, null)))
+                {
+                    // RenameWidget replaces the dashboard's widget list, so the query is changing
+                    // the list it iterates over. Each pass replaces a different widget.
+                    RenameWidget(renamedProduct.Id.Name, dashboard, widget);
+                }
+            }
+        }
+
+        private static void UpdateProducts(ReduxState state, ElectronicItemState itemToRename, ReduxState newState, ElectronicItemState renamedProduct)
+        {
+            newState.ToolboxState.Electronics.List = state.ToolboxState.Electronics.List.Replace(itemToRename, renamedProduct);
+            // The renamed electronic becomes the selected one.
+            newState.ToolboxState.Electronics.Selected = renamedProduct;
+        }
+
+        private static ElectronicItemState GetRenamedProduct(ElectronicItemState itemToRename, string newName)
+        {
+            var entityId = new EntityId(itemToRename.Id.Id, newName);
+            var renamedProduct = new ElectronicItemState(entityId, itemToRename.Properties, itemToRename.ConnectionType, itemToRename.RequiredDevices);
+            return renamedProduct;
+        }
+    }
+}

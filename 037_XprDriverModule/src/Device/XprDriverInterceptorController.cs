@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using GeneralModuleCore.Dtos;
+using LorsaLix.Device;
+using LorsaLix.Dtos;
+using XprDriverModuleSdk.Device;
+using XprDriverModuleSdk.Utils;
+
+namespace XprDriverModule.Device
+{
+    /// <summary>
+    /// demonstrator of an intercepted controller class
+    /// </summary>
+    public class XprDriverInterceptorController : IXprDriverInterceptorController
+    {
+        /// <summary>
+        /// Every member forwards to this controller, which is created once per instance and never
+        /// replaced.
+        /// </summary>
+        private IXprDriverDeviceController _sourceController;
+
+        /// <summary>
+        /// Unity must be able to supply electronicsType when resolving, or it has to be passed as
+        /// an override.
+        /// </summary>
+        public XprDriverInterceptorController(ElectronicProperties electronicsType)
+        {
+            _sourceController = new XprDriverDeviceController(electronicsType);
+        }
+
+        /// <summary>
+        /// `as` yields null when the wrapped controller lacks that interface, so the call throws
+        /// NullReferenceException rather than InvalidCastException.
+        /// </summary>
+        public ElectronicProperties ElectronicsType => (_sourceController as IElectronicController).ElectronicsType;
+        public ProductProperties[] ProductTypesList => (_sourceController as ISpecificDeviceController).ProductTypesList;
+
+        public bool Connect(IDevicePort port) => (_sourceController as IDeviceController).Connect(port);
+
+        /// <summary>
+        /// Callers going through the interface get the interface's default for isPeriodic, not this
+        /// one.
+        /// </summary>
+        public void AssignProducts(bool isPeriodic = false) => (_sourceController as ISpecificDeviceController)
+            .AssignProducts(isPeriodic);
+
+        public bool Connect(IIpAddressPortPair ipPair) => (_sourceController as ISpecificDeviceController).Connect(ipPair);
+
+        public bool IsProductRefreshAllowed() => (_sourceController as ISpecificDeviceController).IsProductRefreshAllowed();
+
+        public void Disconnect(bool cleanUp) => (_sourceController as IDeviceController).Disconnect(cleanUp);
+
+        public bool IsConnected() => (_sourceController as IDeviceController).IsConnected();
+
+        public bool Reconnect() => (_sourceController as IDeviceController).Reconnect();
+
+        public IProperty[] GetElectronicProperties() => (_sourceController as ISpecificDeviceController)
+            .GetElectronicProperties();
+
+        public IProperty[] GetProductProperties(ProductProperties product) => (_sourceController as ISpecificDeviceController)
+            .GetProductProperties(product);
+
+        public IDeviceErrorState[] GetDeviceErrorsAndWarnings() => (_sourceController as ISpecificDeviceController).GetDeviceErrorsAndWarnings();
+
+        public void ResetErrorFlags() => (_sourceController as ISpecificDeviceController).ResetErrorFlags();
+
+        public void CleanUpDevice() => (_sourceController as IDeviceController).CleanUpDevice();
+        public bool GoToDfuMode() => (_sourceController as ISpecificZendalinDeviceController).GoToDfuMode();
+        public bool ChangeModeToPro() => (_sourceController as ISpecificZendalinDeviceController).ChangeModeToPro();
+        public bool ChangeModeToSimple() => (_sourceController as ISpecificZendalinDeviceController).ChangeModeToSimple();
+
+        public string GetElectronicSerialNumber() => (_sourceController as ISpecificZendalinDeviceController).GetElectronicSerialNumber();
+
+        /// <summary>
+        /// These members belong to IXprDriverDeviceController itself, so no cast is needed.
+        /// </summary>
+        public int GetBoardFirmwareId() => _sourceController.GetBoardFirmwareId();
+        public int GetBoardFirmwareBranch() => _sourceController.GetBoardFirmwareBranch();
+        public char GetBoardFirmwareType() => _sourceController.GetBoardFirmwareType();
+        public int GetBoardFirmwareMajorVersion() => _sourceController.GetBoardFirmwareMajorVersion();
+        public int GetBoardFirmwareMinorVersion() => _sourceController.GetBoardFirmwareMinorVersion();
+        public int GetBoardFirmwareRevisionVersion() => _sourceController.GetBoardFirmwareRevisionVersion();
+        public int GetBoardFirmwareBuildVersion() => _sourceController.GetBoardFirmwareBuildVersion();
+
+        public int GetEepromVersion() => _sourceController.GetEepromVersion();
+        public int ReadTemperature() => _sourceController.ReadTemperature();
+
+        /// <summary>
+        /// Index and length are passed on unchecked, so range rules are those of the wrapped
+        /// controller.
+        /// </summary>
+        public byte[] GetEepromBytes(int currentIndex, int length) => _sourceController.GetEepromBytes(currentIndex, length);
+
+        public void WriteInputSystemStageArbitraryVector(EChannel channel) => _sourceController.WriteInputSystemStageArbitraryVector(channel);
+
+        public void WriteArbitraryVectorValues(EChannel channel, IList<float> values, int requiredStartIndex = 0) => _sourceController.WriteArbitraryVectorValues(channel, values, requiredStartIndex);
+        public void WriteInputSignalArbitraryVectorRunning(bool channel, bool running) => _sourceController.WriteInputSignalArbitraryVectorRunning(channel, running);
+        public void WriteInputSignalArbitraryVectorSamplingFrequency(EChannel channel, float frequency) => _sourceController.WriteInputSignalArbitraryVectorSamplingFrequency(channel, frequency);
+
+        public void WriteInputSignalArbitraryVectorUnitType(EChannel channel, EUnitType unitType) => _sourceController.WriteInputSignalArbitraryVectorUnitType(channel, unitType);
+
+        public bool ReadInputSignalArbitraryVectorRunning(EChannel channel) => _sourceController.ReadInputSignalArbitraryVectorRunning(channel);
+        public void UnlockDeviceEepromWriting()=>_sourceController.UnlockDeviceEepromWriting();
+        public void LockDeviceEepromWriting() => _sourceController.LockDeviceEepromWriting();
+        public void ReparseDeviceEeprom() => _sourceController.ReparseDeviceEeprom();
+        public void SetDeviceEepromBytes(int index, byte[] inputBytes) => _sourceController.SetDeviceEepromBytes(index, inputBytes);
+
+        public float ReadInputSignalArbitraryVectorSamplingFrequency(EChannel channel) => _sourceController.ReadInputSignalArbitraryVectorSamplingFrequency(channel);
+
+        public string GetProductSerialNumber() => _sourceController.GetProductSerialNumber();
+    }
+}
