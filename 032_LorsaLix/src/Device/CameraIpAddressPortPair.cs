@@ -2,7 +2,7 @@ namespace LorsaLix.Device;
 
 public class CameraIpAddressPortPair : IpAddressPortPair
 {
-    public string GenTlProducerId { get; set; }
+    public string GenTlProducer { get; set; }
 
     /// <summary>
     /// Copies address, port and id from the given pair, so later changes to that pair are not
@@ -11,6 +11,6 @@ public class CameraIpAddressPortPair : IpAddressPortPair
     public CameraIpAddressPortPair(IIpAddressPortPair ipAddressPortPair, string genTlProducerId) :
         base(ipAddressPortPair.IpAddress, ipAddressPortPair.Port, ipAddressPortPair.Id)
     {
-        GenTlProducerId = genTlProducerId;
+        GenTlProducer = genTlProducerId;
     }
 }

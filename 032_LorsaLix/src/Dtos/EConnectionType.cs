@@ -10,6 +10,8 @@ namespace LorsaLix.Dtos
         /// <summary> Communication via ethernet cable </summary>
         Ethernet,
         /// <summary>This is a special dummy number, which does not deal with any connection, and is intound to setup the EROC/LIGHTING Board</summary>
-        Setup
+        Setup,
+        /// <summary>Other names callers use: a setup depends on its required devices</summary>
+        Comport = ComPort, Dependant = Setup
     }
 }

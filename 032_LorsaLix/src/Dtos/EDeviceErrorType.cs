@@ -12,7 +12,12 @@ namespace LorsaLix.Dtos
         /// <summary>Device has been disconnected</summary>
         Disconnect = 3,
         /// <summary>No error occured</summary>
-        NoError = 0
+        NoError = 0,
+        /// <summary>A present fault, more severe than any other state</summary>
+        Critical = 4,
+        /// <summary>Other names callers use for the states above</summary>
+        None = NoError, Nothing = NoError, Notification = Warning, Error = Fail,
+        ConnectionError = Disconnect, PortIsNotReress = Disconnect
     }
 
 }

@@ -12,6 +12,9 @@ namespace LorsaLix.Dtos
         /// <summary>Success message</summary>
         Success,
         /// <summary>Fail message</summary>
-        Fail
+        Fail,
+        /// <summary>Other names callers use for the same three kinds</summary>
+        Error = Fail, ERROR = Fail, FAIL = Fail, Failed = Fail, Failure = Fail,
+        SUCCESS = Success, Ok = Success, Info = Success, INFORMATION = Success
     }
 }

@@ -134,7 +134,16 @@ namespace NormeRex.ExcelAddins.OpenKeyManager
 		/// </exception>
 		private string GetCurrentUserSID()
 		{
-			string sid = WindowsIdentity.GetCurrent().User?.Value;
+			string sid;
+			try
+			{
+				sid = WindowsIdentity.GetCurrent().User?.Value;
+			}
+			catch (NotImplementedException)
+			{
+				// Mono has no SIDs: the account name stands for the user there
+				sid = WindowsIdentity.GetCurrent().Name;
+			}
 			// A null SID becomes an exception, which SetupOpenKeys swallows, so install stops for
 			// this user.
 			if (sid == null) throw new NullReferenceException("Unable to get user SID information.");
