@@ -16,7 +16,7 @@ namespace GeneralModuleUi.Device;
 /// <typeparam name="TCoreSystem">A core (logic) system for an electronic device</typeparam>
 /// <typeparam name="TViewModel">ViewModel for a widget selections and its device underlying execution</typeparam>
 /// <typeparam name="TView">Graphic interface view for a widget selections and its device underlying execution</typeparam>
-public abstract class AbstractUiModuleDeviceSystem<TCoreSystem, TViewModel, TView> : AbstractUiDeviceSystem<TCoreSystem, TViewModel, TView>, IUiDeviceSystem
+public abstract class AbstractUiModuleDeviceSystem<TCoreSystem, TViewModel, TView> : AbstractUiDeviceSystem<TCoreSystem, TViewModel, TView>, IUiDeviceSystem<TCoreSystem, TView>
 	where TCoreSystem : IDeviceSystem, new()
 	where TViewModel : IWidgetViewModel
 	where TView : UserControl, new()

@@ -11,4 +11,11 @@ namespace GeneralModuleUi.Device
         string Label { get; }
         WidgetUi GetUiWidget(WidgetId widgetId);
     }
+
+    /// <summary>
+    /// The same system typed by its core system and view, so one widget type can be asked for by name.
+    /// </summary>
+    public interface IUiDeviceSystem<TCoreSystem, TView> : IUiDeviceSystem
+    {
+    }
 }

@@ -177,7 +177,7 @@ namespace GeneralModuleUi.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} EEPROM data failed CRC check..
+        ///   Looks up a localized string similar to EEPROM data failed CRC check..
         /// </summary>
         public static string EepromCrcViolation {
             get {
@@ -195,7 +195,7 @@ namespace GeneralModuleUi.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File export failed with message UnauthorizedAccessException : Access to the path &apos;{0}&apos; is denied..
+        ///   Looks up a localized string similar to File export failed..
         /// </summary>
         public static string ExportFailed {
             get {
@@ -400,7 +400,7 @@ namespace GeneralModuleUi.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File import failed with message UnauthorizedAccessException : Access to the path &apos;{0}&apos; is denied..
+        ///   Looks up a localized string similar to File import failed..
         /// </summary>
         public static string ImportFailed {
             get {
@@ -670,7 +670,7 @@ namespace GeneralModuleUi.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The value must be between {0} and {1}.
+        ///   Looks up a localized string similar to must be in the range.
         /// </summary>
         public static string ValidationRule_Range_Body {
             get {

@@ -14,3 +14,10 @@ public interface IEepromStructureManager
     void UpdateEepromCrc(ISpecificDeviceController controller, IEepromStructure eepromStructure);
     bool CheckEepromCrc(IEepromStructure eepromStructure);
 }
+
+/// <summary>
+/// A decoded EEPROM image; each module's manager knows its own layout.
+/// </summary>
+public interface IEepromStructure
+{
+}

@@ -11,6 +11,7 @@ using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralModuleUi.Redux;
 using GeneralModuleUi.Resources;
+using Localization = GeneralModuleUi.Resources.Localization;
 using GeneralModuleUi.Services;
 using LorsaLix.Dtos;
 using Unity;

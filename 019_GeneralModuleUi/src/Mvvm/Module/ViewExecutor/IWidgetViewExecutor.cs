@@ -31,3 +31,10 @@ public interface IWidgetViewExecutor
     void PostConstructor();
     void RegisterWidgetSharedEvent(SharedEvent onWidgetSharedEvent);
 }
+
+/// <summary>
+/// Widget executor holding a model of one type; view models follow it through OnModelChange.
+/// </summary>
+public interface IWidgetViewExecutor<TModel> : IWidgetViewExecutor, IViewExecutor<TModel>
+{
+}

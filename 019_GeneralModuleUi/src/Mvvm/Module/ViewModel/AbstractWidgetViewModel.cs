@@ -115,6 +115,17 @@ public abstract partial class
     }
 
     /// <summary>
+    /// Takes the shared event back from the executors that RegisterSharedEvent gave it to.
+    /// </summary>
+    private void UnregisterSharedEvent()
+    {
+        foreach (var widgetViewModel in ViewModelsFunctionEventList)
+        {
+            widgetViewModel.Item1(this as TViewModel).ViewExecutorPlatform.RegisterWidgetSharedEvent(null);
+        }
+    }
+
+    /// <summary>
     /// For tabbed UI. Will register a Operator UI event when changed via DispatchModel.
     /// </summary>
     /// <param name="obj"></param>

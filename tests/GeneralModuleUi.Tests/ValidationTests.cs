@@ -1,0 +1,34 @@
+using GeneralModuleUi.Dto;
+using GeneralModuleUi.Mvvm.Module.ViewModel;
+using Xunit;
+
+namespace GeneralModuleUi.Tests
+{
+    public class GainViewModel : AbstractNotifyDataErrorInfoViewModel<GainViewModel>
+    {
+        private FloatDataModel _gain = new FloatDataModel(1);
+
+        public GainViewModel() => Rules.AddRange(nameof(GainText), "Gain", 0, 10, x => x._gain.Value);
+
+        public string GainText { get => _gain.Representation; set => SetProperty(ref _gain, value); }
+
+        public bool IsGainValid() => IsValid(nameof(GainText));
+    }
+
+    public class ValidationTests
+    {
+        [Fact]
+        public void OutOfRangeInputIsReportedWithTheRangeMessageAndClearedWhenBackInRange()
+        {
+            var viewModel = new GainViewModel();
+
+            viewModel.GainText = "12";
+            Assert.False(viewModel.IsGainValid());
+            Assert.Equal(new object[] { "Gain must be in the range < 0; 10 >" }, viewModel.GetErrors(nameof(GainViewModel.GainText)));
+
+            viewModel.GainText = "5";
+            Assert.True(viewModel.IsGainValid());
+            Assert.Equal("5", viewModel.GainText);
+        }
+    }
+}
