@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 
 namespace EepromDecodersModule.Dto;
@@ -12,6 +13,11 @@ public enum EValueType
     SByte,
     UInt,
     Float,
+    Uint,
+    Uint32,
+    Uint24,
+    Char,
+    Binary,
 }
 
 /// <summary>
@@ -19,7 +25,10 @@ public enum EValueType
 /// </summary>
 public class EepromValue
 {
-    public EepromValue(string name, int startIndex, int bitLength, EValueType valueType, Func<object, object> func, bool? littleEndian=null)
+    /// <summary>
+    /// A value with readFromBytes false is not taken from the image: its bytes are set by the caller.
+    /// </summary>
+    public EepromValue(string name, int startIndex, int bitLength, EValueType valueType, Func<object, object> func, bool? isCalculated = null, bool readFromBytes = true)
     {
         //the bit length is rounded up to whole bytes
         var bytesLength = (bitLength + 7) / 8;
@@ -29,7 +38,8 @@ public class EepromValue
         ValueType = valueType;
         Bytes = new byte[bytesLength];
         Func = func;
-        LittleEndian = littleEndian;
+        IsCalculated = isCalculated;
+        ReadFromBytes = readFromBytes;
     }
 
     public string Name { get; set; }
@@ -43,12 +53,17 @@ public class EepromValue
 
     public bool? LittleEndian { get; set; }
 
+    public bool? IsCalculated { get; set; }
+
+    public bool ReadFromBytes { get; set; }
+
     public object GetValue()
     {
         object value;
         switch (ValueType)
         {
             case EValueType.Uint16:
+            case EValueType.Uint:
                 // A one-byte field is padded with a zero high byte because ToUInt16 needs two
                 // bytes.
                 value = BitConverter.ToUInt16(Bytes.Length == 1 ? [Bytes[0], 0] : Bytes, 0);
@@ -58,6 +73,7 @@ public class EepromValue
                 value = Encoding.Default.GetString(Bytes);
                 break;
             case EValueType.UInt:
+            case EValueType.Uint24:
                 // Fields shorter than four bytes are zero-padded on the high side before
                 // conversion.
                 var uintBytes = new byte[4];
@@ -65,6 +81,8 @@ public class EepromValue
                 value = BitConverter.ToUInt32(uintBytes, 0);
                 break;
             case EValueType.Int:
+            // Uint32 fields are read as int, as their callers cast them.
+            case EValueType.Uint32:
                 var intBytes = new byte[4];
                 Array.Copy(Bytes, intBytes, Bytes.Length);
                 value = BitConverter.ToInt32(intBytes, 0);
@@ -73,6 +91,12 @@ public class EepromValue
                 var int16Bytes = new byte[4];
                 Array.Copy(Bytes, int16Bytes, Bytes.Length);
                 value = BitConverter.ToInt16(int16Bytes, 0);
+                break;
+            case EValueType.Char:
+                value = new string(Bytes.Select(b => (char)b).ToArray());
+                break;
+            case EValueType.Binary:
+                value = BitConverter.ToString(Bytes);
                 break;
             case EValueType.SByte:
                 value = (sbyte)Bytes[0];

@@ -12,6 +12,11 @@ public abstract class AbstractLensEepromV6StructureDecoder : AbstractLensEepromD
     {
     }
 
+    protected AbstractLensEepromV6StructureDecoder(List<EepromValue> eepromValues, bool littleEndian, int temperatureSeriesStartIndex)
+        : base(eepromValues, littleEndian, temperatureSeriesStartIndex)
+    {
+    }
+
     /// <summary>
     /// Point width is the sum of all three fields, 16 + 16 + 10 = 42 bits, returned as the next
     /// offset.

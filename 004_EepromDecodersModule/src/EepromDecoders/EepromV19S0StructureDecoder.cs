@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using EepromDecodersModule.Dto;
-using GeneralModuleCore.Dto;
+using GeneralModuleCore.Dtos;
 
 namespace EepromDecodersModule.EepromDecoders;
 

@@ -49,7 +49,7 @@ namespace EepromDecodersModule.EepromDecoders
         /// The bit count is 276 because the series count occupies bits 272 to 275, the last header
         /// field. The temperature series are read separately and are not covered by it.
         /// </summary>
-        public LensEepromV6S2StructureDecoder():base(littleEndian:true, bitCount:276)
+        public LensEepromV6S2StructureDecoder():base(littleEndian:true, temperatureSeriesStartIndex:276)
         {
         }
 

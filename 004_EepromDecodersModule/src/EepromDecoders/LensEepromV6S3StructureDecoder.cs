@@ -51,7 +51,7 @@ namespace EepromDecodersModule.EepromDecoders
         /// The bit count is 300 because the series count occupies bits 296 to 299. Keep it in step
         /// with that field's offset.
         /// </summary>
-        public LensEepromV6S3StructureDecoder():base(littleEndian:true, bitCount:300)
+        public LensEepromV6S3StructureDecoder():base(littleEndian:true, temperatureSeriesStartIndex:300)
         {
         }
 

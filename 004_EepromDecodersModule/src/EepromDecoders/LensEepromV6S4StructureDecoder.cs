@@ -15,7 +15,7 @@ namespace EepromDecodersModule.EepromDecoders
 
         private readonly List<EepromValue> EepromHeader;
 
-        public LensEepromV6S4StructureDecoder() : base(wasCrcChecked: true, wasWPlate: 300)
+        public LensEepromV6S4StructureDecoder() : base(littleEndian: true, temperatureSeriesStartIndex: 300)
         {
             this.crcManager = new CrcCcittManager();
             

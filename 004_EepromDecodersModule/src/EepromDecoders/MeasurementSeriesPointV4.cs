@@ -15,6 +15,6 @@ public class MeasurementSeriesPointV4 {
         FocalPower = new EepromValue("Focal power", seriesStartIndex + pointOffset + 15, 16, EValueType.Uint16,
             value => (float)((ushort)value / 1200.0 - 18.0), null);
         FeedbackSignal = new EepromValue("Feedback signal", seriesStartIndex + pointOffset + 31, 25, EValueType.Uint32,
-            value => (float)value / 26, null);
+            value => (float)(int)value / 26, null);
     }
 }

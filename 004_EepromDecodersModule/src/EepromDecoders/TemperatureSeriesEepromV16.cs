@@ -12,7 +12,7 @@ namespace EepromDecodersModule.EepromDecoders;
         public TemperatureSeriesEepromV16(int seriesStartIndex, int temperatureBitLength, int numberOfPointsBitLength): base(seriesStartIndex, temperatureBitLength, numberOfPointsBitLength)
         {
             CalibrationBlockType = new EepromValue("Calibration block type",
-                seriesStartIndex, 8,EValueType.Uint16,value=>(EOriginOfDataSeries)value);
+                seriesStartIndex, 8,EValueType.Uint16,value=>(EOriginOfDataSeries)(ushort)value);
             // The temperature is stored in hundredths with an offset of 100. For example, a raw
             // 12500 becomes 25.0.
             Temperature = new EepromValue("Temperature",
