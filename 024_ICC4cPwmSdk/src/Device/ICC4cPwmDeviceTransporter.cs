@@ -7,6 +7,7 @@ using GeneralModuleCore.Dtos;
 using ICC4cPwmSdk.Device.Errors;
 using ICC4cPwmSdk.Device.Registers;
 using ICC4cPwmSdk.Dtos;
+using ICC4cPwmSdk.Utils;
 using LorsaLix;
 using LorsaLix.Device;
 using LorsaLix.Dtos;
@@ -327,13 +328,13 @@ namespace ICC4cPwmSdk.Device
         {
             // Each float is reversed after BitConverter conversion to change its byte order before
             // being placed in the message.
-            var message = new byte[currentNumberOfPoints*Icc4CPwmConstants.FloatSize];
+            var message = new byte[currentNumberOfPoints*Icc4CPwmModuleSdkConstants.FloatSize];
             for (var floatIndex = 0; floatIndex < currentNumberOfPoints; floatIndex++)
             {
                 var message1 = BitConverter.GetBytes(values[messageIndex + floatIndex]);
                 LorsaLixConstants.ReverseArray(message1);
-                Array.Copy(message1, 0, message, floatIndex*Icc4CPwmConstants.FloatSize,
-                    Icc4CPwmConstants.FloatSize);
+                Array.Copy(message1, 0, message, floatIndex*Icc4CPwmModuleSdkConstants.FloatSize,
+                    Icc4CPwmModuleSdkConstants.FloatSize);
             }
             // The memory address is the channel base plus the caller's start index plus 4 bytes
             // per point already sent. For example, the second message starts at base + start + 40.
@@ -343,7 +344,7 @@ namespace ICC4cPwmSdk.Device
         private int GetMessageOffset(int messageIndex)
         {
             // The offset is in bytes, not points. Point 10 maps to byte 40 when FloatSize is 4.
-            return messageIndex*Icc4CPwmConstants.FloatSize;
+            return messageIndex*Icc4CPwmModuleSdkConstants.FloatSize;
         }
 
         private void SetVpmBytes(int index, byte[] inputBytes)
@@ -380,6 +381,120 @@ namespace ICC4cPwmSdk.Device
                 ChangeActiveChannel(channel);
                 return GetSingleRegisterValueFloat(EIcc4CRegisters.DeviceTemperature);
             }
+        }
+
+        /// <summary>
+        /// The static input holds the focal power at offset 1 of the channel's block, as
+        /// ELensUnitType.FocalPower is 1 (current is at offset 0).
+        /// </summary>
+        public void SetInputSignalStaticInputFocalPower(EChannel channel, float value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageStaticInputOfChannel0, channel), value);
+        }
+
+        public float GetInputSignalStaticInputFocalPower(EChannel channel)
+        {
+            return GetSingleRegisterValueFloat(GetChannelRegister(EIcc4CRegisters.InputStageStaticInputOfChannel0, channel));
+        }
+
+        public void SetInputSignalSignalGeneratorRunning(EChannel channel, bool value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorWaveformRunChannel0, channel), value ? 1 : 0);
+        }
+
+        /// <summary>
+        /// Reads all parameters in one request; running means a run value of exactly 1.
+        /// </summary>
+        public SignalGeneratorParametersDto GetSignalGeneratorParameters(EChannel channel)
+        {
+            var values = GetMultipleRegistersValue(new[]
+                {
+                    EIcc4CRegisters.InputStageSignalGeneratorAmplitudeChannel0, EIcc4CRegisters.InputStageSignalGeneratorFrequencyChannel0,
+                    EIcc4CRegisters.InputStageSignalGeneratorOffsetChannel0, EIcc4CRegisters.InputStageSignalGeneratorPhaseDelayChannel0,
+                    EIcc4CRegisters.InputStageSignalGeneratorShapeChannel0, EIcc4CRegisters.InputStageSignalGeneratorWaveformRunChannel0,
+                    EIcc4CRegisters.InputStageSignalGeneratorWaveformUnitChannel0
+                }.Select(register => GetChannelRegister(register, channel)).ToArray())
+                .Select(value => value.Value).ToArray();
+            return new SignalGeneratorParametersDto(System.Convert.ToSingle(values[0]), System.Convert.ToSingle(values[1]),
+                System.Convert.ToSingle(values[2]), System.Convert.ToSingle(values[3]),
+                (EInputSignalSignalGeneratorShape) System.Convert.ToInt32(values[4]), System.Convert.ToInt32(values[5]) == 1,
+                (ELensUnitType) System.Convert.ToInt32(values[6]));
+        }
+
+        public void SetInputSignalSignalGeneratorUnit(EChannel channel, ELensUnitType unitType)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorWaveformUnitChannel0, channel), (int) unitType);
+        }
+
+        public void SetInputSignalSignalGeneratorAmplitude(EChannel channel, float value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorAmplitudeChannel0, channel), value);
+        }
+
+        public void SetInputSignalSignalGeneratorFrequency(EChannel channel, float value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorFrequencyChannel0, channel), value);
+        }
+
+        public void SetInputSignalSignalGeneratorOffset(EChannel channel, float value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorOffsetChannel0, channel), value);
+        }
+
+        public void SetInputSignalSignalGeneratorPhaseDelay(EChannel channel, float value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorPhaseDelayChannel0, channel), value);
+        }
+
+        public void SetInputSignalSignalGeneratorShape(EChannel channel, EInputSignalSignalGeneratorShape value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorShapeChannel0, channel), (int) value);
+        }
+
+        /// <summary>
+        /// Writes all parameters in one request, so the board applies them together.
+        /// </summary>
+        public void SetSignalGeneratorParameters(EChannel channel, SignalGeneratorParametersDto parameters)
+        {
+            SetMultipleRegistersValues(new[]
+            {
+                GetChannelValue(EIcc4CRegisters.InputStageSignalGeneratorWaveformUnitChannel0, channel, (int) parameters.UnitType),
+                GetChannelValue(EIcc4CRegisters.InputStageSignalGeneratorShapeChannel0, channel, (int) parameters.Shape),
+                GetChannelValue(EIcc4CRegisters.InputStageSignalGeneratorFrequencyChannel0, channel, parameters.Frequency),
+                GetChannelValue(EIcc4CRegisters.InputStageSignalGeneratorAmplitudeChannel0, channel, parameters.Amplitude),
+                GetChannelValue(EIcc4CRegisters.InputStageSignalGeneratorOffsetChannel0, channel, parameters.Offset),
+                GetChannelValue(EIcc4CRegisters.InputStageSignalGeneratorPhaseDelayChannel0, channel, parameters.PhaseDelay),
+                GetChannelValue(EIcc4CRegisters.InputStageSignalGeneratorWaveformRunChannel0, channel, parameters.WaveformRun ? 1 : 0)
+            });
+        }
+
+        public float GetInputConditioningOffsetAndScaleScale(EChannel channel)
+        {
+            return GetSingleRegisterValueFloat(GetChannelRegister(channel).InputConditioningOffsetAndScaleGain);
+        }
+
+        public EIcc4cControlModeSystems GetControlModeStageSystem(EChannel channel)
+        {
+            return (EIcc4cControlModeSystems) GetSingleRegisterValueInt(GetChannelRegister(EIcc4CRegisters.ControlModeStageSystemChannel0, channel, 5));
+        }
+
+        public void SetControlModeStageSystem(EChannel channel, EIcc4cControlModeSystems system)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.ControlModeStageSystemChannel0, channel, 5), (int) system);
+        }
+
+        /// <summary>
+        /// The register of the given channel that matches a channel 0 register; the channel
+        /// blocks are step addresses apart.
+        /// </summary>
+        private static EIcc4CRegisters GetChannelRegister(EIcc4CRegisters channel0Register, EChannel channel, int step = 256)
+        {
+            return (EIcc4CRegisters) ((int) channel0Register + step * (int) channel);
+        }
+
+        private static KeyValuePair<EIcc4CRegisters, ValueType> GetChannelValue(EIcc4CRegisters channel0Register, EChannel channel, ValueType value)
+        {
+            return new KeyValuePair<EIcc4CRegisters, ValueType>(GetChannelRegister(channel0Register, channel), value);
         }
 
         private IIcc4CPwmRegisters GetChannelRegister(EChannel channel)

@@ -10,7 +10,7 @@ namespace ICC4cPwmSdk.Device
     /// Per-channel operations on the multi-channel controller. Each method takes the channel it
     /// acts on, and board-level readings and limits take none.
     /// </summary>
-    public interface IIcc4CPwmDeviceController : ISpecificZendalinDeviceController
+    public interface IIcc4CPwmDeviceController : ISpecificKummenbergDeviceController
     {
         /// <summary>
         /// The channels are derived from the given product properties, so the list can differ

@@ -291,7 +291,7 @@ namespace ICC4cPwmSdk.Device
         /// Rebuilds the product map from scratch; products are matched by ProductProperties
         /// equality, so a product spanning several channels collects all of them in one list.
         /// </summary>
-        public void AssignProducts()
+        public void AssignProducts(bool isPeriodic = false)
         {
             ProductTypesList = new ProductProperties[0];
             // Expected to hold one entry per EChannel value in enum order; a shorter list throws
@@ -387,9 +387,25 @@ namespace ICC4cPwmSdk.Device
             return connect;
         }
 
-        public void Disconnect()
+        /// <summary>
+        /// With cleanUp the board is put back into simple mode before the port closes.
+        /// </summary>
+        public void Disconnect(bool cleanUp = true)
         {
+            if (cleanUp)
+            {
+                CleanUpDevice();
+            }
             _transporter.Disconnect();
+        }
+
+        /// <summary>
+        /// Devices can be plugged in and out of the channels, so the products are refreshed
+        /// periodically.
+        /// </summary>
+        public bool IsProductRefreshAllowed()
+        {
+            return true;
         }
 
         public bool IsConnected()

@@ -9,9 +9,9 @@ namespace ICC4cPwmSdk.Device
     /// </summary>
     public class Icc4CPwmDeviceDriver : AbstractKummenbergComPortDeviceDriver, IIcc4CPwmDeviceDriver
     {
-        bool IKummenbergDeviceDriver.SendMessageNoResponseLocked(byte[] message)
+        bool IKummenbergDeviceDriver.SendMessageNoResponseLocked(byte[] message, int customTimeout)
         {
-            return SendMessageNoResponseLocked(message);
+            return SendMessageNoResponseLocked(message, customTimeout);
         }
 
         byte[] IKummenbergDeviceDriver.SendMessageWithResponseLocked(byte[] message, int responseLength)

@@ -15,6 +15,11 @@ namespace ICC4cPwmSdk.Utils
         public const double DeviceTemperatureCooldown = 10;
 
         /// <summary>
+        /// Bytes per float value in the board's memory.
+        /// </summary>
+        public const int FloatSize = 4;
+
+        /// <summary>
         /// Written to the device or board to permit EEPROM writes; the float must match bit for bit
         /// what the firmware expects.
         /// </summary>

@@ -2,9 +2,6 @@ using LorsaLix.Dtos;
 
 namespace ICC4cPwmSdk.Device.Errors
 {
-    /// <summary>
-    /// Code 0x0A sets two bits at once, unlike the single-bit codes used elsewhere.
-    /// </summary>
     public class DeviceNotDetectedChannel0 : IDeviceErrorState
     {
         public EDeviceErrorType ErrorType
@@ -14,7 +11,7 @@ namespace ICC4cPwmSdk.Device.Errors
 
         public int Code
         {
-            get { return 0x0A; }
+            get { return 0x400; }
         }
     }
 }

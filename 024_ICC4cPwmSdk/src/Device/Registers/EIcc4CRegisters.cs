@@ -20,6 +20,12 @@ namespace ICC4cPwmSdk.Device.Registers
         DeviceEepromActiveChannel = 4104,
 
         /// <summary>
+        /// Memory block (0x1000) of the EEPROM of the device on the active channel, read as bytes.
+        /// </summary>
+        [Description("byte[]")]
+        DeviceEepromBytesStartIndex = 4096,
+
+        /// <summary>
         /// The board EEPROM block starts at 8192 (0x2000). The device EEPROM settings start at 8450
         /// (0x2102) and run consecutively up to ReparseEeprom.
         /// </summary>
