@@ -30,7 +30,7 @@ namespace ElE4ModuleSdk.Device
             return _transporter.Connect(port);
         }
 
-        public void Disconnect()
+        public void Disconnect(bool cleanUp = true)
         {
             _transporter.Disconnect();
         }
@@ -86,7 +86,7 @@ namespace ElE4ModuleSdk.Device
         {
         }
 
-        public void AssignProducts()
+        public void AssignProducts(bool isPeriodic = false)
         {
             ProductTypesList = new ProductProperties[]
             {

@@ -6,6 +6,7 @@ using GeneralModuleCore.Device;
 using XprDriverModuleSdk.Device.Properties;
 using XprDriverModuleSdk.Utils;
 using XprDriverModuleSdk.Services;
+using BoardVersionProperty = XprDriverModuleSdk.Device.Properties.BoardVersionProperty;
 
 namespace XprDriverModuleSdk.Device;
 
@@ -15,7 +16,7 @@ namespace XprDriverModuleSdk.Device;
 public class XprDriverDeviceController : AbstractDeviceController<IXprDriverDeviceTransporter>, IXprDriverDeviceController
 {
     /// <summary>
-    /// Maps a product serial number to the numeric product type used in AssignProducts.
+    /// Maps a product serial number to the product type name used in AssignProducts.
     /// </summary>
     private GeneralModuleCore.Services.IXprCategorizationService
         _xprCategorizationService = new XprDriverXprCategorizationService();
@@ -58,7 +59,7 @@ public class XprDriverDeviceController : AbstractDeviceController<IXprDriverDevi
         {
             // The product list holds at most one entry, built from the single serial number read
             // from the EEPROM.
-            int productType = _xprCategorizationService.CategorizeXpr(productSerialNumber);
+            string productType = _xprCategorizationService.CategorizeXpr(productSerialNumber);
             ProductTypesList =
             [
                 new ProductProperties(new ProductType(productType), productSerialNumber)

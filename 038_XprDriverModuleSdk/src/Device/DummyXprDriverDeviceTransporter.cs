@@ -1,0 +1,94 @@
+using LorsaLix.Device;
+using GeneralModuleCore.Dtos;
+using XprDriverModuleSdk.Utils;
+
+namespace XprDriverModuleSdk.Device;
+
+/// <summary>
+/// Simulated transporter chosen by the controller in development mode: a board with fixed
+/// identification, an 8 KiB EEPROM held in memory (product serial number "XPR20-01" at
+/// <see cref="XprDriverSdkConstants.SerialNumberEepromIndex"/>) and the run state, sampling
+/// frequency of both vector channels.
+/// </summary>
+public class DummyXprDriverDeviceTransporter : IXprDriverDeviceTransporter
+{
+    private readonly byte[] _eeprom = new byte[0x2000];
+    private readonly bool[] _running = new bool[2];
+    private readonly float[] _frequency = [10000f, 10000f];
+    private bool _connected;
+
+    public DummyXprDriverDeviceTransporter()
+    {
+        System.Text.Encoding.UTF8.GetBytes("XPR20-01").CopyTo(_eeprom, XprDriverSdkConstants.SerialNumberEepromIndex);
+    }
+
+    public bool Connect(IDevicePort port) => _connected = true;
+
+    public void Disconnect() => _connected = false;
+
+    public bool IsConnected() => _connected;
+
+    public bool Reconnect() => _connected = true;
+
+    public string GetElectronicSerialNumber() => "SNXD1234";
+
+    public bool ChangeModeToPro() => true;
+
+    public bool ChangeModeToSimple() => true;
+
+    public bool GoToDfuMode() => true;
+
+    public int GetBoardFirmwareBranch() => 1;
+
+    public char GetBoardFirmwareType() => 'R';
+
+    public int GetBoardFirmwareId() => 1200;
+
+    public int GetBoardFirmwareMajorVersion() => 1;
+
+    public int GetBoardFirmwareMinorVersion() => 0;
+
+    public int GetBoardFirmwareRevisionVersion() => 0;
+
+    public int GetBoardFirmwareBuildVersion() => 1;
+
+    public int GetEepromVersion() => 1;
+
+    public string? GetProductSerialNumber() =>
+        System.Text.Encoding.UTF8.GetString(_eeprom, XprDriverSdkConstants.SerialNumberEepromIndex, 8);
+
+    public int ReadTemperature() => 25;
+
+    public void WriteInputSystemStageArbitraryVector(EChannel channel) { }
+
+    /// <summary>
+    /// Like the board, uploading stops both channels; the samples themselves are not kept.
+    /// </summary>
+    public void WriteArbitraryVectorValues(EChannel channel, IList<float> values, int requiredStartIndex) =>
+        WriteInputSignalArbitraryVectorRunning(false, false);
+
+    public void WriteInputSignalArbitraryVectorRunning(bool channel0Running, bool channel1Running)
+    {
+        _running[0] = channel0Running;
+        _running[1] = channel1Running;
+    }
+
+    public void WriteInputSignalArbitraryVectorSamplingFrequency(EChannel channel, float frequency) =>
+        _frequency[(int)channel] = frequency;
+
+    public void WriteInputSignalArbitraryVectorUnitType(EChannel channel, EUnitType unitType) { }
+
+    public bool ReadInputSignalArbitraryVectorRunning(EChannel channel) => _running[(int)channel];
+
+    public void UnlockDeviceEepromWriting() { }
+
+    public void LockDeviceEepromWriting() { }
+
+    public void ReparseDeviceEeprom() { }
+
+    public void SetDeviceEepromBytes(int index, byte[] inputBytes) => inputBytes.CopyTo(_eeprom, index);
+
+    public byte[] GetEepromBytes(int currentIndex, int length) => _eeprom.AsSpan(currentIndex, length).ToArray();
+
+    public float ReadInputSignalArbitraryVectorSamplingFrequency(EChannel channel) => _frequency[(int)channel];
+}
