@@ -1,9 +1,6 @@
 using ExcelDna.Integration;
-using ExcelDna.Integration.Rtd;
 using ExcelDna.IntelliSense;
 using NormeRex.CurveFits;
-using NormeRex.DependencyContainer;
-using NormeRex.DependencyContainer.Attributes;
 
 namespace NormeRex.ExcelAddins.MyCurveFits
 {

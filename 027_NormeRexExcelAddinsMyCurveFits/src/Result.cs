@@ -17,6 +17,11 @@ public abstract class Result
     {
         return Result<TValue>.Failure(error);
     }
+
+    public static Result<TNewValue> WhenAny<TValue, TNewValue>(Result<TValue> result, params Func<TValue, Result<TNewValue>>[] funcs)
+    {
+        return ResultExtensions.WhenAny(result, funcs);
+    }
     
     /// <summary>
     /// Both factories are always invoked, in order, even when the first one fails. This overload

@@ -30,12 +30,12 @@ namespace NormeRex.ExcelAddins.MyCurveFits
 
         public bool Bold
         {
-            get => _range.Font.Bold;
+            get => (bool)_range.Font.Bold;
             set => _range.Font.Bold = value;
         }
         public bool Italic
         {
-            get => _range.Font.Italic;
+            get => (bool)_range.Font.Italic;
             set => _range.Font.Italic = value;
         }
         public bool WrapText

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
-using NormeRex.ExcelAddins.MyCurveFits.Core.Logging;
 
 namespace NormeRex.ExcelAddins.MyCurveFits.Descriptions
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using NormeRex.ExcelAddins.MyCurveFits.Core;
-using NormeRex.ExcelAddins.MyCurveFits.Core.Logging;
 using nuint = System.UIntPtr;
 
 namespace NormeRex.ExcelAddins.MyCurveFits.Registry

@@ -9,7 +9,7 @@ using BelnoVia.Dto;
 using EvmeVo.Services;
 using LorsaLix.Device;
 using LorsaLix.Dtos;
-using Unity.Attributes;
+using Unity;
 
 namespace BelnoVia.Services
 {
@@ -37,14 +37,14 @@ namespace BelnoVia.Services
             else
                 return null;
         }
-        public EUpdateStatus UpdateFirmware(String path)
+        public EUpdateStatus UpdateFirmware(String path, EntityId id = null, DfuDevice device = null)
         {
             if (string.IsNullOrEmpty(path))
                 return EUpdateStatus.FilePathMissingError;
             if (!CheckIfFileExists(path))
                 return EUpdateStatus.FileNotExistError;
 
-            DfuDevice device = GetDeviceInDfu();
+            device ??= GetDeviceInDfu();
             if (device == null)
                 return EUpdateStatus.NoDfuDevice;
 
@@ -112,6 +112,8 @@ namespace BelnoVia.Services
 
         private readonly List<string> _supportedElectronics = new List<string> { "MR-E-2", "ICC-4c/PWM" , "XPR-Driver" };
 
+        public List<string> GetSupportedElectronic() => _supportedElectronics;
+
         public bool IsSupportedRequiredUpdateManager(string electronicType)
         {
             return _supportedElectronics.Contains(electronicType);
@@ -119,13 +121,13 @@ namespace BelnoVia.Services
 
         public bool SwitchDeviceToFwUpdateMode(ISpecificDeviceController controller)
         {
-            // The controller must implement ISpecificZendalinDeviceController, or the cast throws
+            // The controller must implement ISpecificKummenbergDeviceController, or the cast throws
             // InvalidCastException.
-            return ((ISpecificZendalinDeviceController)controller).GoToDfuMode();
+            return ((ISpecificKummenbergDeviceController)controller).GoToDfuMode();
         }
         public bool PostUpdate(ISpecificDeviceController controller)
         {
-            return ((ISpecificZendalinDeviceController)controller).ChangeModeToPro();
+            return ((ISpecificKummenbergDeviceController)controller).ChangeModeToPro();
         }
 
         public bool IsSupportedRequiredUpdateManager(EntityId electronicId)

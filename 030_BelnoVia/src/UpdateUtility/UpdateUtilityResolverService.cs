@@ -3,6 +3,7 @@ using System.Linq;
 using EvmeVo.Services;
 using LorsaLix.Dtos;
 using Unity;
+using BelnoVia.Services;
 
 namespace BelnoVia.UpdateUtility;
 

@@ -3,6 +3,8 @@ using EvmeVo.Device.ElE4;
 using EvmeVo.Device.Gardasoft;
 using EvmeVo.Device.Zendalin;
 using EvmeVo.Services;
+using GeneralModuleCore.Usb;
+using LorsaLix.Device;
 using LorsaLix.Dtos;
 using CylaTo.Module;
 using Unity;
@@ -28,6 +30,15 @@ namespace EvmeVo.General
             // with the application container right after building it.
             container.RegisterType<IPlatformContextResolver, ContextResolver>(new ContainerControlledLifetimeManager(),
             new InjectionMethod("PostConstructor", ApplicationCoreLoader.IoCContainer));
+
+            // Discovery asks every initialization controller and every searcher (ResolveAll and array
+            // dependencies), which Unity fills from named registrations only.
+            container.RegisterType<IInitializationElE4Controller, InitializationElE4Controller>();
+            container.RegisterType<IInitializationGardasoftController, InitializationGardasoftController>();
+            container.RegisterType<IInitializationZendalinDeviceController, InitializationZendalinController>();
+            container.RegisterAll<IInterceptorInitializationController>(_ => new TransientLifetimeManager());
+            container.RegisterAll<IEthernetDeviceSearcher>(_ => new TransientLifetimeManager());
+            container.RegisterAll<ISetupSearcher>(_ => new TransientLifetimeManager());
 
             // In development every transporter and the electronic provider resolve to dummy
             // classes, so device discovery succeeds without any ports attached.

@@ -42,7 +42,10 @@ namespace EvmeVo.Services
             RegisterUnity(platformRegistrar, isDevelopment);
         }
 
-        public void Initialize()
+        /// <summary>
+        /// The advanced-mode flag changes nothing in the device configuration.
+        /// </summary>
+        public void Initialize(bool isAdvancedMode)
         {
             // Should be executed only after LoadModules
             UpdateDeviceConfiguration();

@@ -171,7 +171,7 @@ namespace EvmeVo.Services
         public ElectronicItemState Connect(DeviceDetailDto device)
         {
             var specificController = GetResolver(device.ElectronicItem.Properties.Type).Resolve(
-                device.ElectronicItem.Properties, device.ElectronicItem.Id);
+                device.ElectronicItem.Properties, device.ElectronicItem.Id, EConnectionType.ComPort);
             var connectionResult = specificController.Connect(device.Port);
             var electronicItemState = ElectronicItemState(connectionResult, specificController, device.ElectronicItem);
 

@@ -61,7 +61,7 @@ namespace EvmeVo.Services
 
                         inter.Devices.Refresh(200);
 
-                        foreach (Device device in inter.Devices.Values)
+                        foreach (BGAPI2.Device device in inter.Devices.Values)
                         {
                             if (device.IsOpen || device.Vendor == "Gardasoft") continue;
 

@@ -2,7 +2,6 @@ using System;
 using NormeRex.CurveFits.Data;
 using NormeRex.CurveFits.Fits.NonLinear.Curves;
 using NormeRex.CurveFits.Fits.NonLinear;
-using NormeRex.DependencyContainer;
 using NormeRex.ExcelAddins.MyCurveFits.Core.Parameters;
 
 namespace NormeRex.ExcelAddins.MyCurveFits.Core.Functions

@@ -1,5 +1,4 @@
 using NormeRex.CurveFits.Data;
-using NormeRex.ExcelAddins.MyCurveFits.Core.Logging;
 
 namespace NormeRex.ExcelAddins.MyCurveFits.Core.Parameters
 {

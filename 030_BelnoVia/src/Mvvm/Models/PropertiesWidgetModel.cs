@@ -14,7 +14,7 @@ namespace BelnoVia.Mvvm.Models
 		public UserControl Image;
 		public UserControl SecondaryImage;
 
-		public PropertiesWidgetModel(ImmutableList<KeyValuePair<string, string>> properties, object image,
+		public PropertiesWidgetModel(ImmutableList<KeyValuePair<string, string>> properties, object image = null,
 			object secondaryImage = null) :base([])
 		{
 			this.Properties = properties;

@@ -36,23 +36,23 @@ public class AddElectronicsDialogViewExecutor : AbstractViewExecutor<IAddElectro
         {
             return ElectronicsManager.GetAvailablePorts();
         });
-        await Dispatch(new SearchComPortsAction(comPorts));
+        Dispatch(new SearchComPortsAction(comPorts));
     }
 
     public async Task SearchEthernetDevices()
     {
         await Dispatch(new SearchEthernetDevicesAction(new List<EthernetDeviceDetailDto>().ToImmutableList()), new SearchSetupsAction(new List<SetupDetailDto>().ToImmutableList()));
         ImmutableList<EthernetDeviceDetailDto> ethernetDevices = await ElectronicsManager.GetAvailableEthernetDevices();
-        await Dispatch(new SearchEthernetDevicesAction(ethernetDevices));
+        Dispatch(new SearchEthernetDevicesAction(ethernetDevices));
     }
 
     public async Task SearchSetups()
     {
-        await Dispatch(new SearchSetupsAction(new List<SetupDetailDto>().ToImmutableList()));
+        Dispatch(new SearchSetupsAction(new List<SetupDetailDto>().ToImmutableList()));
         // Setups are derived from the ports and devices currently in the model, so the port and
         // Ethernet searches should finish before this runs.
         ImmutableList<SetupDetailDto> availableSetups = await ElectronicsManager.GetAvailableSetups(Model.ComPorts.ToList(), Model.EthernetDevices.ToList());
-        await Dispatch(new SearchSetupsAction(availableSetups));
+        Dispatch(new SearchSetupsAction(availableSetups));
     }
 
     public void SearchComportFinished(bool finished)

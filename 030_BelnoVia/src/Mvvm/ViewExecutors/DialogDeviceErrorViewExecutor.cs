@@ -51,7 +51,7 @@ namespace BelnoVia.Mvvm.ViewExecutors
         public void ClearErrorFlags(ElectronicItemState electronic)
         {
             _deviceControllerLookupService.GetController(electronic).ResetErrorFlags();
-            Dispatch(new ChangeElectronicError(electronic.Id));
+            Dispatch(new ChangeElectronicError(electronic.Id, EDeviceErrorType.NoError));
         }
     }
 

@@ -6,6 +6,7 @@ using BelnoVia.Redux.Actions;
 using BelnoVia.Redux.Selectors;
 using BelnoVia.Redux.State;
 using BelnoVia.Resources.Localization;
+using Localization = BelnoVia.Resources.Localization;
 using BelnoVia.Utils;
 using Unity;
 

@@ -8,6 +8,7 @@ using BelnoVia.Mvvm.Models;
 using BelnoVia.Mvvm.ViewExecutors;
 using BelnoVia.Redux.State;
 using BelnoVia.Resources.Localization;
+using Localization = BelnoVia.Resources.Localization.Localization;
 using EvmeVo.Dtos;
 using System.Linq;
 

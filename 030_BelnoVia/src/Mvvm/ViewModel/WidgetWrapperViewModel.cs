@@ -6,6 +6,7 @@ using BelnoVia.Dto;
 using BelnoVia.Mvvm.Models;
 using BelnoVia.Mvvm.ViewExecutors;
 using BelnoVia.Resources.Localization;
+using Localization = BelnoVia.Resources.Localization.Localization;
 using Prism.Commands;
 using System.Collections.Immutable;
 using System.Windows;

@@ -2,6 +2,7 @@ using GeneralModuleUi.Device;
 using EvmeVo.Services;
 using LorsaLix.Dtos;
 using Unity;
+using BelnoVia.Services;
 
 namespace BelnoVia.Redux.Mapper
 {

@@ -3,6 +3,7 @@ using BelnoVia.Mvvm.ViewModel;
 using EvmeVo.Services;
 using Unity;
 using Unity.Resolution;
+using BelnoVia.Services;
 
 namespace BelnoVia.Redux.Mapper
 {

@@ -24,6 +24,15 @@ public class WorkspaceState : AbstractCopy<WorkspaceState>
     public int SelectedDashboardIndex { get; set; }
 
     /// <summary>
+    /// System ids of the Properties widgets that show an electronic's properties (any other shows a product's).
+    /// </summary>
+    public static class WidgetDefaultIds
+    {
+        public const long Properties = 0x0BB9;
+        public const long MobilePropertiesCopy = 0x0BBD;
+    }
+
+    /// <summary>
     /// SelectedDashboardIndex is a position in Dashboards, not a dashboard Id, and it is passed to
     /// WorkspaceContainerModel unchanged.
     /// </summary>

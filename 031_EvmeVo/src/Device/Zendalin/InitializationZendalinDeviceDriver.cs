@@ -9,27 +9,27 @@ namespace EvmeVo.Device.Zendalin;
 /// </summary>
 public class InitializationZendalinDeviceDriver : AbstractZendalinComPortDeviceDriver, IInitializationZendalinDriver
 {
-    bool IZendalinDeviceDriver.SendMessageNoResponseLocked(byte[] message, int customTimeout)
+    bool IKummenbergDeviceDriver.SendMessageNoResponseLocked(byte[] message, int customTimeout)
     {
         return SendMessageNoResponseLocked(message, customTimeout);
     }
 
-    byte[]? IZendalinDeviceDriver.SendMessageWithResponseLocked(byte[] message, int responseLength)
+    byte[]? IKummenbergDeviceDriver.SendMessageWithResponseLocked(byte[] message, int responseLength)
     {
         return SendMessageWithResponseLocked(message, responseLength);
     }
 
-    bool IZendalinDeviceDriver.ChangeModeToProLocked()
+    bool IKummenbergDeviceDriver.ChangeModeToProLocked()
     {
         return ChangeModeToProLocked();
     }
 
-    bool IZendalinDeviceDriver.ChangeModeToSimpleLocked()
+    bool IKummenbergDeviceDriver.ChangeModeToSimpleLocked()
     {
         return ChangeModeToSimpleLocked();
     }
 
-    bool IZendalinDeviceDriver.GoToDfuModeLocked()
+    bool IKummenbergDeviceDriver.GoToDfuModeLocked()
     {
         return GoToDfuModeLocked();
     }

@@ -8,27 +8,27 @@ namespace EvmeVo.Device.Zendalin
     /// </summary>
     public class InitializationZendalinZendalinDriver : GeneralModuleCore.Device.Zendalin.AbstractZendalinComPortDeviceDriver, IInitializationZendalinDriver
     {
-        bool IZendalinDeviceDriver.SendMessageNoResponseLocked(byte[] message, int customTimeout)
+        bool IKummenbergDeviceDriver.SendMessageNoResponseLocked(byte[] message, int customTimeout)
         {
             return base.SendMessageNoResponseLocked(message, customTimeout);
         }
 
-        byte[] IZendalinDeviceDriver.SendMessageWithResponseLocked(byte[] message, int responseLength)
+        byte[] IKummenbergDeviceDriver.SendMessageWithResponseLocked(byte[] message, int responseLength)
         {
             return base.SendMessageWithResponseLocked(message, responseLength);
         }
 
-        bool IZendalinDeviceDriver.ChangeModeToProLocked()
+        bool IKummenbergDeviceDriver.ChangeModeToProLocked()
         {
             return base.ChangeModeToProLocked();
         }
 
-        bool IZendalinDeviceDriver.ChangeModeToSimpleLocked()
+        bool IKummenbergDeviceDriver.ChangeModeToSimpleLocked()
         {
             return base.ChangeModeToSimpleLocked();
         }
 
-        bool IZendalinDeviceDriver.GoToDfuModeLocked()
+        bool IKummenbergDeviceDriver.GoToDfuModeLocked()
         {
             return base.GoToDfuModeLocked();
         }

@@ -1,0 +1,11 @@
+using System;
+
+namespace NormeRex.CurveFits.Fits.NonLinear
+{
+    public class NonLinearFitException : Exception
+    {
+        public NonLinearFitException(string message) : base(message)
+        {
+        }
+    }
+}
