@@ -127,7 +127,7 @@ namespace Extreme
         }
         public override Mathematics.Matrix<Mathematics.Complex<T>> GetInverse(bool overwrite)
         {
-            if (BaseMatrix.RowCount != BaseMatrix.ColumnCount) { throw new Mathematics.DimensionMismatchException(BF.O(@"matrixNotSquare")); }
+            if (BaseMatrix.RowCount != BaseMatrix.ColumnCount) { throw new Mathematics.DimensionMismatchException(Resources.GetString(@"matrixNotSquare")); }
             DecomposeCore(true); if (IsSingular()) { throw new Mathematics.LinearAlgebra.MatrixSingularException(); }
             // With overwrite set, the inverse replaces the factors in place, so the factors no
             // longer hold the LU factorization afterward.

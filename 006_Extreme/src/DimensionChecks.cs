@@ -20,7 +20,7 @@ namespace Extreme
 			// index 3 need a destination of at least 7.
 			if (index + source.Count > destination.Count) {
 				throw new DimensionMismatchException(DimensionType.Length, "destination",
-					string.Format(CultureInfo.CurrentCulture, BF.O("dimensionMismatchNotEnoughElements"),
+					string.Format(CultureInfo.CurrentCulture, Resources.GetString("dimensionMismatchNotEnoughElements"),
 					"destination"));
 			}
 		}
@@ -114,7 +114,7 @@ namespace Extreme
 			CF.O(startIndex, 0, "startIndex");
 			CF.O(length, 0, "length");
 			if (((startIndex + length) > arrayLength)) {
-				throw new ArgumentException((string.Format(BF.O("segmentLengthTooLong"), parameter)));
+				throw new ArgumentException((string.Format(Resources.GetString("segmentLengthTooLong"), parameter)));
 			}
 		}
 
@@ -303,17 +303,17 @@ namespace Extreme
 			// The empty name gets the generic "instance" message instead of the named one. A null
 			// name is not tested here.
 			if (a.Length == 0) {
-				return new DimensionMismatchException(BF.O("matrixNotSquareInstance"), null,
+				return new DimensionMismatchException(Resources.GetString("matrixNotSquareInstance"), null,
 					DimensionType.Row, string.Empty, DimensionType.Column, string.Empty);
 			}
-			return new DimensionMismatchException(BF.O("matrixNotSquare"), null, DimensionType.Row, a,
+			return new DimensionMismatchException(Resources.GetString("matrixNotSquare"), null, DimensionType.Row, a,
 				DimensionType.Column, a);
 		}
 
 		public static DimensionMismatchException NotSquare()
 		{
 			return new DimensionMismatchException(
-						  BF.O("matrixNotSquareInstance"), null,
+						  Resources.GetString("matrixNotSquareInstance"), null,
 						  DimensionType.Row, string.Empty,
 						  DimensionType.Column, string.Empty);
 		}

@@ -10,7 +10,7 @@ namespace Extreme
     /// Each static routine works on caller-owned arrays in place, and none of them keeps any state
     /// between calls.
     /// </summary>
-    internal class SKB
+    internal partial class SKB
     {
         #region DLASRT
         

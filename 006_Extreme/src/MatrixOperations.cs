@@ -301,7 +301,7 @@ namespace Extreme
 			if (collectMeans)
 				means = Vector.Create<double>(columns.Count);
 
-			if (ExtremeMath.IsParallelismEnabled(parameters))
+			if (ParallelHelper.IsParallel(parameters))
 			{
 				// Lambdas cannot capture out parameters, so the vectors are copied into locals
 				// first.

@@ -64,7 +64,7 @@ namespace Extreme {
 
             if (p == 0) {
                 throw new InvalidOperationException(
-                    BF.O("glmNoVariable"));
+                    Resources.GetString("glmNoVariable"));
             }
 
             if (n < p) {

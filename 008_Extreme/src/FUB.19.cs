@@ -3,7 +3,7 @@ using Extreme.Mathematics.LinearAlgebra.Implementation;
 
 namespace Extreme
 {
-    internal class FUB
+    internal partial class FUB
     {
         /// <summary>
         /// Reduces the pair (A, B), with B upper triangular on entry, to upper Hessenberg A and

@@ -77,7 +77,7 @@ namespace Extreme
         {
             if (a < b)
             {
-                string message = HC.O("propertyNotNegative");
+                string message = Resources.GetString("propertyNotNegative");
                 string paramMessage = String.Format(System.Globalization.CultureInfo.CurrentCulture,
                     message, c);
                 throw new ArgumentOutOfRangeException(paramMessage);
@@ -107,7 +107,7 @@ namespace Extreme
         {
             if (a < b)
             {
-                string message = HC.O("propertyNotNegative");
+                string message = Resources.GetString("propertyNotNegative");
                 string paramMessage = String.Format(System.Globalization.CultureInfo.CurrentCulture,
                     message, c);
                 throw new ArgumentOutOfRangeException(paramMessage);
@@ -129,7 +129,7 @@ namespace Extreme
                 throw new DimensionMismatchException(
                     DimensionType.Length, c,
                     String.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    HC.O("dimensionMismatchNotEnoughElements"), c));
+                    Resources.GetString("dimensionMismatchNotEnoughElements"), c));
             }
         }
 
@@ -148,7 +148,7 @@ namespace Extreme
                 throw new DimensionMismatchException(
                     DimensionType.Length, c,
                     String.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    HC.O("dimensionMismatchNotEnoughElements"), c));
+                    Resources.GetString("dimensionMismatchNotEnoughElements"), c));
             }
         }
 
@@ -278,7 +278,7 @@ namespace Extreme
                 throw new DimensionMismatchException(
                     DimensionType.Length, c,
                     String.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    HC.O("dimensionMismatchNotEnoughElements"), c));
+                    Resources.GetString("dimensionMismatchNotEnoughElements"), c));
             }
         }
 
@@ -297,7 +297,7 @@ namespace Extreme
                 throw new DimensionMismatchException(
                     DimensionType.Length, c,
                     String.Format(System.Globalization.CultureInfo.CurrentCulture,
-                    HC.O("dimensionMismatchNotEnoughElements"), c));
+                    Resources.GetString("dimensionMismatchNotEnoughElements"), c));
             }
         }
 

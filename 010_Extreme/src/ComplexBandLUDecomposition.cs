@@ -113,7 +113,7 @@ namespace Extreme {
     }
     
     public override Matrix<Complex<T>> GetInverse(bool overwriteBaseMatrix) {
-      if (BaseMatrix.RowCount != BaseMatrix.ColumnCount) throw new DimensionMismatchException(HC.O("matrixNotSquare"));
+      if (BaseMatrix.RowCount != BaseMatrix.ColumnCount) throw new DimensionMismatchException(Resources.GetString("matrixNotSquare"));
       Decompose();
       if (IsSingular()) throw new MatrixSingularException();
       // Solving against the identity overwrites each column with the matching column of the

@@ -221,7 +221,7 @@ namespace Extreme
         {
             if (this.BaseMatrix.RowCount != this.BaseMatrix.ColumnCount)
             {
-                throw new DimensionMismatchException(HC.O("matrixNotSquare"));
+                throw new DimensionMismatchException(Resources.GetString("matrixNotSquare"));
             }
             this.DecomposeCore(true);
             if (base.IsSingular())

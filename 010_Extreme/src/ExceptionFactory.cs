@@ -70,14 +70,14 @@ namespace Extreme
                 // With no parameter name, the message refers to the instance, and the dimension
                 // names are left empty.
                 return new DimensionMismatchException(
-                    HC.O("matrixNotSquareInstance"), null,
+                    Resources.GetString("matrixNotSquareInstance"), null,
                     DimensionType.Row, String.Empty,
                     DimensionType.Column, String.Empty);
             }
             else
             {
                 return new DimensionMismatchException(
-                    HC.O("matrixNotSquare"), null,
+                    Resources.GetString("matrixNotSquare"), null,
                     DimensionType.Row, paramName,
                     DimensionType.Column, paramName);
             }
@@ -112,7 +112,7 @@ namespace Extreme
         {
             // This method always throws. It returns void so it can be called as a statement.
             throw new InvalidOperationException(
-                HC.O("testOneNoSample"));
+                Resources.GetString("testOneNoSample"));
         }
     }
 }

@@ -11,12 +11,12 @@ namespace Extreme
     {
         public static InvalidOperationException CreateEnumFinishedException()
         {
-            return new InvalidOperationException(CFB.O(EnumFinished));
+            return new InvalidOperationException(Resources.GetString(EnumFinished));
         }
 
         public static InvalidOperationException CreateEnumNotStartedException()
         {
-            return new InvalidOperationException(CFB.O(EnumNotStarted));
+            return new InvalidOperationException(Resources.GetString(EnumNotStarted));
         }
 
         /// <summary>
@@ -25,24 +25,24 @@ namespace Extreme
         /// </summary>
         public static ArgumentException ThrowBoundsNotAscending()
         {
-            throw new ArgumentException(CFB.O(ScBoundsNotAscending), "bounds");
+            throw new ArgumentException(Resources.GetString(ScBoundsNotAscending), "bounds");
         }
 
         public static InvalidOperationException CreateInvalidPropertyException(string propertyName)
         {
             // Formats the looked-up message with the property name in the current culture. The
             // message text must contain a {0} placeholder.
-            return new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, CFB.O("invalidProperty"), propertyName));
+            return new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Resources.GetString("invalidProperty"), propertyName));
         }
 
         public static InvalidOperationException CreateNotWhileBusyException()
         {
-            return new InvalidOperationException(CFB.O(NotWhileBusy));
+            return new InvalidOperationException(Resources.GetString(NotWhileBusy));
         }
 
         public static ArgumentException CreateArrayElementOutOfRangeException(string argumentName)
         {
-            return new ArgumentException(string.Format(CultureInfo.CurrentCulture, CFB.O("arrayElementOutOfRange"), argumentName));
+            return new ArgumentException(string.Format(CultureInfo.CurrentCulture, Resources.GetString("arrayElementOutOfRange"), argumentName));
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Extreme
             {
                 if ((index < lowerBound) || (index >= upperBound))
                 {
-                    throw new ArgumentException(CFB.O(ElemIndexOutOfRange));
+                    throw new ArgumentException(Resources.GetString(ElemIndexOutOfRange));
                 }
             }
         }

@@ -283,7 +283,7 @@ namespace Extreme
         {
             if (BaseMatrix.O != BaseMatrix.V)
             {
-                throw new DimensionMismatchException(HFB.O("matrixNotSquare"));
+                throw new DimensionMismatchException(Resources.GetString("matrixNotSquare"));
             }
             Decompose();
             if (IsSingular() )

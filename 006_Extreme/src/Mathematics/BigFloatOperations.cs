@@ -10,7 +10,7 @@ namespace Extreme.Mathematics
     /// Implements the arithmetic operations for <see cref="BigFloat"/>.
     /// </summary>
     internal struct BigFloatOperations :
-        IIeeeOperations<BigFloat>
+        IIeeeOperations<BigFloat>, IRealOperations<BigFloat>
     {
         #region IIeeeOperations<BigFloat> Members
 

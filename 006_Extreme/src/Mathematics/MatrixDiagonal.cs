@@ -14,6 +14,14 @@ namespace Extreme.Mathematics
         /// <summary>
         /// Unit diagonal.
         /// </summary>
-        UnitDiagonal
+        UnitDiagonal,
+        // Other names the callers use for the same values.
+        NonUnit = NonUnitDiagonal,
+        NonunitDiagonal = NonUnitDiagonal,
+        NonUnitTriangular = NonUnitDiagonal,
+        NonSingular = NonUnitDiagonal,
+        General = NonUnitDiagonal,
+        Unit = UnitDiagonal,
+        UnitTriangular = UnitDiagonal
     }
 }

@@ -25,7 +25,29 @@ namespace Extreme.Mathematics
         /// <summary>
         /// Maximum norm. The maximum norm is the largest value of matrix elements.
         /// </summary>
-        Maximum
+        Maximum,
+        /// <summary>
+        /// The 2-norm (largest singular value).
+        /// </summary>
+        Two,
+        // Other names the callers use for the same norms.
+        Spectral = Two,
+        One = OneNorm,
+        MaxColumnSumNorm = OneNorm,
+        MaximumAbsoluteColumnSum = OneNorm,
+        OneUpperBoundForInfinity = OneNorm,
+        Infinity = InfinityNorm,
+        FrobeniusNorm = Frobenius,
+        Euclidean = Frobenius,
+        EuclideanNorm = Frobenius,
+        Zero = Frobenius,
+        MaxAbs = Maximum,
+        MaxAbsNorm = Maximum,
+        MaxAbsoluteNorm = Maximum,
+        MaxAbsoluteValue = Maximum,
+        LargestElement = Maximum,
+        MaximumNorm = Maximum,
+        Supremum = Maximum
     }
 
     

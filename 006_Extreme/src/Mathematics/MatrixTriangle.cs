@@ -18,6 +18,13 @@ namespace Extreme.Mathematics
         /// <summary>
         /// Both the upper and lower triangle.
         /// </summary>
-        Both
+        Both,
+        // Other names the callers use for the same values.
+        Top = Upper,
+        UpperTriangle = Upper,
+        Bottom = Lower,
+        LowerTriangle = Lower,
+        Full = Both,
+        UpperAndLower = Both
     }
 }

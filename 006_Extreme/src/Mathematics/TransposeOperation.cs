@@ -22,6 +22,14 @@ namespace Extreme.Mathematics
         /// <summary>
         /// The complex conjugate.
         /// </summary>
-        Conjugate = 2
+        Conjugate = 2,
+        // Other names the callers use for the same operations.
+        NoTranspose = None,
+        NonTranspose = None,
+        DoNotTranspose = None,
+        NoTrans = None,
+        NoTransposeJustForEfficiency = None,
+        DontCare = None,
+        ConjugateNoTranspose = Conjugate
     }
 }

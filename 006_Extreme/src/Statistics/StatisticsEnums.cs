@@ -14,23 +14,6 @@ namespace Extreme.Statistics
     }
 
     /// <summary>
-    /// Specifies how the bandwidth of a kernel density estimate is chosen.
-    /// </summary>
-    public enum KernelDensityBandwidthEstimator
-    {
-        /// <summary>
-        /// NormalReference is the zero value and so the default.
-        /// </summary>
-        NormalReference,
-        Silverman,
-        Scott,
-        /// <summary>
-        /// Custom is the member that does not name an estimator.
-        /// </summary>
-        Custom
-    }
-
-    /// <summary>
     /// Specifies the kind of logistic regression model.
     /// </summary>
     public enum LogisticRegressionMethod

@@ -266,7 +266,7 @@ namespace Extreme.Statistics {
                 // then their geometric mean is positive. If any value is negative, we throw
                 // an exception. If any value is zero, the mean is zero.
                 if (v < 0.0) {
-                    throw new System.InvalidOperationException(BF.O("notAllPositiveOrZero"));
+                    throw new System.InvalidOperationException(Resources.GetString("notAllPositiveOrZero"));
                 } else if (v == 0.0) {
                     return 0.0;
                 } else {
@@ -322,7 +322,7 @@ namespace Extreme.Statistics {
                 // then their geometric mean is positive. If any value is negative, we throw
                 // an exception. If any value is zero, the mean is zero.
                 if (values[i] < 0) {
-                    throw new System.InvalidOperationException(BF.O("notAllPositiveOrZero"));
+                    throw new System.InvalidOperationException(Resources.GetString("notAllPositiveOrZero"));
                 } else if (values[i] == 0) {
                     return 0.0;
                 } else {
@@ -373,7 +373,7 @@ namespace Extreme.Statistics {
                 // then their geometric mean is positive. If any value is negative, we throw
                 // an exception. If any value is zero, the mean is zero.
                 if (v < 0.0) {
-                    throw new System.InvalidOperationException(BF.O("notAllPositiveOrZero"));
+                    throw new System.InvalidOperationException(Resources.GetString("notAllPositiveOrZero"));
                 } else if (v == 0.0) {
                     return 0.0;
                 } else {
@@ -2345,7 +2345,7 @@ namespace Extreme.Statistics {
                 return Extreme.Mathematics.Matrix.CreateSymmetric<double>(0);
             } else if (variables.Count == 1) {
                 if (variables[0] == null)
-                    throw new System.ArgumentException(BF.O("notAllNotNull"));
+                    throw new System.ArgumentException(Resources.GetString("notAllNotNull"));
 
                 Extreme.Mathematics.LinearAlgebra.SymmetricMatrix<double> result= Extreme.Mathematics.Matrix.CreateSymmetric<double>(1);
                 result[0, 0] = variables[0].Variance();
@@ -2357,12 +2357,12 @@ namespace Extreme.Statistics {
             int n= -1;
             for (int k= 0; k < variables.Count; k++) {
                 if (variables[k] == null)
-                    throw new System.ArgumentException(BF.O("notAllNotNull"));
+                    throw new System.ArgumentException(Resources.GetString("notAllNotNull"));
 
                 if (k == 0) {
                     n = variables[k].Length;
                 } else if (n != variables[k].Length) {
-                    throw new System.ArgumentException(BF.O("notAllSameLength"));
+                    throw new System.ArgumentException(Resources.GetString("notAllSameLength"));
                 }
             }
 

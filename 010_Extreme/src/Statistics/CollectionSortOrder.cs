@@ -114,15 +114,15 @@ namespace Extreme.Statistics
         public CollectionSortOrder Then(Variable variable, SortOrder sortOrder)
         {
             if (variables.Length < 1)
-                SAB.V(CFB.O("sortThenNoTerm"));
+                SAB.V(Resources.GetString("sortThenNoTerm"));
             if (object.ReferenceEquals(variable, null))
                 throw new ArgumentNullException("variable");
             // Reference comparison: every key must belong to the same VariableCollection as the
             // first key.
             if ((object)variable.VariableCollection != (object)variables[0].VariableCollection)
-                throw new ArgumentException(CFB.O("sortSameCollection"));
+                throw new ArgumentException(Resources.GetString("sortSameCollection"));
             if (!variable.IsSortable)
-                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture, CFB.O("sortNotSortable"), variable.Name));
+                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.GetString("sortNotSortable"), variable.Name));
 
             // Make new list
             Variable[] newVariables = new Variable[variables.Length + 1];
@@ -149,13 +149,13 @@ namespace Extreme.Statistics
             if (object.ReferenceEquals(variableName, null))
                 throw new ArgumentNullException("variableName");
             if (variables.Length < 1)
-                SAB.V(CFB.O("sortThenNoTerm"));
+                SAB.V(Resources.GetString("sortThenNoTerm"));
 
             // Looks up the name in the first key's collection, so the new key always belongs to
             // that collection.
             Variable variable = variables[0].VariableCollection[variableName];
             if (!variable.IsSortable)
-                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture, CFB.O("sortNotSortable"), variable.Name));
+                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.GetString("sortNotSortable"), variable.Name));
 
             // Make new list
             Variable[] newVariables = new Variable[variables.Length + 1];

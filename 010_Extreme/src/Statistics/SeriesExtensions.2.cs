@@ -32,7 +32,7 @@ namespace Extreme.Statistics {
       // A base period with a single element is allowed, so the start may equal the end but may not
       // exceed it.
       if (baseStartIndex > baseEndIndex)
-        throw new ArgumentException(Messages.Get("upperLessThanLowerBound"));
+        throw new ArgumentException(Resources.GetString("upperLessThanLowerBound"));
       double baseAverage = 0.0;
       for (int i = baseStartIndex; i <= baseEndIndex; i++)
         baseAverage += vector[i];

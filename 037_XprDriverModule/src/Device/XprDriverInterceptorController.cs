@@ -64,11 +64,11 @@ namespace XprDriverModule.Device
         public void ResetErrorFlags() => (_sourceController as ISpecificDeviceController).ResetErrorFlags();
 
         public void CleanUpDevice() => (_sourceController as IDeviceController).CleanUpDevice();
-        public bool GoToDfuMode() => (_sourceController as ISpecificZendalinDeviceController).GoToDfuMode();
-        public bool ChangeModeToPro() => (_sourceController as ISpecificZendalinDeviceController).ChangeModeToPro();
-        public bool ChangeModeToSimple() => (_sourceController as ISpecificZendalinDeviceController).ChangeModeToSimple();
+        public bool GoToDfuMode() => (_sourceController as ISpecificKummenbergDeviceController).GoToDfuMode();
+        public bool ChangeModeToPro() => (_sourceController as ISpecificKummenbergDeviceController).ChangeModeToPro();
+        public bool ChangeModeToSimple() => (_sourceController as ISpecificKummenbergDeviceController).ChangeModeToSimple();
 
-        public string GetElectronicSerialNumber() => (_sourceController as ISpecificZendalinDeviceController).GetElectronicSerialNumber();
+        public string GetElectronicSerialNumber() => (_sourceController as ISpecificKummenbergDeviceController).GetElectronicSerialNumber();
 
         /// <summary>
         /// These members belong to IXprDriverDeviceController itself, so no cast is needed.

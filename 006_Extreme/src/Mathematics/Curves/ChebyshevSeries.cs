@@ -351,7 +351,7 @@ namespace Extreme.Mathematics.Curves
             if (degree < 0)
                 throw new ArgumentOutOfRangeException(nameof(degree));
             if (lowerBound == upperBound)
-                throw new ArgumentException(BF.O("chebyshevEmptyInterval"), nameof(upperBound));
+                throw new ArgumentException(Resources.GetString("chebyshevEmptyInterval"), nameof(upperBound));
 
             double halfWidth = 0.5 * (upperBound - lowerBound);
             double center = 0.5 * (lowerBound + upperBound);
@@ -470,15 +470,15 @@ namespace Extreme.Mathematics.Curves
 
             var chebyshevSeries = combination as ChebyshevSeries;
             if (chebyshevSeries == null)
-                throw new ArgumentException(BF.O("onlyAddSubtractSameInterval"));
+                throw new ArgumentException(Resources.GetString("onlyAddSubtractSameInterval"));
             // Bounds are compared with exact equality, so intervals that differ only by rounding
             // are rejected.
             if (this.lowerBound != chebyshevSeries.lowerBound || this.upperBound != chebyshevSeries.upperBound)
-                throw new ArgumentException(BF.O("onlyAddSubtractSameInterval"));
+                throw new ArgumentException(Resources.GetString("onlyAddSubtractSameInterval"));
             // The current instance is modified in place and cannot grow, so the other series must
             // fit within its parameter count.
             if (chebyshevSeries.Degree >= Parameters.Count)
-                throw new ArgumentException(BF.O("polyCapacityTooSmall"));
+                throw new ArgumentException(Resources.GetString("polyCapacityTooSmall"));
 
             // The factor of 1 case skips a multiplication but gives the same result.
             if (factor == 1.0)

@@ -525,7 +525,7 @@ namespace Extreme.Mathematics.Curves
         {
             return new InvalidOperationException(
                 string.Format(System.Globalization.CultureInfo.CurrentCulture,
-                BF.O("fitPropertyNotSet"), name));
+                Resources.GetString("fitPropertyNotSet"), name));
         }
     }
 }

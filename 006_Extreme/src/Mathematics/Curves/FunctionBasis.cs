@@ -70,10 +70,10 @@ namespace Extreme.Mathematics.Curves
             CF.O(values, "values");
 
             if (values.ColumnCount < Length)
-                throw new DimensionMismatchException(DimensionType.Column, "values", BF.O("dimensionMismatchNotEnoughColumns"));
+                throw new DimensionMismatchException(DimensionType.Column, "values", Resources.GetString("dimensionMismatchNotEnoughColumns"));
 
             if (values.RowCount < xValues.Length)
-                throw new DimensionMismatchException(DimensionType.Row, "values", BF.O("dimensionMismatchNotEnoughRows"));
+                throw new DimensionMismatchException(DimensionType.Row, "values", Resources.GetString("dimensionMismatchNotEnoughRows"));
 
             int index = 0;
             // Row i of the matrix gets the basis values at xValues[i]. When the matrix has more
@@ -106,10 +106,10 @@ namespace Extreme.Mathematics.Curves
             CF.O(derivatives, "derivatives");
 
             if (derivatives.ColumnCount < Length)
-                throw new DimensionMismatchException(DimensionType.Column, "derivatives", BF.O("dimensionMismatchNotEnoughColumns"));
+                throw new DimensionMismatchException(DimensionType.Column, "derivatives", Resources.GetString("dimensionMismatchNotEnoughColumns"));
 
             if (derivatives.RowCount < xValues.Length)
-                throw new DimensionMismatchException(DimensionType.Row, "derivatives", BF.O("dimensionMismatchNotEnoughRows"));
+                throw new DimensionMismatchException(DimensionType.Row, "derivatives", Resources.GetString("dimensionMismatchNotEnoughRows"));
 
             int index = 0;
             foreach (DenseVector<double> row in derivatives.Rows)
@@ -184,11 +184,11 @@ namespace Extreme.Mathematics.Curves
             }
             catch (Extreme.Mathematics.LinearAlgebra.MatrixNotPositiveDefiniteException exception)
             {
-                throw new TotalLossOfPrecisionException(BF.O("leastSquaresRoundOff"), exception);
+                throw new TotalLossOfPrecisionException(Resources.GetString("leastSquaresRoundOff"), exception);
             }
             catch (MatrixSingularException exception)
             {
-                throw new TotalLossOfPrecisionException(BF.O("leastSquaresRoundOff"), exception);
+                throw new TotalLossOfPrecisionException(Resources.GetString("leastSquaresRoundOff"), exception);
             }
 
             return GetFunction(solution);
@@ -260,11 +260,11 @@ namespace Extreme.Mathematics.Curves
             }
             catch (Extreme.Mathematics.LinearAlgebra.MatrixNotPositiveDefiniteException exception)
             {
-                throw new TotalLossOfPrecisionException(BF.O("leastSquaresRoundOff"), exception);
+                throw new TotalLossOfPrecisionException(Resources.GetString("leastSquaresRoundOff"), exception);
             }
             catch (MatrixSingularException exception)
             {
-                throw new TotalLossOfPrecisionException(BF.O("leastSquaresRoundOff"), exception);
+                throw new TotalLossOfPrecisionException(Resources.GetString("leastSquaresRoundOff"), exception);
             }
 
             return GetFunction(solution);
@@ -349,11 +349,11 @@ namespace Extreme.Mathematics.Curves
             }
             catch (MatrixNotPositiveDefiniteException exception)
             {
-                throw new TotalLossOfPrecisionException(BF.O("leastSquaresRoundOff"), exception);
+                throw new TotalLossOfPrecisionException(Resources.GetString("leastSquaresRoundOff"), exception);
             }
             catch (MatrixSingularException exception)
             {
-                throw new TotalLossOfPrecisionException(BF.O("leastSquaresRoundOff"), exception);
+                throw new TotalLossOfPrecisionException(Resources.GetString("leastSquaresRoundOff"), exception);
             }
 
             return GetFunction(solution);

@@ -70,7 +70,7 @@ namespace Extreme.Mathematics.Curves
         {
             CF.O(values, "values");
             if (values.Length < Length)
-                throw new DimensionMismatchException(DimensionType.Length, "values", BF.O("dimensionMismatchNotEnoughElements"));
+                throw new DimensionMismatchException(DimensionType.Length, "values", Resources.GetString("dimensionMismatchNotEnoughElements"));
 
             for (int i = 0; i < Length; i++)
                 values[i] = functions[i](x);
@@ -90,7 +90,7 @@ namespace Extreme.Mathematics.Curves
             // The values vector may be longer than needed; only the first Length entries are
             // written.
             if (derivatives.Length < functions.Length)
-                throw new DimensionMismatchException(DimensionType.Length, "derivatives", BF.O("dimensionMismatchNotEnoughElements"));
+                throw new DimensionMismatchException(DimensionType.Length, "derivatives", Resources.GetString("dimensionMismatchNotEnoughElements"));
             // Without derivative functions, each basis function is differentiated numerically.
             if (!HasDerivatives)
             {

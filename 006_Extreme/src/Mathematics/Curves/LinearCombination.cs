@@ -181,7 +181,7 @@ namespace Extreme.Mathematics.Curves
             // Compared by reference: two separately built bases with the same functions are still
             // rejected.
             if (combination.Basis != basis)
-                throw new ArgumentException(BF.O("onlyAddSameBasis"));
+                throw new ArgumentException(Resources.GetString("onlyAddSameBasis"));
 
             // A factor of 1 skips the multiplication. Both branches change this instance in place.
             if (factor == 1.0)
@@ -232,7 +232,7 @@ namespace Extreme.Mathematics.Curves
             CF.O(combination2, "combination2");
 
             if (combination1.basis != combination2.basis)
-                throw new ArgumentException(BF.O("onlyAddSameBasis"));
+                throw new ArgumentException(Resources.GetString("onlyAddSameBasis"));
 
             LinearCombination result = (LinearCombination)combination1.Clone();
             result.Subtract(combination2);

@@ -25,7 +25,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
         /// </summary>
         /// 
         public ComponentReadOnlyException()
-            : base(ExtremeMath.GetLocaleValue("elementReadOnly")) {
+            : base(Resources.GetString("elementReadOnly")) {
         }
 
         /// <summary>

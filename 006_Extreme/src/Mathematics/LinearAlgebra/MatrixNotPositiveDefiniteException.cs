@@ -24,7 +24,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
         /// </summary>
         /// 
         public MatrixNotPositiveDefiniteException()
-            : base(ExtremeMath.GetLocaleValue("matrixNotPositiveDefinite")) {
+            : base(Resources.GetString("matrixNotPositiveDefinite")) {
         }
 
         /// <summary>

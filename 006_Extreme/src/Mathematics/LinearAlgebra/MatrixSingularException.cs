@@ -24,7 +24,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
         /// </summary>
         /// 
         public MatrixSingularException()
-            : base(ExtremeMath.GetLocaleValue("matrixSingular")) {
+            : base(Resources.GetString("matrixSingular")) {
         }
 
         /// <summary>

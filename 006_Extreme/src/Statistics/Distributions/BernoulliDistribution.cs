@@ -3,6 +3,7 @@ using Extreme.Mathematics;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents a Bernoulli random variable, which is one of two values, namely 1 and 0.
     /// </summary>

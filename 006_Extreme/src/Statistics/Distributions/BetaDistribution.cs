@@ -6,6 +6,7 @@ using Extreme.Mathematics.EquationSolvers;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents a generalized Beta distribution, in this implementation
     /// usually defined with endpoints at zero and one and two positive shape

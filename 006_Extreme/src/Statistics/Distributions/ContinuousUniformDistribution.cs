@@ -4,6 +4,7 @@ using Extreme.Mathematics;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents the continuous uniform distribution.
     /// </summary>

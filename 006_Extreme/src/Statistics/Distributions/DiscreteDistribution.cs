@@ -7,6 +7,7 @@ using System.Linq;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
 
     /// <summary>
     /// Represents a discrete distribution over a set of items.

@@ -4,6 +4,7 @@ using System.Diagnostics;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents an exponential distribution.
     /// </summary>

@@ -4,6 +4,7 @@ using Extreme.Mathematics.Calculus;
 
 namespace Extreme.Statistics.Distributions
 {
+	using Random = System.Random;
 	/// <summary>
     /// Represents a probability distribution to model probabilities of values
     /// of F-ratios.

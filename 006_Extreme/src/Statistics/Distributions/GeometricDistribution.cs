@@ -3,6 +3,7 @@ using Extreme.Mathematics;
 
 namespace Extreme.Statistics.Distributions
 {
+	using Random = System.Random;
 	/// <summary>
     /// Represents a probability distribution to model probabilities of values
     /// of a geometrically distributed random variable. The mass function is

@@ -5,6 +5,7 @@ using Extreme.Mathematics.Calculus;
 
 namespace Extreme.Statistics.Distributions
 {
+	using Random = System.Random;
 	/// <summary>
     /// Represents probability distributions to model probabilities of reaching
     /// a maximum or minimum value. 

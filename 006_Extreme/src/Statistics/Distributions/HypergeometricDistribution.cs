@@ -5,6 +5,8 @@ using Extreme.Mathematics.Random;
 using Extreme.DataAnalysis;
 
 namespace Extreme.Statistics.Distributions;
+using Random = System.Random;
+
 /// <summary>
 /// Represents a hypergeometric distribution.
 /// </summary>

@@ -8,6 +8,7 @@ using Extreme.Mathematics.Numerics;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents a logarithmic series distribution.
     /// </summary>

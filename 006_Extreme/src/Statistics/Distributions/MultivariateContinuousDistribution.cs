@@ -5,6 +5,7 @@ using Extreme.Statistics.Distributions;
 using Extreme.Mathematics.Numerics;
 
 namespace Extreme.Statistics.Distributions {
+    using Random = System.Random;
     /// <summary>
     /// Represents a multivariate continuous probability distribution.
     /// </summary>

@@ -10,6 +10,7 @@ using Extreme.Mathematics.Numerics;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents a multivariate normal distribution.
     /// </summary>

@@ -7,6 +7,7 @@ using Extreme.Mathematics.Numerics;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents a negative binomial distribution.
     /// </summary>

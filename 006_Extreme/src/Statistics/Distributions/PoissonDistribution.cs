@@ -3,6 +3,7 @@ using Extreme.Mathematics;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents a Poisson distribution.
     /// </summary>

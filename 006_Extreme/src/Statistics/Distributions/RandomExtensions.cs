@@ -6,6 +6,7 @@ using Extreme.DataAnalysis;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Extension methods on the <see cref="Random"/> class.
     /// </summary>
@@ -299,7 +300,7 @@ namespace Extreme.Statistics.Distributions
             // length - 1.
             if (startIndex + length > samples.Length)
             {
-                throw new ArgumentException(BF.O("cpyNoSpace"));
+                throw new ArgumentException(Resources.GetString("cpyNoSpace"));
             }
 
             #endregion // Preconditions
@@ -351,7 +352,7 @@ namespace Extreme.Statistics.Distributions
 
             if (startIndex + length > samples.Length)
             {
-                throw new ArgumentException(BF.O("cpyNoSpace"));
+                throw new ArgumentException(Resources.GetString("cpyNoSpace"));
             }
 
             #endregion // Preconditions
@@ -473,7 +474,7 @@ namespace Extreme.Statistics.Distributions
 
             if (startIndex + length > samples.Length)
             {
-                throw new ArgumentException(BF.O("cpyNoSpace"));
+                throw new ArgumentException(Resources.GetString("cpyNoSpace"));
             }
 
             #endregion // Preconditions
@@ -518,7 +519,7 @@ namespace Extreme.Statistics.Distributions
 
             if (startIndex + length > samples.Length)
             {
-                throw new ArgumentException(BF.O("cpyNoSpace"));
+                throw new ArgumentException(Resources.GetString("cpyNoSpace"));
             }
 
             #endregion // Preconditions

@@ -2,6 +2,7 @@ using System;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents a Rayleigh distribution.
     /// </summary>

@@ -4,6 +4,7 @@ using Extreme;
 using Extreme.Mathematics;
 
 namespace Extreme.Statistics.Distributions {
+  using Random = System.Random;
   /// <summary>
   /// Represents a transformed beta distribution with parameter space
   /// α, β, γ &gt; 0 and support on the non-negative real numbers.

@@ -4,6 +4,7 @@ using Extreme;
 using Extreme.Mathematics;
 
 namespace Extreme.Statistics.Distributions {
+  using Random = System.Random;
   /// <summary>
   /// Represents the truncation of a continuous distribution.
   /// </summary>

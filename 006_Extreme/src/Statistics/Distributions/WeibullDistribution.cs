@@ -4,6 +4,7 @@ using Extreme.Mathematics;
 using Extreme.Mathematics.EquationSolvers;
 
 namespace Extreme.Statistics.Distributions {
+  using Random = System.Random;
   /// <summary>
   /// Represents a Weibull distribution.
   /// </summary>

@@ -13,6 +13,7 @@ using Extreme.Mathematics.LinearAlgebra;
 
 namespace Extreme.Statistics.Multivariate
 {
+    using Random = System.Random;
     public class KMeansClusterAnalysis : ClusteringModel
     {
         /// <summary>

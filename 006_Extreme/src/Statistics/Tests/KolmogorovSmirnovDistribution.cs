@@ -6,6 +6,7 @@ using Extreme.Statistics.Distributions;
 
 namespace Extreme.Statistics.Tests
 {
+  using Random = System.Random;
   internal class KolmogorovSmirnovDistribution : ContinuousDistribution
   {
     double sampleSize;

@@ -55,7 +55,7 @@ namespace Extreme.Mathematics.Generic
     internal static void ThrowNotSupported(Type type)
     {
       string message = string.Format(
-        Errors.GetString("genericNotSupported"),
+        Resources.GetString("genericNotSupported"),
         type.Name);
       throw new GenericArithmeticException(message);
     }
@@ -63,7 +63,7 @@ namespace Extreme.Mathematics.Generic
     internal static void ThrowNotSupportedForGroup(Type type)
     {
       string message = string.Format(
-        Errors.GetString("genericNotSupported"),
+        Resources.GetString("genericNotSupported"),
         type.Name);
       throw new GenericArithmeticException(message);
     }
@@ -71,7 +71,7 @@ namespace Extreme.Mathematics.Generic
     internal static void ThrowNotSupportedForRing(Type type)
     {
       string message = string.Format(
-        Errors.GetString("genericNotSupported"),
+        Resources.GetString("genericNotSupported"),
         type.Name);
       throw new GenericArithmeticException(message);
     }
@@ -79,7 +79,7 @@ namespace Extreme.Mathematics.Generic
     internal static void ThrowNotSupportedForField(Type type)
     {
       string message = string.Format(
-        Errors.GetString("genericNotSupported"),
+        Resources.GetString("genericNotSupported"),
         type.Name);
       throw new GenericArithmeticException(message);
     }
@@ -87,7 +87,7 @@ namespace Extreme.Mathematics.Generic
     internal static void ThrowNotSupportedForReal(Type type)
     {
       string message = string.Format(
-        Errors.GetString("genericNotSupported"),
+        Resources.GetString("genericNotSupported"),
         type.Name);
       throw new GenericArithmeticException(message);
     }

@@ -1336,9 +1336,9 @@ namespace Extreme.Mathematics.LinearAlgebra
             operation &= TransposeOperation.Transpose;
 
             if (RowCount > destination.RowCount)
-                throw new DimensionMismatchException(DimensionType.Row, "destination", ExceptionStrings.GetString("dimensionMismatchNotEnoughRows"));
+                throw new DimensionMismatchException(DimensionType.Row, "destination", Resources.GetString("dimensionMismatchNotEnoughRows"));
             if (ColumnCount > destination.ColumnCount)
-                throw new DimensionMismatchException(DimensionType.Column, "destination", ExceptionStrings.GetString("dimensionMismatchNotEnoughColumns"));
+                throw new DimensionMismatchException(DimensionType.Column, "destination", Resources.GetString("dimensionMismatchNotEnoughColumns"));
 
             // Only the band diagonals are copied; destination elements outside the band keep their
             // previous values.
@@ -1502,7 +1502,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
                     // The triangular band solver needs at least as many rows as columns.
                     if (RowCount < ColumnCount)
-                        throw new DimensionMismatchException(ExceptionStrings.GetString("matrixNotSquareInstance"));
+                        throw new DimensionMismatchException(Resources.GetString("matrixNotSquareInstance"));
                     // A zero on the diagonal makes the triangular system singular; the check
                     // happens before the result is modified.
                     if (Operations<T>.IsZero(Vector.AbsoluteMin(GetDiagonal())))

@@ -301,7 +301,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             if (BaseMatrix.RowCount != BaseMatrix.ColumnCount)
             {
-                throw new DimensionMismatchException(HC.O("matrixNotSquare"));
+                throw new DimensionMismatchException(Resources.GetString("matrixNotSquare"));
             }
 
             // The factors are written back so that mx holds LU before the inversion overwrites it,

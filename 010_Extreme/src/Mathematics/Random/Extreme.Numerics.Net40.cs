@@ -72,7 +72,7 @@ namespace Extreme.Mathematics.Random {
             if
              (startIndex + length > samples.Count) {
                 throw new
-                 ArgumentException(HC.O("cpyNoSpace"));
+                 ArgumentException(Resources.GetString("cpyNoSpace"));
             }
             // One lock is held for the whole range, so the samples written by a single call come
             // from one consecutive run of the generator.
@@ -99,7 +99,7 @@ namespace Extreme.Mathematics.Random {
             if
              (startIndex + length > samples.Count) {
                 throw new
-                 ArgumentException(HC.O("cpyNoSpace"));
+                 ArgumentException(Resources.GetString("cpyNoSpace"));
             }
             lock (
              baseRandom) {

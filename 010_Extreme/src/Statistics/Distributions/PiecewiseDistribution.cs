@@ -4,6 +4,7 @@ using Extreme.Mathematics.Curves;
 
 namespace Extreme.Statistics.Distributions
 {
+    using Random = System.Random;
     /// <summary>
     /// Represents a general piecewise-defined probability distribution.
     /// </summary>

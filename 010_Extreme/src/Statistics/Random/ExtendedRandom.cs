@@ -131,7 +131,7 @@ namespace Extreme.Statistics.Random {
         throw new ArgumentOutOfRangeException("length");
       // startIndex + length can overflow for very large arguments.
       if (startIndex + length > samples.Length)
-        throw new ArgumentException(Messages.Get("cpyNoSpace"));
+        throw new ArgumentException(Resources.GetString("cpyNoSpace"));
 
       // A null distribution falls back to uniform values from NextDouble.
       if (object.ReferenceEquals(distribution, null)) {
@@ -167,7 +167,7 @@ namespace Extreme.Statistics.Random {
       if (length < 0)
         throw new ArgumentOutOfRangeException("length");
       if (startIndex + length > samples.Length)
-        throw new ArgumentException(Messages.Get("cpyNoSpace"));
+        throw new ArgumentException(Resources.GetString("cpyNoSpace"));
 
       for (int i = 0; i < length; i++)
         samples[startIndex + i] = Next();
@@ -218,7 +218,7 @@ namespace Extreme.Statistics.Random {
       if (length < 0)
         throw new ArgumentOutOfRangeException("length");
       if (startIndex + length > samples.Length)
-        throw new ArgumentException(Messages.Get("cpyNoSpace"));
+        throw new ArgumentException(Resources.GetString("cpyNoSpace"));
 
       // A null distribution falls back to Next().
       if (object.ReferenceEquals(distribution, null)) {

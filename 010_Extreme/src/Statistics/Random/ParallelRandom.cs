@@ -137,7 +137,7 @@ namespace Extreme.Statistics.Random {
       Helpers.CheckArgument(length, 0, "length");
       // The range check runs before the lock is taken, so bad arguments throw without blocking.
       if (startIndex + length > samples.Length)
-        throw new ArgumentException(Messages.Get("cpyNoSpace"));
+        throw new ArgumentException(Resources.GetString("cpyNoSpace"));
 
       bool acquired = false;
       ExtendedRandom local = random;
@@ -197,7 +197,7 @@ namespace Extreme.Statistics.Random {
       if (length < 0)
         throw new ArgumentOutOfRangeException("length");
       if (startIndex + length > samples.Length)
-        throw new ArgumentException(Messages.Get("cpyNoSpace"));
+        throw new ArgumentException(Resources.GetString("cpyNoSpace"));
 
       bool acquired = false;
       ExtendedRandom local = random;

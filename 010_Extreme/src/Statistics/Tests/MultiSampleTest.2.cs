@@ -39,7 +39,7 @@ namespace Extreme.Statistics.Tests {
                 // and leaves the collection unchanged.
                 foreach (Variable variable in samples) {
                     if (!(variable is NumericalVariable)) {
-                        throw new ArgumentException(CFB.O("testNotNumerical"));
+                        throw new ArgumentException(Resources.GetString("testNotNumerical"));
                     }
                 }
                 this.samples.AddRange(samples);

@@ -159,10 +159,10 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         throw new ArgumentOutOfRangeException("startColumn");
 
       if (startRow + dimension > matrix.RowCount)
-        throw new ArgumentException(CFB.O("dimensionMismatchNotEnoughRows"));
+        throw new ArgumentException(Resources.GetString("dimensionMismatchNotEnoughRows"));
 
       if (startColumn + dimension > matrix.ColumnCount)
-        throw new ArgumentException(CFB.O("dimensionMismatchNotEnoughColumns"));
+        throw new ArgumentException(Resources.GetString("dimensionMismatchNotEnoughColumns"));
 
       SymmetricMatrix<T> result;
       if (matrix.ElementOrder == MatrixElementOrder.ColumnMajor)
@@ -215,10 +215,10 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         throw new ArgumentOutOfRangeException("startColumn");
 
       if (startRow + dimension > matrix.RowCount)
-        throw new ArgumentException(CFB.O("dimensionMismatchNotEnoughRows"));
+        throw new ArgumentException(Resources.GetString("dimensionMismatchNotEnoughRows"));
 
       if (startColumn + dimension > matrix.ColumnCount)
-        throw new ArgumentException(CFB.O("dimensionMismatchNotEnoughColumns"));
+        throw new ArgumentException(Resources.GetString("dimensionMismatchNotEnoughColumns"));
 
       SymmetricMatrix<T> result = Matrix<T>.CreateSymmetric(dimension);
       if (triangleMode == MatrixTriangle.Upper)

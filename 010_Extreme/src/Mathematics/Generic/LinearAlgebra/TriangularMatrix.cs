@@ -1165,9 +1165,9 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             // The solve needs the square block on the diagonal to cover every unknown, so these
             // non-square shapes are rejected.
             if (RowCount < ColumnCount && this.IsUpperTriangular)
-                throw new DimensionMismatchException(ResourceStrings.Get("matrixNotSquareInstance"));
+                throw new DimensionMismatchException(ResourceStrings.GetString("matrixNotSquareInstance"));
             if (ColumnCount < RowCount && this.IsLowerTriangular)
-                throw new DimensionMismatchException(ResourceStrings.Get("matrixNotSquareInstance"));
+                throw new DimensionMismatchException(ResourceStrings.GetString("matrixNotSquareInstance"));
             // The solve divides by the diagonal, so a zero on the diagonal is reported here
             // instead of producing infinities.
             if (this.IsSingular())
@@ -1222,9 +1222,9 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             if (ColumnCount != rightHandSide.RowCount)
                 throw new DimensionMismatchException(DimensionType.Length, "rightHandSide", DimensionType.Column);
             if (RowCount < ColumnCount && this.IsUpperTriangular)
-                throw new DimensionMismatchException(ResourceStrings.Get("matrixNotSquareInstance"));
+                throw new DimensionMismatchException(ResourceStrings.GetString("matrixNotSquareInstance"));
             if (ColumnCount < RowCount && this.IsLowerTriangular)
-                throw new DimensionMismatchException(ResourceStrings.Get("matrixNotSquareInstance"));
+                throw new DimensionMismatchException(ResourceStrings.GetString("matrixNotSquareInstance"));
             if (this.IsSingular())
                 throw new MatrixSingularException();
 

@@ -3,6 +3,7 @@ using System.Text;
 
 namespace Extreme.Mathematics.Optimization.Genetic
 {
+    using Random = System.Random;
     /// <summary>
     /// Provides a specialization of the <see cref="GeneticOperations{T}"/> abstract class
     /// for 1-dimensional arrays of objects.

@@ -2,6 +2,7 @@ using System;
 
 namespace Extreme.Mathematics.Optimization.Genetic
 {
+    using Random = System.Random;
     /// <summary>
     /// Provides a specialization of the <see cref="GeneticOperations{T}"/> abstract class
     /// for constant values.

@@ -2,6 +2,7 @@ using System;
 
 namespace Extreme.Mathematics.Optimization.Genetic
 {
+    using Random = System.Random;
     /// <summary>
     /// Provides an abstract base class for generic genetic operations
     /// for arbitrary values of type <typeparamref name="T"/>.

@@ -2,6 +2,7 @@ using System;
 
 namespace Extreme.Mathematics.Optimization.Genetic
 {
+    using Random = System.Random;
     /// <summary>
     /// Provides a specialization of the <see cref="GeneticOperations{T}"/> abstract class
     /// or values of type <see cref="Int32"/>.

@@ -88,7 +88,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             }
             if (info != 0)
             {
-                ManagedLapack.ReportInvalidArgument(ResourceStrings.Get(358), info);
+                ManagedLapack.ReportInvalidArgument(A.AF.O(358), info);
                 return;
             }
 
@@ -456,7 +456,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             }
             if (info != 0)
             {
-                ManagedLapack.ReportInvalidArgument(ResourceStrings.Get(371), info);
+                ManagedLapack.ReportInvalidArgument(A.AF.O(371), info);
                 return;
             }
 
@@ -824,7 +824,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             {
                 // The name is a resource prefix followed by the element type, so each T gets a
                 // distinct name.
-                return ResourceStrings.Get(384) + typeof(T).ToString();
+                return A.AF.O(384) + typeof(T).ToString();
             }
         }
 

@@ -609,7 +609,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             }
             if (info != 0)
             {
-                ManagedLapack.Xerbla(ResourceStrings.Get(491), info);
+                ManagedLapack.Xerbla(A.AF.O(491), info);
                 return;
             }
 

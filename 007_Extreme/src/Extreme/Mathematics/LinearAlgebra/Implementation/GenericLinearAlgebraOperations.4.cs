@@ -3,7 +3,7 @@ using Extreme.Collections;
 
 namespace Extreme.Mathematics.LinearAlgebra.Implementation
 {
-    public class GenericLinearAlgebraOperations<T> : LinearAlgebraOperations<T>
+    public partial class GenericLinearAlgebraOperations<T> : LinearAlgebraOperations<T>
     {
         /// <summary>
         /// Updates a complex Hermitian matrix <c>C</c> by 

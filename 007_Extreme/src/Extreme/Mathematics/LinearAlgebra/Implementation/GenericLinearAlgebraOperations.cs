@@ -2,7 +2,7 @@ using Extreme.Collections;
 
 namespace Extreme.Mathematics.LinearAlgebra.Implementation
 {
-    public class GenericLinearAlgebraOperations<T> : LinearAlgebraOperations<T>
+    public partial class GenericLinearAlgebraOperations<T> : LinearAlgebraOperations<T>
     {
         #region Blas Level 1 operations
 
