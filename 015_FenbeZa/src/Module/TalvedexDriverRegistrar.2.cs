@@ -9,10 +9,10 @@ using FenbeZa.Mvvm.ViewExecutors.FocalPower;
 using FenbeZa.Mvvm.ViewModels.FocalPower;
 using ZalvaNex.Device;
 using ZalvaNex.Utils;
-using GeneralModuleCore.Bindings;
 using GeneralModuleUi.Device;
 using GeneralModuleUi.Module;
 using GeneralModuleUi.Redux;
+using LorsaLix;
 using LorsaLix.Dtos;
 using CylaTo.Module;
 using Unity;
@@ -25,12 +25,13 @@ namespace FenbeZa.Module;
 /// carry the same string and should change together.
 /// </summary>
 [Export(typeof(IModuleRegistrar))]
-[ExportMetadata("Id", "Talvedex-Driver")]
+// The host finds a module's services by the electronic type string it gives discovered drivers of this kind.
+[ExportMetadata("Id", LorsaLixConstants.Electronics.GardasoftDriver)]
 [ExportMetadata("Version", 1)]
 public class TalvedexDriverRegistrar : AbstractModuleRegistrar
 {
   protected override Assembly AssemblyRegistrar => Assembly.GetExecutingAssembly();
-  public override string Id => "Talvedex-Driver";
+  public override string Id => LorsaLixConstants.Electronics.GardasoftDriver;
 
 
   /// <summary>

@@ -1,6 +1,6 @@
 using System.Collections.Immutable;
 using System.Text;
-using GeneralLensesModule.Dtos;
+using FenbeZa.Dto;
 using GeneralLensesModule.Services;
 using GeneralModuleUi;
 

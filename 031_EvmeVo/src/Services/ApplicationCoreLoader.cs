@@ -107,17 +107,17 @@ namespace EvmeVo.Services
                 new PortfolioConfigurationSystemsDto(ImmutableList.Create<long>(1, 3), ImmutableList<long>.Empty));
             productConfigurationCollection.Add(new ProductType("XPR-9-2P (XPR-Driver)"),
                 new PortfolioConfigurationSystemsDto(ImmutableList.Create<long>(1, 3), ImmutableList<long>.Empty));
-            productConfigurationCollection.Add(new ProductType("EL-10-30 (Gardasoft)"),
+            productConfigurationCollection.Add(new ProductType("EL-10-30 (Talvedex)"),
                 new PortfolioConfigurationSystemsDto(ImmutableList.Create<long>(3, 4), ImmutableList<long>.Empty));
-            productConfigurationCollection.Add(new ProductType("EL-10-30-C (Gardasoft)"),
+            productConfigurationCollection.Add(new ProductType("EL-10-30-C (Talvedex)"),
                 new PortfolioConfigurationSystemsDto(ImmutableList.Create<long>(3, 4), ImmutableList<long>.Empty));
-            productConfigurationCollection.Add(new ProductType("EL-10-30-TC (Gardasoft)"),
+            productConfigurationCollection.Add(new ProductType("EL-10-30-TC (Talvedex)"),
                 new PortfolioConfigurationSystemsDto(ImmutableList.Create<long>(3, 4), ImmutableList<long>.Empty));
-            productConfigurationCollection.Add(new ProductType("EL-16-40-TC (Gardasoft)"),
+            productConfigurationCollection.Add(new ProductType("EL-16-40-TC (Talvedex)"),
                 new PortfolioConfigurationSystemsDto(ImmutableList.Create<long>(3, 4), ImmutableList<long>.Empty));
-            productConfigurationCollection.Add(new ProductType("EL-16-40-OF (Gardasoft)"),
+            productConfigurationCollection.Add(new ProductType("EL-16-40-OF (Talvedex)"),
                 new PortfolioConfigurationSystemsDto(ImmutableList.Create<long>(3, 4), ImmutableList<long>.Empty));
-            productConfigurationCollection.Add(new ProductType("Unknown lens (Gardasoft)"),
+            productConfigurationCollection.Add(new ProductType("Unknown lens (Talvedex)"),
                 new PortfolioConfigurationSystemsDto(ImmutableList.Create<long>(3, 4), ImmutableList<long>.Empty));
             productConfigurationCollection.Add(new ProductType("EL-10-30-C (ICC-4c)"),
                 new PortfolioConfigurationSystemsDto(ImmutableList.Create<long>(1, 2, 6, 5, 13), ImmutableList<long>.Empty));

@@ -5,12 +5,13 @@ using System.Windows;
 using FenbeZa.Holders;
 using FenbeZa.Mvvm.Models;
 using FenbeZa.Resources;
+using Localization = FenbeZa.Resources.Localization;
 using FenbeZa.Services;
 using ZalvaNex.Device;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using GeneralModuleUi.Mvvm.Platform;
-using Unity.Attributes;
+using Unity;
 
 namespace FenbeZa.Mvvm.ViewExecutors
 {

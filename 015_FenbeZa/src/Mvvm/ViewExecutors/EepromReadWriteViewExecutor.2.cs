@@ -14,7 +14,7 @@ namespace FenbeZa.Mvvm.ViewExecutors;
 /// import and export use menu ids 1 and 2.
 /// </summary>
 public class EepromReadWriteViewExecutor 
-    : AbstractLensWithTemperatureSeriesReadWriteViewExecutor<EepromReadWriteModel, ITalvedexImportExportManager>, IEepromReadWriteViewExecutor {
+    : AbstractLensWithTemperatureSeriesReadWriteViewExecutor<EepromReadWriteModel, IImportExportManager>, IEepromReadWriteViewExecutor {
 
     [Dependency]
     public ITalvedexDriverDeviceControllerHolder ProductControllersHolder { private get; set; }

@@ -67,7 +67,7 @@ namespace GeneralLensesModule.Mvvm.ViewExecutors
 
       // The CRC is checked before the data replaces the model. The visible page is rebuilt after
       // the dispatch because it is cut from the new Model.EepromData.
-      ValidateEepromCrc(eepromData.ToList());
+      ValidateEepromCrc(EepromDataRowsToBytes(eepromData.ToList()));
 
       DispatchChangeEepromDataAction(eepromData.ToList());
 
@@ -138,7 +138,7 @@ namespace GeneralLensesModule.Mvvm.ViewExecutors
     protected override void UpdateEepromCrc(IEepromStructure eepromStructure)
     { }
 
-    public override bool IsEepromCrcValid(List<GeneralModuleUi.Dto.EepromDataRow> eepromData)
+    public override bool IsEepromCrcValid(IList<byte> eepromData)
     {
       return true;
     }

@@ -7,7 +7,7 @@ using FenbeZa.Holders;
 using FenbeZa.Mvvm.Models.FocalPower;
 using ZalvaNex.Device;
 using GeneralModuleUi.Mvvm.Module;
-using Unity.Attributes;
+using Unity;
 
 namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
 {

@@ -14,7 +14,7 @@ using FenbeZa.Resources;
 using LorsaLix.Dtos;
 using System.Collections.Immutable;
 using GeneralModuleCore.Dtos;
-using Unity.Attributes;
+using Unity;
 
 namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
 {

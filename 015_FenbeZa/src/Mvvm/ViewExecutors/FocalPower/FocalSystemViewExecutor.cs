@@ -43,7 +43,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
             };
             // The first entry, continuous mode, is selected at start.
             Model = new FocalSystemModel(actionButtonContextMenuItem, focalSystemViewModes.ToImmutableList(),
-                focalSystemViewModes[0]);
+                focalSystemViewModes[0], false, false);
         }
 
         public override void ExecuteMenuItem(int actionItemId)

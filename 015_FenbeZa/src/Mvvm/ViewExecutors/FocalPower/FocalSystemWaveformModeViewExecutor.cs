@@ -11,7 +11,7 @@ using System.Collections.Immutable;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Unity.Attributes;
+using Unity;
 using Waveform = FenbeZa.Services.WaveformTriggerPair;
 
 namespace FenbeZa.Mvvm.ViewExecutors.FocalPower

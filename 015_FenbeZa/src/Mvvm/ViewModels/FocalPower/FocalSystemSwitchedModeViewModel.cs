@@ -7,9 +7,7 @@ using FenbeZa.Resources;
 using GeneralModuleUi;
 using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
-using GeneralModuleUi.ValidationRule;
 using LorsaLix;
-using LorsaLix.Module;
 using Prism.Commands;
 
 namespace FenbeZa.Mvvm.ViewModels.FocalPower;

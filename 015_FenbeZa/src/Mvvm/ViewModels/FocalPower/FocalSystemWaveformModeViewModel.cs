@@ -13,7 +13,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows.Input;
 using Prism.Commands;
-using Unity.Attributes;
+using Unity;
 
 
 namespace FenbeZa.Mvvm.ViewModels.FocalPower
@@ -376,10 +376,10 @@ namespace FenbeZa.Mvvm.ViewModels.FocalPower
             // The continuous-mode view model is post-constructed first so that its model exists
             // before it is shared here. The base post-constructor runs last, after the shared
             // model is in place.
-            ViewExecutorPlatform.MvvmModel.ContinuousModeModel = ContinuousModeViewModel.ViewExecutorPlatform.MvvmModel;
+            ViewExecutorModule.Model.ContinuousModeModel = ContinuousModeViewModel.ViewExecutorModule.Model;
             // The embedded continuous-mode model always runs in real time, whatever this screen's
             // IsRealTime is set to.
-            ViewExecutorPlatform.MvvmModel.ContinuousModeModel.IsRealTime = true;
+            ViewExecutorModule.Model.ContinuousModeModel.IsRealTime = true;
             base.PostConstructor();
         }
 
@@ -538,8 +538,8 @@ namespace FenbeZa.Mvvm.ViewModels.FocalPower
                 (int) _numberOfStaircaseSteps.Value);
         }
 
-        protected override IList<(Func<FocalSystemWaveformModeViewModel, IWidgetViewModel> viewModelFunc,
-                Func<FocalSystemWaveformModeModel, AbstractWidgetModel> modelFunc)>
+        protected override IList<(Func<FocalSystemWaveformModeViewModel, IWidgetViewModel>,
+                Func<FocalSystemWaveformModeModel, AbstractWidgetModel>)>
             ViewModelsFunctionEventList =>
             new List<(Func<FocalSystemWaveformModeViewModel, IWidgetViewModel>, Func<FocalSystemWaveformModeModel,
                     AbstractWidgetModel>)>
