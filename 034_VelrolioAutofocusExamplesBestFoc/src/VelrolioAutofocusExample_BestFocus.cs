@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using OpenCvSharp.CPlusPlus;
+using OpenCvSharp;
 using ICC4cPwmSdk.Device;
 using PelmeTia;
 

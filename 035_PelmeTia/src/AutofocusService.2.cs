@@ -25,7 +25,7 @@ public interface IAutofocusService
     /// Sharpness score taken from the image's frequency content; higher means sharper.
     /// </summary>
     double Fourier(Mat image);
-    float BestFocus(List<(double diopter, Mat image)> imagesWithDiopters);
+    float BestFocus(List<(double Diopter, Mat Image)> imagesWithDiopters);
     /// <summary>
     /// Sweep variant that drives the lens controller and camera directly, limiting capture to the
     /// focus region given by focusPointX, focusPointY, width and height.

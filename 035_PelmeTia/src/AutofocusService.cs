@@ -1,6 +1,5 @@
 using ICC4cPwmSdk.Device;
 using ICC4cPwmSdk.Dtos;
-using ICC4cPwmSdk.Exceptions;
 using GenICamModuleSdk.Device;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra;
@@ -65,7 +64,7 @@ namespace PelmeTia
                 // 5000 if reading it had not yet happened.
                 SetCameraToLiveStream(camera, (float)exposureTime);
                 camera.RegisterNewBufferEvent();
-				controller.SetInputSignalSignalGeneratorRunning(EChannel.EChannelB, false);
+				controller.SetInputSignalSignalGeneratorRunning(EChannel.Channel1, false);
 				throw e;
             }
         }
@@ -127,23 +126,23 @@ namespace PelmeTia
 
             float amplitude = (float)(signalEnd - signalStart) / 2;
 
-            controller.SetInputSignalSignalGeneratorShape(EChannel.EChannelB, ESignalGeneratorShape.EStairUpDownTrigger);
+            controller.SetInputSignalSignalGeneratorShape(EChannel.Channel1, EInputSignalSignalGeneratorShape.EStairUpDownTrigger);
             // One generator period covers the whole stair, which is noSteps frames of
             // frameDuration each.
-            controller.SetInputSignalSignalGeneratorFrequency(EChannel.EChannelB, 1.0f / (float)focalTime);
-            controller.SetInputSignalSignalGeneratorAmplitude(EChannel.EChannelB, amplitude);
-            controller.SetInputSignalSignalGeneratorOffset(EChannel.EChannelB, amplitude + (float)signalStart);
-            controller.SetInputSignalSignalGeneratorStairNumber(EChannel.EChannelB, noSteps);
-            controller.SetInputSignalSignalGeneratorTriggerTimeShift(EChannel.EChannelB, coarseSweepTriggerTimeShift);
+            controller.SetInputSignalSignalGeneratorFrequency(EChannel.Channel1, 1.0f / (float)focalTime);
+            controller.SetInputSignalSignalGeneratorAmplitude(EChannel.Channel1, amplitude);
+            controller.SetInputSignalSignalGeneratorOffset(EChannel.Channel1, amplitude + (float)signalStart);
+            controller.SetInputSignalSignalGeneratorStairNumber(EChannel.Channel1, noSteps);
+            controller.SetInputSignalSignalGeneratorTriggerTimeShift(EChannel.Channel1, coarseSweepTriggerTimeShift);
 
             // The settle time is used only if it is positive and below 24 % of the stair period in
-            // ms. Otherwise it is set to that 24 %.
+            // ms. Otherwise it is set to that 24 %. 24847 is channel 1's register (channel 0's 24591 + 256).
             if (lensSettleTime > 0 && lensSettleTime < (0.24 * focalTime * 1000))
             {
-                controller.SetValue(24591, lensSettleTime);
+                controller.SetValue(24847, lensSettleTime);
             } else
             {
-                controller.SetValue(24591, 0.24 * focalTime * 1000);
+                controller.SetValue(24847, 0.24 * focalTime * 1000);
             }
             
             return (noSteps, focalTime);
@@ -220,8 +219,8 @@ namespace PelmeTia
 			List<double> valueCont = GetTriggerStamps(coarseSweepStart, coarseSweepEnd, lensSettleTime, coarseSweepTriggerTimeShift,
                 20000, timeRamp, frameCount);
 
-            controller.SetInputSignalSignalGeneratorRunning(EChannel.EChannelB, true);
-            controller.SetInputSignalStageSystem(EChannel.EChannelB, EInputSignalStageSystem.EFocalPowerControl);
+            controller.SetInputSignalSignalGeneratorRunning(EChannel.Channel1, true);
+            controller.SetInputSignalStageSystem(EChannel.Channel1, EInputSignalStageSystem.EFocalPowerControl);
 
 			// Capture stops at the first null frame, so fewer than frameCount images can come
 			// back. A mismatch with the predicted values is only logged.
@@ -359,14 +358,15 @@ namespace PelmeTia
 
             double amplitude = (signalEnd - signalStart) / 2;
 
-            controller.SetValue(24578, 5);
-            controller.SetValue(24579, (float)(1.0 / focalTime));
-            controller.SetValue(24580, (float)amplitude);
-            controller.SetValue(24581, (float)(amplitude + signalStart));
-            controller.SetValue(24587, noSteps);
+            // Channel 1's generator registers: channel 0's 24578-24581 and 24587, + 256.
+            controller.SetValue(24834, 5);
+            controller.SetValue(24835, (float)(1.0 / focalTime));
+            controller.SetValue(24836, (float)amplitude);
+            controller.SetValue(24837, (float)(amplitude + signalStart));
+            controller.SetValue(24843, noSteps);
             // In this sweep, the trigger shift is the lens settle time, not the coarse-sweep
             // shift.
-            controller.SetInputSignalSignalGeneratorTriggerTimeShift(EChannel.EChannelB, lensSettleTime);
+            controller.SetInputSignalSignalGeneratorTriggerTimeShift(EChannel.Channel1, lensSettleTime);
 
             var diopterInputs = new List<double>();
             List<Mat> finalImages = new List<Mat>();
@@ -375,8 +375,8 @@ namespace PelmeTia
             // Frame k is labelled signalStart + k · step, which assumes exactly one frame per
             // stair in order.
             double value2 = signalStart;
-            controller.SetInputSignalSignalGeneratorRunning(EChannel.EChannelB, true);
-            controller.SetInputSignalStageSystem(EChannel.EChannelB, EInputSignalStageSystem.EFocalPowerControl);
+            controller.SetInputSignalSignalGeneratorRunning(EChannel.Channel1, true);
+            controller.SetInputSignalStageSystem(EChannel.Channel1, EInputSignalStageSystem.EFocalPowerControl);
 
 			while (finalImages.Count != noSteps)
             {
@@ -453,14 +453,14 @@ namespace PelmeTia
 
             // The stage is switched to direct control before the static value is written.
             // isCurrent chooses whether the value is sent as a current or as a focal power.
-            controller.SetInputSignalStageSystem(EChannel.EChannelB, EInputSignalStageSystem.EDirectControl);
+            controller.SetInputSignalStageSystem(EChannel.Channel1, EInputSignalStageSystem.EDirectControl);
 			if (isCurrent)
             {
-                controller.SetInputSignalStaticInputCurrent(EChannel.EChannelB, (float) value2);
+                controller.SetInputSignalStaticInputCurrent(EChannel.Channel1, (float) value2);
             }
             else
             {
-                controller.SetInputSignalStaticInputFocalPower(EChannel.EChannelB, (float)value2);
+                controller.SetInputSignalStaticInputFocalPower(EChannel.Channel1, (float)value2);
             }
             return (
                 value2,

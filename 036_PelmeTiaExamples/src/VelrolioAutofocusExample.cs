@@ -1,6 +1,6 @@
 using ICC4cPwmSdk.Device;
 using ICC4cPwmSdk.Device.InputStage;
-using OpenCvSharp.CPlusPlus;
+using OpenCvSharp;
 using PelmeTia;
 using System;
 
@@ -23,7 +23,7 @@ namespace PelmeTiaExamples
             // Initialize ICC4C driver.
             var controller = new Ecc1cSdkDeviceController();
 
-            // Connect to Velrolio lens using ICC4C driver with COM port 8.
+            // Connect to Velrolio lens using ICC4C driver, waiting up to 8 s for it on the serial ports.
             controller.Connect(8);
 
             // Get the connected device type.
@@ -37,14 +37,15 @@ namespace PelmeTiaExamples
             //  - Minimum and maximum values for the focal power range.
             //  - A method to change the focal power.
             //  - A method to obtain an image to analyze the focus.
+            //  - The lens settle time (ms) and the coarse and fine sweep steps (dpt).
             var image = autofocusApi.Autofocus(
-                minFocalPower: -2,
-                maxFocalPower: 2,
-                setFocalPowerCallback: (diopter) => controller.InputStage.StaticValue.SetDiopter(diopter),
-                grabImageCallback: () => GetImage(camera),
-                numberOfSteps: 5, // optional
-                derivativeThreshold: 0.1f, // optional
-                energyThreshold: 0.02f); // optional
+                diopterStart: -2,
+                diopterEnd: 2,
+                setDiopter: (diopter) => controller.InputStage.StaticValue.SetDiopter(diopter),
+                getImage: () => GetImage(camera),
+                lensSettleTime: 0,
+                coarseSweepDelta: 0.25f,
+                fineSweepDelta: 0.05f);
             // The lens is read back rather than taken from the Autofocus result, so the printed
             // value is whatever diopter the sweep left the lens at.
             float bestFocalPower = controller.InputStage.StaticValue.GetDiopter();

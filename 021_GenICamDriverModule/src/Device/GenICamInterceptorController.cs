@@ -507,15 +507,15 @@ namespace GenICamDriverModule.Device
         }
 
         /// <summary>
-        /// Parameter names are free strings passed straight through; the value is always an int, so
-        /// parameters that need other types cannot use this path.
+        /// Parameter names are free strings passed straight through; the value written is always an
+        /// int, while the value read back is a double (e.g. a frame rate).
         /// </summary>
         public void SetCameraParameter(string parameter, int value)
         {
             _sourceController.SetCameraParameter(parameter, value);
         }
 
-        public int GetCameraParameter(string parameterName)
+        public double GetCameraParameter(string parameterName)
         {
             return _sourceController.GetCameraParameter(parameterName);
         }

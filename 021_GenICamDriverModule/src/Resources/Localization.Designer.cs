@@ -534,6 +534,78 @@ namespace GenICamDriverModule.Resources {
         }
         
         /// <summary>
+        ///   L に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string LensControl_GartaVik_AutofocusAOISize_L {
+            get {
+                return ResourceManager.GetString("LensControl_GartaVik_AutofocusAOISize_L", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   M に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string LensControl_GartaVik_AutofocusAOISize_M {
+            get {
+                return ResourceManager.GetString("LensControl_GartaVik_AutofocusAOISize_M", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   S に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string LensControl_GartaVik_AutofocusAOISize_S {
+            get {
+                return ResourceManager.GetString("LensControl_GartaVik_AutofocusAOISize_S", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   XL に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string LensControl_GartaVik_AutofocusAOISize_XL {
+            get {
+                return ResourceManager.GetString("LensControl_GartaVik_AutofocusAOISize_XL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   EepromConfigData に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string LensControl_GartaVik_ConfigData_EEPROM {
+            get {
+                return ResourceManager.GetString("LensControl_GartaVik_ConfigData_EEPROM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ManualConfigData に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string LensControl_GartaVik_ConfigData_Manual {
+            get {
+                return ResourceManager.GetString("LensControl_GartaVik_ConfigData_Manual", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CurrentMode に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string LensControl_GartaVik_LensMode_CurrentMode {
+            get {
+                return ResourceManager.GetString("LensControl_GartaVik_LensMode_CurrentMode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   PowerMode に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string LensControl_GartaVik_LensMode_PowerMode {
+            get {
+                return ResourceManager.GetString("LensControl_GartaVik_LensMode_PowerMode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Jalvinix Engineering に類似しているローカライズされた文字列を検索します。
         /// </summary>
         public static string LensControl_JalvinixEngineering {

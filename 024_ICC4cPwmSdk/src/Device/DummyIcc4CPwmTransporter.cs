@@ -305,6 +305,41 @@ namespace ICC4cPwmSdk.Device
             
         }
 
+        public void SetInputSignalSignalGeneratorStairNumber(EChannel channel, int value)
+        {
+        }
+
+        public void SetInputSignalSignalGeneratorTriggerTimeShift(EChannel channel, float value)
+        {
+        }
+
+        public void SetInputSignalSignalGeneratorCycles(EChannel channel, int value)
+        {
+        }
+
+        public void SetInputSignalSignalGeneratorTriggerDutyCycle(EChannel channel, float value)
+        {
+        }
+
+        public float GetMinLimitForScrollingFlag(EChannel channel)
+        {
+            return -2;
+        }
+
+        public float GetMaxLimitForScrollingFlag(EChannel channel)
+        {
+            return 3;
+        }
+
+        public (float Minimum, float Maximum) GetMinimumAndMaximumCurrent(EChannel channel)
+        {
+            return (-120, 120);
+        }
+
+        public void SetValue(int register, double value)
+        {
+        }
+
         public void SetSignalGeneratorParameters(EChannel channel, SignalGeneratorParametersDto parameters)
         {
             

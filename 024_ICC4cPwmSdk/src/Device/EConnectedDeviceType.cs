@@ -16,6 +16,8 @@ namespace ICC4cPwmSdk.Device
         EL1030       = 3,
         [Offset(0)]
         ADARA        = 4,
+        [Offset(0)]
+        UPOC         = 5,
         /// <summary>
         /// 0xFF stands outside the 0 to 4 range, so values read from the device that are not listed
         /// here will not match any member.

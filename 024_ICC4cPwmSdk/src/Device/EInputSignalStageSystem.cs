@@ -8,6 +8,9 @@ namespace ICC4cPwmSdk.Device
     {
         StaticInput,
         SignalGenerator,
-        VectorPattern
+        VectorPattern,
+        // Names the autofocus callers use: the lens follows the signal generator, or the static value.
+        EFocalPowerControl = SignalGenerator,
+        EDirectControl = StaticInput
     }
 }

@@ -451,6 +451,56 @@ namespace ICC4cPwmSdk.Device
             SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorShapeChannel0, channel), (int) value);
         }
 
+        public void SetInputSignalSignalGeneratorStairNumber(EChannel channel, int value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorStairNumberChannel0, channel), value);
+        }
+
+        public void SetInputSignalSignalGeneratorTriggerTimeShift(EChannel channel, float value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorTriggerTimeShiftChannel0, channel), value);
+        }
+
+        public void SetInputSignalSignalGeneratorCycles(EChannel channel, int value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorCyclesChannel0, channel), value);
+        }
+
+        public void SetInputSignalSignalGeneratorTriggerDutyCycle(EChannel channel, float value)
+        {
+            SetRegisterValue(GetChannelRegister(EIcc4CRegisters.InputStageSignalGeneratorDutyCycleChannel0, channel), value);
+        }
+
+        public float GetMinLimitForScrollingFlag(EChannel channel)
+        {
+            return GetSingleRegisterValueFloat(GetChannelRegister(EIcc4CRegisters.InputStageStaticInputOfMinimumLimitChannel0, channel));
+        }
+
+        public float GetMaxLimitForScrollingFlag(EChannel channel)
+        {
+            return GetSingleRegisterValueFloat(GetChannelRegister(EIcc4CRegisters.InputStageStaticInputOfMaximumLimitChannel0, channel));
+        }
+
+        /// <summary>
+        /// The device settings hold both limits as magnitudes in mA; the negative one bounds the
+        /// range from below.
+        /// </summary>
+        public (float Minimum, float Maximum) GetMinimumAndMaximumCurrent(EChannel channel)
+        {
+            lock (_activeChannelLock)
+            {
+                ChangeActiveChannel(channel);
+                var values = GetMultipleRegistersValue(new[] { EIcc4CRegisters.MaxNegativeCurrent, EIcc4CRegisters.MaxPositiveCurrent })
+                    .Select(register => System.Convert.ToSingle(register.Value)).ToArray();
+                return (-Math.Abs(values[0]), values[1]);
+            }
+        }
+
+        public void SetValue(int register, double value)
+        {
+            SetMultipleRegistersValues(new[] { new KeyValuePair<EIcc4CRegisters, ValueType>((EIcc4CRegisters) register, value) });
+        }
+
         /// <summary>
         /// Writes all parameters in one request, so the board applies them together.
         /// </summary>

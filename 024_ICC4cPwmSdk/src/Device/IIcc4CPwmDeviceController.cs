@@ -144,6 +144,36 @@ namespace ICC4cPwmSdk.Device
         
         void SetInputSignalSignalGeneratorShape(EChannel channel, EInputSignalSignalGeneratorShape value);
 
+        void SetInputSignalSignalGeneratorStairNumber(EChannel channel, int value);
+
+        void SetInputSignalSignalGeneratorTriggerTimeShift(EChannel channel, float value);
+
+        void SetInputSignalSignalGeneratorCycles(EChannel channel, int value);
+
+        void SetInputSignalSignalGeneratorTriggerDutyCycle(EChannel channel, float value);
+
+        /// <summary>
+        /// Focal power range the static input may be scrolled over.
+        /// </summary>
+        float GetMinLimitForScrollingFlag(EChannel channel);
+        float GetMaxLimitForScrollingFlag(EChannel channel);
+
+        /// <summary>
+        /// Current range in mA allowed by the settings of the device on the channel.
+        /// </summary>
+        (float Minimum, float Maximum) GetMinimumAndMaximumCurrent(EChannel channel);
+
+        /// <summary>
+        /// True for a one-channel ECC-1C board, which is detected as an ICC-4C with that sub type.
+        /// </summary>
+        bool IsEcc();
+
+        /// <summary>
+        /// Writes a register by its address, coded as EIcc4CRegisters describes it (int when it is
+        /// not listed there).
+        /// </summary>
+        void SetValue(int register, double value);
+
         void SetSignalGeneratorParameters(EChannel channel, SignalGeneratorParametersDto parameters);
 
         /// <summary>

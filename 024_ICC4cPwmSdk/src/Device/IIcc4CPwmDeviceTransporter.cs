@@ -119,6 +119,14 @@ namespace ICC4cPwmSdk.Device
         void SetInputSignalSignalGeneratorOffset(EChannel channel, float value);
         void SetInputSignalSignalGeneratorPhaseDelay(EChannel channel, float value);
         void SetInputSignalSignalGeneratorShape(EChannel channel, EInputSignalSignalGeneratorShape value);
+        void SetInputSignalSignalGeneratorStairNumber(EChannel channel, int value);
+        void SetInputSignalSignalGeneratorTriggerTimeShift(EChannel channel, float value);
+        void SetInputSignalSignalGeneratorCycles(EChannel channel, int value);
+        void SetInputSignalSignalGeneratorTriggerDutyCycle(EChannel channel, float value);
+        float GetMinLimitForScrollingFlag(EChannel channel);
+        float GetMaxLimitForScrollingFlag(EChannel channel);
+        (float Minimum, float Maximum) GetMinimumAndMaximumCurrent(EChannel channel);
+        void SetValue(int register, double value);
         /// <summary>
         /// Sets all signal generator parameters in one call instead of using the separate setters
         /// above.

@@ -212,6 +212,51 @@ namespace ICC4cPwmSdk.Device
             _transporter.SetInputSignalSignalGeneratorShape(channel, value);
         }
 
+        public void SetInputSignalSignalGeneratorStairNumber(EChannel channel, int value)
+        {
+            _transporter.SetInputSignalSignalGeneratorStairNumber(channel, value);
+        }
+
+        public void SetInputSignalSignalGeneratorTriggerTimeShift(EChannel channel, float value)
+        {
+            _transporter.SetInputSignalSignalGeneratorTriggerTimeShift(channel, value);
+        }
+
+        public void SetInputSignalSignalGeneratorCycles(EChannel channel, int value)
+        {
+            _transporter.SetInputSignalSignalGeneratorCycles(channel, value);
+        }
+
+        public void SetInputSignalSignalGeneratorTriggerDutyCycle(EChannel channel, float value)
+        {
+            _transporter.SetInputSignalSignalGeneratorTriggerDutyCycle(channel, value);
+        }
+
+        public float GetMinLimitForScrollingFlag(EChannel channel)
+        {
+            return _transporter.GetMinLimitForScrollingFlag(channel);
+        }
+
+        public float GetMaxLimitForScrollingFlag(EChannel channel)
+        {
+            return _transporter.GetMaxLimitForScrollingFlag(channel);
+        }
+
+        public (float Minimum, float Maximum) GetMinimumAndMaximumCurrent(EChannel channel)
+        {
+            return _transporter.GetMinimumAndMaximumCurrent(channel);
+        }
+
+        public bool IsEcc()
+        {
+            return ElectronicsType?.Type?.SubType == LorsaLix.LorsaLixConstants.Electronics.Ecc1C;
+        }
+
+        public void SetValue(int register, double value)
+        {
+            _transporter.SetValue(register, value);
+        }
+
         public void SetSignalGeneratorParameters(EChannel channel, SignalGeneratorParametersDto parameters)
         {
             _transporter.SetSignalGeneratorParameters(channel, parameters);

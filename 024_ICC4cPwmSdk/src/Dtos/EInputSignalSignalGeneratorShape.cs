@@ -9,5 +9,9 @@ namespace ICC4cPwmSdk.Dtos
         Triangular = 1,
         Square = 2,
         Sawtooth = 3,
+        /// <summary>
+        /// Stairs up then down, with one trigger pulse per stair (hardware-triggered autofocus sweeps).
+        /// </summary>
+        EStairUpDownTrigger = 5,
     }
 }

@@ -1,4 +1,3 @@
-using GeneralModuleUi.Enums;
 using GeneralModuleUi.Mvvm.Module.Model;
 using System.Collections.Generic;
 

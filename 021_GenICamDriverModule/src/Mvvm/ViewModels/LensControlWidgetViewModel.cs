@@ -1,7 +1,5 @@
 using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
-using GenICamDriverModule.Dto;
-using GenICamDriverModule.Mvvm.ModuleExecutors;
 using GenICamDriverModule.Mvvm.Models;
 using GenICamDriverModule.Mvvm.ViewExecutors;
 using LorsaLix;

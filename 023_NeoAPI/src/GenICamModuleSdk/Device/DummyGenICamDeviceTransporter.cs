@@ -317,5 +317,100 @@ namespace GenICamModuleSdk.Device {
         public void CleanUpDevice() {
             throw new NotImplementedException();
         }
+
+        #region Lens control
+
+        public string GetLensConnection() => throw new NotImplementedException();
+        public void SetLensConnection(string connection) => throw new NotImplementedException();
+        public string GetLensStatus() => throw new NotImplementedException();
+        public void SetFocalPower(double focalPower) => throw new NotImplementedException();
+        public double? GetFocalPower() => throw new NotImplementedException();
+        public double? GetFocalPowerMin() => throw new NotImplementedException();
+        public double? GetFocalPowerMax() => throw new NotImplementedException();
+        public bool IsFocalPowerPresent() => throw new NotImplementedException();
+        public void SetCameraParameter(string parameter, int value) => throw new NotImplementedException();
+        public double GetCameraParameter(string parameterName) => throw new NotImplementedException();
+        public bool IsAutoFocusPresent() => throw new NotImplementedException();
+        public void SetFocusAuto(ECameraSettingOption option) => throw new NotImplementedException();
+        public ECameraSettingOption? GetFocusAuto() => throw new NotImplementedException();
+        public void ExecuteAutoFocusReset() => throw new NotImplementedException();
+        public void SetAutoFocusROISelector(EAutoFocusROISelector value) => throw new NotImplementedException();
+        public string GetAutoFocusROISelector() => throw new NotImplementedException();
+        public void SetAutoFocusROIOffsetX(int offsetX) => throw new NotImplementedException();
+        public void SetAutoFocusROIOffsetY(int offsetY) => throw new NotImplementedException();
+        public void SetFocusStepper(double value) => throw new NotImplementedException();
+        public double? GetFocusStepper() => throw new NotImplementedException();
+        public double? GetFocusStepperMin() => throw new NotImplementedException();
+        public double? GetFocusStepperMax() => throw new NotImplementedException();
+        public void SetFocusStepperLowerLimit(double value) => throw new NotImplementedException();
+        public double? GetFocusStepperLowerLimit() => throw new NotImplementedException();
+        public double? GetFocusStepperLowerLimitMin() => throw new NotImplementedException();
+        public double? GetFocusStepperLowerLimitMax() => throw new NotImplementedException();
+        public void SetFocusStepperUpperLimit(double value) => throw new NotImplementedException();
+        public double? GetFocusStepperUpperLimit() => throw new NotImplementedException();
+        public double? GetFocusStepperUpperLimitMin() => throw new NotImplementedException();
+        public double? GetFocusStepperUpperLimitMax() => throw new NotImplementedException();
+        public void SetFocusInitialize(string value) => throw new NotImplementedException();
+        public string GetFocusInitialize() => throw new NotImplementedException();
+        public void ExecuteOeAutofocus() => throw new NotImplementedException();
+        public void SetLensCurrent(float value) => throw new NotImplementedException();
+        public void SetLensPower(float value) => throw new NotImplementedException();
+        public void SetAoiOffsetX(float value) => throw new NotImplementedException();
+        public void SetAoiOffsetY(float value) => throw new NotImplementedException();
+        public void SetStartPower(float value) => throw new NotImplementedException();
+        public void SetStopPower(float value) => throw new NotImplementedException();
+        public void SetStartCurrent(float value) => throw new NotImplementedException();
+        public void SetStopCurrent(float value) => throw new NotImplementedException();
+        public void SetAutofocusFrameCount(float value) => throw new NotImplementedException();
+        public float GetMaxPositiveCurrentMin() => throw new NotImplementedException();
+        public float GetMaxPositiveCurrentMax() => throw new NotImplementedException();
+        public float GetMaxNegativeCurrentMin() => throw new NotImplementedException();
+        public float GetMaxNegativeCurrentMax() => throw new NotImplementedException();
+        public float GetLensPowerMin() => throw new NotImplementedException();
+        public float GetLensPowerMax() => throw new NotImplementedException();
+        public float GetAOIOffsetXMin() => throw new NotImplementedException();
+        public float GetAOIOffsetXMax() => throw new NotImplementedException();
+        public float GetAOIOffsetYMin() => throw new NotImplementedException();
+        public float GetAOIOffsetYMax() => throw new NotImplementedException();
+        public float GetAutofocusFrameCountMin() => throw new NotImplementedException();
+        public float GetAutofocusFrameCountMax() => throw new NotImplementedException();
+        public float GetStartCurrentMin() => throw new NotImplementedException();
+        public float GetStartCurrentMax() => throw new NotImplementedException();
+        public float GetStopCurrentMin() => throw new NotImplementedException();
+        public float GetStopCurrentMax() => throw new NotImplementedException();
+        public float GetStopPowerMin() => throw new NotImplementedException();
+        public float GetStopPowerMax() => throw new NotImplementedException();
+        public float GetStartPowerMin() => throw new NotImplementedException();
+        public float GetStartPowerMax() => throw new NotImplementedException();
+        public void SetAoiSizeOption(EAutofocusAoiSizeOptions value) => throw new NotImplementedException();
+        public void SetConfigDataOption(EConfigDataOptions value) => throw new NotImplementedException();
+        public bool IsOeLensControlPresent() => throw new NotImplementedException();
+        public bool IsOeAutofocusPresent() => throw new NotImplementedException();
+        public void SetLensModeOption(ELensModeOptions value) => throw new NotImplementedException();
+        public void SetOeLensControlEnabled(bool value) => throw new NotImplementedException();
+        public void SetOeAutofocusEnabled(bool value) => throw new NotImplementedException();
+        public bool GetOeLensControlEnabled() => throw new NotImplementedException();
+        public bool GetOeAutofocusEnabled() => throw new NotImplementedException();
+        public EAutofocusAoiSizeOptions GetAutofocusAOISize() => throw new NotImplementedException();
+        public EConfigDataOptions GetSelectedConfigData() => throw new NotImplementedException();
+        public ELensModeOptions GetSelectedLensMode() => throw new NotImplementedException();
+        public string GetLensSerialNumber() => throw new NotImplementedException();
+        public float GetLensTemperature() => throw new NotImplementedException();
+        public string GetOeAutofocusStatus() => throw new NotImplementedException();
+        public int GetAutofocusFrameCount() => throw new NotImplementedException();
+        public float GetMaxPositiveCurrent() => throw new NotImplementedException();
+        public float GetMaxNegativeCurrent() => throw new NotImplementedException();
+        public float GetLensCurrent() => throw new NotImplementedException();
+        public float GetLensPower() => throw new NotImplementedException();
+        public float GetResultingCurrent() => throw new NotImplementedException();
+        public float GetResultingPower() => throw new NotImplementedException();
+        public float GetAOIOffsetX() => throw new NotImplementedException();
+        public float GetAOIOffsetY() => throw new NotImplementedException();
+        public float GetStartCurrent() => throw new NotImplementedException();
+        public float GetStartPower() => throw new NotImplementedException();
+        public float GetStopCurrent() => throw new NotImplementedException();
+        public float GetStopPower() => throw new NotImplementedException();
+
+        #endregion Lens control
     }
 }

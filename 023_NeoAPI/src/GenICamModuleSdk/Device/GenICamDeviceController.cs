@@ -492,5 +492,100 @@ namespace GenICamModuleSdk.Device
        
         #endregion ExplicitNamingDefinitions
         #endregion *** IDeviceController Implementations ***
+
+        #region Lens control
+
+        public string GetLensConnection() => _transporter.GetLensConnection();
+        public void SetLensConnection(string connection) => _transporter.SetLensConnection(connection);
+        public string GetLensStatus() => _transporter.GetLensStatus();
+        public void SetFocalPower(double focalPower) => _transporter.SetFocalPower(focalPower);
+        public double? GetFocalPower() => _transporter.GetFocalPower();
+        public double? GetFocalPowerMin() => _transporter.GetFocalPowerMin();
+        public double? GetFocalPowerMax() => _transporter.GetFocalPowerMax();
+        public bool IsFocalPowerPresent() => _transporter.IsFocalPowerPresent();
+        public void SetCameraParameter(string parameter, int value) => _transporter.SetCameraParameter(parameter, value);
+        public double GetCameraParameter(string parameterName) => _transporter.GetCameraParameter(parameterName);
+        public bool IsAutoFocusPresent() => _transporter.IsAutoFocusPresent();
+        public void SetFocusAuto(ECameraSettingOption option) => _transporter.SetFocusAuto(option);
+        public ECameraSettingOption? GetFocusAuto() => _transporter.GetFocusAuto();
+        public void ExecuteAutoFocusReset() => _transporter.ExecuteAutoFocusReset();
+        public void SetAutoFocusROISelector(EAutoFocusROISelector value) => _transporter.SetAutoFocusROISelector(value);
+        public string GetAutoFocusROISelector() => _transporter.GetAutoFocusROISelector();
+        public void SetAutoFocusROIOffsetX(int offsetX) => _transporter.SetAutoFocusROIOffsetX(offsetX);
+        public void SetAutoFocusROIOffsetY(int offsetY) => _transporter.SetAutoFocusROIOffsetY(offsetY);
+        public void SetFocusStepper(double value) => _transporter.SetFocusStepper(value);
+        public double? GetFocusStepper() => _transporter.GetFocusStepper();
+        public double? GetFocusStepperMin() => _transporter.GetFocusStepperMin();
+        public double? GetFocusStepperMax() => _transporter.GetFocusStepperMax();
+        public void SetFocusStepperLowerLimit(double value) => _transporter.SetFocusStepperLowerLimit(value);
+        public double? GetFocusStepperLowerLimit() => _transporter.GetFocusStepperLowerLimit();
+        public double? GetFocusStepperLowerLimitMin() => _transporter.GetFocusStepperLowerLimitMin();
+        public double? GetFocusStepperLowerLimitMax() => _transporter.GetFocusStepperLowerLimitMax();
+        public void SetFocusStepperUpperLimit(double value) => _transporter.SetFocusStepperUpperLimit(value);
+        public double? GetFocusStepperUpperLimit() => _transporter.GetFocusStepperUpperLimit();
+        public double? GetFocusStepperUpperLimitMin() => _transporter.GetFocusStepperUpperLimitMin();
+        public double? GetFocusStepperUpperLimitMax() => _transporter.GetFocusStepperUpperLimitMax();
+        public void SetFocusInitialize(string value) => _transporter.SetFocusInitialize(value);
+        public string GetFocusInitialize() => _transporter.GetFocusInitialize();
+        public void ExecuteOeAutofocus() => _transporter.ExecuteOeAutofocus();
+        public void SetLensCurrent(float value) => _transporter.SetLensCurrent(value);
+        public void SetLensPower(float value) => _transporter.SetLensPower(value);
+        public void SetAoiOffsetX(float value) => _transporter.SetAoiOffsetX(value);
+        public void SetAoiOffsetY(float value) => _transporter.SetAoiOffsetY(value);
+        public void SetStartPower(float value) => _transporter.SetStartPower(value);
+        public void SetStopPower(float value) => _transporter.SetStopPower(value);
+        public void SetStartCurrent(float value) => _transporter.SetStartCurrent(value);
+        public void SetStopCurrent(float value) => _transporter.SetStopCurrent(value);
+        public void SetAutofocusFrameCount(float value) => _transporter.SetAutofocusFrameCount(value);
+        public float GetMaxPositiveCurrentMin() => _transporter.GetMaxPositiveCurrentMin();
+        public float GetMaxPositiveCurrentMax() => _transporter.GetMaxPositiveCurrentMax();
+        public float GetMaxNegativeCurrentMin() => _transporter.GetMaxNegativeCurrentMin();
+        public float GetMaxNegativeCurrentMax() => _transporter.GetMaxNegativeCurrentMax();
+        public float GetLensPowerMin() => _transporter.GetLensPowerMin();
+        public float GetLensPowerMax() => _transporter.GetLensPowerMax();
+        public float GetAOIOffsetXMin() => _transporter.GetAOIOffsetXMin();
+        public float GetAOIOffsetXMax() => _transporter.GetAOIOffsetXMax();
+        public float GetAOIOffsetYMin() => _transporter.GetAOIOffsetYMin();
+        public float GetAOIOffsetYMax() => _transporter.GetAOIOffsetYMax();
+        public float GetAutofocusFrameCountMin() => _transporter.GetAutofocusFrameCountMin();
+        public float GetAutofocusFrameCountMax() => _transporter.GetAutofocusFrameCountMax();
+        public float GetStartCurrentMin() => _transporter.GetStartCurrentMin();
+        public float GetStartCurrentMax() => _transporter.GetStartCurrentMax();
+        public float GetStopCurrentMin() => _transporter.GetStopCurrentMin();
+        public float GetStopCurrentMax() => _transporter.GetStopCurrentMax();
+        public float GetStopPowerMin() => _transporter.GetStopPowerMin();
+        public float GetStopPowerMax() => _transporter.GetStopPowerMax();
+        public float GetStartPowerMin() => _transporter.GetStartPowerMin();
+        public float GetStartPowerMax() => _transporter.GetStartPowerMax();
+        public void SetAoiSizeOption(EAutofocusAoiSizeOptions value) => _transporter.SetAoiSizeOption(value);
+        public void SetConfigDataOption(EConfigDataOptions value) => _transporter.SetConfigDataOption(value);
+        public bool IsOeLensControlPresent() => _transporter.IsOeLensControlPresent();
+        public bool IsOeAutofocusPresent() => _transporter.IsOeAutofocusPresent();
+        public void SetLensModeOption(ELensModeOptions value) => _transporter.SetLensModeOption(value);
+        public void SetOeLensControlEnabled(bool value) => _transporter.SetOeLensControlEnabled(value);
+        public void SetOeAutofocusEnabled(bool value) => _transporter.SetOeAutofocusEnabled(value);
+        public bool GetOeLensControlEnabled() => _transporter.GetOeLensControlEnabled();
+        public bool GetOeAutofocusEnabled() => _transporter.GetOeAutofocusEnabled();
+        public EAutofocusAoiSizeOptions GetAutofocusAOISize() => _transporter.GetAutofocusAOISize();
+        public EConfigDataOptions GetSelectedConfigData() => _transporter.GetSelectedConfigData();
+        public ELensModeOptions GetSelectedLensMode() => _transporter.GetSelectedLensMode();
+        public string GetLensSerialNumber() => _transporter.GetLensSerialNumber();
+        public float GetLensTemperature() => _transporter.GetLensTemperature();
+        public string GetOeAutofocusStatus() => _transporter.GetOeAutofocusStatus();
+        public int GetAutofocusFrameCount() => _transporter.GetAutofocusFrameCount();
+        public float GetMaxPositiveCurrent() => _transporter.GetMaxPositiveCurrent();
+        public float GetMaxNegativeCurrent() => _transporter.GetMaxNegativeCurrent();
+        public float GetLensCurrent() => _transporter.GetLensCurrent();
+        public float GetLensPower() => _transporter.GetLensPower();
+        public float GetResultingCurrent() => _transporter.GetResultingCurrent();
+        public float GetResultingPower() => _transporter.GetResultingPower();
+        public float GetAOIOffsetX() => _transporter.GetAOIOffsetX();
+        public float GetAOIOffsetY() => _transporter.GetAOIOffsetY();
+        public float GetStartCurrent() => _transporter.GetStartCurrent();
+        public float GetStartPower() => _transporter.GetStartPower();
+        public float GetStopCurrent() => _transporter.GetStopCurrent();
+        public float GetStopPower() => _transporter.GetStopPower();
+
+        #endregion Lens control
     }
 }

@@ -224,21 +224,21 @@ namespace GenICamModuleSdk.Device
             {
                 // Step is Width times the bytes per pixel, e.g. width 1920 gives 1920 for Mono8
                 // and 5760 for BGR8. The Mat points at the buffer memory rather than copying it.
-                var mat1 = new Mat((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_8UC1,
+                var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_8UC1,
                     (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
                     (long)(int)mBufferFilled.Width);
                 return mat1;
             }
             else if (mBufferFilled.PixelFormat == "BGR8" || mBufferFilled.PixelFormat == "BGR8Packed")
             {
-                var mat1 = new Mat((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_8UC3,
+                var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_8UC3,
                     (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
                     (long)((int)mBufferFilled.Width * 3));
                 return mat1;
             }
             else if (mBufferFilled.PixelFormat == "BayerRG8" || mBufferFilled.PixelFormat == "BayerGB8")
             {
-                var mat1 = new Mat((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_8UC1,
+                var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_8UC1,
                     (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
                     (long)(int)mBufferFilled.Width);
                 // OpenCV names its Bayer codes by a different reference pixel than the GenICam
@@ -255,7 +255,7 @@ namespace GenICamModuleSdk.Device
             }
             else if (mBufferFilled.PixelFormat == "Mono16")
             {
-                Mat mat1 = new Mat((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
+                Mat mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
                     (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
                     (long)((int)mBufferFilled.Width * 2));
                 return mat1;
@@ -263,7 +263,7 @@ namespace GenICamModuleSdk.Device
             else if (mBufferFilled.PixelFormat == "Mono12")
             {
                 //create Mat object (12Bit packed in 16Bit container => 2byte per pixel)
-                Mat mat1 = new Mat((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
+                Mat mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
                     mBufferFilled.MemPtr,
                     (long)((int)mBufferFilled.Width * 2));
 
@@ -277,7 +277,7 @@ namespace GenICamModuleSdk.Device
                      mBufferFilled.PixelFormat == "BayerGB10")
             {
                 //create Mat object (10Bit packed in 16Bit container => 2byte per pixel)
-                Mat mat1 = new Mat((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
+                Mat mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
                     mBufferFilled.MemPtr,
                     (long)((int)mBufferFilled.Width * 2));
 
@@ -291,14 +291,14 @@ namespace GenICamModuleSdk.Device
             {
                 // Three 16-bit channels take 6 bytes per pixel, e.g. width 1920 gives a step of
                 // 11520.
-                var mat1 = new Mat((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC3,
+                var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC3,
                     (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
                     (long)((int)mBufferFilled.Width * 3 * 2));
                 return mat1;
             }
             else if (mBufferFilled.PixelFormat == "BGR12")
             {
-                var mat1 = new Mat((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC3,
+                var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC3,
                     (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
                     (long)((int)mBufferFilled.Width * 3 * 2));
 
@@ -310,7 +310,7 @@ namespace GenICamModuleSdk.Device
             else if (mBufferFilled.PixelFormat == "BayerRG12" || mBufferFilled.PixelFormat == "BayerGB12")
             {
                 //create Mat object (12Bit packed in 16Bit container => 2byte per pixel)
-                Mat mat1 = new Mat((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
+                Mat mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
                     (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
                     (long)((int)mBufferFilled.Width * 2));
 
@@ -486,7 +486,7 @@ namespace GenICamModuleSdk.Device
             try
             {
                 Disconnect();
-                Connect(new IpAddressPortPair(null, 0, _id));
+                Connect(new CameraIpAddressPortPair(new IpAddressPortPair(null, 0, _id), _mSystem.DisplayName));
                 return IsConnected();
             }
             catch (Exception e)
@@ -1047,10 +1047,10 @@ namespace GenICamModuleSdk.Device
             // on demand through ContinuousShot.
             Stop();
             //Offset need to be set on 0 so that dimensions can be changed
-            SetCameraParamter("OffsetX", 0);
+            SetCameraParameter("OffsetX", 0);
             // For example, with a 2048 wide sensor, offset 1000 and width 1000, asking for width
             // 2000 would exceed the sensor while the old offset is still set.
-            SetCameraParamter("OffsetY", 0);
+            SetCameraParameter("OffsetY", 0);
 
             // incHeight holds the Width increment and is applied to width, and incWidth holds the
             // Height increment and is applied to height. Each value is rounded down to its node's
@@ -1066,10 +1066,10 @@ namespace GenICamModuleSdk.Device
             offsetY = offsetY / incOffsetY * incOffsetY;
 
             // Sizes are written before offsets, so each offset is checked against the new size.
-            SetCameraParamter("Width", (int) width);
-            SetCameraParamter("Height", (int) height);
-            SetCameraParamter("OffsetX", (int) offsetX);
-            SetCameraParamter("OffsetY", (int) offsetY);
+            SetCameraParameter("Width", (int) width);
+            SetCameraParameter("Height", (int) height);
+            SetCameraParameter("OffsetX", (int) offsetX);
+            SetCameraParameter("OffsetY", (int) offsetY);
         }
 
         /// <summary>
@@ -1083,18 +1083,18 @@ namespace GenICamModuleSdk.Device
             {
                 Stop();
                 //Offset need to be set on 0 so that dimensions can be changed
-                SetCameraParamter("OffsetX", 0);
-                SetCameraParamter("OffsetY", 0);
+                SetCameraParameter("OffsetX", 0);
+                SetCameraParameter("OffsetY", 0);
 
-                SetCameraParamter("Width", (int) _device.RemoteNodeList["Width"].Max);
-                SetCameraParamter("Height", (int) _device.RemoteNodeList["Height"].Max);
+                SetCameraParameter("Width", (int) _device.RemoteNodeList["Width"].Max);
+                SetCameraParameter("Height", (int) _device.RemoteNodeList["Height"].Max);
             }
         }
 
         /// <summary>
         /// Silently skips parameters the camera does not have.
         /// </summary>
-        private void SetCameraParamter(string parameter, int value)
+        public void SetCameraParameter(string parameter, int value)
         {
             if (_device.RemoteNodeList.GetNodePresent(parameter))
             {
@@ -1105,11 +1105,11 @@ namespace GenICamModuleSdk.Device
         /// <summary>
         /// Returns 0 for a missing parameter.
         /// </summary>
-        private int GetCameraParameter(string parameter)
+        public double GetCameraParameter(string parameter)
         {
             if (_device.RemoteNodeList.GetNodePresent(parameter))
             {
-                return (int) _device.RemoteNodeList[parameter].Value;
+                return (double) _device.RemoteNodeList[parameter].Value;
             }
 
             return 0;
@@ -1263,5 +1263,135 @@ namespace GenICamModuleSdk.Device
                 bufferFilled?.QueueBuffer();
             }
         }
+
+        #region Lens control
+
+        // The camera's lens features are GenICam nodes named as the members say, e.g. "FocalPower",
+        // "LensCurrent", "OeAutofocusEnabled". Missing nodes read as null (or 0, like
+        // GetCameraParameter) and are skipped on write.
+
+        private bool IsNodePresent(string name) => _device.RemoteNodeList.GetNodePresent(name);
+
+        private double? GetNodeValue(string name) => IsNodePresent(name) ? (double)_device.RemoteNodeList[name].Value : null;
+
+        private double? GetNodeMin(string name) => IsNodePresent(name) ? (double)_device.RemoteNodeList[name].Min : null;
+
+        private double? GetNodeMax(string name) => IsNodePresent(name) ? (double)_device.RemoteNodeList[name].Max : null;
+
+        private string GetNodeString(string name) => IsNodePresent(name) ? (string)_device.RemoteNodeList[name].Value : null;
+
+        private void SetNodeValue(string name, dynamic value)
+        {
+            if (IsNodePresent(name))
+                _device.RemoteNodeList[name].Value = value;
+        }
+
+        /// <summary>
+        /// An enumeration entry is written only if the node offers it, as for the auto settings above.
+        /// </summary>
+        private void SetNodeEntry(string name, string entry)
+        {
+            if (IsNodePresent(name) && _device.RemoteNodeList[name].EnumNodeList.GetNodePresent(entry))
+                _device.RemoteNodeList[name].Value = entry;
+        }
+
+        private T GetNodeEntry<T>(string name) where T : struct => Enum.TryParse(GetNodeString(name), out T value) ? value : default;
+
+        private void ExecuteNode(string name)
+        {
+            if (IsNodePresent(name))
+                _device.RemoteNodeList[name].Execute();
+        }
+
+        public string GetLensConnection() => GetNodeString("LensConnection");
+        public void SetLensConnection(string connection) => SetNodeEntry("LensConnection", connection);
+        public string GetLensStatus() => GetNodeString("LensStatus");
+        public void SetFocalPower(double focalPower) => SetNodeValue("FocalPower", focalPower);
+        public double? GetFocalPower() => GetNodeValue("FocalPower");
+        public double? GetFocalPowerMin() => GetNodeMin("FocalPower");
+        public double? GetFocalPowerMax() => GetNodeMax("FocalPower");
+        public bool IsFocalPowerPresent() => IsNodePresent("FocalPower");
+        public bool IsAutoFocusPresent() => IsNodePresent("FocusAuto");
+        public void SetFocusAuto(ECameraSettingOption option) => SetNodeEntry("FocusAuto", option.ToString());
+        public ECameraSettingOption? GetFocusAuto() => IsNodePresent("FocusAuto") ? GetNodeEntry<ECameraSettingOption>("FocusAuto") : null;
+        public void ExecuteAutoFocusReset() => ExecuteNode("AutoFocusReset");
+        public void SetAutoFocusROISelector(EAutoFocusROISelector value) => SetNodeEntry("AutoFocusROISelector", value.ToString());
+        public string GetAutoFocusROISelector() => GetNodeString("AutoFocusROISelector");
+        public void SetAutoFocusROIOffsetX(int offsetX) => SetCameraParameter("AutoFocusROIOffsetX", offsetX);
+        public void SetAutoFocusROIOffsetY(int offsetY) => SetCameraParameter("AutoFocusROIOffsetY", offsetY);
+        public void SetFocusStepper(double value) => SetNodeValue("FocusStepper", (long)value);
+        public double? GetFocusStepper() => GetNodeValue("FocusStepper");
+        public double? GetFocusStepperMin() => GetNodeMin("FocusStepper");
+        public double? GetFocusStepperMax() => GetNodeMax("FocusStepper");
+        public void SetFocusStepperLowerLimit(double value) => SetNodeValue("FocusStepperLowerLimit", (long)value);
+        public double? GetFocusStepperLowerLimit() => GetNodeValue("FocusStepperLowerLimit");
+        public double? GetFocusStepperLowerLimitMin() => GetNodeMin("FocusStepperLowerLimit");
+        public double? GetFocusStepperLowerLimitMax() => GetNodeMax("FocusStepperLowerLimit");
+        public void SetFocusStepperUpperLimit(double value) => SetNodeValue("FocusStepperUpperLimit", (long)value);
+        public double? GetFocusStepperUpperLimit() => GetNodeValue("FocusStepperUpperLimit");
+        public double? GetFocusStepperUpperLimitMin() => GetNodeMin("FocusStepperUpperLimit");
+        public double? GetFocusStepperUpperLimitMax() => GetNodeMax("FocusStepperUpperLimit");
+        public void SetFocusInitialize(string value) => SetNodeValue("FocusInitialize", value);
+        public string GetFocusInitialize() => GetNodeString("FocusInitialize");
+        public void ExecuteOeAutofocus() => ExecuteNode("OeAutofocus");
+        public void SetLensCurrent(float value) => SetNodeValue("LensCurrent", (double)value);
+        public void SetLensPower(float value) => SetNodeValue("LensPower", (double)value);
+        public void SetAoiOffsetX(float value) => SetNodeValue("AOIOffsetX", (long)value);
+        public void SetAoiOffsetY(float value) => SetNodeValue("AOIOffsetY", (long)value);
+        public void SetStartPower(float value) => SetNodeValue("StartPower", (double)value);
+        public void SetStopPower(float value) => SetNodeValue("StopPower", (double)value);
+        public void SetStartCurrent(float value) => SetNodeValue("StartCurrent", (double)value);
+        public void SetStopCurrent(float value) => SetNodeValue("StopCurrent", (double)value);
+        public void SetAutofocusFrameCount(float value) => SetNodeValue("AutofocusFrameCount", (long)value);
+        public float GetMaxPositiveCurrentMin() => (float)(GetNodeMin("MaxPositiveCurrent") ?? 0);
+        public float GetMaxPositiveCurrentMax() => (float)(GetNodeMax("MaxPositiveCurrent") ?? 0);
+        public float GetMaxNegativeCurrentMin() => (float)(GetNodeMin("MaxNegativeCurrent") ?? 0);
+        public float GetMaxNegativeCurrentMax() => (float)(GetNodeMax("MaxNegativeCurrent") ?? 0);
+        public float GetLensPowerMin() => (float)(GetNodeMin("LensPower") ?? 0);
+        public float GetLensPowerMax() => (float)(GetNodeMax("LensPower") ?? 0);
+        public float GetAOIOffsetXMin() => (float)(GetNodeMin("AOIOffsetX") ?? 0);
+        public float GetAOIOffsetXMax() => (float)(GetNodeMax("AOIOffsetX") ?? 0);
+        public float GetAOIOffsetYMin() => (float)(GetNodeMin("AOIOffsetY") ?? 0);
+        public float GetAOIOffsetYMax() => (float)(GetNodeMax("AOIOffsetY") ?? 0);
+        public float GetAutofocusFrameCountMin() => (float)(GetNodeMin("AutofocusFrameCount") ?? 0);
+        public float GetAutofocusFrameCountMax() => (float)(GetNodeMax("AutofocusFrameCount") ?? 0);
+        public float GetStartCurrentMin() => (float)(GetNodeMin("StartCurrent") ?? 0);
+        public float GetStartCurrentMax() => (float)(GetNodeMax("StartCurrent") ?? 0);
+        public float GetStopCurrentMin() => (float)(GetNodeMin("StopCurrent") ?? 0);
+        public float GetStopCurrentMax() => (float)(GetNodeMax("StopCurrent") ?? 0);
+        public float GetStopPowerMin() => (float)(GetNodeMin("StopPower") ?? 0);
+        public float GetStopPowerMax() => (float)(GetNodeMax("StopPower") ?? 0);
+        public float GetStartPowerMin() => (float)(GetNodeMin("StartPower") ?? 0);
+        public float GetStartPowerMax() => (float)(GetNodeMax("StartPower") ?? 0);
+        public void SetAoiSizeOption(EAutofocusAoiSizeOptions value) => SetNodeEntry("AutofocusAOISize", value.ToString());
+        public void SetConfigDataOption(EConfigDataOptions value) => SetNodeEntry("ConfigData", value.ToString());
+        public bool IsOeLensControlPresent() => IsNodePresent("OeLensControlEnabled");
+        public bool IsOeAutofocusPresent() => IsNodePresent("OeAutofocusEnabled");
+        public void SetLensModeOption(ELensModeOptions value) => SetNodeEntry("LensMode", value.ToString());
+        public void SetOeLensControlEnabled(bool value) => SetNodeValue("OeLensControlEnabled", value);
+        public void SetOeAutofocusEnabled(bool value) => SetNodeValue("OeAutofocusEnabled", value);
+        public bool GetOeLensControlEnabled() => IsNodePresent("OeLensControlEnabled") && (bool)_device.RemoteNodeList["OeLensControlEnabled"].Value;
+        public bool GetOeAutofocusEnabled() => IsNodePresent("OeAutofocusEnabled") && (bool)_device.RemoteNodeList["OeAutofocusEnabled"].Value;
+        public EAutofocusAoiSizeOptions GetAutofocusAOISize() => GetNodeEntry<EAutofocusAoiSizeOptions>("AutofocusAOISize");
+        public EConfigDataOptions GetSelectedConfigData() => GetNodeEntry<EConfigDataOptions>("ConfigData");
+        public ELensModeOptions GetSelectedLensMode() => GetNodeEntry<ELensModeOptions>("LensMode");
+        public string GetLensSerialNumber() => GetNodeString("LensSerialNumber");
+        public float GetLensTemperature() => (float)GetCameraParameter("LensTemperature");
+        public string GetOeAutofocusStatus() => GetNodeString("OeAutofocusStatus");
+        public int GetAutofocusFrameCount() => (int)GetCameraParameter("AutofocusFrameCount");
+        public float GetMaxPositiveCurrent() => (float)GetCameraParameter("MaxPositiveCurrent");
+        public float GetMaxNegativeCurrent() => (float)GetCameraParameter("MaxNegativeCurrent");
+        public float GetLensCurrent() => (float)GetCameraParameter("LensCurrent");
+        public float GetLensPower() => (float)GetCameraParameter("LensPower");
+        public float GetResultingCurrent() => (float)GetCameraParameter("ResultingCurrent");
+        public float GetResultingPower() => (float)GetCameraParameter("ResultingPower");
+        public float GetAOIOffsetX() => (float)GetCameraParameter("AOIOffsetX");
+        public float GetAOIOffsetY() => (float)GetCameraParameter("AOIOffsetY");
+        public float GetStartCurrent() => (float)GetCameraParameter("StartCurrent");
+        public float GetStartPower() => (float)GetCameraParameter("StartPower");
+        public float GetStopCurrent() => (float)GetCameraParameter("StopCurrent");
+        public float GetStopPower() => (float)GetCameraParameter("StopPower");
+
+        #endregion Lens control
     }
 }

@@ -1,9 +1,6 @@
 using GeneralModuleCore.Dtos;
-using GenICamModuleSdk.Device.Dependencies;
-using NeoAPI;
 using OpenCvSharp;
 using LorsaLix.Device;
-using LorsaLix.Events;
 using System;
 
 namespace GenICamModuleSdk.Device
@@ -43,6 +40,14 @@ namespace GenICamModuleSdk.Device
         public new bool Connect(IIpAddressPortPair ipPair)
         {
             return _driver.Connect(ipPair);
+        }
+
+        /// <summary>
+        /// A camera is reached by its id and GenTL producer, never through a device port.
+        /// </summary>
+        public bool Connect(IDevicePort port)
+        {
+            return false;
         }
 
         public bool IsConnected()
@@ -406,5 +411,100 @@ namespace GenICamModuleSdk.Device
             _driver.Disconnect();
         }
         #endregion Camera Properties
+
+        #region Lens control
+
+        public string GetLensConnection() => _driver.GetLensConnection();
+        public void SetLensConnection(string connection) => _driver.SetLensConnection(connection);
+        public string GetLensStatus() => _driver.GetLensStatus();
+        public void SetFocalPower(double focalPower) => _driver.SetFocalPower(focalPower);
+        public double? GetFocalPower() => _driver.GetFocalPower();
+        public double? GetFocalPowerMin() => _driver.GetFocalPowerMin();
+        public double? GetFocalPowerMax() => _driver.GetFocalPowerMax();
+        public bool IsFocalPowerPresent() => _driver.IsFocalPowerPresent();
+        public void SetCameraParameter(string parameter, int value) => _driver.SetCameraParameter(parameter, value);
+        public double GetCameraParameter(string parameterName) => _driver.GetCameraParameter(parameterName);
+        public bool IsAutoFocusPresent() => _driver.IsAutoFocusPresent();
+        public void SetFocusAuto(ECameraSettingOption option) => _driver.SetFocusAuto(option);
+        public ECameraSettingOption? GetFocusAuto() => _driver.GetFocusAuto();
+        public void ExecuteAutoFocusReset() => _driver.ExecuteAutoFocusReset();
+        public void SetAutoFocusROISelector(EAutoFocusROISelector value) => _driver.SetAutoFocusROISelector(value);
+        public string GetAutoFocusROISelector() => _driver.GetAutoFocusROISelector();
+        public void SetAutoFocusROIOffsetX(int offsetX) => _driver.SetAutoFocusROIOffsetX(offsetX);
+        public void SetAutoFocusROIOffsetY(int offsetY) => _driver.SetAutoFocusROIOffsetY(offsetY);
+        public void SetFocusStepper(double value) => _driver.SetFocusStepper(value);
+        public double? GetFocusStepper() => _driver.GetFocusStepper();
+        public double? GetFocusStepperMin() => _driver.GetFocusStepperMin();
+        public double? GetFocusStepperMax() => _driver.GetFocusStepperMax();
+        public void SetFocusStepperLowerLimit(double value) => _driver.SetFocusStepperLowerLimit(value);
+        public double? GetFocusStepperLowerLimit() => _driver.GetFocusStepperLowerLimit();
+        public double? GetFocusStepperLowerLimitMin() => _driver.GetFocusStepperLowerLimitMin();
+        public double? GetFocusStepperLowerLimitMax() => _driver.GetFocusStepperLowerLimitMax();
+        public void SetFocusStepperUpperLimit(double value) => _driver.SetFocusStepperUpperLimit(value);
+        public double? GetFocusStepperUpperLimit() => _driver.GetFocusStepperUpperLimit();
+        public double? GetFocusStepperUpperLimitMin() => _driver.GetFocusStepperUpperLimitMin();
+        public double? GetFocusStepperUpperLimitMax() => _driver.GetFocusStepperUpperLimitMax();
+        public void SetFocusInitialize(string value) => _driver.SetFocusInitialize(value);
+        public string GetFocusInitialize() => _driver.GetFocusInitialize();
+        public void ExecuteOeAutofocus() => _driver.ExecuteOeAutofocus();
+        public void SetLensCurrent(float value) => _driver.SetLensCurrent(value);
+        public void SetLensPower(float value) => _driver.SetLensPower(value);
+        public void SetAoiOffsetX(float value) => _driver.SetAoiOffsetX(value);
+        public void SetAoiOffsetY(float value) => _driver.SetAoiOffsetY(value);
+        public void SetStartPower(float value) => _driver.SetStartPower(value);
+        public void SetStopPower(float value) => _driver.SetStopPower(value);
+        public void SetStartCurrent(float value) => _driver.SetStartCurrent(value);
+        public void SetStopCurrent(float value) => _driver.SetStopCurrent(value);
+        public void SetAutofocusFrameCount(float value) => _driver.SetAutofocusFrameCount(value);
+        public float GetMaxPositiveCurrentMin() => _driver.GetMaxPositiveCurrentMin();
+        public float GetMaxPositiveCurrentMax() => _driver.GetMaxPositiveCurrentMax();
+        public float GetMaxNegativeCurrentMin() => _driver.GetMaxNegativeCurrentMin();
+        public float GetMaxNegativeCurrentMax() => _driver.GetMaxNegativeCurrentMax();
+        public float GetLensPowerMin() => _driver.GetLensPowerMin();
+        public float GetLensPowerMax() => _driver.GetLensPowerMax();
+        public float GetAOIOffsetXMin() => _driver.GetAOIOffsetXMin();
+        public float GetAOIOffsetXMax() => _driver.GetAOIOffsetXMax();
+        public float GetAOIOffsetYMin() => _driver.GetAOIOffsetYMin();
+        public float GetAOIOffsetYMax() => _driver.GetAOIOffsetYMax();
+        public float GetAutofocusFrameCountMin() => _driver.GetAutofocusFrameCountMin();
+        public float GetAutofocusFrameCountMax() => _driver.GetAutofocusFrameCountMax();
+        public float GetStartCurrentMin() => _driver.GetStartCurrentMin();
+        public float GetStartCurrentMax() => _driver.GetStartCurrentMax();
+        public float GetStopCurrentMin() => _driver.GetStopCurrentMin();
+        public float GetStopCurrentMax() => _driver.GetStopCurrentMax();
+        public float GetStopPowerMin() => _driver.GetStopPowerMin();
+        public float GetStopPowerMax() => _driver.GetStopPowerMax();
+        public float GetStartPowerMin() => _driver.GetStartPowerMin();
+        public float GetStartPowerMax() => _driver.GetStartPowerMax();
+        public void SetAoiSizeOption(EAutofocusAoiSizeOptions value) => _driver.SetAoiSizeOption(value);
+        public void SetConfigDataOption(EConfigDataOptions value) => _driver.SetConfigDataOption(value);
+        public bool IsOeLensControlPresent() => _driver.IsOeLensControlPresent();
+        public bool IsOeAutofocusPresent() => _driver.IsOeAutofocusPresent();
+        public void SetLensModeOption(ELensModeOptions value) => _driver.SetLensModeOption(value);
+        public void SetOeLensControlEnabled(bool value) => _driver.SetOeLensControlEnabled(value);
+        public void SetOeAutofocusEnabled(bool value) => _driver.SetOeAutofocusEnabled(value);
+        public bool GetOeLensControlEnabled() => _driver.GetOeLensControlEnabled();
+        public bool GetOeAutofocusEnabled() => _driver.GetOeAutofocusEnabled();
+        public EAutofocusAoiSizeOptions GetAutofocusAOISize() => _driver.GetAutofocusAOISize();
+        public EConfigDataOptions GetSelectedConfigData() => _driver.GetSelectedConfigData();
+        public ELensModeOptions GetSelectedLensMode() => _driver.GetSelectedLensMode();
+        public string GetLensSerialNumber() => _driver.GetLensSerialNumber();
+        public float GetLensTemperature() => _driver.GetLensTemperature();
+        public string GetOeAutofocusStatus() => _driver.GetOeAutofocusStatus();
+        public int GetAutofocusFrameCount() => _driver.GetAutofocusFrameCount();
+        public float GetMaxPositiveCurrent() => _driver.GetMaxPositiveCurrent();
+        public float GetMaxNegativeCurrent() => _driver.GetMaxNegativeCurrent();
+        public float GetLensCurrent() => _driver.GetLensCurrent();
+        public float GetLensPower() => _driver.GetLensPower();
+        public float GetResultingCurrent() => _driver.GetResultingCurrent();
+        public float GetResultingPower() => _driver.GetResultingPower();
+        public float GetAOIOffsetX() => _driver.GetAOIOffsetX();
+        public float GetAOIOffsetY() => _driver.GetAOIOffsetY();
+        public float GetStartCurrent() => _driver.GetStartCurrent();
+        public float GetStartPower() => _driver.GetStartPower();
+        public float GetStopCurrent() => _driver.GetStopCurrent();
+        public float GetStopPower() => _driver.GetStopPower();
+
+        #endregion Lens control
     }
 }

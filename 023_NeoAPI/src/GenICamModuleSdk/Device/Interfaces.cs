@@ -15,7 +15,9 @@ namespace GenICamModuleSdk.Device
     {
         Off = 0,
         Once = 1,
-        Continuous = 2
+        Continuous = 2,
+        On = 3,
+        Auto = 4
     }
 
     /// <summary>
@@ -54,7 +56,9 @@ namespace GenICamModuleSdk.Device
     public enum ECameraBinningMode
     {
         Sum,
-        Average
+        Average,
+        SumTwo = Sum,
+        AverageTwo = Average
     }
 
     #region Interfaces
@@ -192,6 +196,98 @@ namespace GenICamModuleSdk.Device
         bool IsWhiteBalanceSupported();
 
         ECameraSettingOption GetBalanceWhiteAuto();
+        #region Lens control
+        string GetLensConnection();
+        void SetLensConnection(string connection);
+        string GetLensStatus();
+        void SetFocalPower(double focalPower);
+        double? GetFocalPower();
+        double? GetFocalPowerMin();
+        double? GetFocalPowerMax();
+        bool IsFocalPowerPresent();
+        void SetCameraParameter(string parameter, int value);
+        double GetCameraParameter(string parameterName);
+        bool IsAutoFocusPresent();
+        void SetFocusAuto(ECameraSettingOption option);
+        ECameraSettingOption? GetFocusAuto();
+        void ExecuteAutoFocusReset();
+        void SetAutoFocusROISelector(EAutoFocusROISelector value);
+        string GetAutoFocusROISelector();
+        void SetAutoFocusROIOffsetX(int offsetX);
+        void SetAutoFocusROIOffsetY(int offsetY);
+        void SetFocusStepper(double value);
+        double? GetFocusStepper();
+        double? GetFocusStepperMin();
+        double? GetFocusStepperMax();
+        void SetFocusStepperLowerLimit(double value);
+        double? GetFocusStepperLowerLimit();
+        double? GetFocusStepperLowerLimitMin();
+        double? GetFocusStepperLowerLimitMax();
+        void SetFocusStepperUpperLimit(double value);
+        double? GetFocusStepperUpperLimit();
+        double? GetFocusStepperUpperLimitMin();
+        double? GetFocusStepperUpperLimitMax();
+        void SetFocusInitialize(string value);
+        string GetFocusInitialize();
+        void ExecuteOeAutofocus();
+        void SetLensCurrent(float value);
+        void SetLensPower(float value);
+        void SetAoiOffsetX(float value);
+        void SetAoiOffsetY(float value);
+        void SetStartPower(float value);
+        void SetStopPower(float value);
+        void SetStartCurrent(float value);
+        void SetStopCurrent(float value);
+        void SetAutofocusFrameCount(float value);
+        float GetMaxPositiveCurrentMin();
+        float GetMaxPositiveCurrentMax();
+        float GetMaxNegativeCurrentMin();
+        float GetMaxNegativeCurrentMax();
+        float GetLensPowerMin();
+        float GetLensPowerMax();
+        float GetAOIOffsetXMin();
+        float GetAOIOffsetXMax();
+        float GetAOIOffsetYMin();
+        float GetAOIOffsetYMax();
+        float GetAutofocusFrameCountMin();
+        float GetAutofocusFrameCountMax();
+        float GetStartCurrentMin();
+        float GetStartCurrentMax();
+        float GetStopCurrentMin();
+        float GetStopCurrentMax();
+        float GetStopPowerMin();
+        float GetStopPowerMax();
+        float GetStartPowerMin();
+        float GetStartPowerMax();
+        void SetAoiSizeOption(EAutofocusAoiSizeOptions value);
+        void SetConfigDataOption(EConfigDataOptions value);
+        bool IsOeLensControlPresent();
+        bool IsOeAutofocusPresent();
+        void SetLensModeOption(ELensModeOptions value);
+        void SetOeLensControlEnabled(bool value);
+        void SetOeAutofocusEnabled(bool value);
+        bool GetOeLensControlEnabled();
+        bool GetOeAutofocusEnabled();
+        EAutofocusAoiSizeOptions GetAutofocusAOISize();
+        EConfigDataOptions GetSelectedConfigData();
+        ELensModeOptions GetSelectedLensMode();
+        string GetLensSerialNumber();
+        float GetLensTemperature();
+        string GetOeAutofocusStatus();
+        int GetAutofocusFrameCount();
+        float GetMaxPositiveCurrent();
+        float GetMaxNegativeCurrent();
+        float GetLensCurrent();
+        float GetLensPower();
+        float GetResultingCurrent();
+        float GetResultingPower();
+        float GetAOIOffsetX();
+        float GetAOIOffsetY();
+        float GetStartCurrent();
+        float GetStartPower();
+        float GetStopCurrent();
+        float GetStopPower();
+        #endregion Lens control
         #endregion Camera Properties
     }
 
@@ -336,6 +432,98 @@ namespace GenICamModuleSdk.Device
         bool IsWhiteBalanceSupported();
 
         ECameraSettingOption GetBalanceWhiteAuto();
+        #region Lens control
+        string GetLensConnection();
+        void SetLensConnection(string connection);
+        string GetLensStatus();
+        void SetFocalPower(double focalPower);
+        double? GetFocalPower();
+        double? GetFocalPowerMin();
+        double? GetFocalPowerMax();
+        bool IsFocalPowerPresent();
+        void SetCameraParameter(string parameter, int value);
+        double GetCameraParameter(string parameterName);
+        bool IsAutoFocusPresent();
+        void SetFocusAuto(ECameraSettingOption option);
+        ECameraSettingOption? GetFocusAuto();
+        void ExecuteAutoFocusReset();
+        void SetAutoFocusROISelector(EAutoFocusROISelector value);
+        string GetAutoFocusROISelector();
+        void SetAutoFocusROIOffsetX(int offsetX);
+        void SetAutoFocusROIOffsetY(int offsetY);
+        void SetFocusStepper(double value);
+        double? GetFocusStepper();
+        double? GetFocusStepperMin();
+        double? GetFocusStepperMax();
+        void SetFocusStepperLowerLimit(double value);
+        double? GetFocusStepperLowerLimit();
+        double? GetFocusStepperLowerLimitMin();
+        double? GetFocusStepperLowerLimitMax();
+        void SetFocusStepperUpperLimit(double value);
+        double? GetFocusStepperUpperLimit();
+        double? GetFocusStepperUpperLimitMin();
+        double? GetFocusStepperUpperLimitMax();
+        void SetFocusInitialize(string value);
+        string GetFocusInitialize();
+        void ExecuteOeAutofocus();
+        void SetLensCurrent(float value);
+        void SetLensPower(float value);
+        void SetAoiOffsetX(float value);
+        void SetAoiOffsetY(float value);
+        void SetStartPower(float value);
+        void SetStopPower(float value);
+        void SetStartCurrent(float value);
+        void SetStopCurrent(float value);
+        void SetAutofocusFrameCount(float value);
+        float GetMaxPositiveCurrentMin();
+        float GetMaxPositiveCurrentMax();
+        float GetMaxNegativeCurrentMin();
+        float GetMaxNegativeCurrentMax();
+        float GetLensPowerMin();
+        float GetLensPowerMax();
+        float GetAOIOffsetXMin();
+        float GetAOIOffsetXMax();
+        float GetAOIOffsetYMin();
+        float GetAOIOffsetYMax();
+        float GetAutofocusFrameCountMin();
+        float GetAutofocusFrameCountMax();
+        float GetStartCurrentMin();
+        float GetStartCurrentMax();
+        float GetStopCurrentMin();
+        float GetStopCurrentMax();
+        float GetStopPowerMin();
+        float GetStopPowerMax();
+        float GetStartPowerMin();
+        float GetStartPowerMax();
+        void SetAoiSizeOption(EAutofocusAoiSizeOptions value);
+        void SetConfigDataOption(EConfigDataOptions value);
+        bool IsOeLensControlPresent();
+        bool IsOeAutofocusPresent();
+        void SetLensModeOption(ELensModeOptions value);
+        void SetOeLensControlEnabled(bool value);
+        void SetOeAutofocusEnabled(bool value);
+        bool GetOeLensControlEnabled();
+        bool GetOeAutofocusEnabled();
+        EAutofocusAoiSizeOptions GetAutofocusAOISize();
+        EConfigDataOptions GetSelectedConfigData();
+        ELensModeOptions GetSelectedLensMode();
+        string GetLensSerialNumber();
+        float GetLensTemperature();
+        string GetOeAutofocusStatus();
+        int GetAutofocusFrameCount();
+        float GetMaxPositiveCurrent();
+        float GetMaxNegativeCurrent();
+        float GetLensCurrent();
+        float GetLensPower();
+        float GetResultingCurrent();
+        float GetResultingPower();
+        float GetAOIOffsetX();
+        float GetAOIOffsetY();
+        float GetStartCurrent();
+        float GetStartPower();
+        float GetStopCurrent();
+        float GetStopPower();
+        #endregion Lens control
         #endregion Camera Properties
     }
 
@@ -494,6 +682,98 @@ namespace GenICamModuleSdk.Device
         bool IsWhiteBalanceSupported();
 
         ECameraSettingOption GetBalanceWhiteAuto();
+        #region Lens control
+        string GetLensConnection();
+        void SetLensConnection(string connection);
+        string GetLensStatus();
+        void SetFocalPower(double focalPower);
+        double? GetFocalPower();
+        double? GetFocalPowerMin();
+        double? GetFocalPowerMax();
+        bool IsFocalPowerPresent();
+        void SetCameraParameter(string parameter, int value);
+        double GetCameraParameter(string parameterName);
+        bool IsAutoFocusPresent();
+        void SetFocusAuto(ECameraSettingOption option);
+        ECameraSettingOption? GetFocusAuto();
+        void ExecuteAutoFocusReset();
+        void SetAutoFocusROISelector(EAutoFocusROISelector value);
+        string GetAutoFocusROISelector();
+        void SetAutoFocusROIOffsetX(int offsetX);
+        void SetAutoFocusROIOffsetY(int offsetY);
+        void SetFocusStepper(double value);
+        double? GetFocusStepper();
+        double? GetFocusStepperMin();
+        double? GetFocusStepperMax();
+        void SetFocusStepperLowerLimit(double value);
+        double? GetFocusStepperLowerLimit();
+        double? GetFocusStepperLowerLimitMin();
+        double? GetFocusStepperLowerLimitMax();
+        void SetFocusStepperUpperLimit(double value);
+        double? GetFocusStepperUpperLimit();
+        double? GetFocusStepperUpperLimitMin();
+        double? GetFocusStepperUpperLimitMax();
+        void SetFocusInitialize(string value);
+        string GetFocusInitialize();
+        void ExecuteOeAutofocus();
+        void SetLensCurrent(float value);
+        void SetLensPower(float value);
+        void SetAoiOffsetX(float value);
+        void SetAoiOffsetY(float value);
+        void SetStartPower(float value);
+        void SetStopPower(float value);
+        void SetStartCurrent(float value);
+        void SetStopCurrent(float value);
+        void SetAutofocusFrameCount(float value);
+        float GetMaxPositiveCurrentMin();
+        float GetMaxPositiveCurrentMax();
+        float GetMaxNegativeCurrentMin();
+        float GetMaxNegativeCurrentMax();
+        float GetLensPowerMin();
+        float GetLensPowerMax();
+        float GetAOIOffsetXMin();
+        float GetAOIOffsetXMax();
+        float GetAOIOffsetYMin();
+        float GetAOIOffsetYMax();
+        float GetAutofocusFrameCountMin();
+        float GetAutofocusFrameCountMax();
+        float GetStartCurrentMin();
+        float GetStartCurrentMax();
+        float GetStopCurrentMin();
+        float GetStopCurrentMax();
+        float GetStopPowerMin();
+        float GetStopPowerMax();
+        float GetStartPowerMin();
+        float GetStartPowerMax();
+        void SetAoiSizeOption(EAutofocusAoiSizeOptions value);
+        void SetConfigDataOption(EConfigDataOptions value);
+        bool IsOeLensControlPresent();
+        bool IsOeAutofocusPresent();
+        void SetLensModeOption(ELensModeOptions value);
+        void SetOeLensControlEnabled(bool value);
+        void SetOeAutofocusEnabled(bool value);
+        bool GetOeLensControlEnabled();
+        bool GetOeAutofocusEnabled();
+        EAutofocusAoiSizeOptions GetAutofocusAOISize();
+        EConfigDataOptions GetSelectedConfigData();
+        ELensModeOptions GetSelectedLensMode();
+        string GetLensSerialNumber();
+        float GetLensTemperature();
+        string GetOeAutofocusStatus();
+        int GetAutofocusFrameCount();
+        float GetMaxPositiveCurrent();
+        float GetMaxNegativeCurrent();
+        float GetLensCurrent();
+        float GetLensPower();
+        float GetResultingCurrent();
+        float GetResultingPower();
+        float GetAOIOffsetX();
+        float GetAOIOffsetY();
+        float GetStartCurrent();
+        float GetStartPower();
+        float GetStopCurrent();
+        float GetStopPower();
+        #endregion Lens control
         #endregion Camera Properties
     }
 

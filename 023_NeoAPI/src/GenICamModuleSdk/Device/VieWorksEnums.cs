@@ -1,7 +1,7 @@
 namespace GenICamModuleSdk.Device
 {
     /// <summary>
-    /// Values 0 to 3 select the autofocus ROI.
+    /// Values 0 to 3 select the autofocus ROI; AoI3 and AFROI8 are the entries other cameras offer.
     /// </summary>
     public enum EAutoFocusROISelector
     {
@@ -9,6 +9,8 @@ namespace GenICamModuleSdk.Device
         ROI2 = 1,   //!< Auto focus ROI 2
         ROI3 = 2,   //!< Auto focus ROI 3
         AutoFocusROI = 3,    //!< Auto focus ROI
+        AoI3 = 4,
+        AFROI8 = 5,
     }
 
     /// <summary>
@@ -16,16 +18,16 @@ namespace GenICamModuleSdk.Device
     /// </summary>
     public enum EAutofocusAoiSizeOptions
     {
-        XL_256x256 = 0,      //!< XL: 256x256
-        L_128x128 = 1,      // L: 128x128
-        M_64x64 = 2,      // M: 64x64
-        S_32x32 = 3,      //!< S: 32x32
+        XL = 0,      //!< XL: 256x256
+        L = 1,      // L: 128x128
+        M = 2,      // M: 64x64
+        S = 3,      //!< S: 32x32
     }
 
     public enum EConfigDataOptions
     {
-        EEPROM = 0,
-        Manual = 1,
+        EepromConfigData = 0,
+        ManualConfigData = 1,
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace GenICamModuleSdk.Utils
         public static OpenCvSharp.Mat ConvertBayerToBGR(BGAPI2.Buffer mBufferFilled, nint memPtr, int width, int height)
         {
             // Wraps the buffer memory with a row stride of width bytes, one byte per pixel.
-            OpenCvSharp.Mat matRawImage = new(height, width, MatType.CV_8UC1, memPtr, width);
+            OpenCvSharp.Mat matRawImage = OpenCvSharp.Mat.FromPixelData(height, width, MatType.CV_8UC1, memPtr, width);
             OpenCvSharp.Mat matRGB = new();
 
             // OpenCV names Bayer codes by a pattern shifted one row and column, so camera BayerRG8
@@ -32,7 +32,7 @@ namespace GenICamModuleSdk.Utils
         public static OpenCvSharp.Mat Convert12BitToMat(BGAPI2.Buffer mBufferFilled, nint memPtr, int width, int height)
         {
             const double scale = 16; // 4096/256
-            OpenCvSharp.Mat matMono = new(height, width, MatType.CV_16UC1, memPtr, width * 2);
+            OpenCvSharp.Mat matMono = OpenCvSharp.Mat.FromPixelData(height, width, MatType.CV_16UC1, memPtr, width * 2);
 
             matMono.ConvertTo(matMono, MatType.CV_8UC1, scale);
 
@@ -42,7 +42,7 @@ namespace GenICamModuleSdk.Utils
         public static OpenCvSharp.Mat Convert10BitToMat(BGAPI2.Buffer mBufferFilled, nint memPtr, int width, int height)
         {
             const double scale = 64; // 1024/16
-            OpenCvSharp.Mat matMono = new(height, width, MatType.CV_16UC1, memPtr, width*2);
+            OpenCvSharp.Mat matMono = OpenCvSharp.Mat.FromPixelData(height, width, MatType.CV_16UC1, memPtr, width*2);
 
             matMono.ConvertTo(matMono, MatType.CV_8UC1, scale);
 
@@ -56,7 +56,7 @@ namespace GenICamModuleSdk.Utils
 
             // 指定每个像素占6个字节
             // 将mPtr转换为Mat对象
-            OpenCvSharp.Mat matMono = new(height, width, MatType.CV_16UC3, memPtr, width * 3 * 2);
+            OpenCvSharp.Mat matMono = OpenCvSharp.Mat.FromPixelData(height, width, MatType.CV_16UC3, memPtr, width * 3 * 2);
 
             matMono.ConvertTo(matMono, MatType.CV_8UC3, scale);
 

@@ -444,6 +444,15 @@ namespace ICC4cPwmSdk.Device.Registers
         [Description("int")]
         InputStageStaticInputActiveStaticInputTypeChannel0 = 20483,
 
+        /// <summary>
+        /// Lower and upper focal power the static input may be scrolled to (offsets 4 and 5).
+        /// </summary>
+        [Description("float")]
+        InputStageStaticInputOfMinimumLimitChannel0 = 20484,
+
+        [Description("float")]
+        InputStageStaticInputOfMaximumLimitChannel0 = 20485,
+
         #endregion
 
         #region channel1
@@ -462,6 +471,12 @@ namespace ICC4cPwmSdk.Device.Registers
 
         [Description("int")]
         InputStageStaticInputActiveStaticInputTypeChannel1 = 20739,
+
+        [Description("float")]
+        InputStageStaticInputOfMinimumLimitChannel1 = 20740,
+
+        [Description("float")]
+        InputStageStaticInputOfMaximumLimitChannel1 = 20741,
 
         #endregion
 
@@ -482,6 +497,12 @@ namespace ICC4cPwmSdk.Device.Registers
         [Description("int")]
         InputStageStaticInputActiveStaticInputTypeChannel2 = 20995,
 
+        [Description("float")]
+        InputStageStaticInputOfMinimumLimitChannel2 = 20996,
+
+        [Description("float")]
+        InputStageStaticInputOfMaximumLimitChannel2 = 20997,
+
         #endregion
 
         #region channel3
@@ -500,6 +521,12 @@ namespace ICC4cPwmSdk.Device.Registers
 
         [Description("int")]
         InputStageStaticInputActiveStaticInputTypeChannel3 = 21251,
+
+        [Description("float")]
+        InputStageStaticInputOfMinimumLimitChannel3 = 21252,
+
+        [Description("float")]
+        InputStageStaticInputOfMaximumLimitChannel3 = 21253,
 
         #endregion
 
@@ -574,7 +601,7 @@ namespace ICC4cPwmSdk.Device.Registers
 
         /// <summary>
         /// The signal generator channels are 256 apart from 24576 (0x6000). Fields sit at offsets 0
-        /// to 9, so channel 2's frequency is 24576 + 512 + 3 = 25091.
+        /// to 11, so channel 2's frequency is 24576 + 512 + 3 = 25091.
         /// </summary>
         [Description("int")]
         InputStageSignalGeneratorWaveformUnitChannel0 = 24576,
@@ -609,6 +636,16 @@ namespace ICC4cPwmSdk.Device.Registers
         /// </summary>
         [Description("int")]
         InputStageSignalGeneratorExternalTriggerChannel0 = 24585,
+
+        /// <summary>
+        /// Delay in ms from a stair's start to its trigger pulse, and the stair count of the
+        /// EStairUpDownTrigger shape (offsets 10 and 11).
+        /// </summary>
+        [Description("float")]
+        InputStageSignalGeneratorTriggerTimeShiftChannel0 = 24586,
+
+        [Description("int")]
+        InputStageSignalGeneratorStairNumberChannel0 = 24587,
 
         #endregion
 
@@ -647,6 +684,12 @@ namespace ICC4cPwmSdk.Device.Registers
         [Description("float")]
         InputStageSignalGeneratorExternalTriggerChannel1 = 24841,
 
+        [Description("float")]
+        InputStageSignalGeneratorTriggerTimeShiftChannel1 = 24842,
+
+        [Description("int")]
+        InputStageSignalGeneratorStairNumberChannel1 = 24843,
+
         #endregion
 
         #region channel2
@@ -684,6 +727,12 @@ namespace ICC4cPwmSdk.Device.Registers
         [Description("float")]
         InputStageSignalGeneratorExternalTriggerChannel2 = 25097,
 
+        [Description("float")]
+        InputStageSignalGeneratorTriggerTimeShiftChannel2 = 25098,
+
+        [Description("int")]
+        InputStageSignalGeneratorStairNumberChannel2 = 25099,
+
         #endregion
 
         #region channel3
@@ -720,6 +769,12 @@ namespace ICC4cPwmSdk.Device.Registers
 
         [Description("float")]
         InputStageSignalGeneratorExternalTriggerChannel3 = 25353,
+
+        [Description("float")]
+        InputStageSignalGeneratorTriggerTimeShiftChannel3 = 25354,
+
+        [Description("int")]
+        InputStageSignalGeneratorStairNumberChannel3 = 25355,
 
         #endregion
 

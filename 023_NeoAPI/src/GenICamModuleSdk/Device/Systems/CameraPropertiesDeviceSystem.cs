@@ -1,6 +1,5 @@
 using LorsaLix.Device;
 using GeneralModuleCore.Dtos;
-using NeoAPI;
 using OpenCvSharp;
 
 namespace GenICamModuleSdk.Device.Systems
