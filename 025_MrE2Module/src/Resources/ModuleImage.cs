@@ -1,5 +1,4 @@
 using GeneralModuleUi.Device;
-using LorsaLix.Entity;
 using LorsaLix.Dtos;
 using System.Drawing;
 

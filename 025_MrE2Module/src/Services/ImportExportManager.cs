@@ -1,6 +1,5 @@
 using GeneralModuleCore.Resources;
 using Newtonsoft.Json;
-using LorsaLix.Entity;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
@@ -8,19 +7,12 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using GeneralModuleUi.Services;
-using MrE2Module.Mvvm.Models.ConfigurationDataModel.InputConditioningStage;
-using MrE2Module.Mvvm.Models.ConfigurationDataModel.InputSignalStage;
-using MrE2Module.Mvvm.Models.ConfigurationDataModel.OutputStageModel;
 using MrE2ModuleSdk.Dto;
 using GeneralModuleUi.Dto;
 using MrE2Module.Dto;
 using MrE2Module.Mvvm.Models.InputSignalStage;
-using GeneralModuleUi.Mvvm.Model.ConfigurationStage.InputConditioning;
-using MrE2Module.Mvvm.Models.ConfigurationDataModel.ControlModeStage;
-using GeneralModuleUi.Mvvm.Model.ConfigurationStage.ControlMode;
 using MrE2Module.Resources.Localization;
-using GeneralModuleUi.Mvvm.Model.ConfigurationStage.ModbusAddress;
-using MrE2Module.Mvvm.Model.ConfigurationDataModel;
+using Unity;
 using static GeneralModuleUi.GeneralModuleUiConstants;
 using static MrE2Module.Resources.Localization.Localization;
 
@@ -33,6 +25,15 @@ namespace MrE2Module.Services
         private const string JsonFileExtension = ".json";
         private const string JsonFileFilter = "Json-Files (.json)|*.json";
         private const string ExportFileName = "ExportFile";
+
+        [Dependency]
+        public IAssemblyVersionManager AssemblyVersionManager { private get; set; }
+
+        [Dependency]
+        public IErrorMessageManager ErrorMessageManager { private get; set; }
+
+        [Dependency]
+        public IStreamProviderManager StreamProvider { private get; set; }
 
         public ImmutableList<KeyValuePair<string, string>> ImportEepromKeyValuesFile()
         {
@@ -292,6 +293,24 @@ namespace MrE2Module.Services
                     value = GeneralModuleCoreConstants.SubArray(bytes, j, 8);
                 }
                 yield return new EepromDataRow((index+innerIndex) * 8, value);
+            }
+        }
+
+        /// <summary>
+        /// Like ReadFileLines, with each line giving a list of rows. A file read as decimal whose
+        /// fields turn out to be hex (BytesInHexFormatException) is read again as hex.
+        /// </summary>
+        private IEnumerable<TResult> ReadFileLinesList<TResult>(string filePath,
+            Func<int, bool, string[], IEnumerable<TResult>> handleFileLine, bool isHexFormat, char[] fileDelimiter)
+        {
+            try
+            {
+                return ReadFileLines(filePath, (index, fields) => handleFileLine(index, isHexFormat, fields).ToList(), fileDelimiter)
+                    .SelectMany(rows => rows).ToList();
+            }
+            catch (BytesInHexFormatException) when (!isHexFormat)
+            {
+                return ReadFileLinesList(filePath, handleFileLine, true, fileDelimiter);
             }
         }
 

@@ -5,10 +5,8 @@ using GeneralModuleUi.Services;
 using MrE2Module.Holders;
 using MrE2Module.Mvvm.Models;
 using MrE2Module.Redux.Actions;
-using MrE2Module.Redux.States;
 using MrE2Module.Resources.Localization;
 using MrE2Module.Services;
-using MrE2ModuleSdk.Bl;
 using MrE2ModuleSdk.Device;
 using LorsaLix.Dtos;
 using System.Collections.Immutable;
@@ -67,7 +65,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
             if (eepromData is not null)
             {
                 // CRC is checked before the data is dispatched into state.
-                ValidateEepromCrc(eepromData.ToList());
+                ValidateEepromCrc(EepromDataRowsToBytes(eepromData.ToList()));
                 DispatchChangeEepromDataAction(eepromData.ToList());
                 UpdateRenderedEepromData();
                 ShowNotification(Localization.ImportSuccess, ENotificationType.Success, 5000);

@@ -50,7 +50,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
             Dispatch(new ChangeBoardEepromDataFileAction(WidgetId, new ObservableCollection<EepromDataRow>(eepromData)));
         }
 
-        public override bool IsEepromCrcValid(List<EepromDataRow> eepromData)
+        public override bool IsEepromCrcValid(IList<byte> eepromData)
         {
             // Every row set is accepted as valid, including imported files.
             return true;

@@ -77,16 +77,13 @@ namespace MrE2Module.Mvvm.ViewExecutors
         }
 
         /// <summary>
-        /// The CRC is checked over all rows joined in list order. Null rows and rows with null
-        /// Bytes are skipped, so a gap shifts every later byte. An empty list passes an empty array
+        /// The CRC is checked over the bytes of all rows joined in list order (the base skips rows
+        /// with null Bytes, so a gap shifts every later byte). An empty list passes an empty array
         /// to InitializeStructure.
         /// </summary>
-        public override bool IsEepromCrcValid(System.Collections.Generic.List<EepromDataRow> eepromData)
+        public override bool IsEepromCrcValid(System.Collections.Generic.IList<byte> eepromData)
         {
-            var bytes = eepromData
-                .Where(data => data?.Bytes != null)
-                .SelectMany(dataRow => dataRow.Bytes)
-                .ToArray();
+            var bytes = eepromData.ToArray();
 
             var structure = EepromStructureManager.InitializeStructure(bytes);
             var isCrcValid = EepromStructureManager.CheckEepromCrc(structure);

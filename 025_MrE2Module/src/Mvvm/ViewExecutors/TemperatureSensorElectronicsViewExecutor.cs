@@ -1,10 +1,8 @@
 namespace MrE2Module.Mvvm.ViewExecutors
 {
-    using GeneralModuleCore.Logging;
     using GeneralModuleUi.Mvvm.Module.Model;
     using GeneralModuleUi.Mvvm.Module.ViewExecutor;
     using MrE2Module.Holders;
-    using MrE2Module.Mvvm._01_Models;
     using MrE2Module.Mvvm.Models;
     using MrE2Module.Redux.Actions;
     using LorsaLix.Dtos;

@@ -330,6 +330,21 @@ public abstract class AbstractNotifyDataErrorInfoViewModel<TViewModel> : Bindabl
         return hasChanged;
     }
 
+    /// <summary>
+    /// As above; when the value changed, <paramref name="onChanged"/> then gets the name of the property that was set.
+    /// </summary>
+    protected bool SetProperty(ref FloatDataModel storage, string value, Action<string> onChanged,
+        [CallerMemberName] string propertyName = null)
+    {
+        var hasChanged = SetProperty(ref storage, value);
+        if (hasChanged)
+        {
+            onChanged(propertyName);
+        }
+
+        return hasChanged;
+    }
+
     private decimal RoundDown(decimal i, double decimalPlaces)
     {
         // For example, with 2 places the power is 100 and 1.239 becomes floor(123.9)/100 = 1.23.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using GeneralModuleUi.Dto;
-using GeneralModuleUi.Mvvm.ViewExecutor;
 using GeneralModuleUi.Redux;
 using MrE2Module.Holders;
 using MrE2Module.Mvvm.Models.ControlModeStage;

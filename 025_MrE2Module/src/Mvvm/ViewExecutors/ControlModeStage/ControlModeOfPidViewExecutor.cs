@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
-using GeneralModuleUi.Mvvm.ViewExecutor;
 using GeneralModuleUi.Redux;
 using MrE2Module.Holders;
 using MrE2Module.Mvvm.Models.ControlModeStage;

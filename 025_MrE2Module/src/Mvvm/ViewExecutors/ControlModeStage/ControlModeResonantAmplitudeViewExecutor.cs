@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
-using GeneralModuleUi.Mvvm.ViewExecutor;
 using MrE2Module.Holders;
 using MrE2Module.Mvvm.Models.ControlModeStage;
 using MrE2ModuleSdk.Device;

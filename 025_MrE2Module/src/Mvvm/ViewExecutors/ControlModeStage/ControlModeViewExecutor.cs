@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.Model;
-using GeneralModuleUi.Mvvm.ViewExecutor;
 using GeneralModuleUi.Redux;
 using GeneralModuleUi.Resources;
 using MrE2Module.Holders;

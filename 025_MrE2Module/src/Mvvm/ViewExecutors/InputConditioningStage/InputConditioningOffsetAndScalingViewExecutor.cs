@@ -1,6 +1,5 @@
 using MrE2Module.Holders;
 using MrE2Module.Mvvm.Models.InputConditioningStage;
-using MrE2Module.Mvvm.Models.Shared;
 using MrE2Module.Redux.Actions.InputConditioning;
 using MrE2ModuleSdk.Device;
 using MrE2ModuleSdk.Dto;

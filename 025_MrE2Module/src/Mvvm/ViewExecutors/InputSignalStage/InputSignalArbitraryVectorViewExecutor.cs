@@ -34,8 +34,8 @@ namespace MrE2Module.Mvvm.ViewExecutors.InputSignalStage
             // frequency, not editing, current as unit.
             Model = new InputSignalArbitraryVectorModel(
                 isRunning: false,
-                frequency: 0,
-                isEditing: false,
+                sampleFrequency: 0,
+                isRealTimeInputEnabled: false,
                 unit: EUnitType.Current);
         }
 
@@ -112,7 +112,7 @@ namespace MrE2Module.Mvvm.ViewExecutors.InputSignalStage
 
             var setUnit =
                 new InputSignalArbitraryVectorSetUnitAction(WidgetId, axis: Axis,
-                    unit: await Task.Run(() => controller.ReadInputSignalArbitraryVectorUnit(Axis)));
+                    unitEnum: await Task.Run(() => controller.ReadInputSignalArbitraryVectorUnit(Axis)));
 
             Dispatch(setRunning, setSampleFrequency, setUnit);
         }
@@ -149,7 +149,7 @@ namespace MrE2Module.Mvvm.ViewExecutors.InputSignalStage
                 await Task.Run(() => { controller.WriteInputSignalArbitraryVectorUnit(Axis, selectedOption); });
             }
 
-            Dispatch(new InputSignalArbitraryVectorSetUnitAction(WidgetId, axis: Axis, unit: selectedOption));
+            Dispatch(new InputSignalArbitraryVectorSetUnitAction(WidgetId, axis: Axis, unitEnum: selectedOption));
         }
 
         public async Task NotifyIfWrongControlMode(EUnitType selectedOption)

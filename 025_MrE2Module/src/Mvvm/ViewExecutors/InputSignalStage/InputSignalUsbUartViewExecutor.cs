@@ -35,7 +35,7 @@ namespace MrE2Module.Mvvm.ViewExecutors.InputSignalStage
                 opticalFeedback: default,
                 current: default,
                 selectedOption: (int)EUnitType.OpticalFeedback,
-                changeForbidden: default);
+                isRealTimeInputEnabled: default);
         }
 
         public override async Task GetValuesFromDevice()

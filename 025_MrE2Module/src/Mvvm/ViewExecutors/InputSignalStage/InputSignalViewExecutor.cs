@@ -5,6 +5,7 @@ using MrE2Module.Mvvm.Models.InputSignalStage;
 using MrE2Module.Mvvm.ViewExecutors.ControlModeStage;
 using MrE2Module.Redux.Actions.InputSignal;
 using MrE2Module.Resources.Localization;
+using Localization = MrE2Module.Resources.Localization.Localization;
 using MrE2Module.Services;
 using MrE2ModuleSdk.Device;
 using MrE2ModuleSdk.Dto;
@@ -212,7 +213,7 @@ namespace MrE2Module.Mvvm.ViewExecutors.InputSignalStage
 
             if (!axisCoordinateList.Any())
             {
-                axisCoordinateList.Add(new CoordinateDto(coordinateIndex: 0, coordinateX: 0, coordinateY: 0));
+                axisCoordinateList.Add(new CoordinateDto(index: 0, coordinateX: 0, coordinateY: 0));
             }
 
             Model.ArbitraryVectorValuesEdit.AxisCoordinates = axisCoordinateList;

@@ -63,10 +63,10 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
         {
             // Gains must be zero or more, with no upper bound. The cut-off frequency must lie in 0
             // to 5000.
-            Rules.AddRange(nameof(PGain), Localization.ControlMode_PID_PGain, minValue: 0.0, maxValue: double.PositiveInfinity, x => x._pGain.Value);
-            Rules.AddRange(nameof(IGain), Localization.ControlMode_PID_IGain, minValue: 0.0, maxValue: double.PositiveInfinity, x => x._iGain.Value);
-            Rules.AddRange(nameof(DGain), Localization.ControlMode_PID_DGain, minValue: 0.0, maxValue: double.PositiveInfinity, x => x._dGain.Value);
-            Rules.AddRange(nameof(CutOffFrequency), Localization.ControlMode_PID_CutOffFrequency, minValue: 0, maxValue: 5000, x => x._cutOffFrequency.Value);
+            Rules.AddRange(nameof(PGain), Localization.ControlMode_PID_PGain, from: 0.0, to: double.PositiveInfinity, x => x._pGain.Value);
+            Rules.AddRange(nameof(IGain), Localization.ControlMode_PID_IGain, from: 0.0, to: double.PositiveInfinity, x => x._iGain.Value);
+            Rules.AddRange(nameof(DGain), Localization.ControlMode_PID_DGain, from: 0.0, to: double.PositiveInfinity, x => x._dGain.Value);
+            Rules.AddRange(nameof(CutOffFrequency), Localization.ControlMode_PID_CutOffFrequency, from: 0, to: 5000, x => x._cutOffFrequency.Value);
         }
 
         private bool IsValid()

@@ -55,9 +55,9 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
         protected override void AddValidationRules()
         {
             // Each gain must be zero or more, with no upper bound.
-            Rules.AddRange(nameof(PGain), Localization.ControlMode_PID_PGain, minValue: 0.0, maxValue: double.PositiveInfinity, x => x._pGain.Value);
-            Rules.AddRange(nameof(IGain), Localization.ControlMode_PID_IGain, minValue: 0.0, maxValue: double.PositiveInfinity, x => x._iGain.Value);
-            Rules.AddRange(nameof(DGain), Localization.ControlMode_PID_DGain, minValue: 0.0, maxValue: double.PositiveInfinity, x => x._dGain.Value);
+            Rules.AddRange(nameof(PGain), Localization.ControlMode_PID_PGain, from: 0.0, to: double.PositiveInfinity, x => x._pGain.Value);
+            Rules.AddRange(nameof(IGain), Localization.ControlMode_PID_IGain, from: 0.0, to: double.PositiveInfinity, x => x._iGain.Value);
+            Rules.AddRange(nameof(DGain), Localization.ControlMode_PID_DGain, from: 0.0, to: double.PositiveInfinity, x => x._dGain.Value);
         }
 
         public string PGain

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using GeneralModuleUi.Dto;
-using GeneralModuleUi.Mvvm.Module.Model.ValidationAttributes;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
 using MrE2Module.Mvvm.Models.ControlModeStage;
 using MrE2Module.Mvvm.ViewExecutors.ControlModeStage;

@@ -7,7 +7,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Windows.Input;
 using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.Model;
-using GeneralModuleUi.Mvvm.Module.Model.ValidationAttributes;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
 using MrE2ModuleSdk.Dto;
 using Unity;
@@ -118,8 +117,8 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
         /// Each pair maps a view model to the part of ControlModeModel it receives. The first entry
         /// is this view model with the whole model.
         /// </summary>
-        protected override IList<(Func<ControlModeViewModel, IWidgetViewModel> viewModelFunc,
-            Func<ControlModeModel, AbstractWidgetModel> modelFunc)> ViewModelsFunctionEventList =>
+        protected override IList<(Func<ControlModeViewModel, IWidgetViewModel> VxWidgetViewModel,
+            Func<ControlModeModel, AbstractWidgetModel> VxModel)> ViewModelsFunctionEventList =>
             new List<(Func<ControlModeViewModel, IWidgetViewModel> viewModelFunc,
                 Func<ControlModeModel, AbstractWidgetModel> modelFunc)>
             {
@@ -149,15 +148,15 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
 
             // The parent model is given each child's model, so changes reach children through the
             // parent's model.
-            ViewExecutorPlatform.MvvmModel.OfPidModelX =
+            ViewExecutorModule.Model.OfPidModelX =
                 (ControlModeOfPidModel)ControlModeOfPidViewModelX.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.OfPidModelY =
+            ViewExecutorModule.Model.OfPidModelY =
                 (ControlModeOfPidModel)ControlModeOfPidViewModelY.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.AnglePidModelX =
+            ViewExecutorModule.Model.AnglePidModelX =
                 (ControlModeAnglePidModel)ControlModeAnglePidViewModelX.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.AnglePidModelY =
+            ViewExecutorModule.Model.AnglePidModelY =
                 (ControlModeAnglePidModel)ControlModeAnglePidViewModelY.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.ResonantAmplitudeModelY =
+            ViewExecutorModule.Model.ResonantAmplitudeModelY =
                 (ControlModeResonantAmplitudeModel)ControlModeResonantAmplitudeViewModelY.ViewExecutorPlatform.MvvmModel;
 
             // Base PostConstructor runs only after all child models are attached.

@@ -100,8 +100,8 @@ namespace MrE2Module.Mvvm.ViewModels.InputConditioningStage {
         {
             // Offset must lie in -1 to 1 and scale in -10 to 10. The rules are keyed by the text
             // property names that IsValid checks.
-            Rules.AddRange(nameof(OffsetText), Localization.InputConditioning_OffsetAndScale_Validation_Offset, minValue: -1, maxValue: 1, x => x._offset.Value);
-            Rules.AddRange(nameof(ScaleText), Localization.InputConditioning_OffsetAndScale_Validation_Scale, minValue: -10, maxValue: 10, x => x._scale.Value);
+            Rules.AddRange(nameof(OffsetText), Localization.InputConditioning_OffsetAndScale_Validation_Offset, from: -1, to: 1, x => x._offset.Value);
+            Rules.AddRange(nameof(ScaleText), Localization.InputConditioning_OffsetAndScale_Validation_Scale, from: -10, to: 10, x => x._scale.Value);
         }
 
         private bool IsValid()

@@ -141,8 +141,8 @@ namespace MrE2Module.Mvvm.ViewModels.InputConditioningStage
         
         /// <inheritdoc />
         protected override IList<(
-            Func<InputConditioningViewModel, IWidgetViewModel> widgetViewModelGetter,
-            Func<InputConditioningModel, AbstractWidgetModel> widgetModelGetter
+            Func<InputConditioningViewModel, IWidgetViewModel> VxWidgetViewModel,
+            Func<InputConditioningModel, AbstractWidgetModel> VxModel
             )> ViewModelsFunctionEventList =>
             new List<(
                 Func<InputConditioningViewModel, IWidgetViewModel> widgetViewModelGetter,

@@ -8,6 +8,7 @@ using GeneralModuleUi.Mvvm.Module.ViewModel;
 using MrE2Module.Mvvm.Models.InputSignalStage;
 using MrE2Module.Mvvm.ViewExecutors.InputSignalStage;
 using MrE2Module.Resources.Localization;
+using Localization = MrE2Module.Resources.Localization.Localization;
 using MrE2ModuleSdk.Dto;
 
 using Prism.Commands;

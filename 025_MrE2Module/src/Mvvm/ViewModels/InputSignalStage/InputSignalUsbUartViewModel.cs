@@ -11,6 +11,7 @@ using GeneralModuleCore.Dtos;
 using Prism.Commands;
 using Unity;
 using MrE2Module.Resources.Localization;
+using Localization = MrE2Module.Resources.Localization.Localization;
 
 namespace MrE2Module.Mvvm.ViewModels.InputSignalStage
 {

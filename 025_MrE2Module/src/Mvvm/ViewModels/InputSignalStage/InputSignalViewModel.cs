@@ -11,6 +11,7 @@ using LiveCharts.Defaults;
 using System.Collections.Immutable;
 using MrE2Module.Mvvm.ViewExecutors.InputSignalStage;
 using MrE2Module.Resources.Localization;
+using Localization = MrE2Module.Resources.Localization.Localization;
 using MrE2Module.Utils;
 using MrE2ModuleSdk.Dto;
 
@@ -323,12 +324,12 @@ namespace MrE2Module.Mvvm.ViewModels.InputSignalStage
 
             // The parent model holds references to the children's models, so it reflects their
             // state.
-            ViewExecutorPlatform.MvvmModel.UsbUartX = InputSignalUsbUartViewModelX.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.UsbUartY = InputSignalUsbUartViewModelY.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.SignalGeneratorX = InputSignalSignalGeneratorViewModelX.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.SignalGeneratorY = InputSignalSignalGeneratorViewModelY.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.ArbitaryVectorModelX = InputSignalArbitraryVectorViewModelX.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.ArbitaryVectorModelY = InputSignalArbitraryVectorViewModelY.ViewExecutorPlatform.MvvmModel;
+            ViewExecutorModule.Model.UsbUartX = InputSignalUsbUartViewModelX.ViewExecutorModule.Model;
+            ViewExecutorModule.Model.UsbUartY = InputSignalUsbUartViewModelY.ViewExecutorModule.Model;
+            ViewExecutorModule.Model.SignalGeneratorX = InputSignalSignalGeneratorViewModelX.ViewExecutorModule.Model;
+            ViewExecutorModule.Model.SignalGeneratorY = InputSignalSignalGeneratorViewModelY.ViewExecutorModule.Model;
+            ViewExecutorModule.Model.ArbitaryVectorModelX = InputSignalArbitraryVectorViewModelX.ViewExecutorModule.Model;
+            ViewExecutorModule.Model.ArbitaryVectorModelY = InputSignalArbitraryVectorViewModelY.ViewExecutorModule.Model;
 
             base.PostConstructor();
         }

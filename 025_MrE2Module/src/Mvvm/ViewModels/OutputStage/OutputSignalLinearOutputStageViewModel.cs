@@ -9,7 +9,6 @@ using MrE2Module.Resources.Localization;
 using MrE2ModuleSdk.Dto;
 using Unity;
 using DelegateCommand = Prism.Commands.DelegateCommand;
-using ValidationRuleType = CylaTo.Validation.Enum.ValidationRuleType;
 
 namespace MrE2Module.Mvvm.ViewModels.OutputStage
 {

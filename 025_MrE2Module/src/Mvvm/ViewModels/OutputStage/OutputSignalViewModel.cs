@@ -120,8 +120,8 @@ namespace MrE2Module.Mvvm.ViewModels.OutputStage
             LinearOutputStageViewModelY.ViewExecutorPlatform.PostConstructor();
             LinearOutputStageViewModelX.PostConstructor();
             LinearOutputStageViewModelY.PostConstructor();
-            ViewExecutorPlatform.MvvmModel.LinearOutputStageX = LinearOutputStageViewModelX.ViewExecutorPlatform.MvvmModel;
-            ViewExecutorPlatform.MvvmModel.LinearOutputStageY = LinearOutputStageViewModelY.ViewExecutorPlatform.MvvmModel;
+            ViewExecutorModule.Model.LinearOutputStageX = LinearOutputStageViewModelX.ViewExecutorModule.Model;
+            ViewExecutorModule.Model.LinearOutputStageY = LinearOutputStageViewModelY.ViewExecutorModule.Model;
             base.PostConstructor();
         }
 

@@ -1,5 +1,4 @@
 using GeneralModuleUi.Redux;
-using MrE2Module.Core.Enum;
 using MrE2Module.Mvvm.Models.InputSignalStage;
 using MrE2ModuleSdk.Device.Systems;
 using MrE2ModuleSdk.Dto;

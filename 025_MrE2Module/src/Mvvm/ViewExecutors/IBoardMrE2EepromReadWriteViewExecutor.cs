@@ -1,0 +1,9 @@
+using GeneralModuleUi.Mvvm.Module.ViewExecutor;
+using MrE2Module.Mvvm.Models;
+
+namespace MrE2Module.Mvvm.ViewExecutors
+{
+    public interface IBoardMrE2EepromReadWriteViewExecutor : IGeneralEepromReadWriteViewExecutor<BoardEepromReadWriteModel>
+    {
+    }
+}

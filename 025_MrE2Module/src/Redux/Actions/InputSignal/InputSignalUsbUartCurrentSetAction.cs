@@ -1,0 +1,18 @@
+using GeneralModuleUi.Dto;
+using MrE2ModuleSdk.Dto;
+
+namespace MrE2Module.Redux.Actions.InputSignal
+{
+    public class InputSignalUsbUartCurrentSetAction : AbstractAxisAction
+    {
+        public float Value { get; set; }
+
+        /// <summary>
+        /// The value comes before the axis here.
+        /// </summary>
+        public InputSignalUsbUartCurrentSetAction(WidgetId widgetId, float value, EAxis axis) : base(widgetId, axis)
+        {
+            Value = value;
+        }
+    }
+}
