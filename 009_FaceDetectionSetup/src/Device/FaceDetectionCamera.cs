@@ -1,6 +1,6 @@
 using BasicCameraModuleSdk.Device;
 using GenICamModuleSdk.Device;
-using OpenCvSharp.CPlusPlus;
+using OpenCvSharp;
 using System;
 
 namespace FaceDetectionSetup.Device

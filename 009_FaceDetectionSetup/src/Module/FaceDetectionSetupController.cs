@@ -1,6 +1,5 @@
 using GeneralAutofocusSetup.Device;
 using LorsaLix.Dtos;
-using IO.Struct;
 
 using MrEModuleSdk.Devices.Mre2;
 

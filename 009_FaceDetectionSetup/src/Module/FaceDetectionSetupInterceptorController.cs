@@ -1,9 +1,7 @@
 using ZalvaNex.Device;
 using LorsaLix.Dtos;
 using GeneralAutofocusSetup.Device;
-using IO.Struct;
 using MrEModuleSdk.Devices.Mre2;
-using ZalvaNex.Status;
 
 using ICC4cPwmSdk.Device;
 using ElE4ModuleSdk.Device;

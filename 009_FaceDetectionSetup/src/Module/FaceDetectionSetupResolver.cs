@@ -32,7 +32,7 @@ namespace FaceDetectionSetup.Module
         {
             // SingleOrDefault throws if more than one controller of a type is passed in; a missing
             // one gives null, which is passed on as is.
-            var electroniczController = controllerList.SingleOrDefault(controller => controller is IGardasoftDriverDeviceController) as IGardasoftDriverDeviceController;
+            var electroniczController = controllerList.SingleOrDefault(controller => controller is ITalvedexDriverDeviceController) as ITalvedexDriverDeviceController;
             var mrcController = controllerList.SingleOrDefault(controller => controller is IElE4DeviceController) as IElE4DeviceController;
             var iccController = controllerList.SingleOrDefault(controller => controller is IIcc4CPwmDeviceController) as IIcc4CPwmDeviceController;
 

@@ -14,7 +14,7 @@ namespace FaceDetectionSetup.Mvvm.Models
         public NominalFaceDistanceCalibration NominalFaceDistanceCalibration { get; set; }
         public int SelectedFaceDetectionModel { get; set; }
 
-        public FaceDetectionSettingsModel(ActionButtonContextMenuItem[] actionList) : base(actionList) 
+        public FaceDetectionSettingsModel(params ActionButtonContextMenuItem[] actionList) : base(actionList) 
         {
             CalibrationOffsetX = 0;
             CalibrationOffsetY = 0;

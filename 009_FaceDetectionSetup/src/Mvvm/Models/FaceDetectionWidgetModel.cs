@@ -27,11 +27,11 @@ namespace FaceDetectionSetup.Mvvm.Models
         /// defaults (false and 0) until assigned. Settings updates always start disabled.
         /// </summary>
         public FaceDetectionWidgetModel(ActionButtonContextMenuItem[] actionList, 
-            BitmapSource liveViewImage, 
-            BitmapSource liveViewImageMirror, 
-            bool faceDetectionEnabled,
-            bool settingsOpen,
-            bool nominalFaceDistanceFocusEnabled
+            BitmapSource liveViewImage = null, 
+            BitmapSource liveViewImageMirror = null, 
+            bool faceDetectionEnabled = false,
+            bool settingsOpen = false,
+            bool nominalFaceDistanceFocusEnabled = false
             ) : base(actionList)
         {
             LiveViewImage = liveViewImage;

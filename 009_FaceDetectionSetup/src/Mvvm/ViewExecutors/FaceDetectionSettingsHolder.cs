@@ -44,7 +44,7 @@ public class FaceDetectionSettingsHolder : IFaceDetectionSettingsHolder
     {
         // The native OpenCV library must be loaded before the first Mat is built.
         GenICamModuleSdk.Utils.OpenCvSharpNativeLibraryLoader.EnsureLoaded();
-        return new Mat(3, 3, MatType.CV_64F,
+        return Mat.FromPixelData(3, 3, MatType.CV_64F,
             new double[] { 947.11605809, 0, 941.33865806, 0, 953.08913443, 561.57829238, 0, 0, 1 });
     }
     /// <summary>
@@ -53,7 +53,7 @@ public class FaceDetectionSettingsHolder : IFaceDetectionSettingsHolder
     private static Mat CreateDefaultDist()
     {
         GenICamModuleSdk.Utils.OpenCvSharpNativeLibraryLoader.EnsureLoaded();
-        return new Mat(1, 5, MatType.CV_64F,
+        return Mat.FromPixelData(1, 5, MatType.CV_64F,
             new double[] { -0.355376284, 0.11952200, 0.000006764382, -0.00141059029, -0.0169155365 });
     }
 
@@ -211,8 +211,8 @@ public class FaceDetectionSettingsHolder : IFaceDetectionSettingsHolder
                 {
                     GenICamModuleSdk.Utils.OpenCvSharpNativeLibraryLoader.EnsureLoaded();
                     
-                    Mtx = new OpenCvSharp.Mat(3, 3, MatType.CV_64F, mtx);
-                    Dist = new OpenCvSharp.Mat(1, 5, MatType.CV_64F, dist);
+                    Mtx = OpenCvSharp.Mat.FromPixelData(3, 3, MatType.CV_64F, mtx);
+                    Dist = OpenCvSharp.Mat.FromPixelData(1, 5, MatType.CV_64F, dist);
                     
                     return true;
                 }

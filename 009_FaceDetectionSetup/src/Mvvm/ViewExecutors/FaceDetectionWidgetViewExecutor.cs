@@ -37,6 +37,8 @@ using Point = OpenCvSharp.Point;
 using Rect = OpenCvSharp.Rect;
 using Size = OpenCvSharp.Size;
 using Timer = System.Timers.Timer;
+using Localization = FaceDetectionSetup.Resources.Localization;
+using Window = System.Windows.Window;
 
 namespace FaceDetectionSetup.Mvvm.ViewExecutors;
 
@@ -318,8 +320,8 @@ public class FaceDetectionWidgetViewExecutor : AbstractWidgetViewExecutor<FaceDe
             var productSerialNumber = controller.MrEController.GetProductSerialNumber();
             ConfigHolder.TryToLoadFaceDetectionConfig(Environment.GetFolderPath(Environment.SpecialFolder
                 .ApplicationData) + FaceDetectionSetupConstants.CalibrationLocalPath +
-                                                      FaceDetectionSetupConstants
-                                                          .FaceDetectionCalibrationFilePath);
+                                                      string.Format(FaceDetectionSetupConstants
+                                                          .FaceDetectionCalibrationFilePath, productSerialNumber));
         }
 
 
@@ -359,23 +361,23 @@ public class FaceDetectionWidgetViewExecutor : AbstractWidgetViewExecutor<FaceDe
 
         // Auto exposure must be off before a fixed exposure time is written, or the camera would
         // override it.
-        controller.WideCamera.GetGenICamDeviceController().SetAutoExposure(ECameraSettingOption.OFF);
+        controller.WideCamera.GetGenICamDeviceController().SetAutoExposure(ECameraSettingOption.Off);
         controller.WideCamera.GetGenICamDeviceController().SetExposureTime(exposure);
 
-        controller.MirrorCamera.GetGenICamDeviceController().SetAutoExposure(ECameraSettingOption.OFF);
+        controller.MirrorCamera.GetGenICamDeviceController().SetAutoExposure(ECameraSettingOption.Off);
         controller.MirrorCamera.GetGenICamDeviceController().SetExposureTime(exposure);
 
-        controller.WideCamera.GetGenICamDeviceController().SetBalanceWhiteAuto(ECameraSettingOption.CONTINUOUS);
-        controller.MirrorCamera.GetGenICamDeviceController().SetBalanceWhiteAuto(ECameraSettingOption.CONTINUOUS);
+        controller.WideCamera.GetGenICamDeviceController().SetBalanceWhiteAuto(ECameraSettingOption.Continuous);
+        controller.MirrorCamera.GetGenICamDeviceController().SetBalanceWhiteAuto(ECameraSettingOption.Continuous);
     }
 
     private void SetCameraCalibration()
     {
         // The calibration arrays are wrapped as a 3x3 camera matrix and a five-term distortion
         // row, so the config must hold exactly 9 and 5 doubles.
-        ConfigHolder.SetMtx(new Mat(3, 3, MatType.CV_64F,
+        ConfigHolder.SetMtx(Mat.FromPixelData(3, 3, MatType.CV_64F,
             ConfigHolder.GetFaceDetectionConfig().CameraCalibration.Mtx));
-        ConfigHolder.SetDist(new Mat(1, 5, MatType.CV_64F,
+        ConfigHolder.SetDist(Mat.FromPixelData(1, 5, MatType.CV_64F,
             ConfigHolder.GetFaceDetectionConfig().CameraCalibration.Dist));
         InvokeSharedEvent((long)SharedEvents.FaceDetectionSetupChanged);
     }
@@ -567,9 +569,9 @@ public class FaceDetectionWidgetViewExecutor : AbstractWidgetViewExecutor<FaceDe
         if (Model.IsGenIcam && controller.WideCamera.GetGenICamDeviceController().GetBinningAllowed())
         {
             var binX = controller.WideCamera.GetGenICamDeviceController()
-                .GetBinning(ECameraDiagonals.CAMERA_DIAGONAL_X);
+                .GetBinning(ECameraDiagonals.Horizontal);
             var binY = controller.WideCamera.GetGenICamDeviceController()
-                .GetBinning(ECameraDiagonals.CAMERA_DIAGONAL_Y);
+                .GetBinning(ECameraDiagonals.Vertical);
             pixelX *= binX;
             pixelY *= binY;
         }
@@ -685,9 +687,9 @@ public class FaceDetectionWidgetViewExecutor : AbstractWidgetViewExecutor<FaceDe
         {
             controller.MirrorCamera.GetGenICamDeviceController().Stop();
             controller.MirrorCamera.GetGenICamDeviceController()
-                .SetBinning(ECameraDiagonals.CAMERA_DIAGONAL_X, binX);
+                .SetBinning(ECameraDiagonals.Horizontal, binX);
             controller.MirrorCamera.GetGenICamDeviceController()
-                .SetBinning(ECameraDiagonals.CAMERA_DIAGONAL_Y, binY);
+                .SetBinning(ECameraDiagonals.Vertical, binY);
             if (exposureTime is not null)
                 controller.MirrorCamera.GetGenICamDeviceController().SetExposureTime((double)exposureTime);
             controller.MirrorCamera.GetGenICamDeviceController().ContinuousShot();
@@ -707,19 +709,19 @@ public class FaceDetectionWidgetViewExecutor : AbstractWidgetViewExecutor<FaceDe
         if (controller.MirrorCamera.GetGenICamDeviceController().GetBinningAllowed())
         {
             binX = controller.WideCamera.GetGenICamDeviceController()
-                .GetBinning(ECameraDiagonals.CAMERA_DIAGONAL_X);
+                .GetBinning(ECameraDiagonals.Horizontal);
             binY = controller.WideCamera.GetGenICamDeviceController()
-                .GetBinning(ECameraDiagonals.CAMERA_DIAGONAL_Y);
+                .GetBinning(ECameraDiagonals.Vertical);
             controller.MirrorCamera.GetGenICamDeviceController().Stop();
 
             controller.MirrorCamera.GetGenICamDeviceController()
-                .SetBinningMode(ECameraDiagonals.CAMERA_DIAGONAL_X, ECameraBinningMode.SUM);
+                .SetBinningMode(ECameraDiagonals.Horizontal, ECameraBinningMode.Sum);
             controller.MirrorCamera.GetGenICamDeviceController()
-                .SetBinningMode(ECameraDiagonals.CAMERA_DIAGONAL_Y, ECameraBinningMode.SUM);
+                .SetBinningMode(ECameraDiagonals.Vertical, ECameraBinningMode.Sum);
             controller.MirrorCamera.GetGenICamDeviceController()
-                .SetBinning(ECameraDiagonals.CAMERA_DIAGONAL_X, 2);
+                .SetBinning(ECameraDiagonals.Horizontal, 2);
             controller.MirrorCamera.GetGenICamDeviceController()
-                .SetBinning(ECameraDiagonals.CAMERA_DIAGONAL_Y, 2);
+                .SetBinning(ECameraDiagonals.Vertical, 2);
             if (exposureTime is not null)
                 controller.MirrorCamera.GetGenICamDeviceController().SetExposureTime((double)(exposureTime / 4)!);
             controller.MirrorCamera.GetGenICamDeviceController().ContinuousShot();
@@ -876,7 +878,7 @@ public class FaceDetectionWidgetViewExecutor : AbstractWidgetViewExecutor<FaceDe
     /// </summary>
     private (float X, float Y) GetCoordinates(double px, double py)
     {
-        var imagePoints = new Mat(1, 1, MatType.CV_64FC2, new[] { px, py });
+        var imagePoints = Mat.FromPixelData(1, 1, MatType.CV_64FC2, new[] { px, py });
         var cameraMatrix = ConfigHolder.GetMtx();
         var distCoeffs = ConfigHolder.GetDist();
         var undistortedPoints = imagePoints.UndistortPoints(cameraMatrix, distCoeffs);

@@ -17,11 +17,11 @@ using Unity.Injection;
 namespace FoVSetup.Module;
 
 [Export(typeof(IModuleRegistrar))]
-[ExportMetadata("Id", "Extended FoV")]
+[ExportMetadata("Id", "FoVSetup")]
 [ExportMetadata("Version", 1)]
 public class FovSetupRegistrar : AbstractModuleRegistrar
 {
-    public override string Id => "Extended FoV";
+    public override string Id => "FoVSetup";
 
     protected override Assembly AssemblyRegistrar => Assembly.GetExecutingAssembly();
 

@@ -40,10 +40,10 @@ public class FovSetupResolver : ISetupControllerResolver
     {
         // SingleOrDefault throws if two controllers of the same type are passed; a missing one
         // becomes null and is passed on as null.
-        IGardasoftDriverDeviceController gardasoftController = controllerList
+        ITalvedexDriverDeviceController gardasoftController = controllerList
                                                                 .SingleOrDefault(controller =>
-                                                                     controller is IGardasoftDriverDeviceController) as
-                                                                IGardasoftDriverDeviceController;
+                                                                     controller is ITalvedexDriverDeviceController) as
+                                                                ITalvedexDriverDeviceController;
 
         // Camera order matters: index 0 becomes the mirror camera and index 1 the wide camera.
         // Fewer than two cameras throws ArgumentOutOfRangeException.

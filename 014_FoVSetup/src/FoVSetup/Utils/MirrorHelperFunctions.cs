@@ -75,8 +75,8 @@ namespace FoVSetup.Utils
             double yC = -yT;
             
             // compute pixel coordinates
-            Mat cameraMatrix = new Mat(3, 3, MatType.CV_64FC1, _mtxData);
-            Mat distCoeffs = new Mat(1, 5, MatType.CV_64FC1, _distData);
+            Mat cameraMatrix = Mat.FromPixelData(3, 3, MatType.CV_64FC1, _mtxData);
+            Mat distCoeffs = Mat.FromPixelData(1, 5, MatType.CV_64FC1, _distData);
             return DistortNormalizedToPixel(xC, yC, cameraMatrix, distCoeffs);
         }
 
@@ -248,7 +248,7 @@ namespace FoVSetup.Utils
             _cameraMirrorOffsetY = config.GetFoVSetupConfig().MirrorCalibration.CameraMirrorOffsetY;
             // UndistortPoints needs a two-channel point array, so the pixel is stored as one
             // CV_64FC2 element.
-            Mat src = new Mat(1, 1, MatType.CV_64FC2, new double[] { px, py });
+            Mat src = Mat.FromPixelData(1, 1, MatType.CV_64FC2, new double[] { px, py });
 
             double[,] K = new double[3, 3]
             {
@@ -258,8 +258,8 @@ namespace FoVSetup.Utils
             };
             double[] d = _distData;
 
-            Mat cameraMatrix = new Mat(3, 3, MatType.CV_64FC1, K.Cast<double>().ToArray());
-            Mat distCoeffs = new Mat(1, 5, MatType.CV_64FC1, d.Cast<double>().ToArray());
+            Mat cameraMatrix = Mat.FromPixelData(3, 3, MatType.CV_64FC1, K.Cast<double>().ToArray());
+            Mat distCoeffs = Mat.FromPixelData(1, 5, MatType.CV_64FC1, d.Cast<double>().ToArray());
 
             // Undistort the point to get normalized coordinates (relative to camera optical axis)
             Mat undistorted = new Mat();

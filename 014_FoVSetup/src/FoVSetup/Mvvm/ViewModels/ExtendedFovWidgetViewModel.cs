@@ -838,6 +838,18 @@ public class ExtendedFovWidgetViewModel : AbstractWidgetRealTimeSliderViewModel<
     }
 
     /// <summary>
+    /// Callback of the tile setters: each tile value is bound twice (applying and Text property)
+    /// over one FloatDataModel, so after a change both names are raised and both boxes show the
+    /// stored representation.
+    /// </summary>
+    private void ExecuteCommands(string propertyName)
+    {
+        string baseName = propertyName.EndsWith("Text") ? propertyName[..^4] : propertyName;
+        RaisePropertyChanged(baseName);
+        RaisePropertyChanged(baseName + "Text");
+    }
+
+    /// <summary>
     /// Returns true only when the model image is frozen and the live-view property
     /// holds a different instance.
     /// </summary>

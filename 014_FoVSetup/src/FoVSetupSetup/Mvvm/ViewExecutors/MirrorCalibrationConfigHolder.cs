@@ -3,6 +3,7 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using OpenCvSharp;
 using LorsaLix.Services;
+using System.IO;
 using System.Reflection;
 using FoVSetup.Utils;
 using Unity;
@@ -16,12 +17,12 @@ namespace FoVSetupSetup.Mvvm.ViewExecutors
         /// Camera intrinsics as a row-major 3x3 (fx, 0, cx / 0, fy, cy / 0, 0, 1); the same numbers
         /// are used by SetDefaultFoVSetupConfig. Replaced wholesale by SetMtx or TryToLoadMatrix.
         /// </summary>
-        private Mat Mtx = new (3, 3, MatType.CV_64FC1, new double[] {1193.12107, 0, 709.346687, 0, 1200.4348, 1044.16969, 0, 0, 1});
+        private Mat Mtx = Mat.FromPixelData(3, 3, MatType.CV_64FC1, new double[] {1193.12107, 0, 709.346687, 0, 1200.4348, 1044.16969, 0, 0, 1});
         /// <summary>
         /// Distortion coefficients in OpenCV order k1, k2, p1, p2, k3; must stay 1x5 to match the
         /// helpers that read five entries.
         /// </summary>
-        private Mat Dist = new (1, 5, MatType.CV_64FC1, new double[] {-0.12396824, 0.17935299, 0.00127596, 0.00091092, -0.12527059});
+        private Mat Dist = Mat.FromPixelData(1, 5, MatType.CV_64FC1, new double[] {-0.12396824, 0.17935299, 0.00127596, 0.00091092, -0.12527059});
 
         private static readonly ILogger Logger = JalvinixLoggingFactory.CreateLogger(MethodInfo.GetCurrentMethod()?.DeclaringType);
 
@@ -156,8 +157,8 @@ namespace FoVSetupSetup.Mvvm.ViewExecutors
                     // leaves one matrix replaced and the other old.
                     if (mtxData.Count() == 9 && distData.Count() == 5)
                     {
-                        Mtx = new Mat(3, 3, MatType.CV_64FC1, mtxData);
-                        Dist = new Mat(1, 5, MatType.CV_64FC1, distData);
+                        Mtx = Mat.FromPixelData(3, 3, MatType.CV_64FC1, mtxData);
+                        Dist = Mat.FromPixelData(1, 5, MatType.CV_64FC1, distData);
                         return true;
                     }
                 }
