@@ -139,7 +139,7 @@ namespace Extreme.Mathematics
             double sum = 0.0;
             // The threshold of 100 points passed here keeps small grids on the serial path, where
             // thread overhead would outweigh the work.
-            if (ParallelHelper.UseParallel(parallelOptions, count, 100))
+            if (ParallelHelper.ShouldRunInParallel(parallelOptions, count, 100))
             {
                 // Guards the shared total; each partition adds its local sum once, so the lock is
                 // taken once per partition, not per point.

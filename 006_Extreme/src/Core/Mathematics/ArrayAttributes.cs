@@ -32,6 +32,8 @@ namespace Extreme.Mathematics
         public static readonly ArrayAttributes CheckMissingValues = new ArrayAttributes(0x800000);
         public static readonly ArrayAttributes OwnsData = new ArrayAttributes(0x1000000);
         public static readonly ArrayAttributes IgnoreChecks = new ArrayAttributes(0x2000000);
+        /// <summary>The data is shared with another array and is copied before it is first written.</summary>
+        public static readonly ArrayAttributes CopyOnWriteFlag = new ArrayAttributes(0x4000000);
         /// <summary>Values may change, missing values are checked.</summary>
         public static readonly ArrayAttributes Default = new ArrayAttributes((int)ArrayMutability.MutableValues | 0x800000);
         public static readonly ArrayAttributes ReadOnlyDefault = new ArrayAttributes((int)ArrayMutability.Immutable | 0x800000);
@@ -42,6 +44,7 @@ namespace Extreme.Mathematics
         public bool IsTransposed { get { return Has(Transposed); } }
         public bool IsStoredInUpperTriangle { get { return Has(StoredInUpperTriangle); } }
         public bool CheckForMissingValues { get { return Has(CheckMissingValues); } }
+        public bool CopyOnWrite { get { return Has(CopyOnWriteFlag); } }
         public bool IsReadOnly { get { return (value & MutableValuesBit) == 0; } }
         public ArrayMutability Mutability { get { return (ArrayMutability)(value & MutabilityMask); } }
         public MatrixStructure Structure { get { return (MatrixStructure)(value & StructureMask); } }

@@ -115,7 +115,11 @@ namespace Extreme.Mathematics
                 values[i] = copy[i];
         }
 
+        public void ApplyInPlace<T>(Vector<T> vector) { vector.Permute(this, false); }
+        public void ApplyInverseInPlace<T>(Vector<T> vector) { vector.Permute(this, true); }
+
         public void Apply<T>(IList<T> values) { ApplyInPlace(values); }
+        public void Apply<T>(Vector<T> vector) { vector.Permute(this, false); }
         public void ApplyInverse<T>(IList<T> values) { ApplyInverseInPlace(values); }
 
         public static bool operator ==(Permutation a, Permutation b) { return ReferenceEquals(a, b) || (!ReferenceEquals(a, null) && a.Equals(b)); }

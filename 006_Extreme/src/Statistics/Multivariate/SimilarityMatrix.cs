@@ -58,7 +58,7 @@ namespace Extreme.Statistics.Multivariate
         {
             size = matrix.RowCount;
             values = new double[size * (size + 1) / 2];
-            if (!ParallelTools.ShouldRunInParallel(parallelOptions))
+            if (!ParallelHelper.IsParallel(parallelOptions))
                 Construct(matrix, similarity);
             else
                 ConstructParallel(matrix, similarity, parallelOptions);

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using Extreme.Mathematics.Generic;
 using Extreme.Mathematics.LinearAlgebra;
 
-namespace Extreme.Mathematics.Generic.LinearAlgebra {
+namespace Extreme.Mathematics.LinearAlgebra {
     /// <summary>
     /// Represents a Cholesky factorization of a matrix.
     /// </summary>
@@ -94,7 +94,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
             // Only the lower triangle is kept, which discards whatever the upper triangle of the
             // working matrix still holds.
             LowerTriangularFactor = TriangularMatrix<T>.ExtractLowerTriangle(L.AsDenseMatrix());
-            UpperTriangularFactor = LowerTriangularFactor.Transpose();
+            UpperTriangularFactor = this.L.Transpose();
             // Cholesky does no pivoting, so the permutation is the identity; it is stored only so
             // the solve code can share its shape with pivoting decompositions.
             Permutation = new Permutation(BaseMatrix.RowCount);

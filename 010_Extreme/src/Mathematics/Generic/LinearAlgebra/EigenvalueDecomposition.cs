@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 
 
 
-namespace Extreme.Mathematics.Generic.LinearAlgebra {
+namespace Extreme.Mathematics.LinearAlgebra {
     /// <summary>
     /// Abstract base class for eigenvalue decompositions.
     /// </summary>

@@ -3,7 +3,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Text;
 
-namespace Extreme.Mathematics.Generic.LinearAlgebra
+namespace Extreme.Mathematics.LinearAlgebra
 {
     /// <summary>
     /// Represents an LU decomposition of a matrix.
