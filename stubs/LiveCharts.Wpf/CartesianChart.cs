@@ -8,7 +8,7 @@ using System.Windows.Media;
 
 namespace LiveCharts.Wpf
 {
-    public class CartesianChart : FrameworkElement
+    public class CartesianChart : System.Windows.Controls.Control
     {
         private const double LeftMargin = 45, BottomMargin = 20, OtherMargin = 8;
         private static readonly Pen AxisPen = Freeze(new Pen(Brushes.Gray, 1));

@@ -12,11 +12,11 @@ namespace GeneralAutofocusSetup.Device
   /// </summary>
   public class GeneralSetupLensDriver : IGeneralSetupLensDriver
   {
-    private IGardasoftDriverDeviceController GardasoftController { get; set; }
+    private ITalvedexDriverDeviceController GardasoftController { get; set; }
     private IElE4DeviceController El4Controller { get; set; }
     private IIcc4CPwmDeviceController Icc4CPwmController { get; set; }
 
-    public GeneralSetupLensDriver(IGardasoftDriverDeviceController gardasoftController, IElE4DeviceController el4Controller, IIcc4CPwmDeviceController icc4CPwmController)
+    public GeneralSetupLensDriver(ITalvedexDriverDeviceController gardasoftController, IElE4DeviceController el4Controller, IIcc4CPwmDeviceController icc4CPwmController)
     {
       GardasoftController = gardasoftController;
       El4Controller = el4Controller;
@@ -24,10 +24,11 @@ namespace GeneralAutofocusSetup.Device
     }
     public void InitializeDriver()
     {
-      El4Controller?.SetMode(ElE4ModuleSdk.Dtos.EElE4Mode.ContinuousCurrentianChannel1);
+      El4Controller?.SetMode(ElE4ModuleSdk.Dtos.EElE4Mode.FocalPower);
       // The null-conditional call also skips evaluating its arguments, so GetChannel is reached
       // only when Icc4CPwmController is set.
-      Icc4CPwmController?.SetInputSignalStageSystem(GetChannel(), ICC4cPwmSdk.Device.EInputSignalStageSystem.Analog);
+      // The SDK has no analog input system; the setters below write the static input.
+      Icc4CPwmController?.SetInputSignalStageSystem(GetChannel(), ICC4cPwmSdk.Device.EInputSignalStageSystem.StaticInput);
     }
 
     /// <summary>
@@ -37,7 +38,7 @@ namespace GeneralAutofocusSetup.Device
     private ICC4cPwmSdk.Dtos.EChannel GetChannel()
     {
       var productProperty = Icc4CPwmController.ProductTypesList.FirstOrDefault();
-      return productProperty != null ? Icc4CPwmController.GetChannels(productProperty).First() : ICC4cPwmSdk.Dtos.EChannel.DeviceChannelA;
+      return productProperty != null ? Icc4CPwmController.GetChannels(productProperty).First() : ICC4cPwmSdk.Dtos.EChannel.Channel0;
     }
 
     public void SetDiopter(float value)
@@ -90,6 +91,16 @@ namespace GeneralAutofocusSetup.Device
     }
 
     public bool IsCurrentAvailable()
+    {
+      return Icc4CPwmController != null;
+    }
+
+    public IIcc4CPwmDeviceController GetController()
+    {
+      return Icc4CPwmController;
+    }
+
+    public bool IsIcc4cController()
     {
       return Icc4CPwmController != null;
     }

@@ -1,3 +1,5 @@
+using ICC4cPwmSdk.Device;
+
 namespace GeneralAutofocusSetup.Device
 {
   /// <summary>
@@ -16,5 +18,11 @@ namespace GeneralAutofocusSetup.Device
     /// Tells whether the current setters and limits reach hardware.
     /// </summary>
     bool IsCurrentAvailable();
+
+    /// <summary>
+    /// The ICC-4c controller, or null when another driver is attached.
+    /// </summary>
+    IIcc4CPwmDeviceController GetController();
+    bool IsIcc4cController();
   }
 }

@@ -1,6 +1,6 @@
 using System;
 using GeneralAutofocusSetup.Utils;
-using OpenCvSharp.CPlusPlus;
+using OpenCvSharp;
 
 namespace GeneralAutofocusSetup.Services
 {

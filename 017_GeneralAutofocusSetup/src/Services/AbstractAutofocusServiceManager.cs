@@ -7,8 +7,8 @@ using System.Windows.Forms;
 using GeneralAutofocusSetup.Utils;
 using MathNet.Numerics;
 using OpenCvSharp;
-using OpenCvSharp.CPlusPlus;
 using OpenCvSharp.Extensions;
+using PelmeTia;
 
 namespace GeneralAutofocusSetup.Services
 {
@@ -264,7 +264,7 @@ namespace GeneralAutofocusSetup.Services
                 return frame;
             }
 
-            Cv2.CvtColor(frame, dst, ColorConversion.BgrToGray);
+            Cv2.CvtColor(frame, dst, ColorConversionCodes.BGR2GRAY);
             frame.Dispose();
 
             return dst;
@@ -277,7 +277,7 @@ namespace GeneralAutofocusSetup.Services
         {
             using (var frame = new Mat())
             {
-                Cv2.Laplacian(image, frame, image.Type().Depth, 3, 1, 0, BorderType.Reflect101);
+                Cv2.Laplacian(image, frame, image.Type().Depth, 3, 1, 0, BorderTypes.Reflect101);
                 Cv2.MeanStdDev(frame, out _, out var stddev);
                 return stddev.Val0 * stddev.Val0;
             }
@@ -336,9 +336,9 @@ namespace GeneralAutofocusSetup.Services
         public double Tenengrad(Mat frame)
         {
             var gx = new Mat();
-            Cv2.Sobel(frame, gx, MatType.CV_32F, 1, 0, 5, 1, 0, BorderType.Reflect101);
+            Cv2.Sobel(frame, gx, MatType.CV_32F, 1, 0, 5, 1, 0, BorderTypes.Reflect101);
             var gy = new Mat();
-            Cv2.Sobel(frame, gy, MatType.CV_32F, 0, 1, 5, 1, 0, BorderType.Reflect101);
+            Cv2.Sobel(frame, gy, MatType.CV_32F, 0, 1, 5, 1, 0, BorderTypes.Reflect101);
             using (var mag = new Mat())
             {
                 Cv2.Magnitude(gx, gy, mag);
@@ -371,8 +371,8 @@ namespace GeneralAutofocusSetup.Services
             var optimalRows = Cv2.GetOptimalDFTSize(image2.Rows);
             var optimalCols = Cv2.GetOptimalDFTSize(image2.Cols);
             Cv2.CopyMakeBorder(image2, padded, 0, optimalRows - image2.Rows, 0, optimalCols - image2.Cols,
-                BorderType.Constant, new Scalar(0));
-            Cv2.Dft(padded, dst, DftFlag2.ComplexOutput, 0);
+                BorderTypes.Constant, new Scalar(0));
+            Cv2.Dft(padded, dst, DftFlags.ComplexOutput, 0);
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 using GeneralAutofocusSetup.Device;
-using OpenCvSharp.CPlusPlus;
+using OpenCvSharp;
 using System;
 
 

@@ -1,5 +1,6 @@
 using GeneralAutofocusSetup.Utils;
-using OpenCvSharp.CPlusPlus;
+using OpenCvSharp;
+using PelmeTia;
 using System.Linq;
 using System.Windows.Forms;
 using OpenCvSharp.Extensions;

@@ -1,21 +1,30 @@
+using GeneralAutofocusSetup.Device;
 using GenICamModuleSdk.Device;
 using System;
 using System.Linq;
 using System.Windows.Forms;
 using GeneralAutofocusSetup.Utils;
-using OpenCvSharp.CPlusPlus;
+using OpenCvSharp;
+using PelmeTia;
 using OpenCvSharp.Extensions;
 
 namespace GeneralAutofocusSetup.Services
 {
     public class AutofocusServiceManager : AbstractAutofocusServiceManager, IAutofocusServiceManager
     {
+        private readonly AutofocusService _fastAutofocusService = new AutofocusService();
+
         /// <summary>
         /// Crops the camera to the focus area while keeping exposure, turns off the buffer event
         /// during the sweeps, then turns it back on before the final lens move.
         /// </summary>
         public AutofocusResults Autofocus(AutofocusParameters autofocusParameters)
         {
+            if (autofocusParameters.IsFastAutoFocus)
+            {
+                return FastAutofocus(autofocusParameters);
+            }
+
             autofocusParameters.LensDriver.InitializeDriver();
 
             if (autofocusParameters.SavePath != null)
@@ -66,7 +75,7 @@ namespace GeneralAutofocusSetup.Services
         public void MaintainExposureTime(IGenICamDeviceController genICamController, Action action)
         {
             if (IsLucidCamera(genICamController) && genICamController.GetAutoExposure() !=
-                ECameraSettingOption.Continous)
+                ECameraSettingOption.Continuous)
             {
                 var frameRate = genICamController.GetFrameRate();
                 var exposureTime = genICamController.GetExposureTime();
@@ -82,6 +91,40 @@ namespace GeneralAutofocusSetup.Services
             {
                 action.Invoke();
             }
+        }
+
+        /// <summary>
+        /// The coarse stair is loaded for the frame time the camera reaches on the focus area at the
+        /// autofocus exposure; the live exposure is put back first, as the sweep restores it at the end.
+        /// </summary>
+        private AutofocusResults FastAutofocus(AutofocusParameters p)
+        {
+            var lens = p.LensDriver.GetController();
+            var camera = p.GenICamController;
+            var liveExposureTime = camera.GetExposureTime();
+            var timeFrameAf = _fastAutofocusService.GetCameraTimeFrame(camera, p.ExposureTimeAF, p.PixelWidth, p.PixelHeight,
+                p.FocusPointX, p.FocusPointY);
+            if (liveExposureTime != null)
+                camera.SetExposureTime((double)liveExposureTime);
+            var (frameCount, timeRamp) = _fastAutofocusService.SetAutofocusFirstSweepPreset(lens, p.CoarseSweepDelta,
+                p.DiopterStart, p.DiopterEnd, timeFrameAf, p.LensSettleTime, p.FrameConstContinous, p.CoarseSweepTriggerTimeShift);
+            return _fastAutofocusService.FastAutoFocus(p.DiopterStart, p.DiopterEnd, p.SetDiopter, p.GetImage, p.LensSettleTime,
+                p.CoarseSweepDelta, p.FineSweepDelta, lens, camera, p.FocusPointX, p.FocusPointY, p.PixelWidth, p.PixelHeight,
+                p.FrameConstContinous, p.FineSweepConstant, p.CoarseSweepTriggerTimeShift, p.CoarseSweepShiftSteps,
+                p.ExposureTimeAF, frameCount, timeRamp, p.SavePath, p.IsCurrent);
+        }
+
+        /// <summary>
+        /// The focus area is not known before the run, so the stair is timed by the frame rate the
+        /// camera reports now; the run loads it again for its area.
+        /// </summary>
+        public void PresetFastAutoFocus(IGeneralSetupLensDriver lensDriver, IGenICamDeviceController genICamController,
+            float exposureTimeAF, float diopterStart, float diopterEnd, int lensSettleTime, float coarseSweepDelta,
+            float frameConstContinous, float coarseSweepTriggerTimeShift)
+        {
+            var timeFrameAf = 1.0 / genICamController.GetCameraParameter("CurrentAcquisitionFrameRate");
+            _fastAutofocusService.SetAutofocusFirstSweepPreset(lensDriver.GetController(), coarseSweepDelta, diopterStart,
+                diopterEnd, timeFrameAf, lensSettleTime, frameConstContinous, coarseSweepTriggerTimeShift);
         }
 
         private void SetCameraPropertiesBeforeAutofocus(int focusPointX, int focusPointY, int pixelWidth,

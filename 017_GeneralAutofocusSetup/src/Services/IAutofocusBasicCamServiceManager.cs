@@ -1,3 +1,5 @@
+using PelmeTia;
+
 namespace GeneralAutofocusSetup.Services
 {
   /// <summary>

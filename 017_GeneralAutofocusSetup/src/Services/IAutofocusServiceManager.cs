@@ -1,7 +1,8 @@
+using GeneralAutofocusSetup.Device;
 using GenICamModuleSdk.Device;
-using GenICamModuleSdk.Utils.SettingsForDevice;
 using MathNet.Numerics.Optimization;
-using OpenCvSharp.CPlusPlus;
+using OpenCvSharp;
+using PelmeTia;
 using System;
 
 namespace GeneralAutofocusSetup.Services
@@ -16,5 +17,12 @@ namespace GeneralAutofocusSetup.Services
     double Fourier(Mat image);
     AutofocusResults Autofocus(AutofocusParameters autofocusParameters);
     void MaintainExposureTime(IGenICamDeviceController genICamController, Action action);
+
+    /// <summary>
+    /// Loads the coarse stair of the fast autofocus onto the lens driver ahead of a run.
+    /// </summary>
+    void PresetFastAutoFocus(IGeneralSetupLensDriver lensDriver, IGenICamDeviceController genICamController, float exposureTimeAF,
+        float diopterStart, float diopterEnd, int lensSettleTime, float coarseSweepDelta, float frameConstContinous,
+        float coarseSweepTriggerTimeShift);
   }
 }

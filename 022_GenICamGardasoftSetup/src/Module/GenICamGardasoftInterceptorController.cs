@@ -5,6 +5,13 @@ using LorsaLix.Dtos;
 namespace GenICamGardasoftSetup.Module;
 
 /// <summary>
+/// The registration the interception behaviour wraps; it adds nothing to the controller.
+/// </summary>
+public interface IGenICamGardasoftInterceptorController : IGenICamGardasoftController
+{
+}
+
+/// <summary>
 /// Registered with an interception behaviour so calls can be intercepted. It wraps a plain
 /// controller built from the same three arguments and forwards to it.
 /// </summary>

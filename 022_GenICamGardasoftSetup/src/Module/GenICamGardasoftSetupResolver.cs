@@ -29,7 +29,7 @@ public class GenICamGardasoftSetupResolver : ISetupControllerResolver
         // SingleOrDefault throws if two controllers of the same kind are passed, and yields null
         // if none is present. Null drivers are still handed on to the lens driver and camera.
         var gardasoftDriverDeviceController = controllerList.SingleOrDefault(controller =>
-            controller is ZalvaNex.Device.IGardasoftDriverDeviceController) as ZalvaNex.Device.IGardasoftDriverDeviceController;
+            controller is ZalvaNex.Device.ITalvedexDriverDeviceController) as ZalvaNex.Device.ITalvedexDriverDeviceController;
         var iccController = controllerList.SingleOrDefault(controller =>
             controller is ICC4cPwmSdk.Device.IIcc4CPwmDeviceController) as ICC4cPwmSdk.Device.IIcc4CPwmDeviceController;
         var eleController = controllerList.SingleOrDefault(controller =>

@@ -11,7 +11,6 @@ using GeneralModuleUi.Holders;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using GeneralModuleUi.Services;
-using GenICamGardasoftSetup.Device;
 using GenICamGardasoftSetup.Holders;
 using GenICamGardasoftSetup.Module;
 using GenICamGardasoftSetup.Mvvm.Models;
@@ -155,8 +154,8 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
         /// </summary>
         private void LoadCameraCalibration()
         {
-            _mtx = new Mat(3, 3, MatType.CV_64FC1, _cameraCalibration.Mtx);
-            _dist = new Mat(1, 5, MatType.CV_64FC1, _cameraCalibration.Dist);
+            _mtx = Mat.FromPixelData(3, 3, MatType.CV_64FC1, _cameraCalibration.Mtx);
+            _dist = Mat.FromPixelData(1, 5, MatType.CV_64FC1, _cameraCalibration.Dist);
         }
 
         public override void ExecuteMenuItem(int actionItemId)
@@ -708,7 +707,7 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
             if (!controller.LensDriver.GetController().IsEcc())
                 connectedDeviceTypes = controller.LensDriver.GetController().GetConnectedDeviceTypes();
             else
-                connectedDeviceTypes.Add(controller.LensDriver.GetController().GetConnectedDeviceTypeOnChannel(EChannel.Channel1));
+                connectedDeviceTypes.Add(controller.LensDriver.GetController().GetProductType(EChannel.Channel1));
             // The UPOC override applies only to ECC controllers. Other controllers keep the
             // driver's range even with a UPOC attached.
             if (connectedDeviceTypes.Contains(EConnectedDeviceType.UPOC) && controller.LensDriver.GetController().IsEcc())
@@ -795,7 +794,7 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
             // The signal generator is configured on channel 1 in the unit of the current mode, for
             // one cycle at a 5 % trigger duty cycle. This happens whether fast autofocus is being
             // enabled or disabled.
-            lens.SetInputSignalSignalGeneratorUnit(EChannel.Channel1, Model.IsCurrent ? EICC4cPwmUnitType.Current : EICC4cPwmUnitType.Diopter);
+            lens.SetInputSignalSignalGeneratorUnit(EChannel.Channel1, Model.IsCurrent ? ELensUnitType.Current : ELensUnitType.FocalPower);
             lens.SetInputSignalSignalGeneratorCycles(EChannel.Channel1, 1);
             lens.SetInputSignalSignalGeneratorTriggerDutyCycle(EChannel.Channel1, 0.05f);
             Model.IsFastAutoFocusEnabled = value;
@@ -886,7 +885,7 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
             var controller = lensDriver.GetController();
             List<EConnectedDeviceType> connectedDeviceTypes = new List<EConnectedDeviceType>();
             if (controller.IsEcc())
-                connectedDeviceTypes.Add(controller.GetConnectedDeviceTypeOnChannel(EChannel.Channel1));
+                connectedDeviceTypes.Add(controller.GetProductType(EChannel.Channel1));
             else
                 connectedDeviceTypes = controller.GetConnectedDeviceTypes();
             if (!connectedDeviceTypes.Contains(EConnectedDeviceType.UPOC))

@@ -28,9 +28,9 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
         {
             // The Mat is built over the managed array, so later writes to RedFactor can show up in
             // the matrix.
-            var redFactorMat = new Mat(Height, Width, MatType.CV_64FC1, RedFactor);
-            var greenFactorMat = new Mat(Height, Width, MatType.CV_64FC1, GreenFactor);
-            var blueFactorMat = new Mat(Height, Width, MatType.CV_64FC1, BlueFactor);
+            var redFactorMat = Mat.FromPixelData(Height, Width, MatType.CV_64FC1, RedFactor);
+            var greenFactorMat = Mat.FromPixelData(Height, Width, MatType.CV_64FC1, GreenFactor);
+            var blueFactorMat = Mat.FromPixelData(Height, Width, MatType.CV_64FC1, BlueFactor);
 
             return new ColorCorrectionMat(Width, Height, blueFactorMat, greenFactorMat, redFactorMat);
         }

@@ -12,6 +12,7 @@ using System.Windows.Threading;
 using GenICamGardasoftSetup.Mvvm.ViewModels;
 using GenICamGardasoftSetup.Resources;
 using LorsaLix.Dtos;
+using Localization = GenICamGardasoftSetup.Resources.Localization;
 using Timer = System.Timers.Timer;
 
 namespace GenICamGardasoftSetup.Mvvm.Views

@@ -15,6 +15,7 @@ using GenICamGardasoftSetup.Resources;
 using LorsaLix.Dtos;
 using Action = System.Action;
 using Application = System.Windows.Application;
+using Localization = GenICamGardasoftSetup.Resources.Localization;
 using Point = System.Windows.Point;
 using Screen = System.Windows.Forms.Screen;
 
