@@ -8,7 +8,7 @@ export MONO_IOMAP=all
 dotnet build Solution.slnx -nologo -v q -clp:ErrorsOnly || exit 1
 log=$(mktemp)
 status=0
-dotnet test Solution.slnx --no-build -nologo -v q 2>&1 | tee -a "$log" || status=1
+dotnet test Solution.slnx --no-build -nologo -v q -m:1 2>&1 | tee -a "$log" || status=1
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 for t in tests/*/bin/Debug/net48/*.Tests.dll; do
   [ -e "$t" ] || continue
