@@ -8,6 +8,8 @@ using MrE2ModuleSdk.Device;
 using MrE2ModuleSdk.Device.Errors;
 using MrE2ModuleSdk.Dto;
 using MrE2ModuleSdk.Utils;
+using MrEModuleSdk.Devices.Mre2;
+using MrE = MrEModuleSdk.Dto;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -47,6 +49,21 @@ public class MrE2ControllerTests : IDisposable
         var values = _controller.ReadInputSignalSignalGenerator(EAxis.Y);
         Assert.Equal((18f, 90f, (int)EWaveformShape.Square, true), (values.Frequency, values.PhaseDelay, values.Shape, values.IsRunning));
         Assert.Equal(EWaveformShape.Square, _controller.ReadInputSignalSignalGeneratorShape(EAxis.Y));
+    }
+
+    [Fact]
+    public void SteeredAsTheSetupModulesMrEBoardItFollowsTheAngleWrittenToItsStaticInput()
+    {
+        IMrEDeviceController board = _controller;
+
+        board.ChangeActiveControlModeStageSystem(EMrEControlModeSystems.AngleControlMode, MrE.EAxis.Y);
+        board.ChangeActiveInputStageSystem(MrE.EAxis.Y, EmrEInputStageSystems.Disabled);
+        board.WriteInputSignalAngle(MrE.EAxis.Y, 1.5f);
+        board.WriteControlModeAnglePidDGain(MrE.EAxis.X, 0.04f);
+
+        Assert.Equal((2, 81), (_board.GetInt(16391), _board.GetInt(16389)));
+        Assert.Equal(1.5f, _board.GetFloat(20738));
+        Assert.Equal(0.04f, _controller.ReadControlModeAnglePidDGain(EAxis.X));
     }
 
     [Fact]

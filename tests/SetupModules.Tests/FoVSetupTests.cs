@@ -10,7 +10,7 @@ using FoVSetupSetup.Mvvm.ViewExecutors;
 using GenICamModuleSdk.Device;
 using LorsaLix.Device;
 using LorsaLix.Dtos;
-using MrEModuleSdk.Devices.Mre2;
+using MrE2ModuleSdk.Device;
 using Unity;
 using Xunit;
 using ZalvaNex.Device;
@@ -26,7 +26,8 @@ public class FoVSetupTests
         var container = ModuleHost.Load(new FovSetupRegistrar());
         var (mirrorCamera, _) = DeviceFake.Of<IGenICamDeviceController>();
         var (wideCamera, _) = DeviceFake.Of<IGenICamDeviceController>();
-        var (board, _) = DeviceFake.Of<IMrE2DeviceController>();
+        // A real MR-E-2 board controller (MrE2ModuleSdk): the setup finds it as its MR-E-2 mirror.
+        var board = new MrE2ForMr15Dash30DeviceController(new ElectronicProperties(new ElectronicType("MR-E-2"), "1"));
         var (lens, _) = DeviceFake.Of<ITalvedexDriverDeviceController>();
         container.Resolve<ISetupControllerResolver>().Resolve(SetupId,
             new ElectronicProperties(new ElectronicType("FoVSetup"), "1"), new List<EntityId>(),
@@ -46,7 +47,7 @@ public class FoVSetupTests
         var controller = container.Resolve<IFovSetupControllerHolder>().GetController(SetupId);
         Assert.Same(mirrorCamera, controller.MirrorCamera);
         Assert.Same(wideCamera, controller.WideCamera);
-        Assert.NotNull(controller.MrE2Controller);
+        Assert.IsType<MrE2ForMr15Dash30DeviceController>(controller.MrE2Controller);
         Assert.Null(controller.MrE3Controller);
     }
 

@@ -3,16 +3,18 @@ using GeneralModuleCore.Dtos;
 using LorsaLix.Device;
 using MrE2ModuleSdk.Device.Registers;
 using MrE2ModuleSdk.Dto;
+using MrEModuleSdk.Devices.Mre2;
+using MrE = MrEModuleSdk.Dto;
 
 namespace MrE2ModuleSdk.Device
 {
     /// <summary>
     /// An MR-E-2 board with its mirror head (MR-15-30 or MR-10-30). Per-axis members act on the
-    /// board's X or Y channel; Read/Write members read or write one board register.
+    /// board's X or Y channel; Read/Write members read or write one board register. As an
+    /// IMrE2DeviceController it is the MR-E-2 board the setup modules steer.
     /// </summary>
-    public interface IMrE2ForMr15Dash30DeviceController : ISpecificKummenbergDeviceController
+    public interface IMrE2ForMr15Dash30DeviceController : ISpecificKummenbergDeviceController, IMrE2DeviceController
     {
-        string GetProductSerialNumber();
         byte[] GetMirrorEepromBytes(int index, int length);
         byte[] GetBoardEepromBytes(int index, int length);
         void SetMirrorEepromBytes(int index, byte[] bytes);
@@ -273,5 +275,16 @@ namespace MrE2ModuleSdk.Device
         void WriteDesiredMechanicalAmplitude(float desiredMechanicalAmplitude);
         void WriteArbitraryVectorValues(EAxis axis, IList<float> values, int startIndex = 0);
         IList<float> ReadLoggerRegisterLog(int registerNumber, int startIndex = 0, int count = 5000);
+
+        // IMrEDeviceController (the setup modules' view of the board): the same registers, for every implementer.
+        // A disabled input stage leaves the axis on the static input, which WriteInputSignalAngle sets.
+        void IMrEDeviceController.ChangeActiveInputStageSystem(MrE.EAxis axis, EmrEInputStageSystems inputStageSystem) =>
+            ChangeActiveInputStageSystem((EAxis)axis, inputStageSystem switch { EmrEInputStageSystems.Disabled => EmrE2InputStageSystems.UsbUart });
+        void IMrEDeviceController.ChangeActiveControlModeStageSystem(EMrEControlModeSystems controlModeSystem, MrE.EAxis axis) =>
+            ChangeActiveControlModeStageSystem(controlModeSystem switch { EMrEControlModeSystems.AngleControlMode => EMrE2ControlModeSystems.AngleClosedLoop }, (EAxis)axis);
+        void IMrEDeviceController.WriteInputSignalAngle(MrE.EAxis axis, float value) => WriteInputSignalAngle((EAxis)axis, value);
+        void IMrEDeviceController.WriteControlModeAnglePidPGain(MrE.EAxis axis, float pGain) => WriteControlModeAnglePidPGain((EAxis)axis, pGain);
+        void IMrEDeviceController.WriteControlModeAnglePidIGain(MrE.EAxis axis, float iGain) => WriteControlModeAnglePidIGain((EAxis)axis, iGain);
+        void IMrEDeviceController.WriteControlModeAnglePidDGain(MrE.EAxis axis, float dGain) => WriteControlModeAnglePidDGain((EAxis)axis, dGain);
     }
 }
