@@ -2,6 +2,7 @@ using System.Buffers.Binary;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using GeneralModuleCore.Services;
 
 namespace ICC4cPwmSdk.Tests;
@@ -30,7 +31,8 @@ internal sealed class FakeBoard : IDisposable
     {
         _listener = new TcpListener(IPAddress.Loopback, port);
         _listener.Start();
-        Task.Run(Serve);
+        // A thread of its own: a handler blocked on a client that never disconnects must not hold a pool thread.
+        new Thread(Serve) { IsBackground = true }.Start();
         for (var channel = 0; channel < 4; channel++) Memory[DeviceEeprom + 0x10000 * channel] = new byte[256];
     }
 
@@ -53,6 +55,7 @@ internal sealed class FakeBoard : IDisposable
     {
         _stopped = true;
         _listener.Stop();
+        _client?.Close();
     }
 
     private static byte[] Word(Action<byte[]> write)
@@ -62,13 +65,13 @@ internal sealed class FakeBoard : IDisposable
         return word;
     }
 
-    private async Task Serve()
+    private void Serve()
     {
         while (true)
         {
             try
             {
-                _client = await _listener.AcceptTcpClientAsync();
+                _client = _listener.AcceptTcpClient();
                 Handle(_client.GetStream());
             }
             catch (Exception) when (!_stopped) { }
