@@ -9,7 +9,7 @@ using Extreme.Mathematics.LinearAlgebra;
 namespace Extreme
 {
     // Helper methods for arrays, index arrays and quantiles.
-    internal static class ArrayHelper
+    internal static partial class ArrayHelper
     {
         #region Empty type list
 

@@ -1,6 +1,5 @@
 using Extreme.Collections;
 using Extreme.DataAnalysis;
-using Extreme.DataAnalysis.DataFrames;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
 using System;

@@ -8,7 +8,7 @@ namespace Extreme
     /// <summary>
     /// Argument checks that throw the exception type described in each method.
     /// </summary>
-    internal static class Check
+    internal static partial class Check
     {
         #region Argument Checking
 
@@ -46,6 +46,18 @@ namespace Extreme
             if ((a < b) || (a >= c))
             {
                 throw new ArgumentOutOfRangeException(e);
+            }
+        }
+
+        /// <summary>
+        /// Checks that the <paramref name="length"/> elements from <paramref name="startIndex"/> lie inside an array
+        /// of <paramref name="arrayLength"/> elements.
+        /// </summary>
+        public static void ArraySegment(string name, int arrayLength, int startIndex, int length)
+        {
+            if (startIndex < 0 || length < 0 || startIndex + length > arrayLength)
+            {
+                throw new ArgumentOutOfRangeException(name);
             }
         }
 

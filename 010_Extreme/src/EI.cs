@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Extreme.Collections;
+using Extreme.DataAnalysis;
 using Extreme.Mathematics;
 
 namespace Extreme
@@ -187,9 +187,9 @@ namespace Extreme
       // The nearest-value search relies on sorted labels; an unsorted index reaches the throw
       // below.
       switch (SortOrder) {
-        case Collections.SortOrder.Ascending:
+        case SortOrder.Ascending:
           return PV.O<A>(this.values, key, direction, out index);
-        case Collections.SortOrder.Descending:
+        case SortOrder.Descending:
           return PV.Z<A>(this.values, key, direction, out index);
       }
       throw new InvalidOperationException();

@@ -7,7 +7,7 @@ namespace Extreme
     /// Turns fixed resource keys into exceptions. The messages are looked up through CFB.O, so each
     /// key below must match an entry in that lookup.
     /// </summary>
-    internal static class ExceptionHelper
+    internal static partial class ExceptionHelper
     {
         public static InvalidOperationException CreateEnumFinishedException()
         {

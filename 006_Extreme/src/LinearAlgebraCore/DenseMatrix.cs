@@ -8,7 +8,7 @@ namespace Extreme.Mathematics.LinearAlgebra
     /// <c>Offset + i + j * LeadingDimension</c>; in row-major order at <c>Offset + i * LeadingDimension + j</c>.
     /// </summary>
     [Serializable]
-    public class DenseMatrix<T> : Matrix<T>
+    public partial class DenseMatrix<T> : Matrix<T>
     {
         T[] values;
         int offset, leadingDimension;

@@ -54,7 +54,7 @@ namespace Extreme
     }
 
     /// <summary>Argument checks (the short names the library's files call them by).</summary>
-    internal static class CC
+    internal static partial class CC
     {
         internal static void O(object value, string name) { if (value == null) throw new ArgumentNullException(name); }
         internal static void O(BN value, string name) { if (value == null) throw new ArgumentNullException(name); }

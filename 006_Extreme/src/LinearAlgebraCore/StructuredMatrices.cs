@@ -8,7 +8,7 @@ namespace Extreme.Mathematics.LinearAlgebra
     /// a column-major array; those outside the triangle read as zero.
     /// </summary>
     [Serializable]
-    public class TriangularMatrix<T> : Matrix<T>
+    public partial class TriangularMatrix<T> : Matrix<T>
     {
         readonly MatrixTriangle triangle;
         readonly MatrixDiagonal diagonal;

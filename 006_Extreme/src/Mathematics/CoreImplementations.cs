@@ -81,12 +81,12 @@ namespace Extreme.Mathematics
         /// Returns whether the linear algebra manager reports a current implementation, and passes
         /// that implementation out through the parameter.
         /// </summary>
-        internal static bool tryGetCurrentLinearAlgebraImplementation(out ILinearAlgebraOperations<T> provider)
+        internal static bool O(out ILinearAlgebraOperations<T> provider)
         {
             return ImplementationManager<ILinearAlgebraOperations<T>>.TryGetCurrent(out provider);
         }
 
-        internal static bool tryGetCurrentSparseLinearAlgebraImplementation(out ISparseLinearAlgebraOperations<T> provider)
+        internal static bool O(out ISparseLinearAlgebraOperations<T> provider)
         {
             return ImplementationManager<ISparseLinearAlgebraOperations<T>>.TryGetCurrent(out provider);
         }

@@ -7,7 +7,7 @@ namespace Extreme.Mathematics
     /// Special functions in one place: the gamma, beta, error and Bessel families and
     /// combinatorial functions.
     /// </summary>
-    public static class Special
+    public static partial class Special
     {
         public static double Gamma(double x) { return GammaFunctions.Gamma(x); }
         public static double LogGamma(double x) { return GammaFunctions.LogGamma(x); }

@@ -2,9 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Extreme.Mathematics.Generic;
+using Extreme.Collections;
+using Extreme.Mathematics;
 
-namespace Extreme.Collections
+namespace Extreme.DataAnalysis
 {
     /// <summary>
     /// Defines an aggregation function for converting a vector of values into
@@ -82,6 +83,12 @@ namespace Extreme.Collections
             }
 
             Func<Vector<T>, U> function;
+
+            public override bool TryAggregate(Vector<T> values, out U result)
+            {
+                result = function(values);
+                return true;
+            }
         }
         #endregion
 
@@ -154,7 +161,7 @@ namespace Extreme.Collections
         {
             // The sequence is enumerated once into an array and wrapped in a vector, so a lazily
             // evaluated source is fully evaluated here.
-            return this.TryAggregate(Vector<T>.Create(values.ToArray()), out result);
+            return this.TryAggregate(Vector.Create(values.ToArray()), out result);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@
 using System;
 using System.Diagnostics.Contracts;
 using System.Globalization;
+using Extreme.DataAnalysis;
 #endregion
 
 namespace Extreme.Collections

@@ -161,6 +161,12 @@ namespace Extreme.DataAnalysis
             {
                 this.function = function;
             }
+
+            public override bool TryAggregate(Vector<T> values1, Vector<T> values2, out U result)
+            {
+                result = function(values1, values2);
+                return true;
+            }
         }
     }
 }

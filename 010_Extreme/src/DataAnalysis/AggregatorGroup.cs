@@ -428,12 +428,12 @@ namespace Extreme.DataAnalysis
         internal class Aggregator<A> : AggregatorGroup<T>
         {
             Func<Mathematics.Vector<A>, T> _function;
-            Extreme.DataAnalysis.Aggregator<A, T>.VectorAggregator _aggregator;
+            Extreme.DataAnalysis.Aggregator<A, T>.FunctionAggregator _aggregator;
 
             public Aggregator(string name, Func<Vector<A>, T> function) : base(name)
             {
                 _function = function;
-                _aggregator = new Extreme.DataAnalysis.Aggregator<A, T>.VectorAggregator(function);
+                _aggregator = new Extreme.DataAnalysis.Aggregator<A, T>.FunctionAggregator(function);
             }
 
             protected override bool TrySpecialize(Type type, out IAggregator<T> aggregator)
@@ -463,6 +463,12 @@ namespace Extreme.DataAnalysis
                 public TypedAggregator(Func<Vector<A>, T> function)
                 {
                     _function = function;                    
+                }
+
+                public override bool TryAggregate(Vector<T2> values, out T result)
+                {
+                    result = _function(values.As<A>());
+                    return true;
                 }
             }
         }

@@ -72,7 +72,7 @@ namespace Extreme.DataAnalysis
         /// <param name="index">The zero-based level index.</param>
         public Index<double> GetFullRankEncoding(int index)
         {
-            Checks.InRange(index, 0, categoryIndex.Count, "index");
+            Check.InRange(index, 0, categoryIndex.Count, "index");
             var result = columns[index];
             // Each encoding is built on first use and then reused. There is no locking, so
             // concurrent first calls may each build it.
@@ -87,7 +87,7 @@ namespace Extreme.DataAnalysis
         /// <param name="index">The zero-based level index excluding the reference level.</param>
         public Index<double> GetReducedRankEncoding(int index)
         {
-            Checks.InRange(index, 0, categoryIndex.Count - 1, "index");
+            Check.InRange(index, 0, categoryIndex.Count - 1, "index");
             // Reduced-rank entries sit after the full-rank block, offset by Count.
             var result = columns[categoryIndex.Count + index];
             if (result == null)
@@ -136,7 +136,7 @@ namespace Extreme.DataAnalysis
                 // Dummy passes 0 by default, which makes the first level the reference.
                 this.referenceLevel = referenceLevel < 0 ? categoryIndex.Length + referenceLevel : referenceLevel;
 
-                Checks.InRange(this.referenceLevel, 0, categoryIndex.Length, "referenceLevel");
+                Check.InRange(this.referenceLevel, 0, categoryIndex.Length, "referenceLevel");
             }
             protected override Index<double> GetFullRankEncodingCore(int index)
             {
@@ -182,7 +182,7 @@ namespace Extreme.DataAnalysis
             {
                 this.referenceLevel = referenceLevel < 0 ? categoryIndex.Length + referenceLevel : referenceLevel;
 
-                Checks.InRange(this.referenceLevel, 0, categoryIndex.Length, "referenceLevel");
+                Check.InRange(this.referenceLevel, 0, categoryIndex.Length, "referenceLevel");
             }
             protected override Index<double> GetFullRankEncodingCore(int index)
             {
@@ -231,7 +231,7 @@ namespace Extreme.DataAnalysis
             {
                 this.referenceLevel = referenceLevel < 0 ? categoryIndex.Length + referenceLevel : referenceLevel;
 
-                Checks.InRange(this.referenceLevel, 0, categoryIndex.Length, "referenceLevel");
+                Check.InRange(this.referenceLevel, 0, categoryIndex.Length, "referenceLevel");
             }
             protected override Index<double> GetFullRankEncodingCore(int index)
             {

@@ -4,7 +4,6 @@ namespace Extreme.Mathematics
     using System.Collections.Generic;
     using System.Linq;
     using Extreme.Mathematics.LinearAlgebra;
-    using MKL.Values;
 
     /// <summary>
     /// Provides methods for linear algebraic operations on matrices and vectors.

@@ -9,7 +9,7 @@ namespace Extreme.Mathematics {
     /// <summary>
     /// Provides static access to elementary mathematical functions.
     /// </summary>
-    public static class Elementary {
+    public static partial class Elementary {
         /// <summary>
         /// Gets the symbolic derivative LINQ expression for the specified parameter of
         /// the specified method, if it exists.

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 
-namespace Extreme.Statistics
+namespace Extreme.DataAnalysis.Models
 {
     /// <summary>
     /// Represents one term of a <see cref="ModelTermCollection"/> defined by a mathematical model.

@@ -1,6 +1,7 @@
 using System;
 using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.Curves.Optimization;
+using Extreme.Statistics;
 
 namespace Extreme.Mathematics.Curves
 {

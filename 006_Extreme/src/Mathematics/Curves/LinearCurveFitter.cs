@@ -77,7 +77,7 @@ namespace Extreme.Mathematics.Curves
         public override double GetPredictionBandwidth(double x,
             double confidenceLevel)
         {
-            Vector<double> basisVect = Vector.Create<double>(fit.Basis.Length);
+            DenseVector<double> basisVect = Vector.Create<double>(fit.Basis.Length);
             fit.Basis.FillValues(x, basisVect);
             double predictionFactor = Elementary.Sqrt(
                 1d + basisVect.DotProduct(this.GetVarianceCovarianceMatrix() *
@@ -98,7 +98,7 @@ namespace Extreme.Mathematics.Curves
         public override double GetConfidenceBandwidth(double x,
             double confidenceLevel)
         {
-            Vector<double> basisVect = Vector.Create<double>(fit.Basis.Length);
+            DenseVector<double> basisVect = Vector.Create<double>(fit.Basis.Length);
             fit.Basis.FillValues(x, basisVect);
             double predictionFactor = Elementary.Sqrt(basisVect.DotProduct(
                 this.GetVarianceCovarianceMatrix() * basisVect));

@@ -48,7 +48,9 @@ namespace Extreme.Mathematics.LinearAlgebra
         Hermitian,
         Triangular,
         SkewSymmetric,
-        Diagonal
+        Diagonal,
+        LowerTriangular,
+        UpperTriangular
     }
 
     /// <summary>

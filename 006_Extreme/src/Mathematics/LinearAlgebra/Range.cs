@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 
 namespace Extreme.Mathematics.LinearAlgebra
@@ -27,7 +29,7 @@ namespace Extreme.Mathematics.LinearAlgebra
     /// </code>
     /// </example>
     [DebuggerDisplay("{StartIndex}:{Stride}:{EndIndex}")]
-    public struct Range
+    public struct Range : IEnumerable<int>
     {
         /// <summary>
         /// Represents the entire range.
@@ -76,6 +78,15 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// Gets the increment pattern of the range.
         /// </summary>
         public int Stride => stride;
+
+        /// <summary>The indexes of the range, from StartIndex to EndIndex (inclusive) in steps of Stride.</summary>
+        public IEnumerator<int> GetEnumerator()
+        {
+            for (int i = startIndex; stride > 0 ? i <= endIndex : stride < 0 && i >= endIndex; i += stride)
+                yield return i;
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         #region Operator overloads and overrides
         /// <summary>

@@ -42,7 +42,11 @@ namespace Extreme.Mathematics.SignalProcessing
         /// <summary>
         /// The frequency domain is complex-valued.
         /// </summary>
-        Complex
+        Complex,
+        /// <summary>
+        /// The signal is real-valued (the name the 2-D transforms use for <see cref="Real"/>).
+        /// </summary>
+        TimeDomain = Real
     }
 
     /// <summary>

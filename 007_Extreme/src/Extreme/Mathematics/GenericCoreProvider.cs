@@ -2,6 +2,7 @@ namespace Extreme.Mathematics
 {
     using Extreme.Mathematics.LinearAlgebra.Implementation;
     using System;
+    using Extreme.Providers;
 
     /// <summary>
     /// CoreProvider is the class that estalishes the interface between the high-level operations and the
@@ -132,7 +133,7 @@ namespace Extreme.Mathematics
         /// <summary>
         /// No FFT implementation is supplied for generic element types.
         /// </summary>
-        public override Extreme.Mathematics.SignalProcessing.FftProvider<T> Fft => null;
+        public override Extreme.Mathematics.SignalProcessing.FftOperations<T> Fft => null;
 
         public override IVectorFunctions<T> ArrayFunctions => this.arrayFunctions;
 

@@ -1,6 +1,7 @@
 namespace Extreme.Mathematics
 {
     using Extreme.Mathematics.LinearAlgebra.Implementation;
+    using Extreme.Providers;
 
     public static class GenericImplementations
     {

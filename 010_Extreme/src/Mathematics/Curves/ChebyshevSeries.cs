@@ -53,7 +53,7 @@ namespace Extreme.Mathematics.Curves
 		/// <b>[</b>–1, 1<b>]</b> as its domain.
 		/// </remarks>
 		public ChebyshevSeries(int degree)
-			: this(degree, -1, 1)
+			: this(degree, -1.0, 1.0)
 		{
 		}
 
@@ -64,6 +64,14 @@ namespace Extreme.Mathematics.Curves
 		/// <param name="lowerBound">The lower bound of the interval.</param>
 		/// <param name="upperBound">The upper bound of the interval.</param>
 		/// <param name="degree">The degree of the interpolating polynomial.</param>
+		/// <summary>Initializes a series on [-1, 1] with the coefficients given.</summary>
+		public ChebyshevSeries(params double[] coefficients)
+			: base(coefficients, true)
+		{
+			a = -1;
+			b = 1;
+		}
+
 		[Obsolete("Use the constructor with degree as the first argument instead.")]
 		public ChebyshevSeries(double lowerBound, double upperBound, int degree)
 			: base(System.Math.Min(degree, int.MaxValue - 1) + 1)
@@ -184,6 +192,12 @@ namespace Extreme.Mathematics.Curves
 			{
 				return new ChebyshevBasis(a, b, Parameters.Count - 1);
 			}
+		}
+
+		/// <summary>Evaluates the series with <paramref name="coefficients"/> on [-1, 1] at <paramref name="x"/>.</summary>
+		public static double ValueAt(double x, double[] coefficients)
+		{
+			return Value(x, coefficients);
 		}
 
 		// Evaluates the Chebyshev polynomial.

@@ -1,6 +1,7 @@
 using System;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Statistics;
 
 namespace Extreme.Mathematics.Curves
 {
@@ -511,7 +512,7 @@ namespace Extreme.Mathematics.Curves
         /// basis functions.</param>
         public virtual LinearCombination GetFunction(Vector<double> coefficients)
         {
-            return new LinearCombination(this, coefficients);
+            return new LinearCombination(this, coefficients.ToArray());
         }
 
 

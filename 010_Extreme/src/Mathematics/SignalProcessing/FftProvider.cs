@@ -1,4 +1,5 @@
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Providers;
 
 namespace Extreme.Mathematics.SignalProcessing
 {

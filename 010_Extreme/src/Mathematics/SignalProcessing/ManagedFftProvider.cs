@@ -13,7 +13,7 @@ namespace Extreme.Mathematics.SignalProcessing
 	/// When hybrid mode is activated, this class automatically uses native FFT implementations
 	/// if they become available.</para>
 	/// </remarks>
-	public class ManagedFftProvider : FftProvider<double>
+	public class ManagedFftProvider : FftOperations<double>
 	{
 
 		/// <summary>

@@ -9,7 +9,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 	/// Double-precision specialisation that adds argument checks to the sparse vector kernels. indx
 	/// lists the positions in the dense vector y of the n packed entries of x.
 	/// </summary>
-	public abstract class SparseLinearAlgebraOperations : SparseLinearAlgebraOperations<double>, ISparseLinearAlgebraOperations<double>, Providers.IImplementation, IParallelized, ISparseLinearAlgebraOperations<Complex<double>>
+	public abstract class SparseLinearAlgebraOperations : SparseLinearAlgebraOperations<double>, ISparseLinearAlgebraOperations<double>, Extreme.Providers.IImplementation, IParallelized, ISparseLinearAlgebraOperations<Complex<double>>
 	{
 		protected SparseLinearAlgebraOperations()
 		{
@@ -59,7 +59,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 			{
 				return;
 			}
-			ManagedSparseLinearAlgebraOperations.RG(transA, m, n, k, alpha, structure, storedTriangle, matrixDiagonal, a, aRows, aPointerB, aPointerE, b, beta, c);
+			ManagedSparseLinearAlgebraOperations.ManagedMultiplyAndAddInPlace(transA, m, n, k, alpha, structure, storedTriangle, matrixDiagonal, a, aRows, aPointerB, aPointerE, b, beta, c);
 		}
 
 		#endregion
@@ -98,7 +98,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 	/// into a dense y. Matrix kernels are left to platform subclasses.
 	/// </summary>
 	[DebuggerDisplay("{Name}")]
-	public abstract class SparseLinearAlgebraOperations<T> : ISparseLinearAlgebraOperations<T>, Providers.IImplementation, IParallelized, ISparseLinearAlgebraOperations<Complex<T>>
+	public abstract class SparseLinearAlgebraOperations<T> : ISparseLinearAlgebraOperations<T>, Extreme.Providers.IImplementation, IParallelized, ISparseLinearAlgebraOperations<Complex<T>>
 	{
 		protected SparseLinearAlgebraOperations()
 		{
@@ -114,7 +114,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 		public abstract string Name { get; }
 
 
-		public abstract Providers.Platform Platform { get; }
+		public abstract Extreme.Providers.Platform Platform { get; }
 		#endregion
 
 

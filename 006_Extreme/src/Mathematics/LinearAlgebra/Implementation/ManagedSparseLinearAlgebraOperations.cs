@@ -49,16 +49,16 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         /// </summary>
         /// <value>A value of the <see cref="Providers.Platform"/>
         /// enumeration.</value>
-        public override Providers.Platform Platform
+        public override Extreme.Providers.Platform Platform
         {
             get 
             {
                 // The platform reports Hybrid as soon as a native provider is attached, because
                 // the public methods then forward their work to it.
                 if (this.nativeSparse != null)
-                    return Providers.Platform.Hybrid;
+                    return Extreme.Providers.Platform.Hybrid;
                 else
-                    return Providers.Platform.Managed;
+                    return Extreme.Providers.Platform.Managed;
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using Extreme.Providers;
 
 using Extreme.Collections;
 

@@ -1,0 +1,38 @@
+using Extreme.Mathematics.LinearAlgebra.Implementation;
+using Extreme.Mathematics.SignalProcessing;
+using Extreme.Providers;
+
+namespace Extreme.Mathematics
+{
+    /// <summary>
+    /// The managed provider of the double-precision implementations. What the library has no managed implementation of
+    /// yet (dense BLAS and LAPACK, FFT kernels) is null here, and <see cref="CoreImplementations{T}"/> keeps what else
+    /// serves it.
+    /// </summary>
+    public class ManagedCoreProvider : CoreProvider<double>
+    {
+        readonly ManagedArrayFunctions arrayFunctions;
+        readonly ManagedArrayFunctions<Complex<double>> complexArrayFunctions;
+        readonly ManagedSparseLinearAlgebraOperations sparseLinearAlgebra;
+
+        public ManagedCoreProvider()
+            : this(-1)
+        {
+        }
+
+        internal ManagedCoreProvider(int maxDegreeOfParallelism)
+        {
+            MaxDegreeOfParallelism = maxDegreeOfParallelism;
+            arrayFunctions = new ManagedArrayFunctions(true);
+            complexArrayFunctions = new ManagedArrayFunctions<Complex<double>>(true);
+            sparseLinearAlgebra = new ManagedSparseLinearAlgebraOperations();
+        }
+
+        public override IVectorFunctions<double> ArrayFunctions => arrayFunctions;
+        public override IVectorFunctions<Complex<double>> ComplexArrayFunctions => complexArrayFunctions;
+        public override LinearAlgebraOperations<double> LinearAlgebraOperations => null;
+        public override DecompositionOperations<double> DecompositionOperations => null;
+        public override SparseLinearAlgebraOperations<double> SparseLinearAlgebra => sparseLinearAlgebra;
+        public override FftOperations<double> Fft => null;
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using Extreme.Mathematics;
+using Extreme.Mathematics.Calculus;
+using Extreme.Mathematics.EquationSolvers;
+using Xunit;
+
+namespace Extreme.Tests
+{
+    public class CurvesTests
+    {
+        [Fact]
+        public void AdaptiveIntegrator_IntegratesOverFiniteAndInfiniteIntervals()
+        {
+            var integrator = new AdaptiveIntegrator();
+            Assert.Equal(Math.PI / 2, integrator.Integrate(x => 2 / (1 + x * x), 0, 1), 10);
+            Assert.Equal(AlgorithmStatus.Converged, integrator.Status);
+            Assert.Equal(Math.Sqrt(Math.PI), integrator.Integrate(x => Math.Exp(-x * x), double.NegativeInfinity, double.PositiveInfinity), 8);
+            // Reversed bounds change the sign.
+            Assert.Equal(-0.5, integrator.Integrate(x => x, 1, 0), 12);
+        }
+
+        [Fact]
+        public void BracketingSolver_FindsTheRoot_AndReportsABadBracket()
+        {
+            var solver = new DekkerBrentSolver(x => x * x * x - 2 * x - 5, 2, 3);
+            Assert.Equal(2.0945514815423265, solver.Solve(), 7);
+            Assert.Equal(AlgorithmStatus.Converged, solver.Status);
+
+            solver.LowerBound = 3; solver.UpperBound = 4;
+            Assert.True(double.IsNaN(solver.Solve()));
+            Assert.Equal(AlgorithmStatus.NoResult, solver.Status);
+        }
+
+        [Fact]
+        public void SystemSolverAndOptimizers_FindTheirSolutions()
+        {
+            Func<Vector<double>, double>[] equations = { v => v[0] * v[0] + v[1] * v[1] - 4, v => v[0] - v[1] };
+            Vector<double> root = FunctionMath.FindZero(equations, Vector.Create(1.0, 0.5));
+            Assert.Equal(Math.Sqrt(2), root[0], 8);
+            Assert.Equal(Math.Sqrt(2), root[1], 8);
+
+            Assert.Equal(2.0, FunctionMath.FindMinimum(x => (x - 2) * (x - 2) + 1, 0.0).Result, 6);
+            Func<Vector<double>, double> rosenbrock = v => Math.Pow(1 - v[0], 2) + 100 * Math.Pow(v[1] - v[0] * v[0], 2);
+            Func<Vector<double>, Vector<double>, Vector<double>> gradient = (v, g) =>
+            {
+                g[0] = -2 * (1 - v[0]) - 400 * v[0] * (v[1] - v[0] * v[0]);
+                g[1] = 200 * (v[1] - v[0] * v[0]);
+                return g;
+            };
+            var report = FunctionMath.FindMinimum(rosenbrock, gradient, Vector.Create(-1.2, 1.0));
+            Assert.Equal(1.0, report.Result[0], 4);
+            Assert.Equal(1.0, report.Result[1], 4);
+        }
+    }
+}
