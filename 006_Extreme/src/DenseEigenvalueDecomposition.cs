@@ -10,7 +10,7 @@ namespace Extreme
     /// Dense eigenvalue decomposition of a general real matrix. Complex eigenvalues come in
     /// conjugate pairs and share two adjacent real eigenvector columns.
     /// </summary>
-    internal class DenseEigenvalueDecomposition<A> : EigenvalueDecomposition<A>
+    internal class DenseEigenvalueDecomposition<A> : Mathematics.Generic.LinearAlgebra.NonsymmetricEigenvalueDecomposition<A>
     {
         public DenseEigenvalueDecomposition(DenseMatrix<A> matrix, bool overwrite) :
             base(matrix, overwrite)

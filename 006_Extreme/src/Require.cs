@@ -5,7 +5,7 @@ namespace Extreme
     /// <summary>
     /// Argument checks.
     /// </summary>
-    internal static class Require
+    internal static partial class Require
     {
         public static void ArgumentNotNull(object value, string paramName)
         {

@@ -1,3 +1,5 @@
+using Indicator = Extreme.IndicatorTerm;
+using Extreme.DataAnalysis.Models;
 using System.Collections.Generic;
 using System.Text;
 using Extreme.Statistics;

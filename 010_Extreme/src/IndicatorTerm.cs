@@ -1,3 +1,5 @@
+using CategoricalTerm = Extreme.CategoricalVariable;
+using Extreme.DataAnalysis.Models;
 using Extreme.Statistics;
 using System;
 using System.Linq;
@@ -52,9 +54,9 @@ namespace Extreme
         {
             string levelString;
             if (categoryIndex < 0)
-                levelString = parent.Encoding.GetLevelString(-1 - categoryIndex);
+                levelString = parent.Encoding.GetLevelString(-1 - categoryIndex, false);
             else
-                levelString = parent.Encoding.GetLevelString(categoryIndex, false);
+                levelString = parent.Encoding.GetLevelString(categoryIndex, true);
 
             // Printed as the parent name followed by the level in parentheses, such as A(level).
             return parent.ToString() + "(" + levelString + ")";

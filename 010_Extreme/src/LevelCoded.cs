@@ -1,3 +1,5 @@
+using Indicator = Extreme.IndicatorTerm;
+using Extreme.DataAnalysis.Models;
 using System;
 using System.Collections.Generic;
 using Extreme.Statistics;

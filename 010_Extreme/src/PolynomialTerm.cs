@@ -1,3 +1,4 @@
+using Extreme.DataAnalysis.Models;
 using System;
 using Extreme.Statistics;
 

@@ -1,3 +1,4 @@
+using Extreme.DataAnalysis.Models;
 using System.Linq.Expressions;
 using Extreme.Statistics;
 

@@ -7,7 +7,7 @@ namespace Extreme.DataAnalysis
     /// The common aggregators that the callers name (the older Extreme.Collections.Aggregators holds the rest
     /// of the set over an older accumulator generation).
     /// </summary>
-    public static class Aggregators
+    public static partial class Aggregators
     {
         static readonly AggregatorGroup<double> standardDeviation =
             new AggregatorGroup<double>.Aggregator<double>("StandardDeviation", StandardDeviationOf);

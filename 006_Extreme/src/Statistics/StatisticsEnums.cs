@@ -35,7 +35,11 @@ namespace Extreme.Statistics
         /// ScaledProjection is the default value.
         /// </summary>
         ScaledProjection,
-        AlternatingProjections
+        AlternatingProjections,
+        /// <summary>
+        /// The name Stats uses for the scaled projection.
+        /// </summary>
+        Exact = ScaledProjection
     }
 
     /// <summary>

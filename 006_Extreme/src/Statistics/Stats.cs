@@ -2100,7 +2100,7 @@ namespace Extreme.Statistics {
 
             // Degree 1 is handled before the degree check, so it returns the mean directly.
             if (degree == 1)
-                return values.Mean();
+                return Stats.Mean(values);
 
             // Degrees other than 1 are validated against the bound 1 only after the empty and
             // degree-1 shortcuts.
@@ -2108,7 +2108,7 @@ namespace Extreme.Statistics {
 
             // This raises each element to the degree and averages the results. For { 1, 2 } with
             // degree 3, it gives (1 + 8) / 2 = 4.5.
-            return Extreme.Mathematics.Vector.ElementwisePow(values, degree).Mean();
+            return Stats.Mean(Extreme.Mathematics.Vector.ElementwisePow(values, degree));
         }
         /// <summary>
         /// Calculates the k'th noncentral moment of the values in an array.
@@ -2418,7 +2418,7 @@ namespace Extreme.Statistics {
             lag = System.Math.Abs(lag);
             // At least lag + 1 values are required for one lagged pair to exist.
             if (lag >= values.Length)
-                throw new Extreme.Mathematics.InsufficientDataException(lag + 1, values.Length);
+                throw new Extreme.Statistics.InsufficientDataException(lag + 1, values.Length);
 
             double m= values.Mean();
             double p= 0.0;

@@ -1,3 +1,4 @@
+using CategoricalTerm = Extreme.CategoricalVariable;
 using Extreme.DataAnalysis;
 using Extreme.Mathematics;
 using System;
@@ -204,7 +205,7 @@ namespace Extreme.DataAnalysis.Models
                     else
                     {
                         var interaction = (InteractionTerm)term;
-                        foreach (var item in interaction.Operands)
+                        foreach (var item in interaction.Terms)
                         {
                             if (!IsIncluded(childList, item))
                                 childList.Add(item);
@@ -538,7 +539,7 @@ namespace Extreme.DataAnalysis.Models
             if (interaction == null)
                 return false;
 
-            foreach (var child in interaction.Operands)
+            foreach (var child in interaction.Terms)
             {
                 if (!IsCategoricalOrConstant(child))
                     return false;

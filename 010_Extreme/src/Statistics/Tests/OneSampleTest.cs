@@ -9,7 +9,7 @@ namespace Extreme.Statistics.Tests
     /// Provides the abstract base class for one-sample tests.
     /// </summary>
     /// <typeparam name="T">The type of the sampled data.</typeparam>
-    public abstract class OneSampleTest<T> : HypothesisTest
+    public abstract partial class OneSampleTest<T> : HypothesisTest
     {
         /// <summary>
         /// This can be null when the test was created with only a hypothesis type; it is assigned

@@ -5,7 +5,7 @@ using System.Security;
 using System.Runtime.Serialization;
 using Extreme.Mathematics.Generic;
 
-namespace Extreme.Mathematics.Generic.LinearAlgebra
+namespace Extreme.Mathematics.LinearAlgebra
 {
     /// <summary>
     /// A vector whose elements are formed from the real and imaginary part of the
@@ -15,6 +15,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
     [Serializable]
     public sealed class ComposedComplexVector<T> :
             Vector<Complex<T>>, IEnumerable, ICloneable, ISerializable {
+        private Vector<T> re, im;
 
         private ComposedComplexVector(SerializationInfo info, StreamingContext context)
             : base(info, context) {
@@ -33,7 +34,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         /// <param name="realPart">A vector of the real parts of the elements.</param>
         /// <param name="imaginaryPart">A vector of the imaginary parts of the elements,
         /// or <see langword="null"/> if all elements are real.</param>
-        public ComposedComplexVector(Vector<T> realPart, Vector<T> imaginaryPart) : base(0) {
+        public ComposedComplexVector(Vector<T> realPart, Vector<T> imaginaryPart) : base(realPart == null ? 0 : realPart.Length) {
             // The real part is required, while the imaginary part may be null, meaning all values
             // are real with zero imaginary part.
             if (realPart == null)
@@ -45,7 +46,6 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
 
             re = realPart;
             im = imaginaryPart;
-            Length = realPart.Length;
         }
         #endregion
 

@@ -3,6 +3,8 @@ using System;
 
 
 
+using Extreme.Mathematics.LinearAlgebra;
+
 namespace Extreme.Mathematics.Generic.LinearAlgebra {
     /// <summary>
     /// Abstract base class for eigen-decompositions for non-symmetric matrices. 
