@@ -1,6 +1,6 @@
 using Extreme.Collections;
 using Extreme.Mathematics;
-using Extreme.Properties;
+using static Extreme.Properties;
 
 namespace Extreme
 {

@@ -1,7 +1,7 @@
 using System;
 using Extreme.Collections;
 using Extreme.Mathematics;
-using Extreme.Properties;
+using static Extreme.Properties;
 
 namespace Extreme
 {

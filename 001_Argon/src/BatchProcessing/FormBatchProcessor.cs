@@ -45,24 +45,16 @@ namespace Argon.BatchProcessing
         /// </summary>
         private void FormBatchProcessor_Load(object sender, EventArgs e)
         {
-            // Handlers, the file path and Initialise are set up only under ClickOnce deployment.
-            // When run any other way, this form does not subscribe to the control's close or title
-            // events and passes it no file path.
-            bool isNetworkDeployed = ApplicationDeployment.IsNetworkDeployed;
-
-            if (isNetworkDeployed)
-            {
-                //register event handler with the user control
-                //so that we known when to close this form i.e. the user
-                //has clicked the Close Toolbar Command
-                userControlBatchProcess1.CloseEvent += new EventHandler(closeForm);
-                userControlBatchProcess1.UpdateTitleEvent += new EventHandler(updateFormTitle);
-                // The path is assigned before Initialise so it is already in place when
-                // initialisation runs.
-                userControlBatchProcess1.FilePathArgument = myFilePathArgument;
-                //do any the initialisation required by the user control
-                userControlBatchProcess1.Initialise();
-            }
+            //register event handler with the user control
+            //so that we known when to close this form i.e. the user
+            //has clicked the Close Toolbar Command
+            userControlBatchProcess1.CloseEvent += new EventHandler(closeForm);
+            userControlBatchProcess1.UpdateTitleEvent += new EventHandler(updateFormTitle);
+            // The path is assigned before Initialise so it is already in place when
+            // initialisation runs.
+            userControlBatchProcess1.FilePathArgument = myFilePathArgument;
+            //do any the initialisation required by the user control
+            userControlBatchProcess1.Initialise();
         }
 
         /// <summary>

@@ -1297,7 +1297,7 @@ namespace Argon.UserControls
       this.buttonItemRecentFileList.SubItems.Clear();
       this.buttonItemRecentFileList.Enabled = false;
 
-      List<string> recentFileList = ApplicationSettings.GetRecentArgonBatchFileList();
+      List<string> recentFileList = new List<string>(ApplicationSettings.GetRecentArgonBatchFileList());
       // Empty entries are skipped. The menu stays disabled unless at least one real path exists,
       // and the designer placeholder item is cleared at the top of this method.
       foreach (var item in recentFileList)

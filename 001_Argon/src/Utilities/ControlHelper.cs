@@ -12,7 +12,7 @@ namespace Argon.Utilities
         /// own children. The last control in each collection ends up on top. The copy is needed
         /// because BringToFront reorders the collection during the loop.
         /// </summary>
-        public static void ZOrderControls(Control.ControlCollection controls)
+        public static void ZOrderControls(this Control.ControlCollection controls)
         {
             if (controls.Count > 0)
             {
@@ -35,7 +35,7 @@ namespace Argon.Utilities
         /// <summary>
         /// Same walk in reverse order, so the first control in each collection ends up on top.
         /// </summary>
-        public static void ReverseZOrderControls(Control.ControlCollection controls)
+        public static void ReverseZOrderControls(this Control.ControlCollection controls)
         {
             if (controls.Count > 0)
             {

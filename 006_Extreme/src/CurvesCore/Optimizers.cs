@@ -193,6 +193,16 @@ namespace Extreme.Mathematics.Optimization
         /// <summary>Gets or sets the function that fills its second argument with the gradient and returns it.</summary>
         public Func<Vector<double>, Vector<double>, Vector<double>> FastGradientFunction { get; set; }
 
+        /// <summary>Sets the objective function as an expression; its gradient is derived symbolically.</summary>
+        public System.Linq.Expressions.Expression<Func<Vector<double>, double>> SymbolicObjectiveFunction
+        {
+            set
+            {
+                ObjectiveFunction = value.Compile();
+                FastGradientFunction = Extreme.Mathematics.SymbolicMath.GetGradient(value);
+            }
+        }
+
         public Vector<double> InitialGuess { get; set; }
 
         public Vector<double> Extremum { get; private set; }

@@ -1,3 +1,4 @@
+using Extreme.Mathematics.Algorithms;
 namespace Extreme.Mathematics {
 
 	using System;

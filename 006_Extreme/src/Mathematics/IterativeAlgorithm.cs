@@ -2,6 +2,7 @@ namespace Extreme.Mathematics {
 
 	using System;
 	using System.Diagnostics;
+	using Extreme.Mathematics.Algorithms;
 
 	/// <summary>
 	/// Represents an abstract iterative mathematical algorithm.

@@ -35,7 +35,9 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// <summary>
         /// Indicates the diagonal is made up of unit values.
         /// </summary>
-        UnitDiagonal
+        UnitDiagonal,
+        /// <summary>The names other callers use for the two modes.</summary>
+        NonUnit = NonUnitDiagonal, Unit = UnitDiagonal
     }
 
     /// <summary>

@@ -123,7 +123,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         /// <param name="permutation">The permutation to apply.</param>
         /// <remarks>The elements of the permutation vector are the <b>destinations</b>
         /// of the (current) columns.</remarks>
-        public void Permute(Permutation permutation) {
+        public void PermuteInPlace(Permutation permutation) {
             // The columns are permuted in the matrix itself; the value returned is not used.
             var m = matrix.PermuteColumns(permutation);
         }
