@@ -12,13 +12,13 @@ namespace Extreme {
             this IDataFrame dataFrame, ModelTerm term) {
             switch (term.Kind) {
             case ModelTermKind.Numerical:
-                var nt = term as EV;
-                return dataFrame.GetColumn<string>(nt.GB)
+                var nt = term as NumericalTerm;
+                return dataFrame.GetColumn<string>(nt.Key)
                     .AsCategorical();
                
             case ModelTermKind.Categorical:
-                var ct = term as JV;
-                return dataFrame.GetColumn<string>(ct.GB).AsCategorical();
+                var ct = term as CategoricalVariable;
+                return dataFrame.GetColumn<string>(ct.Name).AsCategorical();
 
             default:
                 throw new NotSupportedException();

@@ -30,7 +30,7 @@ namespace Extreme
         }
 
         /// <summary>
-        /// Powers expand by repeated products: x**3 becomes NV(x, KV(x, 2)), and the inner power
+        /// Powers expand by repeated products: x**3 becomes ProductTerm(x, KV(x, 2)), and the inner power
         /// expands in turn. Exponent 0 gives the intercept, and 1 gives the expanded base.
         /// </summary>
         public override ModelTerm Expand(bool expandCategorical, bool allowRankDeficientEncoding)
@@ -38,7 +38,7 @@ namespace Extreme
             if (m_exponent == 0) return ModelTerm.Constant;
             var expr = m_s.Expand(expandCategorical, allowRankDeficientEncoding);
             if (m_exponent == 1) return expr;
-            return (new NV(expr,
+            return (new ProductTerm(expr,
                 m_exponent == 2 ? expr : new KV(expr, m_exponent - 1)))
                 .Expand(
                     expandCategorical,

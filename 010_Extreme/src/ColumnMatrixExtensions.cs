@@ -60,7 +60,7 @@ namespace Extreme
 				means = Vector.Create<double>(columns.Count);
 			}
 
-			if (QB.O(parallelOptions))
+			if (ParallelHelper.IsParallel(parallelOptions))
 			{
 				// Locals are copied because a lambda cannot capture out parameters.
 				var columnMeans = means;

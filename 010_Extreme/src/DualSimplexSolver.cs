@@ -1102,7 +1102,7 @@ namespace Extreme
             // worker per 4000 columns up to half the count QB reports.
             if ((this.columnCount - this.rowCount) > ParallelThreshold)
             {
-                degreeOfParallelism = Math.Min((this.columnCount - this.rowCount) / ParallelThreshold, QB.get_O() / 2);
+                degreeOfParallelism = Math.Min((this.columnCount - this.rowCount) / ParallelThreshold, ParallelHelper.ProcessorCount / 2);
             }
             // The density ratio is capped at 3. The row-wise product is chosen when the inverse
             // row is sparse enough, because its cost scales with the inverse row's nonzeros rather
