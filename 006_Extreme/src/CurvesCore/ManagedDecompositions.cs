@@ -93,9 +93,11 @@ namespace Extreme.Mathematics.LinearAlgebra
                     upper.SetValue(a[i, j], i, j);
                     if (i < n) trimmed.SetValue(a[i, j], i, j);
                 }
-            OrthogonalFactor = new DenseMatrix<T>(q);
+            var orthogonal = new DenseMatrix<T>(q);
+            OrthogonalFactor = orthogonal;
             UpperTriangularFactor = upper;
             TrimmedUpperTriangularFactor = m > n ? trimmed : upper;
+            ThinOrthogonalFactor = m > n ? orthogonal.GetSubmatrix(0, m - 1, 0, n - 1) : orthogonal;
             ColumnPermutation = new Permutation(n);
             Done = true;
         }

@@ -32,9 +32,15 @@ namespace Extreme.Mathematics.LinearAlgebra
             // When r is taller than it is wide, its top square block is the factor used in solves.
             // For example, a 6x2 r trims to a 2x2 block.
             if (r.RowCount > r.ColumnCount)
+            {
                 qr.TrimmedUpperTriangularFactor = r.GetSubmatrix(0, r.ColumnCount - 1, 0, r.ColumnCount - 1);
+                qr.ThinOrthogonalFactor = q.GetSubmatrix(0, q.RowCount - 1, 0, r.ColumnCount - 1);
+            }
             else
+            {
                 qr.TrimmedUpperTriangularFactor = r;
+                qr.ThinOrthogonalFactor = q;
+            }
             qr.ColumnPermutation = p;
 
             qr.Done = true;
@@ -398,7 +404,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             // order.
             columnPermutation.ApplyInverseInPlace(b);
 
-            return b.CopyTo(result);
+            return b.CopyToOrClone(result);
         }
         #endregion
 
