@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace Extreme
 {
-	internal static class Properties
+	internal static partial class Properties
 	{
 		/// <summary>
 		/// Loaded once for the whole type from the "Extreme.AF" resources embedded in this

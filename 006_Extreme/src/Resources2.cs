@@ -357,7 +357,7 @@ namespace Extreme
   }
 
 
-  internal static class Resources
+  internal static partial class Resources
   {
     /// <summary>
     /// Created once per AppDomain and shared; the base name must match the embedded resource name,

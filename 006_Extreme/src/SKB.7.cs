@@ -47,7 +47,7 @@ namespace Extreme
                         // imaginary part.
                         matrix[index, index] = new Complex<double>((matrix[index, index]).Re);
                         {
-                            Array1D<Complex<double>> with_1 = work.RowFrom(index, workIndex + 1);
+                            ArraySlice<Complex<double>> with_1 = work.RowFrom(index, workIndex + 1);
                             // ftz is applied to the row before and after the product, so the row
                             // is used in the form the product needs and then restored. Removing
                             // either call leaves the row in the wrong state for later steps.
@@ -57,16 +57,16 @@ namespace Extreme
                         // reflects every reflector already computed in the panel.
                         ops.MultiplyAndAddInPlace(TransposeOperation.None, index + 1, order - index - 1, -one, matrix.From(0, index + 1), work.RowFrom(index, workIndex + 1), one, matrix.Column(index));
                         {
-                            Array1D<Complex<double>> with_2 = work.RowFrom(index, workIndex + 1);
+                            ArraySlice<Complex<double>> with_2 = work.RowFrom(index, workIndex + 1);
                             ftz(order - index - 1, with_2);
                         }
                         {
-                            Array1D<Complex<double>> with_3 = matrix.RowFrom(index, index + 1);
+                            ArraySlice<Complex<double>> with_3 = matrix.RowFrom(index, index + 1);
                             ftz(order - index - 1, with_3);
                         }
                         ops.MultiplyAndAddInPlace(TransposeOperation.None, index + 1, order - index - 1, -one, work.From(0, workIndex + 1), matrix.RowFrom(index, index + 1), one, matrix.Column(index));
                         {
-                            Array1D<Complex<double>> with_4 = matrix.RowFrom(index, index + 1);
+                            ArraySlice<Complex<double>> with_4 = matrix.RowFrom(index, index + 1);
                             ftz(order - index - 1, with_4);
                         }
                         matrix[index, index] = new Complex<double>((matrix[index, index]).Re);
@@ -114,22 +114,22 @@ namespace Extreme
                 {
                     matrix[index, index] = new Complex<double>((matrix[index, index]).Re);
                     {
-                        Array1D<Complex<double>> with_5 = work.Row(index);
+                        ArraySlice<Complex<double>> with_5 = work.Row(index);
                         // For index 0 the length is zero, and these calls and products do nothing.
                         ftz(index, with_5);
                     }
                     ops.MultiplyAndAddInPlace(TransposeOperation.None, order - index, index, -one, matrix.From(index, 0), work.Row(index), one, matrix.ColumnFrom(index, index));
                     {
-                        Array1D<Complex<double>> with_6 = work.Row(index);
+                        ArraySlice<Complex<double>> with_6 = work.Row(index);
                         ftz(index, with_6);
                     }
                     {
-                        Array1D<Complex<double>> with_7 = matrix.Row(index);
+                        ArraySlice<Complex<double>> with_7 = matrix.Row(index);
                         ftz(index, with_7);
                     }
                     ops.MultiplyAndAddInPlace(TransposeOperation.None, order - index, index, -one, work.From(index, 0), matrix.Row(index), one, matrix.ColumnFrom(index, index));
                     {
-                        Array1D<Complex<double>> with_8 = matrix.Row(index);
+                        ArraySlice<Complex<double>> with_8 = matrix.Row(index);
                         ftz(index, with_8);
                     }
                     matrix[index, index] = new Complex<double>((matrix[index, index]).Re);
@@ -824,7 +824,7 @@ namespace Extreme
                 j = (intWork[sortOffset + index]) - 1;
                 realWork[index] = diagonal[j];
                 {
-                    Array1D<Complex<double>> with_1 = qStore.Column(j);
+                    ArraySlice<Complex<double>> with_1 = qStore.Column(j);
                     ops.Copy(qSize, with_1, eigenvectors.Column(index));
                 }
                 index = index + 1;

@@ -289,7 +289,7 @@ namespace Extreme
         // working precision.
         if ( scale != 1.0 )
         {
-          ix =  Extreme . Mathematics .  LinearAlgebra .  LinearAlgebraOperations .  AbsoluteMaxIndex < Complex < double >  >  ( n , work .  O  )  ;
+          ix =  Extreme . Mathematics .  LinearAlgebra .  Implementation .  LinearAlgebraOperations .  AbsoluteMaxIndex < Complex < double >  >  ( n , work .  O  )  ;
           if ( scale < cabs1 ( work [ ix ] ) * smlnum || scale == 0.0 )
           {
             return ;
@@ -852,7 +852,7 @@ namespace Extreme
         scale =  scalel * scaleu ;
         if ( scale != 1.0 )
         {
-          ix =  Extreme . Mathematics .  LinearAlgebra .  LinearAlgebraOperations .  AbsoluteMaxIndex < Complex < double >  >  ( n , work .  O  )  ;
+          ix =  Extreme . Mathematics .  LinearAlgebra .  Implementation .  LinearAlgebraOperations .  AbsoluteMaxIndex < Complex < double >  >  ( n , work .  O  )  ;
           // If dividing by scale would overflow, return with rcond at 0.
           if ( scale < cabs1 ( work [ ix ] ) * smlnum || scale == 0.0 )
           {

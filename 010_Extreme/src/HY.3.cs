@@ -203,7 +203,7 @@ namespace Extreme
 			int windowStride = windowMatrix.LeadingDimension;
 			System.Func<Extreme.Mathematics.Complex<double>, double> absolute = delegate(Extreme.Mathematics.Complex<double> value)
 			{
-				return value.Magnitude();
+				return value.Magnitude;
 			};
 			// Windows of order 2 or less need no reflector workspace, so the query answer is 1.
 			windowOrder = System.Math.Min(windowSize, bottom - top + 1);
@@ -408,7 +408,7 @@ namespace Extreme
 			double scale = 0;
 			System.Func<Extreme.Mathematics.Complex<double>, double> absolute = delegate(Extreme.Mathematics.Complex<double> value)
 			{
-				return value.Magnitude();
+				return value.Magnitude;
 			};
 			if (order == 2) {
 				// For example, with H00 - s2 = 3 and H10 = 4i, scale = 3 + 4 = 7, so every scaled

@@ -881,7 +881,7 @@ namespace Extreme
 				rk = offset + k;
 
 				// Determine the pivot column and swap if necessary
-				pvt = k + Mathematics.LinearAlgebra.LinearAlgebraOperations.AbsoluteMaxIndex<double>(n - k, vn1.From(k).O);
+				pvt = k + Mathematics.LinearAlgebra.Implementation.LinearAlgebraOperations.AbsoluteMaxIndex<double>(n - k, vn1.From(k).O);
 				if (pvt != k)
 				{
 					ops.Swap(m, (ArraySlice<Complex<double>>)a.Column(pvt), (ArraySlice<Complex<double>>)a.Column(k));

@@ -819,7 +819,7 @@ namespace Extreme
 							normIn = MatrixNorm.OneNorm;
 							if (scale != 1d)
 							{
-								index = Extreme.Mathematics.LinearAlgebra.LinearAlgebraOperations.AbsoluteMaxIndex<Complex<double>>(order, work.O);
+								index = Extreme.Mathematics.LinearAlgebra.Implementation.LinearAlgebraOperations.AbsoluteMaxIndex<Complex<double>>(order, work.O);
 								// The triangular solves may have scaled the vector down to avoid
 								// overflow. If undoing that scaling would overflow, or the scale
 								// is 0, the routine returns with rcond still 0, which signals a

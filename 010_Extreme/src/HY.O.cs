@@ -307,7 +307,7 @@ namespace Extreme
                             // square root per element.
                             rwork[strtrw + k] = Elementary.Pow(vlColI[k].Re, 2) + Elementary.Pow(vlColI[k].Im, 2);
                         }
-                        k = Extreme.Mathematics.LinearAlgebra.LinearAlgebraOperations.AbsoluteMaxIndex(n, rwork.From(strtrw).get_O());
+                        k = Extreme.Mathematics.LinearAlgebra.Implementation.LinearAlgebraOperations.AbsoluteMaxIndex(n, rwork.From(strtrw).O);
 
                         // conj(v_k)/|v_k| has modulus 1, so the norm is kept. The product v_k*d
                         // equals |v_k|, which is real. The imaginary part is zeroed next to remove

@@ -183,7 +183,7 @@ System.Func<Extreme.Mathematics.Complex<double>, double> abs2  =  HY.bw.dkm  ?? 
       }
     }
 }
-    maxNormIndex = Extreme.Mathematics.LinearAlgebra.LinearAlgebraOperations.AbsoluteMaxIndex<double>(size, columnNorms.get_O());
+    maxNormIndex = Extreme.Mathematics.LinearAlgebra.Implementation.LinearAlgebraOperations.AbsoluteMaxIndex<double>(size, columnNorms.O);
     maxNorm = columnNorms[maxNormIndex];
   // If the largest column norm could overflow when summed, every norm is shrunk by normScale. The
   // matrix is then treated as normScale*A, and the final scale is divided by normScale to
@@ -195,7 +195,7 @@ System.Func<Extreme.Mathematics.Complex<double>, double> abs2  =  HY.bw.dkm  ?? 
   else
 {
     normScale =  0.5 / (smallNum * maxNorm);
-    Extreme.Mathematics.LinearAlgebra.LinearAlgebraOperations.MultiplyInPlace<double>(size, normScale, columnNorms.get_O());
+    Extreme.Mathematics.LinearAlgebra.Implementation.LinearAlgebraOperations.MultiplyInPlace<double>(size, normScale, columnNorms.O);
 }
     vectorMax =  0.000000000000000E+000 ;
     j = 0 ;

@@ -337,8 +337,8 @@ namespace Extreme
             // These tables describe full pivoting over the four entries of the 2x2 matrix stored
             // by columns. For a chosen pivot position p, they give whether the solution entries
             // swap, whether the rows of B swap, and where the remaining entries lie (1-based).
-            swapSolution.O(new bool[]{false,false,true,true});
-            swapRows.O(new bool[]{false,true,false,true});
+            swapSolution.Initialize(new bool[]{false,false,true,true});
+            swapRows.Initialize(new bool[]{false,true,false,true});
             pivotTable.O(new int[]{1,2,3,4,2,1,4,3,3,
             4,1,2,4,3,2,1});
             // Twice the safe minimum leaves headroom so that 1/smallNumber and the products below

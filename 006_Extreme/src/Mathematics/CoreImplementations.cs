@@ -10,7 +10,7 @@ namespace Extreme.Mathematics
     /// Static fields of a generic class are separate for each closed type, so each element type T
     /// has its own auto-load flag, path and base name.
     /// </summary>
-    public static class CoreImplementations<T>
+    public static partial class CoreImplementations<T>
     {
         /// <summary>
         /// These defaults apply before any caller changes them. The path starts empty, not null.

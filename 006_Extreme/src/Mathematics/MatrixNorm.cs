@@ -40,6 +40,7 @@ namespace Extreme.Mathematics
         FrobeniusNorm = Frobenius,
         Euclidean = Frobenius,
         EuclideanNorm = Frobenius,
+        EntrywiseNormL2 = Frobenius,
         Zero = Frobenius,
         MaxAbs = Maximum,
         MaxAbsNorm = Maximum,

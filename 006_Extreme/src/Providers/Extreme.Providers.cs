@@ -26,7 +26,13 @@ namespace Extreme.Providers
 		/// <summary>
 		/// Combines implementations from multiple platforms.
 		/// </summary>
-		Hybrid = Native | Managed
+		Hybrid = Native | Managed,
+		/// <summary>
+		/// Managed code, under the names the generic implementations report it by.
+		/// </summary>
+		Generic = Managed,
+		ManagedCode = Managed,
+		Parallel = Managed
 	}
 
     /// <summary>

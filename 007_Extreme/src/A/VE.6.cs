@@ -4,7 +4,7 @@ namespace A {
     using Extreme.Collections;
     using Extreme.Mathematics;
 
-    internal partial class VE<T_ARRAY> {
+    internal partial class VE<T0> {
 
         /// <summary>
         /// Reduces the first nb rows and columns of the m-by-n complex matrix a towards bidiagonal
@@ -15,10 +15,10 @@ namespace A {
         /// each step. The rest of a keeps stale values that become correct once x and y are
         /// applied.
         /// </summary>
-        public static void Z(int m, int n, int nb, Array2D<Complex<T_ARRAY>> a, Array1D<T_ARRAY> d, Array1D<T_ARRAY> e, Array1D<Complex<T_ARRAY>> tauq, Array1D<Complex<T_ARRAY>> taup, Array2D<Complex<T_ARRAY>> x, Array2D<Complex<T_ARRAY>> y) {
-            var arrayOperations = CoreImplementations<T_ARRAY>.LinearAlgebra;
+        public static void Z(int m, int n, int nb, Array2D<Complex<T0>> a, Array1D<T0> d, Array1D<T0> e, Array1D<Complex<T0>> tauq, Array1D<Complex<T0>> taup, Array2D<Complex<T0>> x, Array2D<Complex<T0>> y) {
+            var arrayOperations = CoreImplementations<T0>.LinearAlgebra;
             int j = 0;
-            var h = Complex<T_ARRAY>.Zero;
+            var h = Complex<T0>.Zero;
             int lda = a.LeadingDimension; var ldx = x.LeadingDimension; var ldy = y.LeadingDimension;
             // An empty matrix produces no output, and d, e, tau, x and y are left untouched.
             if (m <= 0 || n <= 0) {
@@ -30,9 +30,9 @@ namespace A {
                     // same call comes right after the update to undo it, so y.Row(j) keeps its
                     // stored values.
                     O(j, y.Row(j));
-                    arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j, j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), a.From(j, 0), y.Row(j), Complex<T_ARRAY>.One, a.ColumnFrom(j, j));
+                    arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j, j, Operations<Complex<T0>>.Negate(Complex<T0>.One), a.From(j, 0), y.Row(j), Complex<T0>.One, a.ColumnFrom(j, j));
                     O(j, y.Row(j));
-                    arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j, j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), x.From(j, 0), a.Column(j), Complex<T_ARRAY>.One, a.ColumnFrom(j, j));
+                    arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j, j, Operations<Complex<T0>>.Negate(Complex<T0>.One), x.From(j, 0), a.Column(j), Complex<T0>.One, a.ColumnFrom(j, j));
                     h = a[j, j];
                     // Builds the column reflector that zeroes a below row j. Its vector starts at
                     // row min(j+2, m)-1, so when j is the last row it points at a single element
@@ -43,23 +43,23 @@ namespace A {
                         // The reflector's leading element is implicitly one. It is written as one
                         // so the products below can use the column directly; the next line
                         // overwrites it with the e value.
-                        a[j, j] = Complex<T_ARRAY>.One;
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j, n - j - 1, Complex<T_ARRAY>.One, a.From(j, j + 1), a.ColumnFrom(j, j), Complex<T_ARRAY>.Zero, y.ColumnFrom(j + 1, j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j, j, Complex<T_ARRAY>.One, a.From(j, 0), a.ColumnFrom(j, j), Complex<T_ARRAY>.Zero, y.Column(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, n - j - 1, j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), y.From(j + 1, 0), y.Column(j), Complex<T_ARRAY>.One, y.ColumnFrom(j + 1, j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j, j, Complex<T_ARRAY>.One, x.From(j, 0), a.ColumnFrom(j, j), Complex<T_ARRAY>.Zero, y.Column(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, j, n - j - 1, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), a.From(0, j + 1), y.Column(j), Complex<T_ARRAY>.One, y.ColumnFrom(j + 1, j));
+                        a[j, j] = Complex<T0>.One;
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j, n - j - 1, Complex<T0>.One, a.From(j, j + 1), a.ColumnFrom(j, j), Complex<T0>.Zero, y.ColumnFrom(j + 1, j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j, j, Complex<T0>.One, a.From(j, 0), a.ColumnFrom(j, j), Complex<T0>.Zero, y.Column(j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, n - j - 1, j, Operations<Complex<T0>>.Negate(Complex<T0>.One), y.From(j + 1, 0), y.Column(j), Complex<T0>.One, y.ColumnFrom(j + 1, j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j, j, Complex<T0>.One, x.From(j, 0), a.ColumnFrom(j, j), Complex<T0>.Zero, y.Column(j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, j, n - j - 1, Operations<Complex<T0>>.Negate(Complex<T0>.One), a.From(0, j + 1), y.Column(j), Complex<T0>.One, y.ColumnFrom(j + 1, j));
                         // Scaling by tauq[j] completes column j of y, so later steps can use it as
                         // a finished rank-one term.
                         arrayOperations.MultiplyInPlace(n - j - 1, tauq[j], y.ColumnFrom(j + 1, j));
                         O(n - j - 1, a.RowFrom(j, j + 1));
 
                         O(j + 1, a.Row(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, n - j - 1, j + 1, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), y.From(j + 1, 0), a.Row(j), Complex<T_ARRAY>.One, a.RowFrom(j, j + 1));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, n - j - 1, j + 1, Operations<Complex<T0>>.Negate(Complex<T0>.One), y.From(j + 1, 0), a.Row(j), Complex<T0>.One, a.RowFrom(j, j + 1));
                         O(j + 1, a.Row(j));
 
                         O(j, x.Row(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, j, n - j - 1, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), a.From(0, j + 1), x.Row(j), Complex<T_ARRAY>.One, a.RowFrom(j, j + 1));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, j, n - j - 1, Operations<Complex<T0>>.Negate(Complex<T0>.One), a.From(0, j + 1), x.Row(j), Complex<T0>.One, a.RowFrom(j, j + 1));
                         O(j, x.Row(j));
 
                         h = a[j, j + 1];
@@ -67,13 +67,13 @@ namespace A {
                         // column reflector, the min keeps the start index inside the row when j+1
                         // is the last column.
                         V(n - j - 1, ref h, a.RowFrom(j, Math.Min(j + 3, n) - 1), out taup.Values[taup.GetIndex(j)]);
-                        e[j] = h.Re; a[j, j + 1] = Complex<T_ARRAY>.One;
+                        e[j] = h.Re; a[j, j + 1] = Complex<T0>.One;
 
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, n - j - 1, Complex<T_ARRAY>.One, a.From(j + 1, j + 1), a.RowFrom(j, j + 1), Complex<T_ARRAY>.Zero, x.ColumnFrom(j + 1, j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, n - j - 1, j + 1, Complex<T_ARRAY>.One, y.From(j + 1, 0), a.RowFrom(j, j + 1), Complex<T_ARRAY>.Zero, x.Column(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j + 1, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), a.From(j + 1, 0), x.Column(j), Complex<T_ARRAY>.One, x.ColumnFrom(j + 1, j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, j, n - j - 1, Complex<T_ARRAY>.One, a.From(0, j + 1), a.RowFrom(j, j + 1), Complex<T_ARRAY>.Zero, x.Column(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), x.From(j + 1, 0), x.Column(j), Complex<T_ARRAY>.One, x.ColumnFrom(j + 1, j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, n - j - 1, Complex<T0>.One, a.From(j + 1, j + 1), a.RowFrom(j, j + 1), Complex<T0>.Zero, x.ColumnFrom(j + 1, j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, n - j - 1, j + 1, Complex<T0>.One, y.From(j + 1, 0), a.RowFrom(j, j + 1), Complex<T0>.Zero, x.Column(j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j + 1, Operations<Complex<T0>>.Negate(Complex<T0>.One), a.From(j + 1, 0), x.Column(j), Complex<T0>.One, x.ColumnFrom(j + 1, j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, j, n - j - 1, Complex<T0>.One, a.From(0, j + 1), a.RowFrom(j, j + 1), Complex<T0>.Zero, x.Column(j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j, Operations<Complex<T0>>.Negate(Complex<T0>.One), x.From(j + 1, 0), x.Column(j), Complex<T0>.One, x.ColumnFrom(j + 1, j));
                         arrayOperations.MultiplyInPlace(m - j - 1, taup[j], x.ColumnFrom(j + 1, j));
 
                         // Restores row j to its stored form. The row was conjugated above so that
@@ -89,11 +89,11 @@ namespace A {
                     O(n - j, a.RowFrom(j, j));
 
                     O(j, a.Row(j));
-                    arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, n - j, j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), y.From(j, 0), a.Row(j), Complex<T_ARRAY>.One, a.RowFrom(j, j));
+                    arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, n - j, j, Operations<Complex<T0>>.Negate(Complex<T0>.One), y.From(j, 0), a.Row(j), Complex<T0>.One, a.RowFrom(j, j));
                     O(j, a.Row(j));
 
                     O(j, x.Row(j));
-                    arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, j, n - j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), a.From(0, j), x.Row(j), Complex<T_ARRAY>.One, a.RowFrom(j, j));
+                    arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, j, n - j, Operations<Complex<T0>>.Negate(Complex<T0>.One), a.From(0, j), x.Row(j), Complex<T0>.One, a.RowFrom(j, j));
                     O(j, x.Row(j));
 
                     h = a[j, j];
@@ -102,13 +102,13 @@ namespace A {
                     V(n - j, ref h, a.RowFrom(j, Math.Min(j + 2, n) - 1), out taup.Values[taup.GetIndex(j)]);
                     d[j] = h.Re; 
                     if (j + 1 < m) {
-                        a[j, j] = Complex<T_ARRAY>.One;
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, n - j, Complex<T_ARRAY>.One, a.From(j + 1, j), a.RowFrom(j, j), Complex<T_ARRAY>.Zero, x.ColumnFrom(j + 1, j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, n - j, j, Complex<T_ARRAY>.One, y.From(j, 0), a.RowFrom(j, j), Complex<T_ARRAY>.Zero, x.Column(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), a.From(j + 1, 0), x.Column(j), Complex<T_ARRAY>.One, x.ColumnFrom(j + 1, j));
+                        a[j, j] = Complex<T0>.One;
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, n - j, Complex<T0>.One, a.From(j + 1, j), a.RowFrom(j, j), Complex<T0>.Zero, x.ColumnFrom(j + 1, j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, n - j, j, Complex<T0>.One, y.From(j, 0), a.RowFrom(j, j), Complex<T0>.Zero, x.Column(j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j, Operations<Complex<T0>>.Negate(Complex<T0>.One), a.From(j + 1, 0), x.Column(j), Complex<T0>.One, x.ColumnFrom(j + 1, j));
 
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, j, n - j, Complex<T_ARRAY>.One, a.From(0, j), a.RowFrom(j, j), Complex<T_ARRAY>.Zero, x.Column(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), x.From(j+1,0), x.Column(j), Complex<T_ARRAY>.One, x.ColumnFrom(j+1,j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, j, n - j, Complex<T0>.One, a.From(0, j), a.RowFrom(j, j), Complex<T0>.Zero, x.Column(j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j, Operations<Complex<T0>>.Negate(Complex<T0>.One), x.From(j+1,0), x.Column(j), Complex<T0>.One, x.ColumnFrom(j+1,j));
                         arrayOperations.MultiplyInPlace(m - j - 1, taup[j], x.ColumnFrom(j+1,j));
 
                         // Undoes the conjugation of row j, now that x column j has been built from
@@ -116,23 +116,23 @@ namespace A {
                         O(n - j, a.RowFrom(j, j));
 
                         O(j, y.Row(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), a.From(j+1, 0), y.Row(j), Complex<T_ARRAY>.One, a.ColumnFrom(j+1,j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j, Operations<Complex<T0>>.Negate(Complex<T0>.One), a.From(j+1, 0), y.Row(j), Complex<T0>.One, a.ColumnFrom(j+1,j));
                         O(j, y.Row(j));
 
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j + 1, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), x.From(j+1, 0), a.Column(j), Complex<T_ARRAY>.One, a.ColumnFrom(j+1,j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, m - j - 1, j + 1, Operations<Complex<T0>>.Negate(Complex<T0>.One), x.From(j+1, 0), a.Column(j), Complex<T0>.One, a.ColumnFrom(j+1,j));
 
                         h = a[j + 1, j];
                         // Column reflector below the subdiagonal; e[j] receives the real
                         // subdiagonal value.
                         V(m - j - 1, ref h, a.ColumnFrom(Math.Min(j + 3, m) - 1, j), out tauq.Values[tauq.GetIndex(j)]);
-                        e[j] = h.Re; a[j + 1, j] = Complex<T_ARRAY>.One; 
+                        e[j] = h.Re; a[j + 1, j] = Complex<T0>.One; 
 
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j - 1, n - j - 1, Complex<T_ARRAY>.One, a.From(j+1,j+1), a.ColumnFrom(j+1,j), Complex<T_ARRAY>.Zero, y.ColumnFrom(j+1, j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j - 1, n - j - 1, Complex<T0>.One, a.From(j+1,j+1), a.ColumnFrom(j+1,j), Complex<T0>.Zero, y.ColumnFrom(j+1, j));
 
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j - 1, j, Complex<T_ARRAY>.One, a.From(j+1, 0), a.ColumnFrom(j+1,j), Complex<T_ARRAY>.Zero, y.Column(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, n - j - 1, j, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), y.From(j+1, 0), y.Column(j), Complex<T_ARRAY>.One, y.ColumnFrom(j+1, j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j - 1, j + 1, Complex<T_ARRAY>.One, x.From(j+1, 0), a.ColumnFrom(j+1,j), Complex<T_ARRAY>.Zero, y.Column(j));
-                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, j + 1, n - j - 1, Operations<Complex<T_ARRAY>>.Negate(Complex<T_ARRAY>.One), a.From(0,j+1), y.Column(j), Complex<T_ARRAY>.One, y.ColumnFrom(j+1,j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j - 1, j, Complex<T0>.One, a.From(j+1, 0), a.ColumnFrom(j+1,j), Complex<T0>.Zero, y.Column(j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, n - j - 1, j, Operations<Complex<T0>>.Negate(Complex<T0>.One), y.From(j+1, 0), y.Column(j), Complex<T0>.One, y.ColumnFrom(j+1, j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, m - j - 1, j + 1, Complex<T0>.One, x.From(j+1, 0), a.ColumnFrom(j+1,j), Complex<T0>.Zero, y.Column(j));
+                        arrayOperations.MultiplyAndAddInPlace(TransposeOperation.ConjugateTranspose, j + 1, n - j - 1, Operations<Complex<T0>>.Negate(Complex<T0>.One), a.From(0,j+1), y.Column(j), Complex<T0>.One, y.ColumnFrom(j+1,j));
 
                         arrayOperations.MultiplyInPlace(n - j - 1, tauq[j], y.ColumnFrom(j+1,j));
                     } else {
@@ -151,7 +151,7 @@ namespace A {
         /// triangle value copies the whole m-by-n block. Entries of b outside the chosen triangle
         /// are left as they were.
         /// </summary>
-        public static void O(MatrixTriangle uplo, int m, int n, Array2D<T_ARRAY> a, Array2D<Complex<T_ARRAY>> b) {
+        public static void O(MatrixTriangle uplo, int m, int n, Array2D<T0> a, Array2D<Complex<T0>> b) {
             int j = 0;
             int i = 0;
             int lda = a.LeadingDimension; var ldb = b.LeadingDimension;
@@ -160,7 +160,7 @@ namespace A {
                     var Bj = b.Column(j);
                     var Aj = a.Column(j);
                     for (i = 0; i < Math.Min(j + 1, m); i++) {
-                        Bj[i] = new Complex<T_ARRAY>(Aj[i]);
+                        Bj[i] = new Complex<T0>(Aj[i]);
                     }
                 }
             } else if (uplo == MatrixTriangle.Lower) {
@@ -168,7 +168,7 @@ namespace A {
                     var Bj = b.Column(j);
                     var Aj = a.Column(j);
                     for (i = j; i < m; i++) {
-                        Bj[i] = new Complex<T_ARRAY>(Aj[i]);
+                        Bj[i] = new Complex<T0>(Aj[i]);
                     }
                 }
             } else {
@@ -176,7 +176,7 @@ namespace A {
                     var Bj = b.Column(j);
                     var Aj = a.Column(j);
                     for (i = 0; i < m; i++) {
-                        Bj[i] = new Complex<T_ARRAY>(Aj[i]);
+                        Bj[i] = new Complex<T0>(Aj[i]);
                     }
                 }
             }
@@ -189,8 +189,8 @@ namespace A {
         /// product. For example, with m=3 and n=2 that is 12 entries, with the product starting at
         /// index 6.
         /// </summary>
-        public static void O(int m, int n, Array2D<Complex<T_ARRAY>> a, Array2D<T_ARRAY> b, Array2D<Complex<T_ARRAY>> c, Array1D<T_ARRAY> rwork) {
-            var arrayOperations = CoreImplementations<T_ARRAY>.LinearAlgebra;
+        public static void O(int m, int n, Array2D<Complex<T0>> a, Array2D<T0> b, Array2D<Complex<T0>> c, Array1D<T0> rwork) {
+            var arrayOperations = CoreImplementations<T0>.LinearAlgebra;
             int j = 0;
             int i = 0;
             int ic = 0;
@@ -206,12 +206,12 @@ namespace A {
                 }
             }
             ic = m * n;
-            arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, m, n, n, Operations<T_ARRAY>.One, rwork.AsArray2DFrom(0, m), b, Operations<T_ARRAY>.Zero, rwork.AsArray2DFrom(ic, m));
+            arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, m, n, n, Operations<T0>.One, rwork.AsArray2DFrom(0, m), b, Operations<T0>.Zero, rwork.AsArray2DFrom(ic, m));
             for (j = 0; j < n; j++) {
                 var Cj = c.Column(j);
                 i = 0;
                 for (i = 0; i < m; i++) {
-                    Cj[i] = new Complex<T_ARRAY>(rwork[ic + j * m + i]);
+                    Cj[i] = new Complex<T0>(rwork[ic + j * m + i]);
                 }
             }
             for (j = 0; j < n; j++) {
@@ -224,12 +224,12 @@ namespace A {
             // The second product overwrites the first, which is why the real parts are stored into
             // c before this call. c must not share storage with a, because a is read again after
             // c's real parts have been written.
-            arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, m, n, n, Operations<T_ARRAY>.One, rwork.AsArray2DFrom(0, m), b, Operations<T_ARRAY>.Zero, rwork.AsArray2DFrom(ic, m));
+            arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, m, n, n, Operations<T0>.One, rwork.AsArray2DFrom(0, m), b, Operations<T0>.Zero, rwork.AsArray2DFrom(ic, m));
             for (j = 0; j < n; j++) {
                 var Cj = c.Column(j);
                 i = 0;
                 for (i = 0; i < m; i++) {
-                    Cj[i] = new Complex<T_ARRAY>(Cj[i].Re, rwork[ic + j * m + i]);
+                    Cj[i] = new Complex<T0>(Cj[i].Re, rwork[ic + j * m + i]);
                 }
             }
         }
@@ -240,8 +240,8 @@ namespace A {
         /// rwork. c must not overlap b, because b's imaginary parts are read after c's real parts
         /// have been stored.
         /// </summary>
-        public static void V(int m, int n, Array2D<T_ARRAY> a, Array2D<Complex<T_ARRAY>> b, Array2D<Complex<T_ARRAY>> c, Array1D<T_ARRAY> rwork) {
-            var arrayOperations = CoreImplementations<T_ARRAY>.LinearAlgebra;
+        public static void V(int m, int n, Array2D<T0> a, Array2D<Complex<T0>> b, Array2D<Complex<T0>> c, Array1D<T0> rwork) {
+            var arrayOperations = CoreImplementations<T0>.LinearAlgebra;
             int j = 0;
             int i = 0;
             int ic = 0;
@@ -257,12 +257,12 @@ namespace A {
                 }
             }
             ic = m * n;
-            arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, m, n, m, Operations<T_ARRAY>.One, a, rwork.AsArray2DFrom(0, m), Operations<T_ARRAY>.Zero, rwork.AsArray2DFrom(ic, m));
+            arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, m, n, m, Operations<T0>.One, a, rwork.AsArray2DFrom(0, m), Operations<T0>.Zero, rwork.AsArray2DFrom(ic, m));
             for (j = 0; j < n; j++) {
                 var Cj = c.Column(j);
                 i = 0;
                 for (i = 0; i < m; i++) {
-                    Cj[i] = new Complex<T_ARRAY>(rwork[ic + j * m + i]);
+                    Cj[i] = new Complex<T0>(rwork[ic + j * m + i]);
                 }
             }
             for (j = 0; j < n; j++) {
@@ -272,12 +272,12 @@ namespace A {
                     rwork[j * m + i] = Bj[i].Im;
                 }
             }
-            arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, m, n, m, Operations<T_ARRAY>.One, a, rwork.AsArray2DFrom(0, m), Operations<T_ARRAY>.Zero, rwork.AsArray2DFrom(ic, m));
+            arrayOperations.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, m, n, m, Operations<T0>.One, a, rwork.AsArray2DFrom(0, m), Operations<T0>.Zero, rwork.AsArray2DFrom(ic, m));
             for (j = 0; j < n; j++) {
                 var Cj = c.Column(j);
                 i = 0;
                 for (i = 0; i < m; i++) {
-                    Cj[i] = new Complex<T_ARRAY>(Cj[i].Re, rwork[ic + j * m + i]);
+                    Cj[i] = new Complex<T0>(Cj[i].Re, rwork[ic + j * m + i]);
                 }
             }
         }
@@ -289,11 +289,11 @@ namespace A {
         /// walked, so k leaves with the same values it came in with. Every k[j] must lie in 1..n
         /// and k must be a permutation, or the cycle walk reads outside k or never ends.
         /// </summary>
-        public static void O(bool forward, int m, int n, Array2D<Complex<T_ARRAY>> x, Array1D<int> k) {
+        public static void O(bool forward, int m, int n, Array2D<Complex<T0>> x, Array1D<int> k) {
             int idx = 0;
             int i = 0;
             int j = 0;
-            var vt = Complex<T_ARRAY>.Zero;
+            var vt = Complex<T0>.Zero;
             int ldv = x.LeadingDimension;
             // With zero or one column there is nothing to move, and k is left untouched.
             if (n <= 1) {
@@ -312,7 +312,7 @@ namespace A {
                         // Following the cycle, each swap pulls the next column into place, until
                         // the walk comes back to an entry already made positive.
                         while (k[i] <= 0) {
-                            Extreme.TIB.Z<Complex<T_ARRAY>>(m, x.Column(j), x.Column(i));
+                            Extreme.TIB.Z<Complex<T0>>(m, x.Column(j), x.Column(i));
                             k[i] = -k[i];
                             j = i; i = k[i] - 1;
                         }
@@ -327,7 +327,7 @@ namespace A {
                         // idx. Column idx keeps acting as the swap partner, so it carries each
                         // displaced column along the cycle.
                         while (j != idx) {
-                            Extreme.TIB.Z<Complex<T_ARRAY>>(m, v, x.Column(j));
+                            Extreme.TIB.Z<Complex<T0>>(m, v, x.Column(j));
                             k[j] = -k[j]; j = k[j] - 1;
                         }
                     }

@@ -6,7 +6,7 @@ namespace Extreme.Collections
     /// A one-dimensional view of an array that starts at <see cref="Offset"/> and runs to the end
     /// of <see cref="Values"/> with unit stride.
     /// </summary>
-    public struct Array1D<T>
+    public partial struct Array1D<T>
     {
         readonly T[] values;
         readonly int offset;
@@ -71,7 +71,7 @@ namespace Extreme.Collections
     /// <summary>
     /// A strided view of an array: element i is <c>Values[Offset + i * Stride]</c>.
     /// </summary>
-    public struct ArraySlice<T>
+    public partial struct ArraySlice<T>
     {
         readonly T[] values;
         readonly int offset;
@@ -142,7 +142,7 @@ namespace Extreme.Collections
     /// A column-major two-dimensional view of an array: element (i, j) is
     /// <c>Values[Offset + i + j * LeadingDimension]</c>.
     /// </summary>
-    public struct Array2D<T>
+    public partial struct Array2D<T>
     {
         readonly T[] values;
         readonly int offset;

@@ -293,7 +293,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 	/// <summary>
 	/// Helpers that mimic Fortran intrinsics.
 	/// </summary>
-	public static class Fortran
+	public static partial class Fortran
 	{
 		#region Methods
 

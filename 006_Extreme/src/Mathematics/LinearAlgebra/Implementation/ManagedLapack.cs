@@ -7,7 +7,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 	/// <summary>
 	/// Represents the Lapack provider.
 	/// </summary>
-	public sealed class ManagedLapack : DecompositionOperations<Double>
+	public sealed partial class ManagedLapack : DecompositionOperations<Double>
 	{
 		/// <summary>
 		/// This stays null until SetCoreProvider is given a non-null provider. Only the real

@@ -2,6 +2,7 @@
 
 using System;
 using Extreme.Collections;
+using Extreme.Providers;
 using Extreme.Mathematics.LinearAlgebra.BlasImplementation;
 
 #endregion

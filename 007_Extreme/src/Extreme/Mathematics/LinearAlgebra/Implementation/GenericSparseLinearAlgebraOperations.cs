@@ -1,6 +1,7 @@
 using System;
 using Extreme.Collections;
 using Extreme.Mathematics;
+using Extreme.Providers;
 
 namespace Extreme.Mathematics.LinearAlgebra.Implementation
 {
