@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 public class BoolFeature : BaseFeature {
   private HandleRef swigCPtr;
 
-  internal BoolFeature(IntPtr cPtr, bool cMemoryOwn) : base(neoapi_csharpPINVOKE.BoolFeature_SWIGUpcast(cPtr), cMemoryOwn) {
+  internal BoolFeature(IntPtr cPtr, bool ownMemory) : base(neoapi_csharpPINVOKE.BoolFeature_SWIGUpcast(cPtr), ownMemory) {
     swigCPtr = new HandleRef(this, cPtr);
   }
 

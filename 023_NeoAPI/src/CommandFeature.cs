@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 public class CommandFeature : BaseFeature {
   private HandleRef swigCPtr;
 
-  internal CommandFeature(IntPtr cPtr, bool cMemoryOwn) : base(neoapi_csharpPINVOKE.CommandFeature_SWIGUpcast(cPtr), cMemoryOwn) {
+  internal CommandFeature(IntPtr cPtr, bool ownMemory) : base(neoapi_csharpPINVOKE.CommandFeature_SWIGUpcast(cPtr), ownMemory) {
     swigCPtr = new HandleRef(this, cPtr);
   }
 

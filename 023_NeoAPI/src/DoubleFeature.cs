@@ -16,7 +16,7 @@ public class DoubleFeature : BaseFeature {
   /// The pointer is upcast for the base class, so the base's calls target the BaseFeature view of
   /// the same native object.
   /// </summary>
-  internal DoubleFeature(IntPtr cPtr, bool cMemoryOwn) : base(neoapi_csharpPINVOKE.DoubleFeature_SWIGUpcast(cPtr), cMemoryOwn) {
+  internal DoubleFeature(IntPtr cPtr, bool ownMemory) : base(neoapi_csharpPINVOKE.DoubleFeature_SWIGUpcast(cPtr), ownMemory) {
     swigCPtr = new HandleRef(this, cPtr);
   }
 

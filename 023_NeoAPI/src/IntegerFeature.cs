@@ -7,7 +7,7 @@ public class IntegerFeature : BaseFeature {
   private HandleRef swigCPtr;
   protected System.Collections.Generic.Dictionary<string, NeoAPI.Feature> selected_feature_list_;
 
-  internal IntegerFeature(IntPtr cPtr, bool cMemoryOwn) : base(neoapi_csharpPINVOKE.IntegerFeature_SWIGUpcast(cPtr), cMemoryOwn) {
+  internal IntegerFeature(IntPtr cPtr, bool ownMemory) : base(neoapi_csharpPINVOKE.IntegerFeature_SWIGUpcast(cPtr), ownMemory) {
     swigCPtr = new HandleRef(this, cPtr);
   }
 

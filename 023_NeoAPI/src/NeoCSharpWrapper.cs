@@ -655,7 +655,7 @@ using System.Runtime.InteropServices;
 public class CGevSupportedOptionSelector : EnumerationFeature {
   private HandleRef swigCPtr;
 
-  internal CGevSupportedOptionSelector(IntPtr cPtr, bool cMemoryOwn) : base(neoapi_csharpPINVOKE.CGevSupportedOptionSelector_SWIGUpcast(cPtr), cMemoryOwn) {
+  internal CGevSupportedOptionSelector(IntPtr cPtr, bool ownMemory) : base(neoapi_csharpPINVOKE.CGevSupportedOptionSelector_SWIGUpcast(cPtr), ownMemory) {
     swigCPtr = new HandleRef(this, cPtr);
   }
 
@@ -728,7 +728,7 @@ using System.Runtime.InteropServices;
 public class CHDRGainRatioSelector : EnumerationFeature {
   private HandleRef swigCPtr;
 
-  internal CHDRGainRatioSelector(IntPtr cPtr, bool cMemoryOwn) : base(neoapi_csharpPINVOKE.CHDRGainRatioSelector_SWIGUpcast(cPtr), cMemoryOwn) {
+  internal CHDRGainRatioSelector(IntPtr cPtr, bool ownMemory) : base(neoapi_csharpPINVOKE.CHDRGainRatioSelector_SWIGUpcast(cPtr), ownMemory) {
     swigCPtr = new HandleRef(this, cPtr);
   }
 
@@ -802,7 +802,7 @@ using System.Runtime.InteropServices;
 public class CHDRTonemappingCurvePresetSelector : EnumerationFeature {
   private HandleRef swigCPtr;
 
-  internal CHDRTonemappingCurvePresetSelector(IntPtr cPtr, bool cMemoryOwn) : base(neoapi_csharpPINVOKE.CHDRTonemappingCurvePresetSelector_SWIGUpcast(cPtr), cMemoryOwn) {
+  internal CHDRTonemappingCurvePresetSelector(IntPtr cPtr, bool ownMemory) : base(neoapi_csharpPINVOKE.CHDRTonemappingCurvePresetSelector_SWIGUpcast(cPtr), ownMemory) {
     swigCPtr = new HandleRef(this, cPtr);
   }
 

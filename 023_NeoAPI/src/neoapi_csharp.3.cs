@@ -16,7 +16,7 @@ namespace NeoAPI {
     /// original typed pointer for its own calls. Both refer to one native object, and the ownership
     /// flag goes to the base.
     /// </summary>
-    internal CImageCompressionJPEGFormatOption(IntPtr cPtr, bool cMemoryOwn) : base(neoapi_csharpPINVOKE.CImageCompressionJPEGFormatOption_SWIGUpcast(cPtr), cMemoryOwn) {
+    internal CImageCompressionJPEGFormatOption(IntPtr cPtr, bool ownMemory) : base(neoapi_csharpPINVOKE.CImageCompressionJPEGFormatOption_SWIGUpcast(cPtr), ownMemory) {
       // HandleRef ties the pointer to this wrapper, so the wrapper cannot be finalized while a
       // native call that takes this handle is still running.
       swigCPtr = new HandleRef(this, cPtr);
@@ -119,7 +119,7 @@ namespace NeoAPI {
   public class CImageCompressionMode : EnumerationFeature {
     private HandleRef swigCPtr;
 
-    internal CImageCompressionMode(IntPtr cPtr, bool cMemoryOwn) : base(neoapi_csharpPINVOKE.CImageCompressionMode_SWIGUpcast(cPtr), cMemoryOwn) {
+    internal CImageCompressionMode(IntPtr cPtr, bool ownMemory) : base(neoapi_csharpPINVOKE.CImageCompressionMode_SWIGUpcast(cPtr), ownMemory) {
       swigCPtr = new HandleRef(this, cPtr);
     }
 
