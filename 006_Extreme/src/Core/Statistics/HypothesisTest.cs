@@ -10,7 +10,7 @@ namespace Extreme.Statistics.Tests
     /// the distribution it follows under the null hypothesis; the p-value, critical values and
     /// the decision follow from those and from <see cref="HypothesisType"/>.
     /// </summary>
-    public abstract class HypothesisTest : ISummarizable
+    public abstract partial class HypothesisTest : ISummarizable
     {
         HypothesisType hypothesisType;
         double significanceLevel = 0.05;

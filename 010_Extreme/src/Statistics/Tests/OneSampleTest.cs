@@ -86,6 +86,16 @@ namespace Extreme.Statistics.Tests
     /// </summary>
     public abstract class OneSampleTest : OneSampleTest<double>
     {
+        protected OneSampleTest()
+            : base(HypothesisType.TwoTailed)
+        {
+        }
+
+        protected OneSampleTest(Vector<double> sample, HypothesisType hypothesisType)
+            : base(sample, hypothesisType, 0.05, null)
+        {
+        }
+
         /// <summary>
         /// Initializes a statisical test with the alternative hypothesis
         /// (one-sided test) or not.

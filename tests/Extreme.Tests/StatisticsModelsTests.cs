@@ -1,0 +1,39 @@
+using System;
+using Extreme.Mathematics;
+using Extreme.Statistics.Tests;
+using Xunit;
+
+namespace Extreme.Tests
+{
+    public class StatisticsModelsTests
+    {
+        [Fact]
+        public void TwoSampleTTest_PooledStatisticAndPValue()
+        {
+            // Means 3 and 5, both variances 2.5: the pooled standard error is 1, so t = -2 on 8 degrees of freedom.
+            var test = new TwoSampleTTest(Vector.Create(1.0, 2, 3, 4, 5), Vector.Create(3.0, 4, 5, 6, 7));
+            Assert.Equal(-2.0, test.Statistic, 10);
+            Assert.Equal(0.0805162, test.PValue, 6);
+            Assert.False(test.Reject());
+        }
+
+        [Fact]
+        public void FTest_RatioOfSampleVariancesUpperTail()
+        {
+            // Variances 2.5 and 10 on (4, 4) degrees of freedom: P(F < 0.25) = I_0.2(2, 2) = 0.104.
+            var test = new FTest(Vector.Create(1.0, 2, 3, 4, 5), Vector.Create(2.0, 4, 6, 8, 10));
+            Assert.Equal(0.25, test.Statistic, 12);
+            Assert.Equal(0.896, test.PValue, 9);
+        }
+
+        [Fact]
+        public void ShapiroWilkTest_RejectsSkewedWeights()
+        {
+            // The 11 weights of Shapiro and Wilk's example: W = 0.7888, p = 0.0067.
+            var test = new ShapiroWilkTest(Vector.Create(148.0, 154, 158, 160, 161, 162, 166, 170, 182, 195, 236));
+            Assert.Equal(0.78881, test.Statistic, 4);
+            Assert.Equal(0.0067, test.PValue, 4);
+            Assert.True(test.Reject());
+        }
+    }
+}
