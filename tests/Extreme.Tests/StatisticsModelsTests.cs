@@ -1,5 +1,6 @@
 using System;
 using Extreme.Mathematics;
+using Extreme.Statistics.Random;
 using Extreme.Statistics.Tests;
 using Xunit;
 
@@ -34,6 +35,20 @@ namespace Extreme.Tests
             Assert.Equal(0.78881, test.Statistic, 4);
             Assert.Equal(0.0067, test.PValue, 4);
             Assert.True(test.Reject());
+        }
+
+        [Fact]
+        public void MersenneTwister_GivesTheReferenceSequence()
+        {
+            // MT19937's reference outputs: 3499211612 (0xD091BB5C) first from seed 5489, 1067595299 (0x3FA23623)
+            // first from the seed array {0x123, 0x234, 0x345, 0x456}.
+            var bytes = new byte[4];
+            new MersenneTwister(5489).NextBytes(bytes);
+            Assert.Equal(new byte[] { 0xD0, 0x91, 0xBB, 0x5C }, bytes);
+            var random = new MersenneTwister(new[] { 0x123, 0x234, 0x345, 0x456 });
+            Assert.Equal(1067595299, random.Next());
+            random.Restart();
+            Assert.Equal(1067595299 * 2.3283064365386963e-10, random.NextDouble(), 15);
         }
     }
 }

@@ -91,6 +91,7 @@ namespace Extreme.Statistics.Distributions
         public void Sample(System.Random random, double[] samples) { SampleInto(random, samples, 0, samples.Length); }
         public void Sample(System.Random random, double[] samples, int startIndex, int length) { SampleInto(random, samples, startIndex, length); }
         public void SampleInto(System.Random random, IList<double> samples) { SampleInto(random, samples, 0, samples.Count); }
+        public void Sample(System.Random random, Vector<double> samples) { for (int i = 0; i < samples.Length; i++) samples[i] = Sample(random); }
 
         public virtual void SampleInto(System.Random random, IList<double> samples, int startIndex, int length)
         {

@@ -58,6 +58,8 @@ namespace Extreme.Statistics.Distributions
 
         public void Sample(System.Random random, int[] samples) { SampleInto(random, samples, 0, samples.Length); }
         public void Sample(System.Random random, int[] samples, int startIndex, int length) { SampleInto(random, samples, startIndex, length); }
+        public void GetRandomVariates(System.Random random, int[] samples) { Sample(random, samples); }
+        public void GetRandomVariates(System.Random random, int[] samples, int startIndex, int length) { Sample(random, samples, startIndex, length); }
 
         public virtual void SampleInto(System.Random random, IList<int> samples, int startIndex, int length)
         {

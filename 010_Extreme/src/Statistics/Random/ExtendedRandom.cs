@@ -73,7 +73,7 @@ namespace Extreme.Statistics.Random {
     /// Fills the specified vector with random numbers.
     /// </summary>
     /// <param name="samples">The vector to fill.</param>
-    public void Fill(Vector samples) {
+    public void Fill(Vector<double> samples) {
       if (object.ReferenceEquals(samples, null))
         throw new ArgumentNullException("samples");
 
@@ -105,7 +105,7 @@ namespace Extreme.Statistics.Random {
     /// </summary>
     /// <param name="samples">The vector to fill.</param>
     /// <param name="distribution">The continuous distribution to use.</param>
-    public virtual void Fill(Vector samples, ContinuousDistribution distribution) {
+    public virtual void Fill(Vector<double> samples, ContinuousDistribution distribution) {
       if (object.ReferenceEquals(samples, null))
         throw new ArgumentNullException("samples");
       if (object.ReferenceEquals(distribution, null))
@@ -192,7 +192,7 @@ namespace Extreme.Statistics.Random {
     /// </summary>
     /// <param name="samples">The vector to fill.</param>
     /// <param name="distribution">The discrete distribution to use.</param>
-    public virtual void Fill(Vector samples, DiscreteDistribution distribution) {
+    public virtual void Fill(Vector<double> samples, DiscreteDistribution distribution) {
       if (object.ReferenceEquals(samples, null))
         throw new ArgumentNullException("samples");
       if (object.ReferenceEquals(distribution, null))

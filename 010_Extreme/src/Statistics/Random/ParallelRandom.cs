@@ -106,7 +106,7 @@ namespace Extreme.Statistics.Random {
     /// </summary>
     /// <param name="samples">The vector to fill.</param>
     /// <param name="distribution">The continuous distribution to use.</param>
-    public override void Fill(Vector samples, ContinuousDistribution distribution) {
+    public override void Fill(Vector<double> samples, ContinuousDistribution distribution) {
       Helpers.CheckArgument(samples, "samples");
       Helpers.CheckArgument(distribution, "distribution");
 
@@ -162,7 +162,7 @@ namespace Extreme.Statistics.Random {
     /// </summary>
     /// <param name="samples">The vector to fill.</param>
     /// <param name="distribution">The discrete distribution to use.</param>
-    public override void Fill(Vector samples, DiscreteDistribution distribution) {
+    public override void Fill(Vector<double> samples, DiscreteDistribution distribution) {
       if (object.ReferenceEquals(samples, null))
         throw new ArgumentNullException("samples");
       if (object.ReferenceEquals(distribution, null))
