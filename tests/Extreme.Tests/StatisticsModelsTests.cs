@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using Extreme.DataAnalysis;
+using Extreme.Statistics;
 using Extreme.Mathematics;
 using Extreme.Statistics.Random;
 using Extreme.Statistics.Tests;
@@ -49,6 +52,38 @@ namespace Extreme.Tests
             Assert.Equal(1067595299, random.Next());
             random.Restart();
             Assert.Equal(1067595299 * 2.3283064365386963e-10, random.NextDouble(), 15);
+        }
+
+        static DataFrame<long, string> ThreeGroups(params double[] extra)
+        {
+            // Groups a, b, c hold 1..3, 4..6 and 7..9: means 2, 5, 8 around 5, so SSB = 54 on 2 and SSW = 6 on 6
+            // degrees of freedom. The extra values go to group a.
+            var y = new double[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 }.Concat(extra).ToArray();
+            var g = "aaabbbccc".Select(c => c.ToString()).Concat(extra.Select(_ => "a")).ToArray();
+            return new DataFrame<long, string>().AddColumn("y", Vector.Create(y)).AddColumn("g", Vector.Create(g));
+        }
+
+        [Fact]
+        public void OneWayAnova_FStatisticOfThreeGroups()
+        {
+            var anova = new OneWayAnovaModel(ThreeGroups(), "y", "g");
+            anova.Fit();
+            // F = (54 / 2) / (6 / 6) = 27; P(F(2, 6) > 27) = (1 + 2 * 27 / 6)^-3 = 0.001.
+            Assert.Equal(27.0, anova.FStatistic, 10);
+            Assert.Equal(0.001, anova.PValue, 10);
+            Assert.Equal(new[] { 2.0, 5, 8 }, anova.Cells.Select(c => c.Mean).ToArray());
+        }
+
+        [Fact]
+        public void ModelInput_DiscardsObservationsWithMissingValuesListwise()
+        {
+            // A missing response in an extra row of group a: the row is left out, and the analysis is that of the
+            // nine complete rows.
+            var anova = new OneWayAnovaModel(ThreeGroups(double.NaN), "y", "g");
+            anova.Fit();
+            Assert.Equal(27.0, anova.FStatistic, 10);
+            Assert.Equal(8, anova.DegreesOfFreedom);
+            Assert.Equal(3, anova.Cells[0].Count);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Extreme.DataAnalysis
 	/// Models a parameter vector.
 	/// </summary>
 	/// <include file='../../Examples/Documentation.xml' path='/Examples/Fitting/ParameterVector/Class/*'/>
-	public class ParameterVector : DenseVector<Parameter>
+	public partial class ParameterVector : DenseVector<Parameter>
 	{
 		ContinuousDistribution distribution;
 		Vector<double> values;

@@ -55,6 +55,12 @@ namespace Extreme.DataAnalysis
         public virtual Index<T> Append(T value) => new ArrayIndex<T>(this.Concat(new[] { value }).ToArray(), false);
         public virtual Index<T> Append(Index<T> other, bool verify) => new ArrayIndex<T>(this.Concat(other).ToArray(), false);
 
+        /// <summary>Returns the position of the single key of <paramref name="key"/> (a column name), or -1.</summary>
+        public int Lookup(IIndex key)
+        {
+            return key != null && key.Length == 1 && key[0] is T k ? Lookup(k) : -1;
+        }
+
         /// <summary>Returns the position of <paramref name="key"/>, or -1 when the index does not hold it.</summary>
         public int Lookup(T key)
         {

@@ -15,6 +15,9 @@ namespace Extreme.Mathematics.LinearAlgebra
 
         public T Value { get { return value; } }
 
+        /// <summary>A vector of <paramref name="length"/> zeros.</summary>
+        public static ConstantVector<T> GetConstantVector(int length, Intent intent) { return new ConstantVector<T>(length, default(T)); }
+
         public override T GetValue(int index) { return value; }
 
         public override void SetValue(T value, int index)

@@ -38,6 +38,20 @@ namespace Extreme.Mathematics.LinearAlgebra
 
         public DenseVector(int length, ArraySlice<T> storage) : this(length, storage.Values, storage.Offset, storage.Stride) { }
 
+        public DenseVector(int length, ArraySlice<T> storage, ArrayAttributes attributes) : this(length, storage.Values, storage.Offset, storage.Stride, attributes) { }
+
+        protected DenseVector(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+            storage = new ArraySlice<T>((T[])info.GetValue("values", typeof(T[])), 0, 1);
+        }
+
+        public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("values", ToArray());
+        }
+
         public DenseVector(int length, Func<int, T> initializer) : this(length)
         {
             for (int i = 0; i < length; i++) storage[i] = initializer(i);

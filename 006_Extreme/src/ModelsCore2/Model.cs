@@ -1,10 +1,13 @@
 using System;
+using System.Globalization;
+using System.Text;
 using System.Threading.Tasks;
+using Extreme.Mathematics;
 
 namespace Extreme.DataAnalysis.Models
 {
     /// <summary>Base class of the models that are fitted to a <see cref="ModelInput"/>.</summary>
-    public abstract class Model
+    public abstract class Model : ISummarizable
     {
         protected Model(ModelInput specification, ModelStatus status)
         {
@@ -22,6 +25,21 @@ namespace Extreme.DataAnalysis.Models
             if (!Fitted) throw new InvalidOperationException("The model has not been fitted.");
         }
 
+        // The names the models call for the same check.
+        protected void VerifyFit() { SG(); }
+        protected void CheckFit() { SG(); }
+        protected void CheckModelUpdated() { SG(); }
+        internal void ThrowIfEmpty() { SG(); }
+
+        /// <summary>Fits the model unless it has been fitted.</summary>
+        protected void FitIfNot() { if (!Fitted) Fit(); }
+
+        /// <summary>Performs the analysis (fits the model) unless it has been performed.</summary>
+        protected void Analyze() { FitIfNot(); }
+
+        /// <summary>Marks the model as not fitted, so that results are computed again by the next fit.</summary>
+        protected void ResetFit() { Status = ModelStatus.Empty; }
+
         public void Fit() => Fit(new ParallelOptions());
 
         public void Fit(ParallelOptions parallelOptions)
@@ -31,5 +49,24 @@ namespace Extreme.DataAnalysis.Models
         }
 
         protected abstract void FitCore(ModelInput input, ParallelOptions parallelOptions);
+
+        public string Summarize() { return Summarize(SummaryOptions.Descriptives); }
+
+        public virtual string Summarize(SummaryOptions options)
+        {
+            var summary = new StringBuilder();
+            WriteInformationHeader(summary);
+            return summary.ToString();
+        }
+
+        /// <summary>Writes the kind of model, its state and the time of the summary.</summary>
+        protected void WriteInformationHeader(StringBuilder summary)
+        {
+            summary.AppendFormat(CultureInfo.CurrentCulture, "{0} ({1})", GetType().Name, Status).AppendLine();
+            summary.AppendFormat(CultureInfo.CurrentCulture, "Date: {0:g}", DateTime.Now).AppendLine();
+            summary.AppendLine();
+        }
+
+        internal void SummarizeDate(StringBuilder summary) { WriteInformationHeader(summary); }
     }
 }

@@ -16,10 +16,17 @@ namespace Extreme
 
 namespace Extreme.DataAnalysis.Models
 {
-    /// <summary>The columns of one category (features, targets, weights) of a model's input.</summary>
+    /// <summary>
+    /// The columns of one category (features, targets, weights) of a model's input. Observations with a missing value
+    /// in any column of the input are discarded listwise (<see cref="MultipleMissingValueAction.DiscardListwise"/>, the
+    /// default): every group returns only the rows that are complete in all groups.
+    /// </summary>
     public class ModelInputGroup
     {
         readonly List<IVector> columns = new List<IVector>();
+        readonly List<string> names = new List<string>();
+        bool noIntercept;
+        ModelTerm schema;
 
         internal ModelInputGroup(ModelInputCategory category, ModelInputGroupKind kind)
         {
@@ -29,49 +36,145 @@ namespace Extreme.DataAnalysis.Models
 
         public ModelInputCategory Category { get; }
         internal ModelInputGroupKind Kind { get; }
+        internal ModelInput Owner { get; set; }
         public int ColumnCount => columns.Count;
+        internal IList<IVector> Columns => columns;
+        public IList<string> ColumnNames => names;
 
-        void Set(IEnumerable<IVector> values)
+        void Set(IEnumerable<IVector> values, IEnumerable<string> columnNames)
         {
+            var newColumns = values.ToList();
+            var newNames = (columnNames ?? Enumerable.Empty<string>()).ToList();
+            for (int i = newNames.Count; i < newColumns.Count; i++)
+                newNames.Add(NameOf(newColumns[i]) ?? Kind.NamePrefix + (i + 1));
+            Kind.IsValidColumnCount(newColumns.Count, true);
             columns.Clear();
-            columns.AddRange(values);
-            Kind.IsValidColumnCount(columns.Count, true);
+            columns.AddRange(newColumns);
+            names.Clear();
+            names.AddRange(newNames);
+            schema = null;
         }
 
+        static string NameOf(IVector column) => column.Name != null && column.Name.Length > 0 ? Convert.ToString(column.Name[0]) : null;
+
+        /// <summary>The named columns of the data frame; a null name stands for no column.</summary>
         public void Populate(IDataFrame dataFrame, params string[] names)
         {
-            Set(names.Select(n => dataFrame.GetColumn(n)));
+            var used = (names ?? new string[0]).Where(n => n != null).ToArray();
+            if (used.Length == 0) { Clear(); return; }
+            if (dataFrame == null) throw new ArgumentNullException("dataFrame");
+            Set(used.Select(n => dataFrame.GetColumn(n)), used);
         }
 
-        public void Populate(Matrix<double> values, bool copy)
+        public void Populate(IDataFrame dataFrame, bool noIntercept, params string[] names)
         {
-            Set(Enumerable.Range(0, values.ColumnCount)
-                .Select(j => (IVector)(copy ? values.GetColumn(j).Clone() : values.GetColumn(j))));
+            this.noIntercept = noIntercept;
+            Populate(dataFrame, names);
         }
 
-        public void Populate(IEnumerable<Vector<double>> values, bool copy)
+        public void Populate(IDataFrame dataFrame, bool noIntercept, string name, bool includeIntercept, bool createMissing)
         {
-            Set(values.Select(v => (IVector)(copy ? v.Clone() : v)));
+            Populate(dataFrame, noIntercept, name);
         }
 
-        public void Populate(Vector<double> values)
+        public void Populate(Matrix<double> values, bool noIntercept)
         {
-            if (values == null) { columns.Clear(); return; }
-            Set(new IVector[] { values });
+            this.noIntercept = noIntercept;
+            if (values == null) { Clear(); return; }
+            Set(Enumerable.Range(0, values.ColumnCount).Select(j => (IVector)values.GetColumn(j)),
+                values.ColumnIndex is Index<string> labels ? labels : null);
         }
+
+        public void Populate(IEnumerable<Vector<double>> values, bool noIntercept)
+        {
+            this.noIntercept = noIntercept;
+            if (values == null) { Clear(); return; }
+            Set(values, null);
+        }
+
+        public void Populate(IEnumerable<ICategoricalVector> values)
+        {
+            if (values == null) { Clear(); return; }
+            Set(values, null);
+        }
+
+        public void Populate(Vector<double> values) { Populate(values, (string)null); }
+
+        public void Populate(Vector<double> values, string name)
+        {
+            if (values == null) { Clear(); return; }
+            Set(new IVector[] { values }, name == null ? null : new[] { name });
+        }
+
+        void Clear()
+        {
+            columns.Clear();
+            names.Clear();
+            schema = null;
+        }
+
+        /// <summary>Whether the model includes an intercept: the design then begins with a column of ones.</summary>
+        public bool HasIntercept => !noIntercept;
+        public void AddIntercept() { noIntercept = false; schema = null; }
+        public void RemoveIntercept() { noIntercept = true; schema = null; }
+
+        /// <summary>The terms of the design: the constant (when there is an intercept) and one term per column.</summary>
+        public ModelTermCollection ExpandedSchema
+        {
+            get
+            {
+                var terms = new List<ModelTerm>();
+                if (!noIntercept && Category == ModelInputCategory.Features) terms.Add(ModelTerm.Constant);
+                for (int j = 0; j < columns.Count; j++)
+                {
+                    int count;
+                    terms.Add(Kind.CreateTerm(columns[j], names[j], out count));
+                }
+                return new ModelTermCollection(terms, false);
+            }
+        }
+
+        public ModelTerm Schema
+        {
+            get { return schema ?? ExpandedSchema; }
+            set { schema = value; }
+        }
+
+        /// <summary>The positions of the observations that have no missing value in any group of the input.</summary>
+        int[] Rows => Owner != null ? Owner.CompleteRows() : ModelInput.CompleteRows(columns, RowCount);
+
+        internal int RowCount => columns.Count == 0 ? 0 : columns[0].Length;
 
         public Matrix<T> AsMatrix<T>()
         {
-            int rows = columns.Count == 0 ? 0 : columns[0].Length;
-            return new DenseMatrix<T>(rows, columns.Count, (i, j) => Value<T>(columns[j], i));
+            if (columns.Count == 0) return null;
+            int[] rows = Rows;
+            var result = new DenseMatrix<T>(rows.Length, columns.Count, (i, j) => Value<T>(columns[j], rows[i]));
+            result.ColumnIndex = Index.Create(names);
+            return result;
         }
+
+        public Matrix<double> AsMatrix() => AsMatrix<double>();
 
         public Vector<T> AsVector<T>()
         {
             if (columns.Count == 0) return null;
+            int[] rows = Rows;
             var column = columns[0];
-            if (column is Vector<T> v) return v;
-            return new DenseVector<T>(column.Length, i => Value<T>(column, i));
+            if (column is Vector<T> v && rows.Length == v.Length) return v;
+            return new DenseVector<T>(rows.Length, i => Value<T>(column, rows[i]));
+        }
+
+        public Vector<double> AsVector() => AsVector<double>();
+
+        public ICategoricalVector AsCategorical() => columns.Count == 0 ? null : Categorical(columns[0]);
+
+        public ICategoricalVector[] AsCategoricalColumns() => columns.Select(Categorical).ToArray();
+
+        ICategoricalVector Categorical(IVector column)
+        {
+            int[] rows = Rows;
+            return (rows.Length == column.Length ? column : column.GetValues(rows)).AsCategorical();
         }
 
         static T Value<T>(IVector column, int index)
@@ -89,6 +192,7 @@ namespace Extreme.DataAnalysis.Models
             Features = features.CreateGroup(ModelInputCategory.Features);
             Targets = targets.CreateGroup(ModelInputCategory.Target);
             Weights = ModelInputGroupKind.OptionalWeights.CreateGroup(ModelInputCategory.Weight);
+            Features.Owner = Targets.Owner = Weights.Owner = this;
         }
 
         public ModelInputGroup Features { get; }
@@ -106,6 +210,22 @@ namespace Extreme.DataAnalysis.Models
         /// <summary>Input of a transformation model: features only, possibly none yet.</summary>
         internal static ModelInput GB() => new ModelInput(ModelInputGroupKind.OptionalNumericFeatures, ModelInputGroupKind.None);
 
+        /// <summary>The number of observations: the rows that are complete in every group.</summary>
+        public int RowCount => CompleteRows().Length;
+
+        internal int[] CompleteRows()
+        {
+            var all = Features.Columns.Concat(Targets.Columns).Concat(Weights.Columns).ToList();
+            return CompleteRows(all, all.Count == 0 ? 0 : all.Max(c => c.Length));
+        }
+
+        internal static int[] CompleteRows(IList<IVector> columns, int rowCount)
+        {
+            foreach (var column in columns)
+                if (column.Length != rowCount) throw new DimensionMismatchException("The columns of the model input differ in length.");
+            return Enumerable.Range(0, rowCount).Where(i => columns.All(c => !c.IsMissing(i))).ToArray();
+        }
+
         /// <summary>
         /// Fills targets and features from a formula "y ~ x1 + x2" (FormulaParser.cs is out of the build:
         /// only additive terms of plain column names are read here).
@@ -116,7 +236,9 @@ namespace Extreme.DataAnalysis.Models
             var rhs = sides[sides.Length - 1];
             if (sides.Length > 1)
                 Targets.Populate(dataFrame, sides[0].Trim());
-            Features.Populate(dataFrame, rhs.Split('+').Select(s => s.Trim()).Where(s => s.Length > 0 && s != "1").ToArray());
+            var terms = rhs.Split('+').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
+            if (terms.Contains("0") || terms.Contains("-1")) Features.RemoveIntercept();
+            Features.Populate(dataFrame, terms.Where(s => s != "1" && s != "0" && s != "-1").ToArray());
         }
     }
 }

@@ -10,6 +10,7 @@ using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Statistics.Distributions;
 using Extreme.Statistics.Tests;
 using Extreme.Statistics.TimeSeriesAnalysis;
+using Parameter = Extreme.DataAnalysis.Models.RegressionModel.LinearParameterFunction;
 
 namespace Extreme.Statistics
 {
@@ -20,7 +21,7 @@ namespace Extreme.Statistics
     {
         #region Nested Types
 
-        class LinearDiagnostics : RegressionModel.ModelDiagnostics<double>
+        class LinearDiagnostics : RegressionModel.FitCalculations<double>
         {
             public Vector<double> VarianceInflationFactors;
             public Vector<double> leverage;
@@ -800,7 +801,7 @@ namespace Extreme.Statistics
             {
                 regressor = new RidgeRegressor(noIntercept, ridgeParameter);
             }
-            else if (options != null && options.Method != StepwiseRegressionMethod.None)
+            else if (options != null && options.Method != StepwiseRegressionMethod.AllVariables)
             {
                 regressor = new StepwiseRegressor(noIntercept, options);
             }

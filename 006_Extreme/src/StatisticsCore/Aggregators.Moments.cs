@@ -16,6 +16,18 @@ namespace Extreme.DataAnalysis
         static readonly Aggregator2Group<double> weightedStandardDeviation = new Aggregator2Group<double>("WeightedStandardDeviation", WeightedStandardDeviationOf);
         static readonly Aggregator2Group<double> covariance = new Aggregator2Group<double>("Covariance", CovarianceOf);
 
+        static readonly AggregatorGroup<double> count = new AggregatorGroup<double>.Aggregator<double>("Count", CountOf);
+
+        /// <summary>Gets an aggregator group that counts the values that are not missing.</summary>
+        public static AggregatorGroup<double> Count { get { return count; } }
+
+        static double CountOf(Vector<double> values)
+        {
+            int count = 0;
+            for (int i = 0; i < values.Length; i++) if (!values.IsMissing(i)) count++;
+            return count;
+        }
+
         public static AggregatorGroup<double> Mean { get { return mean; } }
         public static AggregatorGroup<double> Variance { get { return variance; } }
         public static AggregatorGroup<double> Skewness { get { return skewness; } }

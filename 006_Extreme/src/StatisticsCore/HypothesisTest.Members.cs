@@ -10,6 +10,7 @@ namespace Extreme.Statistics.Tests
         protected void ClearCalculatedValues() { InvalidateResults(); }
         protected void EnsureStatisticCalculated() { EnsureResults(); }
         protected void DoRelevantCalculations() { EnsureResults(); }
+        protected void DemandCalculated() { EnsureResults(); }
 
         protected static Exception SampleUndefined() { return SampleNotSpecified(); }
 

@@ -96,6 +96,10 @@ namespace Extreme.Statistics {
         /// in the regression row; a residual variance estimate in the residual row; a treatment variance
         /// in the treatments row, and so on.
         /// </remarks>
+        internal void ScaleSumOfSquares(double scale) {
+            this.sumOfSquares *= scale;
+        }
+
         public double MeanSquare {
             // This is not guarded. With zero degrees of freedom the result is infinity, or NaN
             // when the sum of squares is also zero. For example, 12.0 / 4 gives 3.0.

@@ -71,6 +71,12 @@ namespace Extreme.Statistics.Distributions
             return sum * h / 3.0;
         }
 
+        /// <summary>The probability that a value exceeds <paramref name="x"/>.</summary>
+        public double RightTailProbability(double x) { return SurvivorDistributionFunction(x); }
+
+        /// <summary>The probability that a value is at most <paramref name="x"/>.</summary>
+        public double LeftTailProbability(double x) { return DistributionFunction(x); }
+
         public virtual double Sample(System.Random random)
         {
             if (random == null) throw new ArgumentNullException("random");

@@ -14,7 +14,7 @@ namespace Extreme.DataAnalysis.Models
     /// <summary>
     /// Represents a statistical model of a regression problem.
     /// </summary>
-    public abstract class RegressionModel : Model, BW
+    public abstract partial class RegressionModel : Model, BW
     {
         #region Construction
 
@@ -289,7 +289,7 @@ namespace Extreme.DataAnalysis.Models
                 // Multiple linear regression adds R squared, adjusted R squared and the ANOVA
                 // table. Other models report only log-likelihood, AIC, BIC and standard error
                 // before the shared sections.
-                if (this is MultipleRegressionModel mlm)
+                if (this is ILinearModel mlm)
                 {
                     // use multiple linear regression specific formatting
                     summary.AppendFormat("R Squared:      {0,12:F4}        Log-likelihood: {1,12:F2}",

@@ -1,0 +1,131 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using Extreme.Mathematics;
+using Extreme.Statistics;
+
+namespace Extreme.DataAnalysis.Models
+{
+    // The results of a fit that the regression models read: residuals, sums of squares and the analysis of variance,
+    // and the summaries and input formats that Predict and Summarize use.
+    public abstract partial class RegressionModel
+    {
+        /// <summary>Gets whether observation weights are taken into account.</summary>
+        public virtual bool SupportsWeights => false;
+
+        internal LinearParameterFunction Regressor
+        {
+            get { return ParameterFunction; }
+            set { ParameterFunction = value; }
+        }
+
+        internal DataAdapter ModelAdapter { get; set; }
+
+        FitCalculations<double> FitResults { get { SG(); return Diagnostics; } }
+
+        /// <summary>Gets the residuals: observed minus predicted values of the observations the model was fitted to.</summary>
+        public Vector<double> Residuals => FitResults.Residuals;
+
+        /// <summary>Gets the values the model predicts for the observations it was fitted to.</summary>
+        public Vector<double> PredictedValues => FitResults.PredictedValues;
+
+        public double ResidualSumOfSquares => FitResults.ResidualSumOfSquares;
+
+        /// <summary>Gets the degrees of freedom of the residuals.</summary>
+        public int DegreesOfFreedom => FitResults.DegreesOfFreedom;
+
+        public AnovaTable AnovaTable => FitResults.AnovaTable;
+
+        /// <summary>Gets the standard error of the residuals: the square root of the error variance.</summary>
+        public double StandardError => Math.Sqrt(FitResults.ErrorVariance);
+
+        /// <summary>Gets the number of observations the model was (or will be) fitted to.</summary>
+        public int NumberOfObservations => Fitted && Diagnostics != null && Diagnostics.Residuals != null ? Diagnostics.Residuals.Length : Data.RowCount;
+
+        /// <summary>Makes sure the residual quantities of the fit are available.</summary>
+        internal void PopulateResidualVariables() { SG(); }
+
+        /// <summary>
+        /// Decides from <paramref name="format"/> (or, when automatic, from the number of values) whether
+        /// <paramref name="features"/> holds the intercept column and whether it holds only the model's features.
+        /// </summary>
+        void RG(ModelInputFormat format, ref Vector<double> features, out bool includesIntercept, out bool modelFeaturesOnly)
+        {
+            int count = features.Length;
+            RG(format, count, out includesIntercept, out modelFeaturesOnly, out bool dropFirst);
+            if (dropFirst) features = features.GetSlice(1, count - 1);
+        }
+
+        void RG(ModelInputFormat format, ref Matrix<double> features, out bool includesIntercept, out bool modelFeaturesOnly)
+        {
+            int count = features.ColumnCount;
+            RG(format, count, out includesIntercept, out modelFeaturesOnly, out bool dropFirst);
+            if (dropFirst) features = features.GetSubmatrix(0, features.RowCount - 1, 1, count - 1);
+        }
+
+        void RG(ModelInputFormat format, int count, out bool includesIntercept, out bool modelFeaturesOnly, out bool dropFirst)
+        {
+            bool intercept = !ParameterFunction.NoIntercept;
+            int parameters = ParameterFunction.ParameterVector.Length;
+            dropFirst = false;
+            switch (format)
+            {
+                case ModelInputFormat.ModelFeatures:
+                    includesIntercept = intercept; modelFeaturesOnly = true; break;
+                case ModelInputFormat.InputFeatures:
+                    // The input schema holds the constant first; the base features follow it.
+                    includesIntercept = false; modelFeaturesOnly = false; dropFirst = intercept; break;
+                case ModelInputFormat.BaseFeatures:
+                    includesIntercept = false; modelFeaturesOnly = false; break;
+                default:
+                    if (count == parameters) { includesIntercept = intercept; modelFeaturesOnly = true; }
+                    else if (intercept && count == parameters - 1) { includesIntercept = false; modelFeaturesOnly = true; }
+                    else { includesIntercept = false; modelFeaturesOnly = false; }
+                    break;
+            }
+        }
+
+        void SummarizeDependentValues(StringBuilder summary)
+        {
+            var y = DependentVariable;
+            if (y == null) return;
+            summary.AppendFormat(CultureInfo.CurrentCulture, "Dependent variable: {0} observations, mean {1:G6}, standard deviation {2:G6}",
+                y.Length, Stats.Mean(y), Stats.StandardDeviation(y)).AppendLine();
+            summary.AppendLine();
+        }
+
+        void SummarizeIndependentValues(StringBuilder summary)
+        {
+            summary.AppendFormat(CultureInfo.CurrentCulture, "Independent variables: {0}",
+                string.Join(", ", Data.Features.ColumnNames)).AppendLine();
+            summary.AppendLine();
+        }
+
+        void SummarizeParameters(StringBuilder summary)
+        {
+            summary.AppendLine("Parameter            Value      St.Err.     t-stat.     p-value");
+            foreach (var parameter in Parameters)
+                summary.AppendFormat(CultureInfo.CurrentCulture, "{0,-16} {1,10:G6} {2,12:G6} {3,11:F3} {4,11:F4}",
+                    parameter.Name, parameter.Value, parameter.StandardError, parameter.Statistic, parameter.PValue).AppendLine();
+        }
+    }
+
+    /// <summary>Maps the features of an input onto the features a fitted model uses.</summary>
+    internal class DataAdapter
+    {
+        public DataAdapter(ModelTermCollection inputSchema, ModelTermCollection parameterSchema)
+        {
+            InputSchema = inputSchema;
+            ParameterSchema = parameterSchema;
+            var inputs = inputSchema.Where(t => t.Kind != ModelTermKind.Constant).ToList();
+            Indexes = parameterSchema.Where(t => t.Kind != ModelTermKind.Constant).Select(t => inputs.IndexOf(t)).ToArray();
+        }
+
+        public ModelTermCollection InputSchema { get; }
+        public ModelTermCollection ParameterSchema { get; }
+
+        /// <summary>The positions, among the input's features (the constant excluded), of the features the model uses.</summary>
+        public int[] Indexes { get; }
+    }
+}
