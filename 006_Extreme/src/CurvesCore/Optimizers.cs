@@ -4,7 +4,7 @@ using Extreme.Mathematics.Algorithms;
 namespace Extreme.Mathematics.Algorithms
 {
     /// <summary>A test that decides whether an iterative algorithm has converged, on an error of type <typeparamref name="T"/>.</summary>
-    public abstract class ConvergenceTest<T>
+    public abstract partial class ConvergenceTest<T>
     {
         /// <summary>Gets or sets the tolerance.</summary>
         public T Tolerance { get; set; }

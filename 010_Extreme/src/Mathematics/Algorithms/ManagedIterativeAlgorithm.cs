@@ -122,7 +122,7 @@ namespace Extreme.Mathematics.Algorithms
     /// </summary>
     protected void ThreadSafeIncrementEvaluations()
     {
-      solutionReport.IncrementEvaluationsThreadSafe(1);
+      solutionReport.AddEvaluations(1);
     }
 
     /// <summary>
@@ -134,7 +134,7 @@ namespace Extreme.Mathematics.Algorithms
     /// </param>
     protected void ThreadSafeIncrementEvaluations(int increment)
     {
-      solutionReport.IncrementEvaluationsThreadSafe(increment);
+      solutionReport.AddEvaluations(increment);
     }
 
     #region Public methods and properties
@@ -405,7 +405,7 @@ namespace Extreme.Mathematics.Algorithms
     {
       // Throws whatever the helper builds for the current status, so the exception type follows
       // Status and is not always ConvergenceException.
-      throw AlgorithmHelper.CreateStatusException(solutionReport.Status);
+      throw AlgorithmHelper.ConvergenceException(solutionReport.Status);
     }
     #endregion
 
@@ -481,7 +481,7 @@ namespace Extreme.Mathematics.Algorithms
     {
       // Resolves the options once per run from MaxDegreeOfParallelism and the caller's options;
       // Iterate and the cancellation check both read this field, so it must be set before OnInit.
-      paralleloptions = ParallelOptionsHelper.GetValue(maxDegreeOfParallelism, parallelOptions);
+      paralleloptions = ParallelHelper.GetOptions(maxDegreeOfParallelism, parallelOptions);
       
       // Replaces the report with a fresh one, so a report returned by an earlier Run keeps its
       // values while this run writes to a new object.
