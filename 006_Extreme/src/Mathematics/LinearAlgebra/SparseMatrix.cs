@@ -120,10 +120,10 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             switch (Structure)
             {
-                case MatrixStructure.General:
+                case Mathematics.MatrixStructure.General:
                     return SparseGetValue(row, column);
-                case MatrixStructure.Triangular:
-                case MatrixStructure.UnitTriangular:
+                case Mathematics.MatrixStructure.UpperTriangular:
+                case Mathematics.MatrixStructure.LowerTriangular:
                     if (row == column) {
                         // A unit diagonal is implied and never read from storage, so it always
                         // reads as one.
@@ -135,13 +135,13 @@ namespace Extreme.Mathematics.LinearAlgebra
                         return SparseGetValue(row, column);
                     else
                         return Operations<T>.Zero;
-                case MatrixStructure.Diagonal:
+                case Mathematics.MatrixStructure.Diagonal:
                     if (row == column)
                         return SparseGetValue(row, column);
                     else
                         return Operations<T>.Zero;
-                case MatrixStructure.Symmetric:
-                case MatrixStructure.Hermitian:
+                case Mathematics.MatrixStructure.Symmetric:
+                case Mathematics.MatrixStructure.Hermitian:
                     // For the symmetric and Hermitian cases only one triangle is stored. The XOR
                     // picks the stored half. With an upper stored triangle, (1,3) gives true ^
                     // false, so it is read directly. (3,1) gives true ^ true, so it is read from
@@ -150,7 +150,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                         return SparseGetValue(row, column);
                     else
                         return SparseGetValue(column, row);
-                case MatrixStructure.SkewSymmetric:
+                case Mathematics.MatrixStructure.SkewSymmetric:
                     // In a skew-symmetric matrix, an entry outside the stored half is the negation
                     // of its mirror. So (j,i) is returned as -(i,j).
                     if ((MatrixTriangle == MatrixTriangle.Upper) ^ (row >= column))
@@ -174,11 +174,11 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             switch (Structure)
             {
-                case MatrixStructure.General:
+                case Mathematics.MatrixStructure.General:
                     SparseSetValue(value, row, column);
                     break;
-                case MatrixStructure.Triangular:
-                case MatrixStructure.UnitTriangular:
+                case Mathematics.MatrixStructure.UpperTriangular:
+                case Mathematics.MatrixStructure.LowerTriangular:
                     if (row == column)
                     {
                         if (IsUnitDiagonal)
@@ -191,7 +191,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     else
                         throw new ComponentReadOnlyException();
                     break;
-                case MatrixStructure.Diagonal:
+                case Mathematics.MatrixStructure.Diagonal:
                     if (row == column)
                         SparseSetValue(value, row, column);
                     else
@@ -201,7 +201,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                         throw new ComponentReadOnlyException();
                     }
                     break;
-                case MatrixStructure.Hermitian:
+                case Mathematics.MatrixStructure.Hermitian:
                     // Writes to the unstored half go to the mirrored position, so only one
                     // triangle ever holds data.
                     if ((StoredTriangle == MatrixTriangle.Upper) ^ (row >= column))
@@ -209,13 +209,13 @@ namespace Extreme.Mathematics.LinearAlgebra
                     else
                         SparseSetValue(Operations<T>.Conjugate(value), column, row);
                     break;
-                case MatrixStructure.Symmetric:
+                case Mathematics.MatrixStructure.Symmetric:
                     if ((StoredTriangle == MatrixTriangle.Upper) ^ (row >= column))
                         SparseSetValue(value, row, column);
                     else
                         SparseSetValue(value, column, row);
                     break;
-                case MatrixStructure.SkewSymmetric:
+                case Mathematics.MatrixStructure.SkewSymmetric:
                     if ((MatrixTriangle == MatrixTriangle.Upper) ^ (row >= column))
                         SparseSetValue(value, row, column);
                     else
@@ -561,7 +561,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     // with its nonzero count rather than its full size.
                     foreach (var element in ((SparseMatrix<T>)other).NonzeroElements)
                     {
-                        sum.AddAt(element.Row, element.Column, element.Value);
+                        sum.AddAt(element.Row, element.Column, Operations<T>.Multiply(factor, element.Value));
                     }
                 }
                 else
@@ -570,7 +570,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     {
                         // Row and column are swapped here so the other matrix is added in
                         // transposed form.
-                        sum.AddAt(element.Column, element.Row, element.Value);
+                        sum.AddAt(element.Column, element.Row, Operations<T>.Multiply(factor, element.Value));
                     }
                 }
                 return sum;
@@ -599,7 +599,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 // 10 and 1000 nonzeros, only 10 products are formed. The product is zero wherever
                 // either operand is zero.
                 if (sparseOther.NonzeroCount < sparseMatrix.NonzeroCount)
-                    return ComponentwiseMultiply(sparseOther, sparseMatrix);
+                    return ComponentwiseMultiply(sparseOther, (Matrix<T>)sparseMatrix);
             }
             
             // The dimension checks come after the swap, so they apply whichever operand ends up
