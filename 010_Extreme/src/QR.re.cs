@@ -11,7 +11,7 @@ namespace Extreme
 
         public override int Count
         {
-            get { return items.Z; }
+            get { return items.Count; }
         }
 
         public override void Add(TNode node)
@@ -24,13 +24,13 @@ namespace Extreme
                 // sorted once and state becomes 1, so later adds skip this check.
                 if (state == 0)
                 {
-                    if (items.Z >= sortThreshold)
+                    if (items.Count >= sortThreshold)
                     {
-                        items.Z(comparison);
+                        items.SetComparison(comparison);
                         state = 1;
                     }
                 }
-                items.V(node);
+                items.Add(node);
             }
         }
 
@@ -40,8 +40,8 @@ namespace Extreme
             {
                 node = null;
                 // An empty queue returns false with node set to null rather than throwing.
-                if (items.Z == 0) return false;
-                node = items.ebb();
+                if (items.Count == 0) return false;
+                node = items.DeleteFirst();
                 return true;
             }
         }

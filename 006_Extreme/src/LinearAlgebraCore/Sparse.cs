@@ -57,6 +57,16 @@ namespace Extreme.Mathematics
         public MatrixTriangle StoredTriangle { get { return Attributes.StoredTriangle; } }
         public MatrixDiagonal MatrixDiagonal { get { return Attributes.MatrixDiagonal; } }
 
+        /// <summary>Gets a submatrix, transposed when <paramref name="transpose"/> says so.</summary>
+        public Matrix<T> GetSubmatrix(int startRow, int endRow, int rowStride, int startColumn, int endColumn, int columnStride,
+            TransposeOperation transpose, Intent intent)
+        {
+            Matrix<T> result = GetSubmatrix(startRow, endRow, rowStride, startColumn, endColumn, columnStride, intent);
+            if (transpose == TransposeOperation.Transpose) return result.Transpose();
+            if (transpose == TransposeOperation.ConjugateTranspose) return result.ConjugateTranspose();
+            return result;
+        }
+
         public virtual Matrix<T> SwapRows(int row1, int row2)
         {
             for (int j = 0; j < ColumnCount; j++)

@@ -411,10 +411,10 @@ namespace Extreme.Mathematics.Optimization
 
         private IntegerProgramNode SolveIntegerProgram(SpecializedLinearProgram problem)
         {
-            BranchAndBound<Vector<double>, IntegerProgramNode> search = new BranchAndBound<Vector<double>, IntegerProgramNode>();
+            BranchAndBoundSolver<Vector<double>, IntegerProgramNode> search = new BranchAndBoundSolver<Vector<double>, IntegerProgramNode>();
             // This is integer arithmetic clamped to the range 10..2048. For example, with 4
             // threads and 1000 variables, 131072*4/1000 = 524.
-            search.ReportFrequency = Math.Max(10, Math.Min(2048, 131072 * ThreadCount.Value / Variables.Count));
+            search.QueueThreshold = Math.Max(10, Math.Min(2048, 131072 * ThreadCount.Value / Variables.Count));
             search.Goal = goal;
 
             LinearProgramSolver solver = new LinearProgramSolver(options);
@@ -423,8 +423,8 @@ namespace Extreme.Mathematics.Optimization
             problem.IntegerTolerance = options.IntegerTolerance;
 
             IntegerSolver isolver = new IntegerSolver(solver);
-            search.Root = new IntegerProgramNode(isolver, problem);
-            return search.Solve(parallelOptions, range);
+            search.RootNode = new IntegerProgramNode(isolver, problem);
+            return search.SolveParallel(parallelOptions, range);
         }
 
         /// <summary>
