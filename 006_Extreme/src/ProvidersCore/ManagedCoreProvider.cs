@@ -6,7 +6,7 @@ namespace Extreme.Mathematics
 {
     /// <summary>
     /// The managed provider of the double-precision implementations. What the library has no managed implementation of
-    /// yet (dense BLAS and LAPACK, FFT kernels) is null here, and <see cref="CoreImplementations{T}"/> keeps what else
+    /// yet (dense BLAS and LAPACK) is null here, and <see cref="CoreImplementations{T}"/> keeps what else
     /// serves it.
     /// </summary>
     public class ManagedCoreProvider : CoreProvider<double>
@@ -33,6 +33,6 @@ namespace Extreme.Mathematics
         public override LinearAlgebraOperations<double> LinearAlgebraOperations => null;
         public override DecompositionOperations<double> DecompositionOperations => null;
         public override SparseLinearAlgebraOperations<double> SparseLinearAlgebra => sparseLinearAlgebra;
-        public override FftOperations<double> Fft => null;
+        public override FftOperations<double> Fft { get; } = new ManagedFftProvider(true);
     }
 }

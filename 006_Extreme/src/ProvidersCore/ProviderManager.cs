@@ -14,6 +14,10 @@ namespace Extreme.Providers
     public sealed class ProviderManager
     {
         static ProviderManager instance;
+        // Set once the managed provider is registered: until then other threads wait on the lock, while the thread
+        // that builds the managed provider (whose hybrid parts look up native implementations) gets the instance.
+        static volatile ProviderManager ready;
+        static readonly object sync = new object();
         readonly List<object> providers = new List<object>();
         readonly List<Type> genericProviderTypes = new List<Type>();
 
@@ -23,12 +27,18 @@ namespace Extreme.Providers
         {
             get
             {
-                if (instance == null)
+                if (ready != null)
+                    return ready;
+                lock (sync)
                 {
-                    instance = new ProviderManager();
-                    instance.RegisterProvider(new ManagedCoreProvider());
+                    if (instance == null)
+                    {
+                        instance = new ProviderManager();
+                        instance.RegisterProvider(new ManagedCoreProvider());
+                        ready = instance;
+                    }
+                    return instance;
                 }
-                return instance;
             }
         }
 
@@ -70,8 +80,10 @@ namespace Extreme.Providers
                 Type closed;
                 try { closed = open.MakeGenericType(elementType); }
                 catch (ArgumentException) { continue; }
-                if (!madeProviders.TryGetValue(closed, out object provider))
-                    madeProviders[closed] = provider = Activator.CreateInstance(closed);
+                object provider;
+                lock (madeProviders)
+                    if (!madeProviders.TryGetValue(closed, out provider))
+                        madeProviders[closed] = provider = Activator.CreateInstance(closed);
                 yield return provider;
             }
         }

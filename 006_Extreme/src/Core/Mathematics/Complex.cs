@@ -110,7 +110,8 @@ namespace Extreme.Mathematics
             return Operations<T>.Add(Operations<T>.Multiply(a.real, b.real), Operations<T>.Multiply(a.imaginary, b.imaginary));
         }
 
-        internal static T Z(Complex<T> a, Complex<T> b, out T imaginary) { return MultiplyRealParts(a, b, out imaginary); }
+        // The managed FFT's backward passes call Z(twiddle, value): conj(twiddle) * value.
+        internal static T Z(Complex<T> a, Complex<T> b, out T imaginary) { return ConjugateMultiplyRealParts(a, b, out imaginary); }
         internal static T V(Complex<T> a, Complex<T> b, out T imaginary) { return MultiplyRealParts(a, b, out imaginary); }
         internal static T AB(Complex<T> a, Complex<T> b, out T imaginary) { return ConjugateMultiplyRealParts(a, b, out imaginary); }
 

@@ -8,19 +8,19 @@ namespace Extreme.Mathematics.SignalProcessing
     /// Radix-2 butterfly pass: pairs element j with element j + count*stride and combines them with
     /// one twiddle factor per pair.
     /// </summary>
-    private sealed class Radix2Butterfly : US
+    private sealed class Radix2Butterfly : Unit
     {
       public Radix2Butterfly(int length, Complex<double>[] factors) : base(length, factors) { }
 
-      public override int Radix { get { return 2; } }
+      public override int PointCount { get { return 2; } }
 
       /// <summary>
       /// The do-while body runs at least once, so count must be at least 1; a count of zero would
       /// still process one pair and read out of range.
       /// </summary>
-      public override void Forward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyForward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         var span = count * stride;
         var factorIndex = 0;
         do
@@ -41,9 +41,9 @@ namespace Extreme.Mathematics.SignalProcessing
         } while (--count > 0);
       }
 
-      public override void Backward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyBackward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         var span = count * stride;
         var factorIndex = 0;
         do
@@ -63,15 +63,15 @@ namespace Extreme.Mathematics.SignalProcessing
     /// Radix-4 butterfly pass: four inputs spaced count*stride apart, with twiddles w^k, w^2k and
     /// w^3k taken from the table at factorIndex, 2*factorIndex and 3*factorIndex.
     /// </summary>
-    private sealed class Radix4Butterfly : US
+    private sealed class Radix4Butterfly : Unit
     {
       public Radix4Butterfly(int length, Complex<double>[] factors) : base(length, factors) { }
 
-      public override int Radix { get { return 4; } }
+      public override int PointCount { get { return 4; } }
 
-      public override void Forward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyForward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         // Count is saved as the loop counter because it is then reused to hold the spacing
         // count*stride between the four inputs.
         var remaining = count;
@@ -113,9 +113,9 @@ namespace Extreme.Mathematics.SignalProcessing
         } while (--remaining > 0);
       }
 
-      public override void Backward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyBackward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         var remaining = count;
         count *= stride;
         var offset2 = 2 * count;
@@ -154,15 +154,15 @@ namespace Extreme.Mathematics.SignalProcessing
     /// Radix-3 butterfly pass: the two non-trivial outputs share the term x0 - (x1 + x2)/2 and
     /// differ only in the sign of the sine-scaled difference.
     /// </summary>
-    private sealed class Radix3Butterfly : US
+    private sealed class Radix3Butterfly : Unit
     {
       public Radix3Butterfly(int length, Complex<double>[] factors) : base(length, factors) { }
 
-      public override int Radix { get { return 3; } }
+      public override int PointCount { get { return 3; } }
 
-      public override void Forward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyForward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         var remaining = count;
         // The factor at index factorStride*count is the one-third-turn root, so its imaginary part
         // is the sine used by every butterfly in this pass; the table must therefore hold at least
@@ -201,9 +201,9 @@ namespace Extreme.Mathematics.SignalProcessing
         } while (--remaining > 0);
       }
 
-      public override void Backward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyBackward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         var remaining = count;
         // Backward negates the sine, matching the conjugated root.
         var sin = -factors[factorStride * count].Im;
@@ -238,15 +238,15 @@ namespace Extreme.Mathematics.SignalProcessing
     /// Radix-5 butterfly pass: outputs 1 and 4, and outputs 2 and 3, are conjugate-symmetric pairs
     /// built from the sums and differences of inputs (1,4) and (2,3).
     /// </summary>
-    private sealed class Radix5Butterfly : US
+    private sealed class Radix5Butterfly : Unit
     {
       public Radix5Butterfly(int length, Complex<double>[] factors) : base(length, factors) { }
 
-      public override int Radix { get { return 5; } }
+      public override int PointCount { get { return 5; } }
 
-      public override void Forward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyForward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         var remaining = count;
         // w1 and w2 are the one-fifth-turn and two-fifth-turn roots, read from the table at
         // factorStride*count and factorStride*2*count, so the table must reach index
@@ -309,9 +309,9 @@ namespace Extreme.Mathematics.SignalProcessing
         }
       }
 
-      public override void Backward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyBackward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         var remaining = count;
         var w1 = factors[factorStride * count];
         var cos1 = w1.Re;
@@ -370,15 +370,15 @@ namespace Extreme.Mathematics.SignalProcessing
     /// Radix-7 butterfly pass: three conjugate-symmetric output pairs (1,6), (2,5) and (3,4) are
     /// built from the sums and differences of the matching input pairs.
     /// </summary>
-    private sealed class Radix7Butterfly : US
+    private sealed class Radix7Butterfly : Unit
     {
       public Radix7Butterfly(int length, Complex<double>[] factors) : base(length, factors) { }
 
-      public override int Radix { get { return 7; } }
+      public override int PointCount { get { return 7; } }
 
-      public override void Forward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyForward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         var remaining = count;
         // w1, w2 and w3 are the roots at one, two and three sevenths of a turn; the table must
         // reach index 3*factorStride*count.
@@ -452,9 +452,9 @@ namespace Extreme.Mathematics.SignalProcessing
         }
       }
 
-      public override void Backward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
+      public override void ApplyBackward(Complex<double>[] data, int offset, int stride, int factorStride, int count)
       {
-        var factors = O;
+        var factors = twiddle;
         var remaining = count;
         var w1 = factors[factorStride * count];
         var cos1 = w1.Re;

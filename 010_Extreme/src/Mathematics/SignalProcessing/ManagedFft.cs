@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Extreme.Collections;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 
 
 namespace Extreme.Mathematics.SignalProcessing;
@@ -80,11 +81,11 @@ public sealed partial class ManagedFft : Fft<double>
             // squared) generic unit.
             us.Add(stageSize switch
             {
-                2 => new Unit2(fftLength, twiddleBase),
-                3 => new Unit3(fftLength, twiddleBase),
-                4 => new Unit4(fftLength, twiddleBase),
-                5 => new Unit5(fftLength, twiddleBase),
-                7 => new Unit7(fftLength, twiddleBase),
+                2 => new Radix2Butterfly(fftLength, twiddleBase),
+                3 => new Radix3Butterfly(fftLength, twiddleBase),
+                4 => new Radix4Butterfly(fftLength, twiddleBase),
+                5 => new Radix5Butterfly(fftLength, twiddleBase),
+                7 => new Radix7Butterfly(fftLength, twiddleBase),
                 _ => new GenericUnit(fftLength, twiddleBase, stageSize),
             });
         }
@@ -509,9 +510,8 @@ public sealed partial class ManagedFft : Fft<double>
 			LinearAlgebraOperations.Copy(fftLength / 2 + 1, tempResult, output);
 		}        
 		
-		// For even N, length is N/2 here, so only the first N/2 bins are scaled and the Nyquist
-		// bin is not.
-		LinearAlgebraOperations.MultiplyInPlace(length, ForwardScaleFactor, output);
+		// The output holds bins 0..N/2, and all of them are scaled.
+		LinearAlgebraOperations.MultiplyInPlace(fftLength / 2 + 1, ForwardScaleFactor, output);
 	}
 
 	/// <summary>

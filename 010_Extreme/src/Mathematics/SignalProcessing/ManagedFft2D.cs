@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Extreme.Collections;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 
 namespace Extreme.Mathematics.SignalProcessing
 {

@@ -1,3 +1,5 @@
+using Extreme.Providers;
+
 namespace Extreme.Mathematics.SignalProcessing
 {
 

@@ -1,0 +1,60 @@
+using System;
+using Extreme.Mathematics;
+using Extreme.Mathematics.SignalProcessing;
+using Xunit;
+
+namespace Extreme.Tests
+{
+    public class FftAndSinglePrecisionTests
+    {
+        // A pure tone exp(2*pi*i*3j/N) has all its energy, N, in bin 3; the inverse gives the tone back.
+        [Theory]
+        [InlineData(16)]
+        [InlineData(12)]
+        public void ComplexFft_ToneLandsInItsBinAndComesBack(int n)
+        {
+            var signal = new Complex<double>[n];
+            for (int j = 0; j < n; j++)
+                signal[j] = Complex<double>.ExpI(2 * Math.PI * 3 * j / n);
+
+            Fft<double> fft = Fft<double>.CreateComplex(n);
+            var spectrum = fft.ForwardTransform(Vector.Create(signal));
+            for (int k = 0; k < n; k++)
+            {
+                Assert.Equal(k == 3 ? n : 0, spectrum[k].Re, 10);
+                Assert.Equal(0, spectrum[k].Im, 10);
+            }
+
+            var back = fft.BackwardTransform(spectrum);
+            for (int j = 0; j < n; j++)
+            {
+                Assert.Equal(signal[j].Re, back[j].Re, 12);
+                Assert.Equal(signal[j].Im, back[j].Im, 12);
+            }
+        }
+
+        // 1 + cos(2*pi*2j/N) + sin(2*pi*j/N): bin 0 holds N, bin 2 holds N/2, bin 1 holds -iN/2; odd and even lengths.
+        [Theory]
+        [InlineData(8)]
+        [InlineData(15)]
+        public void RealFft_CosineSpectrumAndRoundTrip(int n)
+        {
+            var signal = new double[n];
+            for (int j = 0; j < n; j++)
+                signal[j] = 1 + Math.Cos(2 * Math.PI * 2 * j / n) + Math.Sin(2 * Math.PI * j / n);
+
+            Fft<double> fft = Fft<double>.CreateReal(n);
+            var spectrum = fft.ForwardTransform(Vector.Create(signal));
+            Assert.Equal(n, spectrum[0].Re, 10);
+            Assert.Equal(n / 2.0, spectrum[2].Re, 10);
+            Assert.Equal(-n / 2.0, spectrum[1].Im, 10);
+            Assert.Equal(0, spectrum[3].Re, 10);
+            // Above the half the spectrum is the conjugate of the mirrored bin.
+            Assert.Equal(n / 2.0, spectrum[n - 1].Im, 10);
+
+            var back = fft.BackwardTransform(spectrum);
+            for (int j = 0; j < n; j++)
+                Assert.Equal(signal[j], back[j], 12);
+        }
+    }
+}
