@@ -15,8 +15,9 @@ namespace BelnoVia.General
 {
     /// <summary>
     /// The host's registrar: the conventions register its managers, services, selectors and holders;
-    /// here the reducers, update utilities and platform systems are added by name (the store's reducer
-    /// and the resolvers take all of them), and the view models and executors get their PostConstructor.
+    /// here the electronic handlers (no convention suffix covers them) are added, the reducers, update
+    /// utilities and platform systems by name (the store's reducer and the resolvers take all of them),
+    /// and the view models and executors get their PostConstructor.
     /// </summary>
     public class PlatformRegistrar : AbstractModuleRegistrar
     {
@@ -26,6 +27,8 @@ namespace BelnoVia.General
 
         protected override void RegisterModule(UnityContainer container, bool isDevelopment)
         {
+            RegisterServiceAsSingleton<IElectronicDisconnectHandler, ElectronicDisconnectHandler>(container);
+            RegisterServiceAsSingleton<IElectronicPortChangeHandler, ElectronicPortChangeHandler>(container);
             container.RegisterAll<IReducer<ReduxState>>(_ => new ContainerControlledLifetimeManager());
             container.RegisterAll<IUpdateUtility>(_ => new ContainerControlledLifetimeManager());
             container.RegisterAll<IUiPlatformSystem>(_ => new ContainerControlledLifetimeManager());
