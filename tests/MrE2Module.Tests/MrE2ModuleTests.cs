@@ -57,8 +57,8 @@ public class MrE2ModuleTests : IDisposable
         Assert.Same(controller, _container.Resolve<IMrE2ForMr15Dash30DeviceControllerHolder>().Get(id));
         // Its 13 board errors and the framework's "not responding".
         Assert.Equal(14, _container.ResolveAll<IDeviceError>().Count());
-        // The framework's keys (ids 1 to 5, 11) and the mirror EEPROM version and sub-version.
-        Assert.Equal(new[] { 1, 2, 3, 4, 5, 11, 12, 13 }, _container.ResolveAll<IPropertyWithKey>().Select(key => key.Id).Order());
+        // The framework's keys (ids 1 to 6) and the mirror EEPROM version and sub-version.
+        Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 12, 13 }, _container.ResolveAll<IPropertyWithKey>().Select(key => key.Id).Order());
         Assert.Contains(_container.ResolveAll<IWidgetReducer>(), reducer => reducer is ControlModeModeChangedReducer && reducer.Id == 3);
     }
 

@@ -63,7 +63,8 @@ namespace GeneralModuleCore.Device.Properties
     }
 
     /// <summary>
-    /// Board firmware version text.
+    /// Board firmware version text. Its id is its own: 11 is taken by the modules' own version and
+    /// channel properties, which share a module's property keys with this one.
     /// </summary>
     public class BoardVersionProperty : AbstractDeviceProperty
     {
@@ -71,6 +72,6 @@ namespace GeneralModuleCore.Device.Properties
         {
         }
 
-        public override int Id => 11;
+        public override int Id => 6;
     }
 }
