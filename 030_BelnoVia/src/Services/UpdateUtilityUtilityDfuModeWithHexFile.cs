@@ -110,7 +110,7 @@ namespace BelnoVia.Services
         }
 
 
-        private readonly List<string> _supportedElectronics = new List<string> { "MR-E-2", "ICC-4c/PWM" , "XPR-Driver" };
+        private readonly List<string> _supportedElectronics = new List<string> { "MR-E-2", "ICC-4C" , "XPR-Driver" };
 
         public List<string> GetSupportedElectronic() => _supportedElectronics;
 
