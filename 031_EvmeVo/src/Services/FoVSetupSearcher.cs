@@ -8,8 +8,9 @@ using LorsaLix.Dtos;
 namespace EvmeVo.Services
 {
 	/// <summary>
-	/// Builds field-of-view setups: every combination of one lighting driver, one GenICam camera
-	/// and one MR-E-2 board.
+	/// Builds field-of-view setups: every combination of one lighting driver, two distinct GenICam
+	/// cameras (the mirror camera first, then the wide camera, as FovSetupResolver takes them) and one
+	/// MR-E-2 board.
 	/// </summary>
 	public class FoVSetupSearcher : ISetupSearcher
 	{	
@@ -35,36 +36,38 @@ namespace EvmeVo.Services
 			foreach (var gardasoft in gardasoftDevices)
 			{
 				foreach (var ethCamera in ethCameras)
+				foreach (var wideCamera in ethCameras.Except(new[] { ethCamera }))
 				{
 					foreach (var board in mre2Boards)
 					{
 						availableSetupNumber++;
 
 						setupList.Add(
-							new SetupDetailDto(new List<EthernetDeviceDetailDto>() { ethCamera },
+							new SetupDetailDto(new List<EthernetDeviceDetailDto>() { ethCamera, wideCamera },
 							new List<DeviceDetailDto>() { gardasoft, board },
 							new ElectronicItemState($"{Localization.FovSetupName} ({availableSetupNumber})",
-								new ElectronicProperties(new ElectronicType("FoVSetup"), $"FoVSetup{availableSetupNumber},{ethCamera.ElectronicItem.Properties.SerialNumber},{gardasoft.ElectronicItem.Properties.SerialNumber},{board.ElectronicItem.Properties.SerialNumber}"), null, true), new List<OtherSetupDevice>()));
+								new ElectronicProperties(new ElectronicType("FoVSetup"), $"FoVSetup{availableSetupNumber},{ethCamera.ElectronicItem.Properties.SerialNumber},{wideCamera.ElectronicItem.Properties.SerialNumber},{gardasoft.ElectronicItem.Properties.SerialNumber},{board.ElectronicItem.Properties.SerialNumber}"), null, true), new List<OtherSetupDevice>()));
 					}
 				}
 			}
 
-			// For an Ethernet driver, both the camera and the driver go in the Ethernet list and
+			// For an Ethernet driver, both cameras and the driver go in the Ethernet list and
 			// only the board goes in the COM list.
 			foreach (var gardasoft in ethernetGardasoft)
 			{
 				foreach (var camera in ethCameras)
+				foreach (var wideCamera in ethCameras.Except(new[] { camera }))
 				{
 					foreach (var board in mre2Boards)
 					{
 						availableSetupNumber++;
 						setupList.Add(
-							new SetupDetailDto(new List<EthernetDeviceDetailDto>() { camera, gardasoft },
+							new SetupDetailDto(new List<EthernetDeviceDetailDto>() { camera, wideCamera, gardasoft },
 							new List<DeviceDetailDto>() { board },
 							new ElectronicItemState(
 								$"{Localization.FovSetupName} ({availableSetupNumber})",
 								new ElectronicProperties(new ElectronicType("FoVSetup"), $"FoVSetup" +
-									$"{availableSetupNumber},{camera.ElectronicItem.Properties.SerialNumber},{gardasoft.ElectronicItem.Properties.SerialNumber},{board.ElectronicItem.Properties.SerialNumber}"), null, true), new List<OtherSetupDevice>()));
+									$"{availableSetupNumber},{camera.ElectronicItem.Properties.SerialNumber},{wideCamera.ElectronicItem.Properties.SerialNumber},{gardasoft.ElectronicItem.Properties.SerialNumber},{board.ElectronicItem.Properties.SerialNumber}"), null, true), new List<OtherSetupDevice>()));
 					}
 				}
 			}

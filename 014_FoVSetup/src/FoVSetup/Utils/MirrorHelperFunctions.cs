@@ -60,13 +60,13 @@ namespace FoVSetup.Utils
         }
 
         /// <summary>
-        /// Offsets passed as zero, so the mirror offsets are not removed on this path, unlike
-        /// GetCoordinates, which adds them.
+        /// Takes out the mirror offsets that GetCoordinates adds, so a pixel taken to the mirror and
+        /// back lands where it started.
         /// </summary>
         private static (double, double) GetPixelFromTargetXY(double xT, double yT)
         {
             
-            (xT, yT) = RemoveCoordinateDeltas(xT, yT, 0, 0);
+            (xT, yT) = RemoveCoordinateDeltas(xT, yT, _cameraMirrorOffsetX, _cameraMirrorOffsetY);
 
             double xC = xT;
             // Button plane faces upwards, negative y of mirror coordinates = negative z of spot-on-target-plane coordinates(height)
