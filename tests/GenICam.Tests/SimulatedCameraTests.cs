@@ -1,0 +1,36 @@
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
+using EvmeVo.Dtos;
+using EvmeVo.Services;
+using GenICamDriverModule.Module;
+using GenICamModuleSdk.Device;
+using LorsaLix.Device;
+using LorsaLix.Dtos;
+using Unity;
+using Xunit;
+
+namespace GenICam.Tests;
+
+public class SimulatedCameraTests
+{
+    [Fact]
+    public async Task TheCameraTheSearchFinds_ConnectsThroughTheModule_AndItsFramesReachTheGrabHandler()
+    {
+        var found = (EthernetCameraDeviceDetailDto)Assert.Single(await new GenICamEthernetDeviceSearcher().SearchDevices());
+        var resolver = ModuleHost.Load(new GenICamRegistrar(), false).Resolve<IDeviceControllerResolver>();
+        var camera = (IGenICamDeviceController)resolver.Resolve(found.ElectronicItem.Properties, found.ElectronicItem.Id,
+            EConnectionType.Ethernet);
+        Assert.True(camera.Connect(new CameraIpAddressPortPair(found.IpPair, found.GenTlProducer)));
+        var frames = new BlockingCollection<(int Width, int Height, int Channels)>();
+        camera.AddOnImageGrabEvent(frame => frames.Add((frame.Width, frame.Height, frame.Channels())));
+
+        camera.SetPixelSizeAndOffset(640, 480, 16, 16);
+        camera.ContinuousShot();
+
+        Assert.True(frames.TryTake(out var grabbed, 5000));
+        Assert.Equal((640, 480, 3), grabbed);
+        camera.Stop();
+        ((IDeviceController)camera).Disconnect(true);
+        Assert.False(camera.IsConnected());
+    }
+}
