@@ -200,7 +200,8 @@ namespace DevComponents.DotNetBar
         internal override ToolStripItem CreateUi(bool inMenu)
         {
             var t = new ToolStripTextBox { Text = Text, Width = TextBoxWidth, AutoSize = false };
-            t.TextChanged += (s, e) => Text = t.Text;
+            // A box change made by Sync itself is not echoed back: Mono raises TextChanged with the old text first.
+            t.TextChanged += (s, e) => { if (!syncing) Text = t.Text; };
             Ui = t;
             Sync();
             return t;
@@ -208,9 +209,10 @@ namespace DevComponents.DotNetBar
         internal override void Sync()
         {
             if (Ui == null) return;
-            if (Ui.Text != Text) Ui.Text = Text;
+            if (Ui.Text != Text) { syncing = true; try { Ui.Text = Text; } finally { syncing = false; } }
             Ui.Visible = Visible; Ui.Enabled = Enabled; Ui.ToolTipText = Tooltip;
         }
+        bool syncing;
     }
 
     /// <summary>A dock tab: its Control is shown in the owning bar while the tab is selected.</summary>
