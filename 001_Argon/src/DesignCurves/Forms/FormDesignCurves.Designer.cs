@@ -619,10 +619,6 @@ namespace Argon.DesignCurves.Forms
             this.chartDesignCurve.DoubleClick += new System.EventHandler(this.chartDesignCurve_DoubleClick);
             this.chartDesignCurve.Resize += new System.EventHandler(this.chartDesignCurve_Resize);
             // 
-            // printDocument1
-            // 
-            this.printDocument1.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocument1_PrintPage);
-            // 
             // FormDesignCurves
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
