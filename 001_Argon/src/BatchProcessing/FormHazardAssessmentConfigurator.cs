@@ -38,6 +38,7 @@ namespace Argon.BatchProcessing
             manager.Tag = ra;
             manager.Initialise(ra.Name, enterEditMode, false, myBatchProcessor.TimeBaseMode);
             manager.InvokeDelete = new EventHandler(manager_Delete);
+            manager.EnabledDeleteButton = true;
             manager.CheckText = new EventHandler(manager_CheckText);
             manager.CheckSave = new EventHandler(manager_CheckText);
             myManagers.Add(manager);
@@ -63,27 +64,26 @@ namespace Argon.BatchProcessing
         }
 
         /// <summary>
-        /// Names must be filled in and differ from every other kept name.
+        /// The entry just saved needs a name that differs from every other kept name. Only that
+        /// entry is flagged: the other entries are left as they are.
         /// </summary>
         private void manager_CheckText(object sender, EventArgs e)
         {
-            foreach (UserControlObjectManager manager in myManagers)
+            UserControlObjectManager manager = (UserControlObjectManager)sender;
+            if (!manager.Deleted && !manager.EditMode)
             {
-                if (!manager.Deleted && !manager.EditMode)
+                string error = string.Empty;
+                if (string.IsNullOrWhiteSpace(manager.NewName))
                 {
-                    string error = string.Empty;
-                    if (string.IsNullOrWhiteSpace(manager.NewName))
-                    {
-                        error = "A name is required";
-                    }
-                    else if (myManagers.Exists(m => m != manager && !m.Deleted && string.Compare(m.NewName, manager.NewName, true) == 0))
-                    {
-                        error = "This name is already used";
-                    }
-                    if (error != manager.ErrorText)
-                    {
-                        manager.SetErrorProvider(error);
-                    }
+                    error = "A name is required";
+                }
+                else if (myManagers.Exists(m => m != manager && !m.Deleted && string.Compare(m.NewName, manager.NewName, true) == 0))
+                {
+                    error = "This name is already used";
+                }
+                if (error != manager.ErrorText)
+                {
+                    manager.SetErrorProvider(error);
                 }
             }
             UpdateOKButton();

@@ -36,6 +36,7 @@ namespace Argon.BatchProcessing
             manager.Tag = system;
             manager.Initialise(system.Name, enterEditMode, true, null);
             manager.InvokeDelete = new EventHandler(manager_Delete);
+            manager.EnabledDeleteButton = true;
             manager.CheckText = new EventHandler(manager_CheckText);
             manager.CheckSave = new EventHandler(manager_CheckText);
             myManagers.Add(manager);
@@ -59,27 +60,26 @@ namespace Argon.BatchProcessing
         }
 
         /// <summary>
-        /// Names must carry a voltage above zero and differ from every other kept name.
+        /// The entry just saved must have a name that carries a voltage above zero and differs from
+        /// every other kept name. Only that entry is flagged: the other entries are left as they are.
         /// </summary>
         private void manager_CheckText(object sender, EventArgs e)
         {
-            foreach (UserControlObjectManager manager in myManagers)
+            UserControlObjectManager manager = (UserControlObjectManager)sender;
+            if (!manager.Deleted && !manager.EditMode)
             {
-                if (!manager.Deleted && !manager.EditMode)
+                string error = string.Empty;
+                if (GetSystemVoltage(manager.NewName) <= 0)
                 {
-                    string error = string.Empty;
-                    if (GetSystemVoltage(manager.NewName) <= 0)
-                    {
-                        error = "The name must start with the system voltage in kV";
-                    }
-                    else if (myManagers.Exists(m => m != manager && !m.Deleted && string.Compare(m.NewName, manager.NewName, true) == 0))
-                    {
-                        error = "This name is already used";
-                    }
-                    if (error != manager.ErrorText)
-                    {
-                        manager.SetErrorProvider(error);
-                    }
+                    error = "The name must start with the system voltage in kV";
+                }
+                else if (myManagers.Exists(m => m != manager && !m.Deleted && string.Compare(m.NewName, manager.NewName, true) == 0))
+                {
+                    error = "This name is already used";
+                }
+                if (error != manager.ErrorText)
+                {
+                    manager.SetErrorProvider(error);
                 }
             }
             UpdateOKButton();
