@@ -4,6 +4,10 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Argon.BatchProcessing;
+using Argon.CalculatorDataStructures;
+using Argon.Enumerations;
+using Argon.Forms;
+using Argon.Inputs;
 using Argon.UserControls;
 using Argon.UserControls.BatchProcessing;
 using Argon.Utilities;
@@ -110,6 +114,125 @@ namespace Argon.Tests
                 Assert.Equal(path, batch.FilePath);
                 Assert.Equal(8, batch.ListHazardAssesments[0].PopulationSize);
                 form.Close();
+            }
+        }
+
+        /// <summary>
+        /// The main window, shown, with small plain fibrillation tables for its calculator.
+        /// </summary>
+        static FormMain OpenMainWindow()
+        {
+            var form = new FormMain(string.Empty, null);
+            form.Show();
+            Application.DoEvents();
+            PlainTables.LoadThroughDataFolder(Field<ArgonCalculator>(form, "myArgonCalculator"));
+            return form;
+        }
+
+        static void Choose(Form form, string comboBox, string text)
+        {
+            ComboBox box = Find<ComboBox>(form, comboBox);
+            box.SelectedIndex = box.FindStringExact(text);
+        }
+
+        /// <summary>
+        /// Types into a box and leaves it.
+        /// </summary>
+        static void Enter(Form form, string textBox, string text)
+        {
+            TextBox box = Find<TextBox>(form, textBox);
+            box.Text = text;
+            typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
+        }
+
+        static string Shown(Form form, string label)
+        {
+            return Find<Label>(form, label).Text;
+        }
+
+        static FormMain OpenBackyardCase()
+        {
+            FormMain form = OpenMainWindow();
+            Choose(form, "comboBoxContactScenario", "Backyard");
+            Enter(form, "textBoxFaultFrequency", "0.1");
+            Enter(form, "textBoxFaultDuration", "0.5");
+            return form;
+        }
+
+        [Fact]
+        public void AutoSetVoltageShowsItsResultAtOnce()
+        {
+            Settings.UseTemporaryFolder();
+            using (FormMain form = OpenBackyardCase())
+            {
+                Find<Button>(form, "buttonAutoSetVoltage").PerformClick();
+
+                double volts = double.Parse(Find<TextBox>(form, "textBoxAppliedVoltage").Text);
+                Assert.True(volts > 10);
+                // The plain table gives P(fibrillation) = V t / 2000.
+                Assert.Equal((volts * 0.5 / 2000).ToString("0.###e+0"), Shown(form, "labelProbabilityFibrillation"));
+            }
+        }
+
+        [Fact]
+        public void UserSetValuesReachTheResult()
+        {
+            Settings.UseTemporaryFolder();
+            using (FormMain form = OpenBackyardCase())
+            {
+                Choose(form, "comboBoxContactScenario", AccessScenario.OtherString);
+                Enter(form, "textBoxContactsIndividual", "50");
+                Enter(form, "textBoxContactDurationIndividual", "2");
+                Assert.Equal(ArgonCalculatorCoincidence.CalculateIndividualProbabilityValue(0.1, 0.5, 2, 1, 50).ToString("0.###e+0"), Shown(form, "labelProbabilityCoincidence"));
+
+                Choose(form, "comboBoxCoincidenceReduction", CoincidenceReduction.OtherString);
+                Enter(form, "textBoxReductionFactor", "0.5");
+                Assert.Equal((0.5 * ArgonCalculatorCoincidence.CalculateIndividualProbabilityValue(0.1, 0.5, 2, 1, 50)).ToString("0.###e+0"), Shown(form, "labelProbabilityCoincidence"));
+
+                Find<CheckBox>(form, "checkBoxOverrideCoincidence").Checked = true;
+                Enter(form, "textBoxOverrideCoincidence", "0.002");
+                Assert.Equal("1e-3", Shown(form, "labelProbabilityCoincidence"));
+            }
+        }
+
+        [Fact]
+        public void FailedCalculationAndUnreadableFieldAreReported()
+        {
+            Settings.UseTemporaryFolder();
+            using (FormMain form = OpenBackyardCase())
+            {
+                var flags = Field<ErrorProvider>(form, "errorProvider1");
+                Enter(form, "textBoxAppliedVoltage", "300");
+                Enter(form, "textBoxFaultDuration", "12");
+
+                Assert.Equal("-", Shown(form, "labelProbabilityFibrillation"));
+                Assert.NotEqual(string.Empty, Shown(form, "labelStatus"));
+                Assert.NotEqual(string.Empty, flags.GetError(Find<TextBox>(form, "textBoxFaultDuration")));
+
+                Enter(form, "textBoxFaultFrequency", "0,1x");
+                Assert.NotEqual(string.Empty, flags.GetError(Find<TextBox>(form, "textBoxFaultFrequency")));
+            }
+        }
+
+        [Fact]
+        public void TimeBaseKeptAcrossARestart()
+        {
+            Settings.UseTemporaryFolder();
+            string gathering = TimeBaseMode.GetTimeBaseModeByEnum(TimeBaseModeEnum.GatheringTimeDependent).Name;
+            using (var form = new FormMain(string.Empty, null))
+            {
+                form.Show();
+                Application.DoEvents();
+                Choose(form, "comboBoxTimeBaseMode", gathering);
+            }
+
+            // A new start reads the settings file again.
+            ApplicationSettings.Initialise();
+            using (var form = new FormMain(string.Empty, null))
+            {
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal(gathering, Find<ComboBox>(form, "comboBoxTimeBaseMode").Text);
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -62,6 +63,34 @@ namespace Argon.Tests
             // The decrypting load would keep the tables in these fields.
             typeof(ArgonCalculatorFibrillation).GetField("myFibrillationData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(calculator, data);
             typeof(ArgonCalculatorFibrillation).GetField("myFibrillationDataT0", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(calculator, dataT0);
+        }
+
+        /// <summary>
+        /// For a calculator that loads its tables from its data folder on every recalculation (as
+        /// the main window's does): its folder becomes a temporary one holding files of the names it
+        /// looks for (for the current inputs), and its store of decrypted files gets the plain
+        /// tables under those names.
+        /// </summary>
+        public static void LoadThroughDataFolder(ArgonCalculator calculator)
+        {
+            ArgonCalculatorFibrillation fibrillation = calculator.CalculatorFibrillation;
+            string folder = Path.Combine(Path.GetTempPath(), "ArgonTests");
+            Directory.CreateDirectory(folder);
+            string main = Write(folder, "main.csv", 0.1, 0.1, 10, (v, t) => Math.Min(1.0, v * t / 2000.0));
+            string t0 = Write(folder, "t0.csv", 0.01, 0.01, 10, (v, t) => Math.Min(1.0, v / 1000.0));
+            typeof(ArgonCalculatorFibrillation).GetField("myDataFileFolder", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fibrillation, folder);
+            calculator.UpdateInputObjectsFromNames(false);
+            calculator.LoadFibrillationData();
+            string name = calculator.GetCurrentlyLoadedDataFilename();
+
+            var store = (List<ArgonRawFibrillationData>)typeof(ArgonCalculatorFibrillation)
+                .GetField("myListRawFibrillationData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fibrillation);
+            foreach (var table in new[] { Tuple.Create(name, main), Tuple.Create("T0_" + name, t0) })
+            {
+                string path = folder + @"\" + table.Item1;
+                File.WriteAllText(path, string.Empty);
+                store.Add(new ArgonRawFibrillationData(path, File.ReadAllBytes(table.Item2)));
+            }
         }
     }
 }

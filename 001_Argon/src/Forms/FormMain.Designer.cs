@@ -71,6 +71,30 @@ namespace Argon.Forms
             this.tabPageSocietal = new System.Windows.Forms.TabPage();
             this.userControlRiskRegionIndividual1 = new Argon.UserControls.UserControlRiskRegionIndividual();
             this.userControlRiskRegionSocietal1 = new Argon.UserControls.UserControlRiskRegionSocietal();
+            this.components = new System.ComponentModel.Container();
+            this.errorProvider1 = new System.Windows.Forms.ErrorProvider(this.components);
+            this.groupBoxUserValues = new System.Windows.Forms.GroupBox();
+            this.checkBoxOverrideCoincidence = new System.Windows.Forms.CheckBox();
+            this.textBoxContactsIndividual = new System.Windows.Forms.TextBox();
+            this.labelBoxContactsIndividual = new System.Windows.Forms.Label();
+            this.textBoxContactDurationIndividual = new System.Windows.Forms.TextBox();
+            this.labelBoxContactDurationIndividual = new System.Windows.Forms.Label();
+            this.textBoxContactsGroup = new System.Windows.Forms.TextBox();
+            this.labelBoxContactsGroup = new System.Windows.Forms.Label();
+            this.textBoxContactDurationGroup = new System.Windows.Forms.TextBox();
+            this.labelBoxContactDurationGroup = new System.Windows.Forms.Label();
+            this.textBoxReductionFactor = new System.Windows.Forms.TextBox();
+            this.labelBoxReductionFactor = new System.Windows.Forms.Label();
+            this.textBoxOverrideCoincidence = new System.Windows.Forms.TextBox();
+            this.labelBoxOverrideCoincidence = new System.Windows.Forms.Label();
+            this.textBoxAttendancesIndividual = new System.Windows.Forms.TextBox();
+            this.labelBoxAttendancesIndividual = new System.Windows.Forms.Label();
+            this.textBoxAttendanceDurationIndividual = new System.Windows.Forms.TextBox();
+            this.labelBoxAttendanceDurationIndividual = new System.Windows.Forms.Label();
+            this.textBoxGatheringsGroup = new System.Windows.Forms.TextBox();
+            this.labelBoxGatheringsGroup = new System.Windows.Forms.Label();
+            this.textBoxGatheringDurationGroup = new System.Windows.Forms.TextBox();
+            this.labelBoxGatheringDurationGroup = new System.Windows.Forms.Label();
             this.menuStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -182,6 +206,111 @@ namespace Argon.Forms
             this.groupBoxCoincidence.Text = "Coincidence";
             this.panelInputs.Controls.Add(this.groupBoxCoincidence);
             // 
+            // groupBoxUserValues: the figures of the "Other ..." contact scenario and reduction, and
+            // the coincidence override; the attendance and gathering rows show in the gathering time base
+            // 
+            this.labelBoxContactsIndividual.Location = new System.Drawing.Point(8, 26);
+            this.labelBoxContactsIndividual.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxContactsIndividual.Text = "Contacts (Individual)";
+            this.textBoxContactsIndividual.Location = new System.Drawing.Point(140, 23);
+            this.textBoxContactsIndividual.Size = new System.Drawing.Size(170, 21);
+            this.textBoxContactsIndividual.Name = "textBoxContactsIndividual";
+            this.textBoxContactsIndividual.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxContactsIndividual);
+            this.groupBoxUserValues.Controls.Add(this.textBoxContactsIndividual);
+            this.labelBoxContactDurationIndividual.Location = new System.Drawing.Point(8, 53);
+            this.labelBoxContactDurationIndividual.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxContactDurationIndividual.Text = "Duration, Individual (s)";
+            this.textBoxContactDurationIndividual.Location = new System.Drawing.Point(140, 50);
+            this.textBoxContactDurationIndividual.Size = new System.Drawing.Size(170, 21);
+            this.textBoxContactDurationIndividual.Name = "textBoxContactDurationIndividual";
+            this.textBoxContactDurationIndividual.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxContactDurationIndividual);
+            this.groupBoxUserValues.Controls.Add(this.textBoxContactDurationIndividual);
+            this.labelBoxContactsGroup.Location = new System.Drawing.Point(8, 80);
+            this.labelBoxContactsGroup.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxContactsGroup.Text = "Contacts (Societal)";
+            this.textBoxContactsGroup.Location = new System.Drawing.Point(140, 77);
+            this.textBoxContactsGroup.Size = new System.Drawing.Size(170, 21);
+            this.textBoxContactsGroup.Name = "textBoxContactsGroup";
+            this.textBoxContactsGroup.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxContactsGroup);
+            this.groupBoxUserValues.Controls.Add(this.textBoxContactsGroup);
+            this.labelBoxContactDurationGroup.Location = new System.Drawing.Point(8, 107);
+            this.labelBoxContactDurationGroup.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxContactDurationGroup.Text = "Duration, Societal (s)";
+            this.textBoxContactDurationGroup.Location = new System.Drawing.Point(140, 104);
+            this.textBoxContactDurationGroup.Size = new System.Drawing.Size(170, 21);
+            this.textBoxContactDurationGroup.Name = "textBoxContactDurationGroup";
+            this.textBoxContactDurationGroup.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxContactDurationGroup);
+            this.groupBoxUserValues.Controls.Add(this.textBoxContactDurationGroup);
+            this.labelBoxReductionFactor.Location = new System.Drawing.Point(8, 134);
+            this.labelBoxReductionFactor.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxReductionFactor.Text = "Reduction Factor";
+            this.textBoxReductionFactor.Location = new System.Drawing.Point(140, 131);
+            this.textBoxReductionFactor.Size = new System.Drawing.Size(170, 21);
+            this.textBoxReductionFactor.Name = "textBoxReductionFactor";
+            this.textBoxReductionFactor.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxReductionFactor);
+            this.groupBoxUserValues.Controls.Add(this.textBoxReductionFactor);
+            this.labelBoxOverrideCoincidence.Location = new System.Drawing.Point(8, 161);
+            this.labelBoxOverrideCoincidence.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxOverrideCoincidence.Text = "Override P(coincidence)";
+            this.checkBoxOverrideCoincidence.Location = new System.Drawing.Point(140, 158);
+            this.checkBoxOverrideCoincidence.Name = "checkBoxOverrideCoincidence";
+            this.checkBoxOverrideCoincidence.Size = new System.Drawing.Size(20, 21);
+            this.checkBoxOverrideCoincidence.CheckedChanged += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.checkBoxOverrideCoincidence);
+            this.textBoxOverrideCoincidence.Location = new System.Drawing.Point(165, 158);
+            this.textBoxOverrideCoincidence.Size = new System.Drawing.Size(145, 21);
+            this.textBoxOverrideCoincidence.Name = "textBoxOverrideCoincidence";
+            this.textBoxOverrideCoincidence.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxOverrideCoincidence);
+            this.groupBoxUserValues.Controls.Add(this.textBoxOverrideCoincidence);
+            this.labelBoxAttendancesIndividual.Location = new System.Drawing.Point(8, 188);
+            this.labelBoxAttendancesIndividual.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxAttendancesIndividual.Text = "Attendances / Year";
+            this.textBoxAttendancesIndividual.Location = new System.Drawing.Point(140, 185);
+            this.textBoxAttendancesIndividual.Size = new System.Drawing.Size(170, 21);
+            this.textBoxAttendancesIndividual.Name = "textBoxAttendancesIndividual";
+            this.textBoxAttendancesIndividual.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxAttendancesIndividual);
+            this.groupBoxUserValues.Controls.Add(this.textBoxAttendancesIndividual);
+            this.labelBoxAttendanceDurationIndividual.Location = new System.Drawing.Point(8, 215);
+            this.labelBoxAttendanceDurationIndividual.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxAttendanceDurationIndividual.Text = "Attendance Duration (h)";
+            this.textBoxAttendanceDurationIndividual.Location = new System.Drawing.Point(140, 212);
+            this.textBoxAttendanceDurationIndividual.Size = new System.Drawing.Size(170, 21);
+            this.textBoxAttendanceDurationIndividual.Name = "textBoxAttendanceDurationIndividual";
+            this.textBoxAttendanceDurationIndividual.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxAttendanceDurationIndividual);
+            this.groupBoxUserValues.Controls.Add(this.textBoxAttendanceDurationIndividual);
+            this.labelBoxGatheringsGroup.Location = new System.Drawing.Point(8, 242);
+            this.labelBoxGatheringsGroup.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxGatheringsGroup.Text = "Gatherings / Year";
+            this.textBoxGatheringsGroup.Location = new System.Drawing.Point(140, 239);
+            this.textBoxGatheringsGroup.Size = new System.Drawing.Size(170, 21);
+            this.textBoxGatheringsGroup.Name = "textBoxGatheringsGroup";
+            this.textBoxGatheringsGroup.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxGatheringsGroup);
+            this.groupBoxUserValues.Controls.Add(this.textBoxGatheringsGroup);
+            this.labelBoxGatheringDurationGroup.Location = new System.Drawing.Point(8, 269);
+            this.labelBoxGatheringDurationGroup.Size = new System.Drawing.Size(130, 20);
+            this.labelBoxGatheringDurationGroup.Text = "Gathering Duration (h)";
+            this.textBoxGatheringDurationGroup.Location = new System.Drawing.Point(140, 266);
+            this.textBoxGatheringDurationGroup.Size = new System.Drawing.Size(170, 21);
+            this.textBoxGatheringDurationGroup.Name = "textBoxGatheringDurationGroup";
+            this.textBoxGatheringDurationGroup.Leave += new System.EventHandler(this.input_Changed);
+            this.groupBoxUserValues.Controls.Add(this.labelBoxGatheringDurationGroup);
+            this.groupBoxUserValues.Controls.Add(this.textBoxGatheringDurationGroup);
+            this.groupBoxUserValues.Location = new System.Drawing.Point(6, 230);
+            this.groupBoxUserValues.Name = "groupBoxUserValues";
+            this.groupBoxUserValues.Size = new System.Drawing.Size(320, 298);
+            this.groupBoxUserValues.Text = "User-Defined Values";
+            this.panelInputs.Controls.Add(this.groupBoxUserValues);
+            this.errorProvider1.ContainerControl = this;
+            // 
             // groupBoxFibrillation
             // 
             this.labelBoxCurrentPathway.Location = new System.Drawing.Point(8, 23);
@@ -248,7 +377,7 @@ namespace Argon.Forms
             this.buttonAutoSetVoltage.Text = "Auto Set Voltage";
             this.buttonAutoSetVoltage.Click += new System.EventHandler(this.buttonAutoSetVoltage_Click);
             this.groupBoxFibrillation.Controls.Add(this.buttonAutoSetVoltage);
-            this.groupBoxFibrillation.Location = new System.Drawing.Point(6, 230);
+            this.groupBoxFibrillation.Location = new System.Drawing.Point(6, 534);
             this.groupBoxFibrillation.Name = "groupBoxFibrillation";
             this.groupBoxFibrillation.Size = new System.Drawing.Size(320, 218);
             this.groupBoxFibrillation.Text = "Fibrillation";
@@ -287,7 +416,7 @@ namespace Argon.Forms
             this.labelStatus.Name = "labelStatus";
             this.labelStatus.Size = new System.Drawing.Size(304, 44);
             this.groupBoxResults.Controls.Add(this.labelStatus);
-            this.groupBoxResults.Location = new System.Drawing.Point(6, 454);
+            this.groupBoxResults.Location = new System.Drawing.Point(6, 758);
             this.groupBoxResults.Name = "groupBoxResults";
             this.groupBoxResults.Size = new System.Drawing.Size(320, 142);
             this.groupBoxResults.Text = "Results";
@@ -298,7 +427,7 @@ namespace Argon.Forms
             this.panelInputs.AutoScroll = true;
             this.panelInputs.Dock = System.Windows.Forms.DockStyle.Left;
             this.panelInputs.Name = "panelInputs";
-            this.panelInputs.Size = new System.Drawing.Size(336, 640);
+            this.panelInputs.Size = new System.Drawing.Size(356, 640);
             // 
             // tabControlRisk
             // 
@@ -392,5 +521,28 @@ namespace Argon.Forms
         private System.Windows.Forms.TabPage tabPageSocietal;
         private Argon.UserControls.UserControlRiskRegionIndividual userControlRiskRegionIndividual1;
         private Argon.UserControls.UserControlRiskRegionSocietal userControlRiskRegionSocietal1;
+        private System.Windows.Forms.ErrorProvider errorProvider1;
+        private System.Windows.Forms.GroupBox groupBoxUserValues;
+        private System.Windows.Forms.CheckBox checkBoxOverrideCoincidence;
+        private System.Windows.Forms.TextBox textBoxContactsIndividual;
+        private System.Windows.Forms.Label labelBoxContactsIndividual;
+        private System.Windows.Forms.TextBox textBoxContactDurationIndividual;
+        private System.Windows.Forms.Label labelBoxContactDurationIndividual;
+        private System.Windows.Forms.TextBox textBoxContactsGroup;
+        private System.Windows.Forms.Label labelBoxContactsGroup;
+        private System.Windows.Forms.TextBox textBoxContactDurationGroup;
+        private System.Windows.Forms.Label labelBoxContactDurationGroup;
+        private System.Windows.Forms.TextBox textBoxReductionFactor;
+        private System.Windows.Forms.Label labelBoxReductionFactor;
+        private System.Windows.Forms.TextBox textBoxOverrideCoincidence;
+        private System.Windows.Forms.Label labelBoxOverrideCoincidence;
+        private System.Windows.Forms.TextBox textBoxAttendancesIndividual;
+        private System.Windows.Forms.Label labelBoxAttendancesIndividual;
+        private System.Windows.Forms.TextBox textBoxAttendanceDurationIndividual;
+        private System.Windows.Forms.Label labelBoxAttendanceDurationIndividual;
+        private System.Windows.Forms.TextBox textBoxGatheringsGroup;
+        private System.Windows.Forms.Label labelBoxGatheringsGroup;
+        private System.Windows.Forms.TextBox textBoxGatheringDurationGroup;
+        private System.Windows.Forms.Label labelBoxGatheringDurationGroup;
     }
 }

@@ -154,8 +154,7 @@ namespace Argon.Forms
                     TimeBaseModeEnum fileTimeBaseMode = myArgonFileData.DataCollection.CurrentScenario.CurrentTimeBaseMode;
                     if (TimeBaseMode.GetTimeBaseModeByEnum(fileTimeBaseMode) != null)
                     {
-                        myTimeBaseMode = fileTimeBaseMode;
-                        myArgonCalculator.ManageTimeBaseMode(myTimeBaseMode);
+                        ChangeTimeBaseMode(fileTimeBaseMode);
                     }
                     UpdateControlsFromInputs();
                     myArgonFileData.UpdateLastSavedScenario();
@@ -202,6 +201,80 @@ namespace Argon.Forms
         #endregion
 
         #region Inputs
+        /// <summary>
+        /// Takes a new time base and keeps it in the settings, where the next start reads it.
+        /// </summary>
+        private void ChangeTimeBaseMode(TimeBaseModeEnum timeBaseMode)
+        {
+            myTimeBaseMode = timeBaseMode;
+            myArgonCalculator.ManageTimeBaseMode(myTimeBaseMode);
+            ApplicationSettings.SetTimeBaseMode((int)myTimeBaseMode);
+            ApplicationSettings.SavePersistentSettings();
+        }
+
+        /// <summary>
+        /// Reads a number from a box. A box that holds none is flagged, and false comes back so
+        /// that the value stays as it was.
+        /// </summary>
+        private bool ReadNumber(TextBox textBox, out double value)
+        {
+            bool valid = double.TryParse(textBox.Text, out value);
+            errorProvider1.SetError(textBox, valid ? string.Empty : "Not a numeric value");
+            return valid;
+        }
+
+        /// <summary>
+        /// Shows the values a user sets himself: the figures of the contact scenario and the
+        /// factor of the reduction (editable for "Other ..." only, as in the batch window's
+        /// contact profiles), and the coincidence override. Attendances and gatherings show in
+        /// the gathering time base only. A box shown afresh loses its flag.
+        /// </summary>
+        private void UpdateUserValueControls()
+        {
+            CoincidenceInputs coincidence = myArgonFileData.CoincidenceInputs;
+            AccessScenario scenario = coincidence.ContactScenario ?? new AccessScenario();
+            bool gathering = myTimeBaseMode == TimeBaseModeEnum.GatheringTimeDependent;
+            double[] figures = ScenarioFigures(scenario);
+            TextBox[] boxes = ScenarioValueBoxes();
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                boxes[i].Text = figures[i].ToString();
+                boxes[i].ReadOnly = scenario.Name != AccessScenario.OtherString;
+                errorProvider1.SetError(boxes[i], string.Empty);
+            }
+            foreach (Control control in new Control[] { labelBoxAttendancesIndividual, textBoxAttendancesIndividual, labelBoxAttendanceDurationIndividual,
+                textBoxAttendanceDurationIndividual, labelBoxGatheringsGroup, textBoxGatheringsGroup, labelBoxGatheringDurationGroup, textBoxGatheringDurationGroup })
+            {
+                control.Visible = gathering;
+            }
+            groupBoxUserValues.Height = (gathering ? textBoxGatheringDurationGroup.Bottom : textBoxOverrideCoincidence.Bottom) + 10;
+            groupBoxFibrillation.Top = groupBoxUserValues.Bottom + 6;
+            groupBoxResults.Top = groupBoxFibrillation.Bottom + 6;
+
+            textBoxReductionFactor.Text = coincidence.CoincidenceReduction == null ? string.Empty : coincidence.CoincidenceReduction.ReductionFactor.ToString();
+            textBoxReductionFactor.ReadOnly = coincidence.CoincidenceReduction == null || coincidence.CoincidenceReduction.Name != CoincidenceReduction.OtherString;
+            checkBoxOverrideCoincidence.Checked = coincidence.OverrideCoincidence;
+            textBoxOverrideCoincidence.Text = coincidence.OverridenCoincidenceValue.HasValue ? coincidence.OverridenCoincidenceValue.Value.ToString() : string.Empty;
+            textBoxOverrideCoincidence.Enabled = coincidence.OverrideCoincidence;
+            errorProvider1.SetError(textBoxReductionFactor, string.Empty);
+            errorProvider1.SetError(textBoxOverrideCoincidence, string.Empty);
+        }
+
+        /// <summary>
+        /// The boxes of a scenario's figures, in the order ScenarioFigures gives them.
+        /// </summary>
+        private TextBox[] ScenarioValueBoxes()
+        {
+            return new TextBox[] { textBoxContactsIndividual, textBoxContactDurationIndividual, textBoxContactsGroup, textBoxContactDurationGroup,
+                textBoxAttendancesIndividual, textBoxAttendanceDurationIndividual, textBoxGatheringsGroup, textBoxGatheringDurationGroup };
+        }
+
+        private static double[] ScenarioFigures(AccessScenario scenario)
+        {
+            return new double[] { scenario.ContactsPerPeriodIndividual, scenario.ContactDurationSecsIndividual, scenario.ContactsPerPeriodGroup, scenario.ContactDurationSecsGroup,
+                scenario.NumAttendancesPerYearIndividual, scenario.AttendanceDurationHoursIndividual, scenario.NumGatheringsGroup, scenario.GatheringDurationGroup };
+        }
+
         private static void SelectByText(ComboBox comboBox, string text)
         {
             comboBox.SelectedIndex = -1;
@@ -251,6 +324,8 @@ namespace Argon.Forms
             textBoxAppliedVoltage.Text = fibrillation.AppliedVoltage.ToString();
 
             buttonTimeDependentInput.Enabled = myTimeBaseMode == TimeBaseModeEnum.GeneralisedTimeDependent;
+            errorProvider1.Clear();
+            UpdateUserValueControls();
             myUpdatingControls = false;
 
             UpdateTitle();
@@ -270,23 +345,55 @@ namespace Argon.Forms
 
             if (sender == comboBoxTimeBaseMode && comboBoxTimeBaseMode.SelectedItem != null)
             {
-                myTimeBaseMode = ((TimeBaseMode)comboBoxTimeBaseMode.SelectedItem).TimeBaseModeEnum;
-                myArgonCalculator.ManageTimeBaseMode(myTimeBaseMode);
+                ChangeTimeBaseMode(((TimeBaseMode)comboBoxTimeBaseMode.SelectedItem).TimeBaseModeEnum);
                 myArgonFileData.DataCollection.UpdateCurrentScenarioFileTimeBaseMode(myTimeBaseMode);
                 coincidence.ContactScenario = null;
                 UpdateControlsFromInputs();
                 return;
             }
 
+            AccessScenario shown = coincidence.ContactScenario ?? new AccessScenario();
             AccessScenario scenario = comboBoxContactScenario.SelectedItem as AccessScenario;
             coincidence.ContactScenario = scenario == null ? null : new AccessScenario(scenario);
+            if (scenario != null && scenario.Name == AccessScenario.OtherString)
+            {
+                // The figures of "Other ..." are the user's: a box that holds no number keeps the
+                // figure shown before.
+                scenario = coincidence.ContactScenario;
+                double[] figures = ScenarioFigures(shown);
+                TextBox[] boxes = ScenarioValueBoxes();
+                for (int i = 0; i < boxes.Length; i++)
+                {
+                    if (ReadNumber(boxes[i], out value))
+                    {
+                        figures[i] = value;
+                    }
+                }
+                scenario.ContactsPerPeriodIndividual = figures[0];
+                scenario.ContactDurationSecsIndividual = figures[1];
+                scenario.ContactsPerPeriodGroup = figures[2];
+                scenario.ContactDurationSecsGroup = figures[3];
+                scenario.NumAttendancesPerYearIndividual = figures[4];
+                scenario.AttendanceDurationHoursIndividual = figures[5];
+                scenario.NumGatheringsGroup = figures[6];
+                scenario.GatheringDurationGroup = figures[7];
+            }
             CoincidenceReduction reduction = comboBoxCoincidenceReduction.SelectedItem as CoincidenceReduction;
             coincidence.CoincidenceReduction = reduction == null ? null : new CoincidenceReduction(reduction);
-            if (double.TryParse(textBoxFaultFrequency.Text, out value))
+            if (reduction != null && reduction.Name == CoincidenceReduction.OtherString && ReadNumber(textBoxReductionFactor, out value))
+            {
+                coincidence.CoincidenceReduction.ReductionFactor = value;
+            }
+            coincidence.OverrideCoincidence = checkBoxOverrideCoincidence.Checked;
+            if (coincidence.OverrideCoincidence && ReadNumber(textBoxOverrideCoincidence, out value))
+            {
+                coincidence.OverridenCoincidenceValue = value;
+            }
+            if (ReadNumber(textBoxFaultFrequency, out value))
             {
                 coincidence.FaultFrequency = value;
             }
-            if (double.TryParse(textBoxFaultDuration.Text, out value))
+            if (ReadNumber(textBoxFaultDuration, out value))
             {
                 coincidence.FaultDuration = value;
                 fibrillation.FaultDuration = value;
@@ -310,11 +417,19 @@ namespace Argon.Forms
             {
                 fibrillation.SurfaceLayerTypeName = ((SurfaceLayer)comboBoxSurfaceLayer.SelectedItem).Name;
             }
-            if (double.TryParse(textBoxAppliedVoltage.Text, out value))
+            if (ReadNumber(textBoxAppliedVoltage, out value))
             {
                 fibrillation.AppliedVoltage = value;
             }
 
+            if (!(sender is TextBox))
+            {
+                // A choice (of scenario, reduction or override) shows its values; a box left keeps
+                // what was typed in it.
+                myUpdatingControls = true;
+                UpdateUserValueControls();
+                myUpdatingControls = false;
+            }
             Recalculate();
         }
         #endregion
@@ -322,7 +437,8 @@ namespace Argon.Forms
         #region Calculation
         /// <summary>
         /// P(fatality) = P(coincidence) x P(fibrillation) for the individual, and the F-N curve
-        /// for a population above one.
+        /// for a population above one. A probability the calculator cannot give is reported in
+        /// the status line (and at its box), not shown as a result.
         /// </summary>
         public void Recalculate()
         {
@@ -343,20 +459,39 @@ namespace Argon.Forms
 
             labelStatus.Text = string.Empty;
             buttonAutoSetVoltage.Enabled = true;
-            myArgonCalculator.CalculateProbabilityFibrillation(coincidence.FaultDuration, fibrillation.AppliedVoltage, out clearingTimeUsed);
+            bool fibrillationValid = myArgonCalculator.CalculateProbabilityFibrillation(coincidence.FaultDuration, fibrillation.AppliedVoltage, out clearingTimeUsed);
             if (myTimeBaseMode == TimeBaseModeEnum.GeneralisedTimeDependent)
             {
                 myArgonCalculator.OverrideCoincidenceProbabilityIndividual(myProbabilityCoincidenceGeneralised, false);
             }
-            myArgonCalculator.CalculateCoincidenceProbabilityIndividual();
-            myArgonCalculator.ManagePopulationSize(populationSize);
-            if (populationSize > 1)
+            bool coincidenceValid = myArgonCalculator.CalculateCoincidenceProbabilityIndividual();
+            if (coincidence.OverrideCoincidence && coincidence.OverridenCoincidenceValue.HasValue)
             {
-                myArgonCalculator.CalculateCoincidenceProbabilityGroup();
+                myArgonCalculator.OverrideCoincidenceProbabilityIndividual(coincidence.OverridenCoincidenceValue.Value, false);
+                coincidenceValid = true;
+            }
+            myArgonCalculator.ManagePopulationSize(populationSize);
+            if (populationSize > 1 && !myArgonCalculator.CalculateCoincidenceProbabilityGroup())
+            {
+                coincidenceValid = false;
             }
             myArgonCalculator.CalculateProbabilityFatality(true, populationSize > 1);
 
             labelProbabilityCoincidence.Text = myArgonCalculator.ProbabilityCoincidenceIndividual.ToString("0.###e+0");
+            if (!coincidenceValid)
+            {
+                labelStatus.Text = "P(coincidence) not calculated: choose a contact scenario, and give it a fault frequency, contacts and contact durations above 0.";
+            }
+            if (!fibrillationValid)
+            {
+                TextBox textBox = fibrillation.AppliedVoltage < 0 ? textBoxAppliedVoltage : textBoxFaultDuration;
+                errorProvider1.SetError(textBox, textBox == textBoxAppliedVoltage ? "The voltage cannot be negative" : "The fault duration must be above 0 s and at most 10 s");
+                labelStatus.Text = "P(fibrillation) not calculated: " + errorProvider1.GetError(textBox) + ".";
+                labelProbabilityFibrillation.Text = labelProbabilityFatality.Text = "-";
+                userControlRiskRegionIndividual1.DisableResultsIndividual();
+                tabPageSocietal.Enabled = false;
+                return;
+            }
             labelProbabilityFibrillation.Text = myArgonCalculator.ProbabilityFibrillation.ToString("0.###e+0");
             labelProbabilityFatality.Text = myArgonCalculator.ProbabilityFatalityIndividual.ToString("0.###e+0");
             userControlRiskRegionIndividual1.UpdateRiskRegionIndividual(myArgonCalculator.ProbabilityFatalityIndividual);
@@ -374,6 +509,7 @@ namespace Argon.Forms
         {
             bool groupMode = myArgonFileData.CoincidenceInputs.PopulationSize > 1;
             textBoxAppliedVoltage.Text = myArgonCalculator.GetMaxAppliedVoltsForNeglibleRegion(groupMode, myArgonFileData.CoincidenceInputs.FaultDuration).ToString();
+            input_Changed(textBoxAppliedVoltage, e);
         }
 
         private void buttonTimeDependentInput_Click(object sender, EventArgs e)
@@ -391,6 +527,7 @@ namespace Argon.Forms
             myProbabilityCoincidenceGeneralised = args.IndividualCoincidenceProbability;
             myProbabilityCoincidenceGeneralisedArray = args.ProbabilityCoincidenceGeneralisedIndividualArray;
             textBoxFaultDuration.Text = args.FaultDuration.ToString();
+            input_Changed(textBoxFaultDuration, e);
         }
         #endregion
 
@@ -419,6 +556,7 @@ namespace Argon.Forms
             reportData.CoincidenceGatheringNumEventsIndividual = scenario.NumAttendancesPerYearIndividual.ToString();
             reportData.CoincidenceGatheringEventDurationGroup = scenario.GatheringDurationGroup.ToString();
             reportData.CoincidenceGatheringNumEventsGroup = scenario.NumGatheringsGroup.ToString();
+            reportData.OverrideCoincidenceCalculations = coincidence.OverrideCoincidence;
             reportData.CoincidenceProbabilityValue = labelProbabilityCoincidence.Text;
             reportData.FibrillationCurrentPath = fibrillation.CurrentPathwayName;
             reportData.FibrillationFootwear = fibrillation.FootwearTypeDescription;
