@@ -117,6 +117,29 @@ namespace Argon.Tests
             }
         }
 
+        [Fact]
+        public void TemplateGivenAtStartBecomesANewStudy()
+        {
+            Settings.UseTemporaryFolder();
+            var templates = new HazardAssessmentTemplates { FilePath = Path.Combine(Settings.Folder, "site.rbt") };
+            var assessment = new BatchInputRiskAssessment((BatchProcessor)null) { Name = "Pool Side", PopulationSize = 6 };
+            assessment.ContactProfiles.Add(new BatchInputContactProfile { BatchInputHazardAssessment = assessment });
+            templates.ListHazardAssesmentsUniform.Add(assessment);
+            bool cancelled;
+            Assert.True(templates.SaveFile(out cancelled, false));
+
+            using (var form = new FormBatchProcessor(null, templates.FilePath))
+            {
+                form.Show();
+                Application.DoEvents();
+
+                var batch = Field<BatchProcessor>(Field<UserControlBatchProcess>(form, "userControlBatchProcess1"), "myBatchProcessor");
+                Assert.Null(batch.FilePath);
+                Assert.Equal(new[] { "Pool Side" }, batch.ListHazardAssesments.ConvertAll(a => a.Name));
+                Assert.Equal(6, batch.ListHazardAssesments[0].PopulationSize);
+            }
+        }
+
         /// <summary>
         /// The main window, shown, with small plain fibrillation tables for its calculator.
         /// </summary>

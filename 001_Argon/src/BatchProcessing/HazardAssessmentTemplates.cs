@@ -543,9 +543,16 @@ namespace Argon.BatchProcessing
         /// </summary>
         public static HazardAssessmentTemplates GetDefaultHazardAssessmentTemplate(out FileInfo fi)
         {
+            return GetHazardAssessmentTemplate(GetDefaultTemplatePath(), out fi);
+        }
+
+        /// <summary>
+        /// As GetDefaultHazardAssessmentTemplate, for the template file given.
+        /// </summary>
+        public static HazardAssessmentTemplates GetHazardAssessmentTemplate(string defaultFilePath, out FileInfo fi)
+        {
             HazardAssessmentTemplates newTemplates;
 
-            string defaultFilePath = GetDefaultTemplatePath();
 
             newTemplates = new HazardAssessmentTemplates();
             newTemplates.FilePath = defaultFilePath;

@@ -1094,7 +1094,7 @@ namespace Argon.UserControls
       this.SaveBatch(false);
     }
 
-    private void CreateNewStudy(Enumerations.TimeBaseModeEnum timeBaseModeEnum, bool loadFromTemplate)
+    private void CreateNewStudy(Enumerations.TimeBaseModeEnum timeBaseModeEnum, bool loadFromTemplate, string templateFilePath = null)
     {
       Cursor.Current = Cursors.WaitCursor;
       this.buttonItemSave.Enabled = false;
@@ -1107,7 +1107,7 @@ namespace Argon.UserControls
 
       if (loadFromTemplate)
       {
-        LoadHazardAssessmentsFromTemplate(timeBaseModeEnum);
+        LoadHazardAssessmentsFromTemplate(timeBaseModeEnum, templateFilePath ?? HazardAssessmentTemplates.GetDefaultTemplatePath());
       }
 
       Cursor.Current = Cursors.Default;
@@ -1123,10 +1123,10 @@ namespace Argon.UserControls
     /// When it loads, it replaces all assessments, even with an empty list, and
     /// ManageHazardAssessmentControls later adds one default.
     /// </summary>
-    private void LoadHazardAssessmentsFromTemplate(Enumerations.TimeBaseModeEnum timeBaseModeEnum)
+    private void LoadHazardAssessmentsFromTemplate(Enumerations.TimeBaseModeEnum timeBaseModeEnum, string templateFilePath)
     {
       FileInfo fileLocation;
-      HazardAssessmentTemplates hazardAssessmentTemplates = HazardAssessmentTemplates.GetDefaultHazardAssessmentTemplate(out fileLocation);
+      HazardAssessmentTemplates hazardAssessmentTemplates = HazardAssessmentTemplates.GetHazardAssessmentTemplate(templateFilePath, out fileLocation);
 
       if (hazardAssessmentTemplates != null && hazardAssessmentTemplates.FileLoaded)
       {
@@ -1435,11 +1435,19 @@ namespace Argon.UserControls
 
     /// <summary>
     /// A file path passed on the command line is opened when the first assessment control loads,
-    /// which happens after the dock layout exists.
+    /// which happens after the dock layout exists. A template file starts a new study from its
+    /// assessments, as New Study From Template does, in the gathering time base if that is the one
+    /// chosen last, else in the uniform one.
     /// </summary>
     private void userControlHazardAssessment1_Load(object sender, EventArgs e)
     {
-      if (!string.IsNullOrEmpty(this.FilePathArgument))
+      if (!string.IsNullOrEmpty(this.FilePathArgument)
+        && string.Compare(Path.GetExtension(this.FilePathArgument), "." + HazardAssessmentTemplates.TemplateFileExtension, true) == 0)
+      {
+        this.CreateNewStudy((Enumerations.TimeBaseModeEnum)ApplicationSettings.GetTimeBaseMode() == Enumerations.TimeBaseModeEnum.GatheringTimeDependent
+          ? Enumerations.TimeBaseModeEnum.GatheringTimeDependent : Enumerations.TimeBaseModeEnum.TimeIndependent, true, this.FilePathArgument);
+      }
+      else if (!string.IsNullOrEmpty(this.FilePathArgument))
       {
         if (OpenBatchFile(this.FilePathArgument))
         {
