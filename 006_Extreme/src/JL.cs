@@ -459,7 +459,7 @@ namespace Extreme
         [DllImport(os, EntryPoint = "xoZSCAL", ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
         public static extern void O(
             [In]int p0,
-            [In]VL p1,
+            [In]BlittableComplex p1,
             [In]IntPtr p2,
             [In]int p3,
             [In]int p4);
@@ -468,7 +468,7 @@ namespace Extreme
         [DllImport(os, EntryPoint = "xoZAXPY", ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
         public static extern void O(
             [In]int p0,
-            [In]VL p1,
+            [In]BlittableComplex p1,
             [In]IntPtr p2,
             [In]int p3,
             [In]int p4,
@@ -478,7 +478,7 @@ namespace Extreme
 
         /// <exclude/>
         [DllImport(os, EntryPoint = "xoZDOTC", ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
-        public static extern VL O(
+        public static extern BlittableComplex O(
             [In]int p0,
             [In]IntPtr p1,
             [In]int p2,
@@ -489,7 +489,7 @@ namespace Extreme
 
         /// <exclude/>
         [DllImport(os, EntryPoint = "xoZDOTU", ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
-        public static extern VL Z(
+        public static extern BlittableComplex Z(
             [In]int p0,
             [In]IntPtr p1,
             [In]int p2,
@@ -567,14 +567,14 @@ namespace Extreme
             [In]char p0,
             [In]int p1,
             [In]int p2,
-            [In]VL p3,
+            [In]BlittableComplex p3,
             [In]IntPtr p4,
             [In]int p5,
             [In]int p6,
             [In]IntPtr p7,
             [In]int p8,
             [In]int p9,
-            [In]VL p10,
+            [In]BlittableComplex p10,
             [In]IntPtr p11,
             [In]int p12,
             [In]int p13);
@@ -584,14 +584,14 @@ namespace Extreme
         public static extern void O(
             [In]char p0,
             [In]int p1,
-            [In]VL p2,
+            [In]BlittableComplex p2,
             [In]IntPtr p3,
             [In]int p4,
             [In]int p5,
             [In]IntPtr p6,
             [In]int p7,
             [In]int p8,
-            [In]VL p9,
+            [In]BlittableComplex p9,
             [In]IntPtr p10,
             [In]int p11,
             [In]int p12);
@@ -629,7 +629,7 @@ namespace Extreme
         public static extern void O(
             [In]int p0,
             [In]int p1,
-            [In]VL p2,
+            [In]BlittableComplex p2,
             [In]IntPtr p3,
             [In]int p4,
             [In]int p5,
@@ -645,7 +645,7 @@ namespace Extreme
         public static extern void Z(
             [In]int p0,
             [In]int p1,
-            [In]VL p2,
+            [In]BlittableComplex p2,
             [In]IntPtr p3,
             [In]int p4,
             [In]int p5,
@@ -674,7 +674,7 @@ namespace Extreme
         public static extern void O(
             [In]char p0,
             [In]int p1,
-            [In]VL p2,
+            [In]BlittableComplex p2,
             [In]IntPtr p3,
             [In]int p4,
             [In]int p5,
@@ -723,14 +723,14 @@ namespace Extreme
             [In]int p2,
             [In]int p3,
             [In]int p4,
-            [In]VL p5,
+            [In]BlittableComplex p5,
             [In]IntPtr p6,
             [In]int p7,
             [In]int p8,
             [In]IntPtr p9,
             [In]int p10,
             [In]int p11,
-            [In]VL p12,
+            [In]BlittableComplex p12,
             [In]IntPtr p13,
             [In]int p14,
             [In]int p15);
@@ -747,14 +747,14 @@ namespace Extreme
             [In]int p2,
             [In]int p3,
             [In]int p4,
-            [In]VL p5,
+            [In]BlittableComplex p5,
             [In]IntPtr p6,
             [In]int p7,
             [In]int p8,
             [In]IntPtr p9,
             [In]int p10,
             [In]int p11,
-            [In]VL p12,
+            [In]BlittableComplex p12,
             [In]IntPtr p13,
             [In]int p14,
             [In]int p15);
@@ -766,14 +766,14 @@ namespace Extreme
             [In]char p1,
             [In]int p2,
             [In]int p3,
-            [In]VL p4,
+            [In]BlittableComplex p4,
             [In]IntPtr p5,
             [In]int p6,
             [In]int p7,
             [In]IntPtr p8,
             [In]int p9,
             [In]int p10,
-            [In]VL p11,
+            [In]BlittableComplex p11,
             [In]IntPtr p12,
             [In]int p13,
             [In]int p14);
@@ -785,14 +785,14 @@ namespace Extreme
             [In]char p1,
             [In]int p2,
             [In]int p3,
-            [In]VL p4,
+            [In]BlittableComplex p4,
             [In]IntPtr p5,
             [In]int p6,
             [In]int p7,
             [In]IntPtr p8,
             [In]int p9,
             [In]int p10,
-            [In]VL p11,
+            [In]BlittableComplex p11,
             [In]IntPtr p12,
             [In]int p13,
             [In]int p14);
@@ -806,7 +806,7 @@ namespace Extreme
             [In]char p3,
             [In]int p4,
             [In]int p5,
-            [In]VL p6,
+            [In]BlittableComplex p6,
             [In]IntPtr p7,
             [In]int p8,
             [In]int p9,
@@ -823,7 +823,7 @@ namespace Extreme
             [In]char p3,
             [In]int p4,
             [In]int p5,
-            [In]VL p6,
+            [In]BlittableComplex p6,
             [In]IntPtr p7,
             [In]int p8,
             [In]int p9,
@@ -838,11 +838,11 @@ namespace Extreme
             [In]char p1,
             [In]int p2,
             [In]int p3,
-            [In]VL p4,
+            [In]BlittableComplex p4,
             [In]IntPtr p5,
             [In]int p6,
             [In]int p7,
-            [In]VL p8,
+            [In]BlittableComplex p8,
             [In]IntPtr p9,
             [In]int p10,
             [In]int p11);
@@ -854,14 +854,14 @@ namespace Extreme
             [In]char p1,
             [In]int p2,
             [In]int p3,
-            [In]VL p4,
+            [In]BlittableComplex p4,
             [In]IntPtr p5,
             [In]int p6,
             [In]int p7,
             [In]IntPtr p8,
             [In]int p9,
             [In]int p10,
-            [In]VL p11,
+            [In]BlittableComplex p11,
             [In]IntPtr p12,
             [In]int p13,
             [In]int p14);
@@ -889,7 +889,7 @@ namespace Extreme
             [In]char p1,
             [In]int p2,
             [In]int p3,
-            [In]VL p4,
+            [In]BlittableComplex p4,
             [In]IntPtr p5,
             [In]int p6,
             [In]int p7,
@@ -2678,7 +2678,7 @@ namespace Extreme
             [In]char p1,
             [In]int p2,
             [In]int p3,
-            [In]VL p4,
+            [In]BlittableComplex p4,
             [In]char p5,
             [In]char p6,
             [In]char p7,
@@ -2688,7 +2688,7 @@ namespace Extreme
             [In]int[] p11,
             [In]IntPtr p12,
             [In]int p13,
-            [In]VL p14,
+            [In]BlittableComplex p14,
             [In][Out]IntPtr p15,
             [In]int p16);
 
@@ -2698,7 +2698,7 @@ namespace Extreme
             [In]IntPtr p0,
             [In]char p1,
             [In]int p2,
-            [In]VL p3,
+            [In]BlittableComplex p3,
             [In]char p4,
             [In]char p5,
             [In]char p6,
@@ -2718,7 +2718,7 @@ namespace Extreme
             [In]char p1,
             [In]int p2,
             [In]int p3,
-            [In]VL p4,
+            [In]BlittableComplex p4,
             [In]char p5,
             [In]char p6,
             [In]char p7,
@@ -2741,7 +2741,7 @@ namespace Extreme
             [In]int p2,
             [In]int p3,
             [In]int p4,
-            [In]VL p5,
+            [In]BlittableComplex p5,
             [In]char p6,
             [In]char p7,
             [In]char p8,
@@ -2752,7 +2752,7 @@ namespace Extreme
             [In]IntPtr p13,
             [In]int p14,
             [In]int p15,
-            [In]VL p16,
+            [In]BlittableComplex p16,
             [In][Out]IntPtr p17,
             [In]int p18,
             [In]int p19);
@@ -3055,7 +3055,7 @@ namespace Extreme
             [In]int p0,
             [In]IntPtr p1,
             [In]int p2,
-            [In]VL p3,
+            [In]BlittableComplex p3,
             [In][Out]IntPtr p4,
             [In]int p5);
 
