@@ -9,13 +9,11 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
     {
         /// <summary>
         /// XERBLA, which the ports call under several names: reports that argument <paramref name="info"/> of routine
-        /// <paramref name="srname"/> had an illegal value, as the LAPACK error report does.
+        /// <paramref name="srname"/> had an illegal value, through the LAPACK error report.
         /// </summary>
-        public static void Xerbla(string srname, int info)
-        {
-            throw new ArithmeticException(String.Format("LAPACK error in routine '{0}', error code {1}", srname, info));
-        }
+        public static void Xerbla(string srname, int info) { ReportError(srname, info); }
         public static void XERBLA(string srname, int info) { Xerbla(srname, info); }
+        public static void WH(string srname, int info) { Xerbla(srname, info); }
         public static void GG(string srname, int info) { Xerbla(srname, info); }
         public static void EG(string srname, int info) { Xerbla(srname, info); }
         public static void ReportInvalidArgument(string srname, int info) { Xerbla(srname, info); }
