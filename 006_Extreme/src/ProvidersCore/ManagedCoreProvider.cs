@@ -14,6 +14,7 @@ namespace Extreme.Mathematics
         readonly ManagedArrayFunctions arrayFunctions;
         readonly ManagedArrayFunctions<Complex<double>> complexArrayFunctions;
         readonly ManagedSparseLinearAlgebraOperations sparseLinearAlgebra;
+        readonly LinearAlgebraOperations<double> linearAlgebra;
 
         public ManagedCoreProvider()
             : this(-1)
@@ -26,11 +27,12 @@ namespace Extreme.Mathematics
             arrayFunctions = new ManagedArrayFunctions(true);
             complexArrayFunctions = new ManagedArrayFunctions<Complex<double>>(true);
             sparseLinearAlgebra = new ManagedSparseLinearAlgebraOperations();
+            linearAlgebra = new NKB(maxDegreeOfParallelism);
         }
 
         public override IVectorFunctions<double> ArrayFunctions => arrayFunctions;
         public override IVectorFunctions<Complex<double>> ComplexArrayFunctions => complexArrayFunctions;
-        public override LinearAlgebraOperations<double> LinearAlgebraOperations => null;
+        public override LinearAlgebraOperations<double> LinearAlgebraOperations => linearAlgebra;
         public override DecompositionOperations<double> DecompositionOperations => null;
         public override SparseLinearAlgebraOperations<double> SparseLinearAlgebra => sparseLinearAlgebra;
         public override FftOperations<double> Fft { get; } = new ManagedFftProvider(true);
