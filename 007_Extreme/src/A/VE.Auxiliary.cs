@@ -54,7 +54,7 @@ namespace A
         static readonly System.Func<char, T0> r = GetDlamch();
 
         /// <summary>The magnitudes the complex routines cache as delegates.</summary>
-        internal sealed class d
+        internal sealed partial class d
         {
             internal static readonly d ae = new d();
             internal static System.Func<Complex<T0>, T0> ak, al, am, an;
@@ -65,6 +65,8 @@ namespace A
             /// <summary>|re| + |im|.</summary>
             internal T0 EB(Complex<T0> z) { return Cabs1(z); }
             internal T0 FB(Complex<T0> z) { return Cabs1(z); }
+            internal T0 HB(Complex<T0> z) { return Cabs1(z); }
+            internal T0 IB(Complex<T0> z) { return Cabs1(z); }
         }
 
         /// <summary>DLAPY2: sqrt(x² + y²) without needless overflow.</summary>

@@ -38,7 +38,7 @@ namespace Extreme.Mathematics
     /// mantissa rounded to the precision of the value. NaN and the infinities are kept apart.
     /// </summary>
     [Serializable]
-    public sealed class BigFloat : IComparable<BigFloat>, IEquatable<BigFloat>, IComparable
+    public sealed partial class BigFloat : IComparable<BigFloat>, IEquatable<BigFloat>, IComparable
     {
         enum Kind : byte { Finite, NaN, PositiveInfinity, NegativeInfinity }
 
