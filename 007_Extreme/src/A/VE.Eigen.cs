@@ -354,11 +354,3 @@ namespace A
     }
 }
 
-namespace Extreme.Mathematics
-{
-    public static partial class Elementary
-    {
-        /// <summary>x raised to the power y.</summary>
-        public static double Pow(double x, double y) { return System.Math.Pow(x, y); }
-    }
-}
