@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Extreme.DataAnalysis;
 using Extreme.Statistics;
+using Extreme.Statistics.Multivariate;
 using Extreme.Mathematics;
 using Extreme.Statistics.Random;
 using Extreme.Statistics.Tests;
@@ -84,6 +85,23 @@ namespace Extreme.Tests
             Assert.Equal(27.0, anova.FStatistic, 10);
             Assert.Equal(8, anova.DegreesOfFreedom);
             Assert.Equal(3, anova.Cells[0].Count);
+        }
+
+        [Fact]
+        public void KMeans_FindsTwoWellSeparatedClusters()
+        {
+            // Four points around (0, 0) and four around (10, 10), interleaved.
+            var data = Matrix.Create(new double[,] {
+                { 0, 0 }, { 10, 10 }, { 1, 0 }, { 11, 10 }, { 0, 1 }, { 10, 11 }, { 1, 1 }, { 11, 11 } });
+            var kmeans = new KMeansClusterAnalysis(data, 2) { RandomNumberGenerator = new MersenneTwister(17) };
+            kmeans.Fit();
+            var clusters = kmeans.Clusters.OrderBy(c => c.Center[0]).ToArray();
+            Assert.Equal(new[] { 0, 2, 4, 6 }, clusters[0].MemberIndexes.ToArray());
+            Assert.Equal(new[] { 1, 3, 5, 7 }, clusters[1].MemberIndexes.ToArray());
+            Assert.Equal(0.5, clusters[0].Center[0], 10);
+            Assert.Equal(10.5, clusters[1].Center[1], 10);
+            // The sum of squares is taken in the standardized coordinates ((x - mean) / range, range 11): 2 / 11^2.
+            Assert.Equal(2.0 / 121, clusters[0].SumOfSquares, 12);
         }
     }
 }

@@ -11,6 +11,9 @@ namespace Extreme.DataAnalysis
         /// <summary>The keys 0, 1, ..., <paramref name="length"/> - 1.</summary>
         public static Index<long> Default(int length) => new DiscreteIndex(length);
 
+        /// <summary>The integer keys 0, 1, ..., <paramref name="length"/> - 1.</summary>
+        public static Index<int> Create(int length) => Create(Enumerable.Range(0, length));
+
         /// <summary>The keys <paramref name="from"/> through <paramref name="to"/>, both included.</summary>
         public static Index<long> Default(int from, int to) => new DiscreteIndex(to - from + 1, from);
 

@@ -48,9 +48,40 @@ namespace Extreme.Mathematics
 
         public static Vector<T> operator +(T left, Vector<T> right) { return right.Clone().AddInPlace(left); }
 
+        /// <summary>Replaces each element by its square root and returns the vector.</summary>
+        public Vector<T> SqrtInPlace() { return Vector.SqrtInto(this, this); }
+
+        /// <summary>Replaces each element by its exponential and returns the vector.</summary>
+        public Vector<T> ExpInPlace() { return Vector.ExpInto(this, this); }
+
+        /// <summary>The aggregate of the elements of each group of <paramref name="grouping"/>.</summary>
+        public Vector<U> AggregateBy<U>(DataAnalysis.IGrouping grouping, DataAnalysis.AggregatorGroup<U> aggregator)
+        {
+            return aggregator.AggregateInto(this, grouping, null);
+        }
+
         static void CheckLength(int length, int other)
         {
             if (length != other) throw new DimensionMismatchException("result", DimensionType.Length);
+        }
+    }
+
+    public static partial class Matrix
+    {
+        /// <summary>The symmetric matrix whose <paramref name="triangle"/> is read from <paramref name="values"/>.</summary>
+        public static LinearAlgebra.SymmetricMatrix<T> CreateSymmetric<T>(int dimension, Collections.Array2D<T> values, MatrixTriangle triangle,
+            MatrixElementOrder elementOrder, ArrayMutability mutability)
+        {
+            var result = CreateSymmetric<T>(dimension);
+            bool rowMajor = elementOrder == MatrixElementOrder.RowMajor;
+            for (int j = 0; j < dimension; j++)
+                for (int i = 0; i <= j; i++)
+                {
+                    int r = triangle == MatrixTriangle.Upper ? i : j, c = triangle == MatrixTriangle.Upper ? j : i;
+                    result.SetValue(rowMajor ? values[c, r] : values[r, c], i, j);
+                }
+            result.ProtectInPlace(mutability);
+            return result;
         }
     }
 

@@ -57,9 +57,15 @@ namespace Extreme.DataAnalysis.Models
 
         static string NameOf(IVector column) => column.Name != null && column.Name.Length > 0 ? Convert.ToString(column.Name[0]) : null;
 
-        /// <summary>The named columns of the data frame; a null name stands for no column.</summary>
+        /// <summary>The named columns of the data frame (all of them when <paramref name="names"/> is null); a null name stands for no column.</summary>
         public void Populate(IDataFrame dataFrame, params string[] names)
         {
+            if (names == null && dataFrame != null)
+            {
+                Set(Enumerable.Range(0, dataFrame.ColumnCount).Select(j => dataFrame[j]),
+                    Enumerable.Range(0, dataFrame.ColumnCount).Select(j => Convert.ToString(dataFrame.ColumnIndex[j])));
+                return;
+            }
             var used = (names ?? new string[0]).Where(n => n != null).ToArray();
             if (used.Length == 0) { Clear(); return; }
             if (dataFrame == null) throw new ArgumentNullException("dataFrame");

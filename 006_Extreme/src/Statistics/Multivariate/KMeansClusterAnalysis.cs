@@ -8,8 +8,8 @@ using Extreme.Collections;
 using Extreme.DataAnalysis;
 using Extreme.DataAnalysis.Models;
 using Extreme.Mathematics;
-using Extreme.Mathematics.Distributions;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 
 namespace Extreme.Statistics.Multivariate
 {

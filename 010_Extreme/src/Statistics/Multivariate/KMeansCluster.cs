@@ -7,7 +7,7 @@ namespace Extreme.Statistics.Multivariate
 {
     public class KMeansCluster
     {
-        private KMeansClusterAnalysis.ClusterInfo info;
+        private KMeansClusterAnalysis.ModelResult info;
         private int index;
         Vector<int> memberIndexes;
 
@@ -15,18 +15,18 @@ namespace Extreme.Statistics.Multivariate
         /// Member indexes are computed once from the assignments; the other properties read the
         /// shared info on each call.
         /// </summary>
-        internal KMeansCluster(KMeansClusterAnalysis.ClusterInfo info, int index)
+        internal KMeansCluster(KMeansClusterAnalysis.ModelResult info, int index)
         {
             this.info = info;
             this.index = index;
             // The array is sized from the recorded cluster size, so that size must equal the count
             // of matching assignments or the fill overruns or leaves trailing zeros.
-            var observationIndexes = new int[info.sizes[index]];
-            var assignments = info.assignments;
+            var observationIndexes = new int[info.counts[index]];
+            var assignments = info.predictionsByRow;
             int j = 0;
             for (int i = 0; i < assignments.Length; i++)
             {
-                if (info.assignments[i] == index)
+                if (info.predictionsByRow[i] == index)
                     observationIndexes[j++] = i;
             }
             memberIndexes = Vector.Create(observationIndexes, true, ArrayMutability.Immutable);
@@ -34,17 +34,17 @@ namespace Extreme.Statistics.Multivariate
 
         public Vector<double> Center
         {
-            get { return info.centers[index]; }
+            get { return info.Centers[index]; }
         }
 
         public int Size
         {
-            get { return info.sizes[index]; }
+            get { return info.counts[index]; }
         }
 
         public double SumOfSquares
         {
-            get { return info.sumsOfSquares[index]; }
+            get { return info.clusterSumOfSquares[index]; }
         }
 
         public Vector<int> MemberIndexes
