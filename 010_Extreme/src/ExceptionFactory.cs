@@ -6,6 +6,12 @@ namespace Extreme
 
     internal static class ExceptionFactory
     {
+        /// <summary>Returns the exception for bounds that do not increase.</summary>
+        public static ArgumentException BoundsNotIncreasing()
+        {
+            return new ArgumentException("The bounds must be strictly increasing.");
+        }
+
         /// <summary>
         /// Returns the exception for mismatching row dimensions.
         /// </summary>

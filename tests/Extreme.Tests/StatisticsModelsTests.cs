@@ -103,5 +103,29 @@ namespace Extreme.Tests
             // The sum of squares is taken in the standardized coordinates ((x - mean) / range, range 11): 2 / 11^2.
             Assert.Equal(2.0 / 121, clusters[0].SumOfSquares, 12);
         }
+
+        [Fact]
+        public void LinearRegression_FromDataFrame_KnownCoefficients()
+        {
+            // y = 1 + 2 x1 + 3 x2 + e, with e orthogonal to 1, x1 and x2: least squares gives exactly (1, 2, 3) and the
+            // residuals e (RSS 8 on 5 degrees of freedom); the model sum of squares is 234 of a total 242.
+            var x1 = Vector.Create(0.0, 1, 2, 3, 4, 5, 6, 7);
+            var x2 = Vector.Create(0.0, 0, 1, 1, 0, 0, 1, 1);
+            var e = Vector.Create(1.0, -1, -1, 1, -1, 1, 1, -1);
+            var y = Vector.Create(8, i => 1 + 2 * x1[i] + 3 * x2[i] + e[i]);
+            var frame = new DataFrame<long, string>().AddColumn("x1", x1).AddColumn("x2", x2).AddColumn("y", y);
+
+            var model = new LinearRegressionModel(frame, "y", "x1", "x2");
+            model.Fit();
+
+            var b = model.ParameterValues;
+            Assert.Equal(1.0, b[0], 10);
+            Assert.Equal(2.0, b[1], 10);
+            Assert.Equal(3.0, b[2], 10);
+            Assert.Equal(234.0 / 242, model.RSquared, 10);
+            Assert.Equal(117 / 1.6, model.FStatistic, 8);
+            Assert.Equal(Math.Sqrt(1.6), model.StandardError, 10);
+            Assert.Equal(e.ToArray(), model.Residuals.ToArray().Select(r => Math.Round(r, 10)).ToArray());
+        }
     }
 }

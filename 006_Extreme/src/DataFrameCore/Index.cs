@@ -55,6 +55,9 @@ namespace Extreme.DataAnalysis
         public virtual Index<T> Append(T value) => new ArrayIndex<T>(this.Concat(new[] { value }).ToArray(), false);
         public virtual Index<T> Append(Index<T> other, bool verify) => new ArrayIndex<T>(this.Concat(other).ToArray(), false);
 
+        /// <summary>The keys in order.</summary>
+        public T[] ToArray() { return Enumerable.ToArray(this); }
+
         /// <summary>Returns the position of the single key of <paramref name="key"/> (a column name), or -1.</summary>
         public int Lookup(IIndex key)
         {

@@ -1,9 +1,18 @@
 using System;
+using Extreme.Mathematics.LinearAlgebra;
 
 namespace Extreme.Mathematics
 {
     public static partial class Vector
     {
+        /// <summary>The values <paramref name="lowerBound"/>, <paramref name="lowerBound"/> + 1, ... up to and including <paramref name="upperBound"/>.</summary>
+        public static DenseVector<double> CreateRange(double lowerBound, double upperBound, ArrayMutability mutability)
+        {
+            var result = Create<double>((int)Math.Floor(upperBound - lowerBound) + 1, i => lowerBound + i);
+            result.ProtectInPlace(mutability);
+            return result;
+        }
+
         /// <summary>Applies <paramref name="function"/> to the pairs of elements of two vectors of equal length.</summary>
         public static Vector<U> Map<T1, T2, U>(Func<T1, T2, U> function, Vector<T1> first, Vector<T2> second)
         {
@@ -47,6 +56,17 @@ namespace Extreme.Mathematics
         public Vector<T> GetSlice(int[] indexes) { return this[indexes]; }
 
         public static Vector<T> operator +(T left, Vector<T> right) { return right.Clone().AddInPlace(left); }
+
+        /// <summary>Replaces each element by the sum of the elements up to and including it, and returns the vector.</summary>
+        public Vector<T> CumulativeSumInPlace()
+        {
+            T sum = Operations<T>.Zero;
+            for (int i = 0; i < Length; i++) { sum = Operations<T>.Add(sum, GetValue(i)); SetValue(sum, i); }
+            return this;
+        }
+
+        /// <summary>The sums of the elements up to and including each element.</summary>
+        public Vector<T> CumulativeSum() { return Clone().CumulativeSumInPlace(); }
 
         /// <summary>Replaces each element by its square root and returns the vector.</summary>
         public Vector<T> SqrtInPlace() { return Vector.SqrtInto(this, this); }

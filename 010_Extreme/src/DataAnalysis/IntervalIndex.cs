@@ -12,7 +12,7 @@ namespace Extreme.DataAnalysis
 	/// Represents an index composed of intervals (or bins).
 	/// </summary>
 	/// <typeparam name="T">The type of values that make up the bin boundaries.</typeparam>
-	public class IntervalIndex<T> : Index<Interval<T>> where T : IComparable<T>
+	public partial class IntervalIndex<T> : Index<Interval<T>> where T : IComparable<T>
 	{
 		// Field definitions
 		bool lowerBoundInclusive = true;

@@ -10,7 +10,7 @@ namespace Extreme.Statistics.Distributions
     /// (numerical) forms here that derived classes replace where closed forms exist.
     /// </summary>
     [Serializable]
-    public abstract class ContinuousDistribution : Distribution
+    public abstract partial class ContinuousDistribution : Distribution
     {
         [ThreadStatic] static System.Random defaultRandom;
 

@@ -9,7 +9,7 @@ namespace Extreme.Statistics.Distributions
     /// forms here (a search over the distribution function) that derived classes may replace.
     /// </summary>
     [Serializable]
-    public abstract class DiscreteDistribution : Distribution
+    public abstract partial class DiscreteDistribution : Distribution
     {
         [ThreadStatic] static System.Random defaultRandom;
 

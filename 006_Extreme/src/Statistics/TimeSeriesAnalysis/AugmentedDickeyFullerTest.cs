@@ -4,7 +4,6 @@ using Extreme.Collections;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.Curves;
-using Extreme.Statistics.Univariate;
 using Extreme.Statistics.Tests;
 using Extreme.Statistics.Distributions;
 using Extreme.DataAnalysis;

@@ -2,6 +2,7 @@ using System;
 using Extreme.DataAnalysis;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Statistics.Distributions;
 
 namespace Extreme.Statistics.TimeSeriesAnalysis {
