@@ -42,7 +42,7 @@ namespace Extreme
             // Only terms that are present are removed, so subtracting a term the left side lacks
             // leaves the result unchanged.
             if (collection.Contains(term))
-                collection.HB(term);
+                collection.Remove(term);
         }
 
         public override ModelTerm Expand(bool expandCategorical, bool allowRankDeficientEncoding)
@@ -50,7 +50,7 @@ namespace Extreme
             ModelTerm expandedLeft = left.Expand(expandCategorical, allowRankDeficientEncoding);
             ModelTerm expandedRight = right.Expand(expandCategorical, allowRankDeficientEncoding);
 
-            var terms = expandedLeft.GB();
+            var terms = expandedLeft.AsCollection();
 
             // A Union on the right is removed one member at a time; any other term is removed as a
             // whole.

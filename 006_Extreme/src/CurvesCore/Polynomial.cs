@@ -49,6 +49,9 @@ namespace Extreme.Mathematics.Curves
         public Polynomial(IList<double> coefficients) : base(ToArray(coefficients), false) { }
 
         /// <summary>Initializes a polynomial with the coefficients, lowest order first.</summary>
+        public Polynomial(Mathematics.Vector<double> coefficients, bool reduce = false) : this(coefficients.ToArray(), false, reduce) { }
+
+        /// <summary>Initializes a polynomial with the coefficients, lowest order first.</summary>
         /// <param name="coefficients">The coefficients.</param>
         /// <param name="clone">Whether the polynomial stores a copy of <paramref name="coefficients"/> rather than the array itself.</param>
         /// <param name="reduce">Whether trailing zero coefficients lower the degree.</param>

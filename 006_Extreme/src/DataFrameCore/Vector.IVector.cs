@@ -10,7 +10,16 @@ namespace Extreme.Mathematics
     {
         public Type ElementType => typeof(T);
 
-        public IIndex Name { get; set; }
+        IIndex name;
+
+        /// <summary>The name of the vector (its key as a column of a data frame).</summary>
+        public string Name
+        {
+            get { return name == null || name.Length == 0 ? null : Convert.ToString(name[0]); }
+            set { name = value == null ? null : Extreme.DataAnalysis.Index.Create(new[] { value }); }
+        }
+
+        IIndex IVector.Name { get { return name; } set { name = value; } }
 
         public IIndex Index { get; set; }
 

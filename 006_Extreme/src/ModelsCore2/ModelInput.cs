@@ -124,18 +124,24 @@ namespace Extreme.DataAnalysis.Models
         public void AddIntercept() { noIntercept = false; schema = null; }
         public void RemoveIntercept() { noIntercept = true; schema = null; }
 
-        /// <summary>The terms of the design: the constant (when there is an intercept) and one term per column.</summary>
+        /// <summary>
+        /// The terms of the design: the constant (when there is an intercept), then one term per column, or the
+        /// numerical columns of the <see cref="Schema"/> when one is set (e.g. the powers of a polynomial).
+        /// </summary>
         public ModelTermCollection ExpandedSchema
         {
             get
             {
                 var terms = new List<ModelTerm>();
                 if (!noIntercept && Category == ModelInputCategory.Features) terms.Add(ModelTerm.Constant);
-                for (int j = 0; j < columns.Count; j++)
-                {
-                    int count;
-                    terms.Add(Kind.CreateTerm(columns[j], names[j], out count));
-                }
+                if (schema != null)
+                    terms.AddRange(schema.ExpandToNumerical(false).Where(t => t.Kind != ModelTermKind.Constant));
+                else
+                    for (int j = 0; j < columns.Count; j++)
+                    {
+                        int count;
+                        terms.Add(Kind.CreateTerm(columns[j], names[j], out count));
+                    }
                 return new ModelTermCollection(terms, false);
             }
         }
@@ -144,6 +150,26 @@ namespace Extreme.DataAnalysis.Models
         {
             get { return schema ?? ExpandedSchema; }
             set { schema = value; }
+        }
+
+        /// <summary>The values of a numerical term of the schema at the given rows: a column, a product of columns, or ones.</summary>
+        double Evaluate(ModelTerm term, int row)
+        {
+            switch (term.Kind)
+            {
+                case ModelTermKind.Constant:
+                    return 1.0;
+                case ModelTermKind.Numerical:
+                    int j = names.IndexOf(term.ToString());
+                    if (j < 0) throw new KeyNotFoundException("The model input has no column '" + term + "'.");
+                    return Value<double>(columns[j], row);
+                case ModelTermKind.Interaction:
+                    double product = 1.0;
+                    foreach (var factor in term.Children) product *= Evaluate(factor, row);
+                    return product;
+                default:
+                    throw new NotSupportedException("Terms of kind " + term.Kind + " cannot be evaluated here.");
+            }
         }
 
         /// <summary>The positions of the observations that have no missing value in any group of the input.</summary>
@@ -155,6 +181,14 @@ namespace Extreme.DataAnalysis.Models
         {
             if (columns.Count == 0) return null;
             int[] rows = Rows;
+            if (schema != null)
+            {
+                var terms = ExpandedSchema.Where(t => t.Kind != ModelTermKind.Constant).ToArray();
+                var design = new DenseMatrix<T>(rows.Length, terms.Length,
+                    (i, j) => (T)Convert.ChangeType(Evaluate(terms[j], rows[i]), typeof(T)));
+                design.ColumnIndex = Index.Create(terms.Select(t => t.ToString()));
+                return design;
+            }
             var result = new DenseMatrix<T>(rows.Length, columns.Count, (i, j) => Value<T>(columns[j], rows[i]));
             result.ColumnIndex = Index.Create(names);
             return result;

@@ -32,9 +32,9 @@ namespace Extreme.Mathematics
         }
 
         /// <summary>Sets the name of this vector and returns it.</summary>
-        public Vector<T> WithName<K>(K name)
+        public Vector<T> WithName<K>(K key)
         {
-            Name = Extreme.DataAnalysis.Index.Create(new[] { name });
+            ((IVector)this).Name = Extreme.DataAnalysis.Index.Create(new[] { key });
             return this;
         }
     }

@@ -485,6 +485,12 @@ namespace Extreme.DataAnalysis.Models
             return new PolynomialTerm(new NumericalTerm(key), degree);
         }
 
+        /// <summary>The terms of <paramref name="left"/> without those of <paramref name="right"/>.</summary>
+        public static ModelTerm Difference(ModelTerm left, ModelTerm right)
+        {
+            return new DifferenceTerm(left, right);
+        }
+
         /// <summary>
         /// Constructs a term representing an expression with given parameters.
         /// </summary>
