@@ -127,5 +127,30 @@ namespace Extreme.Tests
             Assert.Equal(Math.Sqrt(1.6), model.StandardError, 10);
             Assert.Equal(e.ToArray(), model.Residuals.ToArray().Select(r => Math.Round(r, 10)).ToArray());
         }
+
+        [Fact]
+        public void SimpleRegression_LineAndPowerCurve()
+        {
+            // Least squares line through (0, 3.1), (1, 4.9), (2, 7.1), (3, 8.9): slope 9.8 / 5 = 1.96, intercept 6 - 1.96 * 1.5.
+            var line = new SimpleRegressionModel(Vector.Create(3.1, 4.9, 7.1, 8.9), Vector.Create(0.0, 1, 2, 3));
+            line.Fit();
+            Assert.Equal(3.06, line.ParameterValues[0], 10);
+            Assert.Equal(1.96, line.ParameterValues[1], 10);
+            // y = 2 x^1.5 is a line in the logarithms: the power kind recovers the scale 2 and the exponent 1.5.
+            var x = Vector.Create(1.0, 2, 3, 4, 5);
+            var power = new SimpleRegressionModel(Vector.Create(5, i => 2 * Math.Pow(x[i], 1.5)), x, SimpleRegressionKind.Power);
+            power.Fit();
+            Assert.Equal(54.0, power.Predict(9.0), 9);
+        }
+
+        [Fact]
+        public void PolynomialRegression_RecoversQuadraticCoefficients()
+        {
+            var x = Vector.Create(0.0, 1, 2, 3, 4, 5);
+            var model = new PolynomialRegressionModel(Vector.Create(6, i => 1 + 2 * x[i] + 3 * x[i] * x[i]), x, 2);
+            model.Fit();
+            Assert.Equal(new[] { 1.0, 2, 3 }, model.ParameterValues.ToArray().Select(b => Math.Round(b, 9)).ToArray());
+            Assert.Equal(1 + 2 * 2.5 + 3 * 6.25, model.Predict(2.5), 9);
+        }
     }
 }

@@ -5,6 +5,12 @@ namespace Extreme.Mathematics
 {
     public static partial class Vector
     {
+        /// <summary>The elements of <paramref name="first"/> followed by those of <paramref name="second"/>.</summary>
+        public static DenseVector<T> Join<T>(Vector<T> first, Vector<T> second)
+        {
+            return Create<T>(first.Length + second.Length, i => i < first.Length ? first[i] : second[i - first.Length]);
+        }
+
         /// <summary>The values <paramref name="lowerBound"/>, <paramref name="lowerBound"/> + 1, ... up to and including <paramref name="upperBound"/>.</summary>
         public static DenseVector<double> CreateRange(double lowerBound, double upperBound, ArrayMutability mutability)
         {

@@ -14,7 +14,7 @@ namespace Extreme.Statistics
     /// <summary>
     /// Provides methods for single-predictor (simple) regression analysis.
     /// </summary>
-    public class SimpleRegressionModel : RegressionModel
+    public partial class SimpleRegressionModel : RegressionModel
     {
         #region Private fields
         bool noIntercept;
