@@ -152,5 +152,17 @@ namespace Extreme.Tests
             Assert.Equal(new[] { 1.0, 2, 3 }, model.ParameterValues.ToArray().Select(b => Math.Round(b, 9)).ToArray());
             Assert.Equal(1 + 2 * 2.5 + 3 * 6.25, model.Predict(2.5), 9);
         }
+
+        [Fact]
+        public void PrincipalComponents_OfTwoCorrelatedVariables()
+        {
+            // Two standardized variables with correlation 0.8: the correlation matrix has eigenvalues 1.8 and 0.2, with
+            // eigenvectors (1, 1) / sqrt 2 and (1, -1) / sqrt 2.
+            var pca = new PrincipalComponentAnalysis(Matrix.Create(new double[,] { { 1, 2 }, { 2, 1 }, { 3, 4 }, { 4, 3 }, { 5, 5 } }));
+            pca.Fit();
+            Assert.Equal(0.9, pca.VarianceProportions[0], 12);
+            Assert.Equal(0.1, pca.VarianceProportions[1], 12);
+            Assert.Equal(Math.Sqrt(0.5), Math.Abs(pca.ComponentMatrix[1, 0]), 12);
+        }
     }
 }

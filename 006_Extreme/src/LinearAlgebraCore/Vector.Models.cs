@@ -5,6 +5,12 @@ namespace Extreme.Mathematics
 {
     public static partial class Vector
     {
+        /// <summary>result = <paramref name="factor"/> times <paramref name="vector"/>.</summary>
+        public static Vector<T> MultiplyInto<T>(Vector<T> vector, T factor, Vector<T> result)
+        {
+            return vector.CopyTo(result).MultiplyInPlace(factor);
+        }
+
         /// <summary>The elements of <paramref name="first"/> followed by those of <paramref name="second"/>.</summary>
         public static DenseVector<T> Join<T>(Vector<T> first, Vector<T> second)
         {
@@ -119,6 +125,12 @@ namespace Extreme.Mathematics
             Attributes = (Attributes & ~ArrayAttributes.FromMutability((ArrayMutability)0xF0000))
                 | ArrayAttributes.FromMutability(mutability);
             return this;
+        }
+
+        /// <summary>The value of <paramref name="reduction"/> for each column.</summary>
+        public Vector<U> ReduceColumns<U>(Func<Vector<T>, U> reduction)
+        {
+            return Vector.Create<U>(ColumnCount, j => reduction(GetColumn(j)));
         }
 
         /// <summary>The matrix of the listed columns, in that order.</summary>

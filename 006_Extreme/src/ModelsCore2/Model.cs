@@ -29,6 +29,7 @@ namespace Extreme.DataAnalysis.Models
         protected void VerifyFit() { SG(); }
         protected void CheckFit() { SG(); }
         protected void CheckModelUpdated() { SG(); }
+        protected void Validate() { SG(); }
         internal void ThrowIfEmpty() { SG(); }
 
         /// <summary>Fits the model unless it has been fitted.</summary>

@@ -65,7 +65,7 @@ namespace Extreme.Statistics.Multivariate
         private int numberOfComponents;
         private bool center = true;
         private ScalingMethod scalingMethod = ScalingMethod.UnitVariance;
-        private TransformationResult tresult;
+        private LinearTransformation tresult;
         Matrix<double> x;
         
         /// <summary>
@@ -144,9 +144,9 @@ namespace Extreme.Statistics.Multivariate
 
             // The centering and scaling found here are kept so that Transform, InverseTransform
             // and GetPredictions apply exactly the same mapping as the fit.
-            tresult = TransformationResult.CreateColumnWise(matrix, center, scalingMethod, null);
+            tresult = LinearTransformation.Standardize(matrix, center, scalingMethod, null);
 
-            x = tresult.Transform(matrix);
+            x = tresult.Apply(matrix);
 
             // At most min(rows, columns) components can carry variance, so only that many
             // PrincipalComponent objects are created.
@@ -375,7 +375,7 @@ namespace Extreme.Statistics.Multivariate
             }
             // Undoes the centering and scaling so predictions are in the units of the basis
             // variables.
-            return tresult.InverseTransform(pred);
+            return tresult.InverseApply(pred);
         }
 
         /// <summary>
@@ -409,7 +409,7 @@ namespace Extreme.Statistics.Multivariate
         {
             // Projects onto the loadings, then divides each column by its singular value. This
             // yields scores on the same scale as the columns of ScoreMatrix, because U = XV / S.
-            var z = (tresult.Transform(input) * componentMatrix).UnscaleColumnsInPlace(svd);
+            var z = (tresult.Apply(input) * componentMatrix).UnscaleColumnsInPlace(svd);
             return z;
         }
 
@@ -431,7 +431,7 @@ namespace Extreme.Statistics.Multivariate
                 forward.AddOuterProductInPlace(svd[i], output.GetColumn(i),
                     componentMatrix.GetColumn(i));
             }
-            return tresult.InverseTransform(forward);
+            return tresult.InverseApply(forward);
         }
     }
 }
