@@ -3,6 +3,7 @@ using System.Linq;
 using Extreme.DataAnalysis;
 using Extreme.Statistics;
 using Extreme.Statistics.Multivariate;
+using Extreme.Statistics.TimeSeriesAnalysis;
 using Extreme.Mathematics;
 using Extreme.Statistics.Random;
 using Extreme.Statistics.Tests;
@@ -163,6 +164,29 @@ namespace Extreme.Tests
             Assert.Equal(0.9, pca.VarianceProportions[0], 12);
             Assert.Equal(0.1, pca.VarianceProportions[1], 12);
             Assert.Equal(Math.Sqrt(0.5), Math.Abs(pca.ComponentMatrix[1, 0]), 12);
+        }
+
+        [Fact]
+        public void ExponentialSmoothing_FollowsALinearTrendWithFullWeight()
+        {
+            // On 1, 2, ..., 8 every one-step error of simple smoothing shrinks as the weight grows, so the fit takes
+            // the largest weight, 1, and forecasts the last value.
+            var model = new ExponentialSmoothingModel(Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8), ExponentialSmoothingMethod.Single);
+            model.Fit();
+            Assert.Equal(1.0, model.Parameters.Values[0], 6);
+            Assert.Equal(8.0, model.Forecast(1)[0], 6);
+        }
+
+        [Fact]
+        public void TimeSeries_AutocorrelationAndUnitRoot()
+        {
+            // The lag-1 autocorrelation of 1..10 is 0.7.
+            Assert.Equal(0.7, Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8, 9, 10).AutocorrelationFunction(3)[1], 12);
+            // Centered uniform noise has no unit root; its running sum (a random walk) has one.
+            var random = new MersenneTwister(1);
+            var noise = Vector.Create(200, i => random.NextDouble() - 0.5);
+            Assert.True(new AugmentedDickeyFullerTest(noise, 1).Reject());
+            Assert.False(new AugmentedDickeyFullerTest(noise.CumulativeSum(), 1).Reject());
         }
     }
 }

@@ -51,6 +51,9 @@ namespace Extreme.DataAnalysis.Models
 
         protected abstract void FitCore(ModelInput input, ParallelOptions parallelOptions);
 
+        /// <summary>Gets the number of observations the model is fitted to.</summary>
+        public virtual int NumberOfObservations => Data.RowCount;
+
         public string Summarize() { return Summarize(SummaryOptions.Descriptives); }
 
         public virtual string Summarize(SummaryOptions options)
@@ -69,5 +72,25 @@ namespace Extreme.DataAnalysis.Models
         }
 
         internal void SummarizeDate(StringBuilder summary) { WriteInformationHeader(summary); }
+        protected void FillModelBasicsSummary(StringBuilder summary) { WriteInformationHeader(summary); }
+
+        /// <summary>Writes one line per parameter: its value, standard error, statistic and p-value.</summary>
+        protected static void FillParametersSummary(StringBuilder summary, ParameterVector parameters)
+        {
+            summary.AppendLine(SummaryConstants.ParametersHeader);
+            foreach (var parameter in parameters)
+                summary.AppendFormat(CultureInfo.CurrentCulture, "{0,-16} {1,10:G6} {2,12:G6} {3,11:F3} {4,11:F4}",
+                    parameter.Name, parameter.Value, parameter.StandardError, parameter.Statistic, parameter.PValue).AppendLine();
+        }
+    }
+}
+
+namespace Extreme
+{
+    /// <summary>The fixed texts of model summaries.</summary>
+    internal static class SummaryConstants
+    {
+        internal static readonly string ParametersBanner = Environment.NewLine + "Parameters:";
+        internal const string ParametersHeader = "Parameter            Value      St.Err.     t-stat.     p-value";
     }
 }

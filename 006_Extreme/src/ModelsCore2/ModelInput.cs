@@ -249,6 +249,8 @@ namespace Extreme.DataAnalysis.Models
         internal static ModelInput FB() => new ModelInput(ModelInputGroupKind.NumericFeatures, ModelInputGroupKind.None);
         /// <summary>Input of a transformation model: features only, possibly none yet.</summary>
         internal static ModelInput GB() => new ModelInput(ModelInputGroupKind.OptionalNumericFeatures, ModelInputGroupKind.None);
+        /// <summary>Input of a time series model: the series as its single target, observations in row order.</summary>
+        public static ModelInput FromRows() => new ModelInput(ModelInputGroupKind.OptionalNumericFeatures, ModelInputGroupKind.SingleTarget);
 
         /// <summary>The number of observations: the rows that are complete in every group.</summary>
         public int RowCount => CompleteRows().Length;

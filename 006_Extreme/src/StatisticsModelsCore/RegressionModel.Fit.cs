@@ -41,7 +41,7 @@ namespace Extreme.DataAnalysis.Models
         public double StandardError => Math.Sqrt(FitResults.ErrorVariance);
 
         /// <summary>Gets the number of observations the model was (or will be) fitted to.</summary>
-        public int NumberOfObservations => Fitted && Diagnostics != null && Diagnostics.Residuals != null ? Diagnostics.Residuals.Length : Data.RowCount;
+        public override int NumberOfObservations => Fitted && Diagnostics != null && Diagnostics.Residuals != null ? Diagnostics.Residuals.Length : Data.RowCount;
 
         /// <summary>Makes sure the residual quantities of the fit are available.</summary>
         internal void PopulateResidualVariables() { SG(); }
@@ -102,13 +102,7 @@ namespace Extreme.DataAnalysis.Models
             summary.AppendLine();
         }
 
-        void SummarizeParameters(StringBuilder summary)
-        {
-            summary.AppendLine("Parameter            Value      St.Err.     t-stat.     p-value");
-            foreach (var parameter in Parameters)
-                summary.AppendFormat(CultureInfo.CurrentCulture, "{0,-16} {1,10:G6} {2,12:G6} {3,11:F3} {4,11:F4}",
-                    parameter.Name, parameter.Value, parameter.StandardError, parameter.Statistic, parameter.PValue).AppendLine();
-        }
+        void SummarizeParameters(StringBuilder summary) { FillParametersSummary(summary, Parameters); }
     }
 
     /// <summary>Maps the features of an input onto the features a fitted model uses.</summary>

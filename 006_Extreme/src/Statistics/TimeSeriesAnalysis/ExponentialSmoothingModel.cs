@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.Curves;
-using Extreme.DataAnalysis.Criteria;
 
 namespace Extreme.Statistics.TimeSeriesAnalysis
 {
