@@ -188,5 +188,15 @@ namespace Extreme.Tests
             Assert.True(new AugmentedDickeyFullerTest(noise, 1).Reject());
             Assert.False(new AugmentedDickeyFullerTest(noise.CumulativeSum(), 1).Reject());
         }
+
+        [Fact]
+        public void Distributions_BetaAndGumbel()
+        {
+            // I_0.5(2, 3) = 11/16; the Gumbel (largest) distribution function at its location is exp(-1).
+            Assert.Equal(11.0 / 16, new Extreme.Statistics.Distributions.BetaDistribution(2, 3).DistributionFunction(0.5), 12);
+            var gumbel = new Extreme.Statistics.Distributions.GumbelDistribution(0, 1);
+            Assert.Equal(Math.Exp(-1), gumbel.DistributionFunction(0), 12);
+            Assert.Equal(0.5772156649015329, gumbel.Mean, 12);
+        }
     }
 }

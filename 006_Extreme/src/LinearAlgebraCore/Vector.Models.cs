@@ -34,8 +34,22 @@ namespace Extreme.Mathematics
         }
     }
 
-    public abstract partial class Vector<T>
+    // A vector is a list of its elements; its size is fixed.
+    public abstract partial class Vector<T> : System.Collections.Generic.IList<T>
     {
+        int System.Collections.Generic.IList<T>.IndexOf(T item)
+        {
+            for (int i = 0; i < Length; i++) if (Operations<T>.EqualTo(GetValue(i), item)) return i;
+            return -1;
+        }
+
+        bool System.Collections.Generic.ICollection<T>.Contains(T item) { return ((System.Collections.Generic.IList<T>)this).IndexOf(item) >= 0; }
+        void System.Collections.Generic.IList<T>.Insert(int index, T item) { throw new NotSupportedException(); }
+        void System.Collections.Generic.IList<T>.RemoveAt(int index) { throw new NotSupportedException(); }
+        void System.Collections.Generic.ICollection<T>.Add(T item) { throw new NotSupportedException(); }
+        void System.Collections.Generic.ICollection<T>.Clear() { throw new NotSupportedException(); }
+        bool System.Collections.Generic.ICollection<T>.Remove(T item) { throw new NotSupportedException(); }
+
         /// <summary>Sets the mutability of the vector and returns it.</summary>
         public Vector<T> ProtectInPlace(ArrayMutability mutability = ArrayMutability.Immutable)
         {
@@ -68,6 +82,7 @@ namespace Extreme.Mathematics
         public Vector<T> GetSlice(int[] indexes) { return this[indexes]; }
 
         public static Vector<T> operator +(T left, Vector<T> right) { return right.Clone().AddInPlace(left); }
+        public static Vector<T> operator -(T left, Vector<T> right) { return right.Clone().NegateInPlace().AddInPlace(left); }
 
         /// <summary>Replaces each element by the sum of the elements up to and including it, and returns the vector.</summary>
         public Vector<T> CumulativeSumInPlace()
