@@ -47,3 +47,30 @@ namespace Extreme.Statistics.Distributions
         }
     }
 }
+
+namespace Extreme.Statistics.Distributions
+{
+    public abstract partial class ContinuousDistribution
+    {
+        /// <summary>Fills <paramref name="samples"/> with random values of the distribution.</summary>
+        public void SampleInto(System.Random random, Vector<double> samples) { Sample(random, samples); }
+
+        /// <summary>
+        /// The expected value of <paramref name="function"/> of the variable: the integral of f(x) p(x) over the range that
+        /// holds all but 1e-10 of each tail (Simpson's rule on 4000 intervals).
+        /// </summary>
+        protected double GetExpectationValue(Func<double, double> function)
+        {
+            double low = InverseDistributionFunction(1e-10), high = InverseDistributionFunction(1 - 1e-10);
+            const int n = 4000;
+            double h = (high - low) / n, sum = 0;
+            for (int i = 0; i <= n; i++)
+            {
+                double x = low + i * h;
+                double w = i == 0 || i == n ? 1 : (i % 2 == 1 ? 4 : 2);
+                sum += w * function(x) * ProbabilityDensityFunction(x);
+            }
+            return sum * h / 3;
+        }
+    }
+}

@@ -337,7 +337,7 @@ namespace Extreme.Statistics.Distributions
             }
 
             // The Normal type has no case and leaves the variate linear.
-            return NormalDistribution.Instance(γ + δ * variate);
+            return NormalDistribution.ComputeDistributionFunction(γ + δ * variate);
         }
 
         /// <summary>
@@ -410,7 +410,7 @@ namespace Extreme.Statistics.Distributions
                 return Double.PositiveInfinity;
             }
 
-            double z = (NormalDistribution.Z(probability) - γ) / δ;
+            double z = (NormalDistribution.ComputeInverseDistributionFunction(probability) - γ) / δ;
 
             switch (type)
             {

@@ -2,6 +2,7 @@ using System;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.Random;
+using Extreme.Statistics.Random;
 using Extreme.DataAnalysis;
 
 namespace Extreme.Statistics.Distributions
@@ -153,7 +154,7 @@ namespace Extreme.Statistics.Distributions
                 // The ranks are 1-based, hence the -1 below. Ties take the lowest rank. Each
                 // column then keeps the rank order of its correlated normals but has the target
                 // marginal.
-                var ranks = Stats.Ranks(R, RankTiebreaker.Lowest, 0.0);
+                var ranks = Stats.Ranks(R, DataAnalysis.RankTiebreaker.Lowest, 0.0);
 
                 for (int i = 0; i < numberOfRandomVariables; i++)
                 {
