@@ -95,6 +95,12 @@ namespace Extreme.Mathematics
         /// <summary>The sums of the elements up to and including each element.</summary>
         public Vector<T> CumulativeSum() { return Clone().CumulativeSumInPlace(); }
 
+        /// <summary>Writes <paramref name="function"/> of each element into <paramref name="result"/> (a new vector when null).</summary>
+        public Vector<T> MapInto(Func<T, T> function, Vector<T> result)
+        {
+            return Vector.MapInto(function, this, result ?? Vector.Create<T>(Length));
+        }
+
         /// <summary>Replaces each element by its square root and returns the vector.</summary>
         public Vector<T> SqrtInPlace() { return Vector.SqrtInto(this, this); }
 

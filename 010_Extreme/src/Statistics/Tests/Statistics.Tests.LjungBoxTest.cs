@@ -114,7 +114,7 @@ namespace Extreme.Statistics.Tests
         /// <inheritdoc/>
         public override string Summarize(eac::SummaryOptions options)
         {
-            eai();
+            EnsureStatisticCalculated();
 
             // The order line is placed before the base summary text.
             return string.Format("Order: {0}\n", Order) +
