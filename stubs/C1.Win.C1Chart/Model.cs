@@ -64,6 +64,8 @@ namespace C1.Win.C1Chart
         internal void Apply(ZedGraph.Axis a)
         {
             a.Type = log ? ZedGraph.AxisType.Log : ZedGraph.AxisType.Linear;
+            a.ScaleFormatEvent -= TenPowerExponent;
+            if (log) a.ScaleFormatEvent += TenPowerExponent;
             a.Title.Text = text;
             a.IsVisible = visible;
             a.Scale.MinAuto = AutoMin; if (!AutoMin) a.Scale.Min = min;
@@ -74,6 +76,15 @@ namespace C1.Win.C1Chart
             a.MinorGrid.IsVisible = GridMinor.Visible;
             a.MajorGrid.Color = GridMajor.Color;
             a.MinorGrid.Color = GridMinor.Color;
+        }
+
+        /// <summary>
+        /// The exponent of a log axis label (10^n), written with a true minus sign: libgdiplus drops
+        /// a leading hyphen from the superscript, so 0.01 read 10^2.
+        /// </summary>
+        static string TenPowerExponent(ZedGraph.GraphPane pane, ZedGraph.Axis axis, double value, int index)
+        {
+            return value.ToString("F0", System.Globalization.CultureInfo.InvariantCulture).Replace("-", "\u2212");
         }
     }
 
