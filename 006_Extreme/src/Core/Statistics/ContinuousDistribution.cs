@@ -71,6 +71,12 @@ namespace Extreme.Statistics.Distributions
             return sum * h / 3.0;
         }
 
+        /// <summary>The probability that a value exceeds <paramref name="x"/>.</summary>
+        public double RightTailProbability(double x) { return SurvivorDistributionFunction(x); }
+
+        /// <summary>The probability that a value is at most <paramref name="x"/>.</summary>
+        public double LeftTailProbability(double x) { return DistributionFunction(x); }
+
         public virtual double Sample(System.Random random)
         {
             if (random == null) throw new ArgumentNullException("random");
@@ -91,6 +97,7 @@ namespace Extreme.Statistics.Distributions
         public void Sample(System.Random random, double[] samples) { SampleInto(random, samples, 0, samples.Length); }
         public void Sample(System.Random random, double[] samples, int startIndex, int length) { SampleInto(random, samples, startIndex, length); }
         public void SampleInto(System.Random random, IList<double> samples) { SampleInto(random, samples, 0, samples.Count); }
+        public void Sample(System.Random random, Vector<double> samples) { for (int i = 0; i < samples.Length; i++) samples[i] = Sample(random); }
 
         public virtual void SampleInto(System.Random random, IList<double> samples, int startIndex, int length)
         {
