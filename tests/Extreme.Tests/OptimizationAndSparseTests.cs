@@ -1,5 +1,6 @@
 using System;
 using Extreme.Mathematics;
+using Extreme.Mathematics.Curves;
 using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.Optimization;
 using Xunit;
@@ -88,6 +89,29 @@ namespace Extreme.Tests
             badBounds.AddVariable("x", 1.0, 2.0, 1.0);
             badBounds.Solve();
             Assert.Equal(OptimizationModelStatus.Infeasible, badBounds.Status);
+        }
+    
+        [Fact]
+        public void CubicSpline_ThroughPointsOfACubic_ReproducesItsValuesAndSlopes()
+        {
+            // f(x) = x^3 - 2x. A clamped spline with the exact end slopes, and a not-a-knot
+            // spline (whose system is a band matrix), both reproduce a cubic exactly.
+            Func<double, double> f = x => x * x * x - 2 * x;
+            double[] x4 = { 0, 1, 2, 3 }, x5 = { 0, 1, 2, 3, 4 };
+
+            var clamped = new CubicSpline(x4, Array.ConvertAll(x4, t => f(t)), -2.0, 25.0);
+            Assert.Equal(4.0, clamped.ValueAt(2.0), 12);      // a knot
+            Assert.Equal(0.375, clamped.ValueAt(1.5), 12);
+            Assert.Equal(1.0, clamped.SlopeAt(1.0), 10);      // f'(1) at a knot
+
+            var notAKnot = CubicSpline.CreateNotAKnot(x5, Array.ConvertAll(x5, t => f(t)));
+            Assert.Equal(10.625, notAKnot.ValueAt(2.5), 10);
+            Assert.Equal(25.0, notAKnot.SlopeAt(3.0), 9);
+
+            // The natural spline ends with zero curvature, so through points on a line it is that line.
+            var natural = new CubicSpline(x4, new double[] { 1, 3, 5, 7 });
+            Assert.Equal(2.0, natural.SlopeAt(2.0), 12);
+            Assert.Equal(6.0, natural.ValueAt(2.5), 12);
         }
     }
 }

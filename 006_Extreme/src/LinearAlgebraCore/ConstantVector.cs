@@ -4,7 +4,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 {
     /// <summary>A read-only vector whose elements all have the same value.</summary>
     [Serializable]
-    public sealed class ConstantVector<T> : Vector<T>
+    public sealed partial class ConstantVector<T> : Vector<T>
     {
         readonly T value;
 

@@ -176,6 +176,7 @@ namespace Extreme.Collections
 
         /// <summary>The submatrix whose top-left element is (<paramref name="row"/>, <paramref name="column"/>).</summary>
         public Array2D<T> From(int row, int column) { return new Array2D<T>(values, GetIndex(row, column), leadingDimension); }
+        public Array2D<T> From(int row, int column, int leadingDimension) { return new Array2D<T>(values, GetIndex(row, column), leadingDimension); }
 
         public Array1D<T> Column(int column) { return new Array1D<T>(values, GetIndex(0, column)); }
         public Array1D<T> ColumnFrom(int row, int column) { return new Array1D<T>(values, GetIndex(row, column)); }

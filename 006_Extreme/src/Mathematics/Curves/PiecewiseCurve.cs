@@ -6,7 +6,7 @@ namespace Extreme.Mathematics.Curves
     /// <summary>
     /// Represents a real-valued function with piecewise support.
     /// </summary>
-    public abstract class PiecewiseCurve : Curve
+    public abstract partial class PiecewiseCurve : Curve
     {
         /// <summary>
         /// n0 is the number of grid points, not intervals: x values occupy parameters[0..n0-1], y
@@ -31,7 +31,7 @@ namespace Extreme.Mathematics.Curves
         /// <exception cref="System.ArgumentException">The <paramref name="xValues"/> are
         /// not given in ascending order.</exception>
         protected PiecewiseCurve(double[] xValues, params double[] extra) :
-            base(Vector.Create(xValues) + Vector.Create(extra))
+            base((xValues?.Length ?? 0) + (extra?.Length ?? 0))
         {
             License.Use();
             if (xValues == null) {
@@ -68,7 +68,7 @@ namespace Extreme.Mathematics.Curves
         /// <exception cref="System.ArgumentException">The <paramref name="xValues" /> are
         /// not given in ascending order.</exception>
         protected PiecewiseCurve(double[] xValues, double[] yValues, params double[] extra) :
-            base(Vector.Create(xValues) + Vector.Create(yValues) + Vector.Create(extra))
+            base((xValues?.Length ?? 0) + (yValues?.Length ?? 0) + (extra?.Length ?? 0))
         {
             License.Use();
             if (xValues == null) {
@@ -101,7 +101,7 @@ namespace Extreme.Mathematics.Curves
         /// <exception cref="System.ArgumentException">The <paramref name="dataPoints" /> are
         /// not given in ascending order.</exception>
         protected PiecewiseCurve(IList<Point> dataPoints, params double[] extra) :
-            base(2 * Vector.Create(dataPoints) + Vector.Create(extra))
+            base(2 * (dataPoints?.Count ?? 0) + (extra?.Length ?? 0))
         {
             License.Use();
             if (dataPoints == null) {
@@ -128,7 +128,7 @@ namespace Extreme.Mathematics.Curves
         /// <exception cref="System.ArgumentException">The <paramref name="dataPoints" /> are
         /// not given in ascending order.</exception>
         protected PiecewiseCurve(IList<Point> dataPoints, IList<double> extra) :
-            base(2 * Vector.Create(dataPoints) + Vector.Create(extra))
+            base(2 * (dataPoints?.Count ?? 0) + (extra?.Count ?? 0))
         {
             License.Use();
             if (dataPoints == null) {
@@ -160,7 +160,7 @@ namespace Extreme.Mathematics.Curves
         /// and <paramref name="yValues"/> arrays do not match.</exception>
         protected PiecewiseCurve(IList<double> xValues, IList<double> yValues,
             params double[] extra) :
-            base(Vector.Create(xValues) + Vector.Create(yValues) + Vector.Create(extra))
+            base((xValues?.Count ?? 0) + (yValues?.Count ?? 0) + (extra?.Length ?? 0))
         {
             License.Use();
             if (xValues == null) {
@@ -199,7 +199,7 @@ namespace Extreme.Mathematics.Curves
         /// and <paramref name="yValues"/> arrays do not match.</exception>
         protected PiecewiseCurve(IList<double> xValues, IList<double> yValues,
             IList<double> extra) :
-            base(Vector.Create(xValues) + Vector.Create(yValues) + Vector.Create(extra))
+            base((xValues?.Count ?? 0) + (yValues?.Count ?? 0) + (extra?.Count ?? 0))
         {
             License.Use();
             if (xValues == null) {

@@ -168,7 +168,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             this.upperBandwidth = bandUpperBandwidth;
             int offset = info.GetInt32("offset");
             int witdh;
-            if (Structure == MatrixStructure.Symmetric)
+            if (Structure == Mathematics.MatrixStructure.Symmetric)
                 witdh = bandUpperBandwidth + 1;
             else
                 witdh = bandUpperBandwidth + bandLowerBandwidth + 1;
@@ -192,7 +192,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 return ArrayAttributes.GetStructureAttribute(MatrixTriangle.Lower)
                     | ArrayAttributes.GetStorageAttribute(MatrixTriangle.Lower);
             else
-                return ArrayAttributes.GetStructureAttribute(MatrixStructure.General);
+                return ArrayAttributes.GetStructureAttribute(Mathematics.MatrixStructure.General);
         }
 
         /// <summary>
@@ -517,7 +517,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             get
             {
                 // Symmetric storage is symmetric by construction, so the values are not inspected.
-                if (this.Structure == MatrixStructure.Symmetric)
+                if (this.Structure == Mathematics.MatrixStructure.Symmetric)
                     return true;
 
                 // Different bandwidths or a non-square shape rule out symmetry without comparing
@@ -661,7 +661,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             // A symmetric source stores only superdiagonals. Each superdiagonal i is mirrored into
             // subdiagonal i of the result, whose storage row is resultUpperBandwidth + i, because
             // the result has the same upper bandwidth as this matrix.
-            if (this.Structure == MatrixStructure.Symmetric)
+            if (this.Structure == Mathematics.MatrixStructure.Symmetric)
             {
                 // Mirror the diagonals
                 for (int i = 1; i <= this.LowerBandwidth; i++)
@@ -873,7 +873,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             // Always store the coordinates for symmetric matrices
             // in sorted order
-            if (this.Structure == MatrixStructure.Symmetric)
+            if (this.Structure == Mathematics.MatrixStructure.Symmetric)
             {
                 // Symmetric storage holds only the upper triangle, so coordinates are swapped to
                 // make row <= column before the band row is computed.
@@ -912,7 +912,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             // Always store the coordinates for symmetric matrices
             // in sorted order
-            if (this.Structure == MatrixStructure.Symmetric)
+            if (this.Structure == Mathematics.MatrixStructure.Symmetric)
             {
                 if (row > column)
                 {
@@ -967,7 +967,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // Square triangular bands are multiplied in place: right is copied into result and
             // then overwritten by the product.
-            if (this.Structure == MatrixStructure.UpperTriangular || this.Structure == MatrixStructure.LowerTriangular)
+            if (this.Structure == Mathematics.MatrixStructure.UpperTriangular || this.Structure == Mathematics.MatrixStructure.LowerTriangular)
             {
                 if (RowCount == ColumnCount)
                 {
@@ -1004,9 +1004,9 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (object.ReferenceEquals(rightStorageWrapper, resultStorageWrapper2))
                 rightStorageWrapper = rightStorageWrapper.ToDenseVector();
 
-            if (this.Structure == MatrixStructure.General
-                || this.Structure == MatrixStructure.UpperTriangular
-                || this.Structure == MatrixStructure.LowerTriangular)
+            if (this.Structure == Mathematics.MatrixStructure.General
+                || this.Structure == Mathematics.MatrixStructure.UpperTriangular
+                || this.Structure == Mathematics.MatrixStructure.LowerTriangular)
             {
 
                 // With beta zero the result is overwritten, not accumulated, so its previous
@@ -1021,7 +1021,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     Operations<T>.Zero,
                     resultStorageWrapper2.Storage);
             }
-            else if (this.Structure == MatrixStructure.Symmetric)
+            else if (this.Structure == Mathematics.MatrixStructure.Symmetric)
             {
                 // Symmetric storage has one stored triangle, so the symmetric kernel receives the
                 // lower bandwidth as the single bandwidth.
@@ -1077,8 +1077,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // Non-square triangular bands cannot use the square in-place triangular kernel, so
             // they go through the general band kernel.
-            if (this.Structure == MatrixStructure.General
-                || ((this.Structure == MatrixStructure.UpperTriangular || this.Structure == MatrixStructure.LowerTriangular)
+            if (this.Structure == Mathematics.MatrixStructure.General
+                || ((this.Structure == Mathematics.MatrixStructure.UpperTriangular || this.Structure == Mathematics.MatrixStructure.LowerTriangular)
                     && this.RowCount != this.ColumnCount))
             {
                 // Use generic band multiplication
@@ -1092,7 +1092,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     leftFactor,
                     resultStorageWrapper.Storage);
             }
-            else if (this.Structure == MatrixStructure.UpperTriangular || this.Structure == MatrixStructure.LowerTriangular)
+            else if (this.Structure == Mathematics.MatrixStructure.UpperTriangular || this.Structure == Mathematics.MatrixStructure.LowerTriangular)
             {
                 // When leftFactor is zero, the product is formed in place in the result from a
                 // copy of right.
@@ -1121,7 +1121,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 else
                     resultStorageWrapper.MultiplyInPlace(productFactor);
             }
-            else if (this.Structure == MatrixStructure.Symmetric)
+            else if (this.Structure == Mathematics.MatrixStructure.Symmetric)
             {
                 // Avoid overwriting the right vector
                 if (object.ReferenceEquals(rightStorageWrapper, rightFactor))
@@ -1153,7 +1153,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // Symmetric storage has only the upper band, so each stored diagonal is written to
             // both diagonal i and diagonal -i.
-            if (this.Structure == MatrixStructure.Symmetric)
+            if (this.Structure == Mathematics.MatrixStructure.Symmetric)
             {
                 linearAlgebraImplementation.Copy(RowCount, this.Storage.Row(storage.UpperBandwidth), values.Diagonal(0));
                 for (int i = 1; i <= this.storage.UpperBandwidth; i++)
@@ -1258,7 +1258,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // Symmetric matrices store only superdiagonals; subdiagonal -i is served by
             // superdiagonal i.
-            if (Structure == MatrixStructure.Symmetric)
+            if (Structure == Mathematics.MatrixStructure.Symmetric)
                 index = Math.Abs(index);
 
             if (index >= 0)
@@ -1365,7 +1365,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 throw new ComponentReadOnlyException();
 
             ILinearAlgebraOperations<T> linearAlgebraImplementation = CoreImplementations<T>.LinearAlgebra;
-            if (this.Structure == MatrixStructure.Symmetric)
+            if (this.Structure == Mathematics.MatrixStructure.Symmetric)
             {
                 // Symmetric storage is scaled by diagonal: diagonal i has RowCount - i elements in
                 // storage row ku - i.
@@ -1399,9 +1399,9 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             switch (this.Structure)
             {
-                case MatrixStructure.General:
+                case Mathematics.MatrixStructure.General:
                     return this.GetLUDecomposition(false);
-                case MatrixStructure.Symmetric:
+                case Mathematics.MatrixStructure.Symmetric:
                     if (Operations<T>.IsReal)
                     {
                         var cholesky = this.GetCholeskyDecomposition(false);
@@ -1412,7 +1412,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     // private copy it may be overwritten by the decomposition.
                     return this.ToGeneralBandMatrix(true)
                         .GetLUDecomposition(true);
-                case MatrixStructure.Hermitian:
+                case Mathematics.MatrixStructure.Hermitian:
                     var cholesky2 = this.GetCholeskyDecomposition(false);
                     if (cholesky2.TryDecompose())
                         return cholesky2;
@@ -1462,7 +1462,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             // Symmetric-structured matrices are used as they are; others are extracted from their
             // upper band, which holds the same values because symmetry was checked above.
             BandMatrix<T> symmetric =
-                (this.Structure == MatrixStructure.Symmetric)
+                (this.Structure == Mathematics.MatrixStructure.Symmetric)
                 ? this
                 : BandMatrix<T>.ExtractSymmetric(this, this.storage.UpperBandwidth, MatrixTriangle.Upper);
 
@@ -1493,8 +1493,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             switch (this.Structure)
             {
-                case MatrixStructure.UpperTriangular:
-                case MatrixStructure.LowerTriangular:
+                case Mathematics.MatrixStructure.UpperTriangular:
+                case Mathematics.MatrixStructure.LowerTriangular:
                     if (result == null)
                         result = Vector.Create<T>(rightHandSide.Length);
                     else if (result.Length != rightHandSide.Length)
@@ -1524,8 +1524,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                         shiftedSlice.Storage);
 
                     return shiftedSlice.CopyTo(result);
-                case MatrixStructure.General:
-                case MatrixStructure.Symmetric:
+                case Mathematics.MatrixStructure.General:
+                case Mathematics.MatrixStructure.Symmetric:
                     return this.GetDecompositionOperator()
                         .SolveInto(operation, rightHandSide, result);
                 default:
@@ -1553,8 +1553,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             switch (this.Structure)
             {
-                case MatrixStructure.UpperTriangular:
-                case MatrixStructure.LowerTriangular:
+                case Mathematics.MatrixStructure.UpperTriangular:
+                case Mathematics.MatrixStructure.LowerTriangular:
                     // Check arguments
                     if (result == null)
                         result = Matrix.Create<T>(rightHandSide.RowCount, rightHandSide.ColumnCount);
@@ -1583,8 +1583,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                         out firstZeroIndex);
 
                     return shiftedSlice.CopyTo(result);
-                case MatrixStructure.General:
-                case MatrixStructure.Symmetric:
+                case Mathematics.MatrixStructure.General:
+                case Mathematics.MatrixStructure.Symmetric:
                     return this.GetDecompositionOperator()
                         .SolveInto(operation, rightHandSide, result);
                 default:
@@ -1606,8 +1606,8 @@ namespace Extreme.Mathematics.LinearAlgebra
             RequireNonNull();
             switch (this.Structure)
             {
-                case MatrixStructure.UpperTriangular:
-                case MatrixStructure.LowerTriangular:
+                case Mathematics.MatrixStructure.UpperTriangular:
+                case Mathematics.MatrixStructure.LowerTriangular:
                     {
                         // A unit diagonal makes the determinant exactly one.
                         if (this.ArrayAttributes.IsUnitDiagonal)
@@ -1620,8 +1620,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                             product = Operations<T>.Multiply(product, this.storage.Values[this.storage.UpperBandwidth, j]);
                         return product;
                     }
-                case MatrixStructure.General:
-                case MatrixStructure.Symmetric:
+                case Mathematics.MatrixStructure.General:
+                case Mathematics.MatrixStructure.Symmetric:
                     {
                         return this.GetDecompositionOperator()
                             .GetDeterminant();
@@ -1641,11 +1641,11 @@ namespace Extreme.Mathematics.LinearAlgebra
             RequireNonNull();
             switch (this.Structure)
             {
-                case MatrixStructure.UpperTriangular:
-                case MatrixStructure.LowerTriangular:
+                case Mathematics.MatrixStructure.UpperTriangular:
+                case Mathematics.MatrixStructure.LowerTriangular:
                     return null;
-                case MatrixStructure.General:
-                case MatrixStructure.Symmetric:
+                case Mathematics.MatrixStructure.General:
+                case Mathematics.MatrixStructure.Symmetric:
                     return this.GetDecompositionOperator()
                         .GetInverse();
                 default:
@@ -1660,11 +1660,11 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             switch (this.Structure)
             {
-                case MatrixStructure.UpperTriangular:
-                case MatrixStructure.LowerTriangular:
+                case Mathematics.MatrixStructure.UpperTriangular:
+                case Mathematics.MatrixStructure.LowerTriangular:
                     return false;
-                case MatrixStructure.General:
-                case MatrixStructure.Symmetric:
+                case Mathematics.MatrixStructure.General:
+                case Mathematics.MatrixStructure.Symmetric:
                     return this.GetDecompositionOperator()
                         .IsSingular();
                 default:
@@ -1676,11 +1676,11 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             switch (this.Structure)
             {
-                case MatrixStructure.UpperTriangular:
-                case MatrixStructure.LowerTriangular:
+                case Mathematics.MatrixStructure.UpperTriangular:
+                case Mathematics.MatrixStructure.LowerTriangular:
                     return default(T);
-                case MatrixStructure.General:
-                case MatrixStructure.Symmetric:
+                case Mathematics.MatrixStructure.General:
+                case Mathematics.MatrixStructure.Symmetric:
                     return this.GetDecompositionOperator()
                         .EstimateConditionNumber();
                 default:
