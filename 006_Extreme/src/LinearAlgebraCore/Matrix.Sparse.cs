@@ -2,10 +2,7 @@ namespace Extreme.Mathematics
 {
     public static partial class Matrix
     {
-        /// <summary>
-        /// A matrix for the sparse results of Matrix&lt;T&gt;'s indexers. The sparse matrix kinds are not built yet
-        /// (their files wait for the sparse storage): until then it holds the same values densely.
-        /// </summary>
-        public static Matrix<T> CreateSparse<T>(int rowCount, int columnCount) { return Create<T>(rowCount, columnCount); }
+        /// <summary>An empty sparse matrix (the results of Matrix&lt;T&gt;'s indexers over sparse matrices).</summary>
+        public static LinearAlgebra.SparseCompressedColumnMatrix<T> CreateSparse<T>(int rowCount, int columnCount) { return CreateSparse<T>(rowCount, columnCount, 4); }
     }
 }
