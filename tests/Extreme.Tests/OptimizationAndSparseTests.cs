@@ -113,5 +113,59 @@ namespace Extreme.Tests
             Assert.Equal(2.0, natural.SlopeAt(2.0), 12);
             Assert.Equal(6.0, natural.ValueAt(2.5), 12);
         }
+    
+        [Fact]
+        public void QuadraticProgram_FindsTheConstrainedMinimum()
+        {
+            // minimize (x - 1)^2 + (y - 2.5)^2 subject to x - 2y >= -2, -x - 2y >= -6,
+            // -x + 2y >= -2, x, y >= 0: the minimum is at (1.4, 1.7).
+            var qp = new QuadraticProgram(Matrix.Create(2, 2, new double[] { 2, 0, 0, 2 }, MatrixElementOrder.ColumnMajor),
+                Vector.Create(-2.0, -5.0));
+            qp.Variables[0].LowerBound = 0;
+            qp.Variables[1].LowerBound = 0;
+            qp.AddLinearConstraint("c1", Vector.Create(1.0, -2.0), ConstraintType.GreaterThanOrEqual, -2.0);
+            qp.AddLinearConstraint("c2", Vector.Create(-1.0, -2.0), ConstraintType.GreaterThanOrEqual, -6.0);
+            qp.AddLinearConstraint("c3", Vector.Create(-1.0, 2.0), ConstraintType.GreaterThanOrEqual, -2.0);
+
+            DenseVector<double> x = qp.Solve();
+
+            Assert.Equal(OptimizationModelStatus.Optimal, qp.Status);
+            Assert.Equal(1.4, x[0], 9);
+            Assert.Equal(1.7, x[1], 9);
+            Assert.Equal(0.16 + 0.64 - 7.25, qp.OptimalValue, 9);
+        }
+
+        [Fact]
+        public void NonlinearProgram_MaximizesOnTheConstraintAndMinimizesWithoutConstraints()
+        {
+            // maximize xy subject to x + 2y <= 4, x, y >= 0: the maximum 2 is at (2, 1).
+            var nlp = new NonlinearProgram(2) { ExtremumType = ExtremumType.Maximum };
+            nlp.ObjectiveFunction = v => v[0] * v[1];
+            nlp.Variables[0].LowerBound = 0;
+            nlp.Variables[1].LowerBound = 0;
+            nlp.AddLinearConstraint("budget", Vector.Create(1.0, 2.0), double.NegativeInfinity, 4.0);
+            nlp.InitialGuess = Vector.Create(0.5, 0.5);
+            DenseVector<double> x = nlp.Solve();
+            Assert.Equal(2.0, x[0], 5);
+            Assert.Equal(1.0, x[1], 5);
+            Assert.Equal(2.0, nlp.OptimalValue, 8);
+
+            // Rosenbrock's function, with its gradient, from the classic start: the minimum is at (1, 1).
+            var rosenbrock = new NonlinearProgram(2)
+            {
+                ObjectiveFunction = v => Math.Pow(1 - v[0], 2) + 100 * Math.Pow(v[1] - v[0] * v[0], 2),
+                ObjectiveGradient = (v, g) =>
+                {
+                    g[0] = -2 * (1 - v[0]) - 400 * v[0] * (v[1] - v[0] * v[0]);
+                    g[1] = 200 * (v[1] - v[0] * v[0]);
+                    return g;
+                },
+                InitialGuess = Vector.Create(-1.2, 1.0),
+            };
+            x = rosenbrock.Solve();
+            Assert.Equal(OptimizationModelStatus.Optimal, rosenbrock.Status);
+            Assert.Equal(1.0, x[0], 5);
+            Assert.Equal(1.0, x[1], 5);
+        }
     }
 }

@@ -26,6 +26,32 @@ namespace Extreme.Mathematics.Optimization
 
         SpecializedLinearProgram() { }
 
+        /// <summary>The program rowLower ≤ A x ≤ rowUpper, lower ≤ x ≤ upper with zero costs: its solution is a feasible point.</summary>
+        internal SpecializedLinearProgram(double[,] a, double[] rowLower, double[] rowUpper, double[] lower, double[] upper)
+        {
+            RowCount = a.GetLength(0); ColumnCount = StructuralCount = a.GetLength(1);
+            A = a; B = new double[RowCount]; Cost = new double[ColumnCount];
+            Lower = (double[])lower.Clone(); Upper = (double[])upper.Clone();
+            RowLower = rowLower; RowUpper = rowUpper;
+            X = Vector.Create<double>(ColumnCount);
+            Y = Vector.Create<double>(RowCount);
+        }
+
+        /// <summary>Finds a point that satisfies the constraints, or returns null when there is none.</summary>
+        internal static double[] FindFeasiblePoint(double[,] a, double[] rowLower, double[] rowUpper, double[] lower, double[] upper)
+        {
+            var problem = new SpecializedLinearProgram(a, rowLower, rowUpper, lower, upper);
+            for (int j = 0; j < problem.ColumnCount; j++)
+                if (lower[j] > upper[j]) return null;
+            for (int i = 0; i < problem.RowCount; i++)
+                if (rowLower[i] > rowUpper[i]) return null;
+            var solver = new LinearProgramSolver(SimplexOptions.Default) { Problem = problem };
+            if (solver.Minimize() != OptimizationModelStatus.Optimal) return null;
+            var x = new double[problem.StructuralCount];
+            for (int j = 0; j < x.Length; j++) x[j] = problem.X[j];
+            return x;
+        }
+
         internal SpecializedLinearProgram(LinearProgram program)
         {
             int m = program.Constraints.Count, n = program.Variables.Count;
