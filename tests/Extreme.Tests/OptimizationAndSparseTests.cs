@@ -167,5 +167,43 @@ namespace Extreme.Tests
             Assert.Equal(1.0, x[0], 5);
             Assert.Equal(1.0, x[1], 5);
         }
+    
+        [Fact]
+        public void HermitianMatrix_MirrorsConjugates_AndItsCholeskyDecompositionSolves()
+        {
+            // A = [[4, 1+i], [1-i, 3]] is Hermitian and positive definite.
+            HermitianMatrix<Complex<double>> a = Matrix.CreateHermitian<Complex<double>>(2);
+            a[0, 0] = new Complex<double>(4, 0);
+            a[0, 1] = new Complex<double>(1, 1);
+            a[1, 1] = new Complex<double>(3, 0);
+            Assert.Equal(new Complex<double>(1, -1), a[1, 0]);
+
+            // A (1, i) = (3 + i, 1 + 2i).
+            var b = Vector.Create(new Complex<double>(3, 1), new Complex<double>(1, 2));
+            Vector<Complex<double>> x = a.GetCholeskyDecomposition().Solve(b);
+            Assert.Equal(1.0, x[0].Re, 12);
+            Assert.Equal(0.0, x[0].Im, 12);
+            Assert.Equal(0.0, x[1].Re, 12);
+            Assert.Equal(1.0, x[1].Im, 12);
+        }
+
+        [Fact]
+        public void BandMatrix_ProductAndSolve_MatchTheDenseMatrix()
+        {
+            // A tridiagonal 4 x 4 matrix: 4 on the diagonal, -1 beside it.
+            BandMatrix<double> band = Matrix.CreateBanded<double>(4, 4, 1, 1);
+            for (int i = 0; i < 4; i++)
+            {
+                band[i, i] = 4;
+                if (i > 0) band[i, i - 1] = -1;
+                if (i < 3) band[i, i + 1] = -1;
+            }
+            Assert.Equal(0.0, band[0, 3]);
+            var x = Vector.Create(1.0, 2.0, 3.0, 4.0);
+            Vector<double> b = band * x;
+            Assert.Equal(new[] { 2.0, 4.0, 6.0, 13.0 }, b.ToArray());
+            Vector<double> solution = band.Solve(b);
+            for (int i = 0; i < 4; i++) Assert.Equal(x[i], solution[i], 12);
+        }
     }
 }

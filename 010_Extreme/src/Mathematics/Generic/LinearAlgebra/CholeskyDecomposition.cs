@@ -63,11 +63,11 @@ namespace Extreme.Mathematics.LinearAlgebra {
                 // The sum is smaller in each column
                 var sum = L.GetColumn(c, c, n - 1);
 
-                // Each earlier column j is scaled by L[c, j] and subtracted from rows c..n-1 of
-                // column c. When the loop ends, sum[0] holds A[c,c] minus the sum of L[c,j]^2, and
+                // Each earlier column j is scaled by the conjugate of L[c, j] and subtracted from rows
+                // c..n-1 of column c. When the loop ends, sum[0] holds A[c,c] minus the sum of |L[c,j]|^2, and
                 // the entries below it hold the numerators for L[i,c].
                 for (int j = 0; j < c; j++) {
-                    sum.AddScaledInPlace(Operations<T>.Negate(L[c, j]),
+                    sum.AddScaledInPlace(Operations<T>.Negate(Operations<T>.Conjugate(L[c, j])),
                         L.GetColumn(j, c, n - 1));
                 }
 
@@ -94,7 +94,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
             // Only the lower triangle is kept, which discards whatever the upper triangle of the
             // working matrix still holds.
             LowerTriangularFactor = TriangularMatrix<T>.ExtractLowerTriangle(L.AsDenseMatrix());
-            UpperTriangularFactor = this.L.Transpose();
+            UpperTriangularFactor = this.L.ConjugateTranspose();
             // Cholesky does no pivoting, so the permutation is the identity; it is stored only so
             // the solve code can share its shape with pivoting decompositions.
             Permutation = new Permutation(BaseMatrix.RowCount);
