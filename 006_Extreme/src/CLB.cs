@@ -41,7 +41,7 @@ namespace Extreme
             var info = 0;
             // The pivot array has min(rows, columns) entries, one per elimination step. info > 0
             // reports an exactly zero pivot.
-            storage = factors.ftg(); Mathematics.CoreImplementations<T>.Decompositions.LUDecompose(factors.RowCount, factors.ColumnCount, storage, pivots.get_O(), out info);
+            storage = factors.ftg(); Mathematics.CoreImplementations<T>.Decompositions.LUDecompose(factors.RowCount, factors.ColumnCount, storage, pivots.O, out info);
             if (writeBack) {
                 factors.RG(storage);
             }
@@ -86,7 +86,7 @@ namespace Extreme
             var info = 0; if (!justDecomposed) { storage = factors.ftg(); }
             // The right-hand side is solved in place as an n-by-1 array, and both the factor
             // storage and the result storage are written back afterward.
-            var resultStorage = denseResult.RG(); Mathematics.CoreImplementations<T>.Decompositions.LUSolve(operation, RowCount, 1, storage, pivots.get_O(), resultStorage.AsArray2DFrom(0, result.Length), out info); factors.RG(storage); denseResult.RG(resultStorage); return denseResult.CopyTo(result);
+            var resultStorage = denseResult.RG(); Mathematics.CoreImplementations<T>.Decompositions.LUSolve(operation, RowCount, 1, storage, pivots.O, resultStorage.AsArray2DFrom(0, result.Length), out info); factors.RG(storage); denseResult.RG(resultStorage); return denseResult.CopyTo(result);
         }
         public override Mathematics.Matrix<Mathematics.Complex<T>> SolveInto(Mathematics.TransposeOperation operation, Mathematics.Matrix<Mathematics.Complex<T>> rightHandSide, Mathematics.Matrix<Mathematics.Complex<T>> result)
         {
@@ -107,7 +107,7 @@ namespace Extreme
             result = rightHandSide.CopyToOrClone(result, Mathematics.LinearAlgebra.CloningMethod.AllElementsWritable);
             var denseResult = result.AsDenseMatrix();
             var info = 0; if (!justDecomposed) { storage = factors.ftg(); }
-            var resultStorage = denseResult.ftg(); Mathematics.CoreImplementations<T>.Decompositions.LUSolve(operation, RowCount, result.ColumnCount, storage, pivots.get_O(), resultStorage, out info); factors.RG(storage); denseResult.RG(resultStorage); return denseResult.CopyTo(result);
+            var resultStorage = denseResult.ftg(); Mathematics.CoreImplementations<T>.Decompositions.LUSolve(operation, RowCount, result.ColumnCount, storage, pivots.O, resultStorage, out info); factors.RG(storage); denseResult.RG(resultStorage); return denseResult.CopyTo(result);
         }
         public override int Rank(Mathematics.Complex<T> tolerance)
         {
@@ -132,7 +132,7 @@ namespace Extreme
             // With overwrite set, the inverse replaces the factors in place, so the factors no
             // longer hold the LU factorization afterward.
             Mathematics.LinearAlgebra.DenseMatrix<Mathematics.Complex<T>> inverse; if (overwrite) { inverse = factors; } else { inverse = factors.ToDenseMatrix(); }
-            System.Int32 info; Mathematics.CoreImplementations<T>.Decompositions.LUInvert(inverse.RowCount, inverse.Storage, pivots.get_O(), out info);
+            System.Int32 info; Mathematics.CoreImplementations<T>.Decompositions.LUInvert(inverse.RowCount, inverse.Storage, pivots.O, out info);
             return inverse;
         }
         public override Mathematics.Complex<T> EstimateConditionNumber()

@@ -4,7 +4,7 @@ namespace Extreme
     using Extreme.Mathematics.LinearAlgebra;
     using System;
 
-    internal static class ExceptionFactory
+    internal static partial class ExceptionFactory
     {
         /// <summary>
         /// Returns the exception for mismatching row dimensions.

@@ -42,9 +42,9 @@ namespace Extreme.Mathematics
 
     public static partial class Matrix
     {
-        public static BandMatrix<T> CreateBanded<T>(int rowCount, int columnCount, int lowerBandwidth, int upperBandwidth)
+        public static BandMatrix<T> CreateBanded<T>(int rowCount, int columnCount, int kl, int ku)
         {
-            return CreateBanded<T>(rowCount, columnCount, lowerBandwidth, upperBandwidth, false);
+            return CreateBanded<T>(rowCount, columnCount, kl, ku, false);
         }
 
         /// <summary>A band matrix; with <paramref name="allocateForLUDecomposition"/>, with room for the LU factors' fill-in.</summary>
@@ -161,6 +161,26 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
     /// <summary>Products and solves with band matrices in the LAPACK band layout (a(ku + i - j, j) = A(i, j)).</summary>
     internal static partial class LinearAlgebraOperations
     {
+        /// <summary>The norm of a Hermitian matrix of which one triangle of <paramref name="a"/> is stored.</summary>
+        internal static T HermitianMatrixNorm<T>(MatrixNorm norm, MatrixTriangle storedTriangle, int n, Array2D<Complex<T>> a)
+        {
+            T result = Operations<T>.Zero;
+            var sums = new T[n];
+            for (int j = 0; j < n; j++)
+                for (int i = 0; i < n; i++)
+                {
+                    bool stored = storedTriangle == MatrixTriangle.Lower ? i >= j : i <= j;
+                    T modulus = (stored ? a[i, j] : a[j, i]).Magnitude;
+                    if (norm == MatrixNorm.FrobeniusNorm) result = Operations<T>.Add(result, Operations<T>.Multiply(modulus, modulus));
+                    else if (norm == MatrixNorm.OneNorm || norm == MatrixNorm.InfinityNorm) sums[j] = Operations<T>.Add(sums[j], modulus);
+                    else result = Operations<T>.Max(result, modulus);
+                }
+            if (norm == MatrixNorm.FrobeniusNorm) return Operations<T>.Sqrt(result);
+            if (norm == MatrixNorm.OneNorm || norm == MatrixNorm.InfinityNorm)
+                foreach (T sum in sums) result = Operations<T>.Max(result, sum);
+            return result;
+        }
+
         static T Element<T>(Array2D<T> a, int ku, int i, int j, bool conjugate)
         {
             T v = a[ku + i - j, j];

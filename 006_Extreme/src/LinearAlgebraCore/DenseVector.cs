@@ -8,7 +8,7 @@ namespace Extreme.Mathematics.LinearAlgebra
     /// <c>Offset + i * Stride</c>, so a dense vector can also be a row or column of a dense matrix.
     /// </summary>
     [Serializable]
-    public class DenseVector<T> : Vector<T>
+    public partial class DenseVector<T> : Vector<T>
     {
         ArraySlice<T> storage;
 

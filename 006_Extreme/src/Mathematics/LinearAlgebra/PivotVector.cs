@@ -4,7 +4,7 @@ namespace Extreme.Mathematics.LinearAlgebra
     /// Holds the row swaps recorded by a factorization as one-based row numbers. Entry k names the
     /// row that was exchanged with row k.
     /// </summary>
-    public struct PivotVector
+    public partial struct PivotVector
     {
         #region Private fields
 

@@ -36,8 +36,8 @@ namespace Extreme.Mathematics.LinearAlgebra.IterativeSolvers.Preconditioners
             // The base constructor reads RowCount and ColumnCount from linearOperator before this
             // check runs, so a null argument fails there first rather than with the named
             // ArgumentNullException.
-            Number.ParameterNotNull(linearOperator, "linearOperator");
-            Number.ParameterNotNull(linearOperator, "linearOperator");
+            Require.ArgumentNotNull(linearOperator, "linearOperator");
+            Require.ArgumentNotNull(linearOperator, "linearOperator");
 
             // Remember the linear operator.
             this.linearOperator = linearOperator;
