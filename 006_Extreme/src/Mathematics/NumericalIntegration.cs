@@ -25,7 +25,7 @@ namespace Extreme.Mathematics
     {
       // Each call creates a new integrator, so calls share no state.
       AdaptiveIntegrator integrator = new AdaptiveIntegrator();
-      return integrator.Integrate(integrand, lowerBound, upperBound);
+      return integrator.Integrate(integrand.Invoke, lowerBound, upperBound);
     }
 
     public static NumericalIntegrator GetIntegrator(RealFunction integrand)
