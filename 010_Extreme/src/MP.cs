@@ -28,7 +28,7 @@ namespace Extreme
             IFieldOperations<A>? fs = a as IFieldOperations<A>;
             if (fs == null)
             {
-                GenericArithmeticException.FieldOperationsRequired(typeof(A));
+                GenericArithmeticException.ThrowNotSupportedForField(typeof(A));
             }
             // The null-forgiving operator relies on the helper above throwing when fs is null.
             return fs!;
@@ -39,7 +39,7 @@ namespace Extreme
             IFractionalOperations<A>? fs = a as IFractionalOperations<A>;
             if (fs == null)
             {
-                GenericArithmeticException.FractionalOperationsRequired(typeof(A));
+                GenericArithmeticException.ThrowNotSupported(typeof(A));
             }
             return fs!;
         }
@@ -49,7 +49,7 @@ namespace Extreme
             IIeeeOperations<A>? fs = a as IIeeeOperations<A>;
             if (fs == null)
             {
-                GenericArithmeticException.IeeeOperationsRequired(typeof(A));
+                GenericArithmeticException.ThrowNotSupported(typeof(A));
             }
             return fs!;
         }
@@ -59,7 +59,7 @@ namespace Extreme
             IRealOperations<A>? fs = a as IRealOperations<A>;
             if (fs == null)
             {
-                GenericArithmeticException.RealOperationsRequired(typeof(A));
+                GenericArithmeticException.ThrowNotSupportedForReal(typeof(A));
             }
             return fs!;
         }
@@ -69,7 +69,7 @@ namespace Extreme
             IRingOperations<A>? fs = a as IRingOperations<A>;
             if (fs == null)
             {
-                GenericArithmeticException.RingOperationsRequired(typeof(A));
+                GenericArithmeticException.ThrowNotSupportedForRing(typeof(A));
             }
             return fs!;
         }
