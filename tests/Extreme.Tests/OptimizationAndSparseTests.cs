@@ -205,5 +205,18 @@ namespace Extreme.Tests
             Vector<double> solution = band.Solve(b);
             for (int i = 0; i < 4; i++) Assert.Equal(x[i], solution[i], 12);
         }
+    
+        [Fact]
+        public void PermutationMatrix_SolveUndoesTheProduct()
+        {
+            // The value at index i moves to index permutation[i]: (10, 20, 30) -> (20, 30, 10).
+            var p = new PermutationMatrix(new Permutation(new[] { 2, 0, 1 }));
+            var x = Vector.Create(10.0, 20.0, 30.0);
+            Vector<double> y = p * x;
+            Assert.Equal(new[] { 20.0, 30.0, 10.0 }, y.ToArray());
+            Assert.Equal(x.ToArray(), p.Solve(y).ToArray());
+            Assert.Equal(x.ToArray(), p.Solve(Matrix.Create(3, 1, y.ToArray(), MatrixElementOrder.ColumnMajor)).ToArray());
+            Assert.Equal(x.ToArray(), p.SolveInto(TransposeOperation.Transpose, p.Multiply(TransposeOperation.Transpose, x), null).ToArray());
+        }
     }
 }

@@ -202,7 +202,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
     /// <summary>A matrix whose only nonzero elements lie on its main diagonal.</summary>
     [Serializable]
-    public class DiagonalMatrix<T> : Matrix<T>
+    public partial class DiagonalMatrix<T> : Matrix<T>
     {
         T[] diagonal;
 

@@ -53,7 +53,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // The base constructor ran with zero dimensions because the length is only known after
             // the null check, so both dimensions are set here from the permutation length.
-            RowCount = ColumnCount = permutation.Length;
+            SetDimensions(permutation.Length, permutation.Length);
             this.permutation = permutation;
         }
 
@@ -323,7 +323,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // The right-hand side is copied first, so it is never reordered itself. The copy lands
             // in result when that buffer fits.
-            Vector<double> solution = rightHandSide.CopyTo(result);
+            Vector<double> solution = rightHandSide.CopyToOrClone(result);
 
             bool forward = (operation == TransposeOperation.None);
             // Solving P·x = b means applying the inverse reordering to b, and for the transposed
@@ -354,18 +354,18 @@ namespace Extreme.Mathematics.LinearAlgebra
                 throw Matrix.CreateRightHandSideMatrixDimensionMismatchException("rightHandSide");
             }
 
-            Matrix<double> solution = rightHandSide.CopyTo(result);
+            Matrix<double> solution = rightHandSide.CopyToOrClone(result);
 
             if (operation == TransposeOperation.None)
             {
                 // Row i of the solution must come from row permutation[i] of the right-hand side,
-                // which means permuting rows by the inverse. The transposed system uses the
-                // permutation directly.
-                solution.PermuteRowsInPlace(this.permutation.GetInverse());
+                // which is what permuting the rows by the permutation does. The transposed system
+                // uses the inverse.
+                solution.PermuteRowsInPlace(this.permutation);
             }
             else
             {
-                solution.PermuteRowsInPlace(this.permutation);
+                solution.PermuteRowsInPlace(this.permutation.GetInverse());
             }
             return solution;
         }
