@@ -198,5 +198,14 @@ namespace Extreme.Tests
             Assert.Equal(Math.Exp(-1), gumbel.DistributionFunction(0), 12);
             Assert.Equal(0.5772156649015329, gumbel.Mean, 12);
         }
+
+        [Fact]
+        public void AndersonDarling_StatisticAgainstTheStandardNormal()
+        {
+            // A^2 = -n - (1/n) sum (2i - 1) [ln F(x_i) + ln(1 - F(x_(n+1-i)))] = 0.177736 for these five values and N(0, 1).
+            var test = new AndersonDarlingTest(Vector.Create(1.2, -0.5, 0.3, -1.5, 0.0), 0, 1);
+            Assert.Equal(0.1777363669582641, test.Statistic, 9);
+            Assert.False(test.Reject());
+        }
     }
 }

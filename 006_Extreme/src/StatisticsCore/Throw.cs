@@ -3,7 +3,7 @@ using System;
 namespace Extreme
 {
     /// <summary>Argument checks of the clustering models.</summary>
-    internal static class Throw
+    internal static partial class Throw
     {
         internal static void IfLess(int value, int minimum, string paramName)
         {
