@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using Extreme.DataAnalysis;
 using Extreme.Statistics;
+using Extreme.Statistics.Multivariate;
+using Extreme.Statistics.TimeSeriesAnalysis;
 using Extreme.Mathematics;
 using Extreme.Statistics.Random;
 using Extreme.Statistics.Tests;
@@ -84,6 +86,126 @@ namespace Extreme.Tests
             Assert.Equal(27.0, anova.FStatistic, 10);
             Assert.Equal(8, anova.DegreesOfFreedom);
             Assert.Equal(3, anova.Cells[0].Count);
+        }
+
+        [Fact]
+        public void KMeans_FindsTwoWellSeparatedClusters()
+        {
+            // Four points around (0, 0) and four around (10, 10), interleaved.
+            var data = Matrix.Create(new double[,] {
+                { 0, 0 }, { 10, 10 }, { 1, 0 }, { 11, 10 }, { 0, 1 }, { 10, 11 }, { 1, 1 }, { 11, 11 } });
+            var kmeans = new KMeansClusterAnalysis(data, 2) { RandomNumberGenerator = new MersenneTwister(17) };
+            kmeans.Fit();
+            var clusters = kmeans.Clusters.OrderBy(c => c.Center[0]).ToArray();
+            Assert.Equal(new[] { 0, 2, 4, 6 }, clusters[0].MemberIndexes.ToArray());
+            Assert.Equal(new[] { 1, 3, 5, 7 }, clusters[1].MemberIndexes.ToArray());
+            Assert.Equal(0.5, clusters[0].Center[0], 10);
+            Assert.Equal(10.5, clusters[1].Center[1], 10);
+            // The sum of squares is taken in the standardized coordinates ((x - mean) / range, range 11): 2 / 11^2.
+            Assert.Equal(2.0 / 121, clusters[0].SumOfSquares, 12);
+        }
+
+        [Fact]
+        public void LinearRegression_FromDataFrame_KnownCoefficients()
+        {
+            // y = 1 + 2 x1 + 3 x2 + e, with e orthogonal to 1, x1 and x2: least squares gives exactly (1, 2, 3) and the
+            // residuals e (RSS 8 on 5 degrees of freedom); the model sum of squares is 234 of a total 242.
+            var x1 = Vector.Create(0.0, 1, 2, 3, 4, 5, 6, 7);
+            var x2 = Vector.Create(0.0, 0, 1, 1, 0, 0, 1, 1);
+            var e = Vector.Create(1.0, -1, -1, 1, -1, 1, 1, -1);
+            var y = Vector.Create(8, i => 1 + 2 * x1[i] + 3 * x2[i] + e[i]);
+            var frame = new DataFrame<long, string>().AddColumn("x1", x1).AddColumn("x2", x2).AddColumn("y", y);
+
+            var model = new LinearRegressionModel(frame, "y", "x1", "x2");
+            model.Fit();
+
+            var b = model.ParameterValues;
+            Assert.Equal(1.0, b[0], 10);
+            Assert.Equal(2.0, b[1], 10);
+            Assert.Equal(3.0, b[2], 10);
+            Assert.Equal(234.0 / 242, model.RSquared, 10);
+            Assert.Equal(117 / 1.6, model.FStatistic, 8);
+            Assert.Equal(Math.Sqrt(1.6), model.StandardError, 10);
+            Assert.Equal(e.ToArray(), model.Residuals.ToArray().Select(r => Math.Round(r, 10)).ToArray());
+        }
+
+        [Fact]
+        public void SimpleRegression_LineAndPowerCurve()
+        {
+            // Least squares line through (0, 3.1), (1, 4.9), (2, 7.1), (3, 8.9): slope 9.8 / 5 = 1.96, intercept 6 - 1.96 * 1.5.
+            var line = new SimpleRegressionModel(Vector.Create(3.1, 4.9, 7.1, 8.9), Vector.Create(0.0, 1, 2, 3));
+            line.Fit();
+            Assert.Equal(3.06, line.ParameterValues[0], 10);
+            Assert.Equal(1.96, line.ParameterValues[1], 10);
+            // y = 2 x^1.5 is a line in the logarithms: the power kind recovers the scale 2 and the exponent 1.5.
+            var x = Vector.Create(1.0, 2, 3, 4, 5);
+            var power = new SimpleRegressionModel(Vector.Create(5, i => 2 * Math.Pow(x[i], 1.5)), x, SimpleRegressionKind.Power);
+            power.Fit();
+            Assert.Equal(54.0, power.Predict(9.0), 9);
+        }
+
+        [Fact]
+        public void PolynomialRegression_RecoversQuadraticCoefficients()
+        {
+            var x = Vector.Create(0.0, 1, 2, 3, 4, 5);
+            var model = new PolynomialRegressionModel(Vector.Create(6, i => 1 + 2 * x[i] + 3 * x[i] * x[i]), x, 2);
+            model.Fit();
+            Assert.Equal(new[] { 1.0, 2, 3 }, model.ParameterValues.ToArray().Select(b => Math.Round(b, 9)).ToArray());
+            Assert.Equal(1 + 2 * 2.5 + 3 * 6.25, model.Predict(2.5), 9);
+        }
+
+        [Fact]
+        public void PrincipalComponents_OfTwoCorrelatedVariables()
+        {
+            // Two standardized variables with correlation 0.8: the correlation matrix has eigenvalues 1.8 and 0.2, with
+            // eigenvectors (1, 1) / sqrt 2 and (1, -1) / sqrt 2.
+            var pca = new PrincipalComponentAnalysis(Matrix.Create(new double[,] { { 1, 2 }, { 2, 1 }, { 3, 4 }, { 4, 3 }, { 5, 5 } }));
+            pca.Fit();
+            Assert.Equal(0.9, pca.VarianceProportions[0], 12);
+            Assert.Equal(0.1, pca.VarianceProportions[1], 12);
+            Assert.Equal(Math.Sqrt(0.5), Math.Abs(pca.ComponentMatrix[1, 0]), 12);
+        }
+
+        [Fact]
+        public void ExponentialSmoothing_FollowsALinearTrendWithFullWeight()
+        {
+            // On 1, 2, ..., 8 every one-step error of simple smoothing shrinks as the weight grows, so the fit takes
+            // the largest weight, 1, and forecasts the last value.
+            var model = new ExponentialSmoothingModel(Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8), ExponentialSmoothingMethod.Single);
+            model.Fit();
+            Assert.Equal(1.0, model.Parameters.Values[0], 6);
+            Assert.Equal(8.0, model.Forecast(1)[0], 6);
+        }
+
+        [Fact]
+        public void TimeSeries_AutocorrelationAndUnitRoot()
+        {
+            // The lag-1 autocorrelation of 1..10 is 0.7.
+            Assert.Equal(0.7, Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8, 9, 10).AutocorrelationFunction(3)[1], 12);
+            // Centered uniform noise has no unit root; its running sum (a random walk) has one.
+            var random = new MersenneTwister(1);
+            var noise = Vector.Create(200, i => random.NextDouble() - 0.5);
+            Assert.True(new AugmentedDickeyFullerTest(noise, 1).Reject());
+            Assert.False(new AugmentedDickeyFullerTest(noise.CumulativeSum(), 1).Reject());
+        }
+
+        [Fact]
+        public void Distributions_BetaAndGumbel()
+        {
+            // I_0.5(2, 3) = 11/16; the Gumbel (largest) distribution function at its location is exp(-1).
+            Assert.Equal(11.0 / 16, new Extreme.Statistics.Distributions.BetaDistribution(2, 3).DistributionFunction(0.5), 12);
+            var gumbel = new Extreme.Statistics.Distributions.GumbelDistribution(0, 1);
+            Assert.Equal(Math.Exp(-1), gumbel.DistributionFunction(0), 12);
+            Assert.Equal(0.5772156649015329, gumbel.Mean, 12);
+        }
+
+        [Fact]
+        public void AndersonDarling_StatisticAgainstTheStandardNormal()
+        {
+            // A^2 = -n - (1/n) sum (2i - 1) [ln F(x_i) + ln(1 - F(x_(n+1-i)))] = 0.177736 for these five values and N(0, 1).
+            var test = new AndersonDarlingTest(Vector.Create(1.2, -0.5, 0.3, -1.5, 0.0), 0, 1);
+            Assert.Equal(0.1777363669582641, test.Statistic, 9);
+            Assert.False(test.Reject());
         }
     }
 }

@@ -90,7 +90,7 @@ namespace Extreme
     }
 
     /// <summary>Argument checks of the decompositions.</summary>
-    internal static class Throw
+    internal static partial class Throw
     {
         internal static void Null(object value, string name) { if (value == null) throw new ArgumentNullException(name); }
         internal static void BadArgumentOperation(object value, string name) { if (value == null) throw new ArgumentNullException(name); }

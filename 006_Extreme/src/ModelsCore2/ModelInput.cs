@@ -57,9 +57,15 @@ namespace Extreme.DataAnalysis.Models
 
         static string NameOf(IVector column) => column.Name != null && column.Name.Length > 0 ? Convert.ToString(column.Name[0]) : null;
 
-        /// <summary>The named columns of the data frame; a null name stands for no column.</summary>
+        /// <summary>The named columns of the data frame (all of them when <paramref name="names"/> is null); a null name stands for no column.</summary>
         public void Populate(IDataFrame dataFrame, params string[] names)
         {
+            if (names == null && dataFrame != null)
+            {
+                Set(Enumerable.Range(0, dataFrame.ColumnCount).Select(j => dataFrame[j]),
+                    Enumerable.Range(0, dataFrame.ColumnCount).Select(j => Convert.ToString(dataFrame.ColumnIndex[j])));
+                return;
+            }
             var used = (names ?? new string[0]).Where(n => n != null).ToArray();
             if (used.Length == 0) { Clear(); return; }
             if (dataFrame == null) throw new ArgumentNullException("dataFrame");
@@ -118,18 +124,24 @@ namespace Extreme.DataAnalysis.Models
         public void AddIntercept() { noIntercept = false; schema = null; }
         public void RemoveIntercept() { noIntercept = true; schema = null; }
 
-        /// <summary>The terms of the design: the constant (when there is an intercept) and one term per column.</summary>
+        /// <summary>
+        /// The terms of the design: the constant (when there is an intercept), then one term per column, or the
+        /// numerical columns of the <see cref="Schema"/> when one is set (e.g. the powers of a polynomial).
+        /// </summary>
         public ModelTermCollection ExpandedSchema
         {
             get
             {
                 var terms = new List<ModelTerm>();
                 if (!noIntercept && Category == ModelInputCategory.Features) terms.Add(ModelTerm.Constant);
-                for (int j = 0; j < columns.Count; j++)
-                {
-                    int count;
-                    terms.Add(Kind.CreateTerm(columns[j], names[j], out count));
-                }
+                if (schema != null)
+                    terms.AddRange(schema.ExpandToNumerical(false).Where(t => t.Kind != ModelTermKind.Constant));
+                else
+                    for (int j = 0; j < columns.Count; j++)
+                    {
+                        int count;
+                        terms.Add(Kind.CreateTerm(columns[j], names[j], out count));
+                    }
                 return new ModelTermCollection(terms, false);
             }
         }
@@ -138,6 +150,26 @@ namespace Extreme.DataAnalysis.Models
         {
             get { return schema ?? ExpandedSchema; }
             set { schema = value; }
+        }
+
+        /// <summary>The values of a numerical term of the schema at the given rows: a column, a product of columns, or ones.</summary>
+        double Evaluate(ModelTerm term, int row)
+        {
+            switch (term.Kind)
+            {
+                case ModelTermKind.Constant:
+                    return 1.0;
+                case ModelTermKind.Numerical:
+                    int j = names.IndexOf(term.ToString());
+                    if (j < 0) throw new KeyNotFoundException("The model input has no column '" + term + "'.");
+                    return Value<double>(columns[j], row);
+                case ModelTermKind.Interaction:
+                    double product = 1.0;
+                    foreach (var factor in term.Children) product *= Evaluate(factor, row);
+                    return product;
+                default:
+                    throw new NotSupportedException("Terms of kind " + term.Kind + " cannot be evaluated here.");
+            }
         }
 
         /// <summary>The positions of the observations that have no missing value in any group of the input.</summary>
@@ -149,6 +181,14 @@ namespace Extreme.DataAnalysis.Models
         {
             if (columns.Count == 0) return null;
             int[] rows = Rows;
+            if (schema != null)
+            {
+                var terms = ExpandedSchema.Where(t => t.Kind != ModelTermKind.Constant).ToArray();
+                var design = new DenseMatrix<T>(rows.Length, terms.Length,
+                    (i, j) => (T)Convert.ChangeType(Evaluate(terms[j], rows[i]), typeof(T)));
+                design.ColumnIndex = Index.Create(terms.Select(t => t.ToString()));
+                return design;
+            }
             var result = new DenseMatrix<T>(rows.Length, columns.Count, (i, j) => Value<T>(columns[j], rows[i]));
             result.ColumnIndex = Index.Create(names);
             return result;
@@ -209,6 +249,8 @@ namespace Extreme.DataAnalysis.Models
         internal static ModelInput FB() => new ModelInput(ModelInputGroupKind.NumericFeatures, ModelInputGroupKind.None);
         /// <summary>Input of a transformation model: features only, possibly none yet.</summary>
         internal static ModelInput GB() => new ModelInput(ModelInputGroupKind.OptionalNumericFeatures, ModelInputGroupKind.None);
+        /// <summary>Input of a time series model: the series as its single target, observations in row order.</summary>
+        public static ModelInput FromRows() => new ModelInput(ModelInputGroupKind.OptionalNumericFeatures, ModelInputGroupKind.SingleTarget);
 
         /// <summary>The number of observations: the rows that are complete in every group.</summary>
         public int RowCount => CompleteRows().Length;
