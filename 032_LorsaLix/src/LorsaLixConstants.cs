@@ -55,11 +55,11 @@ public static partial class LorsaLixConstants
     }
 
     /// <summary>
-    /// Reads the first two bytes as an unsigned 16-bit value, in the machine's byte order.
+    /// Reads a one-byte value as it stands, and two bytes as an unsigned 16-bit value in the machine's byte order.
     /// </summary>
     public static ushort ConvertToUShort(byte[] bytes)
     {
-        return BitConverter.ToUInt16(bytes, 0);
+        return bytes.Length == 1 ? bytes[0] : BitConverter.ToUInt16(bytes, 0);
     }
 
     /// <summary>

@@ -1,14 +1,18 @@
+using System.Buffers.Binary;
 using LorsaLix.Device;
 using GeneralModuleCore.Dtos;
+using GeneralModuleCore.Services;
 using XprDriverModuleSdk.Utils;
 
 namespace XprDriverModuleSdk.Device;
 
 /// <summary>
 /// Simulated transporter chosen by the controller in development mode: a board with fixed
-/// identification, an 8 KiB EEPROM held in memory (product serial number "XPR20-01" at
-/// <see cref="XprDriverSdkConstants.SerialNumberEepromIndex"/>) and the run state, sampling
-/// frequency of both vector channels.
+/// identification, an 8 KiB actuator EEPROM held in memory and the run state, sampling
+/// frequency of both vector channels. The EEPROM holds a version 14.0 image with valid CRCs
+/// (version CRC-8 at 0, version at 1-2, data CRC-16 at 3-4) and the actuator's data block: product
+/// serial number "XPR20-01" at <see cref="XprDriverSdkConstants.SerialNumberEepromIndex"/>, a 2 ms
+/// transition and 0.45 mm stroke, and on both axes sensitivity 2, resonance 100 Hz and Q factor 100.
 /// </summary>
 public class DummyXprDriverDeviceTransporter : IXprDriverDeviceTransporter
 {
@@ -20,6 +24,18 @@ public class DummyXprDriverDeviceTransporter : IXprDriverDeviceTransporter
     public DummyXprDriverDeviceTransporter()
     {
         System.Text.Encoding.UTF8.GetBytes("XPR20-01").CopyTo(_eeprom, XprDriverSdkConstants.SerialNumberEepromIndex);
+        (_eeprom[4461], _eeprom[4462]) = (150, 90);
+        foreach (var axis in new[] { 4466, 4472 })
+        {
+            BinaryPrimitives.WriteUInt16BigEndian(_eeprom.AsSpan(axis), 2000);
+            BinaryPrimitives.WriteUInt16LittleEndian(_eeprom.AsSpan(axis + 2), 25000);
+            BinaryPrimitives.WriteUInt16BigEndian(_eeprom.AsSpan(axis + 4), 10000);
+        }
+
+        var crc = new CrcCcittManager();
+        (_eeprom[1], _eeprom[2]) = (14 >> 2, 14 << 6 & 0xFF);
+        _eeprom[0] = crc.CrcCcitt8Bit(_eeprom[1..3]);
+        BinaryPrimitives.WriteUInt16BigEndian(_eeprom.AsSpan(3), crc.CrcCcitt16Bit(_eeprom[5..XprDriverSdkConstants.SerialNumberEepromIndex]));
     }
 
     public bool Connect(IDevicePort port) => _connected = true;

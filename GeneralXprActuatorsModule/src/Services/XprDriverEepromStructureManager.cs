@@ -1,17 +1,26 @@
+using System;
+using GeneralModuleCore.Services;
 using GeneralModuleUi.Services;
+using GeneralXprActuatorsModule.Services.EepromDecoders;
 using LorsaLix.Device;
+using Unity;
 
 namespace GeneralXprActuatorsModule.Services
 {
     /// <summary>
-    /// EEPROM structure manager of the XPR driver. The XPR EEPROM layout (read by the V14 structure decoders) is not
-    /// part of this repository, so no image is turned into a structure and no CRC can be verified.
+    /// EEPROM structure manager of the XPR driver: decodes the image through the XPR decoders and checks its two CRCs
+    /// (the CRC-8 of the version bytes and the CRC-16 of the data, see XprEepromStructureDecodersV14).
     /// </summary>
     public class XprDriverEepromStructureManager : IEepromStructureManager
     {
+        private readonly ICrcCcittManager _crcCcittManager = new CrcCcittManager();
+
+        [Dependency]
+        public IXprEepromValuesDecoderManager DecoderManager { private get; set; }
+
         public IEepromStructure InitializeStructure(byte[] eepromData)
         {
-            return null;
+            return DecoderManager.DecodeEeprom(eepromData);
         }
 
         /// <summary>
@@ -23,7 +32,13 @@ namespace GeneralXprActuatorsModule.Services
 
         public bool CheckEepromCrc(IEepromStructure eepromStructure)
         {
-            return false;
+            var image = (eepromStructure as XprEepromStructure)?.Image;
+            if (image == null)
+                return false;
+            var data = image.AsSpan(XprEepromStructureDecodersV14.HeaderLength,
+                XprEepromStructureDecodersV14.VelrolioDataIndex - XprEepromStructureDecodersV14.HeaderLength).ToArray();
+            return _crcCcittManager.CrcCcitt8Bit(image[1..3]) == image[0] &&
+                   _crcCcittManager.CrcCcitt16Bit(data) == (image[3] << 8 | image[4]);
         }
     }
 }

@@ -1,0 +1,9 @@
+using GeneralModuleUi.Mvvm.Module.ViewExecutor;
+using XprDriverModule.Mvvm.Models;
+
+namespace XprDriverModule.Mvvm.ViewExecutors
+{
+    public interface IEepromReadoutViewExecutor : IGeneralEepromReadWriteViewExecutor<EepromReadoutModel>
+    {
+    }
+}

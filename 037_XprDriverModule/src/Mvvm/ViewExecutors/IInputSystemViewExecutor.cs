@@ -1,0 +1,9 @@
+using GeneralXprActuatorsModule.Mvvm.ViewExecutors;
+using XprDriverModule.Mvvm.Models;
+
+namespace XprDriverModule.Mvvm.ViewExecutors
+{
+    public interface IInputSystemViewExecutor : IXprInputSystemViewExecutor<InputSystemModel>
+    {
+    }
+}
