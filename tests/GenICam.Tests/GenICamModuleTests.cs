@@ -45,7 +45,7 @@ public class GenICamModuleTests
     }
 
     [Fact]
-    public void Connect_FindsNoCameraWhenNoGenTlProducerIsInstalled()
+    public void Connect_FindsNoCameraUnderAProducerThatIsNotInstalled()
     {
         var resolver = ModuleHost.Load(new GenICamRegistrar(), false).Resolve<IDeviceControllerResolver>();
 
