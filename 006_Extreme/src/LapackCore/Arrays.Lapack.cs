@@ -1,6 +1,5 @@
-// Views the LAPACK ports take of their arrays: a strided slice from a position with another stride, a matrix that
-// starts at an element with another leading dimension (band storage read as a full matrix), the unit-stride slice
-// of a one-dimensional array, and a matrix filled column by column from a table.
+// Views the LAPACK ports take of their arrays: a strided slice from a position with another stride, the unit-stride
+// slice of a one-dimensional array, and a matrix filled column by column from a table.
 namespace Extreme.Collections
 {
     public partial struct Array1D<T>
@@ -20,9 +19,6 @@ namespace Extreme.Collections
 
     public partial struct Array2D<T>
     {
-        /// <summary>The matrix that starts at element (row, column) with leading dimension <paramref name="leadingDimension"/>.</summary>
-        public Array2D<T> From(int row, int column, int leadingDimension) { return new Array2D<T>(values, GetIndex(row, column), leadingDimension); }
-
         /// <summary>Fills the matrix column by column from <paramref name="source"/>.</summary>
         public void O(T[] source)
         {
