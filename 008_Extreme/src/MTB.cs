@@ -25,21 +25,21 @@ namespace Extreme
             // Scaling x by mu has to come before the loop. If the order were reversed, the
             // accumulated product would also be multiplied by mu. When n is zero, x is only
             // scaled.
-            GTB.O(m, mu, x);
+            ETB.O(m, mu, x);
             for (int i = 0; i < n; i++)
             {
                 // Column i adds alpha*v[i] times itself to x, so the matrix is never scaled. For
                 // example, with m=2, columns (1,2) and (3,4), v=(1,1), alpha=2 and mu=0, x becomes
                 // (8,12).
-                GTB.O(m, x, alpha * v[i], a.Column(i));
+                ETB.O(m, x, alpha * v[i], a.Column(i));
             }
         }
         public static void O(int m, int n, float alpha, Array2D<float> a, Array1D<float> v, float mu, ArraySlice<float> x)
         {
-            GTB.O(m, mu, x);
+            ETB.O(m, mu, x);
             for (int i = 0; i < n; i++)
             {
-                GTB.O(m, x, alpha * v[i], a.Column(i));
+                ETB.O(m, x, alpha * v[i], a.Column(i));
             }
         }
         /// <summary>
@@ -47,22 +47,22 @@ namespace Extreme
         /// </summary>
         public static void Z(int m, int n, float alpha, Array2D<float> a, ArraySlice<float> v, float mu, Array1D<float> x)
         {
-            GTB.O(m, mu, x);
+            ETB.O(m, mu, x);
             for (int i = 0; i < n; i++)
             {
                 var ai = a.Column(i);
                 // The start of each column is taken from the slice that Column returns, so a
                 // contains only the storage offset of that view.
-                GTB.O(m, x.Values, x.Offset, alpha * v[i], ai.Values, ai.Offset);
+                ETB.O(m, x.Values, x.Offset, alpha * v[i], ai.Values, ai.Offset);
             }
         }
         public static void Z(int m, int n, float alpha, Array2D<float> a, Array1D<float> v, float mu, Array1D<float> x)
         {
-            GTB.O(m, mu, x);
+            ETB.O(m, mu, x);
             for (int i = 0; i < n; i++)
             {
                 var ai = a.Column(i);
-                GTB.O(m, x.Values, x.Offset, alpha * v[i], ai.Values, ai.Offset);
+                ETB.O(m, x.Values, x.Offset, alpha * v[i], ai.Values, ai.Offset);
             }
         }
 
@@ -81,36 +81,36 @@ namespace Extreme
         {
             // This is the same as the alpha overloads with alpha fixed at one. It saves one
             // multiply per column.
-            GTB.O(m, mu, x);
+            ETB.O(m, mu, x);
             for (int i = 0; i < n; i++)
             {
-                GTB.O(m, x, v[i], a.Column(i));
+                ETB.O(m, x, v[i], a.Column(i));
             }
         }
         public static void O(int m, int n, Array2D<float> a, Array1D<float> v, float mu, ArraySlice<float> x)
         {
-            GTB.O(m, mu, x);
+            ETB.O(m, mu, x);
             for (int i = 0; i < n; i++)
             {
-                GTB.O(m, x, v[i], a.Column(i));
+                ETB.O(m, x, v[i], a.Column(i));
             }
         }
         public static void Z(int m, int n, Array2D<float> a, ArraySlice<float> v, float mu, Array1D<float> x)
         {
-            GTB.O(m, mu, x);
+            ETB.O(m, mu, x);
             for (int i = 0; i < n; i++)
             {
                 var ai = a.Column(i);
-                GTB.O(m, x.Values, x.Offset, v[i], ai.Values, ai.Offset);
+                ETB.O(m, x.Values, x.Offset, v[i], ai.Values, ai.Offset);
             }
         }
         public static void Z(int m, int n, Array2D<float> a, Array1D<float> v, float mu, Array1D<float> x)
         {
-            GTB.O(m, mu, x);
+            ETB.O(m, mu, x);
             for (int i = 0; i < n; i++)
             {
                 var ai = a.Column(i);
-                GTB.O(m, x.Values, x.Offset, v[i], ai.Values, ai.Offset);
+                ETB.O(m, x.Values, x.Offset, v[i], ai.Values, ai.Offset);
             }
         }
 
@@ -130,36 +130,36 @@ namespace Extreme
         {
             // In this transpose form x has n entries, one per column, so the scaling covers n
             // entries rather than m. The vector v must hold at least m entries.
-            GTB.O(n, mu, x);
+            ETB.O(n, mu, x);
             for (int i = 0; i < n; i++)
             {
                 // Entry i receives the dot product of column i with v. For example, with m=2,
                 // column (1,2), v=(3,4) and alpha=1, the added term is 11.
-                x[i] += alpha * GTB.Z(m, a.Column(i), v); ;
+                x[i] += alpha * ETB.Z(m, a.Column(i), v); ;
             }
         }
         public static void AB(int m, int n, float alpha, Array2D<float> a, Array1D<float> v, float mu, ArraySlice<float> x)
         {
-            GTB.O(n, mu, x);
+            ETB.O(n, mu, x);
             for (int i = 0; i < n; i++)
             {
-                x[i] += alpha * GTB.O(m, a.Column(i), v); ;
+                x[i] += alpha * ETB.O(m, a.Column(i), v); ;
             }
         }
         public static void BB(int m, int n, float alpha, Array2D<float> a, ArraySlice<float> v, float mu, Array1D<float> x)
         {
-            GTB.O(n, mu, x);
+            ETB.O(n, mu, x);
             for (int i = 0; i < n; i++)
             {
-                x[i] += alpha * GTB.Z(m, a.Column(i), v); ;
+                x[i] += alpha * ETB.Z(m, a.Column(i), v); ;
             }
         }
         public static void BB(int m, int n, float alpha, Array2D<float> a, Array1D<float> v, float mu, Array1D<float> x)
         {
-            GTB.O(n, mu, x);
+            ETB.O(n, mu, x);
             for (int i = 0; i < n; i++)
             {
-                x[i] += alpha * GTB.O(m, a.Column(i), v); ;
+                x[i] += alpha * ETB.O(m, a.Column(i), v); ;
             }
         }
 
@@ -178,34 +178,34 @@ namespace Extreme
         {
             // This is the unit-alpha transpose form. Each x[i] is rescaled before its single dot
             // product is added, so every entry of x is written exactly once in each phase.
-            GTB.O(n, mu, x);
+            ETB.O(n, mu, x);
             for (int i = 0; i < n; i++)
             {
-                x[i] += GTB.Z(m, a.Column(i), v);
+                x[i] += ETB.Z(m, a.Column(i), v);
             }
         }
         public static void AB(int m, int n, Array2D<float> a, Array1D<float> v, float mu, ArraySlice<float> x)
         {
-            GTB.O(n, mu, x);
+            ETB.O(n, mu, x);
             for (int i = 0; i < n; i++)
             {
-                x[i] += GTB.O(m, a.Column(i), v);
+                x[i] += ETB.O(m, a.Column(i), v);
             }
         }
         public static void BB(int m, int n, Array2D<float> a, ArraySlice<float> v, float mu, Array1D<float> x)
         {
-            GTB.O(n, mu, x);
+            ETB.O(n, mu, x);
             for (int i = 0; i < n; i++)
             {
-                x[i] += GTB.Z(m, a.Column(i), v);
+                x[i] += ETB.Z(m, a.Column(i), v);
             }
         }
         public static void BB(int m, int n, Array2D<float> a, Array1D<float> v, float mu, Array1D<float> x)
         {
-            GTB.O(n, mu, x);
+            ETB.O(n, mu, x);
             for (int i = 0; i < n; i++)
             {
-                x[i] += GTB.O(m, a.Column(i), v);
+                x[i] += ETB.O(m, a.Column(i), v);
             }
         }
 

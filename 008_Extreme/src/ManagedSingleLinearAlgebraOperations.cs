@@ -262,7 +262,7 @@ namespace Extreme
                 scale = (float)1.0;
                 sumOfSquares = (float)0.0;
 
-                SAlgorithmsLapack.SumOfSquares(n, x, ref scale, ref sumOfSquares);
+                FUB.Z(n, x, ref scale, ref sumOfSquares);
 
                 norm = scale * (float)Math.Sqrt(sumOfSquares);
             }
@@ -758,18 +758,18 @@ namespace Extreme
                 if (alpha == 0)
                     Algorithms.MultiplyInPlace(m, beta, y);
                 else if (alpha == 1.0f)
-                    SAlgorithms.MultiplyAndAddInPlace(m, n, a, x, beta, y);
+                    MTB.O(m, n, a, x, beta, y);
                 else
-                    SAlgorithms.MultiplyAndAddInPlace(m, n, alpha, a, x, beta, y);
+                    MTB.O(m, n, alpha, a, x, beta, y);
             }
             else
             {
                 if (alpha == 0)
                     Algorithms.MultiplyInPlace(n, beta, y);
                 else if (alpha == 1.0f)
-                    SAlgorithms.TransposeMultiplyAndAddInPlace(m, n, a, x, beta, y);
+                    MTB.AB(m, n, a, x, beta, y);
                 else
-                    SAlgorithms.TransposeMultiplyAndAddInPlace(m, n, alpha, a, x, beta, y);
+                    MTB.AB(m, n, alpha, a, x, beta, y);
             }
         }
 
@@ -1855,7 +1855,7 @@ namespace Extreme
                 {
                     for (int j = 0; j < n; j++)
                     {
-                        SAlgorithms.MultiplyAndAddInPlace(m, k, alpha, a, b.Column(j), beta, c.Column(j));
+                        MTB.O(m, k, alpha, a, b.Column(j), beta, c.Column(j));
                     }
                 }
                 else
@@ -1864,7 +1864,7 @@ namespace Extreme
                     {
                         // With A transposed, the stored A is k by m, so the call is made with the
                         // dimensions swapped.
-                        SAlgorithms.TransposeMultiplyAndAddInPlace(k, m, alpha, a, b.Column(j), beta, c.Column(j));
+                        MTB.AB(k, m, alpha, a, b.Column(j), beta, c.Column(j));
                     }
                 }
             }
@@ -1875,14 +1875,14 @@ namespace Extreme
                 {
                     for (int j = 0; j < n; j++)
                     {
-                        SAlgorithms.MultiplyAndAddInPlace(m, k, alpha, a, b.Row(j), beta, c.Column(j));
+                        MTB.O(m, k, alpha, a, b.Row(j), beta, c.Column(j));
                     }
                 }
                 else
                 {
                     for (int j = 0; j < n; j++)
                     {
-                        SAlgorithms.TransposeMultiplyAndAddInPlace(k, m, alpha, a, b.Row(j), beta, c.Column(j));
+                        MTB.AB(k, m, alpha, a, b.Row(j), beta, c.Column(j));
                     }
                 }
             }

@@ -891,7 +891,7 @@ namespace Extreme
                         int end = range.Item2;
                         for (int i = start; i < end; i++)
                         {
-                            GeneralMatrixVector.MultiplyAndAdd(m, k, alpha, a, b.Column(i), beta, c.Column(i));
+                            MTB.O(m, k, alpha, a, b.Column(i), beta, c.Column(i));
                         }
                     });
                     return;
@@ -902,7 +902,7 @@ namespace Extreme
                     int end = range.Item2;
                     for (int i = start; i < end; i++)
                     {
-                        GeneralMatrixVector.TransposeMultiplyAndAdd(k, m, alpha, a, b.Column(i), beta, c.Column(i));
+                        MTB.AB(k, m, alpha, a, b.Column(i), beta, c.Column(i));
                     }
                 });
                 return;
@@ -918,7 +918,7 @@ namespace Extreme
                         for (int i = start; i < end; i++)
                         {
                             // When B is transposed, column i of op(B) is row i of b.
-                            GeneralMatrixVector.MultiplyAndAdd(m, k, alpha, a, b.Row(i), beta, c.Column(i));
+                            MTB.O(m, k, alpha, a, b.Row(i), beta, c.Column(i));
                         }
                     });
                     return;
@@ -929,7 +929,7 @@ namespace Extreme
                     int end = range.Item2;
                     for (int i = start; i < end; i++)
                     {
-                        GeneralMatrixVector.TransposeMultiplyAndAdd(k, m, alpha, a, b.Row(i), beta, c.Column(i));
+                        MTB.AB(k, m, alpha, a, b.Row(i), beta, c.Column(i));
                     }
                 });
                 return;

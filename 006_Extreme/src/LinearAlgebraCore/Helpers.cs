@@ -29,6 +29,7 @@ namespace Extreme
         internal static void O(IDB value, string name) { if (value == null) throw new ArgumentNullException(name); }
 
         internal static void O(int value, int minimum, string name) { if (value < minimum) throw new ArgumentOutOfRangeException(name); }
+        internal static void O(Array value, int minimumLength, string name) { if (value.Length < minimumLength) throw new ArgumentOutOfRangeException(name); }
         internal static void O(int value, int minimum, int end, string name) { if (value < minimum || value >= end) throw new ArgumentOutOfRangeException(name); }
         internal static void O(double value, double minimum, string name) { if (value < minimum) throw new ArgumentOutOfRangeException(name); }
         internal static void Z(double value, double minimum, string name) { if (value < minimum) throw new ArgumentOutOfRangeException(name); }

@@ -26,7 +26,12 @@ namespace Extreme.Providers
 		/// <summary>
 		/// Combines implementations from multiple platforms.
 		/// </summary>
-		Hybrid = Native | Managed
+		Hybrid = Native | Managed,
+		// The names other parts of the library use for the same platforms.
+		ProcessorIndependent = Managed,
+		X86_X64 = Native,
+		x86_64 = Native,
+		X64 = Native
 	}
 
     /// <summary>

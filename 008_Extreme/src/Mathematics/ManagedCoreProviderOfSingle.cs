@@ -51,7 +51,7 @@ namespace Extreme.Mathematics
 		/// Cache holding one provider per degree of parallelism: index 0 is the default (-1), and
 		/// larger requests are capped at the last slot.
 		/// </summary>
-		private static ManagedCoreProvider[] maxDegreeOfParallelisms = new ManagedCoreProvider[1 + XE.O];
+		private static ManagedCoreProvider[] maxDegreeOfParallelisms = new ManagedCoreProvider[1 + ParallelHelper.ProcessorCount];
 
         /// <summary>
 		///  Returns a version of the provider that uses the specified maximum degree of parallelism.

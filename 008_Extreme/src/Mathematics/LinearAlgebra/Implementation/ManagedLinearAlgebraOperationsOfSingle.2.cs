@@ -28,7 +28,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             {
                 work = new Array1D<float>(Math.Max(m, 1));
             }
-            return fub.dlantr(norm, storedTriangle, diag, m, n, a, work);
+            return fub.O(norm, storedTriangle, diag, m, n, a, work);
         }
 
         public override float SymmetricMatrixNorm(MatrixNorm norm, MatrixTriangle storedTriangle, int n, Array2D<float> a)

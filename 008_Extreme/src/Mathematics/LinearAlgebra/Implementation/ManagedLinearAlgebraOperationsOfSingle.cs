@@ -33,10 +33,10 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
     /// The threshold fields of these shared objects decide how large a problem must be before it
     /// goes to the native implementation. Problems at or below a threshold stay managed.
     /// </summary>
-    private static FTB vectorTuningLimits = new FTB(false);
-    internal static readonly CUB managedImplementation = new CUB();
-    private static GTB matrixVectorTuningLimits = new GTB(false);
-    private static HTB matrixMatrixTuningLimits = new HTB(false);
+    private static CrossoverSizes vectorTuningLimits = new CrossoverSizes(false);
+    internal static readonly ManagedSingleLinearAlgebraOperations managedImplementation = new ManagedSingleLinearAlgebraOperations();
+    private static IterationLimits matrixVectorTuningLimits = new IterationLimits(false);
+    private static SizeThresholds matrixMatrixTuningLimits = new SizeThresholds(false);
     #endregion
 
     #region Constructors
@@ -193,7 +193,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             return;
 
         if (nativeImplementation !=
-            null && n > vectorTuningLimits.FB)
+            null && n > vectorTuningLimits.Value7)
         {
             nativeImplementation.MultiplyInPlace(n, alpha, x);
             return;
@@ -213,7 +213,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             return;
 
         if (nativeImplementation != null &&
-            n > vectorTuningLimits.Z)
+            n > vectorTuningLimits.Value1)
         {
             nativeImplementation.MultiplyAndAddInPlace(
                 n, alpha, x, y);
@@ -234,7 +234,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             // The native routine is reached before the n <= 0 check below, so any negative n goes
             // through the managed path's early return only when no native implementation handles
             // it.
-            if (n > vectorTuningLimits.BB)
+            if (n > vectorTuningLimits.Value3)
                 return nativeImplementation.DotProduct(n, x, y);
         }
         if (n <= 0)
@@ -252,7 +252,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             return;
 
         if (nativeImplementation != null &&
-            n > vectorTuningLimits.GB)
+            n > vectorTuningLimits.Value8)
         {
             nativeImplementation.Swap(n, x, y);
             return;
@@ -268,7 +268,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
     {
         if (nativeImplementation != null)
         {
-            if (n > vectorTuningLimits.AB)
+            if (n > vectorTuningLimits.Value2)
             {
                 nativeImplementation.Copy(n, x, y);
                 return;
@@ -290,7 +290,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             return Math.Abs(x[0]);
 
         if (nativeImplementation != null &&
-            n > vectorTuningLimits.CB)
+            n > vectorTuningLimits.Value4)
         {
             return nativeImplementation.TwoNorm(n, x);
         }
@@ -307,7 +307,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
 
         if (nativeImplementation != null)
         {
-            if (n > vectorTuningLimits.O)
+            if (n > vectorTuningLimits.Value0)
             {
                 return nativeImplementation.OneNorm(n, x);
             }
@@ -323,7 +323,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
     {
         if (nativeImplementation != null)
         {
-            if (n > vectorTuningLimits.HB)
+            if (n > vectorTuningLimits.Value9)
                 return nativeImplementation.AbsoluteMaxIndex(n, x);
         }
         return managedImplementation.AbsoluteMaxIndex(n, x);
@@ -403,7 +403,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         if (c == 1 && s == 0)
             return;
 
-        if (nativeImplementation != null && n > vectorTuningLimits.DB)
+        if (nativeImplementation != null && n > vectorTuningLimits.Value5)
         {
             nativeImplementation.Rotate(n, x, y, c, s);
             return;
@@ -667,7 +667,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         if (param == null)
             throw new ArgumentNullException("param");
 
-        if (nativeImplementation != null && n > vectorTuningLimits.EB)
+        if (nativeImplementation != null && n > vectorTuningLimits.Value6)
         {
             nativeImplementation.ApplyModifiedGivensRotation(n, x, y, param);
             return;
@@ -684,9 +684,9 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
     /// Holds one multiplier per thread count. Slot 0 is used for -1, which is passed through
     /// unchanged to the constructor. Any count past the last slot shares that last slot.
     /// </summary>
-    private static readonly BUB[] basicMatrixMultipliers = new BUB[XE.O + 1];
+    private static readonly ParallelLinearAlgebraOperationsOfSingle[] basicMatrixMultipliers = new ParallelLinearAlgebraOperationsOfSingle[ParallelHelper.ProcessorCount + 1];
 
-    internal static BUB GetBasicMatrixMultiplier(int maxDegreeOfParallelism)
+    internal static ParallelLinearAlgebraOperationsOfSingle GetBasicMatrixMultiplier(int maxDegreeOfParallelism)
     {
         int index = -1;
         if (maxDegreeOfParallelism == -1)
@@ -709,8 +709,8 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             // If two threads race, only the first CompareExchange stores its instance and the
             // other new instance is discarded. Reading the slot again makes every caller return
             // the stored one.
-            Interlocked.CompareExchange<BUB>(ref basicMatrixMultipliers[index],
-                new BUB(maxDegreeOfParallelism), null);
+            Interlocked.CompareExchange<ParallelLinearAlgebraOperationsOfSingle>(ref basicMatrixMultipliers[index],
+                new ParallelLinearAlgebraOperationsOfSingle(maxDegreeOfParallelism), null);
             bmm = basicMatrixMultipliers[index];
         }
         return bmm;
@@ -730,7 +730,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         if (m == 0 || n == 0 || alpha == 0 && beta == 1)
             return;
 
-        if (m * n > matrixVectorTuningLimits.Z && nativeImplementation != null)
+        if (m * n > matrixVectorTuningLimits.Value1 && nativeImplementation != null)
         {
             nativeImplementation.MultiplyAndAddInPlace(transA, m, n, alpha, a, x, beta, y);
             return;
@@ -747,11 +747,11 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             }
             else if (alpha == 1)
             {
-                EUB.O(m, n, a, x, beta, y);
+                MTB.O(m, n, a, x, beta, y);
             }
             else
             {
-                EUB.O(m, n, alpha, a, x, beta, y);
+                MTB.O(m, n, alpha, a, x, beta, y);
             }
         }
         else
@@ -763,11 +763,11 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             }
             else if (alpha == 1)
             {
-                EUB.AB(m, n, a, x, beta, y);
+                MTB.AB(m, n, a, x, beta, y);
             }
             else
             {
-                EUB.AB(m, n, alpha, a, x, beta, y);
+                MTB.AB(m, n, alpha, a, x, beta, y);
             }
         }
     }
@@ -783,7 +783,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             return;
 
 
-        if (n > matrixVectorTuningLimits.HB && nativeImplementation != null)
+        if (n > matrixVectorTuningLimits.Value9 && nativeImplementation != null)
         {
             nativeImplementation.TriangularMultiplyInPlace(storedTriangle, transA, diag, n, a, x);
             return;
@@ -1046,7 +1046,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
     {
         if (n == 0)
             return;
-        if (n > matrixVectorTuningLimits.IB && nativeImplementation != null)
+        if (n > matrixVectorTuningLimits.Value10 && nativeImplementation != null)
         {
             nativeImplementation.TriangularSolveInPlace(storedTriangle, transA, diag, n, a, x);
             return;
@@ -1081,7 +1081,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
     {
         if (m == 0 || n == 0 || alpha == 0)
             return;
-        if (m * n > matrixVectorTuningLimits.AB && nativeImplementation != null)
+        if (m * n > matrixVectorTuningLimits.Value2 && nativeImplementation != null)
         {
             nativeImplementation.RankUpdate(m, n, alpha, x, y, a);
             return;
@@ -1099,7 +1099,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         if (n == 0 || alpha == 0)
             return;
 
-        if (n * n > matrixVectorTuningLimits.DB && nativeImplementation != null)
+        if (n * n > matrixVectorTuningLimits.Value5 && nativeImplementation != null)
         {
             nativeImplementation.SymmetricRankUpdate(
                 storedTriangle, n, alpha, x, a);
@@ -1118,7 +1118,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         if (n == 0 || alpha == 0)
             return;
 
-        if (n * n > matrixVectorTuningLimits.EB && nativeImplementation != null)
+        if (n * n > matrixVectorTuningLimits.Value6 && nativeImplementation != null)
         {
             nativeImplementation.SymmetricRankUpdate(storedTriangle,
                 n, alpha, x, y, a);
@@ -1145,7 +1145,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
 
         // The work estimate is computed in float, so a large bandwidth times dimension is compared
         // without integer wrap.
-        if ((float)(ku + kl) * Math.Min(m, n) > matrixVectorTuningLimits.O && nativeImplementation != null)
+        if ((float)(ku + kl) * Math.Min(m, n) > matrixVectorTuningLimits.Value0 && nativeImplementation != null)
         {
             nativeImplementation.BandMultiplyAndAddInPlace(transA, m, n,
                 kl, ku, alpha, a, x, beta, y);
@@ -1171,7 +1171,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
             return;
         }
 
-        if (2 * k * n > matrixVectorTuningLimits.BB && nativeImplementation != null)
+        if (2 * k * n > matrixVectorTuningLimits.Value3 && nativeImplementation != null)
         {
             nativeImplementation.BandSymmetricMultiplyAndAddInPlace(storedTriangle, n, k, alpha, a, x, beta, y);
             return;
@@ -1192,7 +1192,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         if (n == 0)
             return;
 
-        if (k * n > matrixVectorTuningLimits.FB && nativeImplementation != null)
+        if (k * n > matrixVectorTuningLimits.Value7 && nativeImplementation != null)
         {
             nativeImplementation.BandTriangularMultiplyInPlace(storedTriangle, transA,
                 diag, n, k, a, x);
@@ -1212,7 +1212,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
     {
         if (n == 0)
             return;
-        if (k * n > matrixVectorTuningLimits.GB && nativeImplementation != null)
+        if (k * n > matrixVectorTuningLimits.Value8 && nativeImplementation != null)
         {
             nativeImplementation.BandTriangularSolveInPlace(storedTriangle, transA,
                 diag, n, k, a, x);
@@ -1325,7 +1325,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         // The work estimate uses long arithmetic, so m*n*k does not wrap before it is compared
         // with the threshold.
         if (nativeImplementation != null &&
-            (long)m * (long)n * k > matrixMatrixTuningLimits.O)
+            (long)m * (long)n * k > matrixMatrixTuningLimits.Value0)
         {
             nativeImplementation.MultiplyAndAddInPlace(transA, transB, m, n, k, alpha, a, b, beta, c);
             return;
@@ -1367,7 +1367,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         }
 
         if (nativeImplementation != null &&
-            (long)m * (long)n * n > matrixMatrixTuningLimits.Z)
+            (long)m * (long)n * n > matrixMatrixTuningLimits.Value1)
         {
             nativeImplementation.SymmetricMultiplyAndAddInPlace(side,
                 storedTriangle, m, n, alpha, a, b, beta, c);
@@ -1412,7 +1412,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         }
 
         if (nativeImplementation != null &&
-            (long)m * (long)n * n > matrixMatrixTuningLimits.AB)
+            (long)m * (long)n * n > matrixMatrixTuningLimits.Value2)
         {
             nativeImplementation.TriangularMultiplyInPlace(
                 side, storedTriangle, transA, diag, m, n, alpha, a, b);

@@ -1,0 +1,11 @@
+namespace Extreme.Mathematics
+{
+    public static partial class Elementary
+    {
+        /// <summary>Returns 0·x: a signed zero for a finite x, NaN for NaN or an infinity.</summary>
+        internal static float MultiplyByZero(float x) { return x * 0f; }
+
+        /// <summary>Returns 0·x: a signed zero for a finite x, NaN for NaN or an infinity.</summary>
+        internal static double MultiplyByZero(double x) { return x * 0.0; }
+    }
+}
