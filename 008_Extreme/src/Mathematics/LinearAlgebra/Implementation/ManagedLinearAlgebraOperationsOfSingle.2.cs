@@ -40,7 +40,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             {
                 work = new Array1D<float>(Math.Max(n, 1));
             }
-            return fub.dlansy(norm, storedTriangle, n, a, work);
+            return fub.O(norm, storedTriangle, n, a, work);
         }
 
         /// <summary>
