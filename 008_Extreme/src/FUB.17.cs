@@ -188,7 +188,7 @@ namespace Extreme {
       } else if (norm == MatrixNorm.Infinity) {
         if (triangle == MatrixTriangle.Upper) {
           if (diagonal == MatrixDiagonal.Unit) {
-            ETB.O(rows, 1f, work);
+            ETB.O<float>(rows, 1f, work);
             for (column = 0; column < columns; column++) {
               Array1D<float> columnValues = matrix.Column(column);
               for (row = 0; row < Math.Min(rows, column); row++) {
@@ -205,7 +205,7 @@ namespace Extreme {
             }
           }
         } else if (diagonal == MatrixDiagonal.Unit) {
-          ETB.O(columns, 1f, work);
+          ETB.O<float>(columns, 1f, work);
           // In lower trapezoidal unit storage, rows past the column count have no diagonal entry,
           // so their row sums start at 0 rather than 1.
           ETB.O(rows - columns, 0f, work.From(columns));

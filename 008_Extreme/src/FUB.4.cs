@@ -547,7 +547,7 @@ namespace Extreme
                 {
                     if (c == MatrixDiagonal.UnitDiagonal)
                     {
-                        ETB.O(i, 1f, m);
+                        ETB.O<float>(i, 1f, m);
                         column = 0;
                         while (column < k)
                         {
@@ -582,7 +582,7 @@ namespace Extreme
                 {
                     // In a lower trapezoid only the first k rows have a diagonal entry. Those rows
                     // start at 1 and rows k..i-1 start at 0.
-                    ETB.O(k, 1f, m);
+                    ETB.O<float>(k, 1f, m);
                     ETB.O(i - k, 0f, m.From(k));
                     column = 0;
                     while (column < k)

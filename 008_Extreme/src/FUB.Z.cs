@@ -641,7 +641,7 @@ namespace Extreme
                     {
                         // work accumulates row sums of absolute values; it starts at 1 per row
                         // when the diagonal is implicit. It needs at least n entries.
-                        ETB.O(n, 1.0F, work);
+                        ETB.O<float>(n, 1.0F, work);
                         for (j = 0; j < n; j++)
                         {
                             Array1D<Complex<float>> column = ab.Column(j);
@@ -670,7 +670,7 @@ namespace Extreme
                 }
                 else if (diag == MatrixDiagonal.Unit)
                 {
-                    ETB.O(n, 1.0F, work);
+                    ETB.O<float>(n, 1.0F, work);
                     for (j = 0; j < n; j++)
                     {
                         Array1D<Complex<float>> column = ab.Column(j);
@@ -802,7 +802,7 @@ namespace Extreme
                         // been visited.
                         while (k[next] <= 0)
                         {
-                            ETB.AB(m, x.Column(j), x.Column(next));
+                            ETB.AB<Complex<float>>(m, x.Column(j), x.Column(next));
                             k[next] = -k[next];
                             j = next;
                             next = k[next] - 1;
@@ -827,7 +827,7 @@ namespace Extreme
                 // pivot, swapping it successively with every column on the cycle.
                 while (j != i)
                 {
-                    ETB.AB(m, column, x.Column(j));
+                    ETB.AB<Complex<float>>(m, column, x.Column(j));
                     k[j] = -k[j];
                     j = k[j] - 1;
                 }

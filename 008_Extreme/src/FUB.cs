@@ -864,7 +864,7 @@ namespace Extreme
                     Array1D<Complex<float>> columnA = a.Column(j);
                     // In an upper triangle column j has min(j+1, m) entries on or above the
                     // diagonal.
-                    ETB.O(Math.Min(j + 1, m), columnA, columnB);
+                    ETB.O<Complex<float>>(Math.Min(j + 1, m), columnA, columnB);
                 }
             }
             else if (uplo == MatrixTriangle.Lower)
@@ -876,7 +876,7 @@ namespace Extreme
                     Array1D<Complex<float>> columnA2 = a.Column(j);
                     // Column j of a lower triangle starts at row j; when j ≥ m the count m−j is
                     // zero or negative.
-                    ETB.O(m - j, columnA2.From(j), columnB2.From(j));
+                    ETB.O<Complex<float>>(m - j, columnA2.From(j), columnB2.From(j));
                 }
             }
             else
@@ -886,7 +886,7 @@ namespace Extreme
                 {
                     Array1D<Complex<float>> columnB3 = b.Column(j);
                     Array1D<Complex<float>> columnA3 = a.Column(j);
-                    ETB.O(m, columnA3, columnB3);
+                    ETB.O<Complex<float>>(m, columnA3, columnB3);
                 }
             }
         }

@@ -233,7 +233,7 @@ namespace Extreme
                 // multiply can start there without a separate first-column term.
                 if (ktemp + 1 > 1)
                 {
-                    ETB.O(i, l.Column(0), l.Column(ktemp));
+                    ETB.O<float>(i, l.Column(0), l.Column(ktemp));
                     for (row = nlp1; row < columns; row++)
                         s[ktemp, row] = s[0, row];
                 }

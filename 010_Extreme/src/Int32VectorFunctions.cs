@@ -1,5 +1,6 @@
 using System;
 using Extreme.Collections;
+using Extreme.Providers;
 using Extreme.Mathematics.LinearAlgebra.Implementation;
 namespace Extreme
 {

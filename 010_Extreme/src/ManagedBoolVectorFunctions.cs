@@ -1,6 +1,7 @@
 using System;
 
 using Extreme.Collections;
+using Extreme.Providers;
 using Extreme.Mathematics.LinearAlgebra.Implementation;
 
 namespace Extreme

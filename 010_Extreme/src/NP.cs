@@ -1,6 +1,7 @@
 using System;
 
 using Extreme.Collections;
+using Extreme.Providers;
 using Extreme.Mathematics;
 using Extreme.Mathematics.Generic;
 using Extreme.Mathematics.LinearAlgebra;

@@ -505,7 +505,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                     } 
                     else 
                     {
-                        ETB.O<Complex<Single>>(lenY, beta, y);
+                        ETB.O(lenY, beta, y);
                     }
                 } 
                 else 
