@@ -100,9 +100,9 @@ namespace Extreme
 		{
 			switch (structure)
 			{
-				case MatrixStructure.Triangular:
-				// Upper Hessenberg shares the 'T' code with Triangular.
-				case MatrixStructure.UpperHessenberg:
+				// Both triangular structures share the 'T' code.
+				case MatrixStructure.UpperTriangular:
+				case MatrixStructure.LowerTriangular:
 				  return 'T';
 				case MatrixStructure.Diagonal:
 				  return 'D';

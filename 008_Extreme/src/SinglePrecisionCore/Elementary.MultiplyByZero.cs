@@ -4,8 +4,5 @@ namespace Extreme.Mathematics
     {
         /// <summary>Returns 0·x: a signed zero for a finite x, NaN for NaN or an infinity.</summary>
         internal static float MultiplyByZero(float x) { return x * 0f; }
-
-        /// <summary>Returns 0·x: a signed zero for a finite x, NaN for NaN or an infinity.</summary>
-        internal static double MultiplyByZero(double x) { return x * 0.0; }
     }
 }

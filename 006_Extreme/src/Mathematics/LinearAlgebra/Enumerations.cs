@@ -20,7 +20,9 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// <summary>
         /// Indicates that both triangles of a matrix are present.
         /// </summary>
-        Both
+        Both,
+        /// <summary>The name the level-3 kernels use for the upper triangle.</summary>
+        UpperTriangle = Upper
     }
 
     /// <summary>
