@@ -29,6 +29,13 @@ namespace Extreme
     /// As a struct, a copy shares the same handle, so disposing more than one copy would free the
     /// handle more than once.
     /// </summary>
+    /// <summary>The address of the pinned array, as the native wrappers read it.</summary>
+    public IntPtr Handle { get { return Object; } }
+
+    public static IntPtr GetPointer(PinnedArray array) { return array.Object; }
+
+    public static IntPtr GetAddress(PinnedArray array) { return array.Object; }
+
     public void Dispose()
     {
       handle.Free();

@@ -1,5 +1,6 @@
 using System;
 using Extreme.Providers.Mkl;
+using RSB = Extreme.NativeComplexOfSingle;
 
 namespace Extreme
 {

@@ -43,9 +43,6 @@ namespace Extreme.Collections
         /// <summary>The view that starts <paramref name="index"/> elements further on.</summary>
         public Array1D<T> From(int index) { return new Array1D<T>(values, offset + index); }
 
-        /// <summary>The elements from <paramref name="index"/> on, <paramref name="stride"/> apart.</summary>
-        public ArraySlice<T> From(int index, int stride) { return new ArraySlice<T>(values, offset + index, stride); }
-
         /// <summary>The elements from <paramref name="index"/> on as a column-major matrix.</summary>
         public Array2D<T> AsArray2DFrom(int index, int leadingDimension)
         {
@@ -105,9 +102,6 @@ namespace Extreme.Collections
 
         /// <summary>The slice that starts <paramref name="index"/> elements further on.</summary>
         public ArraySlice<T> From(int index) { return new ArraySlice<T>(values, offset + index * stride, stride); }
-
-        /// <summary>The elements from position <paramref name="index"/> on, <paramref name="newStride"/> apart in the array.</summary>
-        public ArraySlice<T> From(int index, int newStride) { return new ArraySlice<T>(values, offset + index * stride, newStride); }
 
         /// <summary>The slice moved on by one element.</summary>
         public ArraySlice<T> Increment() { return new ArraySlice<T>(values, offset + stride, stride); }
@@ -182,8 +176,6 @@ namespace Extreme.Collections
 
         /// <summary>The submatrix whose top-left element is (<paramref name="row"/>, <paramref name="column"/>).</summary>
         public Array2D<T> From(int row, int column) { return new Array2D<T>(values, GetIndex(row, column), leadingDimension); }
-
-        /// <summary>The elements from (<paramref name="row"/>, <paramref name="column"/>) on, read with another leading dimension.</summary>
         public Array2D<T> From(int row, int column, int leadingDimension) { return new Array2D<T>(values, GetIndex(row, column), leadingDimension); }
 
         public Array1D<T> Column(int column) { return new Array1D<T>(values, GetIndex(0, column)); }

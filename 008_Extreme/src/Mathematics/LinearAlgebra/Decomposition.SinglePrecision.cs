@@ -16,17 +16,17 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             // The name comes from the shared single-precision provider, so every operations class
             // backed by it reports the same name.
-            get { return SinglePrecisionProvider.GetName(); }
+            get { return Mkl.GetName(); }
         }
 
         /// <summary>
         /// Returns the platform supported by the provider.
         /// </summary>
-        public override Providers.Platform Platform
+        public override Extreme.Providers.Platform Platform
         {
             // The reported platform is fixed at 64-bit regardless of the process that loads the
             // class.
-            get { return Providers.Platform.X64; }
+            get { return Extreme.Providers.Platform.X64; }
         }
 
         /// <summary>
@@ -39,13 +39,13 @@ namespace Extreme.Mathematics.LinearAlgebra
                 // The thread limit is read from the BLAS domain of the native library, although
                 // these routines are LAPACK factorizations, because LAPACK spends most of its time
                 // inside BLAS kernels.
-                return SinglePrecisionProvider.GetMaxDegreeOfParallelism(Providers.Mkl.MklDomain.Blas);
+                return Mkl.GetMaxThreads(Extreme.Providers.Mkl.MklDomain.Blas);
             }
             set
             {
                 // Setting the value changes the BLAS domain for the whole provider, not just this
                 // class, so it also affects every other caller that uses the same domain.
-                SinglePrecisionProvider.SetMaxDegreeOfParallelism(Providers.Mkl.MklDomain.Blas, value);
+                Mkl.SetMaxThreads(Extreme.Providers.Mkl.MklDomain.Blas, value);
             }
         }
 

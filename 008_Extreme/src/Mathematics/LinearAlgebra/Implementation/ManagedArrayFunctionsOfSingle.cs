@@ -371,7 +371,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
           break;
         default:
           for (int k = 0; k < length; k++) {
-            result[k] = (float)Extreme.SSB.O(operand[k], exponent);
+            result[k] = PowerOfSingle.Pow(operand[k], exponent);
           }
           break;
       }   

@@ -1,0 +1,33 @@
+using System;
+using Extreme.Collections;
+
+namespace Extreme
+{
+    /// <summary>Pins the storage of an array view for a native call; dispose the result to release it.</summary>
+    internal static class ArrayPinning
+    {
+        public static PinnedArray Pin<T>(Array1D<T> array) { return array.GetPinnedHandle(); }
+        public static PinnedArray Pin<T>(ArraySlice<T> array) { return array.GetPinnedHandle(); }
+        public static PinnedArray Pin<T>(Array2D<T> array) { return array.GetPinnedHandle(); }
+    }
+
+    /// <summary>The address of a pinned array, by the name the native FFT wrappers use.</summary>
+    internal static class PinnedHandle
+    {
+        public static IntPtr GetPointer(PinnedArray array) { return array.Object; }
+    }
+}
+
+namespace Extreme
+{
+    using Extreme.Mathematics;
+
+    /// <summary>The one-letter codes of the native sparse routines, by the names their single-precision callers use.</summary>
+    internal static class NativeCodes
+    {
+        public static char AsTransposition(this TransposeOperation operation) { return NativeHelpers.GetCharacter(operation); }
+        public static char ToMatrixType(this MatrixStructure structure) { return NativeHelpers.GetCharacter(structure); }
+        public static char ToTriangleType(this MatrixTriangle triangle) { return NativeHelpers.GetCharacter(triangle); }
+        public static char ToDiagonalType(this MatrixDiagonal diagonal) { return NativeHelpers.GetCharacter(diagonal); }
+    }
+}
