@@ -3,6 +3,7 @@ using Extreme.Collections;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Providers.Mkl;
+using MatrixStructure = Extreme.Mathematics.LinearAlgebra.MatrixStructure;
 
 namespace Extreme
 {
@@ -337,7 +338,7 @@ namespace Extreme
         /// </para>
         /// </param>
         public override void MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation transA,
-            int m, int k, float alpha, Extreme.Mathematics.MatrixStructure structure,
+            int m, int k, float alpha, MatrixStructure structure,
             Extreme.Mathematics.MatrixTriangle storedTriangle,
             Extreme.Mathematics.MatrixDiagonal matrixDiagonal,
             float[] a, int[] aRows, int[] aPointerB, int[] aPointerE,
@@ -426,7 +427,7 @@ namespace Extreme
         /// </param>
         public override void TriangularSolve(
             Extreme.Mathematics.TransposeOperation transA,
-            int m, float alpha, Extreme.Mathematics.MatrixStructure structure,
+            int m, float alpha, MatrixStructure structure,
             Extreme.Mathematics.MatrixTriangle storedTriangle,
             Extreme.Mathematics.MatrixDiagonal matrixDiagonal,
             float[] a, int[] aRows, int[] aPointerB, int[] aPointerE,
@@ -516,7 +517,7 @@ namespace Extreme
         /// on output by the solution.
         /// </param>
         public override void TriangularSolve(Extreme.Mathematics.TransposeOperation transA,
-            int m, int n, float alpha, Extreme.Mathematics.MatrixStructure structure,
+            int m, int n, float alpha, MatrixStructure structure,
             Extreme.Mathematics.MatrixTriangle storedTriangle,
             Extreme.Mathematics.MatrixDiagonal matrixDiagonal,
             float[] a, int[] aRows, int[] aPointerB, int[] aPointerE,
@@ -645,7 +646,7 @@ namespace Extreme
         /// </param>
         public override void MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation transA,
             int m, int n, int k, float alpha,
-            Extreme.Mathematics.MatrixStructure structure,
+            MatrixStructure structure,
             Extreme.Mathematics.MatrixTriangle storedTriangle,
             Extreme.Mathematics.MatrixDiagonal matrixDiagonal,
             float[] a, int[] aRows, int[] aPointerB, int[] aPointerE,
@@ -838,7 +839,7 @@ namespace Extreme
         /// </para>
         /// </param>
         public override void MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation transA,
-            int m, int k, Complex<float> alpha, Extreme.Mathematics.MatrixStructure structure,
+            int m, int k, Complex<float> alpha, MatrixStructure structure,
             Extreme.Mathematics.MatrixTriangle storedTriangle,
             Extreme.Mathematics.MatrixDiagonal matrixDiagonal,
             Complex<float>[] a, int[] aRows, int[] aPointerB, int[] aPointerE,
@@ -931,7 +932,7 @@ namespace Extreme
         /// On output, the solution vector.
         /// </param>
         public override void TriangularSolve(Extreme.Mathematics.TransposeOperation transA,
-            int m, Complex<float> alpha, Extreme.Mathematics.MatrixStructure structure,
+            int m, Complex<float> alpha, MatrixStructure structure,
             Extreme.Mathematics.MatrixTriangle storedTriangle,
             Extreme.Mathematics.MatrixDiagonal matrixDiagonal,
             Complex<float>[] a, int[] aRows, int[] aPointerB, int[] aPointerE,
@@ -1026,7 +1027,7 @@ namespace Extreme
         /// </param>
         public override void TriangularSolve(Extreme.Mathematics.TransposeOperation transA,
             int m, int n, Complex<float> alpha,
-            Extreme.Mathematics.MatrixStructure structure,
+            MatrixStructure structure,
             Extreme.Mathematics.MatrixTriangle storedTriangle,
             Extreme.Mathematics.MatrixDiagonal matrixDiagonal,
             Complex<float>[] a, int[] aRows, int[] aPointerB, int[] aPointerE,
@@ -1163,7 +1164,7 @@ namespace Extreme
         /// </param>
         public override void MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation transA,
             int m, int n, int k, Complex<float> alpha,
-            Extreme.Mathematics.MatrixStructure structure,
+            MatrixStructure structure,
             Extreme.Mathematics.MatrixTriangle storedTriangle,
             Extreme.Mathematics.MatrixDiagonal matrixDiagonal,
             Complex<float>[] a, int[] aRows, int[] aPointerB, int[] aPointerE,

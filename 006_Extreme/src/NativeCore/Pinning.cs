@@ -27,6 +27,21 @@ namespace Extreme
     {
         public static char AsTransposition(this TransposeOperation operation) { return NativeHelpers.GetCharacter(operation); }
         public static char ToMatrixType(this MatrixStructure structure) { return NativeHelpers.GetCharacter(structure); }
+
+        /// <summary>The native code of the structure the sparse operations take: 'G', 'S', 'H', 'T', 'A' or 'D'.</summary>
+        public static char ToMatrixType(this Mathematics.LinearAlgebra.MatrixStructure structure)
+        {
+            switch (structure)
+            {
+                case Mathematics.LinearAlgebra.MatrixStructure.General: return 'G';
+                case Mathematics.LinearAlgebra.MatrixStructure.Symmetric: return 'S';
+                case Mathematics.LinearAlgebra.MatrixStructure.Hermitian: return 'H';
+                case Mathematics.LinearAlgebra.MatrixStructure.SkewSymmetric: return 'A';
+                case Mathematics.LinearAlgebra.MatrixStructure.Diagonal:
+                case Mathematics.LinearAlgebra.MatrixStructure.Identity: return 'D';
+                default: return 'T';
+            }
+        }
         public static char ToTriangleType(this MatrixTriangle triangle) { return NativeHelpers.GetCharacter(triangle); }
         public static char ToDiagonalType(this MatrixDiagonal diagonal) { return NativeHelpers.GetCharacter(diagonal); }
     }

@@ -37,7 +37,7 @@ namespace Extreme.Mathematics
 		{
 			this.maxDegreeOfParallelism = maxDegreeOfParallelism;
 			// The flag passed to the parallel instance is false and the one passed to the
-			// non-parallel instance is true; both are handed out by CreateFunctionalities.
+			// non-parallel instance is true; both are handed out by GetAllImplementations.
 			linearAlgebraOperations = new ManagedLinearAlgebraOperationsOfSingle(false);
 			nonparallelLinearAlgebraOperations = new ManagedLinearAlgebraOperationsOfSingle(true);
 			lapackOperations = new ManagedLapackOfSingle(maxDegreeOfParallelism);
@@ -94,13 +94,13 @@ namespace Extreme.Mathematics
                 if (value == null)
                     return;
 				if (linearAlgebraOperations != null)
-                    linearAlgebraOperations.RG(value.LinearAlgebraOperations);
+                    linearAlgebraOperations.NativeLinearAlgebraOperations_AddedImplementation(value.LinearAlgebraOperations);
 				if (lapackOperations != null)
-                    lapackOperations.RG(value);
+                    lapackOperations.Initialize(value);
 				if (sparseLinearAlgebraOperations != null)
-                    sparseLinearAlgebraOperations.RG(value);
+                    sparseLinearAlgebraOperations.SetProvider(value);
                 if (arrayFunctions != null)
-                    arrayFunctions.RG(value.ArrayFunctions);
+                    arrayFunctions.ImplementationManager_T_AddedImplementation(value.ArrayFunctions);
             }
 		}
 
@@ -139,7 +139,7 @@ namespace Extreme.Mathematics
 			get { return false; }
 		}
 
-		public override IEnumerable<T> CreateFunctionalities<T>()
+		public override IEnumerable<T> GetAllImplementations<T>()
 		{
 			// For linear algebra requests, the non-parallel instance is yielded ahead of the
 			// parallel one.

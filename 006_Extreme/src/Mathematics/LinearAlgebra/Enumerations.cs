@@ -54,7 +54,11 @@ namespace Extreme.Mathematics.LinearAlgebra
         SkewSymmetric,
         Diagonal,
         LowerTriangular,
-        UpperTriangular
+        UpperTriangular,
+        /// <summary>The identity matrix, or a diagonal matrix when its diagonal is not unit.</summary>
+        Identity,
+        /// <summary>A triangular matrix that is not square.</summary>
+        Trapezoidal
     }
 
     /// <summary>

@@ -245,7 +245,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                     {
                         int row = aRows[ai];
                         // Row-major order: alpha * A(row, i) * B(i, :),  A(row,i) = A[ai]
-                        Extreme.Mathematics.LinearAlgebra.LinearAlgebraOperations.MultiplyAndAddInPlace(n, a[ai] * alpha, b.Row(i), c.Row(row));
+                        LinearAlgebraOperations.MultiplyAndAddInPlace(n, a[ai] * alpha, b.Row(i), c.Row(row));
                     }
                 }
             }
@@ -257,7 +257,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                     for (int ai = aPointerB[i]; ai < aPointerE[i]; ai++)
                     {
                         int row = aRows[ai];
-                        Extreme.Mathematics.LinearAlgebra.LinearAlgebraOperations.MultiplyAndAddInPlace(n, a[ai] * alpha, b.Row(row), c.Row(i));
+                        LinearAlgebraOperations.MultiplyAndAddInPlace(n, a[ai] * alpha, b.Row(row), c.Row(i));
                     }
                 }
             }

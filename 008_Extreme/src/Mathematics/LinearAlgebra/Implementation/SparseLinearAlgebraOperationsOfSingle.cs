@@ -74,7 +74,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             if (m == 0 || n == 0 || (alpha == 0 && beta == 1))
                 return;
 
-            ManagedSparseLinearAlgebraOperationsOfSingle.RG(transA, m, n, k, alpha, structure, storedTriangle, matrixDiagonal,
+            ManagedSparseLinearAlgebraOperationsOfSingle.MultiplyAndAddInPlaceGeneral(transA, m, n, k, alpha, structure, storedTriangle, matrixDiagonal,
                 a, aRows, aPointerB, aPointerE, b, beta, c);
         }
 
