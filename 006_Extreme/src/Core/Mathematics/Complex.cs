@@ -110,6 +110,12 @@ namespace Extreme.Mathematics
             return Operations<T>.Add(Operations<T>.Multiply(a.real, b.real), Operations<T>.Multiply(a.imaginary, b.imaginary));
         }
 
+        /// <summary>Returns the real part of a * b; the imaginary part goes to <paramref name="imaginary"/>.</summary>
+        public static T Multiply(Complex<T> a, Complex<T> b, out T imaginary) { return MultiplyRealParts(a, b, out imaginary); }
+
+        /// <summary>Returns the real part of conj(a) * b; the imaginary part goes to <paramref name="imaginary"/>.</summary>
+        public static T ConjugateMultiply(Complex<T> a, Complex<T> b, out T imaginary) { return ConjugateMultiplyRealParts(a, b, out imaginary); }
+
         // The managed FFT's backward passes call Z(twiddle, value): conj(twiddle) * value.
         internal static T Z(Complex<T> a, Complex<T> b, out T imaginary) { return ConjugateMultiplyRealParts(a, b, out imaginary); }
         internal static T V(Complex<T> a, Complex<T> b, out T imaginary) { return MultiplyRealParts(a, b, out imaginary); }

@@ -1,6 +1,7 @@
 using System;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Collections;
 
 namespace Extreme.Mathematics.SignalProcessing
@@ -263,7 +264,7 @@ namespace Extreme.Mathematics.SignalProcessing
             {
                 Array1D<Complex<Single>> outputColumn =
                     tempData.Column(m);
-                LinearAlgebraOperations.Copy(
+                LinearAlgebraOperations.Copy<Complex<Single>>(
                     lengthU, input.Column(m), outputColumn);
 
                 // The backward order is the reverse of the forward order: columns first and rows

@@ -5,11 +5,11 @@ namespace Extreme.Mathematics.SignalProcessing
     /// </summary>
     public sealed partial class ManagedFftOfSingle : Fft<float>
     {
-        private sealed class XSB : WSB
+        private sealed class XSB : Butterfly
         {
             public XSB(int n, Complex<float>[] w) : base(n, w) { }
 
-            public override int Length { get { return 2; } }
+            public override int Radix { get { return 2; } }
 
             /// <summary>
             /// Radix-2 stage. Each pass pairs x[offset] with the element blockSize *
@@ -17,9 +17,9 @@ namespace Extreme.Mathematics.SignalProcessing
             /// twiddling the upper one. Example: blockSize 4, offsetIncrement 1 pairs (0,4), (1,5),
             /// (2,6), (3,7).
             /// </summary>
-            public override void Butterfly(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversed(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int i = blockSize * offsetIncrement;
                 int j = 0;
                 // This is a do-while, so one pair is always processed. A blockSize of 0 still runs
@@ -47,9 +47,9 @@ namespace Extreme.Mathematics.SignalProcessing
             /// The inverse uses the conjugate-multiply form of the same twiddle. Otherwise it
             /// matches Butterfly, so the two must stay in step.
             /// </summary>
-            public override void Inverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversedInverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int i = blockSize * offsetIncrement;
                 int j = 0;
                 do
@@ -64,20 +64,20 @@ namespace Extreme.Mathematics.SignalProcessing
             }
         }
 
-        private sealed class YSB : WSB
+        private sealed class YSB : Butterfly
         {
             public YSB(int n, Complex<float>[] w) : base(n, w) { }
 
-            public override int Length { get { return 4; } }
+            public override int Radix { get { return 4; } }
 
             /// <summary>
             /// Radix-4 stage. The four inputs lie blockSize * offsetIncrement apart and take
             /// twiddles w[j], w[2j] and w[3j]. The largest index used is 3 * (blockSize - 1) *
             /// wOffset, and w must reach it.
             /// </summary>
-            public override void Butterfly(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversed(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int iterations = blockSize;
                 // blockSize is reused as the element stride from here on. iterations keeps the
                 // original count.
@@ -118,9 +118,9 @@ namespace Extreme.Mathematics.SignalProcessing
                 } while (--iterations > 0);
             }
 
-            public override void Inverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversedInverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int iterations = blockSize;
                 blockSize *= offsetIncrement;
                 int i2 = 2 * blockSize;
@@ -157,11 +157,11 @@ namespace Extreme.Mathematics.SignalProcessing
             }
         }
 
-        private sealed class ZSB : WSB
+        private sealed class ZSB : Butterfly
         {
             public ZSB(int n, Complex<float>[] w) : base(n, w) { }
 
-            public override int Length => 3;
+            public override int Radix => 3;
 
             /// <summary>
             /// Radix-3 stage. t3Im is read once from w[wOffset * blockSize], the twiddle one third
@@ -169,9 +169,9 @@ namespace Extreme.Mathematics.SignalProcessing
             /// fixed 0.5 below supplies the cosine magnitude, so the table must hold that root at
             /// exactly this index.
             /// </summary>
-            public override void Butterfly(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversed(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int iterations = blockSize;
                 // wOffset * blockSize is an int product. It, and 2 * j later, must stay inside
                 // both int range and the bounds of w.
@@ -207,9 +207,9 @@ namespace Extreme.Mathematics.SignalProcessing
                 } while (--iterations > 0);
             }
 
-            public override void Inverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversedInverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int iterations = blockSize;
                 // The inverse negates the sine taken from the table rather than using a second
                 // table. The butterfly body stays the same as the forward one.
@@ -242,20 +242,20 @@ namespace Extreme.Mathematics.SignalProcessing
             }
         }
 
-        private sealed class ATB : WSB
+        private sealed class ATB : Butterfly
         {
             public ATB(int n, Complex<float>[] w) : base(n, w) { }
 
-            public override int Length { get { return 5; } }
+            public override int Radix { get { return 5; } }
 
             /// <summary>
             /// Radix-5 stage. (wr1, wi1) and (wr2, wi2) are the first and second fifth-roots taken
             /// from the table at wOffset * blockSize and twice that. They are read once, outside
             /// the loop, and must sit at those indices.
             /// </summary>
-            public override void Butterfly(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversed(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int iterations = blockSize;
                 // wOffset * blockSize * 2 must fit in an int and lie within w.
                 Complex<float> tempW1 = w[wOffset * blockSize];
@@ -321,9 +321,9 @@ namespace Extreme.Mathematics.SignalProcessing
                 }
             }
 
-            public override void Inverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversedInverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int iterations = blockSize;
                 Complex<float> tempW1 = w[wOffset * blockSize];
                 float wr1 = tempW1.Re;
@@ -380,20 +380,20 @@ namespace Extreme.Mathematics.SignalProcessing
             }
         }
 
-        private sealed class BTB : WSB
+        private sealed class BTB : Butterfly
         {
             public BTB(int n, Complex<float>[] w) : base(n, w) { }
 
-            public override int Length { get { return 7; } }
+            public override int Radix { get { return 7; } }
 
             /// <summary>
             /// Radix-7 stage. The first, second and third seventh-roots are read from w at
             /// multiples 1, 2 and 3 of wOffset * blockSize. The other three roots are their
             /// conjugates, so only the real and imaginary parts of these three are needed.
             /// </summary>
-            public override void Butterfly(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversed(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int iterations = blockSize;
                 Complex<float> tempW1 = w[wOffset * blockSize];
                 float wr1 = tempW1.Re;
@@ -480,9 +480,9 @@ namespace Extreme.Mathematics.SignalProcessing
                 }
             }
 
-            public override void Inverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
+            public override void ProcessDigitReversedInverse(Complex<float>[] x, int offset, int offsetIncrement, int wOffset, int blockSize)
             {
-                Complex<float>[] w = this.w;
+                Complex<float>[] w = this.W;
                 int iterations = blockSize;
                 Complex<float> tempW1 = w[wOffset * blockSize];
                 float wr1 = tempW1.Re;

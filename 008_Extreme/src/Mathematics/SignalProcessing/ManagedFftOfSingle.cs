@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Collections;
 
 namespace Extreme.Mathematics.SignalProcessing
@@ -483,23 +484,23 @@ namespace Extreme.Mathematics.SignalProcessing
                 switch (radix)
                 {
                     case 2:
-                        w = new Radix2Butterfly(n, hat);
+                        w = new XSB(n, hat);
                         break;
 
                     case 4:
-                        w = new Radix4Butterfly(n, hat);
+                        w = new YSB(n, hat);
                         break;
 
                     case 5:
-                        w = new Radix5Butterfly(n, hat);
+                        w = new ATB(n, hat);
                         break;
 
                     case 3:
-                        w = new Radix3Butterfly(n, hat);
+                        w = new ZSB(n, hat);
                         break;
 
                     case 7:
-                        w = new Radix7Butterfly(n, hat);
+                        w = new BTB(n, hat);
                         break;
 
                     default:
@@ -623,9 +624,9 @@ namespace Extreme.Mathematics.SignalProcessing
                 LinearAlgebraOperations.Copy(fftSize / 2 + 1, tempSlice, output);
             }
 
-            // Note that scaling is done after the calculation.
+            // Note that scaling is done after the calculation, over the fftSize/2 + 1 stored bins.
             LinearAlgebraOperations.MultiplyInPlace(
-                this.n, this.ForwardScaleFactor, output);
+                fftSize / 2 + 1, this.ForwardScaleFactor, output);
         }
 
 
@@ -812,8 +813,7 @@ namespace Extreme.Mathematics.SignalProcessing
                 }
             }
 
-            // Here the full real length n is used, unlike the forward real path, which scales
-            // this.n values.
+            // Here the full real length n is scaled.
             LinearAlgebraOperations.MultiplyInPlace(n, this.BackwardScaleFactor, output);
 
             return;
