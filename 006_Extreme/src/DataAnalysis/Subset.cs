@@ -780,7 +780,7 @@ namespace Extreme.DataAnalysis
 
       if (subset1.OriginalLength != subset2.OriginalLength)
       {
-        throw ExceptionFactory.DimensionMismatch("subset1", "subset2");
+        throw ExceptionFactory.LengthMismatch("subset1", "subset2");
       }
 
       if (subset1.IsContiguous && subset2.IsContiguous)

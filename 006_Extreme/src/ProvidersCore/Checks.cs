@@ -32,7 +32,7 @@ namespace Extreme
         }
     }
 
-    internal static class ArgumentChecks
+    internal static partial class ArgumentChecks
     {
         /// <summary>Returns the value if it is positive; otherwise throws.</summary>
         public static int VerifyIsPositive(this int value)

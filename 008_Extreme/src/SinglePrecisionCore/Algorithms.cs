@@ -1,3 +1,4 @@
+using System;
 using Extreme.Collections;
 
 namespace Extreme
@@ -84,6 +85,9 @@ namespace Extreme
             for (int i = 0; i < n; i++)
                 y[i] = x[i];
         }
+
+        /// <summary>Sorts keys and reorders items with them.</summary>
+        public static void Sort<TKey, TItem>(TKey[] keys, TItem[] items) { Array.Sort(keys, items); }
     }
 
     /// <summary>The level-1 kernels by the names the parallel single-precision operations call them.</summary>
