@@ -4,8 +4,14 @@ namespace Extreme
     using Extreme.Mathematics.LinearAlgebra;
     using System;
 
-    internal static class ExceptionFactory
+    internal static partial class ExceptionFactory
     {
+        /// <summary>Returns the exception for bounds that do not increase.</summary>
+        public static ArgumentException BoundsNotIncreasing()
+        {
+            return new ArgumentException("The bounds must be strictly increasing.");
+        }
+
         /// <summary>
         /// Returns the exception for mismatching row dimensions.
         /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using Extreme.Mathematics;
+using Extreme.Mathematics.Curves;
 using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.Optimization;
 using Xunit;
@@ -88,6 +89,134 @@ namespace Extreme.Tests
             badBounds.AddVariable("x", 1.0, 2.0, 1.0);
             badBounds.Solve();
             Assert.Equal(OptimizationModelStatus.Infeasible, badBounds.Status);
+        }
+    
+        [Fact]
+        public void CubicSpline_ThroughPointsOfACubic_ReproducesItsValuesAndSlopes()
+        {
+            // f(x) = x^3 - 2x. A clamped spline with the exact end slopes, and a not-a-knot
+            // spline (whose system is a band matrix), both reproduce a cubic exactly.
+            Func<double, double> f = x => x * x * x - 2 * x;
+            double[] x4 = { 0, 1, 2, 3 }, x5 = { 0, 1, 2, 3, 4 };
+
+            var clamped = new CubicSpline(x4, Array.ConvertAll(x4, t => f(t)), -2.0, 25.0);
+            Assert.Equal(4.0, clamped.ValueAt(2.0), 12);      // a knot
+            Assert.Equal(0.375, clamped.ValueAt(1.5), 12);
+            Assert.Equal(1.0, clamped.SlopeAt(1.0), 10);      // f'(1) at a knot
+
+            var notAKnot = CubicSpline.CreateNotAKnot(x5, Array.ConvertAll(x5, t => f(t)));
+            Assert.Equal(10.625, notAKnot.ValueAt(2.5), 10);
+            Assert.Equal(25.0, notAKnot.SlopeAt(3.0), 9);
+
+            // The natural spline ends with zero curvature, so through points on a line it is that line.
+            var natural = new CubicSpline(x4, new double[] { 1, 3, 5, 7 });
+            Assert.Equal(2.0, natural.SlopeAt(2.0), 12);
+            Assert.Equal(6.0, natural.ValueAt(2.5), 12);
+        }
+    
+        [Fact]
+        public void QuadraticProgram_FindsTheConstrainedMinimum()
+        {
+            // minimize (x - 1)^2 + (y - 2.5)^2 subject to x - 2y >= -2, -x - 2y >= -6,
+            // -x + 2y >= -2, x, y >= 0: the minimum is at (1.4, 1.7).
+            var qp = new QuadraticProgram(Matrix.Create(2, 2, new double[] { 2, 0, 0, 2 }, MatrixElementOrder.ColumnMajor),
+                Vector.Create(-2.0, -5.0));
+            qp.Variables[0].LowerBound = 0;
+            qp.Variables[1].LowerBound = 0;
+            qp.AddLinearConstraint("c1", Vector.Create(1.0, -2.0), ConstraintType.GreaterThanOrEqual, -2.0);
+            qp.AddLinearConstraint("c2", Vector.Create(-1.0, -2.0), ConstraintType.GreaterThanOrEqual, -6.0);
+            qp.AddLinearConstraint("c3", Vector.Create(-1.0, 2.0), ConstraintType.GreaterThanOrEqual, -2.0);
+
+            DenseVector<double> x = qp.Solve();
+
+            Assert.Equal(OptimizationModelStatus.Optimal, qp.Status);
+            Assert.Equal(1.4, x[0], 9);
+            Assert.Equal(1.7, x[1], 9);
+            Assert.Equal(0.16 + 0.64 - 7.25, qp.OptimalValue, 9);
+        }
+
+        [Fact]
+        public void NonlinearProgram_MaximizesOnTheConstraintAndMinimizesWithoutConstraints()
+        {
+            // maximize xy subject to x + 2y <= 4, x, y >= 0: the maximum 2 is at (2, 1).
+            var nlp = new NonlinearProgram(2) { ExtremumType = ExtremumType.Maximum };
+            nlp.ObjectiveFunction = v => v[0] * v[1];
+            nlp.Variables[0].LowerBound = 0;
+            nlp.Variables[1].LowerBound = 0;
+            nlp.AddLinearConstraint("budget", Vector.Create(1.0, 2.0), double.NegativeInfinity, 4.0);
+            nlp.InitialGuess = Vector.Create(0.5, 0.5);
+            DenseVector<double> x = nlp.Solve();
+            Assert.Equal(2.0, x[0], 5);
+            Assert.Equal(1.0, x[1], 5);
+            Assert.Equal(2.0, nlp.OptimalValue, 8);
+
+            // Rosenbrock's function, with its gradient, from the classic start: the minimum is at (1, 1).
+            var rosenbrock = new NonlinearProgram(2)
+            {
+                ObjectiveFunction = v => Math.Pow(1 - v[0], 2) + 100 * Math.Pow(v[1] - v[0] * v[0], 2),
+                ObjectiveGradient = (v, g) =>
+                {
+                    g[0] = -2 * (1 - v[0]) - 400 * v[0] * (v[1] - v[0] * v[0]);
+                    g[1] = 200 * (v[1] - v[0] * v[0]);
+                    return g;
+                },
+                InitialGuess = Vector.Create(-1.2, 1.0),
+            };
+            x = rosenbrock.Solve();
+            Assert.Equal(OptimizationModelStatus.Optimal, rosenbrock.Status);
+            Assert.Equal(1.0, x[0], 5);
+            Assert.Equal(1.0, x[1], 5);
+        }
+    
+        [Fact]
+        public void HermitianMatrix_MirrorsConjugates_AndItsCholeskyDecompositionSolves()
+        {
+            // A = [[4, 1+i], [1-i, 3]] is Hermitian and positive definite.
+            HermitianMatrix<Complex<double>> a = Matrix.CreateHermitian<Complex<double>>(2);
+            a[0, 0] = new Complex<double>(4, 0);
+            a[0, 1] = new Complex<double>(1, 1);
+            a[1, 1] = new Complex<double>(3, 0);
+            Assert.Equal(new Complex<double>(1, -1), a[1, 0]);
+
+            // A (1, i) = (3 + i, 1 + 2i).
+            var b = Vector.Create(new Complex<double>(3, 1), new Complex<double>(1, 2));
+            Vector<Complex<double>> x = a.GetCholeskyDecomposition().Solve(b);
+            Assert.Equal(1.0, x[0].Re, 12);
+            Assert.Equal(0.0, x[0].Im, 12);
+            Assert.Equal(0.0, x[1].Re, 12);
+            Assert.Equal(1.0, x[1].Im, 12);
+        }
+
+        [Fact]
+        public void BandMatrix_ProductAndSolve_MatchTheDenseMatrix()
+        {
+            // A tridiagonal 4 x 4 matrix: 4 on the diagonal, -1 beside it.
+            BandMatrix<double> band = Matrix.CreateBanded<double>(4, 4, 1, 1);
+            for (int i = 0; i < 4; i++)
+            {
+                band[i, i] = 4;
+                if (i > 0) band[i, i - 1] = -1;
+                if (i < 3) band[i, i + 1] = -1;
+            }
+            Assert.Equal(0.0, band[0, 3]);
+            var x = Vector.Create(1.0, 2.0, 3.0, 4.0);
+            Vector<double> b = band * x;
+            Assert.Equal(new[] { 2.0, 4.0, 6.0, 13.0 }, b.ToArray());
+            Vector<double> solution = band.Solve(b);
+            for (int i = 0; i < 4; i++) Assert.Equal(x[i], solution[i], 12);
+        }
+    
+        [Fact]
+        public void PermutationMatrix_SolveUndoesTheProduct()
+        {
+            // The value at index i moves to index permutation[i]: (10, 20, 30) -> (20, 30, 10).
+            var p = new PermutationMatrix(new Permutation(new[] { 2, 0, 1 }));
+            var x = Vector.Create(10.0, 20.0, 30.0);
+            Vector<double> y = p * x;
+            Assert.Equal(new[] { 20.0, 30.0, 10.0 }, y.ToArray());
+            Assert.Equal(x.ToArray(), p.Solve(y).ToArray());
+            Assert.Equal(x.ToArray(), p.Solve(Matrix.Create(3, 1, y.ToArray(), MatrixElementOrder.ColumnMajor)).ToArray());
+            Assert.Equal(x.ToArray(), p.SolveInto(TransposeOperation.Transpose, p.Multiply(TransposeOperation.Transpose, x), null).ToArray());
         }
     }
 }
