@@ -1,6 +1,7 @@
 using System;
 using Extreme.Mathematics;
 using Extreme.Mathematics.SignalProcessing;
+using Extreme.Providers;
 using Xunit;
 
 namespace Extreme.Tests
@@ -55,6 +56,20 @@ namespace Extreme.Tests
             var back = fft.BackwardTransform(spectrum);
             for (int j = 0; j < n; j++)
                 Assert.Equal(signal[j], back[j], 12);
+        }
+
+        // No native library lies beside the assembly here: asking for native keeps the managed FFT, which still transforms.
+        [Fact]
+        public void UseNative_WithoutNativeLibrary_KeepsManagedFft()
+        {
+            ProviderManager.LoadNativeLibraries();
+            CoreImplementations<double>.UseNative();
+            Assert.False(ImplementationManager<FftOperations<double>>.HasNativeImplementation);
+            Assert.Equal(Platform.Managed, CoreImplementations<double>.Fft.Platform);
+
+            var spectrum = Fft<double>.CreateReal(4).ForwardTransform(Vector.Create(new double[] { 1, 2, 3, 4 }));
+            Assert.Equal(10, spectrum[0].Re, 12);
+            Assert.Equal(-2, spectrum[2].Re, 12);
         }
     }
 }
