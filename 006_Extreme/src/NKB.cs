@@ -39,18 +39,18 @@ namespace Extreme
                 {
                     // Partitioner.Create(0, n) picks its own range size. This path does not use
                     // parallelOptions, so its degree of parallelism is not capped.
-                    Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.ZeroUnitStride));
+                    if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.ZeroUnitStride));
                     return;
                 }
-                Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.ZeroStrided));
+                if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.ZeroStrided));
                 return;
             }
             if (closure.x.Stride == 1)
             {
-                Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.ScaleUnitStride));
+                if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.ScaleUnitStride));
                 return;
             }
-            Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.ScaleStrided));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.ScaleStrided));
         }
 
         public override void MultiplyAndAddInPlace(int n, double alpha, ArraySlice<double> x, ArraySlice<double> y)
@@ -63,10 +63,10 @@ namespace Extreme
             {
                 if (closure.alpha == 1)
                 {
-                    Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.AddUnitStride));
+                    if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.AddUnitStride));
                     return;
                 }
-                Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.AddScaledUnitStride));
+                if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.AddScaledUnitStride));
                 return;
             }
             // A strided or mixed layout is handled with explicit start positions, so that negative
@@ -88,10 +88,10 @@ namespace Extreme
             }
             if (strided.owner.alpha == 1)
             {
-                Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(strided.AddStrided));
+                if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(strided.AddStrided));
                 return;
             }
-            Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(strided.AddScaledStrided));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(strided.AddScaledStrided));
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Extreme
             closure.syncRoot = new object();
             // The order in which ranges finish varies, so the floating-point sum can differ in its
             // last bits from one run to the next.
-            Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.AddPartialDotProduct));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.AddPartialDotProduct));
             return closure.sum;
         }
 
@@ -117,7 +117,7 @@ namespace Extreme
             closure.y = y;
             // Swapping element by element has no dependence between indices, so ranges can be
             // processed in parallel.
-            Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.SwapRange));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.SwapRange));
         }
 
         public override void Copy(int n, ArraySlice<double> x, ArraySlice<double> y)
@@ -134,7 +134,7 @@ namespace Extreme
                     return;
                 }
             }
-            Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.CopyRange));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.CopyRange));
         }
 
         /// <summary>
@@ -192,13 +192,13 @@ namespace Extreme
             closure.x = x;
             closure.sum = 0;
             closure.syncRoot = new object();
-            Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.AddPartialOneNorm));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.AddPartialOneNorm));
             return closure.sum;
         }
 
         /// <summary>
-        /// Sequential scan that returns a 1-based index, following the BLAS convention. An empty
-        /// vector returns 1.
+        /// Sequential scan that returns the zero-based index, as the other implementations and the
+        /// LAPACK ports that call it do. An empty vector returns 0.
         /// </summary>
         public override int AbsoluteMaxIndex(int n, ArraySlice<double> x)
         {
@@ -232,8 +232,7 @@ namespace Extreme
                     position = position + x.Stride;
                 }
             }
-            // The loop counts from 0, so 1 is added to give the 1-based position.
-            return 1 + maxIndex;
+            return maxIndex;
         }
 
         public override void CreateGivensRotation(ref double a, ref double b, ref double c, ref double s)
@@ -250,7 +249,7 @@ namespace Extreme
             closure.c = c;
             closure.s = s;
             // A rotation mixes only x[i] and y[i] at each index, so ranges can run independently.
-            Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.RotateRange));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.RotateRange));
         }
 
         public override void CreateModifiedGivensRotation(ref double d1, ref double d2, ref double x1, double y1, double[] param)
@@ -265,7 +264,7 @@ namespace Extreme
             closure.y = y;
             closure.parameters = param;
             // Every range shares the same parameter array and only reads from it.
-            Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.RotateRange));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n), new Action<Tuple<int, int>>(closure.RotateRange));
         }
 
         public override void MultiplyAndAddInPlace(TransposeOperation transA, int m, int n, double alpha, Array2D<double> a, ArraySlice<double> x, double beta, ArraySlice<double> y)
@@ -273,16 +272,19 @@ namespace Extreme
             MatrixVectorClosure closure = new MatrixVectorClosure();
             closure.trans = transA;
             closure.rows = m;
+            closure.columns = n;
             closure.alpha = alpha;
             closure.a = a;
             closure.x = x;
             closure.beta = beta;
             closure.y = y;
-            // The range size is ceil(rows / MaxDegreeOfParallelism), giving at most that many
-            // ranges. For 10 rows and a degree of 4: 1 + 9 / 4 = 3, so the ranges are 3, 3, 3 and
-            // 1. MaxDegreeOfParallelism must be positive here.
-            int rangeSize = 1 + ((closure.rows - 1) / this.parallelOptions.MaxDegreeOfParallelism);
-            Parallel.ForEach(Partitioner.Create(0, closure.rows, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyRange));
+            // The elements of y are split into ranges: the rows of a without transposition, its
+            // columns with. The range size is ceil(count / MaxDegreeOfParallelism), giving at most
+            // that many ranges. For 10 rows and a degree of 4: 1 + 9 / 4 = 3, so the ranges are 3,
+            // 3, 3 and 1. MaxDegreeOfParallelism must be positive here.
+            int count = transA == TransposeOperation.None ? m : n;
+            int rangeSize = 1 + ((count - 1) / this.parallelOptions.MaxDegreeOfParallelism);
+            if (count > 0) Parallel.ForEach(Partitioner.Create(0, count, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyRange));
         }
 
         /// <summary>
@@ -663,11 +665,11 @@ namespace Extreme
                 contiguous.owner = closure;
                 contiguous.x = contiguous.owner.x.AsArray1D();
                 int rangeSize = 1 + ((n - 1) / this.parallelOptions.MaxDegreeOfParallelism);
-                Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(contiguous.UpdateColumns));
+                if (n > 0) Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(contiguous.UpdateColumns));
                 return;
             }
             int stridedRangeSize = 1 + ((n - 1) / this.parallelOptions.MaxDegreeOfParallelism);
-            Parallel.ForEach(Partitioner.Create(0, n, stridedRangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateColumns));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n, stridedRangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateColumns));
         }
 
         public override void SymmetricRankUpdate(MatrixTriangle storedTriangle, int n, double alpha, ArraySlice<double> x, Array2D<double> a)
@@ -719,7 +721,7 @@ namespace Extreme
             // Otherwise each range of columns is scaled on its own, so the padding rows between
             // columns are never touched.
             int rangeSize = 1 + ((b - 1) / this.parallelOptions.MaxDegreeOfParallelism);
-            Parallel.ForEach(Partitioner.Create(0, b, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ScaleColumns));
+            if (b > 0) Parallel.ForEach(Partitioner.Create(0, b, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ScaleColumns));
         }
 
         /// <summary>
@@ -737,12 +739,12 @@ namespace Extreme
                 // A zero factor clears the triangle outright rather than multiplying by 0.
                 if (closure.factor == 0)
                 {
-                    Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ZeroUpper));
+                    if (closure.columns > 0) Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ZeroUpper));
                     return;
                 }
                 if (closure.factor != 1)
                 {
-                    Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ScaleUpper));
+                    if (closure.columns > 0) Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ScaleUpper));
                     return;
                 }
             }
@@ -750,10 +752,10 @@ namespace Extreme
             {
                 if (closure.factor == 0)
                 {
-                    Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ZeroLower));
+                    if (closure.columns > 0) Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ZeroLower));
                     return;
                 }
-                Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ScaleLower));
+                if (closure.columns > 0) Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.ScaleLower));
             }
         }
 
@@ -777,18 +779,18 @@ namespace Extreme
             {
                 if (TransposeOperation.NoTranspose == transA || TransposeOperation.Conjugate == transA)
                 {
-                    Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyNoTranspose));
+                    if (n > 0) Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyNoTranspose));
                     return;
                 }
-                Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyTransposeA));
+                if (n > 0) Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyTransposeA));
                 return;
             }
             if (TransposeOperation.NoTranspose == transA || TransposeOperation.Conjugate == transA)
             {
-                Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyTransposeB));
+                if (n > 0) Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyTransposeB));
                 return;
             }
-            Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyTransposeBoth));
+            if (n > 0) Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyTransposeBoth));
         }
 
         /// <summary>
@@ -810,18 +812,18 @@ namespace Extreme
             {
                 if (MatrixTriangle.Upper == storedTriangle)
                 {
-                    Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyLeftUpper));
+                    if (closure.columns > 0) Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyLeftUpper));
                     return;
                 }
-                Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyLeftLower));
+                if (closure.columns > 0) Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyLeftLower));
                 return;
             }
             if (MatrixTriangle.Upper == storedTriangle)
             {
-                Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyRightUpper));
+                if (closure.columns > 0) Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyRightUpper));
                 return;
             }
-            Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyRightLower));
+            if (closure.columns > 0) Parallel.ForEach(Partitioner.Create(0, closure.columns, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyRightLower));
         }
 
         /// <summary>
@@ -843,7 +845,7 @@ namespace Extreme
             if (MatrixOperationSide.Left == closure.side)
             {
                 int rangeSize = 1 + ((n - 1) / this.parallelOptions.MaxDegreeOfParallelism);
-                Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyColumns));
+                if (n > 0) Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.MultiplyColumns));
                 return;
             }
             Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLinearAlgebraOperations.bbd.TriangularMultiplyInPlace(closure.side, closure.triangle, closure.trans, closure.diagonal, closure.rows, n, closure.alpha, closure.a, closure.b);
@@ -866,7 +868,7 @@ namespace Extreme
             if (MatrixOperationSide.Left == side)
             {
                 int rangeSize = 1 + ((n - 1) / this.parallelOptions.MaxDegreeOfParallelism);
-                Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.SolveColumns));
+                if (n > 0) Parallel.ForEach(Partitioner.Create(0, n, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.SolveColumns));
                 return;
             }
             Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLinearAlgebraOperations.bbd.TriangularSolveInPlace(side, closure.triangle, closure.trans, closure.diagonal, closure.rows, n, closure.alpha, closure.a, closure.b);
@@ -890,18 +892,18 @@ namespace Extreme
             {
                 if (TransposeOperation.NoTranspose == trans)
                 {
-                    Parallel.ForEach(Partitioner.Create(0, closure.size, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateUpperNoTranspose));
+                    if (closure.size > 0) Parallel.ForEach(Partitioner.Create(0, closure.size, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateUpperNoTranspose));
                     return;
                 }
-                Parallel.ForEach(Partitioner.Create(0, closure.size, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateUpperTranspose));
+                if (closure.size > 0) Parallel.ForEach(Partitioner.Create(0, closure.size, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateUpperTranspose));
                 return;
             }
             if (TransposeOperation.NoTranspose == trans)
             {
-                Parallel.ForEach(Partitioner.Create(0, closure.size, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateLowerNoTranspose));
+                if (closure.size > 0) Parallel.ForEach(Partitioner.Create(0, closure.size, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateLowerNoTranspose));
                 return;
             }
-            Parallel.ForEach(Partitioner.Create(0, closure.size, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateLowerTranspose));
+            if (closure.size > 0) Parallel.ForEach(Partitioner.Create(0, closure.size, rangeSize), this.parallelOptions, new Action<Tuple<int, int>>(closure.UpdateLowerTranspose));
         }
 
         public override void SymmetricRankUpdate(MatrixTriangle storedTriangle, TransposeOperation trans, int n, int k, double alpha, Array2D<double> a, Array2D<double> b, double beta, Array2D<double> c)
@@ -920,7 +922,7 @@ namespace Extreme
                 int end = this.x.Offset + range.Item2;
                 for (int i = start; i < end; i++)
                 {
-                    this.x[i] = Elementary.O(this.x[i]);
+                    this.x.Values[i] = Elementary.O(this.x.Values[i]);
                 }
             }
 
@@ -933,7 +935,7 @@ namespace Extreme
                 int i = start;
                 while (i < end)
                 {
-                    this.x[i] = Elementary.O(this.x[i]);
+                    this.x.Values[i] = Elementary.O(this.x.Values[i]);
                     i = i + this.x.Stride;
                 }
             }
@@ -944,7 +946,7 @@ namespace Extreme
                 int end = this.x.Offset + range.Item2;
                 for (int i = start; i < end; i++)
                 {
-                    this.x[i] = this.x[i] * this.alpha;
+                    this.x.Values[i] = this.x.Values[i] * this.alpha;
                 }
             }
 
@@ -955,7 +957,7 @@ namespace Extreme
                 int i = start;
                 while (i < end)
                 {
-                    this.x[i] = this.x[i] * this.alpha;
+                    this.x.Values[i] = this.x.Values[i] * this.alpha;
                     i = i + this.x.Stride;
                 }
             }
@@ -976,7 +978,7 @@ namespace Extreme
                 int shift = this.y.Offset - this.x.Offset;
                 for (int i = start; i < end; i++)
                 {
-                    this.y[i + shift] = this.y[i + shift] + this.x[i];
+                    this.y.Values[i + shift] = this.y.Values[i + shift] + this.x.Values[i];
                 }
             }
 
@@ -987,7 +989,7 @@ namespace Extreme
                 int shift = this.y.Offset - this.x.Offset;
                 for (int i = start; i < end; i++)
                 {
-                    this.y[i + shift] = this.y[i + shift] + (this.alpha * this.x[i]);
+                    this.y.Values[i + shift] = this.y.Values[i + shift] + (this.alpha * this.x.Values[i]);
                 }
             }
         }
@@ -1014,7 +1016,7 @@ namespace Extreme
                 int yIndex = this.yStart + (start * this.owner.y.Stride);
                 for (int i = start; i < end; i++)
                 {
-                    this.owner.y[yIndex] = this.owner.y[yIndex] + this.owner.x[xIndex];
+                    this.owner.y.Values[yIndex] = this.owner.y.Values[yIndex] + this.owner.x.Values[xIndex];
                     xIndex = xIndex + this.owner.x.Stride;
                     yIndex = yIndex + this.owner.y.Stride;
                 }
@@ -1028,7 +1030,7 @@ namespace Extreme
                 int yIndex = this.yStart + (start * this.owner.y.Stride);
                 for (int i = start; i < end; i++)
                 {
-                    this.owner.y[yIndex] = this.owner.y[yIndex] + (this.owner.alpha * this.owner.x[xIndex]);
+                    this.owner.y.Values[yIndex] = this.owner.y.Values[yIndex] + (this.owner.alpha * this.owner.x.Values[xIndex]);
                     xIndex = xIndex + this.owner.x.Stride;
                     yIndex = yIndex + this.owner.y.Stride;
                 }
@@ -1121,6 +1123,7 @@ namespace Extreme
         {
             public TransposeOperation trans;
             public int rows;
+            public int columns;
             public double alpha;
             public Array2D<double> a;
             public ArraySlice<double> x;
@@ -1129,9 +1132,13 @@ namespace Extreme
 
             internal void MultiplyRange(Tuple<int, int> range)
             {
-                // Each range passes a block of a that starts at its first row, paired with y
-                // starting at the same offset. Ranges therefore write disjoint parts of y.
-                ManagedLinearAlgebraOperations.bbd.MultiplyAndAddInPlace(this.trans, this.rows, range.Item2 - range.Item1, this.alpha, this.a.From(range.Item1, 0), this.x, this.beta, this.y.From(range.Item1));
+                // Each range passes the rows (or, transposed, the columns) of a that make its part
+                // of y, paired with y starting at the same offset. Ranges therefore write disjoint
+                // parts of y.
+                if (this.trans == TransposeOperation.None)
+                    ManagedLinearAlgebraOperations.bbd.MultiplyAndAddInPlace(this.trans, range.Item2 - range.Item1, this.columns, this.alpha, this.a.From(range.Item1, 0), this.x, this.beta, this.y.From(range.Item1));
+                else
+                    ManagedLinearAlgebraOperations.bbd.MultiplyAndAddInPlace(this.trans, this.rows, range.Item2 - range.Item1, this.alpha, this.a.From(0, range.Item1), this.x, this.beta, this.y.From(range.Item1));
             }
         }
 

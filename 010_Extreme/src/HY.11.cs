@@ -189,7 +189,7 @@ namespace Extreme
           imax = info - 1 ;
         }
         // Undoes the scaling so the eigenvalues refer to the unscaled A.
-        Extreme . Mathematics .  LinearAlgebra .  LinearAlgebraOperations .  MultiplyInPlace < double >  ( imax , 1.0 / sigma , ( Extreme . Collections . ArraySlice < double >  ) w  ) ;
+        Extreme . Mathematics .  LinearAlgebra . Implementation .  LinearAlgebraOperations .  MultiplyInPlace < double >  ( imax , 1.0 / sigma , ( Extreme . Collections . ArraySlice < double >  ) w  ) ;
       }
       // Sizes are stored again because the call used work, rwork and iwork as scratch.
       work [ 0 ] = new Complex < double > ( ( double ) lopt ) ;

@@ -427,7 +427,7 @@ namespace Extreme
                 {
                     Array1D<Complex<double>> aj = a.Column(j);
                     // Upper: column j has min(j,m) entries above the diagonal.
-                    BLAS.Set<Complex<double>>(Math.Min(j, m), alpha, aj);
+                    BLAS.Fill<Complex<double>>(Math.Min(j, m), alpha, aj);
                     j++;
                 }
                 i = 0;
@@ -444,7 +444,7 @@ namespace Extreme
                 {
                     Array1D<Complex<double>> aj = a.Column(j);
                     // Lower: column j has m-j-1 entries below the diagonal.
-                    BLAS.Set<Complex<double>>(m - j - 1, alpha, aj.From(j + 1));
+                    BLAS.Fill<Complex<double>>(m - j - 1, alpha, aj.From(j + 1));
                     j++;
                 }
                 i = 0;
@@ -460,7 +460,7 @@ namespace Extreme
                 while (j < n)
                 {
                     Array1D<Complex<double>> aj = a.Column(j);
-                    BLAS.Set<Complex<double>>(m, alpha, aj);
+                    BLAS.Fill<Complex<double>>(m, alpha, aj);
                     j++;
                 }
                 i = 0;

@@ -58,6 +58,65 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void SymmetricEigenvalueDecomposition_GivesTheKnownEigenvaluesAndOrthonormalVectors()
+        {
+            // The second-difference matrix [[2, -1, 0], [-1, 2, -1], [0, -1, 2]] has eigenvalues 2 - √2, 2 and 2 + √2.
+            var a = Matrix.CreateSymmetric<double>(3);
+            for (int i = 0; i < 3; i++)
+            {
+                a[i, i] = 2;
+                if (i > 0)
+                    a[i, i - 1] = -1;
+            }
+            var eigen = a.GetEigenvalueDecomposition();
+            Vector<double> values = eigen.Eigenvalues;
+            Matrix<double> vectors = eigen.Eigenvectors;
+            Assert.Equal(2 - Math.Sqrt(2), values[0], 12);
+            Assert.Equal(2.0, values[1], 12);
+            Assert.Equal(2 + Math.Sqrt(2), values[2], 12);
+            for (int k = 0; k < 3; k++)
+                for (int i = 0; i < 3; i++)
+                {
+                    double av = 0;
+                    for (int j = 0; j < 3; j++)
+                        av += a[i, j] * vectors[j, k];
+                    Assert.Equal(values[k] * vectors[i, k], av, 12);
+                    double dot = 0;
+                    for (int j = 0; j < 3; j++)
+                        dot += vectors[j, i] * vectors[j, k];
+                    Assert.Equal(i == k ? 1.0 : 0.0, dot, 12);
+                }
+        }
+
+        [Fact]
+        public void NonsymmetricEigenvalueDecomposition_FindsTheComplexPairAndItsEigenvectors()
+        {
+            // The companion matrix of (x - 2)(x² - 2x + 5): eigenvalues 2 and 1 ± 2i.
+            var a = Matrix.Create<double>(3, 3, (i, j) => new double[,] { { 0, 0, 10 }, { 1, 0, -9 }, { 0, 1, 4 } }[i, j]);
+            var eigen = (Mathematics.Generic.LinearAlgebra.NonsymmetricEigenvalueDecomposition<double>)a.GetEigenvalueDecomposition(false);
+            Assert.True(eigen.HasComplexEigenvalues);
+            Vector<Complex<double>> values = eigen.ComplexEigenvalues;
+            Matrix<Complex<double>> vectors = eigen.ComplexEigenvectors;
+            var expected = new[] { new Complex<double>(2, 0), new Complex<double>(1, 2), new Complex<double>(1, -2) };
+            foreach (var lambda in expected)
+            {
+                int k = 0;
+                for (int j = 1; j < 3; j++)
+                    if (Complex<double>.Abs(values[j] - lambda) < Complex<double>.Abs(values[k] - lambda))
+                        k = j;
+                Assert.True(Complex<double>.Abs(values[k] - lambda) < 1e-12);
+                // A·v = λ·v for the eigenvector of λ.
+                for (int i = 0; i < 3; i++)
+                {
+                    Complex<double> av = Complex<double>.Zero;
+                    for (int j = 0; j < 3; j++)
+                        av = av + a[i, j] * vectors[j, k];
+                    Assert.True(Complex<double>.Abs(av - lambda * vectors[i, k]) < 1e-12);
+                }
+            }
+        }
+
+        [Fact]
         public void InvalidBlasArguments_AreReportedThroughXerbla_NamingRoutineAndArgument()
         {
             // A negative order is argument 3 of the Hermitian rank-2k update.
@@ -70,6 +129,50 @@ namespace Extreme.Tests
             ex = Assert.Throws<ArithmeticException>(() => CoreImplementations<double>.LinearAlgebra.HermitianRankUpdate(
                 MatrixTriangle.Upper, TransposeOperation.Transpose, 2, 2, Complex<double>.One, m, m, 1.0, m));
             Assert.Contains("error code 2", ex.Message);
+        }
+        [Fact]
+        public void ManagedLapackSingularValues_AgreeWithAndWithoutVectors_AndTheFactorsRebuildTheMatrix()
+        {
+            // 40 by 30 takes DBDSDC's divide and conquer path (more than 25 columns) when vectors are wanted, and the
+            // dqds iteration (DLASQ1 to DLASQ6) when only values are: the two must give the same values.
+            const int m = 40, n = 30;
+            var random = new Random(17);
+            var a = new Array2D<double>(m, n);
+            for (int j = 0; j < n; j++)
+                for (int i = 0; i < m; i++)
+                    a[i, j] = 2 * random.NextDouble() - 1;
+            var original = new double[m, n];
+            var copy = new Array2D<double>(m, n);
+            for (int j = 0; j < n; j++)
+                for (int i = 0; i < m; i++)
+                    copy[i, j] = original[i, j] = a[i, j];
+            var decompositions = CoreImplementations<double>.Decompositions;
+            var withVectors = new Array1D<double>(n);
+            var u = new Array2D<double>(m, n);
+            var vt = new Array2D<double>(n, n);
+            decompositions.SingularValueDecompose('S', m, n, a, withVectors, u, vt, out int info);
+            Assert.Equal(0, info);
+            var valuesOnly = new Array1D<double>(n);
+            decompositions.SingularValueDecompose('N', m, n, copy, valuesOnly, new Array2D<double>(1, 1), new Array2D<double>(1, 1), out info);
+            Assert.Equal(0, info);
+            double frobenius = 0, sumOfSquares = 0;
+            for (int k = 0; k < n; k++)
+            {
+                Assert.True(Math.Abs(withVectors[k] - valuesOnly[k]) < 1e-12);
+                if (k > 0)
+                    Assert.True(withVectors[k] <= withVectors[k - 1]);
+                sumOfSquares += valuesOnly[k] * valuesOnly[k];
+            }
+            for (int i = 0; i < m; i++)
+                for (int j = 0; j < n; j++)
+                {
+                    frobenius += original[i, j] * original[i, j];
+                    double x = 0;
+                    for (int k = 0; k < n; k++)
+                        x += u[i, k] * withVectors[k] * vt[k, j];
+                    Assert.True(Math.Abs(original[i, j] - x) < 1e-12);
+                }
+            Assert.True(Math.Abs(frobenius - sumOfSquares) < 1e-10 * frobenius);
         }
     }
 }

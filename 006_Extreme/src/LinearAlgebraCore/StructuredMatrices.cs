@@ -130,7 +130,7 @@ namespace Extreme.Mathematics.LinearAlgebra
     /// (i, j) also sets (j, i).
     /// </summary>
     [Serializable]
-    public class SymmetricMatrix<T> : Matrix<T>
+    public partial class SymmetricMatrix<T> : Matrix<T>
     {
         Array2D<T> storage;
 

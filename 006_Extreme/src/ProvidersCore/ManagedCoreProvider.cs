@@ -5,9 +5,7 @@ using Extreme.Providers;
 namespace Extreme.Mathematics
 {
     /// <summary>
-    /// The managed provider of the double-precision implementations. What the library has no managed implementation of
-    /// yet (dense BLAS and LAPACK) is null here, and <see cref="CoreImplementations{T}"/> keeps what else
-    /// serves it.
+    /// The managed provider of the double-precision implementations.
     /// </summary>
     public class ManagedCoreProvider : CoreProvider<double>
     {
@@ -15,6 +13,7 @@ namespace Extreme.Mathematics
         readonly ManagedArrayFunctions<Complex<double>> complexArrayFunctions;
         readonly ManagedSparseLinearAlgebraOperations sparseLinearAlgebra;
         readonly LinearAlgebraOperations<double> linearAlgebra;
+        readonly DecompositionOperations<double> decompositions;
 
         public ManagedCoreProvider()
             : this(-1)
@@ -28,12 +27,13 @@ namespace Extreme.Mathematics
             complexArrayFunctions = new ManagedArrayFunctions<Complex<double>>(true);
             sparseLinearAlgebra = new ManagedSparseLinearAlgebraOperations();
             linearAlgebra = new NKB(maxDegreeOfParallelism);
+            decompositions = new ManagedLapack(maxDegreeOfParallelism);
         }
 
         public override IVectorFunctions<double> ArrayFunctions => arrayFunctions;
         public override IVectorFunctions<Complex<double>> ComplexArrayFunctions => complexArrayFunctions;
         public override LinearAlgebraOperations<double> LinearAlgebraOperations => linearAlgebra;
-        public override DecompositionOperations<double> DecompositionOperations => null;
+        public override DecompositionOperations<double> DecompositionOperations => decompositions;
         public override SparseLinearAlgebraOperations<double> SparseLinearAlgebra => sparseLinearAlgebra;
         public override FftOperations<double> Fft { get; } = new ManagedFftProvider(true);
     }

@@ -130,15 +130,4 @@ namespace Extreme
             public SymmetricMatrix<T> SG => matrix;
         }
     }
-
-    public static partial class SymmetricMatrixExtensions
-    {
-        /// <summary>Returns the eigenvalue decomposition A = V·D·Vᵀ of a symmetric matrix.</summary>
-        public static EigenvalueDecomposition<T> GetEigenvalueDecomposition<T>(this SymmetricMatrix<T> matrix)
-        {
-            var decomposition = new SymmetricEigenvalueDecomposition<T>(matrix, false);
-            decomposition.Decompose();
-            return decomposition;
-        }
-    }
 }

@@ -469,8 +469,8 @@ internal partial class VE<T0>
                 // V performs one shifted dqds step with deflation; it may shrink n0 and updates
                 // the shift state carried in the ref arguments.
                 VE<T0>.V(i0, 
-                ref n0, qd, ref pp, out dmin, out sigma, ref desig, 
-                qmax, out failures, out iterations, out divisions, ieee, ref shiftType, ref dmin1, 
+                ref n0, qd, ref pp, ref dmin, ref sigma, ref desig, 
+                qmax, ref failures, ref iterations, ref divisions, ieee, ref shiftType, ref dmin1, 
                 ref dmin2, ref dn, ref dn1, ref dn2, ref g, 
                 ref tau);
                 pp = 1 - pp;

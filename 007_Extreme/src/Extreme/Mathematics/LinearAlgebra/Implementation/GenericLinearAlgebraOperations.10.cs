@@ -45,8 +45,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 nrowa = n;
             }
 
-            // noconj is true only for a plain transpose. The Conjugate option takes the
-            // conjugate-transpose branches, which use ConjugateDot and the conjugated diagonal.
+            // noconj is true only for a plain transpose. The conjugate transpose takes the other
+            // branches, which use ConjugateDot and the conjugated diagonal.
             noconj = transa == TransposeOperation.Transpose;
             nounit = diag == MatrixDiagonal.NonUnitTriangular;
             upper = uplo == MatrixTriangle.Upper;
@@ -63,7 +63,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 info = 2;
             }
             else if (transa != TransposeOperation.NonTranspose &&
-                transa != TransposeOperation.Transpose && transa != TransposeOperation.Conjugate)
+                transa != TransposeOperation.Transpose && transa != TransposeOperation.ConjugateTranspose)
             {
                 info = 3;
             }
@@ -435,7 +435,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 info = 1;
             }
             else if (trans != TransposeOperation.NonTranspose && trans != TransposeOperation.Transpose
-                && trans != TransposeOperation.Conjugate)
+                && trans != TransposeOperation.ConjugateTranspose)
             {
                 info = 2;
             }
