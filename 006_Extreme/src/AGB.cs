@@ -6,14 +6,14 @@ namespace Extreme{
 /// creating new ones from a pooled backend when needed.
 /// </summary>
 internal class AGB {
-    private QGB initial;
+    private DualSimplexSolver initial;
     private bool initialAvailable=true;
-    public AGB(QGB backend){
+    public AGB(DualSimplexSolver backend){
         initial=backend;
     }
 
-    public QGB O(){
-        QGB backend;
+    public DualSimplexSolver O(){
+        DualSimplexSolver backend;
 
         // Protect the stack.
         lock (pool) {
@@ -26,20 +26,20 @@ internal class AGB {
                     backend=pool.Pop();
                 }else{
                     // This branch assumes the stack is non-empty; if it is empty, Pop throws.
-                    QGB template=pool.Pop();
-                    backend=template.RG();
+                    DualSimplexSolver template=pool.Pop();
+                    backend=template.CloneWithBasis();
                     pool.Push(template);
                 }
         }
         return backend;
     }
 
-    public void O(QGB backend){
+    public void O(DualSimplexSolver backend){
         lock (pool){
             pool.Push(backend);
         }
     }
 
-    private Stack<QGB> pool=new Stack<QGB>();
+    private Stack<DualSimplexSolver> pool=new Stack<DualSimplexSolver>();
 }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Extreme
 {
-    internal class CGB : XOB, IComparable<CGB>
+    internal class CGB : BranchNode, IComparable<CGB>
     {
         private bool direction;
         private int branchIndex;
@@ -16,7 +16,7 @@ namespace Extreme
         internal ZFB arw;
 
         // Solution report from the branch's subproblem
-        private DFB report;
+        private LinearProgramSolutionReport report;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CGB" /> class.
@@ -66,9 +66,9 @@ namespace Extreme
             Vector<double> result = report.Result;
             double a = 0;
             index = -1;
-            double c = double.MaxValue;
+            double c = double.PositiveInfinity;
             count = 0;
-            foreach (int j in arw.get_Z())
+            foreach (int j in arw.arm)
             { // Iterate through all index variables
                 double f = result[j];
                 // This is the distance to the nearest integer. For example, both 2.3 and 2.7 give
@@ -94,12 +94,14 @@ namespace Extreme
             return a;
         }
 
-        public new DFB get_DB()
+        public LinearProgramSolutionReport get_DB()
         {
             return report;
         }
 
-        public override double get_O()
+        public override double Objective => ObjectiveValue();
+
+        double ObjectiveValue()
         {
             // NaN marks a branch that is infeasible or not yet solved.
             if (report == null)
@@ -113,13 +115,13 @@ namespace Extreme
         /// <summary>
         /// Evaluates the optimal solution for this branch.
         /// </summary>
-        public override double Z()
+        public override double Solve()
         {
             if (branchIndex >= 0)
             {
                 // The child's bound is applied only when the child is evaluated. A null result
                 // means the tightened bounds leave no feasible range.
-                arw = arw.Z(branchIndex, direction);
+                arw = arw.Branch(branchIndex, direction);
             }
             if (arw == null)
             {
@@ -128,12 +130,12 @@ namespace Extreme
                 return double.NaN;
             }
 
-            QGB subSolver = solver.O();
-            subSolver.set_RG(arw);
+            DualSimplexSolver subSolver = solver.O();
+            subSolver.Model = arw;
 
             try
             {
-                var status = subSolver.fsq();
+                var status = subSolver.Solve();
                 report = subSolver.SolutionReport;
             }
             catch (ArithmeticException)
@@ -143,9 +145,9 @@ namespace Extreme
                 return double.NaN;
             }
 
-            if (!subSolver.ata)
+            if (!subSolver.startsDualFeasible)
             {
-                subSolver.ata = true;
+                subSolver.startsDualFeasible = true;
             }
 
             // The sub-solver is handed back to the solver only after a successful solve.
@@ -153,7 +155,7 @@ namespace Extreme
             return report.OptimalValue;
         }
 
-        public override bool AB
+        public override bool IsIntegral
         {
             get
             {
@@ -169,16 +171,16 @@ namespace Extreme
             }
         }
 
-        public override bool BB
+        public override bool IsFeasible
         {
             // Only a subproblem with an optimal status counts as solved. An infeasible branch has
             // a null report.
             get { return (report != null && report.ModelStatus == OptimizationModelStatus.Optimal); }
         }
 
-        public override IEnumerable<XOB> CB()
+        public override IEnumerable<BranchNode> Branch()
         {
-            var depth = ((XOB)this).get_DB() + 1;
+            var depth = Depth + 1;
             var count = this.infeasibleCount;
             var index = this.branchIndex;
             // When no variable violates integrality, DB leaves the index at -1 and no children are
@@ -192,29 +194,29 @@ namespace Extreme
             yield return new CGB(this, depth, count, index, !flag);
         }
 
-        public override int CompareTo(XOB other)
+        public override int CompareTo(BranchNode other)
         {
             int MinimumDepth = 2;
             var other2 = (CGB)other;
             // Prefer greater depth and fewer variables that violate integrality.
-            if (base.get_DB() - 2 * this.infeasibleCount > other.get_DB() - 2 * other2.infeasibleCount)
+            if (Depth - 2 * this.infeasibleCount > other.Depth - 2 * other2.infeasibleCount)
             {
                 return -1;
             }
 
-            if (base.get_DB() - 2 * this.infeasibleCount < other.get_DB() - 2 * other2.infeasibleCount)
+            if (Depth - 2 * this.infeasibleCount < other.Depth - 2 * other2.infeasibleCount)
             {
                 return +1;
             }
 
             // A depth difference only decides once it exceeds MinimumDepth. Nodes within two
             // levels of each other go on to the base comparison.
-            if (base.get_DB() > other.get_DB() + MinimumDepth)
+            if (Depth > other.Depth + MinimumDepth)
             {
                 return -1;
             }
 
-            if (base.get_DB() + MinimumDepth < other.get_DB())
+            if (Depth + MinimumDepth < other.Depth)
             {
                 return +1;
             }

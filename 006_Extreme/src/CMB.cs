@@ -170,13 +170,13 @@ namespace Extreme
         throw new MatrixSingularException();
       }
       NJB<A> nJB = rightHandSide.RF();
-      A[] sourceValues = nJB.get_O();
-      int count = nJB.get_O();
-      int start = nJB.get_Z();
+      A[] sourceValues = nJB.Values;
+      int count = nJB.Count;
+      int start = nJB.Z;
       for (int i = 0; i < count; i++)
       {
         // Scatters the right-hand side into row-permuted positions to match the lower factor.
-        int row = base.RowPermutation.Inverse(nJB.get_O()[start + i]);
+        int row = base.RowPermutation.Inverse(nJB.O[start + i]);
         indexes[i] = row;
         values[row] = sourceValues[start + i];
       }

@@ -7,13 +7,14 @@ using Extreme.Collections;
 using Extreme.Mathematics;
 using Extreme.Mathematics.Algorithms;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Mathematics.Optimization;
 using Extreme.Mathematics.Optimization.LinearProgramming;
 
 namespace Extreme
 {
     internal class DualSimplexSolver
-      : ManagedIterativeAlgorithm<Vector<Double>, Double, DFB>
+      : ManagedIterativeAlgorithm<Vector<Double>, Double, LinearProgramSolutionReport>
     {
         private SimplexOptions options;
         internal ZFB model;
@@ -184,8 +185,8 @@ namespace Extreme
             {
                 model = value;
 
-                rowCount = model.get_Z();
-                columnCount = model.get_AB();
+                rowCount = model.Z;
+                columnCount = model.AB;
 
                 columns = model.fsc();
                 rows = model.fsd();
@@ -196,8 +197,8 @@ namespace Extreme
         {
             base.OnInit();
 
-            rowCount = model.get_Z();
-            columnCount = model.get_AB() + rowCount;
+            rowCount = model.Z;
+            columnCount = model.AB + rowCount;
 
             // A model without rows or columns is solved at once: the objective is the model
             // constant.
@@ -239,7 +240,7 @@ namespace Extreme
                 basicValues = Vector.Create<Double>(rowCount);
                 pivotColumn = Vector.CreateSparse<Double>(rowCount, 0.5);
                 primalInfeasibilities = Vector.CreateSparse<Double>(rowCount, 0.5);
-                primalInfeasibilities.set_RG(true);
+                primalInfeasibilities.KeepExplicitZeros = true;
                 dualValues = Vector.Create<Double>(rowCount);
                 rho = Vector.CreateSparse<Double>(rowCount);
 
@@ -471,7 +472,7 @@ namespace Extreme
 
         public void RelaxBounds()
         {
-            for (Int32 i = 0; i < basis.get_HB(); i++)
+            for (Int32 i = 0; i < basis.BasisSize; i++)
             {
                 var index = basis.HB(i);
                 upperBounds[index] = Math.Max(upperBounds[index], basicValues.GetValue(i));
@@ -504,7 +505,7 @@ namespace Extreme
 
             Double tolerance = DefaultTolerance;
 
-            for (Int32 i = 0; i < basis.get_HB(); i++)
+            for (Int32 i = 0; i < basis.BasisSize; i++)
             {
                 Int32 k = basis.HB(i);
 
@@ -534,7 +535,7 @@ namespace Extreme
                 lowerBounds = model.aqx;
                 upperBounds = model.aqy;
 
-                for (Int32 i = 0; i < basis.get_HB(); i++)
+                for (Int32 i = 0; i < basis.BasisSize; i++)
                 {
                     Int32 k = basis.HB(i);
                     basicLowerBounds[i] = lowerBounds[k];
@@ -614,8 +615,9 @@ namespace Extreme
 
                     Double factor = 0.5 * (1 + random.NextDouble());
 
-                    // Denser columns get larger shifts, capped at ten or more nonzeros. The loops
-                    // below then bring the size into [minSize, maxSize] by factors of ten.
+                    // Denser columns get larger shifts, capped at ten or more nonzeros; an empty
+                    // column gets none. The loops below then bring the size into [minSize, maxSize]
+                    // by factors of ten.
                     size *= nonzeroScale[Math.Min(10, columns[i].NonzeroCount)];
 
                     size *= factor;
@@ -625,7 +627,7 @@ namespace Extreme
                         size /= 10;
                     }
 
-                    while (size < minSize)
+                    while (size > 0 && size < minSize)
                     {
                         size *= 10;
                     }
@@ -654,6 +656,7 @@ namespace Extreme
                 Array.Copy(model.aqw, costs, costs.Length);
                 costsPerturbed = false;
                 ComputeNonbasicObjective();
+                objectiveValue = nonbasicObjective + basicValues.DotProduct(basicCosts);
             }
         }
 
@@ -790,13 +793,23 @@ namespace Extreme
                                 }
 
                                 // A nonnegative auxiliary objective, within tolerance, lets the
-                                // true problem start dual feasible; a negative one proves dual
-                                // infeasibility.
+                                // true problem start dual feasible; a negative one, with the true
+                                // costs, proves dual infeasibility.
                                 if (objectiveValue > -DualFeasibilityTolerance)
                                 {
                                     modelStatus = OptimizationModelStatus.DualFeasible;
 
                                     state = SolverState.DualStart;
+
+                                    return;
+                                }
+
+                                // With perturbed costs the negative objective proves nothing: the
+                                // search starts again from this basis with the true costs.
+                                if (costsPerturbed)
+                                {
+                                    RestoreCosts();
+                                    state = SolverState.CheckFeasibility;
 
                                     return;
                                 }
@@ -856,10 +869,10 @@ namespace Extreme
                                 return;
 
                             case StepResult.Completed:
-                                // Perturbed costs, or basis.get_IB() above 5, mean dual optimality
+                                // Perturbed costs, or basis.UpdateCount above 5, mean dual optimality
                                 // does not prove optimality for the true costs, so a primal
                                 // cleanup runs with the costs restored.
-                                if (costsPerturbed || basis.get_IB() > 5)
+                                if (costsPerturbed || basis.UpdateCount > 5)
                                 {
                                     modelStatus = OptimizationModelStatus.Feasible;
 
@@ -957,7 +970,7 @@ namespace Extreme
             StoreVariableValues();
             StoreDualValues();
 
-            DFB soln = SolutionReport;
+            LinearProgramSolutionReport soln = SolutionReport;
             soln.ModelStatus = modelStatus;
             soln.OptimalValue = objectiveValue;
 
@@ -969,7 +982,7 @@ namespace Extreme
             {
                 case OptimizationModelStatus.Optimal:
                     ReportSuccess(values, Double.NaN);
-                    soln.set_RG(duals);
+                    soln.Duals = duals;
 
                     break;
                 case OptimizationModelStatus.Unbounded:
@@ -1091,10 +1104,10 @@ namespace Extreme
                 }
 
                 NJB<Double> column = ((LJB<Double>)sparseColumns[i]).RF();
-                Int32 first = column.get_Z();
-                Int32 end = column.get_AB();
-                Int32[] indices = column.get_O();
-                Double[] values = column.get_O();
+                Int32 first = column.Z;
+                Int32 end = column.AB;
+                Int32[] indices = column.O;
+                Double[] values = column.Values;
 
                 Double item = 0;
 
@@ -1132,10 +1145,10 @@ namespace Extreme
         private void ComputePivotRowByColumns(Int32 unrollDegree)
         {
             NJB<Double> rhoData = ((LJB<Double>)rho).RF();
-            Int32 start = rhoData.get_Z();
-            Int32 end = rhoData.get_AB();
-            Int32[] indices = rhoData.get_O();
-            Double[] values = rhoData.get_O();
+            Int32 start = rhoData.Z;
+            Int32 end = rhoData.AB;
+            Int32[] indices = rhoData.O;
+            Double[] values = rhoData.Values;
 
             BFB[] statuses = ((VFB)basis).O;
 
@@ -1160,8 +1173,8 @@ namespace Extreme
             }
 
             // Reserves room for the slack entries added below, one per nonzero of rho.
-            pivotRow.fto(pivotRow.NonzeroCount + rhoData.get_O());
-            for (Int32 i = rhoData.get_Z(); i < end; i++)
+            pivotRow.fto(pivotRow.NonzeroCount + rhoData.Count);
+            for (Int32 i = rhoData.Z; i < end; i++)
             {
                 // Slack columns follow the structural columns, so the slack of row r sits at index
                 // (columnCount - rowCount) + r and its pivot-row entry is rho[r] itself.
@@ -1176,21 +1189,21 @@ namespace Extreme
         private void ComputePivotRowByRows()
         {
             NJB<Double> rhoData = ((LJB<Double>)rho).RF();
-            Int32 end = rhoData.get_AB();
-            Int32[] indices = rhoData.get_O();
-            Double[] values = rhoData.get_O();
+            Int32 end = rhoData.AB;
+            Int32[] indices = rhoData.O;
+            Double[] values = rhoData.Values;
 
             BFB[] statuses = ((VFB)basis).O;
 
             Double[] work = pivotRowWork;
 
-            for (Int32 i = rhoData.get_Z(); i < end; i++)
+            for (Int32 i = rhoData.Z; i < end; i++)
             {
                 Double factor = values[i];
                 NJB<Double> row = rows[indices[i]];
-                Int32[] rowIndices = row.get_O();
-                Double[] rowValues = row.get_O();
-                for (Int32 k = row.get_Z(), rowEnd = row.get_AB(); k < rowEnd; k++)
+                Int32[] rowIndices = row.O;
+                Double[] rowValues = row.Values;
+                for (Int32 k = row.Z, rowEnd = row.AB; k < rowEnd; k++)
                 {
                     Int32 j = rowIndices[k];
                     if (statuses[j] != BFB.O)
@@ -1217,10 +1230,10 @@ namespace Extreme
             // again before the next call or stale entries carry over.
             pivotRow.RG(work);
 
-            pivotRow.fto(pivotRow.NonzeroCount + rhoData.get_O());
+            pivotRow.fto(pivotRow.NonzeroCount + rhoData.Count);
 
             Int32 offset = columnCount - rowCount;
-            for (Int32 i = rhoData.get_Z(); i < end; i++)
+            for (Int32 i = rhoData.Z; i < end; i++)
             {
                 Int32 j = offset + indices[i];
                 if (statuses[j] != BFB.O)
@@ -1237,7 +1250,7 @@ namespace Extreme
             Int32 unrollDegree = 1;
             if ((columnCount - rowCount) > UnrollBlockSize)
             {
-                unrollDegree = Math.Min((columnCount - rowCount) / UnrollBlockSize, XE.get_O() / 2);
+                unrollDegree = Math.Min((columnCount - rowCount) / UnrollBlockSize, Environment.ProcessorCount / 2);
             }
 
             // Choose the row-wise computation when rho is sparse enough
@@ -1290,9 +1303,9 @@ namespace Extreme
 
             Double tol = DualFeasibilityTolerance;
             NJB<Double> row = ((LJB<Double>)pivotRow).RF();
-            for (Int32 i = row.get_Z(); i < row.get_AB(); i++)
+            for (Int32 i = row.Z; i < row.AB; i++)
             {
-                Int32 j = row.get_O()[i];
+                Int32 j = row.O[i];
                 BFB status = ((VFB)basis).O[j];
 
                 switch (status)
@@ -1308,7 +1321,7 @@ namespace Extreme
                     continue;
                 }
 
-                Double value = pivotValue * row.get_O()[i];
+                Double value = pivotValue * row.Values[i];
 
                 offset = zero * value - rc[j];
 
@@ -1357,10 +1370,10 @@ namespace Extreme
             Double tolerance = PrimalFeasibilityTolerance;
             Double relativeTolerance = RelativePrimalFeasibilityTolerance;
             NJB<Double> data = ((LJB<Double>)column).RF();
-            for (Int32 i = data.get_Z(); i < data.get_AB(); i++)
+            for (Int32 i = data.Z; i < data.AB; i++)
             {
-                Int32 index = data.get_O()[i];
-                Double change = step * data.get_O()[i];
+                Int32 index = data.O[i];
+                Double change = step * data.Values[i];
                 Double value = basicValues.GetValue(index) + change;
                 basicValues.SetValue(value, index);
 
@@ -1435,18 +1448,18 @@ namespace Extreme
 
             NJB<Double> data = ((LJB<Double>)rowVector).RF();
             // Runs in parallel only when the row has at least two chunks of 8192 nonzeros, with
-            // partitions capped by XE.get_O(). Each range writes to distinct indices of the
+            // partitions capped by Environment.ProcessorCount. Each range writes to distinct indices of the
             // reduced-cost array.
-            Int32 partitions = Math.Min(data.get_O() / ParallelChunkSize, XE.get_O());
+            Int32 partitions = Math.Min(data.Count / ParallelChunkSize, Environment.ProcessorCount);
             if (partitions > 1)
             {
                 Parallel.ForEach(
-                    Partitioner.Create(data.get_Z(), data.get_AB(), 1 + data.get_O() / partitions),
-                    range => UpdateReducedCostsRange(range.Item1, range.Item2, data.get_O(), data.get_O(), step));
+                    Partitioner.Create(data.Z, data.AB, 1 + data.Count / partitions),
+                    range => UpdateReducedCostsRange(range.Item1, range.Item2, data.O, data.Values, step));
             }
             else
             {
-                UpdateReducedCostsRange(data.get_Z(), data.get_AB(), data.get_O(), data.get_O(), step);
+                UpdateReducedCostsRange(data.Z, data.AB, data.O, data.Values, step);
             }
 
             Double tol = DualFeasibilityTolerance;
@@ -1790,7 +1803,7 @@ namespace Extreme
             Double tolerance = PrimalFeasibilityTolerance;
 
             Int32 i = 0;
-            while (feasible && i < basis.get_HB())
+            while (feasible && i < basis.BasisSize)
             {
                 Double lowerBound = basicLowerBounds[i];
 
@@ -1928,7 +1941,7 @@ namespace Extreme
             // A dual objective drop of more than 1% relative, or a change over 100 times the
             // magnitude, is taken as numerical trouble and forces a refactor. A smaller drop
             // recomputes the basic values, and near-zero changes count as degenerate, with costs
-            // perturbed after 3 * basis.get_JB() of them in a row.
+            // perturbed after 3 * basis.RefactorizationFrequency of them in a row.
             if (objectiveChange < -0.01 * (1 + Math.Abs(objectiveValue)) || Math.Abs(objectiveChange) > 100 * (1 + Math.Abs(objectiveValue)))
             {
                 refactor = true;
@@ -1943,7 +1956,7 @@ namespace Extreme
                 degenerateCount++;
                 // Uses == so the perturbation fires exactly once per run of degenerate steps; the
                 // count is reset right after.
-                if (degenerateCount == 3 * basis.get_JB())
+                if (degenerateCount == 3 * basis.RefactorizationFrequency)
                 {
                     modelStatus = OptimizationModelStatus.Unknown;
 
@@ -1996,7 +2009,7 @@ namespace Extreme
             // When the factorization succeeds no repair is needed and the call returns false.
             // Otherwise the first failing row gets the next available slack at or after that row's
             // own slack, and the basis is refactored.
-            if (!Basis.get_AB())
+            if (!Basis.AB)
             {
                 basis.IB();
                 return false;
@@ -2016,7 +2029,7 @@ namespace Extreme
                 Basis.MB();
             }
 
-            if (!Basis.get_AB())
+            if (!Basis.AB)
             {
                 basis.IB();
 

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Extreme
 {
-    internal class KGB
+    internal partial class KGB
     {
         #region BlandAnticyclingRule
 

@@ -4,11 +4,11 @@ namespace Extreme
 {
     internal abstract class LGB
     {
-        internal QGB simplex;
+        internal DualSimplexSolver simplex;
 
         #region Public Methods
-        public abstract int Choose(WFB linearProgram, int x, out BFB newState);
-        public abstract int Inspect(WFB linearProgram, BFB incomingState,
+        public abstract int O(WFB linearProgram, int x, out BFB newState);
+        public abstract int Z(WFB linearProgram, BFB incomingState,
             double tolerance,
             DenseVector<double> p,
             SparseVector<double> step, out double t);
@@ -17,12 +17,12 @@ namespace Extreme
 
         #region Abstract and Virtual Methods
 
-        protected LGB(QGB simplex)
+        protected LGB(DualSimplexSolver simplex)
         {
             this.simplex = simplex;
         }
 
-        public virtual LGB Clone(QGB newSimplex)
+        public virtual LGB Clone(DualSimplexSolver newSimplex)
         {
             // The copy shares any reference fields with the original; only simplex is replaced.
             var result = (LGB)MemberwiseClone();

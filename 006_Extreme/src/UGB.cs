@@ -9,7 +9,7 @@ namespace Extreme
   /// <summary>
   /// Maintains a sparse LU factorization of the basis matrix, updated with eta columns between refactorizations.
   /// </summary>
-  internal class UGB : WFB
+  internal partial class UGB : WFB
   {
     /// <summary>
     /// Average nonzeros per column of L plus U, using integer division, for example 700 nonzeros
@@ -29,19 +29,19 @@ namespace Extreme
     /// Initializes a new instance of the <see cref="UGB"/> class for the specified program.
     /// </summary>
     /// <param name="program">The linear program to solve.</param>
-    public UGB(QGB program)
+    public UGB(DualSimplexSolver program)
       : base(program)
     {
       // Passed to the decomposition through SG on every refactorization.
       _regularization = 1;
-      _vectorY = new int[program.RG];
+      _vectorY = new int[program.RowCount];
     }
     public override void O(WFB basisUpdate)
     {
       base.O(basisUpdate);
       // The scratch index array must match the new basis dimension, or the sparse solve in DB
       // would index past its end.
-      _vectorY = new int[basisUpdate.HB];
+      _vectorY = new int[basisUpdate.BasisSize];
     }
     public override bool AB
     {
@@ -58,12 +58,13 @@ namespace Extreme
     {
       base.CB();
 
-      Z++;
-      // Each call raises Z and shortens the refactorization period. For example, with JB 120 and Z
-      // going from 1 to 2, delta is 40, JB drops to 80 and IB moves up by 40.
-      int delta = JB / (1 + Z);
-      int initialValue = IB;
-      JB = JB - delta;
+      singularFactorizations++;
+      // Each call raises the singular count and shortens the refactorization period. For example, with
+      // a period of 120 and the count going from 1 to 2, delta is 40, the period drops to 80 and the
+      // update count moves up by 40.
+      int delta = RefactorizationFrequency / (1 + singularFactorizations);
+      int initialValue = UpdateCount;
+      RefactorizationFrequency = RefactorizationFrequency - delta;
       IB(initialValue + delta);
     }
     
@@ -77,7 +78,7 @@ namespace Extreme
       LB();
       // Once the update count reaches the period, this returns true without storing the eta
       // column, so the column is not added to the eta file.
-      if (IB >= JB)
+      if (UpdateCount >= RefactorizationFrequency)
       {
         return true;
       }
@@ -99,13 +100,13 @@ namespace Extreme
     /// <returns>The sparse matrix representation of the basis.</returns>
     private SparseCompressedColumnMatrix<double> BasisToSparse(SparseCompressedColumnMatrix<double> location)
     {
-      int basisDimension = aqp.RG;
+      int basisDimension = aqp.RowCount;
       int nonzeroCount = 0;
       for (int i = 0; i < basisDimension; i++)
       {
         // The summed column nonzeros size the storage up front, so the copy loop below does not
         // grow it.
-        nonzeroCount += aqp.ati[HB(i)].NonzeroCount;
+        nonzeroCount += aqp.columns[HB(i)].NonzeroCount;
       }
 
       if (location == null)
@@ -119,7 +120,7 @@ namespace Extreme
       // Copy the columns of the constraint matrix that are the basic variables into the new matrix
       for (int j = 0; j < basisDimension; j++)
       {
-        location.RG(j, aqp.ati[HB(j)] as LJB<double>);
+        location.RG(j, aqp.columns[HB(j)] as LJB<double>);
       }
       
       return location;
@@ -137,31 +138,31 @@ namespace Extreme
       // 10.
       if (_startingBasis.NonzeroCount / _startingBasis.ColumnCount < 3)
       {
-        _sparseDecomposition.RG = 10;
+        _sparseDecomposition.PivotThreshold = 10;
       }
       _sparseDecomposition.SG(_regularization);
 
       HB(_sparseDecomposition.ColumnPermutation);
       int luNonzeros = _sparseDecomposition.LowerTriangularFactor.NonzeroCount + _sparseDecomposition.UpperTriangularFactor.NonzeroCount;
       _avgNonzeros = luNonzeros / _sparseDecomposition.BaseMatrix.ColumnCount;
-      // On a singular result, Z is raised and the method returns early. The transpose, the period,
+      // On a singular result, the singular count is raised and the method returns early. The transpose, the period,
       // the eta reset and KB are skipped, so they keep their earlier state.
       if (_sparseDecomposition.IsSingular())
       {
-        Z++;
+        singularFactorizations++;
         return;
       }
       _sparseDecompositionTranspose = (SparseCompressedColumnMatrix<double>)_sparseDecomposition.UpperTriangularFactor.Transpose();
 
       // Determine the refactorization period based on the number of constraints
-      int dim = aqp.RG;
+      int dim = aqp.RowCount;
       // The refactorization period becomes smaller with ever-increasing instability
-      JB = Math.Min(LinearProgram.aji + dim / LinearProgram.ajj, 1800)
-        / (1 + Math.Min(10, Z + 1) / 2);
-      // Room for JB + 2 eta columns, since GB stops adding columns once IB reaches JB.
+      RefactorizationFrequency = Math.Min(LinearProgram.ThresholdLow + dim / LinearProgram.ThresholdHigh, 1800)
+        / (1 + Math.Min(10, singularFactorizations + 1) / 2);
+      // Room for the period + 2 eta columns, since GB stops adding columns once the update count reaches the period.
       if (_vectorEta == null)
       {
-        _vectorEta = new EtaMatrix(JB + 2, (double)_startingBasis.NonzeroCount / _startingBasis.ColumnCount);
+        _vectorEta = new EtaMatrix(RefactorizationFrequency + 2, (double)_startingBasis.NonzeroCount / _startingBasis.ColumnCount);
       }
       else
       {
@@ -178,7 +179,7 @@ namespace Extreme
     {
       if (_ftranTemporary == null)
       {
-        _ftranTemporary = Vector.Create<double>(aqp.RG);
+        _ftranTemporary = Vector.Create<double>(aqp.RowCount);
       }
       return _ftranTemporary;
     }
@@ -326,7 +327,7 @@ namespace Extreme
       else
       {
         // Apply the row permutation to the result
-        tempResult.PermuteInPlace(_sparseDecomposition.RowPermutation, true);
+        tempResult.Permute(_sparseDecomposition.RowPermutation, true);
       }
 
     }
@@ -370,7 +371,7 @@ namespace Extreme
 
         NJB<double> part = ((LJB<double>)updateVector).RF();
         Array.Copy(part.O, part.Z, _vectorIndex, indexListIndex, nonzeroCount);
-        Array.Copy(part.O, part.Z, _vectorValue, indexListIndex, nonzeroCount);
+        Array.Copy(part.Values, part.Z, _vectorValue, indexListIndex, nonzeroCount);
 
         // Negate all elements in the vector except those in the pivot column. 
         int end = indexListIndex + nonzeroCount;

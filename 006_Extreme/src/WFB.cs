@@ -22,9 +22,9 @@ internal abstract class WFB : VFB{
     private double[] weights;
     private DenseVector<double> weightVector;
     private DenseVector<double> workVector;
-    internal QGB aqp;
+    internal DualSimplexSolver aqp;
 
-    protected WFB(QGB backend) : base(0){
+    protected WFB(DualSimplexSolver backend) : base(0){
         aqp=backend;
 
         // With an interval of Int32.MaxValue and no updates left, fsb refactorizes on its first
@@ -102,7 +102,7 @@ internal abstract class WFB : VFB{
     protected void HB(Permutation p)
     {
         // Update the positions in the permutation leafs.
-        aqp.RG(p);
+        aqp.ApplyPermutation(p);
 
         // Update this object.
         p.ApplyInPlace(aqi);
@@ -252,8 +252,8 @@ internal abstract class WFB : VFB{
         // Token and index updates must happen before GB so that the factorization sees the new
         // basis.
         base.O[p]=LeavingToken;
-        aqp.RG(XFB.Z,p);
-        aqp.RG(XFB.O,EnteringIndex);
+        aqp.MoveToBound(XFB.Z,p);
+        aqp.MoveToBound(XFB.O,EnteringIndex);
         aqi[LeavingIndex]=EnteringIndex;
         base.O[EnteringIndex]=BFB.O;
 

@@ -19,7 +19,7 @@ internal class YFB : LGB {
     /// <param name="backend">
     /// The basis factorization with wich this object is associated.
     /// </param>
-    public YFB(QGB backend) : base(backend) { }
+    public YFB(DualSimplexSolver backend) : base(backend) { }
 
     /// <summary>
     /// Finds an index of a variable that should enter.
@@ -40,34 +40,34 @@ internal class YFB : LGB {
         leaving=BFB.O;
         // The initial step bound is the range between the bounds of the leaving variable; it stays
         // infinite if either bound is infinite.
-        double beta=ast.atm[index]-ast.atl[index];
+        double beta=simplex.upperBounds[index]-simplex.lowerBounds[index];
         // The sign of the direction flips when the leaving variable sits at its upper bound.
         double phi=(((VFB)basis).HB(index)==BFB.CB ? -1 : 1);
-        double leastDeltaODPlusEpsilon=ast.atn.Norm();
+        double leastDeltaODPlusEpsilon=simplex.basicValues.Norm();
         double leastDeltaOD=beta;
         double deltaOD;
-        foreach (IndexValuePair<double> ivp in ast.ato.NonzeroElements){
+        foreach (IndexValuePair<double> ivp in simplex.pivotColumn.NonzeroElements){
             // Skip pivots that are too small.
             int k=ivp.Index;
             double pivot=phi * ivp.Value;
-            if (System.Math.Abs(pivot) < asu)
+            if (System.Math.Abs(pivot) < primalFeasibilityTolerance)
                 continue;
 
             // Use minimum-ratio rule to compute the minimum step
             // length such that one goes off the feasible region.
             if (pivot < 0){
-                // First pass: the tolerances asu and asv loosen each bound, which gives the
+                // First pass: the tolerances primalFeasibilityTolerance and dualFeasibilityTolerance loosen each bound, which gives the
                 // relaxed Harris step limit.
-                deltaOD=(ast.atn.GetValue(k)-ast.atp.GetValue(k)-asu-asv*Math.Abs(ast.atp.GetValue(k)))/pivot;
+                deltaOD=(simplex.basicValues.GetValue(k)-simplex.basicUpperBounds.GetValue(k)-primalFeasibilityTolerance-dualFeasibilityTolerance*Math.Abs(simplex.basicUpperBounds.GetValue(k)))/pivot;
             }else {
-                deltaOD=(ast.atn.GetValue(k)-ast.atq.GetValue(k)+asu+asv*Math.Abs(ast.atq.GetValue(k)))/pivot;
+                deltaOD=(simplex.basicValues.GetValue(k)-simplex.basicLowerBounds.GetValue(k)+primalFeasibilityTolerance+dualFeasibilityTolerance*Math.Abs(simplex.basicLowerBounds.GetValue(k)))/pivot;
             }
 
             // A clearly negative ratio points to numerical drift; after more than 100 updates a
             // refactorization is forced.
-            if (deltaOD < -leastDeltaODPlusEpsilon*asu){
+            if (deltaOD < -leastDeltaODPlusEpsilon*primalFeasibilityTolerance){
                 // This should probably not happen.
-                if (ast.get_RG().UpdateCount>100) ast.get_RG().MB();
+                if (simplex.Basis.UpdateCount>100) simplex.Basis.MB();
                 continue;
             }
             if (deltaOD <= leastDeltaOD){
@@ -81,16 +81,16 @@ internal class YFB : LGB {
         double max_pivot=0;
         // Second pass: exact ratios within the relaxed limit are compared, and the largest pivot
         // wins for stability.
-        foreach (IndexValuePair<double> ivp in ast.ato.NonzeroElements){
+        foreach (IndexValuePair<double> ivp in simplex.pivotColumn.NonzeroElements){
             int k=ivp.Index;
             double pivot=phi * ivp.Value;
-            if (System.Math.Abs(pivot) < asu)
+            if (System.Math.Abs(pivot) < primalFeasibilityTolerance)
                 continue;
 
             if (pivot < 0){
-                deltaOD=(ast.atn.GetValue(k)-ast.atp.GetValue(k))/pivot;
+                deltaOD=(simplex.basicValues.GetValue(k)-simplex.basicUpperBounds.GetValue(k))/pivot;
             }else {
-                deltaOD=(ast.atn.GetValue(k)-ast.atq.GetValue(k))/pivot;
+                deltaOD=(simplex.basicValues.GetValue(k)-simplex.basicLowerBounds.GetValue(k))/pivot;
             }
 
             if (deltaOD <= leastDeltaOD && System.Math.Abs(pivot)>max_pivot){
@@ -164,13 +164,13 @@ internal class YFB : LGB {
         // Go through the variables in ascending order until we reach one
         // where the maximum step (lambda * y) cannot fit within the
         // bounds.
-        while (ratioQueue.get_AB() > 0 && max_y >= 0.0){
+        while (ratioQueue.AB > 0 && max_y >= 0.0){
             // Retrieve the next variable.
             KeyValuePair<double, int> kvp=ratioQueue.fvd();
             result=kvp.Value;
 
-            double upper=ast.atm[result];
-            double lower=ast.atl[result];
+            double upper=simplex.upperBounds[result];
+            double lower=simplex.lowerBounds[result];
             // An infinite bound ends the scan, and that variable is the one that leaves.
             if (!Elementary.IsFinite(upper) ||
                 !Elementary.IsFinite(lower))
@@ -183,9 +183,9 @@ internal class YFB : LGB {
         // of the leaving variable.
         if (result >= 0){
             step_length=v[result] / b_inv_u.GetValue(result);
-            // Steps below 1e-14 are treated as degenerate and handed to ast.RG for adjustment.
+            // Steps below 1e-14 are treated as degenerate and handed to simplex.RG for adjustment.
             if (step_length<1e-14) {
-                step_length=ast.RG(1.0,result,step_length);
+                step_length=simplex.AdjustCostsForPivot(1.0,result,step_length);
             }
         }
 
@@ -193,17 +193,17 @@ internal class YFB : LGB {
     }
 
     private double BB(WFB basis,double phi,double[] v,SparseVector<double> b_inv_u){
-        double tolerance=ast.get_UG();
-        double phaseOnePerturbation=ast.get_WG();
-        double smallestPerturbation=ast.get_TG();
+        double tolerance=simplex.PivotTolerance;
+        double phaseOnePerturbation=simplex.ZeroTolerance;
+        double smallestPerturbation=simplex.DualFeasibilityTolerance;
         double result=Double.MaxValue;
 
         BFB[] tokens=((VFB)basis).O;
         NJB<double> ni=((LJB<double>)b_inv_u).RF();
-        int nb=ni.get_Z();
-        int np=ni.get_AB();
-        int[] nis=ni.get_O();
-        double[] nd=ni.get_O();
+        int nb=ni.Z;
+        int np=ni.AB;
+        int[] nis=ni.O;
+        double[] nd=ni.Values;
 
         // The loop only visits the stored nonzero range [nb, np) of the indexed vector.
         for (int p=nb; p < np; p++){
@@ -239,18 +239,18 @@ internal class YFB : LGB {
     }
 
     private double CB(WFB basis,double phi,double[] v,SparseVector<double> b_inv_u){
-        double tolerance=ast.get_UG();
-        double phaseOnePerturbation=ast.get_WG();
-        double smallestPerturbation=ast.get_TG();
+        double tolerance=simplex.PivotTolerance;
+        double phaseOnePerturbation=simplex.ZeroTolerance;
+        double smallestPerturbation=simplex.DualFeasibilityTolerance;
         double result=Double.MaxValue;
 
         BFB[] tokens=((VFB)basis).O;
         NJB<double> ni=((LJB<double>)b_inv_u).RF();
-        int np=ni.get_AB();
-        int[] nis=ni.get_O();
-        double[] nd=ni.get_O();
+        int np=ni.AB;
+        int[] nis=ni.O;
+        double[] nd=ni.Values;
 
-        for (int s=ni.get_Z(); s < np; s++){
+        for (int s=ni.Z; s < np; s++){
             int q=nis[s];
 
             double xq;
@@ -303,12 +303,12 @@ internal class YFB : LGB {
         DenseVector<double> component,SparseVector<double> b_inv_u,
         out double stepLength)
     {
-        // When ast.auo is set, the Harris test in BB is used instead.
-        if (ast.auo)
+        // When simplex.flipBoundsOnUpdate is set, the Harris test in BB is used instead.
+        if (simplex.flipBoundsOnUpdate)
             return BB(basis,leaving,pivotTolerance,component,b_inv_u,
                 out stepLength);
 
-        double phaseOnePerturbation=ast.get_WG();
+        double phaseOnePerturbation=simplex.ZeroTolerance;
 
         int result=-1;
 
@@ -319,7 +319,7 @@ internal class YFB : LGB {
 
         candidates.Clear();
         // Find smallest step that will take any variable to a bound.
-        if (ast.get_RG()){
+        if (simplex.InAuxiliaryPhase){
             estimated_step_length=BB(basis,phi,v,b_inv_u);
         }else{
             estimated_step_length=CB(basis,phi,v,b_inv_u);
@@ -327,8 +327,8 @@ internal class YFB : LGB {
 
         double max_pivot=0.0;
         NJB<double> ni=((LJB<double>)b_inv_u).RF();
-        int[] nis=ni.get_O();
-        double[] nd=ni.get_O();
+        int[] nis=ni.O;
+        double[] nd=ni.Values;
 
         // Find variables that will go to a bound without going
         // outside the other bound.
@@ -352,7 +352,7 @@ internal class YFB : LGB {
         }
 
         if (stepLength < -phaseOnePerturbation){
-            stepLength=ast.RG(phi,result,stepLength);
+            stepLength=simplex.AdjustCostsForPivot(phi,result,stepLength);
         }
 
         // The step is returned in the caller's orientation, undoing the phi sign applied to the

@@ -168,7 +168,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 {
     /// <summary>A vector that stores only its nonzero elements, as index-value pairs sorted by index.</summary>
     [Serializable]
-    public sealed class SparseVector<T> : Vector<T>
+    public sealed partial class SparseVector<T> : Vector<T>
     {
         int[] indexes;
         T[] values;
@@ -199,8 +199,19 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             if (IsReadOnly) throw new ComponentReadOnlyException();
             int k = Find(index);
-            if (k >= 0) values[k] = value;
+            if (k >= 0)
+            {
+                if (Operations<T>.IsZero(value) && !keepExplicitZeros) Remove(k);
+                else values[k] = value;
+            }
             else if (!Operations<T>.IsZero(value)) Insert(~k, index, value);
+        }
+
+        void Remove(int k)
+        {
+            count--;
+            Array.Copy(indexes, k + 1, indexes, k, count - k);
+            Array.Copy(values, k + 1, values, k, count - k);
         }
 
         /// <summary>Stores a value at an index, whether or not it is zero.</summary>
@@ -263,7 +274,7 @@ namespace Extreme.Mathematics.LinearAlgebra
     /// positions columnStarts[j] to columnStarts[j+1]-1, sorted by row.
     /// </summary>
     [Serializable]
-    public sealed class SparseCompressedColumnMatrix<T> : SparseMatrix<T>
+    public sealed partial class SparseCompressedColumnMatrix<T> : SparseMatrix<T>
     {
         int[] columnStarts;
         int[] rowIndexes;

@@ -15,9 +15,9 @@ namespace Extreme.Mathematics
         public static DenseVector<T> Create<T>(T[] values, bool reuseComponentArray, ArrayMutability mutability) { return Create(values.Length, values, reuseComponentArray, mutability); }
         public static DenseVector<T> Create<T>(int length, T[] values, bool reuseComponentArray) { return new DenseVector<T>(length, values, reuseComponentArray); }
 
-        public static DenseVector<T> Create<T>(int length, T[] values, bool reuseComponentArray, ArrayMutability mutability)
+        public static DenseVector<T> Create<T>(int length, T[] values, bool useInPlace, ArrayMutability mutability)
         {
-            var result = new DenseVector<T>(length, values, reuseComponentArray);
+            var result = new DenseVector<T>(length, values, useInPlace);
             return result;
         }
 

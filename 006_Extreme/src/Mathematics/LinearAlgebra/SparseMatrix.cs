@@ -78,7 +78,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// Gets the number of non-zero entries in this <see cref="Matrix{T}"/>.
         /// </summary>
         /// <value>The nonzero count.</value>
-        public virtual int NonzeroCount
+        public override int NonzeroCount
         {
             // This is virtual so a subclass can compute the count from its own storage instead of
             // this field.

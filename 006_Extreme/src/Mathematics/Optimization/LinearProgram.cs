@@ -43,7 +43,7 @@ namespace Extreme.Mathematics.Optimization
         /// The converter and the scaler record their transformations here. Minimize pops and undoes
         /// all of them, so the stack is empty again after every solve.
         /// </summary>
-        private Stack<ProblemTransformation> activeStack = new Stack<ProblemTransformation>();
+        private Stack<DGB> activeStack = new Stack<DGB>();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="LinearProgram"/> class
@@ -289,7 +289,7 @@ namespace Extreme.Mathematics.Optimization
             // The status is reset so that a status left over from an earlier solve is never
             // reported.
             modelStatus = OptimizationModelStatus.Unknown;
-            SpecializedLinearProgram slp = new SpecializedLinearProgram(this);
+            ZFB slp = new ZFB(this);
 
             // The converter receives the shared stack, so anything it records is undone in the
             // loop below.
@@ -299,18 +299,18 @@ namespace Extreme.Mathematics.Optimization
             // Only solve when the conversion has not already determined the status.
             if (modelStatus == OptimizationModelStatus.Unknown)
             {
-                hasIntegerVariables = slp.Integers.Count > 0;
+                hasIntegerVariables = slp.arm.Count > 0;
                 // A pure linear program is always scaled. An integer program is scaled only when
                 // ScaleIntegerPrograms is set.
                 if (!hasIntegerVariables || options.ScaleIntegerPrograms)
                 {
-                    ProblemScaler scaler = new ProblemScaler(slp, hasIntegerVariables);
-                    activeStack.Push(scaler.Scale());
+                    SGB scaler = new SGB(slp, hasIntegerVariables);
+                    activeStack.Push(scaler.O());
                 }
 
                 if (hasIntegerVariables)
                 {
-                    IntegerProgramNode integerSolution = SolveIntegerProgram(slp);
+                    CGB integerSolution = SolveIntegerProgram(slp);
                     if (integerSolution == null)
                     {
                         // When no integer node is returned, the program is reported as infeasible
@@ -319,22 +319,21 @@ namespace Extreme.Mathematics.Optimization
                     }
                     else
                     {
-                        report = integerSolution.SolutionReport;
+                        report = integerSolution.get_DB();
                         // From here on, slp is the problem of the returned node, so the undo steps
-                        // and the solution read come from that node. It is put back into standard
-                        // form before the transformations are undone.
-                        slp = integerSolution.Problem;
-                        slp.ToStandardForm();
-                        modelStatus = integerSolution.SolutionReport.ModelStatus;
+                        // and the solution read come from that node.
+                        slp = integerSolution.arw;
+                        modelStatus = report.ModelStatus;
                     }
                 }
                 else
                 {
-                    LinearProgramSolver mainsolver = new LinearProgramSolver(options);
-                    mainsolver.Problem = slp;
+                    DualSimplexSolver mainsolver = new DualSimplexSolver(options);
+                    mainsolver.Model = slp;
 
-                    OptimizationModelStatus status = mainsolver.Minimize();
+                    OptimizationModelStatus status = mainsolver.Solve(parallelOptions);
                     report = mainsolver.SolutionReport;
+                    report.ModelStatus = ZFB.ModelStatus(status);
                 }
             }
 
@@ -348,8 +347,8 @@ namespace Extreme.Mathematics.Optimization
 
             // Only the first Variables.Count entries of X belong to model variables, so they are
             // the only entries copied out.
-            solution = (DenseVector<double>)slp.X.GetSlice(0, Variables.Count - 1);
-            dualSolution = slp.Y;
+            solution = (DenseVector<double>)slp.arg.GetSlice(0, Variables.Count - 1);
+            dualSolution = slp.arh;
             for (int i = 0; i < solution.Length; i++)
             {
                 Variables[i].Value = solution[i];
@@ -367,6 +366,8 @@ namespace Extreme.Mathematics.Optimization
             else
             {
                 report.Duals = dualSolution;
+                // The solver minimized the negated objective of a maximization.
+                if (ExtremumType == ExtremumType.Maximum) report.OptimalValue = -report.OptimalValue;
             }
 
             report.Result = solution;
@@ -409,21 +410,21 @@ namespace Extreme.Mathematics.Optimization
             return (DenseVector<double>)SolutionReport.Result;
         }
 
-        private IntegerProgramNode SolveIntegerProgram(SpecializedLinearProgram problem)
+        private CGB SolveIntegerProgram(ZFB problem)
         {
-            BranchAndBoundSolver<Vector<double>, IntegerProgramNode> search = new BranchAndBoundSolver<Vector<double>, IntegerProgramNode>();
+            BranchAndBoundSolver<Vector<double>, CGB> search = new BranchAndBoundSolver<Vector<double>, CGB>();
             // This is integer arithmetic clamped to the range 10..2048. For example, with 4
             // threads and 1000 variables, 131072*4/1000 = 524.
             search.QueueThreshold = Math.Max(10, Math.Min(2048, 131072 * ThreadCount.Value / Variables.Count));
             search.Goal = goal;
 
-            LinearProgramSolver solver = new LinearProgramSolver(options);
-            solver.Problem = problem;
+            DualSimplexSolver solver = new DualSimplexSolver(options);
+            solver.Model = problem;
             // The tolerance is set on the problem before the root node is built from it.
-            problem.IntegerTolerance = options.IntegerTolerance;
+            problem.aqv = options.IntegerTolerance;
 
-            IntegerSolver isolver = new IntegerSolver(solver);
-            search.RootNode = new IntegerProgramNode(isolver, problem);
+            AGB isolver = new AGB(solver);
+            search.RootNode = new CGB(isolver, problem);
             return search.SolveParallel(parallelOptions, range);
         }
 

@@ -1,0 +1,137 @@
+using System;
+using Extreme.Mathematics;
+using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.Optimization;
+using Xunit;
+
+namespace Extreme.Tests
+{
+    public class OptimizationAndSparseTests2
+    {
+        [Fact]
+        public void LinearProgram_DualSimplex_ReportsShadowPrices()
+        {
+            // minimize 3x + 2y  subject to  x + y >= 4, x + 3y >= 6, x <= 3, x, y >= 0: the optimum
+            // 8 is at (0, 4), where only the first row binds; raising its bound by one costs 2.
+            var lp = new LinearProgram();
+            lp.AddVariable("x", 3.0);
+            lp.AddVariable("y", 2.0);
+            lp.AddLinearConstraint("c1", Vector.Create(1.0, 1.0), ConstraintType.GreaterThanOrEqual, 4.0);
+            lp.AddLinearConstraint("c2", Vector.Create(1.0, 3.0), ConstraintType.GreaterThanOrEqual, 6.0);
+            lp.AddLinearConstraint("c3", Vector.Create(1.0, 0.0), ConstraintType.LessThanOrEqual, 3.0);
+
+            DenseVector<double> x = lp.Solve();
+
+            Assert.Equal(OptimizationModelStatus.Optimal, lp.Status);
+            Assert.Equal(0.0, x[0], 9);
+            Assert.Equal(4.0, x[1], 9);
+            Assert.Equal(8.0, lp.OptimalValue, 9);
+            DenseVector<double> duals = lp.GetDualSolution();
+            Assert.Equal(2.0, duals[0], 9);
+            Assert.Equal(0.0, duals[1], 9);
+            Assert.Equal(0.0, duals[2], 9);
+        }
+
+        [Fact]
+        public void LinearProgram_FreeVariablesWithEqualityAndRangeRows()
+        {
+            // minimize x + y  subject to  x - y = 2, 1 <= x + y <= 5, x and y free: the range row's
+            // lower bound binds, at (1.5, -0.5).
+            var lp = new LinearProgram();
+            lp.AddVariable("x", 1.0, double.NegativeInfinity, double.PositiveInfinity);
+            lp.AddVariable("y", 1.0, double.NegativeInfinity, double.PositiveInfinity);
+            lp.AddLinearConstraint("difference", Vector.Create(1.0, -1.0), ConstraintType.Equal, 2.0);
+            lp.AddLinearConstraint("sum", Vector.Create(1.0, 1.0), 1.0, 5.0);
+
+            DenseVector<double> x = lp.Solve();
+
+            Assert.Equal(OptimizationModelStatus.Optimal, lp.Status);
+            Assert.Equal(1.5, x[0], 9);
+            Assert.Equal(-0.5, x[1], 9);
+            Assert.Equal(1.0, lp.OptimalValue, 9);
+        }
+
+        [Fact]
+        public void LinearProgram_UnboundedWithEqualCosts_EndsAsUnbounded()
+        {
+            // maximize the sum of eight nonnegative variables subject to x0 - x1 <= 1. The costs are
+            // all equal, so the solver perturbs them; six variables are in no row; the objective
+            // has no bound.
+            var lp = new LinearProgram { ExtremumType = ExtremumType.Maximum };
+            for (int i = 0; i < 8; i++) lp.AddVariable("x" + i, 1.0);
+            lp.AddLinearConstraint("c", Vector.Create(8, i => i == 0 ? 1.0 : i == 1 ? -1.0 : 0.0), ConstraintType.LessThanOrEqual, 1.0);
+
+            Assert.True(System.Threading.Tasks.Task.Run(() => lp.Solve()).Wait(TimeSpan.FromSeconds(60)), "the solve did not end");
+            Assert.Equal(OptimizationModelStatus.Unbounded, lp.Status);
+        }
+
+        [Fact]
+        public void LinearProgram_ShiftedCosts_TheReportedOptimumIsTheObjectiveAtTheSolution()
+        {
+            // A badly scaled program: its dual steps shift costs, which are put back before the
+            // last primal steps. The optimal value must then be that of the true costs.
+            double inf = double.PositiveInfinity;
+            double[] cost = { 1, 0, 0, 0, -1, 0 };
+            double[] lower = { -2, 1, -inf, -inf, -inf, -3 }, upper = { 3, 1, 0, 4, 3, 1 };
+            var lp = new LinearProgram();
+            for (int j = 0; j < 6; j++) lp.AddVariable("x" + j, cost[j], lower[j], upper[j]);
+            lp.AddLinearConstraint("r0", Vector.Create(0.0, 1, 200, 1, 0, 500), -593, -588);
+            lp.AddLinearConstraint("r1", Vector.Create(9.0, 0, -3, -900, 0, -2), -1801, -1801);
+            lp.AddLinearConstraint("r2", Vector.Create(-3.0, -5, 0, -6, -400, 0), -405, inf);
+            lp.AddLinearConstraint("r3", Vector.Create(-9.0, 500, 0, -8, 0, 6), 505, 505);
+
+            DenseVector<double> x = lp.Solve();
+
+            Assert.Equal(OptimizationModelStatus.Optimal, lp.Status);
+            double objective = 0;
+            for (int j = 0; j < 6; j++) objective += cost[j] * x[j];
+            Assert.Equal(objective, lp.OptimalValue, 9);
+        }
+
+        [Fact]
+        public void LinearProgram_LongDegenerateRun_RefactorsAndReachesTheOptimum()
+        {
+            // The vertex cover of a path of 200 nodes: minimize the sum of x subject to
+            // x[i] + x[i+1] >= 1. Its optimum is 100; the run takes more basis updates than one
+            // refactorization period, through many degenerate steps.
+            const int n = 200;
+            var lp = new LinearProgram();
+            for (int i = 0; i < n; i++) lp.AddVariable("x" + i, 1.0);
+            for (int i = 0; i + 1 < n; i++)
+            {
+                SparseVector<double> row = Vector.CreateSparse<double>(n);
+                row[i] = 1;
+                row[i + 1] = 1;
+                lp.AddLinearConstraint("e" + i, row, ConstraintType.GreaterThanOrEqual, 1.0);
+            }
+
+            DenseVector<double> x = lp.Solve();
+
+            Assert.Equal(OptimizationModelStatus.Optimal, lp.Status);
+            Assert.Equal(100.0, lp.OptimalValue, 8);
+            for (int i = 0; i + 1 < n; i++) Assert.True(x[i] + x[i + 1] >= 1 - 1e-9);
+        }
+
+        [Fact]
+        public void SparseMatrix_LUDecomposition_PivotsAndSolvesBothWays()
+        {
+            // Zeros on the diagonal force row exchanges.
+            SparseCompressedColumnMatrix<double> a = Matrix.CreateSparse<double>(4, 4, 8);
+            a[1, 0] = 2; a[0, 1] = 1; a[1, 1] = 1; a[2, 1] = 3;
+            a[2, 2] = 1; a[3, 2] = 4; a[0, 3] = 5; a[3, 3] = 1;
+            var b = Vector.Create(1.0, 2.0, 3.0, 4.0);
+
+            LUDecomposition<double> lu = a.GetLUDecomposition();
+            Vector<double> x = lu.Solve(b);
+            Vector<double> y = lu.SolveInto(TransposeOperation.Transpose, b, null);
+
+            Vector<double> ax = a * x, aty = a.Multiply(TransposeOperation.Transpose, y);
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.Equal(b[i], ax[i], 12);
+                Assert.Equal(b[i], aty[i], 12);
+            }
+            Assert.Equal(-122.0, lu.GetDeterminant(), 10);
+        }
+    }
+}
