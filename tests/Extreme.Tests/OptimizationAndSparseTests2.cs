@@ -1,5 +1,6 @@
 using System;
 using Extreme.Mathematics;
+using Extreme.Mathematics.Algorithms;
 using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.Optimization;
 using Xunit;
@@ -110,6 +111,35 @@ namespace Extreme.Tests
             Assert.Equal(OptimizationModelStatus.Optimal, lp.Status);
             Assert.Equal(100.0, lp.OptimalValue, 8);
             for (int i = 0; i + 1 < n; i++) Assert.True(x[i] + x[i + 1] >= 1 - 1e-9);
+        }
+
+        [Fact]
+        public void MoreThuenteLineSearch_InterpolatesBackWhenTheUnitStepOvershoots()
+        {
+            // phi(t) = (t - 0.1)^2 along a descent direction: the unit step raises phi, so the
+            // search brackets and interpolates; for a quadratic the step lands on the minimum.
+            var search = new MoreThuenteLineSearch(new QuasiNewtonOptimizer())
+            {
+                ObjectiveFunction = t => (t - 0.1) * (t - 0.1),
+                DerivativeOfObjectiveFunction = t => 2 * (t - 0.1),
+            };
+            Assert.Equal(0.1, search.FindExtremum(), 12);
+            Assert.Equal(AlgorithmStatus.Converged, search.Status);
+            Assert.Equal(0.0, search.ValueAtExtremum, 12);
+
+            // A direction along which the function rises at t = 0 has no acceptable step.
+            var uphill = new MoreThuenteLineSearch(new QuasiNewtonOptimizer())
+            {
+                ObjectiveFunction = Math.Sin,
+                DerivativeOfObjectiveFunction = Math.Cos,
+            };
+            Assert.Throws<InvalidOperationException>(() => uphill.FindExtremum());
+
+            // The unit line search takes the step 1 with one evaluation.
+            var unit = new UnitLineSearch(ExtremumType.Minimum) { ObjectiveFunction = t => 3 * t + 1 };
+            Assert.Equal(1.0, unit.FindExtremum());
+            Assert.Equal(4.0, unit.ValueAtExtremum);
+            Assert.Equal(1, unit.EvaluationsNeeded);
         }
 
         [Fact]

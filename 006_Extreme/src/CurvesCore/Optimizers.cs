@@ -38,11 +38,18 @@ namespace Extreme.Mathematics.Optimization
         internal double a, b, c;
         internal bool hasBracket;
 
+        protected OneDimensionalOptimizer() : this(ExtremumType.Minimum) { }
+
         protected OneDimensionalOptimizer(ExtremumType extremumType) { ExtremumType = extremumType; }
 
         public ExtremumType ExtremumType { get; set; }
 
         public Func<double, double> ObjectiveFunction { get; set; }
+
+        public Func<double, double> DerivativeOfObjectiveFunction { get; set; }
+
+        /// <summary>The bracket of an optimizer that runs step by step: it holds the extremum when the run ends.</summary>
+        internal Bracket Bracket { get; } = new Bracket();
 
         /// <summary>Gets the point of the extremum found last.</summary>
         public double Extremum { get; private set; }
@@ -95,10 +102,40 @@ namespace Extreme.Mathematics.Optimization
             hasBracket = true;
         }
 
+        /// <summary>Gets the value of the objective function at x.</summary>
+        protected double Evaluate(double x)
+        {
+            IncrementEvaluations();
+            return ObjectiveFunction(x);
+        }
+
+        /// <summary>Gets the derivative of the objective function at x.</summary>
+        protected double EvaluateDerivative(double x)
+        {
+            IncrementEvaluations();
+            return DerivativeOfObjectiveFunction(x);
+        }
+
+        /// <summary>Prepares a run of an optimizer that runs step by step.</summary>
+        protected virtual void OnInit() { }
+
+        /// <summary>Takes one step of an optimizer that runs step by step.</summary>
+        protected virtual void Iterate() { }
+
+        /// <summary>The status after a step: converged once the bracket is narrower than the tolerance.</summary>
+        protected virtual AlgorithmStatus TestConvergence()
+        {
+            double width = Math.Abs(Bracket.UpperBound - Bracket.LowerBound);
+            return width <= RelativeTolerance * Math.Abs(Bracket.Extremum) + AbsoluteTolerance ? AlgorithmStatus.Converged : AlgorithmStatus.Busy;
+        }
+
+        /// <summary>Gets whether the run starts from a bracket (one is searched when none was given).</summary>
+        internal virtual bool NeedsBracket { get { return false; } }
+
         /// <summary>Finds the extremum inside the current bracket.</summary>
         public double FindExtremum()
         {
-            if (!hasBracket) FindBracket(0.0);
+            if (!hasBracket && NeedsBracket) FindBracket(0.0);
             evaluations = 0; iterations = 0;
             double fx;
             double x = Minimize(out fx);
@@ -109,13 +146,28 @@ namespace Extreme.Mathematics.Optimization
             return x;
         }
 
-        internal abstract double Minimize(out double fx);
+        /// <summary>Runs <see cref="OnInit"/>, then <see cref="Iterate"/> until <see cref="TestConvergence"/> ends the run; the result is the bracket's extremum.</summary>
+        internal virtual double Minimize(out double fx)
+        {
+            OnInit();
+            while ((status = TestConvergence()) == AlgorithmStatus.Busy)
+            {
+                if (IterationsRemaining <= 0) { status = AlgorithmStatus.IterationLimitExceeded; break; }
+                if (EvaluationsRemaining <= 0) { status = AlgorithmStatus.EvaluationLimitExceeded; break; }
+                Iterate();
+                iterations++;
+            }
+            fx = ExtremumType == ExtremumType.Minimum ? Bracket.ValueAtExtremum : -Bracket.ValueAtExtremum;
+            return Bracket.Extremum;
+        }
     }
 
     /// <summary>Brent's method: golden-section search with parabolic interpolation.</summary>
     public class BrentOptimizer : OneDimensionalOptimizer
     {
         public BrentOptimizer(ExtremumType extremumType) : base(extremumType) { }
+
+        internal override bool NeedsBracket { get { return true; } }
 
         internal override double Minimize(out double fx)
         {
@@ -165,8 +217,6 @@ namespace Extreme.Mathematics.Optimization
     public class BrentDerivativeOptimizer : BrentOptimizer
     {
         public BrentDerivativeOptimizer(ExtremumType extremumType) : base(extremumType) { }
-
-        public Func<double, double> DerivativeOfObjectiveFunction { get; set; }
 
         internal override double Minimize(out double fx)
         {
