@@ -822,5 +822,124 @@ namespace Extreme
         public static void Z(MatrixTriangle uplo, MatrixDiagonal diag, int n, Array2D<float> a, out int info) { STRTRI(uplo, diag, n, a, out info); }
 
         #endregion
+    
+
+        /// <summary>
+        /// CLATBS: solves op(A)·x = scale·b in place in x for the n×n complex triangular band matrix A with kd
+        /// off-diagonals (band storage in ab), choosing scale ≤ 1 so that no element of x overflows. The column
+        /// norms of the off-diagonal part are computed into cnorm (normin must be the one-norm); the solve is the
+        /// careful, rescaling one of the routine.
+        /// </summary>
+        public static void O(MatrixTriangle uplo, TransposeOperation trans, MatrixDiagonal diag, MatrixNorm normin, int n, int kd,
+            Array2D<Complex<float>> ab, Array1D<Complex<float>> x, out float scale, Array1D<float> cnorm, out int info)
+        {
+            bool upper = uplo == MatrixTriangle.Upper, notran = trans == TransposeOperation.None;
+            bool nounit = diag == MatrixDiagonal.NonUnitDiagonal, conj = trans == TransposeOperation.ConjugateTranspose;
+            scale = 1f;
+            info = !upper && uplo != MatrixTriangle.Lower ? -1 : !notran && !conj && trans != TransposeOperation.Transpose ? -2
+                : !nounit && diag != MatrixDiagonal.UnitDiagonal ? -3 : normin != MatrixNorm.OneNorm ? -4 : n < 0 ? -5 : kd < 0 ? -6
+                : ab.LeadingDimension < kd + 1 ? -8 : 0;
+            if (info != 0)
+            {
+                ManagedLapack.ReportError("CLATBS", -info);
+                return;
+            }
+            if (n == 0)
+                return;
+            // op(A)(i, j) for a stored element; the off-diagonal rows of column j are first(j)..last(j)-1.
+            Func<int, int, Complex<float>> a = (i, j) =>
+            {
+                Complex<float> v = upper ? ab[kd + i - j, j] : ab[i - j, j];
+                return conj ? Complex<float>.Conjugate(v) : v;
+            };
+            Func<int, int> first = j => upper ? Math.Max(0, j - kd) : j + 1;
+            Func<int, int> last = j => upper ? j : Math.Min(n, j + kd + 1);
+            float smlnum = O('S') / O('P'), bignum = 1f / smlnum, tmax = 0f, xmax = 0f, tscal = 1f;
+            for (int j = 0; j < n; j++)
+            {
+                float sum = 0f;
+                for (int i = first(j); i < last(j); i++)
+                    sum += Complex<float>.Abs(a(i, j));
+                cnorm[j] = sum;
+                tmax = Math.Max(tmax, sum);
+            }
+            if (tmax > bignum)
+            {
+                tscal = 1f / (smlnum * tmax);
+                for (int j = 0; j < n; j++)
+                    cnorm[j] *= tscal;
+            }
+            for (int i = 0; i < n; i++)
+                xmax = Math.Max(xmax, Complex<float>.Abs(x[i]));
+            float localScale = 1f;
+            Action<float> rescale = f =>
+            {
+                for (int i = 0; i < n; i++)
+                    x[i] = f * x[i];
+                localScale *= f;
+                xmax *= f;
+            };
+            if (xmax > bignum)
+                rescale(bignum / xmax);
+            // The elimination runs backward for an upper solve and forward for a lower one; transposing reverses it.
+            bool backward = upper == notran;
+            for (int k = 0; k < n; k++)
+            {
+                int j = backward ? n - 1 - k : k;
+                if (!notran)
+                {
+                    // x[j] -= Σ op(A)(i, j)·x[i], guarded so that the sum cannot overflow.
+                    float growth = cnorm[j] * xmax;
+                    if (growth > bignum)
+                        rescale(0.5f * bignum / growth);
+                    Complex<float> sum = Complex<float>.Zero;
+                    for (int i = first(j); i < last(j); i++)
+                        sum += tscal * a(i, j) * x[i];
+                    x[j] -= sum;
+                    xmax = Math.Max(xmax, Complex<float>.Abs(x[j]));
+                }
+                Complex<float> tjjs = nounit ? tscal * a(j, j) : (Complex<float>)tscal;
+                float tjj = Complex<float>.Abs(tjjs), xj = Complex<float>.Abs(x[j]);
+                if (tjj > smlnum)
+                {
+                    if (tjj < 1f && xj > tjj * bignum)
+                        rescale(1f / xj);
+                    x[j] /= tjjs;
+                }
+                else if (tjj > 0f)
+                {
+                    if (xj > tjj * bignum)
+                        rescale(tjj * bignum / xj / Math.Max(1f, cnorm[j]));
+                    x[j] /= tjjs;
+                }
+                else
+                {
+                    // A(j, j) = 0: x becomes a null vector of op(A) and scale 0.
+                    for (int i = 0; i < n; i++)
+                        x[i] = Complex<float>.Zero;
+                    x[j] = Complex<float>.One;
+                    localScale = 0f;
+                    xmax = 0f;
+                }
+                if (notran)
+                {
+                    // The update of the remaining elements must not overflow either.
+                    xj = Complex<float>.Abs(x[j]);
+                    if (xj > 1f ? cnorm[j] > (bignum - xmax) / xj : xj * cnorm[j] > bignum - xmax)
+                        rescale(xj > 1f ? 0.5f / xj : 0.5f);
+                    for (int i = first(j); i < last(j); i++)
+                        x[i] -= tscal * a(i, j) * x[j];
+                    xmax = 0f;
+                    for (int i = 0; i < n; i++)
+                        xmax = Math.Max(xmax, Complex<float>.Abs(x[i]));
+                }
+                else
+                    xmax = Math.Max(xmax, Complex<float>.Abs(x[j]));
+            }
+            scale = localScale / tscal;
+            if (tscal != 1f)
+                for (int j = 0; j < n; j++)
+                    cnorm[j] /= tscal;
+        }
     }
 }

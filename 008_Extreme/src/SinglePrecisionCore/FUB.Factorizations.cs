@@ -87,6 +87,61 @@ namespace Extreme
             AB(m, n, a, tau, work.Length >= n ? work : new Array1D<float>(n), out info);
         }
 
+        /// <summary>
+        /// SGEQP3: the QR factorization with column pivoting A·P = Q·R. Columns with a nonzero jpvt entry are moved to
+        /// the front and factored first; on exit jpvt[j] is the one-based original index of column j of A·P. The free
+        /// columns are pivoted by SLAQP2; lwork = −1 returns the workspace size in work[0].
+        /// </summary>
+        public static void O(int m, int n, Array2D<float> a, Array1D<int> jpvt, Array1D<float> tau, Array1D<float> work, int lwork, out int info)
+        {
+            LinearAlgebraOperations<float> ops = CoreImplementations<float>.LinearAlgebra;
+            int minmn = Math.Min(m, n);
+            int iws = minmn == 0 ? 1 : 3 * n + 1;
+            int lwkopt = minmn == 0 ? 1 : Math.Max(iws, (n + 1) * AB(1, "SGEQRF", " ", m, n, -1, -1));
+            info = m < 0 ? -1 : n < 0 ? -2 : a.LeadingDimension < Math.Max(1, m) ? -4 : (lwork < iws && lwork != -1) ? -8 : 0;
+            if (info != 0)
+            {
+                ManagedLapack.ReportError("SGEQP3", -info);
+                return;
+            }
+            work[0] = lwkopt;
+            if (lwork == -1 || minmn == 0)
+                return;
+            int nfxd = 0;
+            for (int j = 0; j < n; j++)
+            {
+                if (jpvt[j] != 0 && j != nfxd)
+                {
+                    ops.Swap(m, a.Column(j), a.Column(nfxd));
+                    jpvt[j] = jpvt[nfxd];
+                    jpvt[nfxd++] = j + 1;
+                }
+                else
+                {
+                    if (jpvt[j] != 0)
+                        nfxd++;
+                    jpvt[j] = j + 1;
+                }
+            }
+            if (nfxd > 0)
+            {
+                int na = Math.Min(m, nfxd);
+                AB(m, na, a, tau, work, lwork, out info);
+                if (na < n)
+                    CB(MatrixOperationSide.Left, TransposeOperation.Transpose, m, n - na, na, a, tau, a.From(0, na), work, lwork, out info);
+            }
+            if (nfxd < minmn)
+            {
+                for (int j = nfxd; j < n; j++)
+                {
+                    work[j] = ops.TwoNorm(m - nfxd, a.ColumnFrom(nfxd, j));
+                    work[n + j] = work[j];
+                }
+                O(m, n - nfxd, nfxd, a.From(0, nfxd), jpvt.From(nfxd), tau.From(nfxd), work.From(nfxd), work.From(n + nfxd), work.From(2 * n));
+            }
+            work[0] = lwkopt;
+        }
+
         /// <summary>CGEQRF: the QR factorization A = Q·R. With lwork = −1 only the workspace size is returned in work[0].</summary>
         public static void AB(int m, int n, Array2D<Complex<float>> a, Array1D<Complex<float>> tau, Array1D<Complex<float>> work, int lwork, out int info)
         {
