@@ -27,6 +27,12 @@ namespace Extreme.Providers
 		/// Combines implementations from multiple platforms.
 		/// </summary>
 		Hybrid = Native | Managed,
+		/// <summary>
+		/// Managed code, under the names the generic implementations report it by.
+		/// </summary>
+		Generic = Managed,
+		ManagedCode = Managed,
+		Parallel = Managed,
 		// The names other parts of the library use for the same platforms.
 		ProcessorIndependent = Managed,
 		X86_X64 = Native,
