@@ -142,6 +142,26 @@ namespace Extreme
             work[0] = lwkopt;
         }
 
+        /// <summary>CLAQP2: the unblocked pivoted QR step of CGEQP3 on the columns after offset (the generic ZLAQP2).</summary>
+        public static void O(int m, int n, int offset, Array2D<Complex<float>> a, Array1D<int> jpvt, Array1D<Complex<float>> tau,
+            Array1D<float> vn1, Array1D<float> vn2, Array1D<Complex<float>> work)
+        {
+            A.VE<float>.O(m, n, offset, a, jpvt, tau, vn1, vn2, work);
+        }
+
+        /// <summary>CLAQPS: the blocked pivoted QR step of CGEQP3, kb columns at a time (the generic ZLAQPS).</summary>
+        public static void O(int m, int n, int offset, int nb, out int kb, Array2D<Complex<float>> a, Array1D<int> jpvt,
+            Array1D<Complex<float>> tau, Array1D<float> vn1, Array1D<float> vn2, Array1D<Complex<float>> auxv, Array2D<Complex<float>> f)
+        {
+            A.VE<float>.O(m, n, offset, nb, out kb, a, jpvt, tau, vn1, vn2, auxv, f);
+        }
+
+        /// <summary>SLASYF: nb columns of the Bunch-Kaufman factorization of a symmetric matrix (the generic DLASYF).</summary>
+        public static void Z(MatrixTriangle uplo, int n, int nb, out int kb, Array2D<float> a, Array1D<int> ipiv, Array2D<float> w, out int info)
+        {
+            A.VE<float>.V(uplo, n, nb, out kb, a, ipiv, w, out info);
+        }
+
         /// <summary>CGEQRF: the QR factorization A = Q·R. With lwork = −1 only the workspace size is returned in work[0].</summary>
         public static void AB(int m, int n, Array2D<Complex<float>> a, Array1D<Complex<float>> tau, Array1D<Complex<float>> work, int lwork, out int info)
         {
