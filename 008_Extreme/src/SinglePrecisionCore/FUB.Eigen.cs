@@ -598,24 +598,30 @@ namespace Extreme
             }
         }
 
-        // (I − tau·u·uᵀ) applied from the left to rows r..r+2 of a, columns c..c+columns-1.
-        static void ReflectLeft(Array2D<float> a, int r, int c, int columns, float[] u, float tau)
+        // (I − tau·u·uᵀ) applied from the left to rows r..r+len-1 of a, columns c..c+columns-1.
+        static void ReflectLeft(Array2D<float> a, int r, int c, int columns, float[] u, float tau, int len = 3)
         {
             for (int col = c; col < c + columns; col++)
             {
-                float sum = tau * (u[0] * a[r, col] + u[1] * a[r + 1, col] + u[2] * a[r + 2, col]);
-                for (int i = 0; i < 3; i++)
+                float sum = 0f;
+                for (int i = 0; i < len; i++)
+                    sum += u[i] * a[r + i, col];
+                sum *= tau;
+                for (int i = 0; i < len; i++)
                     a[r + i, col] -= sum * u[i];
             }
         }
 
-        // (I − tau·u·uᵀ) applied from the right to columns c..c+2 of a, rows r..r+rows-1.
-        static void ReflectRight(Array2D<float> a, int r, int c, int rows, float[] u, float tau)
+        // (I − tau·u·uᵀ) applied from the right to columns c..c+len-1 of a, rows r..r+rows-1.
+        static void ReflectRight(Array2D<float> a, int r, int c, int rows, float[] u, float tau, int len = 3)
         {
             for (int row = r; row < r + rows; row++)
             {
-                float sum = tau * (a[row, c] * u[0] + a[row, c + 1] * u[1] + a[row, c + 2] * u[2]);
-                for (int i = 0; i < 3; i++)
+                float sum = 0f;
+                for (int i = 0; i < len; i++)
+                    sum += a[row, c + i] * u[i];
+                sum *= tau;
+                for (int i = 0; i < len; i++)
                     a[row, c + i] -= sum * u[i];
             }
         }

@@ -654,13 +654,314 @@ namespace Extreme
         }
     
 
-        /// <summary>SLASD2: the deflation step of the divide-and-conquer bidiagonal SVD merge (the generic DLASD2).</summary>
-        public static void O(int nl, int nr, int sqre, out int k, Array1D<float> d, Array1D<float> z, float alpha, float beta,
-            Array2D<float> u, Array2D<float> vt, Array1D<float> dsigma, Array2D<float> u2, Array2D<float> vt2, Array1D<int> idxp,
-            Array1D<int> idx, Array1D<int> idxc, Array1D<int> idxq, Array1D<int> coltyp, out int info)
+        /// <summary>
+        /// SLASD2: the deflation step of the divide-and-conquer bidiagonal SVD merge of two subproblems of sizes nl and
+        /// nr (sqre 1 adds a column); k receives the number of values left undeflated (the library's DLASD2 in single
+        /// precision).
+        /// </summary>
+        public static void O(int nl, int nr, int sqre, out int k, Array1D<float> d, Array1D<float> z, float alpha, float beta, Array2D<float> u, Array2D<float> vt, Array1D<float> dsigma, Array2D<float> u2, Array2D<float> vt2, Array1D<int> idxp, Array1D<int> idx, Array1D<int> idxc, Array1D<int> idxq, Array1D<int> coltyp, out int info)
         {
-            A.VE<float>.O(nl, nr, sqre, out k, d, z, alpha, beta, u, vt, dsigma, u2, vt2, idxp, idx, idxc, idxq, coltyp, out info);
-        }
+            k = 0;
+            info = 0;
+            LinearAlgebraOperations<float> ops = CoreImplementations<float>.LinearAlgebra;
+            Array1D<int> ctot = new Array1D<int>(4);
+            Array1D<int> psm = new Array1D<int>(4);
+            int ct = 0;
+            int i = 0;
+            int idxi = 0;
+            int idxj = 0;
+            int idxjp = 0;
+            int j = 0;
+            int jp = 0;
+            int jprev = 0;
+            int k2 = 0;
+            int m = 0;
+            int n = 0;
+            int nlp1 = 0;
+            int nlp2 = 0;
+            float cosine = 0;
+            float eps = 0;
+            float hlftol = 0;
+            float sine = 0;
+            float tau = 0;
+            float tol = 0;
+            float z1 = 0;
+            int ldu = u.LeadingDimension;
+            int ldvt = vt.LeadingDimension;
+            int ldu2 = u2.LeadingDimension;
+            int ldvt2 = vt2.LeadingDimension;
+            info = 0;
+            if (nl < 1)
+                {
+                info = - 1;
+                }
+            else if (nr < 1)
+                {
+                info = - 2;
+                }
+            else if (sqre != 1 && sqre != 0)
+                {
+                info = - 3;
+                }
+            n = nl + nr;
+            m = n + sqre;
+            if (ldu < n + 1)
+                {
+                info = - 10;
+                }
+            else if (ldvt < m + 1)
+                {
+                info = - 12;
+                }
+            else if (ldu2 < n + 1)
+                {
+                info = - 15;
+                }
+            else if (ldvt2 < m + 1)
+                {
+                info = - 17;
+                }
+            if (info != 0)
+                {
+                ManagedLapack.ReportError("SLASD2", - info);
+                return;
+                }
+            // nlp1 is the 0-based row of the coupling element between the two halves. The left
+            // block moves down by one to make room for it at position 0.
+            nlp1 = nl;
+            nlp2 = nl + 1;
+            z1 = alpha * vt[nlp1, nlp1];
+            z[0] = z1;
+            i = nl - 1;
+            for (;i >= 0; i--)
+                {
+                z[i + 1] = alpha * vt[i, nlp1];
+                d[i + 1] = d[i];
+                idxq[i + 1] = idxq[i] + 1;
+                }
+            i = nlp2;
+            for (;i <= m; i++)
+                {
+                z[i] = beta * vt[i, nlp2];
+                }
+            VectorOperations.SetValue<int>(nlp1, 1, coltyp.From( 1));
+            VectorOperations.SetValue<int>(n - nlp2 + 1, 2, coltyp.From( nlp2));
+            i = nlp2;
+            for (;i <= n; i++)
+                {
+                // The right half's permutation is offset so that it indexes past the left block
+                // and the coupling row.
+                idxq[i] = idxq[i] + nlp1 + 1;
+                }
+            i = 1;
+            for (;i <= n; i++)
+                {
+                dsigma[i] = d[idxq[i] - 1];
+                u2[i, 0] = z[idxq[i] - 1];
+                idxc[i] = coltyp[idxq[i] - 1];
+                }
+            // Merges the two sorted halves into one increasing order held in idx.
+            O(nl, nr, dsigma.From(1), 1, 1, idx.From(1));
+            i = 1;
+            for (;i <= n; i++)
+                {
+                idxi = idx[i];
+                d[i] = dsigma[idxi];
+                z[i] = u2[idxi, 0];
+                coltyp[i] = idxc[idxi];
+                }
+            eps = O("Epsilon");
+            tol = Math.Max(Math.Abs(alpha), Math.Abs(beta));
+            // Deflation tolerance: 8 * eps * max(|alpha|, |beta|, largest d). d[n] is the largest
+            // value because d is now sorted.
+            tol = 8 * eps * Math.Max(Math.Abs(d[n]), tol);
+            k = 1;
+            k2 = n + 1;
+            bool allDeflated = false;
+            j = 1;
+            for (;j <= n; j++)
+                {
+                // Leading z entries that are negligible deflate straight away and are placed at
+                // the back through k2. If all n of them are negligible, nothing remains to merge.
+                if (Math.Abs(z[j]) <= tol)
+                    {
+                    k2--;
+                    idxp[k2] = j + 1;
+                    coltyp[j] = 4;
+                    if (j == n)
+                        {
+                        allDeflated = true;
+                        }
+                    continue;
+                    }
+                jprev = j;
+                break;
+                }
+            if (!allDeflated)
+                {
+                j = jprev;
+                while (true)
+                {
+                    j++;
+                    if (j > n)
+                        {
+                        break;
+                        }
+                    if (Math.Abs(z[j]) <= tol)
+                        {
+                        k2--;
+                        idxp[k2] = j + 1;
+                        coltyp[j] = 4;
+                        }
+                    else if (Math.Abs(d[j] - d[jprev]) <= tol)
+                        {
+                        sine = z[jprev];
+                        cosine = z[j];
+                        tau = Z(cosine, sine);
+                        cosine = cosine / tau;
+                        sine = - (sine / tau);
+                        z[j] = tau;
+                        z[jprev] = 0;
+                        idxjp = idxq[idx[jprev]] - 1;
+                        idxj = idxq[idx[j]] - 1;
+                        if (idxjp <= nlp1)
+                            {
+                            idxjp--;
+                            }
+                        if (idxj <= nlp1)
+                            {
+                            idxj--;
+                            }
+                        ops.Rotate(n + 1, (ArraySlice<float>)u.Column(idxjp), (ArraySlice<float>)u.Column(idxj), cosine, sine);
+                        ops.Rotate(m + 1, vt.Row(idxjp), vt.Row(idxj), cosine, sine);
+                        // Type 3 marks a column that mixes parts from both halves.
+                        if (coltyp[j] != coltyp[jprev])
+                            {
+                            coltyp[j] = 3;
+                            }
+                        coltyp[jprev] = 4;
+                        k2--;
+                        idxp[k2] = jprev + 1;
+                        jprev = j;
+                        }
+                    else
+                        {
+                        k = k + 1;
+                        u2[k - 1, 0] = z[jprev];
+                        dsigma[k - 1] = d[jprev];
+                        idxp[k - 1] = jprev + 1;
+                        jprev = j;
+                        }
+                    }
+                k = k + 1;
+                u2[k - 1, 0] = z[jprev];
+                dsigma[k - 1] = d[jprev];
+                idxp[k - 1] = jprev + 1;
+                }
+            VectorOperations.SetValue<int>(4, 0, ctot);
+            j = 1;
+            for (;j <= n; j++)
+                {
+                ct = coltyp[j] - 1;
+                ctot[ct] = ctot[ct] + 1;
+                }
+            // psm holds the starting position of each column type in the packed order. For
+            // example, ctot = {2, 3, 1, 4} gives starts 2, 4, 7 and 8.
+            psm[0] = 2;
+            psm[1] = ctot[0] + 2;
+            psm[2] = psm[1] + ctot[1];
+            psm[3] = psm[2] + ctot[2];
+            j = 1;
+            for (;j <= n; j++)
+                {
+                jp = idxp[j] - 1;
+                ct = coltyp[jp] - 1;
+                idxc[psm[ct] - 1] = j + 1;
+                psm[ct] = psm[ct] + 1;
+                }
+            j = 1;
+            for (;j <= n; j++)
+                {
+                jp = idxp[j] - 1;
+                dsigma[j] = d[jp];
+                idxj = idxq[idx[idxp[idxc[j] - 1] - 1]] - 1;
+                if (idxj <= nlp1)
+                    {
+                    idxj--;
+                    }
+                ops.Copy(n + 1, (ArraySlice<float>)u.Column(idxj), (ArraySlice<float>)u2.Column(j));
+                ops.Copy(m + 1, vt.Row(idxj), vt2.Row(j));
+                }
+            dsigma[0] = 0;
+            hlftol = tol / 2;
+            // A zero smallest singular value is raised to tol/2 so that the secular equation
+            // solver never divides by zero.
+            if (Math.Abs(dsigma[1]) <= hlftol)
+                {
+                dsigma[1] = hlftol;
+                }
+            // When sqre is 1, the extra row's z value is rotated into z[0], and the same rotation
+            // is applied to the last rows of vt.
+            if (m > n)
+                {
+                z[0] = Z(z1, z[m]);
+                if (z[0] <= tol)
+                    {
+                    cosine = 1;
+                    sine = 0;
+                    z[0] = tol;
+                    }
+                else
+                    {
+                    cosine = z1 / z[0];
+                    sine = z[m] / z[0];
+                    }
+                }
+            else if (Math.Abs(z1) <= tol)
+                {
+                z[0] = tol;
+                }
+            else
+                {
+                z[0] = z1;
+                }
+            ops.Copy(k - 1, (ArraySlice<float>)u2.ColumnFrom(1,0), (ArraySlice<float>)z.From(1));
+            O(MatrixTriangle.Both, n + 1, 1, 0, 0, u2);
+            // The coupling row carries the identity entry in u2.
+            u2[nlp1, 0] = 1;
+            if (m > n)
+                {
+                i = 0;
+                for (;i <= nlp1; i++)
+                    {
+                    vt[m, i] = - (sine * vt[nlp1, i]);
+                    vt2[0, i] = cosine * vt[nlp1, i];
+                    }
+                i = nlp2;
+                for (;i <= m; i++)
+                    {
+                    vt2[0, i] = sine * vt[m, i];
+                    vt[m, i] = cosine * vt[m, i];
+                    }
+                }
+            else
+                {
+                ops.Copy(m + 1, vt.Row(nlp1), vt2.Row(0));
+                }
+            if (m > n)
+                {
+                ops.Copy(m + 1, vt.Row(m), vt2.Row(m));
+                }
+            // Deflated singular values and their vectors are copied back to the tail, where the
+            // later steps expect to find them.
+            if (n + 1 > k)
+                {
+                ops.Copy(n - k + 1, (ArraySlice<float>)dsigma.From(k), (ArraySlice<float>)d.From(k));
+                Z(MatrixTriangle.Both, n + 1, n - k + 1, u2.From(0, k), u.From(0, k));
+                Z(MatrixTriangle.Both, n - k + 1, m + 1, vt2.From(k, 0), vt.From(k, 0));
+                }
+            VectorOperations.Copy<int>(4, ctot, coltyp);
+            }
 
         /// <summary>STGSJA: the generalized SVD of the triangular pair prepared by SGGSVP (the generic DTGSJA).</summary>
         public static void O(char jobu, char jobv, char jobq, int m, int p, int n, int k, int l, Array2D<float> a, Array2D<float> b,
