@@ -1,5 +1,7 @@
 using System;
+using Extreme.Collections;
 using Extreme.Mathematics;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Mathematics.SignalProcessing;
 using Extreme.Providers;
 using Xunit;
@@ -70,6 +72,44 @@ namespace Extreme.Tests
             var spectrum = Fft<double>.CreateReal(4).ForwardTransform(Vector.Create(new double[] { 1, 2, 3, 4 }));
             Assert.Equal(10, spectrum[0].Re, 12);
             Assert.Equal(-2, spectrum[2].Re, 12);
+        }
+    
+
+        // The managed single-precision linear algebra the single-precision provider hands out.
+        sealed class SingleOperations : ManagedLinearAlgebraOperationsOfSingle { }
+
+        // A·B for A = [[1, 2], [3, 4]], B = [[5, 6], [7, 8]] is [[19, 22], [43, 50]]; a 37×23 by 23×41 product matches
+        // the sum of products; U·x = (4, 8) with U = [[2, 1], [0, 4]] gives x = (1, 2).
+        [Fact]
+        public void SinglePrecision_ManagedProductAndTriangularSolve()
+        {
+            var ops = new SingleOperations();
+            var a = new Array2D<float>(new float[] { 1, 3, 2, 4 }, 0, 2);
+            var b = new Array2D<float>(new float[] { 5, 7, 6, 8 }, 0, 2);
+            var c = new Array2D<float>(2, 2);
+            ops.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, 2, 2, 2, 1f, a, b, 0f, c);
+            Assert.Equal(new float[] { 19, 43, 22, 50 }, c.Values);
+
+            var random = new Random(3);
+            int m = 37, k = 23, n = 41;
+            var x = new Array2D<float>(m, k);
+            var y = new Array2D<float>(k, n);
+            for (int i = 0; i < m * k; i++) x.Values[i] = (float)random.NextDouble();
+            for (int i = 0; i < k * n; i++) y.Values[i] = (float)random.NextDouble();
+            var product = new Array2D<float>(m, n);
+            ops.MultiplyAndAddInPlace(TransposeOperation.None, TransposeOperation.None, m, n, k, 1f, x, y, 0f, product);
+            for (int i = 0; i < m; i++)
+                for (int j = 0; j < n; j++)
+                {
+                    double sum = 0;
+                    for (int l = 0; l < k; l++) sum += (double)x[i, l] * y[l, j];
+                    Assert.InRange(product[i, j], sum - 1e-4, sum + 1e-4);
+                }
+
+            var u = new Array2D<float>(new float[] { 2, 0, 1, 4 }, 0, 2);
+            var rhs = new float[] { 4, 8 };
+            ops.TriangularSolveInPlace(MatrixTriangle.Upper, TransposeOperation.None, MatrixDiagonal.NonUnitDiagonal, 2, u, rhs);
+            Assert.Equal(new float[] { 1, 2 }, rhs);
         }
     }
 }
