@@ -100,7 +100,7 @@ namespace Extreme.Mathematics
 				if (sparseLinearAlgebraOperations != null)
                     sparseLinearAlgebraOperations.SetProvider(value);
                 if (arrayFunctions != null)
-                    arrayFunctions.ImplementationManager_T_AddedImplementation(value.ArrayFunctions);
+                    arrayFunctions.OnImplementationAvailable(value.ArrayFunctions);
             }
 		}
 
