@@ -10,7 +10,7 @@ namespace Extreme {
     /// Base for classifier fitters: gathers the input matrix, categorical targets and observation
     /// weights before a derived class fits the model.
     /// </summary>
-    internal abstract class ClassifierFitter<A, T1> where A : SU<double> {
+    internal abstract class ClassifierFitter<A, T1> where A : ClassifierAdapter<double> {
         public ClassifierFitter() {
         }
 

@@ -34,6 +34,8 @@ namespace Extreme.Mathematics
 
         public CategoricalEncoding Encoding { get => encoding; set => encoding = value; }
 
+        IIndex ICategoricalVector.RowIndex => Index;
+
         public override T GetValue(int index)
         {
             int level = storage.LevelIndexes[index];

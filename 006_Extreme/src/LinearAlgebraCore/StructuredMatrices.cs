@@ -163,6 +163,15 @@ namespace Extreme.Mathematics.LinearAlgebra
             return result;
         }
 
+        /// <summary>The inverse, which is symmetric as well.</summary>
+        public override Matrix<T> GetInverse(bool overwrite)
+        {
+            var inverse = base.GetInverse(false);
+            var result = overwrite ? this : new SymmetricMatrix<T>(RowCount);
+            inverse.CopyTo(result);
+            return result;
+        }
+
         /// <summary>Adds the outer product of <paramref name="vector"/> with itself.</summary>
         public SymmetricMatrix<T> AddOuterProduct(Vector<T> vector) { return AddOuterProduct(Operations<T>.One, vector); }
 

@@ -27,6 +27,11 @@ namespace Extreme.Mathematics
         Vector<int> LevelIndexes { get; }
 
         /// <summary>
+        /// The index of the observations (rows) of the vector.
+        /// </summary>
+        IIndex RowIndex { get; }
+
+        /// <summary>
         /// Returns a CategoricalVector&lt;T&gt; built with newIndex as its categories.
         /// </summary>
         CategoricalVector<T> WithCategories<T>(IList<T> newIndex);

@@ -19,10 +19,19 @@ namespace Extreme.DataAnalysis.Models
         public ModelStatus Status { get; protected set; }
         public bool Fitted => Status != ModelStatus.Empty;
 
+        /// <summary>The name the models of the earlier base call <see cref="Fitted"/> by.</summary>
+        protected bool Computed => Fitted;
+
+        /// <summary>The exception a result accessor throws when it is read before the model is fitted.</summary>
+        internal static InvalidOperationException NotComputedException()
+        {
+            return new InvalidOperationException("The model has not been fitted.");
+        }
+
         /// <summary>Throws when the model has not been fitted yet.</summary>
         internal void SG()
         {
-            if (!Fitted) throw new InvalidOperationException("The model has not been fitted.");
+            if (!Fitted) throw NotComputedException();
         }
 
         // The names the models call for the same check.
@@ -73,6 +82,48 @@ namespace Extreme.DataAnalysis.Models
 
         internal void SummarizeDate(StringBuilder summary) { WriteInformationHeader(summary); }
         protected void FillModelBasicsSummary(StringBuilder summary) { WriteInformationHeader(summary); }
+
+        /// <summary>
+        /// Decides from <paramref name="format"/> (or, when automatic, from the number of values) whether
+        /// <paramref name="features"/> holds the intercept column and whether it holds only the model's features
+        /// (<paramref name="parameters"/> of them, the intercept included when the model has one).
+        /// </summary>
+        internal static void ReadFormat(ModelInputFormat format, bool intercept, int parameters, ref Vector<double> features,
+            out bool includesIntercept, out bool modelFeaturesOnly)
+        {
+            int count = features.Length;
+            ReadFormat(format, count, intercept, parameters, out includesIntercept, out modelFeaturesOnly, out bool dropFirst);
+            if (dropFirst) features = features.GetSlice(1, count - 1);
+        }
+
+        internal static void ReadFormat(ModelInputFormat format, bool intercept, int parameters, ref Matrix<double> features,
+            out bool includesIntercept, out bool modelFeaturesOnly)
+        {
+            int count = features.ColumnCount;
+            ReadFormat(format, count, intercept, parameters, out includesIntercept, out modelFeaturesOnly, out bool dropFirst);
+            if (dropFirst) features = features.GetSubmatrix(0, features.RowCount - 1, 1, count - 1);
+        }
+
+        static void ReadFormat(ModelInputFormat format, int count, bool intercept, int parameters,
+            out bool includesIntercept, out bool modelFeaturesOnly, out bool dropFirst)
+        {
+            dropFirst = false;
+            switch (format)
+            {
+                case ModelInputFormat.ModelFeatures:
+                    includesIntercept = intercept; modelFeaturesOnly = true; break;
+                case ModelInputFormat.InputFeatures:
+                    // The input schema holds the constant first; the base features follow it.
+                    includesIntercept = false; modelFeaturesOnly = false; dropFirst = intercept; break;
+                case ModelInputFormat.BaseFeatures:
+                    includesIntercept = false; modelFeaturesOnly = false; break;
+                default:
+                    if (count == parameters) { includesIntercept = intercept; modelFeaturesOnly = true; }
+                    else if (intercept && count == parameters - 1) { includesIntercept = false; modelFeaturesOnly = true; }
+                    else { includesIntercept = false; modelFeaturesOnly = false; }
+                    break;
+            }
+        }
 
         /// <summary>Writes one line per parameter: its value, standard error, statistic and p-value.</summary>
         protected static void FillParametersSummary(StringBuilder summary, ParameterVector parameters)

@@ -104,6 +104,12 @@ namespace Extreme.DataAnalysis.Models
             Set(values, null);
         }
 
+        public void Populate(ICategoricalVector values)
+        {
+            if (values == null) { Clear(); return; }
+            Set(new IVector[] { values }, null);
+        }
+
         public void Populate(Vector<double> values) { Populate(values, (string)null); }
 
         public void Populate(Vector<double> values, string name)

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Extreme.DataAnalysis;
 using Extreme.DataAnalysis.Models;
 
 namespace Extreme
@@ -35,6 +37,17 @@ namespace Extreme
         }
     }
 
+    /// <summary>Checks on arrays of positions.</summary>
+    internal static class ArrayExtensions
+    {
+        /// <summary>Throws unless every value lies in [<paramref name="lowerBound"/>, <paramref name="upperBound"/>).</summary>
+        internal static void CheckInterval(int[] values, int lowerBound, int upperBound)
+        {
+            foreach (int value in values)
+                if (value < lowerBound || value >= upperBound) throw new ArgumentOutOfRangeException("values");
+        }
+    }
+
     internal static class ModelTermCollectionExpansions
     {
         /// <summary>Expands the terms to numerical columns: categorical terms become dummy columns, unless
@@ -47,6 +60,18 @@ namespace Extreme
         internal static ModelTerm ExpandToCategorical(this ModelTermCollection terms)
         {
             return terms.ExpandToCategoricalTerms();
+        }
+
+        /// <summary>The names of the terms (without the constant when <paramref name="excludeConstant"/> is set).</summary>
+        internal static Index<string> GetIndex(this ModelTermCollection terms, bool excludeConstant)
+        {
+            return Index.Create(terms.Where(t => !excludeConstant || t.Kind != ModelTermKind.Constant).Select(t => t.ToString()));
+        }
+
+        /// <summary>The columns (variables) the term uses, as a collection.</summary>
+        internal static ModelTermCollection ListUsedTerms(this ModelTerm term)
+        {
+            return new ModelTermCollection(term.Columns, false);
         }
     }
 }

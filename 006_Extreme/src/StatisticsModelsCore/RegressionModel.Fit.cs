@@ -46,44 +46,14 @@ namespace Extreme.DataAnalysis.Models
         /// <summary>Makes sure the residual quantities of the fit are available.</summary>
         internal void PopulateResidualVariables() { SG(); }
 
-        /// <summary>
-        /// Decides from <paramref name="format"/> (or, when automatic, from the number of values) whether
-        /// <paramref name="features"/> holds the intercept column and whether it holds only the model's features.
-        /// </summary>
         void RG(ModelInputFormat format, ref Vector<double> features, out bool includesIntercept, out bool modelFeaturesOnly)
         {
-            int count = features.Length;
-            RG(format, count, out includesIntercept, out modelFeaturesOnly, out bool dropFirst);
-            if (dropFirst) features = features.GetSlice(1, count - 1);
+            ReadFormat(format, !ParameterFunction.NoIntercept, ParameterFunction.ParameterVector.Length, ref features, out includesIntercept, out modelFeaturesOnly);
         }
 
         void RG(ModelInputFormat format, ref Matrix<double> features, out bool includesIntercept, out bool modelFeaturesOnly)
         {
-            int count = features.ColumnCount;
-            RG(format, count, out includesIntercept, out modelFeaturesOnly, out bool dropFirst);
-            if (dropFirst) features = features.GetSubmatrix(0, features.RowCount - 1, 1, count - 1);
-        }
-
-        void RG(ModelInputFormat format, int count, out bool includesIntercept, out bool modelFeaturesOnly, out bool dropFirst)
-        {
-            bool intercept = !ParameterFunction.NoIntercept;
-            int parameters = ParameterFunction.ParameterVector.Length;
-            dropFirst = false;
-            switch (format)
-            {
-                case ModelInputFormat.ModelFeatures:
-                    includesIntercept = intercept; modelFeaturesOnly = true; break;
-                case ModelInputFormat.InputFeatures:
-                    // The input schema holds the constant first; the base features follow it.
-                    includesIntercept = false; modelFeaturesOnly = false; dropFirst = intercept; break;
-                case ModelInputFormat.BaseFeatures:
-                    includesIntercept = false; modelFeaturesOnly = false; break;
-                default:
-                    if (count == parameters) { includesIntercept = intercept; modelFeaturesOnly = true; }
-                    else if (intercept && count == parameters - 1) { includesIntercept = false; modelFeaturesOnly = true; }
-                    else { includesIntercept = false; modelFeaturesOnly = false; }
-                    break;
-            }
+            ReadFormat(format, !ParameterFunction.NoIntercept, ParameterFunction.ParameterVector.Length, ref features, out includesIntercept, out modelFeaturesOnly);
         }
 
         void SummarizeDependentValues(StringBuilder summary)

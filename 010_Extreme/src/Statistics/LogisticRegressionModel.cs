@@ -4,8 +4,10 @@ using System.Linq;
 using Extreme.Statistics.Tests;
 using Extreme.Collections;
 using Extreme.DataAnalysis;
+using Extreme.DataAnalysis.Models;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Mathematics.EquationSolvers;
 using Extreme.Statistics.Distributions;
 
@@ -165,7 +167,7 @@ namespace Extreme.Statistics
         /// Performs the actual computation of the parameters according to
         /// the specified model parameters.
         /// </summary>
-        protected override void ComputeModel(ModelInput input, ParallelOptions parallelOptions)
+        protected override void FitCore(ModelInput input, ParallelOptions parallelOptions)
         {
             var X = input.Features.AsMatrix();
             int N = X.RowCount;
@@ -174,6 +176,11 @@ namespace Extreme.Statistics
                 throw new InsufficientDataException(K, N);
 
             ComputationEngine engine;
+
+            // The automatic method (the default) is binary for a response with two categories, nominal otherwise.
+            if (this.method == LogisticRegressionMethod.Automatic)
+                this.method = input.Targets.AsCategorical().CategoryIndex.Length == 2
+                    ? LogisticRegressionMethod.Binary : LogisticRegressionMethod.Nominal;
 
             switch (this.method)
             {
@@ -697,7 +704,7 @@ namespace Extreme.Statistics
 
                 model.CategoryIndex = Dependent.CategoryIndex;
                 zeroProb = Dependent.WithCategories(
-                    Index.Create<double>(new double[] { 0, 1 }));       
+                    new double[] { 0, 1 });       
 
                 M = Feature.ColumnCount;
                 N = Feature.RowCount;

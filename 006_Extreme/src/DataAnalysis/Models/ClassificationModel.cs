@@ -9,7 +9,7 @@ namespace Extreme.DataAnalysis.Models
     /// <summary>
     /// Represents a statistical model of a classification problem.
     /// </summary>
-    public abstract class ClassificationModel : Model
+    public abstract partial class ClassificationModel : Model
     {
 
         #region Construction
@@ -61,17 +61,20 @@ namespace Extreme.DataAnalysis.Models
         internal DiagnosticValues<double> Diagnostics { get; set; }
 
         /// <summary>
-        /// Must be set before CategoryIndex is read, or before any prediction entry point that
-        /// reads it is called.
+        /// Unless CategoryIndex has been set, must be set before CategoryIndex is read, or before
+        /// any prediction entry point that reads it is called.
         /// </summary>
-        internal SU<double> Classifier { get; set; }
+        internal ClassifierAdapter<double> Classifier { get; set; }
 
         /// <summary>
         /// Gets the classification probabilities predicted by this instance.
         /// </summary>
         /// <value>A matrix of probability values.</value>
-        public Matrix<double> PredictedProbabilities =>
-            Diagnostics.Probabilities;
+        public Matrix<double> PredictedProbabilities
+        {
+            get => Diagnostics.Probabilities;
+            internal set => Diagnostics = new DiagnosticValues<double> { Probabilities = value };
+        }
 
         /// <summary>
         /// Gets the classification log-probabilities predicted by this instance.
@@ -134,7 +137,11 @@ namespace Extreme.DataAnalysis.Models
         /// algorithm. For example, the k-nearest-neighbor model uses the
         /// ordering of categories of the inputs.</para>
         /// </remarks>
-        public IIndex CategoryIndex => Classifier.CategoryIndex;
+        public IIndex CategoryIndex
+        {
+            get => categoryIndex ?? Classifier.CategoryIndex;
+            internal set => categoryIndex = value;
+        }
 
         #endregion
 

@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using Extreme.DataAnalysis;
+using Extreme.DataAnalysis.Models;
+using Extreme.Mathematics;
+using Extreme.Statistics;
+using Xunit;
+
+namespace Extreme.Tests
+{
+    public class StatisticsModelsTests2
+    {
+        // Hours studied and pass (1) or fail (0) of 20 students. The maximum likelihood fit is
+        // logit p = -4.0777 + 1.5046 hours (standard errors 1.7610, 0.6287), log-likelihood -8.0299 against
+        // 20 ln 0.5 for the constant alone, so the likelihood ratio statistic is 11.666 on 1 degree of freedom.
+        static readonly double[] Hours = { 0.50, 0.75, 1.00, 1.25, 1.50, 1.75, 1.75, 2.00, 2.25, 2.50, 2.75, 3.00, 3.25, 3.50, 4.00, 4.25, 4.50, 4.75, 5.00, 5.50 };
+        static readonly double[] Pass = { 0, 0, 0, 0, 0, 0, 1, 0, 1, 0, 1, 0, 1, 0, 1, 1, 1, 1, 1, 1 };
+
+        [Fact]
+        public void LogisticRegression_BinaryFitFromDataFrame()
+        {
+            var frame = new DataFrame<long, string>().AddColumn("hours", Vector.Create(Hours)).AddColumn("pass", Vector.Create(Pass));
+            var model = new LogisticRegressionModel(frame, "pass", "hours");
+            model.Fit();
+
+            Assert.Equal(-4.0777134, model.Parameters[0].Value, 6);
+            Assert.Equal(1.5046454, model.Parameters[1].Value, 6);
+            Assert.Equal(1.760994, model.Parameters[0].StandardError, 4);
+            Assert.Equal(0.628721, model.Parameters[1].StandardError, 4);
+            Assert.Equal(-8.029878, model.LogLikelihood, 5);
+            Assert.Equal(11.66613, model.GetLikelihoodRatioTest().Statistic, 4);
+            // P(pass | 2 hours) = 1 / (1 + exp(4.0777 - 2 * 1.5046)) = 0.2557, from the input feature alone.
+            var p = model.PredictProbabilities(Vector.Create(2.0));
+            Assert.Equal(0.255703, p[1], 5);
+            Assert.Equal(1.0, p[0] + p[1], 12);
+            Assert.Equal(0, model.Predict(Vector.Create(2.0)));
+            Assert.Equal(1, model.Predict(Vector.Create(4.0)));
+        }
+
+        [Fact]
+        public void LogisticRegression_NominalFitAgainstTheLastCategory()
+        {
+            // Three categories; log(p_a / p_c) = 7.6667 - 1.20886 x and log(p_b / p_c) = 3.86799 - 0.389641 x at the
+            // maximum likelihood -8.09859; the constant-only model has log-likelihood sum n_k ln(n_k / n) = -12.93068.
+            var y = Vector.Create("a", "a", "b", "a", "a", "b", "c", "b", "b", "c", "b", "c").AsCategorical();
+            var x = Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12);
+            var model = new LogisticRegressionModel(y, new[] { x }, null, LogisticRegressionMethod.Nominal);
+            model.Fit();
+
+            var expected = new[] { 7.666733, -1.208861, 3.867990, -0.389641 };
+            for (int i = 0; i < 4; i++)
+                Assert.Equal(expected[i], model.ParameterValues[i], 4);
+            Assert.Equal(0.631263, model.Parameters[1].StandardError, 4);
+            Assert.Equal(-8.098593, model.LogLikelihood, 5);
+            Assert.Equal(-12.930676, model.GetBaseLogLikelihood(), 5);
+            var p = model.PredictProbabilities(Vector.Create(6.5));
+            Assert.Equal(new[] { 0.146824, 0.675476, 0.177700 }, p.ToArray().Select(v => Math.Round(v, 6)).ToArray());
+            Assert.Equal(1, model.Predict(Vector.Create(6.5)));
+        }
+
+        [Fact]
+        public void LogisticRegression_MethodFollowsTheNumberOfCategories()
+        {
+            var three = Vector.Create("a", "b", "c", "a").AsCategorical();
+            var x = Vector.Create(1.0, 2, 3, 4);
+            // A binary regression needs a response with exactly two categories.
+            Assert.Throws<ArgumentException>(() => new LogisticRegressionModel(three, new[] { x }, null, LogisticRegressionMethod.Binary));
+            // The default (automatic) method is binary for two categories and nominal for more.
+            var binary = new LogisticRegressionModel(Vector.Create(Pass), Matrix.Create(Vector.CreateConstant(20, 1.0), Vector.Create(Hours)));
+            binary.Fit();
+            Assert.Equal(LogisticRegressionMethod.Binary, binary.Method);
+            Assert.Equal(-4.0777134, binary.ParameterValues[0], 6);
+            var nominal = new LogisticRegressionModel(Vector.Create(0.0, 0, 1, 0, 0, 1, 2, 1, 1, 2, 1, 2),
+                Matrix.Create(Vector.CreateConstant(12, 1.0), Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12)));
+            nominal.Fit();
+            Assert.Equal(LogisticRegressionMethod.Nominal, nominal.Method);
+            Assert.Equal(4, nominal.ParameterValues.Length);
+        }
+    }
+}
