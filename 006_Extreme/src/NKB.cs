@@ -920,7 +920,7 @@ namespace Extreme
                 int end = this.x.Offset + range.Item2;
                 for (int i = start; i < end; i++)
                 {
-                    this.x[i] = Elementary.O(this.x[i]);
+                    this.x.Values[i] = Elementary.O(this.x.Values[i]);
                 }
             }
 
@@ -933,7 +933,7 @@ namespace Extreme
                 int i = start;
                 while (i < end)
                 {
-                    this.x[i] = Elementary.O(this.x[i]);
+                    this.x.Values[i] = Elementary.O(this.x.Values[i]);
                     i = i + this.x.Stride;
                 }
             }
@@ -944,7 +944,7 @@ namespace Extreme
                 int end = this.x.Offset + range.Item2;
                 for (int i = start; i < end; i++)
                 {
-                    this.x[i] = this.x[i] * this.alpha;
+                    this.x.Values[i] = this.x.Values[i] * this.alpha;
                 }
             }
 
@@ -955,7 +955,7 @@ namespace Extreme
                 int i = start;
                 while (i < end)
                 {
-                    this.x[i] = this.x[i] * this.alpha;
+                    this.x.Values[i] = this.x.Values[i] * this.alpha;
                     i = i + this.x.Stride;
                 }
             }

@@ -4,6 +4,7 @@ using Extreme.DataAnalysis;
 using Extreme.DataAnalysis.Models;
 using Extreme.Mathematics;
 using Extreme.Statistics;
+using Extreme.Statistics.TimeSeriesAnalysis;
 using Xunit;
 
 namespace Extreme.Tests
@@ -56,6 +57,49 @@ namespace Extreme.Tests
             var p = model.PredictProbabilities(Vector.Create(6.5));
             Assert.Equal(new[] { 0.146824, 0.675476, 0.177700 }, p.ToArray().Select(v => Math.Round(v, 6)).ToArray());
             Assert.Equal(1, model.Predict(Vector.Create(6.5)));
+        }
+
+        // 300 values of a GARCH(1, 1) process with omega = 0.1, alpha = 0.15, beta = 0.75, driven by normal variates
+        // made by Box-Muller from a 64-bit linear congruential generator.
+        static Vector<double> GarchSeries()
+        {
+            ulong state = 12345;
+            Func<double> uniform = () =>
+            {
+                state = unchecked(state * 6364136223846793005UL + 1442695040888963407UL);
+                return ((state >> 11) + 0.5) / (1UL << 53);
+            };
+            var z = new double[300];
+            for (int i = 0; i < z.Length; i += 2)
+            {
+                double r = Math.Sqrt(-2 * Math.Log(uniform())), angle = 2 * Math.PI * uniform();
+                z[i] = r * Math.Cos(angle);
+                z[i + 1] = r * Math.Sin(angle);
+            }
+            var u = new double[z.Length];
+            double h = 0.1 / (1 - 0.15 - 0.75);
+            for (int t = 0; t < u.Length; t++)
+            {
+                if (t > 0) h = 0.1 + 0.15 * u[t - 1] * u[t - 1] + 0.75 * h;
+                u[t] = Math.Sqrt(h) * z[t];
+            }
+            return Vector.Create(u);
+        }
+
+        [Fact]
+        public void Garch_MaximumLikelihoodFitOfAGarch11Series()
+        {
+            // The maximum of the normal likelihood (pre-sample shock and variance at the mean square), found
+            // independently: omega = 0.2340896, alpha = 0.0946018, beta = 0.5849016, log-likelihood -377.38968.
+            var model = new GarchModel(GarchSeries(), 1, 1);
+            model.Fit();
+            Assert.Equal(0.2340896, model.Constant.Value, 4);
+            Assert.Equal(0.0946018, model.ArchParameters[0].Value, 4);
+            Assert.Equal(0.5849016, model.GarchParameters[0].Value, 4);
+            Assert.Equal(-377.38968, model.LogLikelihood, 4);
+            // The one-step variance forecast follows the fitted recursion from the unconditional variance.
+            double v = 0.2340896 / (1 - 0.0946018 - 0.5849016);
+            Assert.Equal(0.2340896 + (0.0946018 + 0.5849016) * v, model.Forecast(1)[0], 3);
         }
 
         [Fact]

@@ -500,10 +500,8 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
 
             for (int t = 0; t < m; ++t) {
                 h[t] = uSquaredMean;
-                // derivatives of the garch(t) term with respect to the coefficients
-                // Initial values are approximated using derivative of t-th garch term with 
-                // respect to garch coefficient.
-                d[t, 0] = 1;
+                // derivatives of the garch(t) term with respect to the coefficients: the pre-sample
+                // variance is the fixed mean square, so they stay zero.
             }
 
             NonlinearProgram program = null;
@@ -575,12 +573,12 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
             // The sum of the ARCH and GARCH coefficients must be less than 1
             Vector<double> nextVarCoefficients = Vector.Create<double>(program.Variables.Count, NextVarianceCoefficients,
                 ArrayMutability.Immutable);
-            LinearConstraint hasGarchVariance = program.AddLinearConstraint("Sum", nextVarCoefficients, 0,
+            LinearConstraint hasGarchVariance = program.AddLinearConstraint("Sum", nextVarCoefficients, 0.0,
                 1 - MinLeadingGarchCoefficient);
 
             program.InitialGuess = initialGuess;
             DenseVector<double> results = program.Solve();
-            LogLikelihood = program.OptimalValue;
+            LogLikelihood = -program.OptimalValue;
 
             DenseVector<double> residuals =
                 Vector.Create<double>(TimeSeries.Length, u.From(m), ArrayMutability.Immutable);

@@ -11,7 +11,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
     /// <summary>
     /// Base class for time series models.
     /// </summary>
-    public abstract class TimeSeriesModel : DataAnalysis.Models.Model, ITimeSeriesModel
+    public abstract partial class TimeSeriesModel : DataAnalysis.Models.Model, ITimeSeriesModel
     {
         /// <summary>
         /// Creates a new <see cref="TimeSeriesModel"/> object.
