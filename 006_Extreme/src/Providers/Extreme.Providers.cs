@@ -32,7 +32,12 @@ namespace Extreme.Providers
 		/// </summary>
 		Generic = Managed,
 		ManagedCode = Managed,
-		Parallel = Managed
+		Parallel = Managed,
+		// The names other parts of the library use for the same platforms.
+		ProcessorIndependent = Managed,
+		X86_X64 = Native,
+		x86_64 = Native,
+		X64 = Native
 	}
 
     /// <summary>
