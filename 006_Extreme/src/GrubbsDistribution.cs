@@ -50,9 +50,11 @@ namespace Extreme
 
         public override double DistributionFunction(double x)
         {
-            // Only the inverse is computed for this distribution; the distribution function and
-            // the density return NaN.
-            return double.NaN;
+            // The inverse of InverseDistributionFunction: x gives t² = n(n - 2)x² / ((n - 1)² - n x²), and the tail
+            // beyond x is n times the Student t tail beyond t (at most 1/2). The density returns NaN.
+            double x2 = x * x, d = (sampleSize - 1.0) * (sampleSize - 1.0) - sampleSize * x2;
+            double tail = d <= 0 ? 0 : Math.Min(0.5, sampleSize * studentsT.DistributionFunction(-Math.Sqrt(sampleSize * (sampleSize - 2.0) * x2 / d)));
+            return x > 0 ? 1 - tail : tail;
         }
 
         public override double ProbabilityDensityFunction(double x)

@@ -4,6 +4,7 @@ using Extreme.DataAnalysis;
 using Extreme.DataAnalysis.Models;
 using Extreme.Mathematics;
 using Extreme.Statistics;
+using Extreme.Statistics.Tests;
 using Extreme.Statistics.TimeSeriesAnalysis;
 using Xunit;
 
@@ -119,6 +120,68 @@ namespace Extreme.Tests
             nominal.Fit();
             Assert.Equal(LogisticRegressionMethod.Nominal, nominal.Method);
             Assert.Equal(4, nominal.ParameterValues.Length);
+        }
+
+        [Fact]
+        public void GrubbsTest_FlagsTheOutlierOfTheTensileData()
+        {
+            // The NIST handbook's example: G = 2.4688 beyond the two-sided 5 % critical value 2.1266 for 8 observations.
+            var test = new GrubbsTest(Vector.Create(199.31, 199.53, 200.19, 200.82, 201.92, 201.95, 202.18, 245.57));
+            Assert.Equal(2.468765, test.Statistic, 5);
+            Assert.Equal(2.1266, test.GetUpperCriticalValue(0.05), 3);
+            Assert.True(test.Reject(0.05));
+        }
+
+        [Fact]
+        public void GeneralizedEsdTest_FindsThreeOutliers()
+        {
+            // Rosner's 54 observations (NIST handbook): R1..R3 = 3.119, 2.943, 3.179 against critical values 3.159,
+            // 3.151, 3.144, so three outliers: 6.01, 5.42 and 5.34, the last three values.
+            var sample = Vector.Create(-0.25, 0.68, 0.94, 1.15, 1.20, 1.26, 1.26, 1.34, 1.38, 1.43, 1.49, 1.49, 1.55, 1.56,
+                1.58, 1.65, 1.69, 1.70, 1.76, 1.77, 1.81, 1.91, 1.94, 1.96, 1.99, 2.06, 2.09, 2.10, 2.14, 2.15, 2.23, 2.24,
+                2.26, 2.35, 2.37, 2.40, 2.47, 2.54, 2.62, 2.64, 2.90, 2.92, 2.92, 2.93, 3.21, 3.26, 3.30, 3.59, 3.68, 4.30,
+                4.64, 5.34, 5.42, 6.01);
+            var test = new GeneralizedEsdTest(sample, 10);
+            Assert.Equal(3, test.NumberOfOutliers);
+            Assert.Equal(new[] { 3.118906, 2.942973, 3.179424 }, test.Statistics.ToArray().Take(3).Select(r => Math.Round(r, 6)).ToArray());
+            Assert.Equal(new[] { 51, 52, 53 }, test.GetOutlierIndexes().ToArray().OrderBy(i => i).ToArray());
+        }
+
+        [Fact]
+        public void TwoSampleKolmogorovSmirnovTest_LargestGapOfTheEmpiricalDistributions()
+        {
+            // 1..10 against 6..15: the empirical distributions are 0.5 apart at 5; with 10 * 10 / 20 = 5 the
+            // asymptotic p-value is Q(0.5 sqrt 5) = 0.164079.
+            var test = new TwoSampleKolmogorovSmirnovTest(Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8, 9, 10),
+                Vector.Create(6.0, 7, 8, 9, 10, 11, 12, 13, 14, 15));
+            Assert.Equal(0.5, test.Statistic, 12);
+            Assert.Equal(0.164079, test.PValue, 5);
+        }
+
+        [Fact]
+        public void McNemarAndStuartMaxwell_MarginalHomogeneityOfPairedCategories()
+        {
+            // 86 pairs change from "no" to "yes" and 150 back: chi-square (86 - 150)^2 / 236 = 17.356 on 1 degree of
+            // freedom, 16.818 with the continuity correction.
+            var before = Enumerable.Range(0, 1600).Select(i => i < 794 + 86 ? "no" : "yes").ToList();
+            var after = Enumerable.Range(0, 1600).Select(i => i < 794 || (i >= 880 && i < 880 + 150) ? "no" : "yes").ToList();
+            var mcNemar = HypothesisTests.McNemarTest(before, after);
+            Assert.Equal(17.355932, mcNemar.Statistic, 5);
+            Assert.Equal(3.0993e-5, mcNemar.PValue, 8);
+            Assert.Equal(16.817797, HypothesisTests.McNemarTest(before, after, true).Statistic, 5);
+
+            // A 3 x 3 table (rows: first rating, columns: second): Fleiss and Everitt's closed form gives 13.7647 on 2
+            // degrees of freedom.
+            var table = new[,] { { 20, 10, 5 }, { 3, 30, 15 }, { 0, 5, 40 } };
+            var first = new System.Collections.Generic.List<string>();
+            var second = new System.Collections.Generic.List<string>();
+            string[] names = { "a", "b", "c" };
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++)
+                    for (int c = 0; c < table[i, j]; c++) { first.Add(names[i]); second.Add(names[j]); }
+            var stuartMaxwell = HypothesisTests.StuartMaxwellTest(Vector.Create(first.ToArray()).AsCategorical(), Vector.Create(second.ToArray()).AsCategorical());
+            Assert.Equal(13.764706, stuartMaxwell.Statistic, 5);
+            Assert.Equal(0.00102573, stuartMaxwell.PValue, 7);
         }
     }
 }

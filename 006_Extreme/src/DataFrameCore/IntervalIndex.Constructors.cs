@@ -41,7 +41,7 @@ namespace Extreme.DataAnalysis
     }
 
     /// <summary>Creates histograms: the counts of the values of a vector in each bin.</summary>
-    public static class Histogram
+    public static partial class Histogram
     {
         /// <summary>The number of observations at each level of <paramref name="sample"/>.</summary>
         public static Vector<double> CreateHistogram(ICategoricalVector sample)

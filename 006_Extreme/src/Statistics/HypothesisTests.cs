@@ -411,7 +411,7 @@ namespace Extreme.Statistics
         {
             // The categories of sample1 are sorted ascending and form the shared index. sample2 is
             // encoded against that same index, so category positions line up in the McNemar table.
-            var sample1Cat = Vector.Create(sample1, ArrayMutability.Immutable).AsCategorical(SortOrder.Ascending);
+            var sample1Cat = Vector.Create(sample1, ArrayMutability.Immutable).AsCategorical(DataAnalysis.SortOrder.Ascending);
             var sample2Cat = Vector.Create(sample2, ArrayMutability.Immutable).AsCategorical(sample1Cat.CategoryIndex);
             return new McNemarTest(sample1Cat, sample2Cat, continuityCorrection);
         }

@@ -103,7 +103,7 @@ namespace Extreme.Statistics.Tests
                 }
 
                 var name = "Generalized ESD test for " + (i + 1) + " outlier" + (i > 0 ? "s" : "");
-                var distr = new QI(sampleSize - i);
+                var distr = new GrubbsDistribution(sampleSize - i);
                 statTests[i] = new SimpleHypothesisTest(name, z[i], distr, HypothesisType);
 
                 // actualOutliers keeps the largest i that rejects, not the first one. A rejection

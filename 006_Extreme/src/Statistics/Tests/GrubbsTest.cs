@@ -47,7 +47,7 @@ namespace Extreme.Statistics.Tests
             int n = Sample.Length;
             // The null distribution depends on the sample size, so it is rebuilt on every
             // calculation rather than fixed at construction.
-            Distribution = new QI(n);
+            Distribution = new GrubbsDistribution(n);
 
             var mean = Stats.Mean(Sample);
             var stDev = Stats.StandardDeviation(Sample);

@@ -9,7 +9,7 @@ namespace Extreme.Statistics.Tests
     /// <summary>
     /// Performs a Stuart-Maxwell test for the marginal homogenity of paired data.
     /// </summary>
-    public sealed class StuartMaxwellTest : HypothesisTest
+    public sealed partial class StuartMaxwellTest : HypothesisTest
     {
         private ICategoricalVector sample1, sample2;
 

@@ -39,7 +39,7 @@ namespace Extreme.Statistics.Tests
 
             // The null distribution depends only on the two sample sizes, so it is set before the
             // scan.
-            var distr = new JI(Sample1.Length, Sample2.Length);
+            var distr = new KolmogorovSmirnovDistribution(Sample1.Length, Sample2.Length);
             Distribution = distr;
             
             double maxD = 0;
