@@ -1,0 +1,187 @@
+using System;
+using System.Linq;
+using Extreme.DataAnalysis;
+using Extreme.DataAnalysis.Models;
+using Extreme.Mathematics;
+using Extreme.Statistics;
+using Extreme.Statistics.Tests;
+using Extreme.Statistics.TimeSeriesAnalysis;
+using Xunit;
+
+namespace Extreme.Tests
+{
+    public class StatisticsModelsTests2
+    {
+        // Hours studied and pass (1) or fail (0) of 20 students. The maximum likelihood fit is
+        // logit p = -4.0777 + 1.5046 hours (standard errors 1.7610, 0.6287), log-likelihood -8.0299 against
+        // 20 ln 0.5 for the constant alone, so the likelihood ratio statistic is 11.666 on 1 degree of freedom.
+        static readonly double[] Hours = { 0.50, 0.75, 1.00, 1.25, 1.50, 1.75, 1.75, 2.00, 2.25, 2.50, 2.75, 3.00, 3.25, 3.50, 4.00, 4.25, 4.50, 4.75, 5.00, 5.50 };
+        static readonly double[] Pass = { 0, 0, 0, 0, 0, 0, 1, 0, 1, 0, 1, 0, 1, 0, 1, 1, 1, 1, 1, 1 };
+
+        [Fact]
+        public void LogisticRegression_BinaryFitFromDataFrame()
+        {
+            var frame = new DataFrame<long, string>().AddColumn("hours", Vector.Create(Hours)).AddColumn("pass", Vector.Create(Pass));
+            var model = new LogisticRegressionModel(frame, "pass", "hours");
+            model.Fit();
+
+            Assert.Equal(-4.0777134, model.Parameters[0].Value, 6);
+            Assert.Equal(1.5046454, model.Parameters[1].Value, 6);
+            Assert.Equal(1.760994, model.Parameters[0].StandardError, 4);
+            Assert.Equal(0.628721, model.Parameters[1].StandardError, 4);
+            Assert.Equal(-8.029878, model.LogLikelihood, 5);
+            Assert.Equal(11.66613, model.GetLikelihoodRatioTest().Statistic, 4);
+            // P(pass | 2 hours) = 1 / (1 + exp(4.0777 - 2 * 1.5046)) = 0.2557, from the input feature alone.
+            var p = model.PredictProbabilities(Vector.Create(2.0));
+            Assert.Equal(0.255703, p[1], 5);
+            Assert.Equal(1.0, p[0] + p[1], 12);
+            Assert.Equal(0, model.Predict(Vector.Create(2.0)));
+            Assert.Equal(1, model.Predict(Vector.Create(4.0)));
+        }
+
+        [Fact]
+        public void LogisticRegression_NominalFitAgainstTheLastCategory()
+        {
+            // Three categories; log(p_a / p_c) = 7.6667 - 1.20886 x and log(p_b / p_c) = 3.86799 - 0.389641 x at the
+            // maximum likelihood -8.09859; the constant-only model has log-likelihood sum n_k ln(n_k / n) = -12.93068.
+            var y = Vector.Create("a", "a", "b", "a", "a", "b", "c", "b", "b", "c", "b", "c").AsCategorical();
+            var x = Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12);
+            var model = new LogisticRegressionModel(y, new[] { x }, null, LogisticRegressionMethod.Nominal);
+            model.Fit();
+
+            var expected = new[] { 7.666733, -1.208861, 3.867990, -0.389641 };
+            for (int i = 0; i < 4; i++)
+                Assert.Equal(expected[i], model.ParameterValues[i], 4);
+            Assert.Equal(0.631263, model.Parameters[1].StandardError, 4);
+            Assert.Equal(-8.098593, model.LogLikelihood, 5);
+            Assert.Equal(-12.930676, model.GetBaseLogLikelihood(), 5);
+            var p = model.PredictProbabilities(Vector.Create(6.5));
+            Assert.Equal(new[] { 0.146824, 0.675476, 0.177700 }, p.ToArray().Select(v => Math.Round(v, 6)).ToArray());
+            Assert.Equal(1, model.Predict(Vector.Create(6.5)));
+        }
+
+        // 300 values of a GARCH(1, 1) process with omega = 0.1, alpha = 0.15, beta = 0.75, driven by normal variates
+        // made by Box-Muller from a 64-bit linear congruential generator.
+        static Vector<double> GarchSeries()
+        {
+            ulong state = 12345;
+            Func<double> uniform = () =>
+            {
+                state = unchecked(state * 6364136223846793005UL + 1442695040888963407UL);
+                return ((state >> 11) + 0.5) / (1UL << 53);
+            };
+            var z = new double[300];
+            for (int i = 0; i < z.Length; i += 2)
+            {
+                double r = Math.Sqrt(-2 * Math.Log(uniform())), angle = 2 * Math.PI * uniform();
+                z[i] = r * Math.Cos(angle);
+                z[i + 1] = r * Math.Sin(angle);
+            }
+            var u = new double[z.Length];
+            double h = 0.1 / (1 - 0.15 - 0.75);
+            for (int t = 0; t < u.Length; t++)
+            {
+                if (t > 0) h = 0.1 + 0.15 * u[t - 1] * u[t - 1] + 0.75 * h;
+                u[t] = Math.Sqrt(h) * z[t];
+            }
+            return Vector.Create(u);
+        }
+
+        [Fact]
+        public void Garch_MaximumLikelihoodFitOfAGarch11Series()
+        {
+            // The maximum of the normal likelihood (pre-sample shock and variance at the mean square), found
+            // independently: omega = 0.2340896, alpha = 0.0946018, beta = 0.5849016, log-likelihood -377.38968.
+            var model = new GarchModel(GarchSeries(), 1, 1);
+            model.Fit();
+            Assert.Equal(0.2340896, model.Constant.Value, 4);
+            Assert.Equal(0.0946018, model.ArchParameters[0].Value, 4);
+            Assert.Equal(0.5849016, model.GarchParameters[0].Value, 4);
+            Assert.Equal(-377.38968, model.LogLikelihood, 4);
+            // The one-step variance forecast follows the fitted recursion from the unconditional variance.
+            double v = 0.2340896 / (1 - 0.0946018 - 0.5849016);
+            Assert.Equal(0.2340896 + (0.0946018 + 0.5849016) * v, model.Forecast(1)[0], 3);
+        }
+
+        [Fact]
+        public void LogisticRegression_MethodFollowsTheNumberOfCategories()
+        {
+            var three = Vector.Create("a", "b", "c", "a").AsCategorical();
+            var x = Vector.Create(1.0, 2, 3, 4);
+            // A binary regression needs a response with exactly two categories.
+            Assert.Throws<ArgumentException>(() => new LogisticRegressionModel(three, new[] { x }, null, LogisticRegressionMethod.Binary));
+            // The default (automatic) method is binary for two categories and nominal for more.
+            var binary = new LogisticRegressionModel(Vector.Create(Pass), Matrix.Create(Vector.CreateConstant(20, 1.0), Vector.Create(Hours)));
+            binary.Fit();
+            Assert.Equal(LogisticRegressionMethod.Binary, binary.Method);
+            Assert.Equal(-4.0777134, binary.ParameterValues[0], 6);
+            var nominal = new LogisticRegressionModel(Vector.Create(0.0, 0, 1, 0, 0, 1, 2, 1, 1, 2, 1, 2),
+                Matrix.Create(Vector.CreateConstant(12, 1.0), Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12)));
+            nominal.Fit();
+            Assert.Equal(LogisticRegressionMethod.Nominal, nominal.Method);
+            Assert.Equal(4, nominal.ParameterValues.Length);
+        }
+
+        [Fact]
+        public void GrubbsTest_FlagsTheOutlierOfTheTensileData()
+        {
+            // The NIST handbook's example: G = 2.4688 beyond the two-sided 5 % critical value 2.1266 for 8 observations.
+            var test = new GrubbsTest(Vector.Create(199.31, 199.53, 200.19, 200.82, 201.92, 201.95, 202.18, 245.57));
+            Assert.Equal(2.468765, test.Statistic, 5);
+            Assert.Equal(2.1266, test.GetUpperCriticalValue(0.05), 3);
+            Assert.True(test.Reject(0.05));
+        }
+
+        [Fact]
+        public void GeneralizedEsdTest_FindsThreeOutliers()
+        {
+            // Rosner's 54 observations (NIST handbook): R1..R3 = 3.119, 2.943, 3.179 against critical values 3.159,
+            // 3.151, 3.144, so three outliers: 6.01, 5.42 and 5.34, the last three values.
+            var sample = Vector.Create(-0.25, 0.68, 0.94, 1.15, 1.20, 1.26, 1.26, 1.34, 1.38, 1.43, 1.49, 1.49, 1.55, 1.56,
+                1.58, 1.65, 1.69, 1.70, 1.76, 1.77, 1.81, 1.91, 1.94, 1.96, 1.99, 2.06, 2.09, 2.10, 2.14, 2.15, 2.23, 2.24,
+                2.26, 2.35, 2.37, 2.40, 2.47, 2.54, 2.62, 2.64, 2.90, 2.92, 2.92, 2.93, 3.21, 3.26, 3.30, 3.59, 3.68, 4.30,
+                4.64, 5.34, 5.42, 6.01);
+            var test = new GeneralizedEsdTest(sample, 10);
+            Assert.Equal(3, test.NumberOfOutliers);
+            Assert.Equal(new[] { 3.118906, 2.942973, 3.179424 }, test.Statistics.ToArray().Take(3).Select(r => Math.Round(r, 6)).ToArray());
+            Assert.Equal(new[] { 51, 52, 53 }, test.GetOutlierIndexes().ToArray().OrderBy(i => i).ToArray());
+        }
+
+        [Fact]
+        public void TwoSampleKolmogorovSmirnovTest_LargestGapOfTheEmpiricalDistributions()
+        {
+            // 1..10 against 6..15: the empirical distributions are 0.5 apart at 5; with 10 * 10 / 20 = 5 the
+            // asymptotic p-value is Q(0.5 sqrt 5) = 0.164079.
+            var test = new TwoSampleKolmogorovSmirnovTest(Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8, 9, 10),
+                Vector.Create(6.0, 7, 8, 9, 10, 11, 12, 13, 14, 15));
+            Assert.Equal(0.5, test.Statistic, 12);
+            Assert.Equal(0.164079, test.PValue, 5);
+        }
+
+        [Fact]
+        public void McNemarAndStuartMaxwell_MarginalHomogeneityOfPairedCategories()
+        {
+            // 86 pairs change from "no" to "yes" and 150 back: chi-square (86 - 150)^2 / 236 = 17.356 on 1 degree of
+            // freedom, 16.818 with the continuity correction.
+            var before = Enumerable.Range(0, 1600).Select(i => i < 794 + 86 ? "no" : "yes").ToList();
+            var after = Enumerable.Range(0, 1600).Select(i => i < 794 || (i >= 880 && i < 880 + 150) ? "no" : "yes").ToList();
+            var mcNemar = HypothesisTests.McNemarTest(before, after);
+            Assert.Equal(17.355932, mcNemar.Statistic, 5);
+            Assert.Equal(3.0993e-5, mcNemar.PValue, 8);
+            Assert.Equal(16.817797, HypothesisTests.McNemarTest(before, after, true).Statistic, 5);
+
+            // A 3 x 3 table (rows: first rating, columns: second): Fleiss and Everitt's closed form gives 13.7647 on 2
+            // degrees of freedom.
+            var table = new[,] { { 20, 10, 5 }, { 3, 30, 15 }, { 0, 5, 40 } };
+            var first = new System.Collections.Generic.List<string>();
+            var second = new System.Collections.Generic.List<string>();
+            string[] names = { "a", "b", "c" };
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++)
+                    for (int c = 0; c < table[i, j]; c++) { first.Add(names[i]); second.Add(names[j]); }
+            var stuartMaxwell = HypothesisTests.StuartMaxwellTest(Vector.Create(first.ToArray()).AsCategorical(), Vector.Create(second.ToArray()).AsCategorical());
+            Assert.Equal(13.764706, stuartMaxwell.Statistic, 5);
+            Assert.Equal(0.00102573, stuartMaxwell.PValue, 7);
+        }
+    }
+}
