@@ -183,5 +183,23 @@ namespace Extreme.Tests
             Assert.Equal(13.764706, stuartMaxwell.Statistic, 5);
             Assert.Equal(0.00102573, stuartMaxwell.PValue, 7);
         }
+
+        [Fact]
+        public void Grouping_AggregatesByValuePartitionAndPivot()
+        {
+            var values = Vector.Create(1.0, 2, 3, 4, 5, 6);
+            // By value: the keys in ascending order, a = {2, 4}, b = {1, 3, 6}, c = {5}.
+            var byKey = values.AggregateBy(Grouping.ByValue(new[] { "b", "a", "b", "a", "c", "b" }), Aggregators.Mean);
+            Assert.Equal(new[] { "a", "b", "c" }, byKey.Index.Cast<string>().ToArray());
+            Assert.Equal(new[] { 3.0, 10.0 / 3, 5 }, byKey.ToArray());
+            // Partitions of 4: {1, 2, 3, 4} and {5, 6}, keyed by their first offsets.
+            var partitions = values.AggregateBy(Grouping.Partition(6, 4), Aggregators.Mean);
+            Assert.Equal(new[] { 2.5, 5.5 }, partitions.ToArray());
+            Assert.Equal(new[] { 0, 4 }, partitions.Index.Cast<int>().ToArray());
+            // Cross tabulation: x has two 1s and one 2, y one of each.
+            var counts = Grouping.Pivot(new[] { "x", "y", "x", "x", "y" }, new[] { 1, 1, 2, 1, 2 }).GetCounts();
+            Assert.Equal(new[] { 2.0, 1 }, counts.GetColumn<double>(1).ToArray());
+            Assert.Equal(new[] { 1.0, 1 }, counts.GetColumn<double>(2).ToArray());
+        }
     }
 }

@@ -19,7 +19,7 @@ namespace Extreme.Collections
     /// </para>
     /// </remarks>
     /// <preliminary />
-    public class Recurrence
+    public partial class Recurrence
     {
         #region Fields
         /// <summary>

@@ -11,7 +11,7 @@ namespace Extreme.DataAnalysis
         /// groupKeys[i] is the group number of element i. Aggregation is left to the aggregator in
         /// a single pass over the elements.
         /// </summary>
-        internal class GroupingByKeys : GroupingByIndex
+        internal partial class GroupingByKeys : GroupingByIndex
         {
             int[] groupKeys;
                         
@@ -26,6 +26,9 @@ namespace Extreme.DataAnalysis
             {
                 int n = base.Count;
                 InitializeResult(Index, n, aggregator.EmptyGroupsHaveValue, ref result);
+                // An aggregator without direct aggregation gets each group's positions instead.
+                if (!aggregator.SupportsDirectAggregation)
+                    return AggregateByGroup(result, (indexes, length) => { U value; bool ok = aggregator.TryAggregate(values, indexes, length, out value); return (ok, value); });
                 return aggregator.AggregateInto(values, groupKeys, result);
 
             }
@@ -35,6 +38,8 @@ namespace Extreme.DataAnalysis
             {
                 int n = base.Count;
                 InitializeResult(Index, n, aggregator.EmptyGroupsHaveValue, ref result);
+                if (!aggregator.SupportsDirectAggregation)
+                    return AggregateByGroup(result, (indexes, length) => { U value; bool ok = aggregator.TryAggregate(values1, values2, indexes, length, out value); return (ok, value); });
                 return aggregator.AggregateInto(values1, values2, groupKeys, result);
 
             }
