@@ -4,6 +4,7 @@ using Extreme.DataAnalysis;
 using Extreme.DataAnalysis.Models;
 using Extreme.Mathematics;
 using Extreme.Statistics;
+using Extreme.Statistics.Distributions;
 using Extreme.Statistics.Tests;
 using Extreme.Statistics.TimeSeriesAnalysis;
 using Xunit;
@@ -200,6 +201,19 @@ namespace Extreme.Tests
             var counts = Grouping.Pivot(new[] { "x", "y", "x", "x", "y" }, new[] { 1, 1, 2, 1, 2 }).GetCounts();
             Assert.Equal(new[] { 2.0, 1 }, counts.GetColumn<double>(1).ToArray());
             Assert.Equal(new[] { 1.0, 1 }, counts.GetColumn<double>(2).ToArray());
+        }
+
+        [Fact]
+        public void PiecewiseDistribution_LinearDistributionFunctionBetweenItsPoints()
+        {
+            // F = 0, 0.5, 0.75, 1 at 0, 1, 2, 4: densities 0.5, 0.25 and 0.125 on the three intervals, so the mean is
+            // 0.25 + 0.375 + 0.75 = 1.375 and E[x^2] = 37 / 12.
+            var distribution = new PiecewiseDistribution(0, 4, new[] { 1.0, 2 }, new[] { 0.5, 0.75 });
+            Assert.Equal(0.875, distribution.DistributionFunction(3), 12);
+            Assert.Equal(3.0, distribution.InverseDistributionFunction(0.875), 12);
+            Assert.Equal(0.25, distribution.ProbabilityDensityFunction(1.5), 12);
+            Assert.Equal(1.375, distribution.Mean, 12);
+            Assert.Equal(37.0 / 12 - 1.375 * 1.375, distribution.Variance, 12);
         }
     }
 }
