@@ -5,6 +5,7 @@ using Extreme.DataAnalysis.Models;
 using Extreme.Mathematics;
 using Extreme.Statistics;
 using Extreme.Statistics.Distributions;
+using Extreme.Statistics.Multivariate;
 using Extreme.Statistics.Tests;
 using Extreme.Statistics.TimeSeriesAnalysis;
 using Xunit;
@@ -214,6 +215,26 @@ namespace Extreme.Tests
             Assert.Equal(0.25, distribution.ProbabilityDensityFunction(1.5), 12);
             Assert.Equal(1.375, distribution.Mean, 12);
             Assert.Equal(37.0 / 12 - 1.375 * 1.375, distribution.Variance, 12);
+        }
+
+        [Fact]
+        public void HierarchicalClusterAnalysis_SingleAndCompleteLinkage()
+        {
+            // Points 0, 1, 5, 6, 20: {0, 1} and {5, 6} merge at distance 1, then join at 4 (nearest members) or 6
+            // (farthest), and 20 joins last at 14 or 20.
+            var data = Matrix.Create(new double[,] { { 0 }, { 1 }, { 5 }, { 6 }, { 20 } });
+            var single = new HierarchicalClusterAnalysis(data) { Standardize = false, DistanceMeasure = DistanceMeasures.EuclideanDistance };
+            single.Fit();
+            Assert.Equal(14.0, single.DendrogramRoot.DistanceMeasure, 12);
+            Assert.Equal(4.0, single.DendrogramRoot.LeftChild.DistanceMeasure, 12);
+            var complete = new HierarchicalClusterAnalysis(data)
+            { Standardize = false, DistanceMeasure = DistanceMeasures.EuclideanDistance, LinkageMethod = LinkageMethod.Complete };
+            complete.Fit();
+            Assert.Equal(20.0, complete.DendrogramRoot.DistanceMeasure, 12);
+            Assert.Equal(6.0, complete.DendrogramRoot.LeftChild.DistanceMeasure, 12);
+            var three = single.GetClusterPartition(3);
+            Assert.Equal(new[] { 0, 0, 1, 1, 2 }, three.GetMemberships().LevelIndexes.ToArray());
+            Assert.Equal(new[] { 2, 3 }, three[1].MemberIndexes.ToArray());
         }
     }
 }

@@ -7,7 +7,7 @@ namespace Extreme.Statistics.Multivariate
   /// Updates the similarity matrix as clusters merge under a given linkage rule. A merged cluster
   /// keeps the lower index (mergeNode), and the higher index (otherNode) is retired.
   /// </summary>
-  abstract class Linkage
+  abstract partial class Linkage
   {
     #region Nested classes
 
@@ -69,7 +69,7 @@ namespace Extreme.Statistics.Multivariate
       protected override double UpdateSimilarity(
         int cluster, int mergeNode, int otherNode)
       {
-        return Math.Max(SimilarityMatrix[mergeNode, cluster],
+        return Math.Min(SimilarityMatrix[mergeNode, cluster],
           SimilarityMatrix[otherNode, cluster]);
       }
     }
@@ -84,7 +84,7 @@ namespace Extreme.Statistics.Multivariate
       protected override double UpdateSimilarity(
         int cluster, int mergeNode, int otherNode)
       {
-        return Math.Min(SimilarityMatrix[mergeNode, cluster],
+        return Math.Max(SimilarityMatrix[mergeNode, cluster],
           SimilarityMatrix[otherNode, cluster]);
       }
     }

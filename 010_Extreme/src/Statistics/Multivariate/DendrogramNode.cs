@@ -8,7 +8,7 @@ namespace Extreme.Statistics.Multivariate
     /// <summary>
     /// Represents a node in a dendrogram tree diagram.
     /// </summary>
-    public class DendrogramNode
+    public partial class DendrogramNode
     {
         /// <summary>
         /// Zero or more marks a leaf and is its row in the data; a negative value k marks a merge

@@ -1,9 +1,7 @@
 using System;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
-using Extreme.Mathematics.Exceptions;
 using Extreme.DataAnalysis;
-using Extreme.Mathematics.Intervals;
 using Extreme.Collections;
 
 namespace Extreme.Statistics.Multivariate
@@ -22,7 +20,7 @@ namespace Extreme.Statistics.Multivariate
         {
             // Levels start at -1 so observations that no cluster root claims keep no cluster in
             // the categorical vector.
-            var index = Index.Create(clusters);
+            var index = DataAnalysis.Index.Create(clusters);
             var levels = new int[dataSetSize];
             for (int i = 0; i < levels.Length; i++)
                 levels[i] = -1;
