@@ -236,5 +236,23 @@ namespace Extreme.Tests
             Assert.Equal(new[] { 0, 0, 1, 1, 2 }, three.GetMemberships().LevelIndexes.ToArray());
             Assert.Equal(new[] { 2, 3 }, three[1].MemberIndexes.ToArray());
         }
+
+        [Fact]
+        public void LinearRegression_LeverageVarianceInflationAndCoefficientOfVariation()
+        {
+            // y = 1 + 2 x1 + 3 x2 + e as in the fit test: the hat matrix diagonal is 0.4338 or 0.3162 (summing to the 3
+            // parameters), corr(x1, x2) = 0.4364 gives both features a VIF of 1 / (1 - r^2) = 21 / 17, and the
+            // coefficient of variation is 100 sqrt(1.6) / 9.5.
+            var x1 = Vector.Create(0.0, 1, 2, 3, 4, 5, 6, 7);
+            var x2 = Vector.Create(0.0, 0, 1, 1, 0, 0, 1, 1);
+            var e = Vector.Create(1.0, -1, -1, 1, -1, 1, 1, -1);
+            var y = Vector.Create(8, i => 1 + 2 * x1[i] + 3 * x2[i] + e[i]);
+            var model = new LinearRegressionModel(y, new[] { x1, x2 });
+            model.Fit();
+            Assert.Equal(100 * Math.Sqrt(1.6) / 9.5, model.CoefficientOfVariation, 10);
+            Assert.Equal(new[] { 0.4338235294, 0.3161764706, 0.4338235294, 0.3161764706 }, model.Leverage.ToArray().Take(4).Select(h => Math.Round(h, 10)).ToArray());
+            Assert.Equal(3.0, model.Leverage.Sum(), 10);
+            Assert.Equal(new[] { 0, 1.235294117647, 1.235294117647 }, model.VarianceInflationFactors.ToArray().Select(v => Math.Round(v, 12)).ToArray());
+        }
     }
 }

@@ -163,6 +163,15 @@ namespace Extreme.Mathematics.LinearAlgebra
             return result;
         }
 
+        /// <summary>Multiplies each stored element once (the two triangles share them).</summary>
+        public override Matrix<T> MultiplyInPlace(T factor)
+        {
+            for (int j = 0; j < RowCount; j++)
+                for (int i = 0; i <= j; i++)
+                    storage[i, j] = Operations<T>.Multiply(factor, storage[i, j]);
+            return this;
+        }
+
         /// <summary>The inverse, which is symmetric as well.</summary>
         public override Matrix<T> GetInverse(bool overwrite)
         {

@@ -17,7 +17,7 @@ namespace Extreme.Statistics
     /// <summary>
     /// Represents a linear regression model.
     /// </summary>
-    public class LinearRegressionModel : RegressionModel, ILinearModel
+    public partial class LinearRegressionModel : RegressionModel, ILinearModel
     {
         #region Nested Types
 
@@ -1150,7 +1150,7 @@ namespace Extreme.Statistics
         /// </value>
         public double CoefficientOfVariation
         {
-            get { return getDiagnostics().coefficientOfVariation; }
+            get { PopulateResidualVariables(); return getDiagnostics().coefficientOfVariation; }
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace Extreme.DataAnalysis.Models
         public override int NumberOfObservations => Fitted && Diagnostics != null && Diagnostics.Residuals != null ? Diagnostics.Residuals.Length : Data.RowCount;
 
         /// <summary>Makes sure the residual quantities of the fit are available.</summary>
-        internal void PopulateResidualVariables() { SG(); }
+        internal virtual void PopulateResidualVariables() { SG(); }
 
         void RG(ModelInputFormat format, ref Vector<double> features, out bool includesIntercept, out bool modelFeaturesOnly)
         {
