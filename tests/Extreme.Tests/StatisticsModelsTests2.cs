@@ -3,6 +3,7 @@ using System.Linq;
 using Extreme.DataAnalysis;
 using Extreme.DataAnalysis.Models;
 using Extreme.Mathematics;
+using Extreme.Mathematics.Curves;
 using Extreme.Statistics;
 using Extreme.Statistics.Distributions;
 using Extreme.Statistics.Multivariate;
@@ -253,6 +254,35 @@ namespace Extreme.Tests
             Assert.Equal(new[] { 0.4338235294, 0.3161764706, 0.4338235294, 0.3161764706 }, model.Leverage.ToArray().Take(4).Select(h => Math.Round(h, 10)).ToArray());
             Assert.Equal(3.0, model.Leverage.Sum(), 10);
             Assert.Equal(new[] { 0, 1.235294117647, 1.235294117647 }, model.VarianceInflationFactors.ToArray().Select(v => Math.Round(v, 12)).ToArray());
+        }
+
+        // y = b1 (1 - exp(-b2 x)), the model of NIST's Misra1a data set.
+        sealed class Misra1aCurve : NonlinearCurve
+        {
+            public Misra1aCurve() : base(2) { }
+            public override double ValueAt(double x) => Parameters[0] * (1 - Math.Exp(-Parameters[1] * x));
+            public override void FillPartialDerivatives(double x, Extreme.Mathematics.LinearAlgebra.DenseVector<double> derivatives)
+            {
+                derivatives[0] = 1 - Math.Exp(-Parameters[1] * x);
+                derivatives[1] = Parameters[0] * x * Math.Exp(-Parameters[1] * x);
+            }
+        }
+
+        [Fact]
+        public void NonlinearRegression_CertifiedValuesOfMisra1a()
+        {
+            // NIST's certified results: b1 = 238.94212918 (2.7070075241), b2 = 5.5015643181e-4 (7.2668688436e-6),
+            // residual sum of squares 0.12455138894.
+            var x = Vector.Create(77.6, 114.9, 141.1, 190.8, 239.9, 289.0, 332.8, 378.4, 434.8, 477.3, 536.8, 593.1, 689.1, 760.0);
+            var y = Vector.Create(10.07, 14.73, 17.94, 23.93, 29.61, 35.18, 40.02, 44.82, 50.76, 55.05, 61.01, 66.40, 75.47, 81.78);
+            var model = new NonlinearRegressionModel(y, x, new Misra1aCurve()) { InitialGuess = Vector.Create(250, 5e-4) };
+            model.Fit();
+            Assert.Equal(238.94212918, model.Parameters[0].Value, 5);
+            Assert.Equal(5.5015643181e-4, model.Parameters[1].Value, 11);
+            Assert.Equal(2.7070075241, model.Parameters[0].StandardError, 5);
+            Assert.Equal(7.2668688436e-6, model.Parameters[1].StandardError, 12);
+            Assert.Equal(0.12455138894, model.ResidualSumOfSquares, 8);
+            Assert.Equal(238.94212918 * (1 - Math.Exp(-5.5015643181e-4 * 500)), model.Predict(500.0), 4);
         }
     }
 }

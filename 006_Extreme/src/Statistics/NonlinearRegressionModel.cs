@@ -12,7 +12,7 @@ namespace Extreme.Statistics
     /// <summary>
     /// Represents a nonlinear regression model.
     /// </summary>
-    public class NonlinearRegressionModel : RegressionModel
+    public partial class NonlinearRegressionModel : RegressionModel
     {
         /// <summary>
         /// Holds the curve, fitting method and lazily created fitter, so the model's Curve, Method,
@@ -167,7 +167,7 @@ namespace Extreme.Statistics
         /// <summary>
         /// Represents the class used to perform the nonlinear regression model fitting.
         /// </summary>
-        private class NonlinearRegressionModelFitter : 
+        private partial class NonlinearRegressionModelFitter : 
             RegressionFitter<FittedSimpleRegressor, NonlinearRegressionModelPrivateData, RegressionDiagnostics<double>>
         {
             /// <summary>

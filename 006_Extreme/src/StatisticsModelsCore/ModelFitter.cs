@@ -35,9 +35,9 @@ namespace Extreme
         /// <summary>The observation weights, or null when there are none.</summary>
         public Vector<double> Weights { get; private set; }
 
-        public TRegressor Regressor { get; private set; }
-        public TDiagnostics Diagnostics { get; private set; }
-        public ModelTermCollection InputSchema { get; private set; }
+        public TRegressor Regressor { get; protected set; }
+        public TDiagnostics Diagnostics { get; protected set; }
+        public ModelTermCollection InputSchema { get; protected set; }
         public ModelTermCollection ParameterSchema { get; private set; }
 
         public virtual void Fit(ModelInput input)
@@ -133,5 +133,13 @@ namespace Extreme
         }
 
         public TOptions Options { get; }
+    }
+
+    /// <summary>The name the models of the other fitter rendering give a fitter with options.</summary>
+    internal abstract class RegressionFitter<TRegressor, TOptions, TDiagnostics> : ModelFitter<TRegressor, TOptions, TDiagnostics>
+        where TRegressor : PU<double>
+        where TDiagnostics : RegressionModel.FitCalculations<double>, new()
+    {
+        protected RegressionFitter(bool noIntercept, TOptions options) : base(noIntercept, options) { }
     }
 }

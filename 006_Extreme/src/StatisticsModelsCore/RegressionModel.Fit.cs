@@ -75,6 +75,33 @@ namespace Extreme.DataAnalysis.Models
         void SummarizeParameters(StringBuilder summary) { FillParametersSummary(summary, Parameters); }
     }
 
+    public abstract partial class RegressionModel
+    {
+        internal partial class LinearParameterFunction
+        {
+            /// <summary>The prediction for a feature vector (its first element the intercept's 1 when so marked).</summary>
+            public virtual double Evaluate(Vector<double> features, bool includesIntercept) { return O(features, includesIntercept); }
+
+            /// <summary>The predictions for the rows of a feature matrix.</summary>
+            public virtual Vector<double> Evaluate(Matrix<double> features, bool includesIntercept) { return O(features, includesIntercept); }
+        }
+
+        /// <summary>The name the models of the other fitter rendering give a fitted parameter function.</summary>
+        internal class FittedSimpleRegressor : LinearParameterFunction
+        {
+            public FittedSimpleRegressor(ParameterVector parameterVector, bool noIntercept) : base(parameterVector, noIntercept) { }
+        }
+
+        /// <summary>The name the models of the other fitter rendering give the results of a fit.</summary>
+        internal class RegressionDiagnostics<T> : FitCalculations<T> { }
+    }
+
+    /// <summary>A data adapter for a model whose parameters are not terms of its input: it uses all the input's features.</summary>
+    internal class ModelAdapter<T> : DataAdapter
+    {
+        public ModelAdapter(ModelTermCollection inputSchema, RegressionModel.LinearParameterFunction regressor) : base(inputSchema, inputSchema) { }
+    }
+
     /// <summary>Maps the features of an input onto the features a fitted model uses.</summary>
     internal class DataAdapter
     {

@@ -351,7 +351,7 @@ namespace Extreme.DataAnalysis.Models
 
         #endregion
 
-        internal class LinearParameterFunction : PU<double>
+        internal partial class LinearParameterFunction : PU<double>
         {
             public ParameterVector ParameterVector;
             /// <summary>
