@@ -284,5 +284,25 @@ namespace Extreme.Tests
             Assert.Equal(0.12455138894, model.ResidualSumOfSquares, 8);
             Assert.Equal(238.94212918 * (1 - Math.Exp(-5.5015643181e-4 * 500)), model.Predict(500.0), 4);
         }
+
+        [Fact]
+        public void RegularizedRegression_LassoAndElasticNetShrinkOrthogonalCoefficients()
+        {
+            // Centered orthogonal features with mean square 1 and y = 3 + 2 x1 + 0.5 x2 + e (e orthogonal to both):
+            // the lasso with penalty 1 soft-thresholds the least squares slopes to 1 and 0; the elastic net with ratio
+            // 0.5 gives S(2, 0.5) / 1.5 = 1 and S(0.5, 0.5) / 1.5 = 0; the intercept is not penalized.
+            var x1 = Vector.Create(1.0, -1, 1, -1);
+            var x2 = Vector.Create(1.0, 1, -1, -1);
+            var y = Vector.Create(4, i => 3 + 2 * x1[i] + 0.5 * x2[i] + 0.1 * x1[i] * x2[i]);
+            var lasso = new RegularizedRegressionModel(y, x1, x2) { RegularizationParameter = 1 };
+            lasso.Fit();
+            Assert.Equal(new[] { 3.0, 1, 0 }, lasso.ParameterValues.ToArray().Select(b => Math.Round(b, 10)).ToArray());
+            var elasticNet = new RegularizedRegressionModel(y, x1, x2) { RegularizationParameter = 1, RegularizationRatio = 0.5 };
+            elasticNet.Fit();
+            Assert.Equal(new[] { 3.0, 1, 0 }, elasticNet.ParameterValues.ToArray().Select(b => Math.Round(b, 10)).ToArray());
+            var small = new RegularizedRegressionModel(y, x1, x2) { RegularizationParameter = 0.1 };
+            small.Fit();
+            Assert.Equal(new[] { 3.0, 1.9, 0.4 }, small.ParameterValues.ToArray().Select(b => Math.Round(b, 10)).ToArray());
+        }
     }
 }

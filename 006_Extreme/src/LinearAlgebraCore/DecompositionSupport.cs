@@ -97,7 +97,7 @@ namespace Extreme
     }
 
     /// <summary>Argument checks of the decompositions.</summary>
-    internal static class Arguments
+    internal static partial class Arguments
     {
         internal static void CheckNotNull(object value, string name) { if (value == null) throw new ArgumentNullException(name); }
         internal static void CheckDecomposable(object value, string name) { if (value == null) throw new ArgumentNullException(name); }

@@ -12,7 +12,7 @@ namespace Extreme.Statistics
     /// <summary>
     /// Represents a lasso or elastic-net regularized regression model.
     /// </summary>
-    public class RegularizedRegressionModel : RegressionModel
+    public partial class RegularizedRegressionModel : RegressionModel
     {
         #region Private data
         /// <summary>
@@ -31,7 +31,7 @@ namespace Extreme.Statistics
             public double ConvergenceTolerance = 1e-12;
         }
 
-        private class EFModelFitter : RegressionFitter<FittedSimpleRegressor, EFPrivateData, RegressionDiagnostics<double>>
+        private partial class EFModelFitter : RegressionFitter<FittedSimpleRegressor, EFPrivateData, RegressionDiagnostics<double>>
         {
             RegularizedRegressionModel model;
             Vector<double> standardized;

@@ -141,5 +141,8 @@ namespace Extreme
         where TDiagnostics : RegressionModel.FitCalculations<double>, new()
     {
         protected RegressionFitter(bool noIntercept, TOptions options) : base(noIntercept, options) { }
+
+        /// <summary>The observation weights, ones when the input has none.</summary>
+        protected Vector<double> WeightVector { get; set; }
     }
 }
