@@ -304,5 +304,19 @@ namespace Extreme.Tests
             small.Fit();
             Assert.Equal(new[] { 3.0, 1.9, 0.4 }, small.ParameterValues.ToArray().Select(b => Math.Round(b, 10)).ToArray());
         }
+
+        [Fact]
+        public void NonCentralStudentT_DistributionFunctionAndDensity()
+        {
+            // P(T <= t) = integral of Phi(t sqrt(u / nu) - delta) over the chi-square(nu) density of u, evaluated
+            // independently by quadrature.
+            var t10 = new NonCentralStudentTDistribution(10, 1.0);
+            Assert.Equal(0.6695168482, t10.DistributionFunction(1.5), 9);
+            Assert.Equal(0.0696016837, t10.DistributionFunction(-0.5), 9);
+            Assert.Equal(0.3247437674, t10.ProbabilityDensityFunction(1.5), 8);
+            var t5 = new NonCentralStudentTDistribution(5, 2.0);
+            Assert.Equal(0.7311098435, t5.DistributionFunction(3.0), 9);
+            Assert.Equal(3.0, t5.InverseDistributionFunction(0.7311098435), 6);
+        }
     }
 }
