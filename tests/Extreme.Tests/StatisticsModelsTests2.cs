@@ -3,7 +3,10 @@ using System.Linq;
 using Extreme.DataAnalysis;
 using Extreme.DataAnalysis.Models;
 using Extreme.Mathematics;
+using Extreme.Mathematics.Curves;
 using Extreme.Statistics;
+using Extreme.Statistics.Distributions;
+using Extreme.Statistics.Multivariate;
 using Extreme.Statistics.Tests;
 using Extreme.Statistics.TimeSeriesAnalysis;
 using Xunit;
@@ -182,6 +185,138 @@ namespace Extreme.Tests
             var stuartMaxwell = HypothesisTests.StuartMaxwellTest(Vector.Create(first.ToArray()).AsCategorical(), Vector.Create(second.ToArray()).AsCategorical());
             Assert.Equal(13.764706, stuartMaxwell.Statistic, 5);
             Assert.Equal(0.00102573, stuartMaxwell.PValue, 7);
+        }
+
+        [Fact]
+        public void Grouping_AggregatesByValuePartitionAndPivot()
+        {
+            var values = Vector.Create(1.0, 2, 3, 4, 5, 6);
+            // By value: the keys in ascending order, a = {2, 4}, b = {1, 3, 6}, c = {5}.
+            var byKey = values.AggregateBy(Grouping.ByValue(new[] { "b", "a", "b", "a", "c", "b" }), Aggregators.Mean);
+            Assert.Equal(new[] { "a", "b", "c" }, byKey.Index.Cast<string>().ToArray());
+            Assert.Equal(new[] { 3.0, 10.0 / 3, 5 }, byKey.ToArray());
+            // Partitions of 4: {1, 2, 3, 4} and {5, 6}, keyed by their first offsets.
+            var partitions = values.AggregateBy(Grouping.Partition(6, 4), Aggregators.Mean);
+            Assert.Equal(new[] { 2.5, 5.5 }, partitions.ToArray());
+            Assert.Equal(new[] { 0, 4 }, partitions.Index.Cast<int>().ToArray());
+            // Cross tabulation: x has two 1s and one 2, y one of each.
+            var counts = Grouping.Pivot(new[] { "x", "y", "x", "x", "y" }, new[] { 1, 1, 2, 1, 2 }).GetCounts();
+            Assert.Equal(new[] { 2.0, 1 }, counts.GetColumn<double>(1).ToArray());
+            Assert.Equal(new[] { 1.0, 1 }, counts.GetColumn<double>(2).ToArray());
+        }
+
+        [Fact]
+        public void PiecewiseDistribution_LinearDistributionFunctionBetweenItsPoints()
+        {
+            // F = 0, 0.5, 0.75, 1 at 0, 1, 2, 4: densities 0.5, 0.25 and 0.125 on the three intervals, so the mean is
+            // 0.25 + 0.375 + 0.75 = 1.375 and E[x^2] = 37 / 12.
+            var distribution = new PiecewiseDistribution(0, 4, new[] { 1.0, 2 }, new[] { 0.5, 0.75 });
+            Assert.Equal(0.875, distribution.DistributionFunction(3), 12);
+            Assert.Equal(3.0, distribution.InverseDistributionFunction(0.875), 12);
+            Assert.Equal(0.25, distribution.ProbabilityDensityFunction(1.5), 12);
+            Assert.Equal(1.375, distribution.Mean, 12);
+            Assert.Equal(37.0 / 12 - 1.375 * 1.375, distribution.Variance, 12);
+        }
+
+        [Fact]
+        public void HierarchicalClusterAnalysis_SingleAndCompleteLinkage()
+        {
+            // Points 0, 1, 5, 6, 20: {0, 1} and {5, 6} merge at distance 1, then join at 4 (nearest members) or 6
+            // (farthest), and 20 joins last at 14 or 20.
+            var data = Matrix.Create(new double[,] { { 0 }, { 1 }, { 5 }, { 6 }, { 20 } });
+            var single = new HierarchicalClusterAnalysis(data) { Standardize = false, DistanceMeasure = DistanceMeasures.EuclideanDistance };
+            single.Fit();
+            Assert.Equal(14.0, single.DendrogramRoot.DistanceMeasure, 12);
+            Assert.Equal(4.0, single.DendrogramRoot.LeftChild.DistanceMeasure, 12);
+            var complete = new HierarchicalClusterAnalysis(data)
+            { Standardize = false, DistanceMeasure = DistanceMeasures.EuclideanDistance, LinkageMethod = LinkageMethod.Complete };
+            complete.Fit();
+            Assert.Equal(20.0, complete.DendrogramRoot.DistanceMeasure, 12);
+            Assert.Equal(6.0, complete.DendrogramRoot.LeftChild.DistanceMeasure, 12);
+            var three = single.GetClusterPartition(3);
+            Assert.Equal(new[] { 0, 0, 1, 1, 2 }, three.GetMemberships().LevelIndexes.ToArray());
+            Assert.Equal(new[] { 2, 3 }, three[1].MemberIndexes.ToArray());
+        }
+
+        [Fact]
+        public void LinearRegression_LeverageVarianceInflationAndCoefficientOfVariation()
+        {
+            // y = 1 + 2 x1 + 3 x2 + e as in the fit test: the hat matrix diagonal is 0.4338 or 0.3162 (summing to the 3
+            // parameters), corr(x1, x2) = 0.4364 gives both features a VIF of 1 / (1 - r^2) = 21 / 17, and the
+            // coefficient of variation is 100 sqrt(1.6) / 9.5.
+            var x1 = Vector.Create(0.0, 1, 2, 3, 4, 5, 6, 7);
+            var x2 = Vector.Create(0.0, 0, 1, 1, 0, 0, 1, 1);
+            var e = Vector.Create(1.0, -1, -1, 1, -1, 1, 1, -1);
+            var y = Vector.Create(8, i => 1 + 2 * x1[i] + 3 * x2[i] + e[i]);
+            var model = new LinearRegressionModel(y, new[] { x1, x2 });
+            model.Fit();
+            Assert.Equal(100 * Math.Sqrt(1.6) / 9.5, model.CoefficientOfVariation, 10);
+            Assert.Equal(new[] { 0.4338235294, 0.3161764706, 0.4338235294, 0.3161764706 }, model.Leverage.ToArray().Take(4).Select(h => Math.Round(h, 10)).ToArray());
+            Assert.Equal(3.0, model.Leverage.Sum(), 10);
+            Assert.Equal(new[] { 0, 1.235294117647, 1.235294117647 }, model.VarianceInflationFactors.ToArray().Select(v => Math.Round(v, 12)).ToArray());
+        }
+
+        // y = b1 (1 - exp(-b2 x)), the model of NIST's Misra1a data set.
+        sealed class Misra1aCurve : NonlinearCurve
+        {
+            public Misra1aCurve() : base(2) { }
+            public override double ValueAt(double x) => Parameters[0] * (1 - Math.Exp(-Parameters[1] * x));
+            public override void FillPartialDerivatives(double x, Extreme.Mathematics.LinearAlgebra.DenseVector<double> derivatives)
+            {
+                derivatives[0] = 1 - Math.Exp(-Parameters[1] * x);
+                derivatives[1] = Parameters[0] * x * Math.Exp(-Parameters[1] * x);
+            }
+        }
+
+        [Fact]
+        public void NonlinearRegression_CertifiedValuesOfMisra1a()
+        {
+            // NIST's certified results: b1 = 238.94212918 (2.7070075241), b2 = 5.5015643181e-4 (7.2668688436e-6),
+            // residual sum of squares 0.12455138894.
+            var x = Vector.Create(77.6, 114.9, 141.1, 190.8, 239.9, 289.0, 332.8, 378.4, 434.8, 477.3, 536.8, 593.1, 689.1, 760.0);
+            var y = Vector.Create(10.07, 14.73, 17.94, 23.93, 29.61, 35.18, 40.02, 44.82, 50.76, 55.05, 61.01, 66.40, 75.47, 81.78);
+            var model = new NonlinearRegressionModel(y, x, new Misra1aCurve()) { InitialGuess = Vector.Create(250, 5e-4) };
+            model.Fit();
+            Assert.Equal(238.94212918, model.Parameters[0].Value, 5);
+            Assert.Equal(5.5015643181e-4, model.Parameters[1].Value, 11);
+            Assert.Equal(2.7070075241, model.Parameters[0].StandardError, 5);
+            Assert.Equal(7.2668688436e-6, model.Parameters[1].StandardError, 12);
+            Assert.Equal(0.12455138894, model.ResidualSumOfSquares, 8);
+            Assert.Equal(238.94212918 * (1 - Math.Exp(-5.5015643181e-4 * 500)), model.Predict(500.0), 4);
+        }
+
+        [Fact]
+        public void RegularizedRegression_LassoAndElasticNetShrinkOrthogonalCoefficients()
+        {
+            // Centered orthogonal features with mean square 1 and y = 3 + 2 x1 + 0.5 x2 + e (e orthogonal to both):
+            // the lasso with penalty 1 soft-thresholds the least squares slopes to 1 and 0; the elastic net with ratio
+            // 0.5 gives S(2, 0.5) / 1.5 = 1 and S(0.5, 0.5) / 1.5 = 0; the intercept is not penalized.
+            var x1 = Vector.Create(1.0, -1, 1, -1);
+            var x2 = Vector.Create(1.0, 1, -1, -1);
+            var y = Vector.Create(4, i => 3 + 2 * x1[i] + 0.5 * x2[i] + 0.1 * x1[i] * x2[i]);
+            var lasso = new RegularizedRegressionModel(y, x1, x2) { RegularizationParameter = 1 };
+            lasso.Fit();
+            Assert.Equal(new[] { 3.0, 1, 0 }, lasso.ParameterValues.ToArray().Select(b => Math.Round(b, 10)).ToArray());
+            var elasticNet = new RegularizedRegressionModel(y, x1, x2) { RegularizationParameter = 1, RegularizationRatio = 0.5 };
+            elasticNet.Fit();
+            Assert.Equal(new[] { 3.0, 1, 0 }, elasticNet.ParameterValues.ToArray().Select(b => Math.Round(b, 10)).ToArray());
+            var small = new RegularizedRegressionModel(y, x1, x2) { RegularizationParameter = 0.1 };
+            small.Fit();
+            Assert.Equal(new[] { 3.0, 1.9, 0.4 }, small.ParameterValues.ToArray().Select(b => Math.Round(b, 10)).ToArray());
+        }
+
+        [Fact]
+        public void NonCentralStudentT_DistributionFunctionAndDensity()
+        {
+            // P(T <= t) = integral of Phi(t sqrt(u / nu) - delta) over the chi-square(nu) density of u, evaluated
+            // independently by quadrature.
+            var t10 = new NonCentralStudentTDistribution(10, 1.0);
+            Assert.Equal(0.6695168482, t10.DistributionFunction(1.5), 9);
+            Assert.Equal(0.0696016837, t10.DistributionFunction(-0.5), 9);
+            Assert.Equal(0.3247437674, t10.ProbabilityDensityFunction(1.5), 8);
+            var t5 = new NonCentralStudentTDistribution(5, 2.0);
+            Assert.Equal(0.7311098435, t5.DistributionFunction(3.0), 9);
+            Assert.Equal(3.0, t5.InverseDistributionFunction(0.7311098435), 6);
         }
     }
 }
