@@ -26,7 +26,18 @@ namespace Extreme.Providers
 		/// <summary>
 		/// Combines implementations from multiple platforms.
 		/// </summary>
-		Hybrid = Native | Managed
+		Hybrid = Native | Managed,
+		/// <summary>
+		/// Managed code, under the names the generic implementations report it by.
+		/// </summary>
+		Generic = Managed,
+		ManagedCode = Managed,
+		Parallel = Managed,
+		// The names other parts of the library use for the same platforms.
+		ProcessorIndependent = Managed,
+		X86_X64 = Native,
+		x86_64 = Native,
+		X64 = Native
 	}
 
     /// <summary>

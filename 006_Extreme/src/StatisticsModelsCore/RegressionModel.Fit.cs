@@ -44,46 +44,16 @@ namespace Extreme.DataAnalysis.Models
         public override int NumberOfObservations => Fitted && Diagnostics != null && Diagnostics.Residuals != null ? Diagnostics.Residuals.Length : Data.RowCount;
 
         /// <summary>Makes sure the residual quantities of the fit are available.</summary>
-        internal void PopulateResidualVariables() { SG(); }
+        internal virtual void PopulateResidualVariables() { SG(); }
 
-        /// <summary>
-        /// Decides from <paramref name="format"/> (or, when automatic, from the number of values) whether
-        /// <paramref name="features"/> holds the intercept column and whether it holds only the model's features.
-        /// </summary>
         void RG(ModelInputFormat format, ref Vector<double> features, out bool includesIntercept, out bool modelFeaturesOnly)
         {
-            int count = features.Length;
-            RG(format, count, out includesIntercept, out modelFeaturesOnly, out bool dropFirst);
-            if (dropFirst) features = features.GetSlice(1, count - 1);
+            ReadFormat(format, !ParameterFunction.NoIntercept, ParameterFunction.ParameterVector.Length, ref features, out includesIntercept, out modelFeaturesOnly);
         }
 
         void RG(ModelInputFormat format, ref Matrix<double> features, out bool includesIntercept, out bool modelFeaturesOnly)
         {
-            int count = features.ColumnCount;
-            RG(format, count, out includesIntercept, out modelFeaturesOnly, out bool dropFirst);
-            if (dropFirst) features = features.GetSubmatrix(0, features.RowCount - 1, 1, count - 1);
-        }
-
-        void RG(ModelInputFormat format, int count, out bool includesIntercept, out bool modelFeaturesOnly, out bool dropFirst)
-        {
-            bool intercept = !ParameterFunction.NoIntercept;
-            int parameters = ParameterFunction.ParameterVector.Length;
-            dropFirst = false;
-            switch (format)
-            {
-                case ModelInputFormat.ModelFeatures:
-                    includesIntercept = intercept; modelFeaturesOnly = true; break;
-                case ModelInputFormat.InputFeatures:
-                    // The input schema holds the constant first; the base features follow it.
-                    includesIntercept = false; modelFeaturesOnly = false; dropFirst = intercept; break;
-                case ModelInputFormat.BaseFeatures:
-                    includesIntercept = false; modelFeaturesOnly = false; break;
-                default:
-                    if (count == parameters) { includesIntercept = intercept; modelFeaturesOnly = true; }
-                    else if (intercept && count == parameters - 1) { includesIntercept = false; modelFeaturesOnly = true; }
-                    else { includesIntercept = false; modelFeaturesOnly = false; }
-                    break;
-            }
+            ReadFormat(format, !ParameterFunction.NoIntercept, ParameterFunction.ParameterVector.Length, ref features, out includesIntercept, out modelFeaturesOnly);
         }
 
         void SummarizeDependentValues(StringBuilder summary)
@@ -103,6 +73,33 @@ namespace Extreme.DataAnalysis.Models
         }
 
         void SummarizeParameters(StringBuilder summary) { FillParametersSummary(summary, Parameters); }
+    }
+
+    public abstract partial class RegressionModel
+    {
+        internal partial class LinearParameterFunction
+        {
+            /// <summary>The prediction for a feature vector (its first element the intercept's 1 when so marked).</summary>
+            public virtual double Evaluate(Vector<double> features, bool includesIntercept) { return O(features, includesIntercept); }
+
+            /// <summary>The predictions for the rows of a feature matrix.</summary>
+            public virtual Vector<double> Evaluate(Matrix<double> features, bool includesIntercept) { return O(features, includesIntercept); }
+        }
+
+        /// <summary>The name the models of the other fitter rendering give a fitted parameter function.</summary>
+        internal class FittedSimpleRegressor : LinearParameterFunction
+        {
+            public FittedSimpleRegressor(ParameterVector parameterVector, bool noIntercept) : base(parameterVector, noIntercept) { }
+        }
+
+        /// <summary>The name the models of the other fitter rendering give the results of a fit.</summary>
+        internal class RegressionDiagnostics<T> : FitCalculations<T> { }
+    }
+
+    /// <summary>A data adapter for a model whose parameters are not terms of its input: it uses all the input's features.</summary>
+    internal class ModelAdapter<T> : DataAdapter
+    {
+        public ModelAdapter(ModelTermCollection inputSchema, RegressionModel.LinearParameterFunction regressor) : base(inputSchema, inputSchema) { }
     }
 
     /// <summary>Maps the features of an input onto the features a fitted model uses.</summary>

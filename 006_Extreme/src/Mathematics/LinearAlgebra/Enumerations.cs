@@ -20,7 +20,9 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// <summary>
         /// Indicates that both triangles of a matrix are present.
         /// </summary>
-        Both
+        Both,
+        /// <summary>The name the level-3 kernels use for the upper triangle.</summary>
+        UpperTriangle = Upper
     }
 
     /// <summary>
@@ -52,7 +54,11 @@ namespace Extreme.Mathematics.LinearAlgebra
         SkewSymmetric,
         Diagonal,
         LowerTriangular,
-        UpperTriangular
+        UpperTriangular,
+        /// <summary>The identity matrix, or a diagonal matrix when its diagonal is not unit.</summary>
+        Identity,
+        /// <summary>A triangular matrix that is not square.</summary>
+        Trapezoidal
     }
 
     /// <summary>
