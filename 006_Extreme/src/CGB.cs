@@ -13,7 +13,7 @@ namespace Extreme
         private AGB solver;
 
         // Bounds model, which defines the bounds in this branch.
-        internal ZFB arw;
+        internal FBB arw;
 
         // Solution report from the branch's subproblem
         private LinearProgramSolutionReport report;
@@ -24,7 +24,7 @@ namespace Extreme
         /// <param name="solver">The associated solver.</param>
         /// <param name="bounds">The bounds model, which contains the branch bounds.</param>
         public CGB(AGB solver,
-            ZFB bounds)
+            FBB bounds)
             : base(0, double.NegativeInfinity)
         {
             this.solver = solver;
@@ -68,20 +68,20 @@ namespace Extreme
             index = -1;
             double c = double.PositiveInfinity;
             count = 0;
-            foreach (int j in arw.arm)
+            foreach (int j in arw.integerVariables)
             { // Iterate through all index variables
                 double f = result[j];
                 // This is the distance to the nearest integer. For example, both 2.3 and 2.7 give
                 // 0.3.
                 double b = Math.Min(f - Math.Floor(f), Math.Ceiling(f) - f);
-                if (b > arw.aqv)
+                if (b > arw.IntegerTolerance)
                 { // Check to make sure integrality is violated
                     count++;
                     if (b > a)
                     { // Found a larger difference to integrality
                         a = b;
                     }
-                    var range = arw.aqy[j] - arw.aqx[j]; // Calculate range
+                    var range = arw.upperBounds[j] - arw.lowerBounds[j]; // Calculate range
                     // Because the test uses <=, ties in range go to the last such variable
                     // visited.
                     if (range <= c)
@@ -121,7 +121,7 @@ namespace Extreme
             {
                 // The child's bound is applied only when the child is evaluated. A null result
                 // means the tightened bounds leave no feasible range.
-                arw = arw.Branch(branchIndex, direction);
+                arw = arw.V(branchIndex, direction);
             }
             if (arw == null)
             {
@@ -167,7 +167,7 @@ namespace Extreme
                 // Reading AB has a side effect. It stores the branching variable and violation
                 // count that CB later uses, so AB must be read after Z and before CB.
                 var value = DB(out branchIndex, out infeasibleCount);
-                return Math.Abs(value) <= arw.aqv;
+                return Math.Abs(value) <= arw.IntegerTolerance;
             }
         }
 
@@ -189,7 +189,7 @@ namespace Extreme
             {
                 yield break;
             }
-            var flag = arw.aqw[index] <= 0;
+            var flag = arw.cost[index] <= 0;
             yield return new CGB(this, depth, count, index, flag);
             yield return new CGB(this, depth, count, index, !flag);
         }
@@ -231,7 +231,7 @@ namespace Extreme
             // children of one branch by their direction relative to the sign of aqw.
             if (arw == other2.arw && branchIndex >= 0)
             {
-                return (direction ^ (arw.aqw[branchIndex] > 0) ? -1 : 1);
+                return (direction ^ (arw.cost[branchIndex] > 0) ? -1 : 1);
             }
             return 0;
         }

@@ -17,7 +17,7 @@ namespace Extreme
       : ManagedIterativeAlgorithm<Vector<Double>, Double, LinearProgramSolutionReport>
     {
         private SimplexOptions options;
-        internal ZFB model;
+        internal FBB model;
         internal Boolean startsDualFeasible;
         private Boolean stopWhenFeasible;
         private KGB primalPricing;
@@ -54,8 +54,8 @@ namespace Extreme
         private Int32 savedDegenerateCount;
         internal Boolean costsPerturbed;
         internal Boolean boundsPerturbed;
-        private ZFB auxiliaryModel;
-        private ZFB originalModel;
+        private FBB auxiliaryModel;
+        private FBB originalModel;
         private SolverState state;
         private Boolean lastBasisUpdate;
         private SparseVector<Double> unitVector;
@@ -175,7 +175,7 @@ namespace Extreme
             set { basisKind = value; }
         }
 
-        public ZFB Model
+        public FBB Model
         {
             get
             {
@@ -185,11 +185,11 @@ namespace Extreme
             {
                 model = value;
 
-                rowCount = model.Z;
-                columnCount = model.AB;
+                rowCount = model.get_V();
+                columnCount = model.get_Z();
 
-                columns = model.fsc();
-                rows = model.fsd();
+                columns = model.ezz();
+                rows = model.faa();
             }
         }
 
@@ -197,23 +197,23 @@ namespace Extreme
         {
             base.OnInit();
 
-            rowCount = model.Z;
-            columnCount = model.AB + rowCount;
+            rowCount = model.get_V();
+            columnCount = model.get_Z() + rowCount;
 
             // A model without rows or columns is solved at once: the objective is the model
             // constant.
             if (rowCount + columnCount == 0)
             {
-                objectiveValue = model.aqu;
+                objectiveValue = model.objectiveConstant;
                 modelStatus = OptimizationModelStatus.Optimal;
                 return;
             }
 
             originalModel = model;
 
-            costs = model.aqw;
-            lowerBounds = model.aqx;
-            upperBounds = model.aqy;
+            costs = model.cost;
+            lowerBounds = model.lowerBounds;
+            upperBounds = model.upperBounds;
 
             switch (basisKind)
             {
@@ -285,9 +285,9 @@ namespace Extreme
 
         private void LoadBasicBounds()
         {
-            costs = model.aqw;
-            lowerBounds = model.aqx;
-            upperBounds = model.aqy;
+            costs = model.cost;
+            lowerBounds = model.lowerBounds;
+            upperBounds = model.upperBounds;
 
             // Copy the bounds of the basic variables in the order of the rows
             basicCosts = basis.HB(costs);
@@ -338,7 +338,7 @@ namespace Extreme
             LoadBasicBounds();
         }
 
-        public ZFB CreateAuxiliaryModel()
+        public FBB CreateAuxiliaryModel()
         {
             Double[] lower = new Double[columnCount];
             Double[] upper = new Double[columnCount];
@@ -348,11 +348,11 @@ namespace Extreme
                 // The auxiliary problem boxes each free side in [-1, 1]. A variable left with both
                 // bounds nonzero gets [-10000, 10000], so a free variable gets the wide box while
                 // a one-sided one keeps a zero bound.
-                if (Elementary.IsInfinite(model.aqx[j]))
+                if (Elementary.IsInfinite(model.lowerBounds[j]))
                 {
                     lower[j] = -1;
                 }
-                if (Elementary.IsInfinite(model.aqy[j]))
+                if (Elementary.IsInfinite(model.upperBounds[j]))
                 {
                     upper[j] = 1;
                 }
@@ -365,7 +365,7 @@ namespace Extreme
             }
 
             // The auxiliary model reuses the current costs, which may already be perturbed.
-            return new ZFB(rowCount, columnCount - rowCount, costs, lower, upper);
+            return new FBB(rowCount, columnCount - rowCount, costs, lower, upper);
         }
 
         // Replace a basic variable
@@ -422,7 +422,7 @@ namespace Extreme
 
                 rightHandSide.AddScaledInPlace(-newValue, columns[varIndex]);
 
-                nonbasicObjective += newValue * model.aqw[varIndex];
+                nonbasicObjective += newValue * model.cost[varIndex];
             }
 
             if (reducedCostSign == default(XFB))
@@ -497,10 +497,10 @@ namespace Extreme
         public void PerturbBounds()
         {
             // Make sure the local copies can be modified
-            if (lowerBounds == model.aqx || upperBounds == model.aqy)
+            if (lowerBounds == model.lowerBounds || upperBounds == model.upperBounds)
             {
-                lowerBounds = (Double[])model.aqx.Clone();
-                upperBounds = (Double[])model.aqy.Clone();
+                lowerBounds = (Double[])model.lowerBounds.Clone();
+                upperBounds = (Double[])model.upperBounds.Clone();
             }
 
             Double tolerance = DefaultTolerance;
@@ -532,8 +532,8 @@ namespace Extreme
         {
             if (boundsPerturbed)
             {
-                lowerBounds = model.aqx;
-                upperBounds = model.aqy;
+                lowerBounds = model.lowerBounds;
+                upperBounds = model.upperBounds;
 
                 for (Int32 i = 0; i < basis.BasisSize; i++)
                 {
@@ -583,9 +583,9 @@ namespace Extreme
 
         public void PerturbCosts(Boolean freeze)
         {
-            if (costs == model.aqw)
+            if (costs == model.cost)
             {
-                costs = (Double[])model.aqw.Clone();
+                costs = (Double[])model.cost.Clone();
             }
 
             Double tolerance = options.DualFeasibilityTolerance;
@@ -653,7 +653,7 @@ namespace Extreme
         {
             if (costsPerturbed)
             {
-                Array.Copy(model.aqw, costs, costs.Length);
+                Array.Copy(model.cost, costs, costs.Length);
                 costsPerturbed = false;
                 ComputeNonbasicObjective();
                 objectiveValue = nonbasicObjective + basicValues.DotProduct(basicCosts);
@@ -663,7 +663,7 @@ namespace Extreme
         private void ComputeNonbasicObjective()
         {
             // The model constant counts only outside the auxiliary phase.
-            this.nonbasicObjective = !InAuxiliaryPhase ? model.aqu : 0.0;
+            this.nonbasicObjective = !InAuxiliaryPhase ? model.objectiveConstant : 0.0;
             for (Int32 i = 0; i < columnCount; i++)
             {
                 switch (((VFB)basis).HB(i))
@@ -974,9 +974,9 @@ namespace Extreme
             soln.ModelStatus = modelStatus;
             soln.OptimalValue = objectiveValue;
 
-            Vector<Double> values = model.arg;
+            Vector<Double> values = model.solution;
 
-            Vector<Double> duals = model.arh;
+            Vector<Double> duals = model.constraintValues;
 
             switch (modelStatus)
             {
@@ -1292,9 +1292,9 @@ namespace Extreme
             {
                 // Costs are cloned before the first write so the model's own array keeps the
                 // unperturbed values that RestoreCosts copies back.
-                if (costs == model.aqw)
+                if (costs == model.cost)
                 {
-                    costs = (Double[])model.aqw.Clone();
+                    costs = (Double[])model.cost.Clone();
                 }
                 costsPerturbed = true;
                 costs[varIndex] += offset;
@@ -1350,9 +1350,9 @@ namespace Extreme
                     continue;
                 }
 
-                if (costs == model.aqw)
+                if (costs == model.cost)
                 {
-                    costs = (Double[])model.aqw.Clone();
+                    costs = (Double[])model.cost.Clone();
                 }
                 costsPerturbed = true;
                 costs[j] += offset;
@@ -2051,17 +2051,17 @@ namespace Extreme
                 throw new InvalidOperationException();
             }
 
-            DenseVector<Double> values = model.arg;
+            DenseVector<Double> values = model.solution;
             for (Int32 j = 0; j < columnCount - rowCount; j++)
             {
                 switch (((VFB)basis).HB(j))
                 {
                     case BFB.AB:
                     case BFB.BB:
-                        values[j] = model.aqx[j];
+                        values[j] = model.lowerBounds[j];
                         break;
                     case BFB.CB:
-                        values[j] = model.aqy[j];
+                        values[j] = model.upperBounds[j];
                         break;
                     case BFB.Z:
                         values[j] = 0;
@@ -2070,7 +2070,7 @@ namespace Extreme
             }
 
             // Round integer variables to the nearest integer
-            foreach (Int32 index in model.arm)
+            foreach (Int32 index in model.integerVariables)
             {
                 values[index] = Math.Round(values[index]);
             }
@@ -2087,12 +2087,12 @@ namespace Extreme
                 throw new InvalidOperationException();
             }
 
-            return model.arh;
+            return model.constraintValues;
         }
 
         private void StoreVariableValues()
         {
-            DenseVector<Double> values = model.arg;
+            DenseVector<Double> values = model.solution;
 
             for (Int32 j = 0; j < columnCount; j++)
             {
@@ -2119,15 +2119,15 @@ namespace Extreme
 
         private void StoreDualValues()
         {
-            if (model.arh.Length == 0)
+            if (model.constraintValues.Length == 0)
             {
                 return;
             }
 
-            basicCosts.CopyTo(model.arh);
+            basicCosts.CopyTo(model.constraintValues);
 
             // Duals are solved in place as B^-T times the basic costs.
-            basis.EB(model.arh, model.arh);
+            basis.EB(model.constraintValues, model.constraintValues);
         }
 
         private enum SolverState

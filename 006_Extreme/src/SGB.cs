@@ -11,7 +11,7 @@ namespace Extreme
 	/// Scales the model in place by powers of two and records the scales so that Z can undo them on
 	/// the model and on its solution. O chooses row-only or row-and-column scaling.
 	/// </summary>
-	internal class SGB : DGB
+	internal class SGB : JBB
 	{
 		private DenseVector<double> rowScales;
 
@@ -23,7 +23,7 @@ namespace Extreme
 
 		private double objectiveScale = 1.0;
 
-		public SGB(ZFB model, bool rowsOnly)
+		public SGB(FBB model, bool rowsOnly)
 			: base(model)
 		{
 			this.rowsOnly = rowsOnly;
@@ -46,7 +46,7 @@ namespace Extreme
 			return BitConverter.Int64BitsToDouble(bits & -4503599627370496L);
 		}
 
-		public override DGB O()
+		public override JBB O()
 		{
 			if (rowsOnly)
 			{
@@ -61,8 +61,8 @@ namespace Extreme
 
 		private void ScaleRowsAndColumns()
 		{
-			int rowCount = arz.Z;
-			int columnCount = arz.AB;
+			int rowCount = alv.get_V();
+			int columnCount = alv.get_Z();
 			// An empty model keeps null scales. Z makes the same check and skips unscaling for it.
 			if (rowCount == 0 || columnCount == 0)
 			{
@@ -74,7 +74,7 @@ namespace Extreme
 			DenseVector<double> columnMin = Vector.Create<double>(columnCount);
 			columnMin.SetValue(double.MaxValue);
 			DenseVector<double> columnMax = Vector.Create<double>(columnCount);
-			using (IEnumerator<RowColumnValueTriplet<double>> enumerator = arz.arc.NonzeroElements.GetEnumerator())
+			using (IEnumerator<RowColumnValueTriplet<double>> enumerator = alv.constraintMatrix.NonzeroElements.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -146,17 +146,17 @@ namespace Extreme
 			{
 				rowMax.SetValue(RoundToPowerOfTwo(rowMax.GetValue(l)), l);
 			}
-			DenseVector<double> lowerBounds = Vector.Create(columnCount, arz.aqx, useInPlace: true, ArrayMutability.MutableStructure);
-			DenseVector<double> upperBounds = Vector.Create(columnCount, arz.aqy, useInPlace: true, ArrayMutability.MutableStructure);
-			DenseVector<double> costs = Vector.Create(columnCount, arz.aqw, useInPlace: true, ArrayMutability.MutableStructure);
+			DenseVector<double> lowerBounds = Vector.Create(columnCount, alv.lowerBounds, useInPlace: true, ArrayMutability.MutableStructure);
+			DenseVector<double> upperBounds = Vector.Create(columnCount, alv.upperBounds, useInPlace: true, ArrayMutability.MutableStructure);
+			DenseVector<double> costs = Vector.Create(columnCount, alv.cost, useInPlace: true, ArrayMutability.MutableStructure);
 			if (columnsFirst)
 			{
 				// The row extremes are measured again on the column-scaled matrix, so the row
 				// scales fit what is left after column scaling.
 				rowMin.SetValue(double.PositiveInfinity);
 				rowMax.SetValue(0.0);
-				arz.arc.UnscaleColumnsInPlace(columnMax);
-				using (IEnumerator<RowColumnValueTriplet<double>> enumerator = arz.arc.NonzeroElements.GetEnumerator())
+				alv.constraintMatrix.UnscaleColumnsInPlace(columnMax);
+				using (IEnumerator<RowColumnValueTriplet<double>> enumerator = alv.constraintMatrix.NonzeroElements.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
@@ -177,7 +177,7 @@ namespace Extreme
 				}
 				// Dividing a column by s multiplies its variable by s. The cost is divided by s
 				// and both bounds are multiplied by s to keep the same problem.
-				Vector.Create(columnCount, arz.aqw, useInPlace: true, ArrayMutability.MutableStructure).ElementwiseDivideInPlace(columnMax);
+				Vector.Create(columnCount, alv.cost, useInPlace: true, ArrayMutability.MutableStructure).ElementwiseDivideInPlace(columnMax);
 				lowerBounds.ElementwiseMultiplyInPlace(columnMax);
 				upperBounds.ElementwiseMultiplyInPlace(columnMax);
 				for (int m = 0; m < rowCount; m++)
@@ -190,9 +190,9 @@ namespace Extreme
 				}
 				// Each row and both of its side vectors, arb and ara, are divided by the same
 				// scale, which leaves the row's constraint unchanged.
-				arz.arc.UnscaleRowsInPlace(rowMax);
-				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, arz.arb, rowMax.Storage, arz.arb);
-				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, arz.ara, rowMax.Storage, arz.ara);
+				alv.constraintMatrix.UnscaleRowsInPlace(rowMax);
+				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackUpperBounds.Storage, rowMax.Storage, alv.slackUpperBounds.Storage);
+				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackLowerBounds.Storage, rowMax.Storage, alv.slackLowerBounds.Storage);
 			}
 			else
 			{
@@ -200,8 +200,8 @@ namespace Extreme
 				columnMax.SetValue(0.0);
 				// This is the mirror of the branch above: rows are scaled first and the column
 				// extremes are measured again on the result.
-				arz.arc.UnscaleRowsInPlace(rowMax);
-				using (IEnumerator<RowColumnValueTriplet<double>> enumerator = arz.arc.NonzeroElements.GetEnumerator())
+				alv.constraintMatrix.UnscaleRowsInPlace(rowMax);
+				using (IEnumerator<RowColumnValueTriplet<double>> enumerator = alv.constraintMatrix.NonzeroElements.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
@@ -220,8 +220,8 @@ namespace Extreme
 						}
 					}
 				}
-				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, arz.arb, rowMax.Storage, arz.arb);
-				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, arz.ara, rowMax.Storage, arz.ara);
+				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackUpperBounds.Storage, rowMax.Storage, alv.slackUpperBounds.Storage);
+				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackLowerBounds.Storage, rowMax.Storage, alv.slackLowerBounds.Storage);
 				for (int n = 0; n < columnCount; n++)
 				{
 					if (columnMax.GetValue(n) == 0.0)
@@ -229,7 +229,7 @@ namespace Extreme
 						columnMax.SetValue(1.0, n);
 					}
 				}
-				arz.arc.UnscaleColumnsInPlace(columnMax);
+				alv.constraintMatrix.UnscaleColumnsInPlace(columnMax);
 				costs.ElementwiseDivideInPlace(columnMax);
 				lowerBounds.ElementwiseMultiplyInPlace(columnMax);
 				upperBounds.ElementwiseMultiplyInPlace(columnMax);
@@ -245,8 +245,8 @@ namespace Extreme
 		/// </summary>
 		private void ScaleRows()
 		{
-			int rowCount = arz.Z;
-			int columnCount = arz.AB;
+			int rowCount = alv.get_V();
+			int columnCount = alv.get_Z();
 			if (rowCount == 0 || columnCount == 0)
 			{
 				return;
@@ -254,7 +254,7 @@ namespace Extreme
 			DenseVector<double> rowMin = Vector.Create<double>(rowCount);
 			rowMin.SetValue(double.MaxValue);
 			DenseVector<double> rowMax = Vector.Create<double>(rowCount);
-			using (IEnumerator<RowColumnValueTriplet<double>> enumerator = arz.arc.NonzeroElements.GetEnumerator())
+			using (IEnumerator<RowColumnValueTriplet<double>> enumerator = alv.constraintMatrix.NonzeroElements.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -294,12 +294,12 @@ namespace Extreme
 			{
 				rowMax.SetValue(RoundToPowerOfTwo(rowMax.GetValue(j)), j);
 			}
-			arz.arc.UnscaleRowsInPlace(rowMax);
-			((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, arz.arb, rowMax.Storage, arz.arb);
-			((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, arz.ara, rowMax.Storage, arz.ara);
+			alv.constraintMatrix.UnscaleRowsInPlace(rowMax);
+			((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackUpperBounds.Storage, rowMax.Storage, alv.slackUpperBounds.Storage);
+			((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackLowerBounds.Storage, rowMax.Storage, alv.slackLowerBounds.Storage);
 			rowScales = rowMax;
 			columnScales = null;
-			DenseVector<double> costs = Vector.Create(columnCount, arz.aqw, useInPlace: true, ArrayMutability.MutableStructure);
+			DenseVector<double> costs = Vector.Create(columnCount, alv.cost, useInPlace: true, ArrayMutability.MutableStructure);
 			objectiveScale = RoundToPowerOfTwo(Vector.AbsoluteMax(costs));
 		}
 
@@ -307,49 +307,49 @@ namespace Extreme
 		/// Restores the model and maps the solution back, undoing the scaling steps in the reverse
 		/// of the order O applied them.
 		/// </summary>
-		public override void Z()
+		public override void V()
 		{
-			int rowCount = arz.Z;
-			int columnCount = arz.AB;
+			int rowCount = alv.get_V();
+			int columnCount = alv.get_Z();
 			if (rowCount != 0 && columnCount != 0)
 			{
-				DenseVector<double> costs = Vector.Create(columnCount, arz.aqw, useInPlace: true, ArrayMutability.MutableStructure);
-				DenseVector<double> lowerBounds = Vector.Create(columnCount, arz.aqx, useInPlace: true, ArrayMutability.MutableStructure);
-				DenseVector<double> upperBounds = Vector.Create(columnCount, arz.aqy, useInPlace: true, ArrayMutability.MutableStructure);
+				DenseVector<double> costs = Vector.Create(columnCount, alv.cost, useInPlace: true, ArrayMutability.MutableStructure);
+				DenseVector<double> lowerBounds = Vector.Create(columnCount, alv.lowerBounds, useInPlace: true, ArrayMutability.MutableStructure);
+				DenseVector<double> upperBounds = Vector.Create(columnCount, alv.upperBounds, useInPlace: true, ArrayMutability.MutableStructure);
 				if (columnsFirst)
 				{
 					// Rows were scaled last on this path, so they are undone first. The row part
 					// of arg starts at index columnCount and is multiplied back, while arh is
 					// divided by the same scales.
-					arz.arc.ScaleRowsInPlace(rowScales);
-					CoreImplementations<double>.VectorFunctions.Multiply(rowScales.Length, arz.arb, rowScales.Storage, arz.arb);
-					CoreImplementations<double>.VectorFunctions.Multiply(rowScales.Length, arz.ara, rowScales.Storage, arz.ara);
-					arz.arg.GetSlice(columnCount, columnCount + rowCount - 1).ElementwiseMultiplyInPlace(rowScales);
-					arz.arh.ElementwiseDivideInPlace(rowScales);
+					alv.constraintMatrix.ScaleRowsInPlace(rowScales);
+					CoreImplementations<double>.VectorFunctions.Multiply(rowScales.Length, alv.slackUpperBounds.Storage, rowScales.Storage, alv.slackUpperBounds.Storage);
+					CoreImplementations<double>.VectorFunctions.Multiply(rowScales.Length, alv.slackLowerBounds.Storage, rowScales.Storage, alv.slackLowerBounds.Storage);
+					alv.solution.GetSlice(columnCount, columnCount + rowCount - 1).ElementwiseMultiplyInPlace(rowScales);
+					alv.constraintValues.ElementwiseDivideInPlace(rowScales);
 					// Columns are unscaled the opposite way to the scaling: costs are multiplied,
 					// and the bounds and the column part of arg are divided.
-					arz.arc.ScaleColumnsInPlace(columnScales);
+					alv.constraintMatrix.ScaleColumnsInPlace(columnScales);
 					costs.ElementwiseMultiplyInPlace(columnScales);
 					lowerBounds.ElementwiseDivideInPlace(columnScales);
 					upperBounds.ElementwiseDivideInPlace(columnScales);
-					arz.arg.GetSlice(0, columnCount - 1).ElementwiseDivideInPlace(columnScales);
+					alv.solution.GetSlice(0, columnCount - 1).ElementwiseDivideInPlace(columnScales);
 					return;
 				}
 				// The column step runs only when O scaled columns. Rows are unscaled after it
 				// because they were scaled first on this path.
 				if (columnScales != null)
 				{
-					arz.arc.ScaleColumnsInPlace(columnScales);
+					alv.constraintMatrix.ScaleColumnsInPlace(columnScales);
 					costs.ElementwiseMultiplyInPlace(columnScales);
 					lowerBounds.ElementwiseDivideInPlace(columnScales);
 					upperBounds.ElementwiseDivideInPlace(columnScales);
-					arz.arg.GetSlice(0, columnCount - 1).ElementwiseDivideInPlace(columnScales);
+					alv.solution.GetSlice(0, columnCount - 1).ElementwiseDivideInPlace(columnScales);
 				}
-				arz.arc.ScaleRowsInPlace(rowScales);
-				CoreImplementations<double>.VectorFunctions.Multiply(rowScales.Length, arz.arb, rowScales.Storage, arz.arb);
-				CoreImplementations<double>.VectorFunctions.Multiply(rowScales.Length, arz.ara, rowScales.Storage, arz.ara);
-				arz.arg.GetSlice(columnCount, columnCount + rowCount - 1).ElementwiseMultiplyInPlace(rowScales);
-				arz.arh.ElementwiseDivideInPlace(rowScales);
+				alv.constraintMatrix.ScaleRowsInPlace(rowScales);
+				CoreImplementations<double>.VectorFunctions.Multiply(rowScales.Length, alv.slackUpperBounds.Storage, rowScales.Storage, alv.slackUpperBounds.Storage);
+				CoreImplementations<double>.VectorFunctions.Multiply(rowScales.Length, alv.slackLowerBounds.Storage, rowScales.Storage, alv.slackLowerBounds.Storage);
+				alv.solution.GetSlice(columnCount, columnCount + rowCount - 1).ElementwiseMultiplyInPlace(rowScales);
+				alv.constraintValues.ElementwiseDivideInPlace(rowScales);
 			}
 		}
 	}

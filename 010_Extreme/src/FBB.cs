@@ -13,7 +13,7 @@ namespace Extreme
     //
     //                         minimize cx
     //
-    internal class FBB
+    internal partial class FBB
     {
         internal double objectiveConstant;
 
@@ -84,7 +84,7 @@ namespace Extreme
             objectiveScale = 1;
 
             // Initialize variables from linear program
-            objectiveConstant = linearProgram.aet;
+            objectiveConstant = linearProgram.constantCostCorrection;
             rowCount = linearProgram.Constraints.Count;
             columnCount = linearProgram.Variables.Count;
 
@@ -112,7 +112,7 @@ namespace Extreme
 
             // Only one of the two matrix forms is set here. The other is built on first use by
             // transposing.
-            if (linearProgram.Constraints.get_JB())
+            if (linearProgram.Constraints.JB)
             {
                 transposedConstraintMatrix = linearProgram.Constraints.eyt();
             }
@@ -145,7 +145,7 @@ namespace Extreme
                 }
             }
 
-            if (linearProgram.agw == ExtremumType.Maximum)
+            if (linearProgram.ExtremumType == ExtremumType.Maximum)
             {
                 // This loop also covers the slack entries, whose cost is zero.
                 for (int i = 0; i < cost.Length; i++)
@@ -206,46 +206,46 @@ namespace Extreme
             for (int i = 0; i < 2 * columnCount; i++)
                 objectiveCoefficients[i] = 1;
 
-            result.HG();
+            result.SG();
 
             int column = 0;
 
             foreach (var colVector in constraintMatrix.Columns)
             {
-                AIB<double> col = (AIB<double>)colVector;
+                LJB<double> col = (LJB<double>)colVector;
 
-                BIB<double> data = col.GF();
+                NJB<double> data = col.RF();
 
-                for (int i = data.get_V(); i < data.get_Z(); i++)
+                for (int i = data.Z; i < data.AB; i++)
                 {
-                    int row_ = mapping[data.get_O()[i]];
+                    int row_ = mapping[data.O[i]];
 
                     if (row_ >= 0)
-                        result.HG(data.get_O()[i], row_, column);
+                        result.InsertEntry(data.Values[i], row_, column);
                 }
 
-                result.HG(1, internalColumns + column, column);
+                result.InsertEntry(1, internalColumns + column, column);
 
                 column++;
             }
 
             foreach (var colVector in constraintMatrix.Columns)
             {
-                AIB<double> col = (AIB<double>)colVector;
+                LJB<double> col = (LJB<double>)colVector;
 
-                BIB<double> data = col.GF();
+                NJB<double> data = col.RF();
 
-                for (int i = data.get_V(); i < data.get_Z(); i++)
+                for (int i = data.Z; i < data.AB; i++)
                 {
-                    int row_ = mapping[data.get_O()[i]];
+                    int row_ = mapping[data.O[i]];
 
                     if (row_ >= 0)
-                        result.HG(-data.get_O()[i], row_, column);
+                        result.InsertEntry(-data.Values[i], row_, column);
                 }
 
                 // column - columnCount pairs the negative-part column with the same unit row as
                 // its positive-part column.
-                result.HG(-1, internalColumns + column - columnCount, column);
+                result.InsertEntry(-1, internalColumns + column - columnCount, column);
 
                 column++;
             }
@@ -486,9 +486,9 @@ namespace Extreme
             return rowVectors;
         }
 
-        public BIB<double>[] faa()
+        public NJB<double>[] faa()
         {
-            return RF.O<Vector<double>, BIB<double>>(Z(), row => (row as AIB<double>).GF());
+            return Array.ConvertAll(Z(), row => ((LJB<double>)row).RF());
         }
 
         // Rounds integer variables whose values lie within a small tolerance of an integer.

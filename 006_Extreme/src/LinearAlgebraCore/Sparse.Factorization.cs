@@ -68,6 +68,13 @@ namespace Extreme.Mathematics
 
     public static partial class Vector
     {
+        /// <summary>A dense vector over <paramref name="length"/> elements of <paramref name="values"/> from <paramref name="offset"/> on, <paramref name="stride"/> apart (a view of the array).</summary>
+        public static DenseVector<T> Create<T>(int length, T[] values, int offset, int stride, ArrayMutability mutability)
+        {
+            return new DenseVector<T>(length, values, offset, stride,
+                mutability == ArrayMutability.Immutable ? ArrayAttributes.ReadOnlyDefault : ArrayAttributes.Default);
+        }
+
         /// <summary>A vector whose element i is <c>values[indexes[i]]</c> (a view: it reads and writes <paramref name="values"/>).</summary>
         internal static IndexedVector<T> CreateIndexed<T>(T[] values, int[] indexes, ArrayMutability mutability)
         {
@@ -174,8 +181,177 @@ namespace Extreme.Mathematics.LinearAlgebra
         }
     }
 
-    public sealed partial class SparseCompressedColumnMatrix<T>
+    public sealed partial class SparseCompressedColumnMatrix<T> : IResizableMatrix<T>
     {
+        /// <summary>A column of the matrix as a sparse vector that reads and writes the matrix.</summary>
+        sealed class ColumnView : Vector<T>, LJB<T>
+        {
+            readonly SparseCompressedColumnMatrix<T> matrix;
+            readonly int column;
+
+            internal ColumnView(SparseCompressedColumnMatrix<T> matrix, int column)
+                : base(matrix.RowCount, ArrayAttributes.Default | ArrayAttributes.Sparse)
+            {
+                this.matrix = matrix;
+                this.column = column;
+            }
+
+            int Start { get { return matrix.columnStarts[column]; } }
+            int End { get { return matrix.columnStarts[column + 1]; } }
+
+            public override bool IsSparse { get { return true; } }
+            public override int NonzeroCount { get { return End - Start; } }
+
+            public override IEnumerable<IndexValuePair<T>> NonzeroElements
+            {
+                get { for (int k = Start; k < End; k++) yield return new IndexValuePair<T>(matrix.rowIndexes[k], matrix.values[k]); }
+            }
+
+            public override T GetValue(int index) { return matrix.SparseGetValue(index, column); }
+            public override void SetValue(T value, int index) { matrix.SparseSetValue(value, index, column); }
+
+            public override T DotProduct(Vector<T> vector)
+            {
+                if (vector == null) throw new ArgumentNullException("vector");
+                if (vector.Length != Length) throw new DimensionMismatchException(DimensionType.Length, "vector", DimensionType.Length);
+                T sum = Operations<T>.Zero;
+                for (int k = Start; k < End; k++) sum = Operations<T>.Add(sum, Operations<T>.Multiply(matrix.values[k], vector.GetValue(matrix.rowIndexes[k])));
+                return sum;
+            }
+
+            public NJB<T> RF() { return new NJB<T>(matrix.rowIndexes, matrix.values, Start, End); }
+        }
+
+        /// <summary>A whole column is a sparse view of the matrix; any other part is the general element view.</summary>
+        public override Vector<T> GetColumn(int column, int startRow, int endRow, int rowStride, Intent intent)
+        {
+            if ((uint)column >= (uint)ColumnCount || startRow != 0 || endRow != RowCount - 1 || rowStride != 1)
+                return base.GetColumn(column, startRow, endRow, rowStride, intent);
+            var view = new ColumnView(this, column);
+            return intent == Intent.ReadOnlyCopy || intent == Intent.WritableCopy ? (Vector<T>)view.ToSparseVector() : view;
+        }
+
+        /// <summary>Lets the storage hold no more than the stored elements.</summary>
+        internal void Compact()
+        {
+            int n = Math.Max(1, NonzeroCount);
+            Array.Resize(ref rowIndexes, n);
+            Array.Resize(ref values, n);
+        }
+
+        /// <summary>
+        /// Rebuilds the matrix as <paramref name="rows"/> x <paramref name="columns"/>: each stored element moves to
+        /// (rowMap(i), columnMap(j)), or is dropped where a map gives -1; then <paramref name="added"/> is stored.
+        /// </summary>
+        void Rebuild(int rows, int columns, Func<int, int> rowMap, Func<int, int> columnMap, IEnumerable<RowColumnValueTriplet<T>> added)
+        {
+            var entries = new List<RowColumnValueTriplet<T>>();
+            for (int j = 0; j < ColumnCount; j++)
+            {
+                int nj = columnMap(j);
+                if (nj < 0 || nj >= columns) continue;
+                for (int k = columnStarts[j]; k < columnStarts[j + 1]; k++)
+                {
+                    int ni = rowMap(rowIndexes[k]);
+                    if (ni >= 0 && ni < rows) entries.Add(new RowColumnValueTriplet<T>(ni, nj, values[k]));
+                }
+            }
+            if (added != null) entries.AddRange(added);
+            entries.Sort((a, b) => a.Column != b.Column ? a.Column.CompareTo(b.Column) : a.Row.CompareTo(b.Row));
+            columnStarts = new int[columns + 1];
+            rowIndexes = new int[Math.Max(1, entries.Count)];
+            values = new T[rowIndexes.Length];
+            for (int k = 0; k < entries.Count; k++)
+            {
+                rowIndexes[k] = entries[k].Row;
+                values[k] = entries[k].Value;
+                columnStarts[entries[k].Column + 1]++;
+            }
+            for (int j = 0; j < columns; j++) columnStarts[j + 1] += columnStarts[j];
+            SetDimensions(rows, columns);
+            nonzeroCount = entries.Count;
+        }
+
+        static IEnumerable<RowColumnValueTriplet<T>> Shifted(Matrix<T> data, int rowOffset, int columnOffset)
+        {
+            foreach (RowColumnValueTriplet<T> e in data.NonzeroElements)
+                yield return new RowColumnValueTriplet<T>(e.Row + rowOffset, e.Column + columnOffset, e.Value);
+        }
+
+        static IEnumerable<RowColumnValueTriplet<T>> AsRow(Vector<T> data, int row)
+        {
+            foreach (IndexValuePair<T> e in data.NonzeroElements) yield return new RowColumnValueTriplet<T>(row, e.Index, e.Value);
+        }
+
+        static IEnumerable<RowColumnValueTriplet<T>> AsColumn(Vector<T> data, int column)
+        {
+            foreach (IndexValuePair<T> e in data.NonzeroElements) yield return new RowColumnValueTriplet<T>(e.Index, column, e.Value);
+        }
+
+        void CheckRowData(int columns) { if (columns != ColumnCount) throw new DimensionMismatchException(DimensionType.Column, "data", DimensionType.Column); }
+        void CheckColumnData(int rows) { if (rows != RowCount) throw new DimensionMismatchException(DimensionType.Row, "data", DimensionType.Row); }
+
+        public void Resize(int rowCount, int columnCount) { Rebuild(rowCount, columnCount, i => i, j => j, null); }
+
+        public void DeleteRow(int row) { DeleteRows(row, 1); }
+        public void DeleteRows(int row, int count)
+        {
+            Rebuild(RowCount - count, ColumnCount, i => i < row ? i : i >= row + count ? i - count : -1, j => j, null);
+        }
+
+        public void DeleteColumn(int column) { DeleteColumns(column, 1); }
+        public void DeleteColumns(int column, int count)
+        {
+            Rebuild(RowCount, ColumnCount - count, i => i, j => j < column ? j : j >= column + count ? j - count : -1, null);
+        }
+
+        public void AppendRow() { Resize(RowCount + 1, ColumnCount); }
+        public void AppendRow(Vector<T> data) { InsertRow(RowCount, data); }
+        public void AppendColumn() { Resize(RowCount, ColumnCount + 1); }
+        public void AppendColumn(Vector<T> data) { InsertColumn(ColumnCount, data); }
+        public void AppendRows(Matrix<T> data) { InsertRows(RowCount, data); }
+        public void AppendColumns(Matrix<T> data) { InsertColumns(ColumnCount, data); }
+
+        public void InsertRow(int index, Vector<T> data)
+        {
+            CheckRowData(data.Length);
+            Rebuild(RowCount + 1, ColumnCount, i => i < index ? i : i + 1, j => j, AsRow(data, index));
+        }
+
+        public void InsertColumn(int index, Vector<T> data)
+        {
+            CheckColumnData(data.Length);
+            Rebuild(RowCount, ColumnCount + 1, i => i, j => j < index ? j : j + 1, AsColumn(data, index));
+        }
+
+        public void InsertRows(int index, Matrix<T> data)
+        {
+            CheckRowData(data.ColumnCount);
+            int count = data.RowCount;
+            Rebuild(RowCount + count, ColumnCount, i => i < index ? i : i + count, j => j, Shifted(data, index, 0));
+        }
+
+        public void InsertColumns(int index, Matrix<T> data)
+        {
+            CheckColumnData(data.RowCount);
+            int count = data.ColumnCount;
+            Rebuild(RowCount, ColumnCount + count, i => i, j => j < index ? j : j + count, Shifted(data, 0, index));
+        }
+
+        public void ReplaceRows(int index, int count, Matrix<T> data)
+        {
+            CheckRowData(data.ColumnCount);
+            int added = data.RowCount - count;
+            Rebuild(RowCount + added, ColumnCount, i => i < index ? i : i >= index + count ? i + added : -1, j => j, Shifted(data, index, 0));
+        }
+
+        public void ReplaceColumns(int index, int count, Matrix<T> data)
+        {
+            CheckColumnData(data.RowCount);
+            int added = data.ColumnCount - count;
+            Rebuild(RowCount, ColumnCount + added, i => i, j => j < index ? j : j >= index + count ? j + added : -1, Shifted(data, 0, index));
+        }
+
         /// <summary>Work storage of the sparse triangular solves: marks and the depth-first search.</summary>
         internal sealed class YIB
         {

@@ -8,74 +8,19 @@ using Extreme.Mathematics.Optimization.LinearProgramming;
 
 namespace Extreme
 {
-    /// <summary>
-    /// A linear program in the form the dual simplex solves: minimize c·x subject to A·x + s = 0 and
-    /// bounds on x and s. The slack s of row i is column n + i (a unit column) with bounds
-    /// [-upper, -lower] of the row; costs, bounds and values run over the n + m columns.
-    /// </summary>
-    internal sealed class ZFB
+    internal partial class FBB
     {
-        readonly int rowCount, columnCount;
-        /// <summary>The constant term of the objective.</summary>
-        internal double aqu;
         /// <summary>The distance from an integer within which an integer variable's value counts as integral.</summary>
-        internal double aqv = 1e-7;
-        /// <summary>The costs, lower bounds and upper bounds of the n + m columns.</summary>
-        internal double[] aqw, aqx, aqy;
-        /// <summary>The lower and upper bounds of the slacks (views of <see cref="aqx"/> and <see cref="aqy"/>).</summary>
-        internal ArraySlice<double> ara, arb;
-        /// <summary>The coefficients of the rows (m x n).</summary>
-        internal SparseCompressedColumnMatrix<double> arc;
-        /// <summary>The values of the n + m columns, and the duals of the rows, after a solve.</summary>
-        internal DenseVector<double> arg, arh;
-        /// <summary>The integer variables.</summary>
-        internal List<int> arm = new List<int>();
-        /// <summary>Whether the program's objective is maximized (its costs are negated here by <see cref="StandardFormConverter"/>).</summary>
-        internal ExtremumType ExtremumType;
-        Vector<double>[] columns;
-        NJB<double>[] rows;
+        internal double IntegerTolerance = 1e-7;
 
-        internal ZFB(int rowCount, int columnCount, double[] costs, double[] lower, double[] upper)
-        {
-            this.rowCount = rowCount;
-            this.columnCount = columnCount;
-            aqw = costs;
-            SetBounds(lower, upper);
-            arh = Vector.Create<double>(rowCount);
-        }
-
-        ZFB(SparseCompressedColumnMatrix<double> matrix, double[] costs, double[] lower, double[] upper)
-            : this(matrix.RowCount, matrix.ColumnCount, costs, lower, upper)
-        {
-            arc = matrix;
-        }
-
-        /// <summary>The program lowerBound ≤ A x ≤ upperBound with bounds on x and zero costs.</summary>
-        internal ZFB(double[,] a, double[] rowLower, double[] rowUpper, double[] lower, double[] upper)
-            : this(Dense(a), new double[a.GetLength(0) + a.GetLength(1)],
-                  Bounds(lower, rowUpper, -1), Bounds(upper, rowLower, -1)) { }
-
-        internal ZFB(LinearProgram program)
-            : this(Coefficients(program), Costs(program), Bounds(program, true), Bounds(program, false))
-        {
-            aqu = program.constantCostCorrection;
-            ExtremumType = program.ExtremumType;
-            for (int j = 0; j < columnCount; j++)
-                if (program.Variables[j].IsInteger) arm.Add(j);
-        }
-
-        void SetBounds(double[] lower, double[] upper)
-        {
-            aqx = lower;
-            aqy = upper;
-            ara = new ArraySlice<double>(aqx, columnCount);
-            arb = new ArraySlice<double>(aqy, columnCount);
-            arg = Vector.Create<double>(columnCount + rowCount);
-        }
-
-        static SparseCompressedColumnMatrix<double> Dense(double[,] a)
+        /// <summary>A point that satisfies rowLower ≤ A x ≤ rowUpper and the bounds on x, or null when there is none.</summary>
+        internal static double[] FindFeasiblePoint(double[,] a, double[] rowLower, double[] rowUpper, double[] lower, double[] upper)
         {
             int m = a.GetLength(0), n = a.GetLength(1);
+            var l = new double[n + m];
+            var u = new double[n + m];
+            Array.Copy(lower, l, n);
+            Array.Copy(upper, u, n);
             var rows = new IList<int>[n];
             var values = new IList<double>[n];
             for (int j = 0; j < n; j++)
@@ -85,129 +30,20 @@ namespace Extreme
                 for (int i = 0; i < m; i++)
                     if (a[i, j] != 0) { rows[j].Add(i); values[j].Add(a[i, j]); }
             }
-            return SparseCompressedColumnMatrix<double>.FromColumns(m, rows, values);
-        }
-
-        static SparseCompressedColumnMatrix<double> Coefficients(LinearProgram program)
-        {
-            int n = program.Variables.Count;
-            var rows = new IList<int>[n];
-            var values = new IList<double>[n];
-            for (int j = 0; j < n; j++) { rows[j] = new List<int>(); values[j] = new List<double>(); }
-            for (int i = 0; i < program.Constraints.Count; i++)
-                if (program.Constraints[i] is LinearConstraint constraint)
-                    foreach (IndexValuePair<double> element in constraint.Coefficients.NonzeroElements)
-                        if (element.Value != 0) { rows[element.Index].Add(i); values[element.Index].Add(element.Value); }
-            return SparseCompressedColumnMatrix<double>.FromColumns(program.Constraints.Count, rows, values);
-        }
-
-        static double[] Costs(LinearProgram program)
-        {
-            var costs = new double[program.Variables.Count + program.Constraints.Count];
-            for (int j = 0; j < program.Variables.Count; j++)
-                costs[j] = (program.Variables[j] as LinearProgramVariable)?.Cost ?? 0.0;
-            return costs;
-        }
-
-        static double[] Bounds(LinearProgram program, bool lower)
-        {
-            int n = program.Variables.Count;
-            var bounds = new double[n + program.Constraints.Count];
-            for (int j = 0; j < n; j++)
-                bounds[j] = lower ? program.Variables[j].LowerBound : program.Variables[j].UpperBound;
-            for (int i = 0; i < program.Constraints.Count; i++)
-                bounds[n + i] = -(lower ? program.Constraints[i].UpperBound : program.Constraints[i].LowerBound);
-            return bounds;
-        }
-
-        static double[] Bounds(double[] variables, double[] rows, double sign)
-        {
-            var bounds = new double[variables.Length + rows.Length];
-            Array.Copy(variables, bounds, variables.Length);
-            for (int i = 0; i < rows.Length; i++) bounds[variables.Length + i] = sign * rows[i];
-            return bounds;
-        }
-
-        /// <summary>Gets the number of rows.</summary>
-        internal int Z { get { return rowCount; } }
-
-        /// <summary>Gets the number of variables (without the slacks).</summary>
-        internal int AB { get { return columnCount; } }
-
-        /// <summary>The columns: those of A, then the unit columns of the slacks.</summary>
-        internal Vector<double>[] fsc()
-        {
-            if (columns == null)
+            for (int i = 0; i < m; i++)
             {
-                var result = new Vector<double>[columnCount + rowCount];
-                var indexes = new List<int>[columnCount];
-                var values = new List<double>[columnCount];
-                for (int j = 0; j < columnCount; j++) { indexes[j] = new List<int>(); values[j] = new List<double>(); }
-                foreach (RowColumnValueTriplet<double> element in arc.NonzeroElements)
-                {
-                    indexes[element.Column].Add(element.Row);
-                    values[element.Column].Add(element.Value);
-                }
-                for (int j = 0; j < columnCount; j++)
-                    result[j] = Vector.CreateSparse(rowCount, indexes[j].ToArray(), values[j].ToArray());
-                for (int i = 0; i < rowCount; i++)
-                    result[columnCount + i] = Vector.CreateSparseUnitVector<double>(rowCount, i);
-                columns = result;
+                l[n + i] = -rowUpper[i];
+                u[n + i] = -rowLower[i];
             }
-            return columns;
-        }
-
-        /// <summary>The rows of A.</summary>
-        internal NJB<double>[] fsd()
-        {
-            if (rows == null)
-            {
-                var starts = new int[rowCount + 1];
-                foreach (RowColumnValueTriplet<double> element in arc.NonzeroElements) starts[element.Row + 1]++;
-                for (int i = 0; i < rowCount; i++) starts[i + 1] += starts[i];
-                var next = (int[])starts.Clone();
-                var indexes = new int[starts[rowCount]];
-                var values = new double[indexes.Length];
-                foreach (RowColumnValueTriplet<double> element in arc.NonzeroElements)
-                {
-                    int k = next[element.Row]++;
-                    indexes[k] = element.Column;
-                    values[k] = element.Value;
-                }
-                var result = new NJB<double>[rowCount];
-                for (int i = 0; i < rowCount; i++) result[i] = new NJB<double>(indexes, values, starts[i], starts[i + 1]);
-                rows = result;
-            }
-            return rows;
-        }
-
-        /// <summary>
-        /// The program of a branch on integer variable <paramref name="index"/>: its value in this
-        /// program's solution rounded up becomes its lower bound (<paramref name="up"/>), or rounded
-        /// down its upper bound. Null when the bounds then leave no value.
-        /// </summary>
-        internal ZFB Branch(int index, bool up)
-        {
-            double value = arg[index];
-            var branch = (ZFB)MemberwiseClone();
-            branch.SetBounds((double[])aqx.Clone(), (double[])aqy.Clone());
-            branch.arh = Vector.Create<double>(rowCount);
-            if (up) branch.aqx[index] = Math.Ceiling(value);
-            else branch.aqy[index] = Math.Floor(value);
-            return branch.aqx[index] > branch.aqy[index] ? null : branch;
-        }
-
-        /// <summary>A point that satisfies lowerBound ≤ A x ≤ upperBound and the bounds on x, or null when there is none.</summary>
-        internal static double[] FindFeasiblePoint(double[,] a, double[] rowLower, double[] rowUpper, double[] lower, double[] upper)
-        {
-            var model = new ZFB(a, rowLower, rowUpper, lower, upper);
-            for (int j = 0; j < model.aqx.Length; j++)
-                if (model.aqx[j] > model.aqy[j]) return null;
+            for (int j = 0; j < n + m; j++)
+                if (l[j] > u[j]) return null;
+            var model = new FBB(m, n, new double[n + m], l, u);
+            model.constraintMatrix = SparseCompressedColumnMatrix<double>.FromColumns(m, rows, values);
             var solver = new DualSimplexSolver(SimplexOptions.Default) { Model = model };
             OptimizationModelStatus status = solver.SolveToFeasibility();
             if (status != OptimizationModelStatus.Feasible && status != OptimizationModelStatus.Optimal) return null;
-            var x = new double[model.columnCount];
-            for (int j = 0; j < x.Length; j++) x[j] = model.arg[j];
+            var x = new double[n];
+            for (int j = 0; j < n; j++) x[j] = model.solution[j];
             return x;
         }
 
@@ -223,67 +59,47 @@ namespace Extreme
         }
     }
 
-    /// <summary>A change made to a program before it is solved: <see cref="O"/> makes it, <see cref="Z"/> undoes it on the program and its solution.</summary>
-    internal abstract class DGB
-    {
-        internal ZFB arz;
-
-        protected DGB(ZFB model) { arz = model; }
-
-        public abstract DGB O();
-
-        public abstract void Z();
-
-        /// <summary>Undoes the change on <paramref name="problem"/> (the program, or a branch of it) and its solution.</summary>
-        internal void Undo(ZFB problem)
-        {
-            arz = problem;
-            Z();
-        }
-    }
-
-    /// <summary>Checks the bounds of a program and turns a maximization into a minimization.</summary>
+    /// <summary>Checks the bounds of a program and records the turn of a maximization into a minimization.</summary>
     internal sealed class StandardFormConverter
     {
-        readonly ZFB problem;
-        readonly Stack<DGB> transformations;
+        readonly FBB problem;
+        readonly Stack<JBB> transformations;
+        readonly ExtremumType extremumType;
 
-        internal StandardFormConverter(ZFB problem, Stack<DGB> transformations)
+        internal StandardFormConverter(FBB problem, Stack<JBB> transformations, ExtremumType extremumType)
         {
             this.problem = problem;
             this.transformations = transformations;
+            this.extremumType = extremumType;
         }
 
         /// <summary>Returns Infeasible when a lower bound exceeds its upper bound, otherwise Unknown.</summary>
         internal OptimizationModelStatus Convert()
         {
-            for (int j = 0; j < problem.aqx.Length; j++)
-                if (problem.aqx[j] > problem.aqy[j]) return OptimizationModelStatus.Infeasible;
-            if (problem.ExtremumType == ExtremumType.Maximum) transformations.Push(new Negation(problem).O());
+            for (int j = 0; j < problem.lowerBounds.Length; j++)
+                if (problem.lowerBounds[j] > problem.upperBounds[j]) return OptimizationModelStatus.Infeasible;
+            if (extremumType == ExtremumType.Maximum) transformations.Push(new Negation(problem).O());
             return OptimizationModelStatus.Unknown;
         }
 
-        /// <summary>Negates the objective; undone, it negates the duals too.</summary>
-        sealed class Negation : DGB
+        /// <summary>
+        /// The objective of a maximization is negated: its costs when the program is built, its
+        /// constant here. Undone, the duals are negated too.
+        /// </summary>
+        sealed class Negation : JBB
         {
-            internal Negation(ZFB model) : base(model) { }
+            internal Negation(FBB model) : base(model) { }
 
-            public override DGB O()
+            public override JBB O()
             {
-                Negate();
+                alv.objectiveConstant = -alv.objectiveConstant;
                 return this;
             }
 
-            public override void Z()
+            public override void V()
             {
-                Negate();
-                arz.arh.MultiplyInPlace(-1.0);
-            }
-
-            void Negate()
-            {
-                for (int j = 0; j < arz.aqw.Length; j++) arz.aqw[j] = -arz.aqw[j];
-                arz.aqu = -arz.aqu;
+                alv.objectiveConstant = -alv.objectiveConstant;
+                alv.constraintValues.MultiplyInPlace(-1.0);
             }
         }
     }

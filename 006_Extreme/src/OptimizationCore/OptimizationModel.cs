@@ -291,15 +291,36 @@ namespace Extreme.Mathematics.Optimization
         /// <summary>Gets the matrix of the coefficients of the linear constraints, one row per constraint.</summary>
         public SparseCompressedColumnMatrix<double> GetConstraintMatrix()
         {
+            return Coefficients(false);
+        }
+
+        /// <summary>Gets whether the coefficients are read as the transposed matrix (<see cref="eyt"/>) rather than as <see cref="eys"/>.</summary>
+        internal bool JB { get { return false; } }
+
+        /// <summary>The coefficient matrix, one row per constraint.</summary>
+        internal Matrix<double> eys() { return Coefficients(false); }
+
+        /// <summary>The transposed coefficient matrix, one column per constraint.</summary>
+        internal SparseCompressedColumnMatrix<double> eyt() { return Coefficients(true); }
+
+        SparseCompressedColumnMatrix<double> Coefficients(bool transposed)
+        {
             int columns = 0;
             foreach (Constraint c in list)
                 if (c is LinearConstraint lc) columns = Math.Max(columns, lc.Coefficients.Length);
-            var result = Matrix.CreateSparse<double>(list.Count, columns, 4 * list.Count + 1);
+            int lines = transposed ? list.Count : columns;
+            var indexes = new IList<int>[lines];
+            var values = new IList<double>[lines];
+            for (int k = 0; k < lines; k++) { indexes[k] = new List<int>(); values[k] = new List<double>(); }
             for (int i = 0; i < list.Count; i++)
                 if (list[i] is LinearConstraint lc)
                     foreach (var element in lc.Coefficients.NonzeroElements)
-                        result.InsertEntry(element.Value, i, element.Index);
-            return result;
+                    {
+                        if (element.Value == 0) continue;
+                        indexes[transposed ? i : element.Index].Add(transposed ? element.Index : i);
+                        values[transposed ? i : element.Index].Add(element.Value);
+                    }
+            return SparseCompressedColumnMatrix<double>.FromColumns(transposed ? columns : list.Count, indexes, values);
         }
 
         /// <summary>Gets the largest amount by which the values lie outside the constraint bounds.</summary>

@@ -319,7 +319,7 @@ namespace Extreme.Mathematics.Optimization
                 }
                 if (feasible) return x;
             }
-            return ZFB.FindFeasiblePoint(A, RowLower, RowUpper, Lower, Upper);
+            return FBB.FindFeasiblePoint(A, RowLower, RowUpper, Lower, Upper);
         }
 
         internal double Residual(int k, double[] x)

@@ -43,7 +43,7 @@ namespace Extreme.Mathematics.Optimization
         /// The converter and the scaler record their transformations here. Minimize pops and undoes
         /// all of them, so the stack is empty again after every solve.
         /// </summary>
-        private Stack<DGB> activeStack = new Stack<DGB>();
+        private Stack<JBB> activeStack = new Stack<JBB>();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="LinearProgram"/> class
@@ -289,17 +289,17 @@ namespace Extreme.Mathematics.Optimization
             // The status is reset so that a status left over from an earlier solve is never
             // reported.
             modelStatus = OptimizationModelStatus.Unknown;
-            ZFB slp = new ZFB(this);
+            FBB slp = new FBB(this);
 
             // The converter receives the shared stack, so anything it records is undone in the
             // loop below.
-            StandardFormConverter standardConverter = new StandardFormConverter(slp, activeStack);
+            StandardFormConverter standardConverter = new StandardFormConverter(slp, activeStack, ExtremumType);
             modelStatus = standardConverter.Convert();
 
             // Only solve when the conversion has not already determined the status.
             if (modelStatus == OptimizationModelStatus.Unknown)
             {
-                hasIntegerVariables = slp.arm.Count > 0;
+                hasIntegerVariables = slp.integerVariables.Count > 0;
                 // A pure linear program is always scaled. An integer program is scaled only when
                 // ScaleIntegerPrograms is set.
                 if (!hasIntegerVariables || options.ScaleIntegerPrograms)
@@ -333,7 +333,7 @@ namespace Extreme.Mathematics.Optimization
 
                     OptimizationModelStatus status = mainsolver.Solve(parallelOptions);
                     report = mainsolver.SolutionReport;
-                    report.ModelStatus = ZFB.ModelStatus(status);
+                    report.ModelStatus = FBB.ModelStatus(status);
                 }
             }
 
@@ -342,13 +342,13 @@ namespace Extreme.Mathematics.Optimization
             {
                 // Transformations are undone in reverse order of application, because each one was
                 // applied to the output of the one before it.
-                activeStack.Pop().Undo(slp);
+                activeStack.Pop().V(slp);
             }
 
             // Only the first Variables.Count entries of X belong to model variables, so they are
             // the only entries copied out.
-            solution = (DenseVector<double>)slp.arg.GetSlice(0, Variables.Count - 1);
-            dualSolution = slp.arh;
+            solution = (DenseVector<double>)slp.solution.GetSlice(0, Variables.Count - 1);
+            dualSolution = slp.constraintValues;
             for (int i = 0; i < solution.Length; i++)
             {
                 Variables[i].Value = solution[i];
@@ -410,7 +410,7 @@ namespace Extreme.Mathematics.Optimization
             return (DenseVector<double>)SolutionReport.Result;
         }
 
-        private CGB SolveIntegerProgram(ZFB problem)
+        private CGB SolveIntegerProgram(FBB problem)
         {
             BranchAndBoundSolver<Vector<double>, CGB> search = new BranchAndBoundSolver<Vector<double>, CGB>();
             // This is integer arithmetic clamped to the range 10..2048. For example, with 4
@@ -421,7 +421,7 @@ namespace Extreme.Mathematics.Optimization
             DualSimplexSolver solver = new DualSimplexSolver(options);
             solver.Model = problem;
             // The tolerance is set on the problem before the root node is built from it.
-            problem.aqv = options.IntegerTolerance;
+            problem.IntegerTolerance = options.IntegerTolerance;
 
             AGB isolver = new AGB(solver);
             search.RootNode = new CGB(isolver, problem);
