@@ -13,7 +13,7 @@ namespace Extreme
     public AMB(SparseCompressedColumnMatrix<A> matrix, bool overwrite) : base(matrix, overwrite)
     {
       // Each thread gets its own workspace, so reach computations can run on separate threads.
-      this.workspace = new ThreadLocal<Tuple<GF<int>, bool[]>>();
+      this.workspace = new ThreadLocal<Tuple<int[], bool[]>>();
       CF.O(matrix, "matrix");
     }
 
@@ -40,7 +40,7 @@ namespace Extreme
     /// postorder, without forming the factor. The counts start at 1 for leaves and are then
     /// adjusted by leaf and ancestor corrections.
     /// </summary>
-    private int[] ComputeColumnCounts(int size, int count, HJB pattern, GIB tree)
+    private int[] ComputeColumnCounts(int size, int count, SparseStructure pattern, EliminationTree tree)
     {
       int[] counts = new int[count];
       int[] ancestors = new int[count];
@@ -55,7 +55,7 @@ namespace Extreme
         maxFirst[j] = -1;
         previousLeaf[j] = -1;
       }
-      Permutation postorder = tree.Z();
+      Permutation postorder = tree.GetPostorder();
       int[] firstDescendant = new int[count];
       for (int k = 0; k < count; k++)
       {
@@ -72,14 +72,14 @@ namespace Extreme
           do
           {
             firstDescendant[node] = l;
-            node = tree.O(node);
+            node = tree.Parent(node);
           }
           while (node >= 0 && firstDescendant[node] < 0);
         }
       }
-      int[] columnStarts = pattern.get_O();
-      int[] columnEnds = pattern.get_Z();
-      int[] rowIndices = pattern.get_AB();
+      int[] columnStarts = pattern.ColumnStarts;
+      int[] columnEnds = pattern.ColumnEnds;
+      int[] rowIndices = pattern.RowIndices;
       for (int position = 0; position < count; position++)
       {
         int column = postorder[position];
@@ -113,7 +113,7 @@ namespace Extreme
           }
           index++;
         }
-        int parent = tree.O(column);
+        int parent = tree.Parent(column);
         if (parent >= 0)
         {
           counts[parent]--;
@@ -122,7 +122,7 @@ namespace Extreme
       }
       for (int node = 0; node < count; node++)
       {
-        int parent = tree.O(node);
+        int parent = tree.Parent(node);
         if (parent >= 0)
         {
           // Accumulates the counts up the tree. Each child has a lower index than its parent, so a
@@ -137,8 +137,8 @@ namespace Extreme
     {
       SparseCompressedColumnMatrix<A> sparseCompressedColumnMatrix = this.BaseMatrix as SparseCompressedColumnMatrix<A>;
       int columnCount = this.BaseMatrix.ColumnCount;
-      HJB upperPattern = sparseCompressedColumnMatrix.SparsityPattern;
-      HJB lowerPattern;
+      SparseStructure upperPattern = sparseCompressedColumnMatrix.SparsityPattern;
+      SparseStructure lowerPattern;
       if (sparseCompressedColumnMatrix.MatrixTriangle == MatrixTriangle.Upper)
       {
         // Both triangles' patterns are needed. The upper pattern is permuted to build the
@@ -150,11 +150,11 @@ namespace Extreme
         lowerPattern = upperPattern;
         upperPattern = lowerPattern.ftt(columnCount, columnCount);
       }
-      HJB permutedPattern = upperPattern.ftu(columnCount, base.Permutation.GetInverse());
-      this.eliminationTree = new GIB(columnCount, permutedPattern);
+      SparseStructure permutedPattern = upperPattern.ftu(columnCount, base.Permutation.GetInverse());
+      this.eliminationTree = new EliminationTree(columnCount, permutedPattern);
       int[] counts = this.ComputeColumnCounts(columnCount, columnCount, permutedPattern.ftt(columnCount, columnCount), this.eliminationTree);
-      HJB factorPattern = HJB.O(counts);
-      this.LowerTriangularFactor = (this.factor = new SparseCompressedColumnMatrix<A>(columnCount, columnCount, factorPattern, MatrixStructure.LowerTriangular, MatrixTriangle.Lower, MatrixDiagonal.NonUnitDiagonal));
+      SparseStructure factorPattern = SparseStructure.O(counts);
+      this.LowerTriangularFactor = (this.factor = new SparseCompressedColumnMatrix<A>(columnCount, columnCount, factorPattern, Extreme.Mathematics.MatrixStructure.LowerTriangular, MatrixTriangle.Lower, MatrixDiagonal.NonUnitDiagonal));
     }
 
     /// <summary>
@@ -168,16 +168,16 @@ namespace Extreme
       reach.Clear();
       if (!this.workspace.IsValueCreated)
       {
-        this.workspace.Value = new Tuple<GF<int>, bool[]>(new GF<int>(length), new bool[length]);
+        this.workspace.Value = new Tuple<int[], bool[]>(new int[length], new bool[length]);
       }
       bool[] marked = this.workspace.Value.Item2;
-      int start = values.get_Z();
-      int end = values.get_AB();
+      int start = values.Z;
+      int end = values.AB;
       // Marking the column itself stops each walk at the diagonal.
       marked[column] = true;
       for (int i = start; i < end; i++)
       {
-        int node = values.get_O()[i];
+        int node = values.O[i];
         if (node <= column)
         {
           int count = reach.Count;
@@ -185,7 +185,7 @@ namespace Extreme
           {
             marked[node] = true;
             reach.Add(node);
-            node = this.eliminationTree.O(node);
+            node = this.eliminationTree.Parent(node);
           }
           int last = reach.Count;
           // Reverses the newly added segment so that each path runs from the root end toward its
@@ -215,8 +215,8 @@ namespace Extreme
       GJB<A> permuted = (this.BaseMatrix as SparseCompressedColumnMatrix<A>).RG();
       permuted = permuted.O(this.BaseMatrix.ColumnCount, base.Permutation.GetInverse());
       GJB<A> factorData = this.factor.RG();
-      int[] columnStarts = factorData.aze.get_O();
-      int[] rowIndices = factorData.aze.get_AB();
+      int[] columnStarts = factorData.aze.ColumnStarts;
+      int[] rowIndices = factorData.aze.RowIndices;
       A[] values = factorData.azf;
       int columnCount = this.BaseMatrix.ColumnCount;
       A[] work = new A[columnCount];
@@ -226,7 +226,7 @@ namespace Extreme
       {
         NJB<A> column = permuted.O(i);
         this.ComputeReach(columnCount, i, column, reach);
-        column.O(work);
+        column.ScatterTo(work);
         A diagonal = WE.Z<A>(work, i, Operations<A>.Zero);
         int j = reach.Count - 1;
         while (j >= 0)
@@ -263,7 +263,7 @@ namespace Extreme
 
     private A oneNorm;
     private SparseCompressedColumnMatrix<A> factor;
-    private GIB eliminationTree;
-    private ThreadLocal<Tuple<GF<int>, bool[]>> workspace;
+    private EliminationTree eliminationTree;
+    private ThreadLocal<Tuple<int[], bool[]>> workspace;
   }
 }

@@ -163,5 +163,36 @@ namespace Extreme.Tests
             }
             Assert.Equal(-122.0, lu.GetDeterminant(), 10);
         }
+    
+        [Fact]
+        public void SparseMatrix_CholeskyDecomposition_OrdersToKeepTheFactorSparse()
+        {
+            // The five-point Laplacian of a 5 x 5 grid, symmetric positive definite.
+            const int g = 5, n = g * g;
+            SparseCompressedColumnMatrix<double> a = Matrix.CreateSparse<double>(n, n, 5 * n);
+            for (int i = 0; i < g; i++)
+                for (int j = 0; j < g; j++)
+                {
+                    int k = i * g + j;
+                    a[k, k] = 4;
+                    if (i > 0) a[k, k - g] = -1;
+                    if (i < g - 1) a[k, k + g] = -1;
+                    if (j > 0) a[k, k - 1] = -1;
+                    if (j < g - 1) a[k, k + 1] = -1;
+                }
+            var b = Vector.Create(n, i => (double)(i % 7) - 3);
+
+            CholeskyDecomposition<double> cholesky = a.GetCholeskyDecomposition();
+            Vector<double> x = cholesky.Solve(b);
+
+            Assert.True((a * x - b).AbsoluteMax() < 1e-12);
+            Assert.Equal(1.0, cholesky.GetDeterminant() / a.ToDenseMatrix().GetDeterminant(), 12);
+            // The ordering keeps the factor well below the 325 elements of a dense lower triangle.
+            Assert.True(((SparseMatrix<double>)cholesky.LowerTriangularFactor).NonzeroCount < 150);
+
+            SparseCompressedColumnMatrix<double> indefinite = Matrix.CreateSparse<double>(2, 2, 4);
+            indefinite[0, 0] = 1; indefinite[0, 1] = 2; indefinite[1, 0] = 2; indefinite[1, 1] = 1;
+            Assert.False(indefinite.GetCholeskyDecomposition().TryDecompose());
+        }
     }
 }

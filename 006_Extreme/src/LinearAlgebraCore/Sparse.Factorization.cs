@@ -22,6 +22,12 @@ namespace Extreme
         internal int Z { get; }
         internal int AB { get; }
         internal int Count { get { return AB - Z; } }
+
+        /// <summary>Writes the elements into <paramref name="work"/> at their indexes.</summary>
+        internal void ScatterTo(T[] work)
+        {
+            for (int k = Z; k < AB; k++) work[O[k]] = Values[k];
+        }
     }
 
     /// <summary>A vector whose stored entries can be read in place.</summary>
