@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Extreme.Mathematics;
 using Extreme.Mathematics.Algorithms;
 using Extreme.Mathematics.LinearAlgebra;
@@ -193,6 +194,28 @@ namespace Extreme.Tests
             SparseCompressedColumnMatrix<double> indefinite = Matrix.CreateSparse<double>(2, 2, 4);
             indefinite[0, 0] = 1; indefinite[0, 1] = 2; indefinite[1, 0] = 2; indefinite[1, 1] = 1;
             Assert.False(indefinite.GetCholeskyDecomposition().TryDecompose());
+        }
+    
+        [Fact]
+        public void QuasiRandom_SobolAndHaltonPoints()
+        {
+            // Sobol points in Gray-code order: the first coordinate is the van der Corput sequence
+            // in base 2, the second uses the polynomial x + 1.
+            Vector<double>[] sobol = Extreme.Mathematics.Random.QuasiRandom.SobolSequence(2, 4).ToArray();
+            Assert.Equal(new[] { 0.0, 0.5, 0.75, 0.25 }, sobol.Select(p => p[0]).ToArray());
+            Assert.Equal(new[] { 0.0, 0.5, 0.25, 0.75 }, sobol.Select(p => p[1]).ToArray());
+            // Each coordinate of the first 2^k points hits every interval [i/2^k, (i+1)/2^k) once.
+            foreach (int d in new[] { 0, 4, 9 })
+            {
+                int[] cells = Extreme.Mathematics.Random.QuasiRandom.SobolSequence(10, 256).Select(p => (int)(p[d] * 256)).OrderBy(c => c).ToArray();
+                Assert.Equal(Enumerable.Range(0, 256).ToArray(), cells);
+            }
+            Assert.Equal(0.625, Extreme.Mathematics.Random.QuasiRandom.SobolSequence(1, 2, 6).First()[0]);
+
+            // Halton points use the bases 2 and 3.
+            double[][] halton = Extreme.Mathematics.Random.QuasiRandom.HaltonSequence(2, 3).Take(3).Select(p => p.ToArray()).ToArray();
+            Assert.Equal(new[] { 0.5, 0.25, 0.75 }, halton.Select(p => p[0]).ToArray());
+            Assert.Equal(1.0 / 9, halton[2][1], 12);
         }
     }
 }
