@@ -1,6 +1,7 @@
 using Extreme.Collections;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Mathematics.Optimization;
 using M=Extreme.Mathematics;
 

@@ -701,6 +701,34 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 {
     internal static partial class LinearAlgebraOperations
     {
+        /// <summary>
+        /// The plane rotation (c, s) that turns (a, b) into (r, 0) with r = hypot(a, b): a becomes r.
+        /// </summary>
+        public static void CreateGivensRotation<T>(ref T a, ref T b, ref T c, ref T s)
+        {
+            if (Operations<T>.IsZero(b))
+            {
+                c = Operations<T>.One;
+                s = Operations<T>.Zero;
+                return;
+            }
+            T r = Operations<T>.Hypot(a, b);
+            c = Operations<T>.Divide(a, r);
+            s = Operations<T>.Divide(b, r);
+            a = r;
+        }
+
+        /// <summary>Applies the plane rotation (c, s) to the pairs (x[i], y[i]): x[i] = c x[i] + s y[i], y[i] = c y[i] - s x[i].</summary>
+        public static void Rotate<T>(int n, ArraySlice<T> x, ArraySlice<T> y, T c, T s)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                T xi = x[i], yi = y[i];
+                x[i] = Operations<T>.Add(Operations<T>.Multiply(c, xi), Operations<T>.Multiply(s, yi));
+                y[i] = Operations<T>.Subtract(Operations<T>.Multiply(c, yi), Operations<T>.Multiply(s, xi));
+            }
+        }
+
         /// <summary>The sum of the magnitudes of the first n elements of x.</summary>
         public static T OneNorm<T>(int n, ArraySlice<T> x)
         {
