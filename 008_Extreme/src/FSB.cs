@@ -3,6 +3,7 @@ using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Collections;
+using RSB = Extreme.NativeComplexOfSingle;
 
 namespace Extreme
 {

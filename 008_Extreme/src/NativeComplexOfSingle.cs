@@ -30,5 +30,9 @@ namespace Extreme
 		{
             return new NativeComplexOfSingle(value.Re, value.Im);
 		}
+
+        // The conversions by the names the native wrappers use.
+        public static NativeComplexOfSingle Z(ComplexSingle value) { return FromComplex(value); }
+        public static ComplexSingle O(NativeComplexOfSingle value) { return value; }
 	}
 }

@@ -29,7 +29,8 @@ namespace Extreme.Mathematics
         DoNotTranspose = None,
         NoTrans = None,
         NoTransposeJustForEfficiency = None,
-        DontCare = None,
+        // "Either way": a value of its own, which the native wrappers treat as None.
+        DontCare = 4,
         ConjugateNoTranspose = Conjugate
     }
 }
