@@ -8,6 +8,7 @@ using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Providers;
 using Extreme.Providers.InteropServices;
 using Extreme.Providers.Mkl;
+using MatrixStructure = Extreme.Mathematics.LinearAlgebra.MatrixStructure;
 
 #endregion
 

@@ -44,5 +44,18 @@ namespace Extreme
         }
         public static char ToTriangleType(this MatrixTriangle triangle) { return NativeHelpers.GetCharacter(triangle); }
         public static char ToDiagonalType(this MatrixDiagonal diagonal) { return NativeHelpers.GetCharacter(diagonal); }
+
+        // The same codes under the name the double-precision sparse operations use, and the blittable complex they pass.
+        public static char Convert(this TransposeOperation operation) { return NativeHelpers.GetCharacter(operation); }
+        public static char Convert(this MatrixTriangle triangle) { return NativeHelpers.GetCharacter(triangle); }
+        public static char Convert(this MatrixDiagonal diagonal) { return NativeHelpers.GetCharacter(diagonal); }
+        public static char Convert(this Mathematics.LinearAlgebra.MatrixStructure structure) { return structure.ToMatrixType(); }
+        public static BlittableComplex Convert(this Complex<double> value) { return value; }
+
+        /// <summary>The length of the vector op(A) multiplies, for A with the given rows and columns.</summary>
+        public static int TimesDimensionOf(this TransposeOperation operation, int rows, int columns)
+        {
+            return operation == TransposeOperation.None ? columns : rows;
+        }
     }
 }
