@@ -61,269 +61,28 @@ namespace Extreme
 
         static float Sign(float a, float b) { return b >= 0f ? Math.Abs(a) : -Math.Abs(a); }
 
-        /// <summary>SLARTG: a plane rotation with cs·f + sn·g = r and −sn·f + cs·g = 0.</summary>
-        public static void Z(float f, float g, out float cs, out float sn, out float r)
-        {
-            float safmin = O('S'), safmax = 1f / safmin;
-            float rtmin = (float)Math.Sqrt(safmin), rtmax = (float)Math.Sqrt(safmax / 2);
-            float f1 = Math.Abs(f), g1 = Math.Abs(g);
-            if (g == 0f)
-            {
-                cs = 1f; sn = 0f; r = f;
-            }
-            else if (f == 0f)
-            {
-                cs = 0f; sn = Sign(1f, g); r = g1;
-            }
-            else if (f1 > rtmin && f1 < rtmax && g1 > rtmin && g1 < rtmax)
-            {
-                float d = (float)Math.Sqrt(f * f + g * g);
-                cs = f1 / d;
-                r = Sign(d, f);
-                sn = g / r;
-            }
-            else
-            {
-                float u = Math.Min(safmax, Math.Max(safmin, Math.Max(f1, g1)));
-                float fs = f / u, gs = g / u;
-                float d = (float)Math.Sqrt(fs * fs + gs * gs);
-                cs = Math.Abs(fs) / d;
-                r = Sign(d, f);
-                sn = gs / r;
-                r *= u;
-            }
-        }
+        /// <summary>SLARTG: a plane rotation with cs·f + sn·g = r and −sn·f + cs·g = 0 (the generic DLARTG).</summary>
+        public static void Z(float f, float g, out float cs, out float sn, out float r) { A.VE<float>.V(f, g, out cs, out sn, out r); }
 
-        /// <summary>SLAE2: the eigenvalues rt1 (larger in absolute value) and rt2 of [[a, b], [b, c]].</summary>
-        public static void O(float a, float b, float c, out float rt1, out float rt2)
-        {
-            float sgn1, rt;
-            SymmetricEigenvalues(a, b, c, out rt1, out rt2, out sgn1, out rt);
-        }
+        /// <summary>SLAE2: the eigenvalues rt1 (larger in absolute value) and rt2 of [[a, b], [b, c]] (the generic DLAE2).</summary>
+        public static void O(float a, float b, float c, out float rt1, out float rt2) { A.VE<float>.Z(a, b, c, out rt1, out rt2); }
 
-        static void SymmetricEigenvalues(float a, float b, float c, out float rt1, out float rt2, out float sgn1, out float rt)
-        {
-            float sm = a + c, df = a - c, adf = Math.Abs(df), tb = b + b, ab = Math.Abs(tb);
-            float acmx, acmn;
-            if (Math.Abs(a) > Math.Abs(c)) { acmx = a; acmn = c; }
-            else { acmx = c; acmn = a; }
-            if (adf > ab) rt = adf * (float)Math.Sqrt(1f + (ab / adf) * (ab / adf));
-            else if (adf < ab) rt = ab * (float)Math.Sqrt(1f + (adf / ab) * (adf / ab));
-            else rt = ab * (float)Math.Sqrt(2.0);
-            if (sm < 0f)
-            {
-                rt1 = 0.5f * (sm - rt);
-                sgn1 = -1f;
-                rt2 = (acmx / rt1) * acmn - (b / rt1) * b;
-            }
-            else if (sm > 0f)
-            {
-                rt1 = 0.5f * (sm + rt);
-                sgn1 = 1f;
-                rt2 = (acmx / rt1) * acmn - (b / rt1) * b;
-            }
-            else
-            {
-                rt1 = 0.5f * rt;
-                rt2 = -0.5f * rt;
-                sgn1 = 1f;
-            }
-        }
+        /// <summary>SLAEV2: the eigen-decomposition of [[a, b], [b, c]], (cs1, sn1) the unit eigenvector of rt1 (the generic DLAEV2).</summary>
+        public static void Z(float a, float b, float c, out float rt1, out float rt2, out float cs1, out float sn1) { A.VE<float>.AB(a, b, c, out rt1, out rt2, out cs1, out sn1); }
 
-        /// <summary>SLAEV2: the eigenvalues of [[a, b], [b, c]] and the unit eigenvector (cs1, sn1) of rt1.</summary>
-        public static void Z(float a, float b, float c, out float rt1, out float rt2, out float cs1, out float sn1)
-        {
-            float sgn1, rt;
-            SymmetricEigenvalues(a, b, c, out rt1, out rt2, out sgn1, out rt);
-            float df = a - c, tb = b + b, ab = Math.Abs(tb);
-            float cs, sgn2;
-            if (df >= 0f) { cs = df + rt; sgn2 = 1f; }
-            else { cs = df - rt; sgn2 = -1f; }
-            if (Math.Abs(cs) > ab)
-            {
-                float ct = -tb / cs;
-                sn1 = 1f / (float)Math.Sqrt(1f + ct * ct);
-                cs1 = ct * sn1;
-            }
-            else if (ab == 0f)
-            {
-                cs1 = 1f;
-                sn1 = 0f;
-            }
-            else
-            {
-                float tn = -cs / tb;
-                cs1 = 1f / (float)Math.Sqrt(1f + tn * tn);
-                sn1 = tn * cs1;
-            }
-            if (sgn1 == sgn2)
-            {
-                float tn = cs1;
-                cs1 = -sn1;
-                sn1 = tn;
-            }
-        }
-
-        /// <summary>
-        /// SLANV2: the Schur factorization of a real 2×2 nonsymmetric matrix in standardized form: on return
-        /// [[a, b], [c, d]] is upper triangular, or has a = d and b·c &lt; 0 for a complex pair.
-        /// </summary>
+        /// <summary>SLANV2: the standardized Schur factorization of a real 2×2 nonsymmetric matrix (the generic DLANV2).</summary>
         public static void Z(ref float a, ref float b, ref float c, ref float d, out float rt1r, out float rt1i,
             out float rt2r, out float rt2i, out float cs, out float sn)
         {
-            const float multpl = 4f;
-            float eps = O('P');
-            float safmin = O('S');
-            float safmn2 = (float)Math.Pow(O('B'), (int)(Math.Log(safmin / eps) / Math.Log(O('B')) / 2));
-            float safmx2 = 1f / safmn2;
-            if (c == 0f)
-            {
-                cs = 1f; sn = 0f;
-            }
-            else if (b == 0f)
-            {
-                // Swap rows and columns.
-                cs = 0f; sn = 1f;
-                float temp = d;
-                d = a;
-                a = temp;
-                b = -c;
-                c = 0f;
-            }
-            else if ((a - d) == 0f && Sign(1f, b) != Sign(1f, c))
-            {
-                cs = 1f; sn = 0f;
-            }
-            else
-            {
-                float temp = a - d;
-                float p = 0.5f * temp;
-                float bcmax = Math.Max(Math.Abs(b), Math.Abs(c));
-                float bcmis = Math.Min(Math.Abs(b), Math.Abs(c)) * Sign(1f, b) * Sign(1f, c);
-                float scale = Math.Max(Math.Abs(p), bcmax);
-                float z = (p / scale) * p + (bcmax / scale) * bcmis;
-                if (z >= multpl * eps)
-                {
-                    // Real eigenvalues: compute a and d.
-                    z = p + Sign((float)Math.Sqrt(scale) * (float)Math.Sqrt(z), p);
-                    a = d + z;
-                    d = d - (bcmax / z) * bcmis;
-                    float tau = Hypotenuse(c, z);
-                    cs = z / tau;
-                    sn = c / tau;
-                    b = b - c;
-                    c = 0f;
-                }
-                else
-                {
-                    // Complex or real (almost) equal eigenvalues: make the diagonal elements equal.
-                    int count = 0;
-                    float sigma = b + c;
-                    while (true)
-                    {
-                        count++;
-                        scale = Math.Max(Math.Abs(temp), Math.Abs(sigma));
-                        if (scale >= safmx2)
-                        {
-                            sigma *= safmn2;
-                            temp *= safmn2;
-                            if (count <= 20) continue;
-                        }
-                        if (scale <= safmn2)
-                        {
-                            sigma *= safmx2;
-                            temp *= safmx2;
-                            if (count <= 20) continue;
-                        }
-                        break;
-                    }
-                    p = 0.5f * temp;
-                    float tau = Hypotenuse(sigma, temp);
-                    cs = (float)Math.Sqrt(0.5f * (1f + Math.Abs(sigma) / tau));
-                    sn = -(p / (tau * cs)) * Sign(1f, sigma);
-                    // [aa bb; cc dd] = [a b; c d]·[cs -sn; sn cs]
-                    float aa = a * cs + b * sn, bb = -a * sn + b * cs;
-                    float cc = c * cs + d * sn, dd = -c * sn + d * cs;
-                    // [a b; c d] = [cs sn; -sn cs]·[aa bb; cc dd]
-                    a = aa * cs + cc * sn;
-                    b = bb * cs + dd * sn;
-                    c = -aa * sn + cc * cs;
-                    d = -bb * sn + dd * cs;
-                    temp = 0.5f * (a + d);
-                    a = temp;
-                    d = temp;
-                    if (c != 0f)
-                    {
-                        if (b != 0f)
-                        {
-                            if (Sign(1f, b) == Sign(1f, c))
-                            {
-                                // Real eigenvalues: reduce to upper triangular form.
-                                float sab = (float)Math.Sqrt(Math.Abs(b)), sac = (float)Math.Sqrt(Math.Abs(c));
-                                p = Sign(sab * sac, c);
-                                tau = 1f / (float)Math.Sqrt(Math.Abs(b + c));
-                                a = temp + p;
-                                d = temp - p;
-                                b = b - c;
-                                c = 0f;
-                                float cs1 = sab * tau, sn1 = sac * tau;
-                                temp = cs * cs1 - sn * sn1;
-                                sn = cs * sn1 + sn * cs1;
-                                cs = temp;
-                            }
-                        }
-                        else
-                        {
-                            b = -c;
-                            c = 0f;
-                            temp = cs;
-                            cs = -sn;
-                            sn = temp;
-                        }
-                    }
-                }
-            }
-            rt1r = a;
-            rt2r = d;
-            if (c == 0f)
-            {
-                rt1i = 0f;
-                rt2i = 0f;
-            }
-            else
-            {
-                rt1i = (float)Math.Sqrt(Math.Abs(b)) * (float)Math.Sqrt(Math.Abs(c));
-                rt2i = -rt1i;
-            }
+            A.VE<float>.V(ref a, ref b, ref c, ref d, out rt1r, out rt1i, out rt2r, out rt2i, out cs, out sn);
         }
 
         #endregion
 
         #region Sorting, merging, block sizes
 
-        /// <summary>SLASRT: sorts d in increasing ('I') or decreasing ('D') order.</summary>
-        public static void Z(char id, int n, Array1D<float> d, out int info)
-        {
-            info = 0;
-            char dir = char.ToUpperInvariant(id);
-            if (dir != 'I' && dir != 'D')
-                info = -1;
-            else if (n < 0)
-                info = -2;
-            if (info != 0)
-            {
-                ManagedLapack.ReportError("SLASRT", -info);
-                return;
-            }
-            if (n <= 1)
-                return;
-            var values = new float[n];
-            for (int i = 0; i < n; i++)
-                values[i] = d[i];
-            Array.Sort(values);
-            for (int i = 0; i < n; i++)
-                d[i] = dir == 'I' ? values[i] : values[n - 1 - i];
-        }
+        /// <summary>SLASRT: sorts d increasingly ('I') or decreasingly ('D') (the generic DLASRT).</summary>
+        public static void Z(char id, int n, Array1D<float> d, out int info) { A.VE<float>.O(id, n, d, out info); }
 
         /// <summary>
         /// SLAMRG: the permutation (one-based, into a) that merges the n1 values of a from its start and the n2 values
@@ -368,92 +127,10 @@ namespace Extreme
             }
         }
 
-        /// <summary>
-        /// ILAENV: the block sizes and other tuning parameters of the single and single-complex routines (ispec 1: block
-        /// size, 2: minimum block size, 3: crossover point, 12-16: the QR-sweep parameters of xHSEQR).
-        /// </summary>
+        /// <summary>ILAENV: the block sizes and other tuning parameters of the single and single-complex routines.</summary>
         public static int AB(int ispec, string name, string opts, int n1, int n2, int n3, int n4)
         {
-            switch (ispec)
-            {
-                case 1:
-                case 2:
-                case 3:
-                    return BlockParameter(ispec, name.ToUpperInvariant(), n2, n4);
-                case 4: return 6;
-                case 5: return 2;
-                case 6: return (int)(Math.Min(n1, n2) * 1.6f);
-                case 7: return 1;
-                case 8: return 50;
-                case 9: return 25;
-                case 10:
-                case 11: return 1;
-                case 12:
-                case 13:
-                case 14:
-                case 15:
-                case 16:
-                    return QRSweepParameter(ispec, n2, n3);
-                default: return -1;
-            }
-        }
-
-        static int BlockParameter(int ispec, string name, int n2, int n4)
-        {
-            string c2 = name.Length >= 3 ? name.Substring(1, 2) : "";
-            string c3 = name.Length >= 6 ? name.Substring(3, 3) : (name.Length > 3 ? name.Substring(3) : "");
-            string c4 = c3.Length >= 2 ? c3.Substring(1, 2) : "";
-            bool orthogonal = (c2 == "OR" || c2 == "UN") && c3.Length > 0 && (c3[0] == 'G' || c3[0] == 'M')
-                && (c4 == "QR" || c4 == "RQ" || c4 == "LQ" || c4 == "QL" || c4 == "HR" || c4 == "TR" || c4 == "BR");
-            bool qr = c3 == "QRF" || c3 == "RQF" || c3 == "LQF" || c3 == "QLF" || c3 == "QP3";
-            if (ispec == 1)
-            {
-                if (c2 == "GE")
-                {
-                    if (c3 == "TRF" || c3 == "TRI") return 64;
-                    if (qr || c3 == "HRD" || c3 == "BRD") return 32;
-                }
-                if (c2 == "PO" && c3 == "TRF") return 64;
-                if ((c2 == "SY" || c2 == "HE") && (c3 == "TRF" || c3 == "GST")) return 64;
-                if ((c2 == "SY" || c2 == "HE") && c3 == "TRD") return 32;
-                if (orthogonal) return 32;
-                if (c2 == "GB" && c3 == "TRF") return n4 <= 64 ? 1 : 32;
-                if (c2 == "PB" && c3 == "TRF") return n2 <= 64 ? 1 : 32;
-                if (c2 == "TR" && (c3 == "TRI" || c3 == "EVC")) return 64;
-                if (c2 == "LA" && c3 == "UUM") return 64;
-                return 1;
-            }
-            if (ispec == 2)
-            {
-                if ((c2 == "SY" || c2 == "HE") && c3 == "TRF") return 8;
-                return 2;
-            }
-            // ispec 3: the crossover point below which the unblocked code is used.
-            if (c2 == "GE" && (qr || c3 == "HRD" || c3 == "BRD")) return 128;
-            if ((c2 == "SY" || c2 == "HE") && c3 == "TRD") return 32;
-            if (orthogonal && c3[0] == 'G') return 128;
-            return 0;
-        }
-
-        static int QRSweepParameter(int ispec, int ilo, int ihi)
-        {
-            int nh = ihi - ilo + 1;
-            int ns = 2;
-            if (nh >= 30) ns = 4;
-            if (nh >= 60) ns = 10;
-            if (nh >= 150) ns = Math.Max(10, nh / (int)Math.Round(Math.Log(nh) / Math.Log(2)));
-            if (nh >= 590) ns = 64;
-            if (nh >= 3000) ns = 128;
-            if (nh >= 6000) ns = 256;
-            ns = Math.Max(2, ns - ns % 2);
-            switch (ispec)
-            {
-                case 12: return 75;
-                case 13: return nh <= 500 ? ns : 3 * ns / 2;
-                case 14: return 14;
-                case 15: return ns;
-                default: return ns >= 14 ? 2 : 0;
-            }
+            return ManagedLapack.ILAENV(ispec, name, opts, n1, n2, n3, n4);
         }
 
         /// <summary>ILASLC: the number of the last nonzero column of the m×n matrix a (0 if none).</summary>
@@ -620,101 +297,10 @@ namespace Extreme
             return value;
         }
 
-        /// <summary>SLASCL: multiplies the stored part of a by cto/cfrom without overflow or underflow.</summary>
+        /// <summary>SLASCL: multiplies the stored part of a by cto/cfrom without overflow or underflow (the generic DLASCL).</summary>
         public static void O(char type, int kl, int ku, float cfrom, float cto, int m, int n, Array2D<float> a, out int info)
         {
-            info = 0;
-            int itype;
-            switch (type)
-            {
-                case 'G': itype = 0; break;
-                case 'L': itype = 1; break;
-                case 'U': itype = 2; break;
-                case 'H': itype = 3; break;
-                case 'B': itype = 4; break;
-                case 'Q': itype = 5; break;
-                case 'Z': itype = 6; break;
-                default: itype = -1; break;
-            }
-            int lda = a.LeadingDimension;
-            if (itype == -1) info = -1;
-            else if (cfrom == 0f || O(cfrom)) info = -4;
-            else if (O(cto)) info = -5;
-            else if (m < 0) info = -6;
-            else if (n < 0 || (itype == 4 && n != m) || (itype == 5 && n != m)) info = -7;
-            else if (itype <= 3 && lda < Math.Max(1, m)) info = -9;
-            else if (itype >= 4)
-            {
-                if (kl < 0 || kl > Math.Max(m - 1, 0)) info = -2;
-                else if (ku < 0 || ku > Math.Max(n - 1, 0) || ((itype == 4 || itype == 5) && kl != ku)) info = -3;
-                else if ((itype == 4 && lda < kl + 1) || (itype == 5 && lda < ku + 1) || (itype == 6 && lda < 2 * kl + ku + 1)) info = -9;
-            }
-            if (info != 0)
-            {
-                ManagedLapack.ReportError("SLASCL", -info);
-                return;
-            }
-            if (n == 0 || m == 0)
-                return;
-            float smlnum = O('S'), bignum = 1f / smlnum;
-            float cfromc = cfrom, ctoc = cto;
-            bool done;
-            do
-            {
-                float mul;
-                float cfrom1 = cfromc * smlnum;
-                if (cfrom1 == cfromc)
-                {
-                    // cfromc is an infinity: the multiplier is a correctly signed zero or NaN.
-                    mul = ctoc / cfromc;
-                    done = true;
-                }
-                else
-                {
-                    float cto1 = ctoc / bignum;
-                    if (cto1 == ctoc)
-                    {
-                        // ctoc is zero or an infinity.
-                        mul = ctoc;
-                        done = true;
-                        cfromc = 1f;
-                    }
-                    else if (Math.Abs(cfrom1) > Math.Abs(ctoc) && ctoc != 0f)
-                    {
-                        mul = smlnum;
-                        done = false;
-                        cfromc = cfrom1;
-                    }
-                    else if (Math.Abs(cto1) > Math.Abs(cfromc))
-                    {
-                        mul = bignum;
-                        done = false;
-                        ctoc = cto1;
-                    }
-                    else
-                    {
-                        mul = ctoc / cfromc;
-                        done = true;
-                    }
-                }
-                for (int j = 0; j < n; j++)
-                {
-                    int first, last;
-                    switch (itype)
-                    {
-                        case 0: first = 0; last = m; break;
-                        case 1: first = j; last = m; break;
-                        case 2: first = 0; last = Math.Min(j + 1, m); break;
-                        case 3: first = 0; last = Math.Min(j + 2, m); break;
-                        case 4: first = 0; last = Math.Min(kl + 1, n - j); break;
-                        case 5: first = Math.Max(ku - j, 0); last = ku + 1; break;
-                        default: first = Math.Max(kl + ku - j, kl); last = Math.Min(2 * kl + ku + 1, kl + ku + m - j); break;
-                    }
-                    for (int i = first; i < last; i++)
-                        a[i, j] *= mul;
-                }
-            }
-            while (!done);
+            A.VE<float>.O(type, kl, ku, cfrom, cto, m, n, a, out info);
         }
 
         /// <summary>CLASCL.</summary>

@@ -25,50 +25,11 @@ namespace Extreme
 
         #region QR and RQ
 
-        /// <summary>SGEQR2: the unblocked QR factorization A = Q·R.</summary>
-        public static void AB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, out int info)
-        {
-            info = m < 0 ? -1 : n < 0 ? -2 : a.LeadingDimension < Math.Max(1, m) ? -4 : 0;
-            if (info != 0)
-            {
-                ManagedLapack.ReportError("SGEQR2", -info);
-                return;
-            }
-            int k = Math.Min(m, n);
-            for (int i = 0; i < k; i++)
-            {
-                GenerateReflector(m - i, ref a.Values[a.GetIndex(i, i)], a.ColumnFrom(Math.Min(i + 1, m - 1), i), out tau.Values[tau.GetIndex(i)]);
-                if (i < n - 1)
-                {
-                    float aii = a[i, i];
-                    a[i, i] = 1f;
-                    ApplyReflector(MatrixOperationSide.Left, m - i, n - i - 1, a.ColumnFrom(i, i), tau[i], a.From(i, i + 1), work);
-                    a[i, i] = aii;
-                }
-            }
-        }
+        /// <summary>SGEQR2: the unblocked QR factorization A = Q·R (the generic DGEQR2).</summary>
+        public static void AB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, out int info) { A.VE<float>.V(m, n, a, tau, work, out info); }
 
-        /// <summary>SGERQ2: the unblocked RQ factorization A = R·Q.</summary>
-        public static void BB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, out int info)
-        {
-            info = m < 0 ? -1 : n < 0 ? -2 : a.LeadingDimension < Math.Max(1, m) ? -4 : 0;
-            if (info != 0)
-            {
-                ManagedLapack.ReportError("SGERQ2", -info);
-                return;
-            }
-            int k = Math.Min(m, n);
-            for (int i = k - 1; i >= 0; i--)
-            {
-                int row = m - k + i, column = n - k + i;
-                // H(i) annihilates A(row, 0:column-1).
-                GenerateReflector(column + 1, ref a.Values[a.GetIndex(row, column)], a.RowFrom(row, 0), out tau.Values[tau.GetIndex(i)]);
-                float aii = a[row, column];
-                a[row, column] = 1f;
-                ApplyReflector(MatrixOperationSide.Right, row, column + 1, a.RowFrom(row, 0), tau[i], a, work);
-                a[row, column] = aii;
-            }
-        }
+        /// <summary>SGERQ2: the unblocked RQ factorization A = R·Q (the generic DGERQ2).</summary>
+        public static void BB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, out int info) { A.VE<float>.AB(m, n, a, tau, work, out info); }
 
         /// <summary>SGEQRF: the QR factorization A = Q·R. With lwork = −1 only the workspace size is returned in work[0].</summary>
         public static void AB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, int lwork, out int info)
@@ -194,32 +155,11 @@ namespace Extreme
             }
         }
 
-        /// <summary>SORMR2: C = Q·C, Qᵀ·C, C·Q or C·Qᵀ for the Q of an RQ factorization (the unblocked form).</summary>
+        /// <summary>SORMR2: C = Q·C, Qᵀ·C, C·Q or C·Qᵀ for the Q of an RQ factorization (the generic DORMR2).</summary>
         public static void HB(MatrixOperationSide side, TransposeOperation trans, int m, int n, int k, Array2D<float> a,
             Array1D<float> tau, Array2D<float> c, Array1D<float> work, out int info)
         {
-            bool left = side == MatrixOperationSide.Left, notran = trans == TransposeOperation.None;
-            int nq = left ? m : n;
-            info = m < 0 ? -3 : n < 0 ? -4 : (k < 0 || k > nq) ? -5 : a.LeadingDimension < Math.Max(1, k) ? -7 : c.LeadingDimension < Math.Max(1, m) ? -10 : 0;
-            if (info != 0)
-            {
-                ManagedLapack.ReportError("SORMR2", -info);
-                return;
-            }
-            if (m == 0 || n == 0 || k == 0)
-                return;
-            bool forward = (left && !notran) || (!left && notran);
-            for (int step = 0; step < k; step++)
-            {
-                int i = forward ? step : k - 1 - step;
-                int mi = left ? m - k + i + 1 : m;
-                int ni = left ? n : n - k + i + 1;
-                int column = nq - k + i;
-                float aii = a[i, column];
-                a[i, column] = 1f;
-                ApplyReflector(side, mi, ni, a.RowFrom(i, 0), tau[i], c, work);
-                a[i, column] = aii;
-            }
+            A.VE<float>.FB(side, trans, m, n, k, a, tau, c, work, out info);
         }
 
         /// <summary>CUNM2R: C = Q·C, Qᴴ·C, C·Q or C·Qᴴ for the Q of a QR factorization (the unblocked form).</summary>
@@ -769,84 +709,13 @@ namespace Extreme
 
         #region Permutations, rotations, norm estimation
 
-        /// <summary>SLAPMT: permutes the columns of x by k (one-based): forward X(:, k(j)) moves to X(:, j), backward the inverse.</summary>
-        public static void O(bool forward, int m, int n, Array2D<float> x, Array1D<int> k)
-        {
-            if (n <= 1)
-                return;
-            for (int i = 0; i < n; i++)
-                k[i] = -k[i];
-            for (int i = 0; i < n; i++)
-            {
-                if (k[i] > 0)
-                    continue;
-                int j = i;
-                k[j] = -k[j];
-                int next = k[j] - 1;
-                if (forward)
-                {
-                    while (k[next] <= 0)
-                    {
-                        ETB.AB<float>(m, x.Column(j), x.Column(next));
-                        k[next] = -k[next];
-                        j = next;
-                        next = k[next] - 1;
-                    }
-                }
-                else
-                {
-                    while (next != i)
-                    {
-                        ETB.AB<float>(m, x.Column(i), x.Column(next));
-                        k[next] = -k[next];
-                        next = k[next] - 1;
-                    }
-                }
-            }
-        }
+        /// <summary>SLAPMT: permutes the columns of x by the one-based k (the generic DLAPMT).</summary>
+        public static void O(bool forward, int m, int n, Array2D<float> x, Array1D<int> k) { A.VE<float>.O(forward, m, n, x, k); }
 
-        /// <summary>
-        /// SLASR: applies the sequence of plane rotations (c[k], s[k]) to a from the left (rows) or right (columns), each
-        /// in the plane (k, k+1) for pivot 'V', (0, k+1) for 'T' or (k, last) for 'B', forward or backward.
-        /// </summary>
+        /// <summary>SLASR: applies the plane rotations (c[k], s[k]) to a from the left or right (the generic DLASR).</summary>
         public static void O(MatrixOperationSide side, char pivot, char direct, int m, int n, Array1D<float> c, Array1D<float> s, Array2D<float> a)
         {
-            bool left = side == MatrixOperationSide.Left;
-            int count = (left ? m : n) - 1, lines = left ? n : m;
-            if (m <= 0 || n <= 0 || count <= 0)
-                return;
-            for (int step = 0; step < count; step++)
-            {
-                int k = direct == 'F' ? step : count - 1 - step;
-                float ct = c[k], st = s[k];
-                if (ct == 1f && st == 0f)
-                    continue;
-                // The rotated pair: p is updated with the sine of q's old value, q with that of p's.
-                int p, q;
-                switch (pivot)
-                {
-                    case 'V': p = k; q = k + 1; break;
-                    case 'T': p = 0; q = k + 1; break;
-                    default: p = k; q = count; break;
-                }
-                for (int l = 0; l < lines; l++)
-                {
-                    float ap = left ? a[p, l] : a[l, p], aq = left ? a[q, l] : a[l, q];
-                    float np, nq;
-                    if (pivot == 'B')
-                    {
-                        np = st * aq + ct * ap;
-                        nq = ct * aq - st * ap;
-                    }
-                    else
-                    {
-                        nq = ct * aq - st * ap;
-                        np = st * aq + ct * ap;
-                    }
-                    if (left) { a[p, l] = np; a[q, l] = nq; }
-                    else { a[l, p] = np; a[l, q] = nq; }
-                }
-            }
+            A.VE<float>.O(side, pivot, direct, m, n, c, s, a);
         }
 
         /// <summary>
