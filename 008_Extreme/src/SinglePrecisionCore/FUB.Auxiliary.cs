@@ -84,48 +84,8 @@ namespace Extreme
         /// <summary>SLASRT: sorts d increasingly ('I') or decreasingly ('D') (the generic DLASRT).</summary>
         public static void Z(char id, int n, Array1D<float> d, out int info) { A.VE<float>.O(id, n, d, out info); }
 
-        /// <summary>
-        /// SLAMRG: the permutation (one-based, into a) that merges the n1 values of a from its start and the n2 values
-        /// that follow them into one increasing list; each run is sorted in the direction of its stride (1 or −1).
-        /// </summary>
-        public static void O(int n1, int n2, Array1D<float> a, int dtrd1, int dtrd2, Array1D<int> index)
-        {
-            int n1sv = n1, n2sv = n2;
-            int ind1 = dtrd1 > 0 ? 1 : n1;
-            int ind2 = dtrd2 > 0 ? n1 + 1 : n1 + n2;
-            int i = 0;
-            while (n1sv > 0 && n2sv > 0)
-            {
-                if (a[ind1 - 1] <= a[ind2 - 1])
-                {
-                    index[i++] = ind1;
-                    ind1 += dtrd1;
-                    n1sv--;
-                }
-                else
-                {
-                    index[i++] = ind2;
-                    ind2 += dtrd2;
-                    n2sv--;
-                }
-            }
-            if (n1sv == 0)
-            {
-                for (; n2sv > 0; n2sv--)
-                {
-                    index[i++] = ind2;
-                    ind2 += dtrd2;
-                }
-            }
-            else
-            {
-                for (; n1sv > 0; n1sv--)
-                {
-                    index[i++] = ind1;
-                    ind1 += dtrd1;
-                }
-            }
-        }
+        /// <summary>SLAMRG: the one-based permutation that merges two sorted runs of a into one increasing list (the generic DLAMRG).</summary>
+        public static void O(int n1, int n2, Array1D<float> a, int dtrd1, int dtrd2, Array1D<int> index) { A.VE<float>.O(n1, n2, a, dtrd1, dtrd2, index); }
 
         /// <summary>ILAENV: the block sizes and other tuning parameters of the single and single-complex routines.</summary>
         public static int AB(int ispec, string name, string opts, int n1, int n2, int n3, int n4)
@@ -133,169 +93,27 @@ namespace Extreme
             return ManagedLapack.ILAENV(ispec, name, opts, n1, n2, n3, n4);
         }
 
-        /// <summary>ILASLC: the number of the last nonzero column of the m×n matrix a (0 if none).</summary>
-        public static int Z(int m, int n, Array2D<float> a)
-        {
-            for (int j = n - 1; j >= 0; j--)
-                for (int i = 0; i < m; i++)
-                    if (a[i, j] != 0f)
-                        return j + 1;
-            return 0;
-        }
+        /// <summary>ILASLC: the number of the last nonzero column of a (0 if none).</summary>
+        public static int Z(int m, int n, Array2D<float> a) { return A.VE<float>.V(m, n, a); }
 
-        /// <summary>ILASLR: the number of the last nonzero row of the m×n matrix a (0 if none).</summary>
-        public static int O(int m, int n, Array2D<float> a)
-        {
-            int last = 0;
-            for (int j = 0; j < n; j++)
-                for (int i = m - 1; i >= last; i--)
-                    if (a[i, j] != 0f)
-                    {
-                        last = i + 1;
-                        break;
-                    }
-            return last;
-        }
+        /// <summary>ILASLR: the number of the last nonzero row of a (0 if none).</summary>
+        public static int O(int m, int n, Array2D<float> a) { return A.VE<float>.O(m, n, a); }
 
-        /// <summary>ILACLC: the number of the last nonzero column of the m×n matrix a (0 if none).</summary>
-        public static int Z(int m, int n, Array2D<Complex<float>> a)
-        {
-            for (int j = n - 1; j >= 0; j--)
-                for (int i = 0; i < m; i++)
-                    if (!a[i, j].IsZero)
-                        return j + 1;
-            return 0;
-        }
+        /// <summary>ILACLC: the number of the last nonzero column of a (0 if none).</summary>
+        public static int Z(int m, int n, Array2D<Complex<float>> a) { return A.VE<float>.V(m, n, a); }
 
-        /// <summary>ILACLR: the number of the last nonzero row of the m×n matrix a (0 if none).</summary>
-        public static int O(int m, int n, Array2D<Complex<float>> a)
-        {
-            int last = 0;
-            for (int j = 0; j < n; j++)
-                for (int i = m - 1; i >= last; i--)
-                    if (!a[i, j].IsZero)
-                    {
-                        last = i + 1;
-                        break;
-                    }
-            return last;
-        }
+        /// <summary>ILACLR: the number of the last nonzero row of a (0 if none).</summary>
+        public static int O(int m, int n, Array2D<Complex<float>> a) { return A.VE<float>.O(m, n, a); }
 
         #endregion
 
         #region Norms and scaling
 
-        /// <summary>SLANST: the max-abs, one, infinity or Frobenius norm of the symmetric tridiagonal matrix (d, e).</summary>
-        public static float O(MatrixNorm norm, int n, Array1D<float> d, Array1D<float> e)
-        {
-            if (n <= 0)
-                return 0f;
-            float value = 0f;
-            if (norm == MatrixNorm.Maximum)
-            {
-                value = Math.Abs(d[n - 1]);
-                for (int i = 0; i < n - 1; i++)
-                {
-                    float t = Math.Abs(d[i]);
-                    if (value < t || O(t)) value = t;
-                    t = Math.Abs(e[i]);
-                    if (value < t || O(t)) value = t;
-                }
-            }
-            else if (norm == MatrixNorm.OneNorm || norm == MatrixNorm.InfinityNorm)
-            {
-                if (n == 1)
-                    return Math.Abs(d[0]);
-                value = Math.Abs(d[0]) + Math.Abs(e[0]);
-                float sum = Math.Abs(e[n - 2]) + Math.Abs(d[n - 1]);
-                if (value < sum || O(sum)) value = sum;
-                for (int i = 1; i < n - 1; i++)
-                {
-                    sum = Math.Abs(d[i]) + Math.Abs(e[i]) + Math.Abs(e[i - 1]);
-                    if (value < sum || O(sum)) value = sum;
-                }
-            }
-            else if (norm == MatrixNorm.Frobenius)
-            {
-                float scale = 0f, sum = 1f;
-                if (n > 1)
-                {
-                    Z(n - 1, e, ref scale, ref sum);
-                    sum = 2 * sum;
-                }
-                Z(n, d, ref scale, ref sum);
-                value = scale * (float)Math.Sqrt(sum);
-            }
-            return value;
-        }
+        /// <summary>SLANST: the norm of the symmetric tridiagonal matrix (d, e) (the generic DLANST).</summary>
+        public static float O(MatrixNorm norm, int n, Array1D<float> d, Array1D<float> e) { return A.VE<float>.O(norm, n, d, e); }
 
-        /// <summary>SLANSY: the max-abs, one (= infinity) or Frobenius norm of a symmetric matrix from its stored triangle.</summary>
-        public static float O(MatrixNorm norm, MatrixTriangle uplo, int n, Array2D<float> a, Array1D<float> work)
-        {
-            if (n == 0)
-                return 0f;
-            bool upper = uplo == MatrixTriangle.Upper;
-            float value = 0f;
-            if (norm == MatrixNorm.Maximum)
-            {
-                for (int j = 0; j < n; j++)
-                    for (int i = upper ? 0 : j; i <= (upper ? j : n - 1); i++)
-                    {
-                        float t = Math.Abs(a[i, j]);
-                        if (value < t || O(t)) value = t;
-                    }
-            }
-            else if (norm == MatrixNorm.OneNorm || norm == MatrixNorm.InfinityNorm)
-            {
-                if (upper)
-                {
-                    for (int j = 0; j < n; j++)
-                    {
-                        float sum = 0f;
-                        for (int i = 0; i < j; i++)
-                        {
-                            float absa = Math.Abs(a[i, j]);
-                            sum += absa;
-                            work[i] += absa;
-                        }
-                        work[j] = sum + Math.Abs(a[j, j]);
-                    }
-                    for (int i = 0; i < n; i++)
-                        if (value < work[i] || O(work[i])) value = work[i];
-                }
-                else
-                {
-                    for (int i = 0; i < n; i++)
-                        work[i] = 0f;
-                    for (int j = 0; j < n; j++)
-                    {
-                        float sum = work[j] + Math.Abs(a[j, j]);
-                        for (int i = j + 1; i < n; i++)
-                        {
-                            float absa = Math.Abs(a[i, j]);
-                            sum += absa;
-                            work[i] += absa;
-                        }
-                        if (value < sum || O(sum)) value = sum;
-                    }
-                }
-            }
-            else if (norm == MatrixNorm.Frobenius)
-            {
-                float scale = 0f, sum = 1f;
-                for (int j = 1; j < n; j++)
-                {
-                    if (upper)
-                        Z(j, a.Column(j), ref scale, ref sum);
-                    else
-                        Z(n - j, a.ColumnFrom(j, j - 1), ref scale, ref sum);
-                }
-                sum *= 2;
-                Z(n, a.Diagonal(0), ref scale, ref sum);
-                value = scale * (float)Math.Sqrt(sum);
-            }
-            return value;
-        }
+        /// <summary>SLANSY: the norm of a symmetric matrix from its stored triangle (the generic DLANSY).</summary>
+        public static float O(MatrixNorm norm, MatrixTriangle uplo, int n, Array2D<float> a, Array1D<float> work) { return A.VE<float>.O(norm, uplo, n, a, work); }
 
         /// <summary>SLASCL: multiplies the stored part of a by cto/cfrom without overflow or underflow (the generic DLASCL).</summary>
         public static void O(char type, int kl, int ku, float cfrom, float cto, int m, int n, Array2D<float> a, out int info)
@@ -345,26 +163,10 @@ namespace Extreme
         }
 
         /// <summary>CLACGV: conjugates the first n elements of x.</summary>
-        public static void gf(int n, ArraySlice<Complex<float>> x)
-        {
-            for (int i = 0; i < n; i++)
-                x[i] = Complex<float>.Conjugate(x[i]);
-        }
+        public static void gf(int n, ArraySlice<Complex<float>> x) { A.VE<float>.O(n, x); }
 
-        /// <summary>CLASET: sets the off-diagonal elements of the given part of a to alpha and the diagonal to beta.</summary>
-        public static void O(MatrixTriangle uplo, int m, int n, Complex<float> alpha, Complex<float> beta, Array2D<Complex<float>> a)
-        {
-            for (int j = 0; j < n; j++)
-            {
-                int first = uplo == MatrixTriangle.Lower ? j + 1 : 0;
-                int last = uplo == MatrixTriangle.Upper ? Math.Min(j, m) : m;
-                for (int i = first; i < last; i++)
-                    if (i != j)
-                        a[i, j] = alpha;
-            }
-            for (int i = 0; i < Math.Min(m, n); i++)
-                a[i, i] = beta;
-        }
+        /// <summary>CLASET: the off-diagonal elements of the given part of a set to alpha, the diagonal to beta.</summary>
+        public static void O(MatrixTriangle uplo, int m, int n, Complex<float> alpha, Complex<float> beta, Array2D<Complex<float>> a) { A.VE<float>.O(uplo, m, n, alpha, beta, a); }
 
         #endregion
 

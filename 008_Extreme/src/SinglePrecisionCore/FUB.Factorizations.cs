@@ -225,156 +225,17 @@ namespace Extreme
 
         #region Blocks of reflectors
 
-        /// <summary>
-        /// The k reflectors of a block stored in v, as the columns of a dense nq×k matrix with their unit elements and
-        /// zeros written in (storev 'C': columns of v, 'R': rows of v; direct 'F': reflector j starts at j, 'B': ends at nq−k+j).
-        /// </summary>
-        static float[,] Reflectors(char direct, char storev, int nq, int k, Array2D<float> v)
-        {
-            var full = new float[nq, k];
-            for (int j = 0; j < k; j++)
-            {
-                int unit = direct == 'F' ? j : nq - k + j;
-                for (int r = 0; r < nq; r++)
-                {
-                    bool outside = direct == 'F' ? r < unit : r > unit;
-                    full[r, j] = outside ? 0f : r == unit ? 1f : (storev == 'C' ? v[r, j] : v[j, r]);
-                }
-            }
-            return full;
-        }
-
-        /// <summary>
-        /// SLARFB: applies the block reflector H = I − V·T·Vᵀ (or its transpose) from the left or right to the m×n matrix
-        /// c. T is upper triangular for forward blocks and lower triangular for backward ones.
-        /// </summary>
+        /// <summary>SLARFB: applies the block reflector H = I − V·T·Vᵀ (or its transpose) to c from the left or right (the generic DLARFB).</summary>
         public static void Z(MatrixOperationSide side, TransposeOperation trans, char direct, char storev, int m, int n, int k,
             Array2D<float> v, Array2D<float> t, Array2D<float> c, Array2D<float> work)
         {
-            if (m <= 0 || n <= 0 || k <= 0)
-                return;
-            bool left = side == MatrixOperationSide.Left;
-            bool transposeT = trans != TransposeOperation.None;
-            int nq = left ? m : n, other = left ? n : m;
-            float[,] vf = Reflectors(direct, storev, nq, k, v);
-            // opT(i, j): the triangle of T that holds it, transposed for Hᵀ.
-            Func<int, int, float> opT = (i, j) =>
-            {
-                int r = transposeT ? j : i, s = transposeT ? i : j;
-                bool stored = direct == 'F' ? r <= s : r >= s;
-                return stored ? t[r, s] : 0f;
-            };
-            // W = Vᵀ·C (left, k×n) or C·V (right, m×k).
-            var w = new float[k, other];
-            for (int j = 0; j < k; j++)
-                for (int o = 0; o < other; o++)
-                {
-                    float sum = 0f;
-                    for (int r = 0; r < nq; r++)
-                        sum += vf[r, j] * (left ? c[r, o] : c[o, r]);
-                    w[j, o] = sum;
-                }
-            // Left: W = op(T)·W; right: W = W·op(T) (stored as Wᵀ, so Wᵀ = op(T)ᵀ·Wᵀ).
-            var tw = new float[k, other];
-            for (int i = 0; i < k; i++)
-                for (int o = 0; o < other; o++)
-                {
-                    float sum = 0f;
-                    for (int j = 0; j < k; j++)
-                        sum += (left ? opT(i, j) : opT(j, i)) * w[j, o];
-                    tw[i, o] = sum;
-                }
-            // C = C − V·W (left) or C − W·Vᵀ (right).
-            for (int r = 0; r < nq; r++)
-                for (int o = 0; o < other; o++)
-                {
-                    float sum = 0f;
-                    for (int j = 0; j < k; j++)
-                        sum += vf[r, j] * tw[j, o];
-                    if (left)
-                        c[r, o] -= sum;
-                    else
-                        c[o, r] -= sum;
-                }
+            A.VE<float>.V(side, trans, direct, storev, m, n, k, v, t, c, work);
         }
 
-        /// <summary>
-        /// CLARFT: the triangular factor T of the block reflector H = H(1)·H(2)···H(k) (forward) or H(k)···H(1)
-        /// (backward), H(i) = I − tau(i)·v(i)·v(i)ᴴ, with the vectors stored columnwise ('C') or rowwise ('R') in v.
-        /// </summary>
+        /// <summary>CLARFT: the triangular factor T of the block reflector of k elementary reflectors (the generic ZLARFT).</summary>
         public static void O(char direct, char storev, int n, int k, Array2D<Complex<float>> v, Array1D<Complex<float>> tau, Array2D<Complex<float>> t)
         {
-            if (n == 0)
-                return;
-            bool columnwise = storev == 'C';
-            // Element r of reflector i, with its unit element and the zeros before (forward) or after (backward) it.
-            Func<int, int, Complex<float>> element = (r, i) =>
-            {
-                int unit = direct == 'F' ? i : n - k + i;
-                if (direct == 'F' ? r < unit : r > unit) return Complex<float>.Zero;
-                if (r == unit) return Complex<float>.One;
-                return columnwise ? v[r, i] : v[i, r];
-            };
-            if (direct == 'F')
-            {
-                for (int i = 0; i < k; i++)
-                {
-                    if (tau[i].IsZero)
-                    {
-                        for (int j = 0; j <= i; j++)
-                            t[j, i] = Complex<float>.Zero;
-                        continue;
-                    }
-                    // T(0:i, i) = −tau(i)·V(:, 0:i)ᴴ·v(i), then T(0:i, i) = T(0:i, 0:i)·T(0:i, i).
-                    var column = new Complex<float>[i];
-                    for (int j = 0; j < i; j++)
-                    {
-                        Complex<float> sum = Complex<float>.Zero;
-                        for (int r = i; r < n; r++)
-                            sum += Complex<float>.Conjugate(element(r, j)) * element(r, i);
-                        column[j] = -tau[i] * sum;
-                    }
-                    for (int j = 0; j < i; j++)
-                    {
-                        Complex<float> sum = Complex<float>.Zero;
-                        for (int l = j; l < i; l++)
-                            sum += t[j, l] * column[l];
-                        t[j, i] = sum;
-                    }
-                    t[i, i] = tau[i];
-                }
-            }
-            else
-            {
-                for (int i = k - 1; i >= 0; i--)
-                {
-                    if (tau[i].IsZero)
-                    {
-                        for (int j = i; j < k; j++)
-                            t[j, i] = Complex<float>.Zero;
-                        continue;
-                    }
-                    if (i < k - 1)
-                    {
-                        var column = new Complex<float>[k];
-                        for (int j = i + 1; j < k; j++)
-                        {
-                            Complex<float> sum = Complex<float>.Zero;
-                            for (int r = 0; r <= n - k + i; r++)
-                                sum += Complex<float>.Conjugate(element(r, j)) * element(r, i);
-                            column[j] = -tau[i] * sum;
-                        }
-                        for (int j = i + 1; j < k; j++)
-                        {
-                            Complex<float> sum = Complex<float>.Zero;
-                            for (int l = i + 1; l <= j; l++)
-                                sum += t[j, l] * column[l];
-                            t[j, i] = sum;
-                        }
-                    }
-                    t[i, i] = tau[i];
-                }
-            }
+            A.VE<float>.O(direct, storev, n, k, v, tau, t);
         }
 
         #endregion
