@@ -88,7 +88,7 @@ namespace Extreme.Statistics
         {
             get { return support; }
         }
-        internal Interval<double> Domain
+        internal Interval<double> AxisBounds
         {
             get { return domain; }
         }

@@ -6,6 +6,7 @@ using Extreme.Mathematics.LinearAlgebra;
 using Extreme.DataAnalysis;
 using Extreme.Statistics.Distributions;
 using System.Threading.Tasks;
+using Ensure = Extreme.Check;
 
 namespace Extreme.Statistics
 {
