@@ -25,50 +25,11 @@ namespace Extreme
 
         #region QR and RQ
 
-        /// <summary>SGEQR2: the unblocked QR factorization A = Q·R.</summary>
-        public static void AB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, out int info)
-        {
-            info = m < 0 ? -1 : n < 0 ? -2 : a.LeadingDimension < Math.Max(1, m) ? -4 : 0;
-            if (info != 0)
-            {
-                ManagedLapack.ReportError("SGEQR2", -info);
-                return;
-            }
-            int k = Math.Min(m, n);
-            for (int i = 0; i < k; i++)
-            {
-                GenerateReflector(m - i, ref a.Values[a.GetIndex(i, i)], a.ColumnFrom(Math.Min(i + 1, m - 1), i), out tau.Values[tau.GetIndex(i)]);
-                if (i < n - 1)
-                {
-                    float aii = a[i, i];
-                    a[i, i] = 1f;
-                    ApplyReflector(MatrixOperationSide.Left, m - i, n - i - 1, a.ColumnFrom(i, i), tau[i], a.From(i, i + 1), work);
-                    a[i, i] = aii;
-                }
-            }
-        }
+        /// <summary>SGEQR2: the unblocked QR factorization A = Q·R (the generic DGEQR2).</summary>
+        public static void AB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, out int info) { A.VE<float>.V(m, n, a, tau, work, out info); }
 
-        /// <summary>SGERQ2: the unblocked RQ factorization A = R·Q.</summary>
-        public static void BB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, out int info)
-        {
-            info = m < 0 ? -1 : n < 0 ? -2 : a.LeadingDimension < Math.Max(1, m) ? -4 : 0;
-            if (info != 0)
-            {
-                ManagedLapack.ReportError("SGERQ2", -info);
-                return;
-            }
-            int k = Math.Min(m, n);
-            for (int i = k - 1; i >= 0; i--)
-            {
-                int row = m - k + i, column = n - k + i;
-                // H(i) annihilates A(row, 0:column-1).
-                GenerateReflector(column + 1, ref a.Values[a.GetIndex(row, column)], a.RowFrom(row, 0), out tau.Values[tau.GetIndex(i)]);
-                float aii = a[row, column];
-                a[row, column] = 1f;
-                ApplyReflector(MatrixOperationSide.Right, row, column + 1, a.RowFrom(row, 0), tau[i], a, work);
-                a[row, column] = aii;
-            }
-        }
+        /// <summary>SGERQ2: the unblocked RQ factorization A = R·Q (the generic DGERQ2).</summary>
+        public static void BB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, out int info) { A.VE<float>.AB(m, n, a, tau, work, out info); }
 
         /// <summary>SGEQRF: the QR factorization A = Q·R. With lwork = −1 only the workspace size is returned in work[0].</summary>
         public static void AB(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, int lwork, out int info)
@@ -194,32 +155,11 @@ namespace Extreme
             }
         }
 
-        /// <summary>SORMR2: C = Q·C, Qᵀ·C, C·Q or C·Qᵀ for the Q of an RQ factorization (the unblocked form).</summary>
+        /// <summary>SORMR2: C = Q·C, Qᵀ·C, C·Q or C·Qᵀ for the Q of an RQ factorization (the generic DORMR2).</summary>
         public static void HB(MatrixOperationSide side, TransposeOperation trans, int m, int n, int k, Array2D<float> a,
             Array1D<float> tau, Array2D<float> c, Array1D<float> work, out int info)
         {
-            bool left = side == MatrixOperationSide.Left, notran = trans == TransposeOperation.None;
-            int nq = left ? m : n;
-            info = m < 0 ? -3 : n < 0 ? -4 : (k < 0 || k > nq) ? -5 : a.LeadingDimension < Math.Max(1, k) ? -7 : c.LeadingDimension < Math.Max(1, m) ? -10 : 0;
-            if (info != 0)
-            {
-                ManagedLapack.ReportError("SORMR2", -info);
-                return;
-            }
-            if (m == 0 || n == 0 || k == 0)
-                return;
-            bool forward = (left && !notran) || (!left && notran);
-            for (int step = 0; step < k; step++)
-            {
-                int i = forward ? step : k - 1 - step;
-                int mi = left ? m - k + i + 1 : m;
-                int ni = left ? n : n - k + i + 1;
-                int column = nq - k + i;
-                float aii = a[i, column];
-                a[i, column] = 1f;
-                ApplyReflector(side, mi, ni, a.RowFrom(i, 0), tau[i], c, work);
-                a[i, column] = aii;
-            }
+            A.VE<float>.FB(side, trans, m, n, k, a, tau, c, work, out info);
         }
 
         /// <summary>CUNM2R: C = Q·C, Qᴴ·C, C·Q or C·Qᴴ for the Q of a QR factorization (the unblocked form).</summary>
@@ -285,156 +225,17 @@ namespace Extreme
 
         #region Blocks of reflectors
 
-        /// <summary>
-        /// The k reflectors of a block stored in v, as the columns of a dense nq×k matrix with their unit elements and
-        /// zeros written in (storev 'C': columns of v, 'R': rows of v; direct 'F': reflector j starts at j, 'B': ends at nq−k+j).
-        /// </summary>
-        static float[,] Reflectors(char direct, char storev, int nq, int k, Array2D<float> v)
-        {
-            var full = new float[nq, k];
-            for (int j = 0; j < k; j++)
-            {
-                int unit = direct == 'F' ? j : nq - k + j;
-                for (int r = 0; r < nq; r++)
-                {
-                    bool outside = direct == 'F' ? r < unit : r > unit;
-                    full[r, j] = outside ? 0f : r == unit ? 1f : (storev == 'C' ? v[r, j] : v[j, r]);
-                }
-            }
-            return full;
-        }
-
-        /// <summary>
-        /// SLARFB: applies the block reflector H = I − V·T·Vᵀ (or its transpose) from the left or right to the m×n matrix
-        /// c. T is upper triangular for forward blocks and lower triangular for backward ones.
-        /// </summary>
+        /// <summary>SLARFB: applies the block reflector H = I − V·T·Vᵀ (or its transpose) to c from the left or right (the generic DLARFB).</summary>
         public static void Z(MatrixOperationSide side, TransposeOperation trans, char direct, char storev, int m, int n, int k,
             Array2D<float> v, Array2D<float> t, Array2D<float> c, Array2D<float> work)
         {
-            if (m <= 0 || n <= 0 || k <= 0)
-                return;
-            bool left = side == MatrixOperationSide.Left;
-            bool transposeT = trans != TransposeOperation.None;
-            int nq = left ? m : n, other = left ? n : m;
-            float[,] vf = Reflectors(direct, storev, nq, k, v);
-            // opT(i, j): the triangle of T that holds it, transposed for Hᵀ.
-            Func<int, int, float> opT = (i, j) =>
-            {
-                int r = transposeT ? j : i, s = transposeT ? i : j;
-                bool stored = direct == 'F' ? r <= s : r >= s;
-                return stored ? t[r, s] : 0f;
-            };
-            // W = Vᵀ·C (left, k×n) or C·V (right, m×k).
-            var w = new float[k, other];
-            for (int j = 0; j < k; j++)
-                for (int o = 0; o < other; o++)
-                {
-                    float sum = 0f;
-                    for (int r = 0; r < nq; r++)
-                        sum += vf[r, j] * (left ? c[r, o] : c[o, r]);
-                    w[j, o] = sum;
-                }
-            // Left: W = op(T)·W; right: W = W·op(T) (stored as Wᵀ, so Wᵀ = op(T)ᵀ·Wᵀ).
-            var tw = new float[k, other];
-            for (int i = 0; i < k; i++)
-                for (int o = 0; o < other; o++)
-                {
-                    float sum = 0f;
-                    for (int j = 0; j < k; j++)
-                        sum += (left ? opT(i, j) : opT(j, i)) * w[j, o];
-                    tw[i, o] = sum;
-                }
-            // C = C − V·W (left) or C − W·Vᵀ (right).
-            for (int r = 0; r < nq; r++)
-                for (int o = 0; o < other; o++)
-                {
-                    float sum = 0f;
-                    for (int j = 0; j < k; j++)
-                        sum += vf[r, j] * tw[j, o];
-                    if (left)
-                        c[r, o] -= sum;
-                    else
-                        c[o, r] -= sum;
-                }
+            A.VE<float>.V(side, trans, direct, storev, m, n, k, v, t, c, work);
         }
 
-        /// <summary>
-        /// CLARFT: the triangular factor T of the block reflector H = H(1)·H(2)···H(k) (forward) or H(k)···H(1)
-        /// (backward), H(i) = I − tau(i)·v(i)·v(i)ᴴ, with the vectors stored columnwise ('C') or rowwise ('R') in v.
-        /// </summary>
+        /// <summary>CLARFT: the triangular factor T of the block reflector of k elementary reflectors (the generic ZLARFT).</summary>
         public static void O(char direct, char storev, int n, int k, Array2D<Complex<float>> v, Array1D<Complex<float>> tau, Array2D<Complex<float>> t)
         {
-            if (n == 0)
-                return;
-            bool columnwise = storev == 'C';
-            // Element r of reflector i, with its unit element and the zeros before (forward) or after (backward) it.
-            Func<int, int, Complex<float>> element = (r, i) =>
-            {
-                int unit = direct == 'F' ? i : n - k + i;
-                if (direct == 'F' ? r < unit : r > unit) return Complex<float>.Zero;
-                if (r == unit) return Complex<float>.One;
-                return columnwise ? v[r, i] : v[i, r];
-            };
-            if (direct == 'F')
-            {
-                for (int i = 0; i < k; i++)
-                {
-                    if (tau[i].IsZero)
-                    {
-                        for (int j = 0; j <= i; j++)
-                            t[j, i] = Complex<float>.Zero;
-                        continue;
-                    }
-                    // T(0:i, i) = −tau(i)·V(:, 0:i)ᴴ·v(i), then T(0:i, i) = T(0:i, 0:i)·T(0:i, i).
-                    var column = new Complex<float>[i];
-                    for (int j = 0; j < i; j++)
-                    {
-                        Complex<float> sum = Complex<float>.Zero;
-                        for (int r = i; r < n; r++)
-                            sum += Complex<float>.Conjugate(element(r, j)) * element(r, i);
-                        column[j] = -tau[i] * sum;
-                    }
-                    for (int j = 0; j < i; j++)
-                    {
-                        Complex<float> sum = Complex<float>.Zero;
-                        for (int l = j; l < i; l++)
-                            sum += t[j, l] * column[l];
-                        t[j, i] = sum;
-                    }
-                    t[i, i] = tau[i];
-                }
-            }
-            else
-            {
-                for (int i = k - 1; i >= 0; i--)
-                {
-                    if (tau[i].IsZero)
-                    {
-                        for (int j = i; j < k; j++)
-                            t[j, i] = Complex<float>.Zero;
-                        continue;
-                    }
-                    if (i < k - 1)
-                    {
-                        var column = new Complex<float>[k];
-                        for (int j = i + 1; j < k; j++)
-                        {
-                            Complex<float> sum = Complex<float>.Zero;
-                            for (int r = 0; r <= n - k + i; r++)
-                                sum += Complex<float>.Conjugate(element(r, j)) * element(r, i);
-                            column[j] = -tau[i] * sum;
-                        }
-                        for (int j = i + 1; j < k; j++)
-                        {
-                            Complex<float> sum = Complex<float>.Zero;
-                            for (int l = i + 1; l <= j; l++)
-                                sum += t[j, l] * column[l];
-                            t[j, i] = sum;
-                        }
-                    }
-                    t[i, i] = tau[i];
-                }
-            }
+            A.VE<float>.O(direct, storev, n, k, v, tau, t);
         }
 
         #endregion
@@ -769,84 +570,13 @@ namespace Extreme
 
         #region Permutations, rotations, norm estimation
 
-        /// <summary>SLAPMT: permutes the columns of x by k (one-based): forward X(:, k(j)) moves to X(:, j), backward the inverse.</summary>
-        public static void O(bool forward, int m, int n, Array2D<float> x, Array1D<int> k)
-        {
-            if (n <= 1)
-                return;
-            for (int i = 0; i < n; i++)
-                k[i] = -k[i];
-            for (int i = 0; i < n; i++)
-            {
-                if (k[i] > 0)
-                    continue;
-                int j = i;
-                k[j] = -k[j];
-                int next = k[j] - 1;
-                if (forward)
-                {
-                    while (k[next] <= 0)
-                    {
-                        ETB.AB<float>(m, x.Column(j), x.Column(next));
-                        k[next] = -k[next];
-                        j = next;
-                        next = k[next] - 1;
-                    }
-                }
-                else
-                {
-                    while (next != i)
-                    {
-                        ETB.AB<float>(m, x.Column(i), x.Column(next));
-                        k[next] = -k[next];
-                        next = k[next] - 1;
-                    }
-                }
-            }
-        }
+        /// <summary>SLAPMT: permutes the columns of x by the one-based k (the generic DLAPMT).</summary>
+        public static void O(bool forward, int m, int n, Array2D<float> x, Array1D<int> k) { A.VE<float>.O(forward, m, n, x, k); }
 
-        /// <summary>
-        /// SLASR: applies the sequence of plane rotations (c[k], s[k]) to a from the left (rows) or right (columns), each
-        /// in the plane (k, k+1) for pivot 'V', (0, k+1) for 'T' or (k, last) for 'B', forward or backward.
-        /// </summary>
+        /// <summary>SLASR: applies the plane rotations (c[k], s[k]) to a from the left or right (the generic DLASR).</summary>
         public static void O(MatrixOperationSide side, char pivot, char direct, int m, int n, Array1D<float> c, Array1D<float> s, Array2D<float> a)
         {
-            bool left = side == MatrixOperationSide.Left;
-            int count = (left ? m : n) - 1, lines = left ? n : m;
-            if (m <= 0 || n <= 0 || count <= 0)
-                return;
-            for (int step = 0; step < count; step++)
-            {
-                int k = direct == 'F' ? step : count - 1 - step;
-                float ct = c[k], st = s[k];
-                if (ct == 1f && st == 0f)
-                    continue;
-                // The rotated pair: p is updated with the sine of q's old value, q with that of p's.
-                int p, q;
-                switch (pivot)
-                {
-                    case 'V': p = k; q = k + 1; break;
-                    case 'T': p = 0; q = k + 1; break;
-                    default: p = k; q = count; break;
-                }
-                for (int l = 0; l < lines; l++)
-                {
-                    float ap = left ? a[p, l] : a[l, p], aq = left ? a[q, l] : a[l, q];
-                    float np, nq;
-                    if (pivot == 'B')
-                    {
-                        np = st * aq + ct * ap;
-                        nq = ct * aq - st * ap;
-                    }
-                    else
-                    {
-                        nq = ct * aq - st * ap;
-                        np = st * aq + ct * ap;
-                    }
-                    if (left) { a[p, l] = np; a[q, l] = nq; }
-                    else { a[l, p] = np; a[l, q] = nq; }
-                }
-            }
+            A.VE<float>.O(side, pivot, direct, m, n, c, s, a);
         }
 
         /// <summary>
