@@ -1,10 +1,12 @@
 using System;
+using System.Linq;
 using Extreme.Mathematics;
 using Extreme.Mathematics.Calculus;
 using Extreme.Mathematics.Curves;
 using Extreme.Mathematics.Curves.Nonlinear;
 using Extreme.Mathematics.EquationSolvers;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.SignalProcessing;
 using Extreme.Statistics.Distributions;
 using Extreme.Statistics.Tests;
 
@@ -41,6 +43,12 @@ namespace NumericsExample
 
             var test = new OneSampleTTest(Vector.Create(5.1, 4.9, 5.6, 5.8, 6.0, 5.3, 5.5, 4.8), 5.0);
             Console.WriteLine($"One-sample t-test against mean 5: t = {test.Statistic:F4}, p = {test.PValue:F4}, reject at 5 %: {test.Reject(0.05)}");
+
+            // 1 + cos(2 pi 2j/8) on 8 points: the spectrum holds 8 in bin 0 and 4 in bins 2 and 6.
+            var signal = new double[8];
+            for (int j = 0; j < signal.Length; j++) signal[j] = 1 + Math.Cos(2 * Math.PI * 2 * j / 8);
+            var spectrum = Fft<double>.CreateReal(8).ForwardTransform(Vector.Create(signal));
+            Console.WriteLine($"FFT of 1 + cos(2 pi 2j/8): |X| = {string.Join(" ", Enumerable.Range(0, 8).Select(k => Complex<double>.Abs(spectrum[k]).ToString("0.###")))}");
         }
     }
 }
