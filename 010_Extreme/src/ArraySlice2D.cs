@@ -188,8 +188,8 @@ namespace Extreme {
             // The run length is taken from the leading dimension minus one rather than from the
             // element count.
             return values.VectorFrom(
-                rowIndex: rowIndex + dj, firstColIndex: 0,
-                columnCount: values.LeadingDimension - 1);
+                rowIndex + dj, 0,
+                values.LeadingDimension - 1);
         }
 
         /// <summary>

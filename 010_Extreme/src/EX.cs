@@ -26,7 +26,7 @@ namespace Extreme
             // A registered strided implementation takes over the whole copy; the managed paths
             // below run only when none is available.
             ILinearAlgebraOperations<A> implementation;
-            if (CoreImplementations<A>.TryGetStrided(out implementation))
+            if (CoreImplementations<A>.O(out implementation))
             {
                 implementation.Copy(length, source, destination);
                 return;
@@ -63,7 +63,7 @@ namespace Extreme
             Array1D<int> linearOffsets)
         {
             ISparseLinearAlgebraOperations<A> spImplementation;
-            if (CoreImplementations<A>.TryGetSparse(out spImplementation))
+            if (CoreImplementations<A>.O(out spImplementation))
             {
                 spImplementation.Gather(length, sourceSlice, indices, linearOffsets);
                 return;
