@@ -2,6 +2,7 @@ using Extreme.Collections;
 using Extreme.DataAnalysis;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -91,7 +91,7 @@ namespace Extreme
                 for (int i3 = 0; i3 < depth; i3++)
                 {
                     writer.Write(str3);
-                    string keyText = frame.RowIndex[i3, j].ToString();
+                    string keyText = frame.RowIndex[j, i3].ToString();
                     writer.WriteField(keyText);
                     str3 = separator;
                 }

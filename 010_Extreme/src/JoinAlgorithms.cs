@@ -882,14 +882,14 @@ namespace Extreme
 
         public static DataAnalysis.Index<A> LookupJoin<A>(DataAnalysis.Index<A> rightIndex, DataAnalysis.Index<A> leftIndex, out int[] p)
         {
-            p = rightIndex.Lookup(leftIndex);
+            p = leftIndex.Lookup(rightIndex);
             return rightIndex;
         }
 
         /// <summary>
         /// Hashes the first index, then adds the second. When nothing new was added, the first
         /// index already covers every key, so p1 is left null (one to one) and the second side's
-        /// positions are returned directly.
+        /// positions are those of its keys among the first index's.
         /// </summary>
         public static DataAnalysis.Index<A> UnsortedOuterJoin<A>(DataAnalysis.Index<A> rightIndex, DataAnalysis.Index<A> leftIndex, out int[] p1, out int[] rightPositions)
         {
@@ -899,7 +899,11 @@ namespace Extreme
             {
                 // OK, the index is completely contained
                 p1 = null;
-                rightPositions = lp;
+                rightPositions = new int[rightIndex.Length];
+                for (int i = 0; i < rightPositions.Length; i++)
+                    rightPositions[i] = -1;
+                for (int i = 0; i < lp.Length; i++)
+                    rightPositions[lp[i]] = i;
                 return rightIndex;
             }
 

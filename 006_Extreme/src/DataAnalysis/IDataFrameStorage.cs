@@ -17,6 +17,11 @@ namespace Extreme.DataAnalysis
         int Count { get; }
 
         /// <summary>
+        /// Gets the column at the specified position.
+        /// </summary>
+        IVector this[int index] { get; }
+
+        /// <summary>
         /// Appends one column to this instance.
         /// </summary>
         IDataFrameStorage Append(IVector column);

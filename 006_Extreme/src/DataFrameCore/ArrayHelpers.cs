@@ -15,13 +15,13 @@ namespace Extreme
 
 namespace Extreme.Collections
 {
-    internal static class Array1DExtensions
+    public partial struct Array1D<T>
     {
         /// <summary>The first <paramref name="length"/> elements as a new array.</summary>
-        internal static T[] ToArray<T>(this Array1D<T> array, int length)
+        internal T[] ToArray(int length)
         {
             var result = new T[length];
-            for (int i = 0; i < length; i++) result[i] = array[i];
+            for (int i = 0; i < length; i++) result[i] = this[i];
             return result;
         }
     }

@@ -11,7 +11,7 @@ namespace Extreme
     /// a missing value.
     /// </summary>
     [Serializable]
-    internal class CategoricalStorage<T>
+    internal partial class CategoricalStorage<T>
     {
         Index<T> index;
         readonly int[] levelIndexes;

@@ -10,7 +10,7 @@ namespace Extreme.Mathematics
     /// A vector whose values come from a fixed set of categories; it also groups its positions by category.
     /// </summary>
     [Serializable]
-    public class CategoricalVector<T> : Vector<T>, ICategoricalVector
+    public partial class CategoricalVector<T> : Vector<T>, ICategoricalVector
     {
         CategoricalStorage<T> storage;
         CategoricalEncoding encoding;

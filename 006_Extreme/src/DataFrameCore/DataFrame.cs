@@ -10,7 +10,7 @@ using Extreme.Mathematics.LinearAlgebra;
 namespace Extreme.DataAnalysis
 {
     /// <summary>Creates data frames.</summary>
-    public static class DataFrame
+    public static partial class DataFrame
     {
         /// <summary>The text that stands for a missing value when a data frame is written or shown.</summary>
         public static string DefaultMissingValueLabel = string.Empty;
@@ -56,9 +56,9 @@ namespace Extreme.DataAnalysis
     /// A table of columns (vectors, possibly of different element types) of equal length; rows are keyed by
     /// <typeparamref name="R"/> values, columns by <typeparamref name="C"/> values.
     /// </summary>
-    public class DataFrame<R, C> : IDataFrame
+    public partial class DataFrame<R, C> : IDataFrame
     {
-        readonly List<IVector> columns = new List<IVector>();
+        IDataFrameStorage columns = new VectorStorage();
         Index<R> rowIndex;
         Index<C> columnIndex;
 
@@ -69,17 +69,30 @@ namespace Extreme.DataAnalysis
         }
 
         public DataFrame(IEnumerable<IVector> columns, Index<R> rowIndex, Index<C> columnIndex)
+            : this(new VectorStorage(columns ?? throw new ArgumentNullException("columns")), rowIndex, columnIndex)
         {
-            if (columns == null) throw new ArgumentNullException("columns");
+        }
+
+        /// <summary>A data frame over <paramref name="storage"/>, whose columns get the two indexes as their keys.</summary>
+        internal DataFrame(IDataFrameStorage storage, Index<R> rowIndex, Index<C> columnIndex)
+        {
             if (columnIndex == null) throw new ArgumentNullException("columnIndex");
-            this.columns.AddRange(columns);
-            if (this.columns.Count != columnIndex.Length) throw new DimensionMismatchException("columnIndex", DimensionType.Length);
-            int rows = this.columns.Count == 0 ? (rowIndex == null ? 0 : rowIndex.Length) : this.columns[0].Length;
-            if (this.columns.Any(c => c.Length != rows)) throw new DimensionMismatchException("columns", DimensionType.Length);
+            if (storage.Count != columnIndex.Length) throw new DimensionMismatchException("columnIndex", DimensionType.Length);
+            int rows = storage.Count == 0 ? (rowIndex == null ? 0 : rowIndex.Length) : storage[0].Length;
+            if (storage.Any(c => c.Length != rows)) throw new DimensionMismatchException("columns", DimensionType.Length);
             this.rowIndex = rowIndex ?? DefaultRowIndex(rows);
             if (this.rowIndex != null && this.rowIndex.Length != rows) throw new DimensionMismatchException("rowIndex", DimensionType.Length);
             this.columnIndex = columnIndex;
-            foreach (var column in this.columns) column.Index = this.rowIndex;
+            this.columns = storage.WithIndexes(this.rowIndex, columnIndex);
+        }
+
+        /// <summary>A data frame whose columns are those of a matrix of <typeparamref name="T"/>, which it shares.</summary>
+        internal class VDB<T> : DataFrame<R, C>
+        {
+            public VDB(Matrix<T> matrix, Index<R> rowIndex, Index<C> columnIndex)
+                : base(new ColumnMatrixStorage<T>(matrix), rowIndex, columnIndex)
+            {
+            }
         }
 
         static Index<R> DefaultRowIndex(int rows) => Index.Default(rows) as Index<R>;
@@ -96,7 +109,7 @@ namespace Extreme.DataAnalysis
         public IVector this[int index] => columns[index];
 
         /// <summary>The column whose key is <paramref name="key"/>.</summary>
-        public IVector this[C key] => columns[Position(key)];
+        public IVector this[C key] => this[Position(key)];
 
         int Position(C key)
         {
@@ -112,7 +125,7 @@ namespace Extreme.DataAnalysis
         {
             int position = ((IIndex)columnIndex).Lookup(key);
             if (position < 0) throw new KeyNotFoundException("The data frame has no column '" + key + "'.");
-            return columns[position];
+            return this[position];
         }
 
         /// <summary>Appends <paramref name="column"/> under <paramref name="key"/> and returns this data frame.</summary>
@@ -122,9 +135,8 @@ namespace Extreme.DataAnalysis
             if (columnIndex.Lookup(key) >= 0) throw new ArgumentException("The data frame already has a column '" + key + "'.", "key");
             if (columns.Count == 0 && (rowIndex == null || rowIndex.Length != column.Length)) rowIndex = DefaultRowIndex(column.Length);
             else if (column.Length != RowCount) throw new DimensionMismatchException("column", DimensionType.Length);
-            column.Index = rowIndex;
-            columns.Add(column);
             columnIndex = columnIndex.Append(key);
+            columns = columns.Append(column).WithIndexes(rowIndex, columnIndex);
             return this;
         }
 
@@ -137,7 +149,7 @@ namespace Extreme.DataAnalysis
                 for (int i = 0; i < RowCount; i++)
                 {
                     int row = i;
-                    yield return Vector.Create<object>(ColumnCount, j => columns[j].GetValue(row));
+                    yield return Vector.Create<object>(ColumnCount, j => this[j].GetValue(row));
                 }
             }
         }
@@ -146,7 +158,7 @@ namespace Extreme.DataAnalysis
         public DataFrame<R, C> GetRows(IEnumerable<int> indexes)
         {
             int[] rows = indexes.ToArray();
-            return new DataFrame<R, C>(columns.Select(c => c.GetValues(rows)), rowIndex == null ? null : rowIndex[rows], columnIndex);
+            return new DataFrame<R, C>(columns.SelectRows(rows), rowIndex == null ? null : rowIndex[rows], columnIndex);
         }
 
         IDataFrame IDataFrame.GetRows(IEnumerable<int> indexes) => GetRows(indexes);
@@ -154,9 +166,7 @@ namespace Extreme.DataAnalysis
         /// <summary>The values of the columns as a matrix of <typeparamref name="T"/>.</summary>
         public Matrix<T> ToMatrix<T>()
         {
-            var result = Matrix.Create<T>(RowCount, ColumnCount);
-            for (int j = 0; j < ColumnCount; j++) columns[j].As<T>().CopyTo(result.GetColumn(j));
-            return result;
+            return columns.ToMatrix<T>(false, false);
         }
 
         public override string ToString()

@@ -11,7 +11,7 @@ namespace Extreme.DataAnalysis
     /// An ordered set of keys of type <typeparamref name="T"/> that labels the rows or columns of a vector or data frame.
     /// </summary>
     [Serializable]
-    public abstract class Index<T> : IIndex, IEnumerable<T>, ISerializable
+    public abstract class Index<T> : IIndex, IList<T>, ISerializable
     {
         private int length;
         private string name;
@@ -72,6 +72,28 @@ namespace Extreme.DataAnalysis
         }
 
         public virtual int[] Lookup(IEnumerable<T> values) => values.Select(Lookup).ToArray();
+
+        /// <summary>The position of each key of <paramref name="values"/>, -1 for the keys this index lacks.</summary>
+        public int[] Lookup(Index<T> values) => Lookup((IEnumerable<T>)values);
+
+        /// <summary>Whether the index holds <paramref name="key"/>.</summary>
+        public bool Contains(T key) => Lookup(key) >= 0;
+
+        /// <summary>For each key of <paramref name="keys"/>, the position of its nearest key in this sorted index
+        /// (see <see cref="TryLookupNearest"/>), or -1.</summary>
+        public int[] LookupNearest(Index<T> keys, Direction direction)
+        {
+            var result = new int[keys.Length];
+            for (int i = 0; i < result.Length; i++)
+                if (!TryLookupNearest(keys[i], direction, out result[i])) result[i] = -1;
+            return result;
+        }
+
+        /// <summary>The key columns this index gives a join: one column of its keys.</summary>
+        protected internal virtual JoinIndex MakeJoinIndex()
+        {
+            return new JoinIndex(new PI[] { new CategoricalStorage<T>(this) }, IsUnique);
+        }
 
         /// <summary>On a sorted index: the position of the key, or of the nearest key before it
         /// (<see cref="Direction.Forward"/>) or after it (<see cref="Direction.Backward"/>).</summary>
@@ -167,44 +189,21 @@ namespace Extreme.DataAnalysis
         /// its position in each index, or -1 where that side lacks the key.</summary>
         public IIndex JoinWith(IIndex right, JoinType joinType, out int[] leftIndexes, out int[] rightIndexes)
         {
-            return JoinCore((Index<T>)right, joinType, null, out leftIndexes, out rightIndexes);
+            return JoinPositions(JoinAlgorithms.Join(joinType, this, (Index<T>)right), out leftIndexes, out rightIndexes);
         }
 
         public IIndex JoinWithNearest(IIndex right, JoinType joinType, Direction direction, out int[] leftIndexes, out int[] rightIndexes)
         {
-            return JoinCore((Index<T>)right, joinType, direction, out leftIndexes, out rightIndexes);
+            return JoinPositions(JoinAlgorithms.JoinNearest(joinType, direction, this, (Index<T>)right), out leftIndexes, out rightIndexes);
         }
 
-        private Index<T> JoinCore(Index<T> right, JoinType joinType, Direction? direction, out int[] leftIndexes, out int[] rightIndexes)
+        // A side that maps one to one onto the joined keys has no positions of its own.
+        static Index<T> JoinPositions(JoinResult<T> join, out int[] leftIndexes, out int[] rightIndexes)
         {
-            var left = new List<int>(); var rightList = new List<int>();
-            Func<Index<T>, T, int> find = (index, key) =>
-            {
-                int i;
-                if (direction.HasValue ? index.TryLookupNearest(key, direction.Value, out i) : index.TryLookup(key, out i)) return i;
-                return -1;
-            };
-            if (joinType == JoinType.Right)
-            {
-                Index<T> joined = right.JoinCore(this, JoinType.Left, direction, out rightIndexes, out leftIndexes);
-                return joined;
-            }
-            for (int i = 0; i < Length; i++)
-            {
-                int j = find(right, GetValue(i));
-                if (j < 0 && joinType == JoinType.Inner) continue;
-                left.Add(i); rightList.Add(j);
-            }
-            Index<T> result = this[left.ToArray()];
-            if (joinType == JoinType.Outer)
-            {
-                var extra = new List<int>();
-                for (int j = 0; j < right.Length; j++)
-                    if (!rightList.Contains(j)) { extra.Add(j); left.Add(-1); rightList.Add(j); }
-                if (extra.Count > 0) result = result.Append(right[extra.ToArray()], false);
-            }
-            leftIndexes = left.ToArray(); rightIndexes = rightList.ToArray();
-            return result;
+            int n = join.ResultIndex.Length;
+            leftIndexes = join.LeftPositions.O ?? Enumerable.Range(0, n).ToArray();
+            rightIndexes = join.RightPositions.O ?? Enumerable.Range(0, n).ToArray();
+            return join.ResultIndex;
         }
 
         #region IIndex / ICollection
@@ -221,6 +220,14 @@ namespace Extreme.DataAnalysis
             for (int i = 0; i < Length; i++) array.SetValue(GetValue(i), index + i);
         }
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        T IList<T>.this[int index] { get => GetValue(index); set => throw new NotSupportedException(); }
+        int IList<T>.IndexOf(T item) => Lookup(item);
+        void IList<T>.Insert(int index, T item) => throw new NotSupportedException();
+        void IList<T>.RemoveAt(int index) => throw new NotSupportedException();
+        bool ICollection<T>.IsReadOnly => true;
+        void ICollection<T>.Add(T item) => throw new NotSupportedException();
+        void ICollection<T>.Clear() => throw new NotSupportedException();
+        bool ICollection<T>.Remove(T item) => throw new NotSupportedException();
         #endregion
     }
 }

@@ -27,18 +27,20 @@ namespace Extreme.Mathematics
 
         IVector IVector.GetSlice(Slice slice) => GetSlice(slice);
 
-        /// <summary>The elements at the given positions, with their keys.</summary>
+        /// <summary>The elements at the given positions, with their keys; a negative position gives a missing value.</summary>
         public Vector<T> this[int[] indexes]
         {
             get
             {
-                var result = Vector.Create(indexes.Length, i => GetValue(indexes[i]));
-                if (Index != null) result.Index = Index[indexes];
+                var result = Vector.Create(indexes.Length, i => indexes[i] < 0 ? ElementType<T>.MissingValue : GetValue(indexes[i]));
+                if (indexes.Any(i => i < 0)) result.Attributes |= ArrayAttributes.HasMissingValues;
+                else if (Index != null) result.Index = Index[indexes];
                 return result;
             }
         }
 
-        public IVector GetValues(int[] newIndex) => this[newIndex];
+        /// <summary>The elements at the given positions (a copy of all of them when <paramref name="newIndex"/> is null).</summary>
+        public IVector GetValues(int[] newIndex) => newIndex == null ? Protect() : this[newIndex];
 
         public IVector Append(IVector other)
         {

@@ -94,7 +94,7 @@ namespace Extreme.Mathematics
         public Vector<T> ExpInPlace() { return Vector.ExpInto(this, this); }
 
         /// <summary>The aggregate of the elements of each group of <paramref name="grouping"/>.</summary>
-        public Vector<U> AggregateBy<U>(DataAnalysis.IGrouping grouping, DataAnalysis.AggregatorGroup<U> aggregator)
+        public Vector<U> AggregateBy<U>(Extreme.DataAnalysis.IGrouping grouping, Extreme.DataAnalysis.AggregatorGroup<U> aggregator)
         {
             return aggregator.AggregateInto(this, grouping, null);
         }

@@ -72,11 +72,14 @@ namespace Extreme.Mathematics
         /// <summary>Makes the vector hold its own copy of its data (views share it).</summary>
         public virtual void CloneData() { }
 
-        /// <summary>A missing value is one that is not equal to itself (NaN).</summary>
+        /// <summary>A missing value is one that is not equal to itself (NaN) or, in a vector marked as holding
+        /// missing values, the element type's missing value.</summary>
         public virtual bool IsMissing(int index)
         {
             T value = GetValue(index);
-            return !Operations<T>.EqualTo(value, value);
+            if (!Operations<T>.EqualTo(value, value)) return true;
+            return (attributes & ArrayAttributes.HasMissingValues) == ArrayAttributes.HasMissingValues
+                && ElementType<T>.HasMissingValueRepresentation && ElementType<T>.EqualityComparer.Equals(value, ElementType<T>.MissingValue);
         }
 
         public virtual void SetMissing(int index) { SetValue(Operations<T>.NaN, index); }

@@ -1,7 +1,7 @@
 namespace Extreme
 {
     // Index helpers of the sparse structure graphs (StructureGraph, IJxStructure).
-    internal static class BC
+    internal static partial class BC
     {
         /// <summary>Writes the start of each list (the prefix sums of <paramref name="counts"/>) into
         /// <paramref name="starts"/> and returns the total; counts {2,0,3} give starts {0,2,2} and 5.</summary>
