@@ -29,7 +29,7 @@ namespace Extreme
 		{
 			// Each call hands out a new adapter, so callers never share this instance's
 			// accumulator state. canRemove is not used.
-			accumulator = new AccumulatorAdapter<A, T1, T2, T3> (valueAdapter);
+			accumulator = new ConvertingAccumulator<A, T1, T2, T3> (valueAdapter);
 			return true;
 		}
 
@@ -42,7 +42,7 @@ namespace Extreme
 
 		public override bool TryAggregate(Vector<A> values, Array1D<int> indexes, int length, out T1 result)
 		{
-			this.accumulator = accumulator.Accumulate(values, indexes, length);
+			this.accumulator = accumulator.Accumulate<A, T2, T3>(values, indexes, length);
 			// valueAdapter runs even when HasValue is false, unlike the range overload, which
 			// returns MissingValue instead.
 			result = valueAdapter(accumulator.CurrentValue);
@@ -53,7 +53,7 @@ namespace Extreme
 		{
 			// The accumulator field is reused and not reset, so a second call on the same instance
 			// continues from the earlier state.
-			this.accumulator = accumulator.Accumulate(values, startIndex, endIndex);
+			this.accumulator = accumulator.Accumulate<A, T2, T3>(values, startIndex, endIndex);
 			if (accumulator.HasValue)
 			{
 				result = valueAdapter(accumulator.CurrentValue);
@@ -77,7 +77,7 @@ namespace Extreme
 		{
       // When the element type cannot have missing values, listwise and ordinary column aggregation
       // give the same result.
-      if (!values.ElementType.CheckForMissingValues)
+      if (!ElementType<A>.HasMissingValueRepresentation)
         return AggregateInto(values, result);
 
       // A null result gets a new vector with one entry per column. A result of any other length is

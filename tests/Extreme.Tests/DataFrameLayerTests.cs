@@ -123,5 +123,26 @@ namespace Extreme.Tests
             string text = Encoding.UTF8.GetString(stream.ToArray()).Replace("\r\n", "\n");
             Assert.Equal("key,v,s\nr1,1.5,x\nr2,,\"a,b\"\n", text);
         }
+
+        [Fact]
+        public void Mean_OverMovingWindows_AccumulatesAndLeavesMissingValuesOut()
+        {
+            var values = Vector.Create(1.0, double.NaN, 3, 5, 7);
+
+            var means = values.AggregateBy(Grouping.Window(5, 2), Aggregators.Mean);
+
+            Assert.Equal(new[] { 1.0, 3, 4, 6, 7 }, means.ToArray());
+        }
+
+        [Fact]
+        public void Mean_ByGroupAndOfIntegers_GoesThroughTheAccumulator()
+        {
+            var values = Vector.Create(1.0, double.NaN, 3, 4);
+            var byKey = values.AggregateBy(Grouping.ByValue(new[] { "a", "b", "a", "b" }), Aggregators.Mean);
+            Assert.Equal(new[] { 2.0, 4 }, byKey.ToArray());
+
+            Assert.Equal(2.5, Aggregators.Mean.Aggregate(Vector.Create(1, 2, 3, 4)));
+            Assert.True(double.IsNaN(Aggregators.Mean.Aggregate(Vector.Create(double.NaN))));
+        }
     }
 }

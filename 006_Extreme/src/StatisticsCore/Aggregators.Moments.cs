@@ -8,7 +8,7 @@ namespace Extreme.DataAnalysis
     // (weighted mean, weighted standard deviation, covariance).
     public static partial class Aggregators
     {
-        static readonly AggregatorGroup<double> mean = new AggregatorGroup<double>.Aggregator<double>("Mean", MeanOf);
+        static readonly AggregatorGroup<double> mean = new MeanGroup();
         static readonly AggregatorGroup<double> variance = new AggregatorGroup<double>.Aggregator<double>("Variance", VarianceOf);
         static readonly AggregatorGroup<double> skewness = new AggregatorGroup<double>.Aggregator<double>("Skewness", SkewnessOf);
         static readonly AggregatorGroup<double> kurtosis = new AggregatorGroup<double>.Aggregator<double>("Kurtosis", KurtosisOf);

@@ -13,7 +13,7 @@ namespace Extreme.DataAnalysis
     /// </summary>
     /// <typeparam name="T">Specifies the type of the values to be aggregated.</typeparam>
     /// <typeparam name="U">Specifies the type of the aggregate values.</typeparam>
-    public abstract class Aggregator<T, U> :
+    public abstract partial class Aggregator<T, U> :
         IAggregator<U>, IAggregator
     {
         #region Constructors
