@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Extreme.Collections;
+using Extreme.DataAnalysis;
 using Extreme.Mathematics;
 
 namespace Extreme

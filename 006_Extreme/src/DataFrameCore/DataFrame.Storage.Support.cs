@@ -21,27 +21,13 @@ namespace Extreme
         }
     }
 
-    /// <summary>The key of a column, as the one-key index a column vector carries for its name.</summary>
+    /// <summary>The key of a column, as the one-key index (CI) a column vector carries for its name.</summary>
     [Serializable]
-    internal sealed class ColumnName<T> : Index<T>
+    internal sealed class ColumnName<T> : CI<T>
     {
-        readonly T key;
+        public ColumnName(T key) : base(key) { }
 
-        public ColumnName(T key) : base(1) { this.key = key; }
-
-        public override T GetValue(int index)
-        {
-            if (index != 0) throw new ArgumentOutOfRangeException(nameof(index));
-            return key;
-        }
-
-        public override bool TryLookup(T key, out int index)
-        {
-            index = EqualityComparer<T>.Default.Equals(key, this.key) ? 0 : -1;
-            return index == 0;
-        }
-
-        public override string ToString() => Convert.ToString(key);
+        public override string ToString() => Convert.ToString(GetValue(0));
     }
 
     /// <summary>The row keys 0, 1, ..., length - 1 of a data frame read from a file.</summary>
@@ -49,6 +35,12 @@ namespace Extreme
     internal class RangeIndex : DiscreteIndex
     {
         public RangeIndex(int length) : base(length) { }
+    }
+
+    // The argument checks of the data-frame files.
+    internal static class RAB
+    {
+        public static void O(object value, string name) => Utility.Verify(value, name);
     }
 
     internal static class Utility

@@ -42,6 +42,8 @@ namespace Extreme
             return true;
         }
 
+        internal static A[] O<A>(int count, Func<int, A> f) => WE.O(count, f);
+
         internal static A[] O<A>(A[] values, int[] indexes)
         {
             var result = new A[indexes.Length];
