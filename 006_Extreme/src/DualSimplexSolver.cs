@@ -7,16 +7,17 @@ using Extreme.Collections;
 using Extreme.Mathematics;
 using Extreme.Mathematics.Algorithms;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Mathematics.Optimization;
 using Extreme.Mathematics.Optimization.LinearProgramming;
 
 namespace Extreme
 {
     internal class DualSimplexSolver
-      : ManagedIterativeAlgorithm<Vector<Double>, Double, DFB>
+      : ManagedIterativeAlgorithm<Vector<Double>, Double, LinearProgramSolutionReport>
     {
         private SimplexOptions options;
-        internal ZFB model;
+        internal FBB model;
         internal Boolean startsDualFeasible;
         private Boolean stopWhenFeasible;
         private KGB primalPricing;
@@ -53,8 +54,8 @@ namespace Extreme
         private Int32 savedDegenerateCount;
         internal Boolean costsPerturbed;
         internal Boolean boundsPerturbed;
-        private ZFB auxiliaryModel;
-        private ZFB originalModel;
+        private FBB auxiliaryModel;
+        private FBB originalModel;
         private SolverState state;
         private Boolean lastBasisUpdate;
         private SparseVector<Double> unitVector;
@@ -174,7 +175,7 @@ namespace Extreme
             set { basisKind = value; }
         }
 
-        public ZFB Model
+        public FBB Model
         {
             get
             {
@@ -184,11 +185,11 @@ namespace Extreme
             {
                 model = value;
 
-                rowCount = model.get_Z();
-                columnCount = model.get_AB();
+                rowCount = model.get_V();
+                columnCount = model.get_Z();
 
-                columns = model.fsc();
-                rows = model.fsd();
+                columns = model.ezz();
+                rows = model.faa();
             }
         }
 
@@ -196,23 +197,23 @@ namespace Extreme
         {
             base.OnInit();
 
-            rowCount = model.get_Z();
-            columnCount = model.get_AB() + rowCount;
+            rowCount = model.get_V();
+            columnCount = model.get_Z() + rowCount;
 
             // A model without rows or columns is solved at once: the objective is the model
             // constant.
             if (rowCount + columnCount == 0)
             {
-                objectiveValue = model.aqu;
+                objectiveValue = model.objectiveConstant;
                 modelStatus = OptimizationModelStatus.Optimal;
                 return;
             }
 
             originalModel = model;
 
-            costs = model.aqw;
-            lowerBounds = model.aqx;
-            upperBounds = model.aqy;
+            costs = model.cost;
+            lowerBounds = model.lowerBounds;
+            upperBounds = model.upperBounds;
 
             switch (basisKind)
             {
@@ -239,7 +240,7 @@ namespace Extreme
                 basicValues = Vector.Create<Double>(rowCount);
                 pivotColumn = Vector.CreateSparse<Double>(rowCount, 0.5);
                 primalInfeasibilities = Vector.CreateSparse<Double>(rowCount, 0.5);
-                primalInfeasibilities.set_RG(true);
+                primalInfeasibilities.KeepExplicitZeros = true;
                 dualValues = Vector.Create<Double>(rowCount);
                 rho = Vector.CreateSparse<Double>(rowCount);
 
@@ -284,9 +285,9 @@ namespace Extreme
 
         private void LoadBasicBounds()
         {
-            costs = model.aqw;
-            lowerBounds = model.aqx;
-            upperBounds = model.aqy;
+            costs = model.cost;
+            lowerBounds = model.lowerBounds;
+            upperBounds = model.upperBounds;
 
             // Copy the bounds of the basic variables in the order of the rows
             basicCosts = basis.HB(costs);
@@ -337,7 +338,7 @@ namespace Extreme
             LoadBasicBounds();
         }
 
-        public ZFB CreateAuxiliaryModel()
+        public FBB CreateAuxiliaryModel()
         {
             Double[] lower = new Double[columnCount];
             Double[] upper = new Double[columnCount];
@@ -347,11 +348,11 @@ namespace Extreme
                 // The auxiliary problem boxes each free side in [-1, 1]. A variable left with both
                 // bounds nonzero gets [-10000, 10000], so a free variable gets the wide box while
                 // a one-sided one keeps a zero bound.
-                if (Elementary.IsInfinite(model.aqx[j]))
+                if (Elementary.IsInfinite(model.lowerBounds[j]))
                 {
                     lower[j] = -1;
                 }
-                if (Elementary.IsInfinite(model.aqy[j]))
+                if (Elementary.IsInfinite(model.upperBounds[j]))
                 {
                     upper[j] = 1;
                 }
@@ -364,7 +365,7 @@ namespace Extreme
             }
 
             // The auxiliary model reuses the current costs, which may already be perturbed.
-            return new ZFB(rowCount, columnCount - rowCount, costs, lower, upper);
+            return new FBB(rowCount, columnCount - rowCount, costs, lower, upper);
         }
 
         // Replace a basic variable
@@ -421,7 +422,7 @@ namespace Extreme
 
                 rightHandSide.AddScaledInPlace(-newValue, columns[varIndex]);
 
-                nonbasicObjective += newValue * model.aqw[varIndex];
+                nonbasicObjective += newValue * model.cost[varIndex];
             }
 
             if (reducedCostSign == default(XFB))
@@ -471,7 +472,7 @@ namespace Extreme
 
         public void RelaxBounds()
         {
-            for (Int32 i = 0; i < basis.get_HB(); i++)
+            for (Int32 i = 0; i < basis.BasisSize; i++)
             {
                 var index = basis.HB(i);
                 upperBounds[index] = Math.Max(upperBounds[index], basicValues.GetValue(i));
@@ -496,15 +497,15 @@ namespace Extreme
         public void PerturbBounds()
         {
             // Make sure the local copies can be modified
-            if (lowerBounds == model.aqx || upperBounds == model.aqy)
+            if (lowerBounds == model.lowerBounds || upperBounds == model.upperBounds)
             {
-                lowerBounds = (Double[])model.aqx.Clone();
-                upperBounds = (Double[])model.aqy.Clone();
+                lowerBounds = (Double[])model.lowerBounds.Clone();
+                upperBounds = (Double[])model.upperBounds.Clone();
             }
 
             Double tolerance = DefaultTolerance;
 
-            for (Int32 i = 0; i < basis.get_HB(); i++)
+            for (Int32 i = 0; i < basis.BasisSize; i++)
             {
                 Int32 k = basis.HB(i);
 
@@ -531,10 +532,10 @@ namespace Extreme
         {
             if (boundsPerturbed)
             {
-                lowerBounds = model.aqx;
-                upperBounds = model.aqy;
+                lowerBounds = model.lowerBounds;
+                upperBounds = model.upperBounds;
 
-                for (Int32 i = 0; i < basis.get_HB(); i++)
+                for (Int32 i = 0; i < basis.BasisSize; i++)
                 {
                     Int32 k = basis.HB(i);
                     basicLowerBounds[i] = lowerBounds[k];
@@ -582,9 +583,9 @@ namespace Extreme
 
         public void PerturbCosts(Boolean freeze)
         {
-            if (costs == model.aqw)
+            if (costs == model.cost)
             {
-                costs = (Double[])model.aqw.Clone();
+                costs = (Double[])model.cost.Clone();
             }
 
             Double tolerance = options.DualFeasibilityTolerance;
@@ -614,8 +615,9 @@ namespace Extreme
 
                     Double factor = 0.5 * (1 + random.NextDouble());
 
-                    // Denser columns get larger shifts, capped at ten or more nonzeros. The loops
-                    // below then bring the size into [minSize, maxSize] by factors of ten.
+                    // Denser columns get larger shifts, capped at ten or more nonzeros; an empty
+                    // column gets none. The loops below then bring the size into [minSize, maxSize]
+                    // by factors of ten.
                     size *= nonzeroScale[Math.Min(10, columns[i].NonzeroCount)];
 
                     size *= factor;
@@ -625,7 +627,7 @@ namespace Extreme
                         size /= 10;
                     }
 
-                    while (size < minSize)
+                    while (size > 0 && size < minSize)
                     {
                         size *= 10;
                     }
@@ -651,16 +653,17 @@ namespace Extreme
         {
             if (costsPerturbed)
             {
-                Array.Copy(model.aqw, costs, costs.Length);
+                Array.Copy(model.cost, costs, costs.Length);
                 costsPerturbed = false;
                 ComputeNonbasicObjective();
+                objectiveValue = nonbasicObjective + basicValues.DotProduct(basicCosts);
             }
         }
 
         private void ComputeNonbasicObjective()
         {
             // The model constant counts only outside the auxiliary phase.
-            this.nonbasicObjective = !InAuxiliaryPhase ? model.aqu : 0.0;
+            this.nonbasicObjective = !InAuxiliaryPhase ? model.objectiveConstant : 0.0;
             for (Int32 i = 0; i < columnCount; i++)
             {
                 switch (((VFB)basis).HB(i))
@@ -790,13 +793,23 @@ namespace Extreme
                                 }
 
                                 // A nonnegative auxiliary objective, within tolerance, lets the
-                                // true problem start dual feasible; a negative one proves dual
-                                // infeasibility.
+                                // true problem start dual feasible; a negative one, with the true
+                                // costs, proves dual infeasibility.
                                 if (objectiveValue > -DualFeasibilityTolerance)
                                 {
                                     modelStatus = OptimizationModelStatus.DualFeasible;
 
                                     state = SolverState.DualStart;
+
+                                    return;
+                                }
+
+                                // With perturbed costs the negative objective proves nothing: the
+                                // search starts again from this basis with the true costs.
+                                if (costsPerturbed)
+                                {
+                                    RestoreCosts();
+                                    state = SolverState.CheckFeasibility;
 
                                     return;
                                 }
@@ -856,10 +869,10 @@ namespace Extreme
                                 return;
 
                             case StepResult.Completed:
-                                // Perturbed costs, or basis.get_IB() above 5, mean dual optimality
+                                // Perturbed costs, or basis.UpdateCount above 5, mean dual optimality
                                 // does not prove optimality for the true costs, so a primal
                                 // cleanup runs with the costs restored.
-                                if (costsPerturbed || basis.get_IB() > 5)
+                                if (costsPerturbed || basis.UpdateCount > 5)
                                 {
                                     modelStatus = OptimizationModelStatus.Feasible;
 
@@ -957,19 +970,19 @@ namespace Extreme
             StoreVariableValues();
             StoreDualValues();
 
-            DFB soln = SolutionReport;
+            LinearProgramSolutionReport soln = SolutionReport;
             soln.ModelStatus = modelStatus;
             soln.OptimalValue = objectiveValue;
 
-            Vector<Double> values = model.arg;
+            Vector<Double> values = model.solution;
 
-            Vector<Double> duals = model.arh;
+            Vector<Double> duals = model.constraintValues;
 
             switch (modelStatus)
             {
                 case OptimizationModelStatus.Optimal:
                     ReportSuccess(values, Double.NaN);
-                    soln.set_RG(duals);
+                    soln.Duals = duals;
 
                     break;
                 case OptimizationModelStatus.Unbounded:
@@ -1091,10 +1104,10 @@ namespace Extreme
                 }
 
                 NJB<Double> column = ((LJB<Double>)sparseColumns[i]).RF();
-                Int32 first = column.get_Z();
-                Int32 end = column.get_AB();
-                Int32[] indices = column.get_O();
-                Double[] values = column.get_O();
+                Int32 first = column.Z;
+                Int32 end = column.AB;
+                Int32[] indices = column.O;
+                Double[] values = column.Values;
 
                 Double item = 0;
 
@@ -1132,10 +1145,10 @@ namespace Extreme
         private void ComputePivotRowByColumns(Int32 unrollDegree)
         {
             NJB<Double> rhoData = ((LJB<Double>)rho).RF();
-            Int32 start = rhoData.get_Z();
-            Int32 end = rhoData.get_AB();
-            Int32[] indices = rhoData.get_O();
-            Double[] values = rhoData.get_O();
+            Int32 start = rhoData.Z;
+            Int32 end = rhoData.AB;
+            Int32[] indices = rhoData.O;
+            Double[] values = rhoData.Values;
 
             BFB[] statuses = ((VFB)basis).O;
 
@@ -1160,8 +1173,8 @@ namespace Extreme
             }
 
             // Reserves room for the slack entries added below, one per nonzero of rho.
-            pivotRow.fto(pivotRow.NonzeroCount + rhoData.get_O());
-            for (Int32 i = rhoData.get_Z(); i < end; i++)
+            pivotRow.fto(pivotRow.NonzeroCount + rhoData.Count);
+            for (Int32 i = rhoData.Z; i < end; i++)
             {
                 // Slack columns follow the structural columns, so the slack of row r sits at index
                 // (columnCount - rowCount) + r and its pivot-row entry is rho[r] itself.
@@ -1176,21 +1189,21 @@ namespace Extreme
         private void ComputePivotRowByRows()
         {
             NJB<Double> rhoData = ((LJB<Double>)rho).RF();
-            Int32 end = rhoData.get_AB();
-            Int32[] indices = rhoData.get_O();
-            Double[] values = rhoData.get_O();
+            Int32 end = rhoData.AB;
+            Int32[] indices = rhoData.O;
+            Double[] values = rhoData.Values;
 
             BFB[] statuses = ((VFB)basis).O;
 
             Double[] work = pivotRowWork;
 
-            for (Int32 i = rhoData.get_Z(); i < end; i++)
+            for (Int32 i = rhoData.Z; i < end; i++)
             {
                 Double factor = values[i];
                 NJB<Double> row = rows[indices[i]];
-                Int32[] rowIndices = row.get_O();
-                Double[] rowValues = row.get_O();
-                for (Int32 k = row.get_Z(), rowEnd = row.get_AB(); k < rowEnd; k++)
+                Int32[] rowIndices = row.O;
+                Double[] rowValues = row.Values;
+                for (Int32 k = row.Z, rowEnd = row.AB; k < rowEnd; k++)
                 {
                     Int32 j = rowIndices[k];
                     if (statuses[j] != BFB.O)
@@ -1217,10 +1230,10 @@ namespace Extreme
             // again before the next call or stale entries carry over.
             pivotRow.RG(work);
 
-            pivotRow.fto(pivotRow.NonzeroCount + rhoData.get_O());
+            pivotRow.fto(pivotRow.NonzeroCount + rhoData.Count);
 
             Int32 offset = columnCount - rowCount;
-            for (Int32 i = rhoData.get_Z(); i < end; i++)
+            for (Int32 i = rhoData.Z; i < end; i++)
             {
                 Int32 j = offset + indices[i];
                 if (statuses[j] != BFB.O)
@@ -1237,7 +1250,7 @@ namespace Extreme
             Int32 unrollDegree = 1;
             if ((columnCount - rowCount) > UnrollBlockSize)
             {
-                unrollDegree = Math.Min((columnCount - rowCount) / UnrollBlockSize, XE.get_O() / 2);
+                unrollDegree = Math.Min((columnCount - rowCount) / UnrollBlockSize, Environment.ProcessorCount / 2);
             }
 
             // Choose the row-wise computation when rho is sparse enough
@@ -1279,9 +1292,9 @@ namespace Extreme
             {
                 // Costs are cloned before the first write so the model's own array keeps the
                 // unperturbed values that RestoreCosts copies back.
-                if (costs == model.aqw)
+                if (costs == model.cost)
                 {
-                    costs = (Double[])model.aqw.Clone();
+                    costs = (Double[])model.cost.Clone();
                 }
                 costsPerturbed = true;
                 costs[varIndex] += offset;
@@ -1290,9 +1303,9 @@ namespace Extreme
 
             Double tol = DualFeasibilityTolerance;
             NJB<Double> row = ((LJB<Double>)pivotRow).RF();
-            for (Int32 i = row.get_Z(); i < row.get_AB(); i++)
+            for (Int32 i = row.Z; i < row.AB; i++)
             {
-                Int32 j = row.get_O()[i];
+                Int32 j = row.O[i];
                 BFB status = ((VFB)basis).O[j];
 
                 switch (status)
@@ -1308,7 +1321,7 @@ namespace Extreme
                     continue;
                 }
 
-                Double value = pivotValue * row.get_O()[i];
+                Double value = pivotValue * row.Values[i];
 
                 offset = zero * value - rc[j];
 
@@ -1337,9 +1350,9 @@ namespace Extreme
                     continue;
                 }
 
-                if (costs == model.aqw)
+                if (costs == model.cost)
                 {
-                    costs = (Double[])model.aqw.Clone();
+                    costs = (Double[])model.cost.Clone();
                 }
                 costsPerturbed = true;
                 costs[j] += offset;
@@ -1357,10 +1370,10 @@ namespace Extreme
             Double tolerance = PrimalFeasibilityTolerance;
             Double relativeTolerance = RelativePrimalFeasibilityTolerance;
             NJB<Double> data = ((LJB<Double>)column).RF();
-            for (Int32 i = data.get_Z(); i < data.get_AB(); i++)
+            for (Int32 i = data.Z; i < data.AB; i++)
             {
-                Int32 index = data.get_O()[i];
-                Double change = step * data.get_O()[i];
+                Int32 index = data.O[i];
+                Double change = step * data.Values[i];
                 Double value = basicValues.GetValue(index) + change;
                 basicValues.SetValue(value, index);
 
@@ -1435,18 +1448,18 @@ namespace Extreme
 
             NJB<Double> data = ((LJB<Double>)rowVector).RF();
             // Runs in parallel only when the row has at least two chunks of 8192 nonzeros, with
-            // partitions capped by XE.get_O(). Each range writes to distinct indices of the
+            // partitions capped by Environment.ProcessorCount. Each range writes to distinct indices of the
             // reduced-cost array.
-            Int32 partitions = Math.Min(data.get_O() / ParallelChunkSize, XE.get_O());
+            Int32 partitions = Math.Min(data.Count / ParallelChunkSize, Environment.ProcessorCount);
             if (partitions > 1)
             {
                 Parallel.ForEach(
-                    Partitioner.Create(data.get_Z(), data.get_AB(), 1 + data.get_O() / partitions),
-                    range => UpdateReducedCostsRange(range.Item1, range.Item2, data.get_O(), data.get_O(), step));
+                    Partitioner.Create(data.Z, data.AB, 1 + data.Count / partitions),
+                    range => UpdateReducedCostsRange(range.Item1, range.Item2, data.O, data.Values, step));
             }
             else
             {
-                UpdateReducedCostsRange(data.get_Z(), data.get_AB(), data.get_O(), data.get_O(), step);
+                UpdateReducedCostsRange(data.Z, data.AB, data.O, data.Values, step);
             }
 
             Double tol = DualFeasibilityTolerance;
@@ -1790,7 +1803,7 @@ namespace Extreme
             Double tolerance = PrimalFeasibilityTolerance;
 
             Int32 i = 0;
-            while (feasible && i < basis.get_HB())
+            while (feasible && i < basis.BasisSize)
             {
                 Double lowerBound = basicLowerBounds[i];
 
@@ -1928,7 +1941,7 @@ namespace Extreme
             // A dual objective drop of more than 1% relative, or a change over 100 times the
             // magnitude, is taken as numerical trouble and forces a refactor. A smaller drop
             // recomputes the basic values, and near-zero changes count as degenerate, with costs
-            // perturbed after 3 * basis.get_JB() of them in a row.
+            // perturbed after 3 * basis.RefactorizationFrequency of them in a row.
             if (objectiveChange < -0.01 * (1 + Math.Abs(objectiveValue)) || Math.Abs(objectiveChange) > 100 * (1 + Math.Abs(objectiveValue)))
             {
                 refactor = true;
@@ -1943,7 +1956,7 @@ namespace Extreme
                 degenerateCount++;
                 // Uses == so the perturbation fires exactly once per run of degenerate steps; the
                 // count is reset right after.
-                if (degenerateCount == 3 * basis.get_JB())
+                if (degenerateCount == 3 * basis.RefactorizationFrequency)
                 {
                     modelStatus = OptimizationModelStatus.Unknown;
 
@@ -1996,7 +2009,7 @@ namespace Extreme
             // When the factorization succeeds no repair is needed and the call returns false.
             // Otherwise the first failing row gets the next available slack at or after that row's
             // own slack, and the basis is refactored.
-            if (!Basis.get_AB())
+            if (!Basis.AB)
             {
                 basis.IB();
                 return false;
@@ -2016,7 +2029,7 @@ namespace Extreme
                 Basis.MB();
             }
 
-            if (!Basis.get_AB())
+            if (!Basis.AB)
             {
                 basis.IB();
 
@@ -2038,17 +2051,17 @@ namespace Extreme
                 throw new InvalidOperationException();
             }
 
-            DenseVector<Double> values = model.arg;
+            DenseVector<Double> values = model.solution;
             for (Int32 j = 0; j < columnCount - rowCount; j++)
             {
                 switch (((VFB)basis).HB(j))
                 {
                     case BFB.AB:
                     case BFB.BB:
-                        values[j] = model.aqx[j];
+                        values[j] = model.lowerBounds[j];
                         break;
                     case BFB.CB:
-                        values[j] = model.aqy[j];
+                        values[j] = model.upperBounds[j];
                         break;
                     case BFB.Z:
                         values[j] = 0;
@@ -2057,7 +2070,7 @@ namespace Extreme
             }
 
             // Round integer variables to the nearest integer
-            foreach (Int32 index in model.arm)
+            foreach (Int32 index in model.integerVariables)
             {
                 values[index] = Math.Round(values[index]);
             }
@@ -2074,12 +2087,12 @@ namespace Extreme
                 throw new InvalidOperationException();
             }
 
-            return model.arh;
+            return model.constraintValues;
         }
 
         private void StoreVariableValues()
         {
-            DenseVector<Double> values = model.arg;
+            DenseVector<Double> values = model.solution;
 
             for (Int32 j = 0; j < columnCount; j++)
             {
@@ -2106,15 +2119,15 @@ namespace Extreme
 
         private void StoreDualValues()
         {
-            if (model.arh.Length == 0)
+            if (model.constraintValues.Length == 0)
             {
                 return;
             }
 
-            basicCosts.CopyTo(model.arh);
+            basicCosts.CopyTo(model.constraintValues);
 
             // Duals are solved in place as B^-T times the basic costs.
-            basis.EB(model.arh, model.arh);
+            basis.EB(model.constraintValues, model.constraintValues);
         }
 
         private enum SolverState

@@ -10,7 +10,7 @@ namespace Extreme.Mathematics
     /// A vector whose values come from a fixed set of categories; it also groups its positions by category.
     /// </summary>
     [Serializable]
-    public class CategoricalVector<T> : Vector<T>, ICategoricalVector
+    public partial class CategoricalVector<T> : Vector<T>, ICategoricalVector
     {
         CategoricalStorage<T> storage;
         CategoricalEncoding encoding;
@@ -33,6 +33,8 @@ namespace Extreme.Mathematics
         public Vector<int> LevelIndexes => Vector.Create(storage.LevelIndexes, true);
 
         public CategoricalEncoding Encoding { get => encoding; set => encoding = value; }
+
+        IIndex ICategoricalVector.RowIndex => Index;
 
         public override T GetValue(int index)
         {

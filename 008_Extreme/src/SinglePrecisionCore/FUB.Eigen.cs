@@ -42,321 +42,17 @@ namespace Extreme
             O(wantt, wantz, n, ilo, ihi, h, w, iloz, ihiz, z, out info);
         }
 
-        /// <summary>
-        /// CLAHQR: the single-shift complex QR iteration on the Hessenberg rows and columns ilo..ihi of h; w receives
-        /// the eigenvalues, h the triangular Schur form when wantt, and z the accumulated transformations when wantz.
-        /// info = i &gt; 0 when the eigenvalues ilo..i could not be found.
-        /// </summary>
+        /// <summary>CLAHQR: the single-shift complex QR iteration on the Hessenberg rows and columns ilo..ihi of h (the generic ZLAHQR).</summary>
         public static void O(bool wantt, bool wantz, int n, int ilo, int ihi, Array2D<Complex<float>> h, Array1D<Complex<float>> w,
             int iloz, int ihiz, Array2D<Complex<float>> z, out int info)
         {
-            const float dat1 = 0.75f;
-            const int kexsh = 10;
-            info = 0;
-            if (n == 0)
-                return;
-            // One-based element access.
-            Func<int, int, Complex<float>> H = (r, c) => h[r - 1, c - 1];
-            Action<int, int, Complex<float>> setH = (r, c, v) => h[r - 1, c - 1] = v;
-            if (ilo == ihi)
-            {
-                w[ilo - 1] = H(ilo, ilo);
-                return;
-            }
-            // Clear out the trash below the subdiagonal.
-            for (int j = ilo; j <= ihi - 3; j++)
-            {
-                setH(j + 2, j, Complex<float>.Zero);
-                setH(j + 3, j, Complex<float>.Zero);
-            }
-            if (ilo <= ihi - 2)
-                setH(ihi, ihi - 2, Complex<float>.Zero);
-            int jlo = wantt ? 1 : ilo, jhi = wantt ? n : ihi;
-            // Make the subdiagonal real.
-            for (int i = ilo + 1; i <= ihi; i++)
-            {
-                Complex<float> hi = H(i, i - 1);
-                if (hi.Im == 0f)
-                    continue;
-                Complex<float> sc = hi / ab(hi);
-                sc = Complex<float>.Conjugate(sc) / Complex<float>.Abs(sc);
-                setH(i, i - 1, Complex<float>.Abs(hi));
-                for (int j = i; j <= jhi; j++)
-                    setH(i, j, sc * H(i, j));
-                for (int j = jlo; j <= Math.Min(jhi, i + 1); j++)
-                    setH(j, i, Complex<float>.Conjugate(sc) * H(j, i));
-                if (wantz)
-                    for (int j = iloz; j <= ihiz; j++)
-                        z[j - 1, i - 1] = Complex<float>.Conjugate(sc) * z[j - 1, i - 1];
-            }
-            int nh = ihi - ilo + 1;
-            float safmin = O('S');
-            float ulp = O('P');
-            float smlnum = safmin * (nh / ulp);
-            int i1 = 1, i2 = n;
-            int itmax = 30 * Math.Max(10, nh);
-            int kdefl = 0;
-            int ii = ihi;
-            while (ii >= ilo)
-            {
-                // Iterate until a single subdiagonal element splits off H(ii, ii).
-                int l = ilo;
-                bool converged = false;
-                for (int its = 0; its <= itmax; its++)
-                {
-                    int k;
-                    for (k = ii; k > l; k--)
-                    {
-                        if (ab(H(k, k - 1)) <= smlnum)
-                            break;
-                        float tst = ab(H(k - 1, k - 1)) + ab(H(k, k));
-                        if (tst == 0f)
-                        {
-                            if (k - 2 >= ilo) tst += Math.Abs(H(k - 1, k - 2).Re);
-                            if (k + 1 <= ihi) tst += Math.Abs(H(k + 1, k).Re);
-                        }
-                        if (Math.Abs(H(k, k - 1).Re) <= ulp * tst)
-                        {
-                            float abv = Math.Max(ab(H(k, k - 1)), ab(H(k - 1, k)));
-                            float bav = Math.Min(ab(H(k, k - 1)), ab(H(k - 1, k)));
-                            float aav = Math.Max(ab(H(k, k)), ab(H(k - 1, k - 1) - H(k, k)));
-                            float bbv = Math.Min(ab(H(k, k)), ab(H(k - 1, k - 1) - H(k, k)));
-                            float s0 = aav + abv;
-                            if (bav * (abv / s0) <= Math.Max(smlnum, ulp * (bbv * (aav / s0))))
-                                break;
-                        }
-                    }
-                    l = k;
-                    if (l > ilo)
-                        setH(l, l - 1, Complex<float>.Zero);
-                    if (l >= ii)
-                    {
-                        converged = true;
-                        break;
-                    }
-                    kdefl++;
-                    if (!wantt)
-                    {
-                        i1 = l;
-                        i2 = ii;
-                    }
-                    Complex<float> t;
-                    if (kdefl % (2 * kexsh) == 0)
-                    {
-                        // Exceptional shift.
-                        float s = dat1 * Math.Abs(H(ii, ii - 1).Re);
-                        t = s + H(ii, ii);
-                    }
-                    else if (kdefl % kexsh == 0)
-                    {
-                        float s = dat1 * Math.Abs(H(l + 1, l).Re);
-                        t = s + H(l, l);
-                    }
-                    else
-                    {
-                        // Wilkinson's shift.
-                        t = H(ii, ii);
-                        Complex<float> u = Complex<float>.Sqrt(H(ii - 1, ii)) * Complex<float>.Sqrt(H(ii, ii - 1));
-                        float s = ab(u);
-                        if (s != 0f)
-                        {
-                            Complex<float> x = 0.5f * (H(ii - 1, ii - 1) - t);
-                            float sx = ab(x);
-                            s = Math.Max(s, ab(x));
-                            Complex<float> xs = x / s, us = u / s;
-                            Complex<float> y = s * Complex<float>.Sqrt(xs * xs + us * us);
-                            if (sx > 0f)
-                            {
-                                Complex<float> xsx = x / sx;
-                                if (xsx.Re * y.Re + xsx.Im * y.Im < 0f)
-                                    y = -y;
-                            }
-                            t = t - u * O(u, x + y);
-                        }
-                    }
-                    // Look for two consecutive small subdiagonal elements.
-                    int m;
-                    Complex<float> v0 = Complex<float>.Zero, v1 = Complex<float>.Zero;
-                    for (m = ii - 1; m > l; m--)
-                    {
-                        Complex<float> h11 = H(m, m), h22 = H(m + 1, m + 1), h11s = h11 - t;
-                        float h21 = H(m + 1, m).Re;
-                        float s = ab(h11s) + Math.Abs(h21);
-                        h11s = h11s / s;
-                        h21 = h21 / s;
-                        v0 = h11s;
-                        v1 = h21;
-                        float h10 = H(m, m - 1).Re;
-                        if (Math.Abs(h10) * Math.Abs(h21) <= ulp * (ab(h11s) * (ab(h11) + ab(h22))))
-                            break;
-                    }
-                    if (m == l)
-                    {
-                        Complex<float> h11s = H(l, l) - t;
-                        float h21 = H(l + 1, l).Re;
-                        float s = ab(h11s) + Math.Abs(h21);
-                        v0 = h11s / s;
-                        v1 = h21 / s;
-                    }
-                    // Single-shift QR step.
-                    var vx = new Complex<float>[1];
-                    for (int k2 = m; k2 <= ii - 1; k2++)
-                    {
-                        if (k2 > m)
-                        {
-                            v0 = H(k2, k2 - 1);
-                            v1 = H(k2 + 1, k2 - 1);
-                        }
-                        vx[0] = v1;
-                        Complex<float> t1;
-                        Z(2, ref v0, vx, out t1);
-                        Complex<float> v2 = vx[0];
-                        if (k2 > m)
-                        {
-                            setH(k2, k2 - 1, v0);
-                            setH(k2 + 1, k2 - 1, Complex<float>.Zero);
-                        }
-                        float t2 = (t1 * v2).Re;
-                        // Apply G from the left to rows k2 and k2+1, columns k2..i2.
-                        for (int j = k2; j <= i2; j++)
-                        {
-                            Complex<float> sum = Complex<float>.Conjugate(t1) * H(k2, j) + t2 * H(k2 + 1, j);
-                            setH(k2, j, H(k2, j) - sum);
-                            setH(k2 + 1, j, H(k2 + 1, j) - sum * v2);
-                        }
-                        // Apply G from the right to columns k2 and k2+1, rows i1..min(k2+2, ii).
-                        for (int j = i1; j <= Math.Min(k2 + 2, ii); j++)
-                        {
-                            Complex<float> sum = t1 * H(j, k2) + t2 * H(j, k2 + 1);
-                            setH(j, k2, H(j, k2) - sum);
-                            setH(j, k2 + 1, H(j, k2 + 1) - sum * Complex<float>.Conjugate(v2));
-                        }
-                        if (wantz)
-                            for (int j = iloz; j <= ihiz; j++)
-                            {
-                                Complex<float> sum = t1 * z[j - 1, k2 - 1] + t2 * z[j - 1, k2];
-                                z[j - 1, k2 - 1] = z[j - 1, k2 - 1] - sum;
-                                z[j - 1, k2] = z[j - 1, k2] - sum * Complex<float>.Conjugate(v2);
-                            }
-                        if (k2 == m && m > l)
-                        {
-                            // The first transformation may leave H(m+1, m) complex: rescale so it is real.
-                            Complex<float> temp = Complex<float>.One - t1;
-                            temp = temp / Complex<float>.Abs(temp);
-                            setH(m + 1, m, H(m + 1, m) * Complex<float>.Conjugate(temp));
-                            if (m + 2 <= ii)
-                                setH(m + 2, m + 1, H(m + 2, m + 1) * temp);
-                            for (int j = m; j <= ii; j++)
-                            {
-                                if (j == m + 1)
-                                    continue;
-                                for (int c = j + 1; c <= i2; c++)
-                                    setH(j, c, temp * H(j, c));
-                                for (int r = i1; r < j; r++)
-                                    setH(r, j, Complex<float>.Conjugate(temp) * H(r, j));
-                                if (wantz)
-                                    for (int r = iloz; r <= ihiz; r++)
-                                        z[r - 1, j - 1] = Complex<float>.Conjugate(temp) * z[r - 1, j - 1];
-                            }
-                        }
-                    }
-                    // Ensure that H(ii, ii-1) is real.
-                    Complex<float> last = H(ii, ii - 1);
-                    if (last.Im != 0f)
-                    {
-                        float rtemp = Complex<float>.Abs(last);
-                        setH(ii, ii - 1, rtemp);
-                        last = last / rtemp;
-                        for (int c = ii + 1; c <= i2; c++)
-                            setH(ii, c, Complex<float>.Conjugate(last) * H(ii, c));
-                        for (int r = i1; r < ii; r++)
-                            setH(r, ii, last * H(r, ii));
-                        if (wantz)
-                            for (int r = iloz; r <= ihiz; r++)
-                                z[r - 1, ii - 1] = last * z[r - 1, ii - 1];
-                    }
-                }
-                if (!converged)
-                {
-                    info = ii;
-                    return;
-                }
-                // H(ii, ii-1) is negligible: one eigenvalue has converged.
-                w[ii - 1] = H(ii, ii);
-                kdefl = 0;
-                ii = l - 1;
-            }
+            A.VE<float>.O(wantt, wantz, n, ilo, ihi, h, w, iloz, ihiz, z, out info);
         }
 
-        /// <summary>CLARTG: a complex plane rotation with cs·f + sn·g = r and −conj(sn)·f + cs·g = 0, cs real.</summary>
-        static void ComplexRotation(Complex<float> f, Complex<float> g, out float cs, out Complex<float> sn, out Complex<float> r)
-        {
-            if (g.IsZero)
-            {
-                cs = 1f;
-                sn = Complex<float>.Zero;
-                r = f;
-                return;
-            }
-            if (f.IsZero)
-            {
-                float gAbs = Complex<float>.Abs(g);
-                cs = 0f;
-                sn = Complex<float>.Conjugate(g) / gAbs;
-                r = gAbs;
-                return;
-            }
-            float f1 = Complex<float>.Abs(f), g1 = Complex<float>.Abs(g);
-            float d = Hypotenuse(f1, g1);
-            Complex<float> phase = f / f1;
-            cs = f1 / d;
-            sn = phase * Complex<float>.Conjugate(g) / d;
-            r = phase * d;
-        }
-
-        /// <summary>
-        /// CTREXC: reorders the complex Schur factorization T = Q·S·Qᴴ so that the diagonal element at row ifst moves
-        /// to row ilst (one-based); Q is updated when compq is 'V'.
-        /// </summary>
+        /// <summary>CTREXC: moves the diagonal element of the Schur form t at row ifst to row ilst (one-based) (the generic ZTREXC).</summary>
         public static void O(char compq, int n, Array2D<Complex<float>> t, Array2D<Complex<float>> q, int ifst, int ilst, out int info)
         {
-            bool wantq = compq == 'V';
-            info = (compq != 'N' && !wantq) ? -1 : n < 0 ? -2 : (ifst < 1 || ifst > n) ? -7 : (ilst < 1 || ilst > n) ? -8 : 0;
-            if (info != 0)
-            {
-                ManagedLapack.ReportError("CTREXC", -info);
-                return;
-            }
-            if (n <= 1 || ifst == ilst)
-                return;
-            int m1, m2, m3;
-            if (ifst < ilst) { m1 = 0; m2 = -1; m3 = 1; }
-            else { m1 = -1; m2 = 0; m3 = -1; }
-            for (int k = ifst + m1; m3 > 0 ? k <= ilst + m2 : k >= ilst + m2; k += m3)
-            {
-                // Interchange the k-th and (k+1)-th diagonal elements (one-based).
-                Complex<float> t11 = t[k - 1, k - 1], t22 = t[k, k];
-                float cs;
-                Complex<float> sn, temp;
-                ComplexRotation(t[k - 1, k], t22 - t11, out cs, out sn, out temp);
-                for (int j = k + 2; j <= n; j++)
-                    RotatePair(t, k - 1, j - 1, k, j - 1, cs, sn);
-                for (int j = 1; j < k; j++)
-                    RotatePair(t, j - 1, k - 1, j - 1, k, cs, Complex<float>.Conjugate(sn));
-                t[k - 1, k - 1] = t22;
-                t[k, k] = t11;
-                if (wantq)
-                    for (int j = 1; j <= n; j++)
-                        RotatePair(q, j - 1, k - 1, j - 1, k, cs, Complex<float>.Conjugate(sn));
-            }
-        }
-
-        // CROT on one pair of elements: x = c·x + s·y, y = c·y − conj(s)·x.
-        static void RotatePair(Array2D<Complex<float>> a, int xr, int xc, int yr, int yc, float c, Complex<float> s)
-        {
-            Complex<float> x = a[xr, xc], y = a[yr, yc];
-            a[xr, xc] = c * x + s * y;
-            a[yr, yc] = c * y - Complex<float>.Conjugate(s) * x;
+            A.VE<float>.O(compq, n, t, q, ifst, ilst, out info);
         }
 
         /// <summary>
@@ -447,6 +143,255 @@ namespace Extreme
                 for (int j = 0; j < n; j++)
                     z[i, j] = row[j];
             }
+        }
+    
+
+        /// <summary>
+        /// SLAEXC: swaps the adjacent diagonal blocks T11 (n1×n1, at one-based row j1) and T22 (n2×n2) of the real
+        /// Schur form t by an orthogonal similarity, accumulated in q when wantq; the blocks of order 2 are put back in
+        /// standard form. info = 1 when the swap would move t too far from Schur form (the blocks are too close).
+        /// </summary>
+        static void STREX2(bool wantq, int n, Array2D<float> t, Array2D<float> q, int j1, int n1, int n2, Array1D<float> work, out int info)
+        {
+            info = 0;
+            if (n == 0 || n1 == 0 || n2 == 0 || j1 + n1 > n)
+                return;
+            int j = j1 - 1;
+            if (n1 == 1 && n2 == 1)
+            {
+                float t11 = t[j, j], t22 = t[j + 1, j + 1];
+                Z(t[j, j + 1], t22 - t11, out float cs, out float sn, out _);
+                RotateRows(t, j, j + 1, j + 2, n, cs, sn);
+                RotateColumns(t, j, j + 1, j, cs, sn);
+                t[j, j] = t22;
+                t[j + 1, j + 1] = t11;
+                if (wantq)
+                    RotateColumns(q, j, j + 1, n, cs, sn);
+                return;
+            }
+            int nd = n1 + n2;
+            var d = new Array2D<float>(4, 4);
+            float dnorm = 0f;
+            for (int c = 0; c < nd; c++)
+                for (int r = 0; r < nd; r++)
+                {
+                    d[r, c] = t[j + r, j + c];
+                    dnorm = Math.Max(dnorm, Math.Abs(d[r, c]));
+                }
+            float eps = O('P'), thresh = Math.Max(10f * eps * dnorm, O('S') / eps);
+            var x = new Array2D<float>(2, 2);
+            float scale = Sylvester(n1, n2, d, x);
+            var u = new float[3];
+            var v = new float[3];
+            float tau, tau2 = 0f;
+            if (n1 == 1)
+            {
+                // T11 1×1, T22 2×2: the reflector takes (scale, x11, x12) to a multiple of e3.
+                u[0] = scale; u[1] = x[0, 0]; u[2] = x[0, 1];
+                O(3, ref u[2], new ArraySlice<float>(u, 0), out tau);
+                u[2] = 1f;
+                float t11 = t[j, j];
+                ReflectLeft(d, 0, 0, 3, u, tau);
+                ReflectRight(d, 0, 0, 3, u, tau);
+                if (Math.Max(Math.Max(Math.Abs(d[2, 0]), Math.Abs(d[2, 1])), Math.Abs(d[2, 2] - t11)) > thresh)
+                {
+                    info = 1;
+                    return;
+                }
+                ReflectLeft(t, j, j, n - j, u, tau);
+                ReflectRight(t, 0, j, j + 2, u, tau);
+                t[j + 2, j] = 0f; t[j + 2, j + 1] = 0f; t[j + 2, j + 2] = t11;
+                if (wantq)
+                    ReflectRight(q, 0, j, n, u, tau);
+            }
+            else if (n2 == 1)
+            {
+                // T11 2×2, T22 1×1: the reflector takes (−x11, −x21, scale) to a multiple of e1.
+                u[0] = -x[0, 0]; u[1] = -x[1, 0]; u[2] = scale;
+                O(3, ref u[0], new ArraySlice<float>(u, 1), out tau);
+                u[0] = 1f;
+                float t33 = t[j + 2, j + 2];
+                ReflectLeft(d, 0, 0, 3, u, tau);
+                ReflectRight(d, 0, 0, 3, u, tau);
+                if (Math.Max(Math.Max(Math.Abs(d[1, 0]), Math.Abs(d[2, 0])), Math.Abs(d[0, 0] - t33)) > thresh)
+                {
+                    info = 1;
+                    return;
+                }
+                ReflectRight(t, 0, j, j + 3, u, tau);
+                ReflectLeft(t, j, j + 1, n - j - 1, u, tau);
+                t[j, j] = t33; t[j + 1, j] = 0f; t[j + 2, j] = 0f;
+                if (wantq)
+                    ReflectRight(q, 0, j, n, u, tau);
+            }
+            else
+            {
+                // Both 2×2: two reflectors from the columns of (−X; scale·I).
+                u[0] = -x[0, 0]; u[1] = -x[1, 0]; u[2] = scale;
+                O(3, ref u[0], new ArraySlice<float>(u, 1), out tau);
+                u[0] = 1f;
+                float temp = -tau * (x[0, 1] + u[1] * x[1, 1]);
+                v[0] = -temp * u[1] - x[1, 1]; v[1] = -temp * u[2]; v[2] = scale;
+                O(3, ref v[0], new ArraySlice<float>(v, 1), out tau2);
+                v[0] = 1f;
+                ReflectLeft(d, 0, 0, 4, u, tau);
+                ReflectRight(d, 0, 0, 4, u, tau);
+                ReflectLeft(d, 1, 0, 4, v, tau2);
+                ReflectRight(d, 0, 1, 4, v, tau2);
+                if (Math.Max(Math.Max(Math.Abs(d[2, 0]), Math.Abs(d[2, 1])), Math.Max(Math.Abs(d[3, 0]), Math.Abs(d[3, 1]))) > thresh)
+                {
+                    info = 1;
+                    return;
+                }
+                ReflectLeft(t, j, j, n - j, u, tau);
+                ReflectRight(t, 0, j, j + 4, u, tau);
+                ReflectLeft(t, j + 1, j, n - j, v, tau2);
+                ReflectRight(t, 0, j + 1, j + 4, v, tau2);
+                t[j + 2, j] = 0f; t[j + 2, j + 1] = 0f; t[j + 3, j] = 0f; t[j + 3, j + 1] = 0f;
+                if (wantq)
+                {
+                    ReflectRight(q, 0, j, n, u, tau);
+                    ReflectRight(q, 0, j + 1, n, v, tau2);
+                }
+            }
+            if (n2 == 2)
+                Standardize(wantq, n, t, q, j);
+            if (n1 == 2)
+                Standardize(wantq, n, t, q, j + n2);
+        }
+
+        // Puts the 2×2 block at (k, k) back in standard form (SLANV2) and applies the rotation to the rest of t and q.
+        static void Standardize(bool wantq, int n, Array2D<float> t, Array2D<float> q, int k)
+        {
+            float a = t[k, k], b = t[k, k + 1], c = t[k + 1, k], dd = t[k + 1, k + 1];
+            Z(ref a, ref b, ref c, ref dd, out _, out _, out _, out _, out float cs, out float sn);
+            t[k, k] = a; t[k, k + 1] = b; t[k + 1, k] = c; t[k + 1, k + 1] = dd;
+            RotateRows(t, k, k + 1, k + 2, n, cs, sn);
+            RotateColumns(t, k, k + 1, k, cs, sn);
+            if (wantq)
+                RotateColumns(q, k, k + 1, n, cs, sn);
+        }
+
+        // SROT on rows r1, r2 of a, columns from..to-1: x = c·x + s·y, y = c·y − s·x.
+        static void RotateRows(Array2D<float> a, int r1, int r2, int from, int to, float c, float s)
+        {
+            for (int col = from; col < to; col++)
+            {
+                float x = a[r1, col], y = a[r2, col];
+                a[r1, col] = c * x + s * y;
+                a[r2, col] = c * y - s * x;
+            }
+        }
+
+        // SROT on columns c1, c2 of a, rows 0..rows-1.
+        static void RotateColumns(Array2D<float> a, int c1, int c2, int rows, float c, float s)
+        {
+            for (int row = 0; row < rows; row++)
+            {
+                float x = a[row, c1], y = a[row, c2];
+                a[row, c1] = c * x + s * y;
+                a[row, c2] = c * y - s * x;
+            }
+        }
+
+        // (I − tau·u·uᵀ) applied from the left to rows r..r+len-1 of a, columns c..c+columns-1.
+        static void ReflectLeft(Array2D<float> a, int r, int c, int columns, float[] u, float tau, int len = 3)
+        {
+            for (int col = c; col < c + columns; col++)
+            {
+                float sum = 0f;
+                for (int i = 0; i < len; i++)
+                    sum += u[i] * a[r + i, col];
+                sum *= tau;
+                for (int i = 0; i < len; i++)
+                    a[r + i, col] -= sum * u[i];
+            }
+        }
+
+        // (I − tau·u·uᵀ) applied from the right to columns c..c+len-1 of a, rows r..r+rows-1.
+        static void ReflectRight(Array2D<float> a, int r, int c, int rows, float[] u, float tau, int len = 3)
+        {
+            for (int row = r; row < r + rows; row++)
+            {
+                float sum = 0f;
+                for (int i = 0; i < len; i++)
+                    sum += a[row, c + i] * u[i];
+                sum *= tau;
+                for (int i = 0; i < len; i++)
+                    a[row, c + i] -= sum * u[i];
+            }
+        }
+
+        /// <summary>
+        /// SLASY2 as SLAEXC calls it: X (n1×n2, n1, n2 ≤ 2) with TL·X − X·TR = scale·B, where TL, B and TR are the
+        /// leading, upper right and trailing blocks of d; the Kronecker system is solved with complete pivoting, tiny
+        /// pivots raised to a threshold and scale ≤ 1 chosen so that X does not overflow.
+        /// </summary>
+        static float Sylvester(int n1, int n2, Array2D<float> d, Array2D<float> x)
+        {
+            int k = n1 * n2;
+            var m = new float[4, 4];
+            var b = new float[4];
+            float smax = 0f;
+            for (int j = 0; j < n2; j++)
+                for (int i = 0; i < n1; i++)
+                {
+                    b[i + j * n1] = d[i, n1 + j];
+                    for (int p = 0; p < n1; p++)
+                        m[i + j * n1, p + j * n1] += d[i, p];
+                    for (int q = 0; q < n2; q++)
+                        m[i + j * n1, i + q * n1] -= d[n1 + q, n1 + j];
+                }
+            for (int i = 0; i < n1 + n2; i++)
+                for (int j = 0; j < n1 + n2; j++)
+                    if ((i < n1) == (j < n1))
+                        smax = Math.Max(smax, Math.Abs(d[i, j]));
+            float eps = O('P'), smlnum = O('S') / eps, smin = Math.Max(eps * smax, smlnum);
+            var perm = new int[] { 0, 1, 2, 3 };
+            for (int s = 0; s < k; s++)
+            {
+                int pr = s, pc = s;
+                for (int i = s; i < k; i++)
+                    for (int j = s; j < k; j++)
+                        if (Math.Abs(m[i, j]) > Math.Abs(m[pr, pc])) { pr = i; pc = j; }
+                for (int j = 0; j < k; j++) { float w = m[s, j]; m[s, j] = m[pr, j]; m[pr, j] = w; }
+                { float w = b[s]; b[s] = b[pr]; b[pr] = w; }
+                for (int i = 0; i < k; i++) { float w = m[i, s]; m[i, s] = m[i, pc]; m[i, pc] = w; }
+                { int w = perm[s]; perm[s] = perm[pc]; perm[pc] = w; }
+                if (Math.Abs(m[s, s]) < smin)
+                    m[s, s] = smin;
+                for (int i = s + 1; i < k; i++)
+                {
+                    float f = m[i, s] / m[s, s];
+                    b[i] -= f * b[s];
+                    for (int j = s; j < k; j++)
+                        m[i, j] -= f * m[s, j];
+                }
+            }
+            float scale = 1f, bmax = 0f;
+            bool small = false;
+            for (int i = 0; i < k; i++)
+            {
+                bmax = Math.Max(bmax, Math.Abs(b[i]));
+                small |= 8f * smlnum * Math.Abs(b[i]) > Math.Abs(m[i, i]);
+            }
+            if (small)
+            {
+                scale = 0.125f / bmax;
+                for (int i = 0; i < k; i++)
+                    b[i] *= scale;
+            }
+            var y = new float[4];
+            for (int i = k - 1; i >= 0; i--)
+            {
+                float sum = b[i];
+                for (int j = i + 1; j < k; j++)
+                    sum -= m[i, j] * y[j];
+                y[i] = sum / m[i, i];
+            }
+            for (int i = 0; i < k; i++)
+                x[perm[i] % n1, perm[i] / n1] = y[i];
+            return scale;
         }
     }
 }
