@@ -174,5 +174,45 @@ namespace Extreme.Tests
                 }
             Assert.True(Math.Abs(frobenius - sumOfSquares) < 1e-10 * frobenius);
         }
+        [Fact]
+        public void SinglePrecisionDecompositions_SolveAndFindEigenvaluesInFloat()
+        {
+            // ManagedLapackOfSingle is handed out by the single-precision provider; made here through its constructor.
+            var lapack = (DecompositionOperations<float>)Activator.CreateInstance(typeof(ManagedLapackOfSingle),
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { 1 }, null);
+            // LU solve of a 3x3 system with the solution (1, 2, 3).
+            float[,] m = { { 4, -2, 1 }, { 3, 6, -4 }, { 2, 1, 8 } };
+            var a = new Array2D<float>(3, 3);
+            var b = new Array2D<float>(3, 1);
+            for (int i = 0; i < 3; i++)
+            {
+                for (int j = 0; j < 3; j++)
+                    a[i, j] = m[i, j];
+                b[i, 0] = m[i, 0] * 1 + m[i, 1] * 2 + m[i, 2] * 3;
+            }
+            var pivots = new Array1D<int>(3);
+            lapack.LUDecompose(3, 3, a, pivots, out int info);
+            Assert.Equal(0, info);
+            lapack.LUSolve(TransposeOperation.None, 3, 1, a, pivots, b, out info);
+            Assert.Equal(0, info);
+            for (int i = 0; i < 3; i++)
+                Assert.True(Math.Abs(b[i, 0] - (i + 1)) < 1e-5f);
+            // The symmetric matrix [[2, -1, 0], [-1, 2, -1], [0, -1, 2]] has eigenvalues 2 - sqrt 2, 2, 2 + sqrt 2.
+            var s = new Array2D<float>(3, 3);
+            for (int i = 0; i < 3; i++)
+            {
+                s[i, i] = 2;
+                if (i > 0)
+                    s[i, i - 1] = s[i - 1, i] = -1;
+            }
+            var w = new Array1D<float>(3);
+            lapack.SymmetricEigenvalueDecompose('V', MatrixTriangle.Upper, 3, s, w, out info);
+            Assert.Equal(0, info);
+            Assert.True(Math.Abs(w[0] - (2 - Math.Sqrt(2))) < 1e-5);
+            Assert.True(Math.Abs(w[1] - 2) < 1e-5);
+            Assert.True(Math.Abs(w[2] - (2 + Math.Sqrt(2))) < 1e-5);
+            // An invalid argument comes back as an exception naming the argument, as in double precision.
+            Assert.Throws<ArithmeticException>(() => lapack.LUDecompose(-1, 3, new Array2D<float>(3, 3), pivots, out int bad));
+        }
     }
 }

@@ -33,6 +33,10 @@ namespace Extreme.Providers
 		Generic = Managed,
 		ManagedCode = Managed,
 		Parallel = Managed,
+		/// <summary>
+		/// Managed code that runs on several threads.
+		/// </summary>
+		ManagedThreaded = Managed,
 		// The names other parts of the library use for the same platforms.
 		ProcessorIndependent = Managed,
 		X86_X64 = Native,
