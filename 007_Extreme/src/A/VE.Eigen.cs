@@ -6,7 +6,8 @@ namespace A
     // Hessenberg eigenvalue routines of the generic LAPACK ports that their callers name and no file declares: the
     // standardized real 2-by-2 Schur form (DLANV2), the complex single-shift QR iteration (ZLAHQR), a complex QR sweep
     // with given shifts (ZLAQR5), the reordering of a complex Schur form (ZTREXC) and the multishift driver of the
-    // real Schur form (DLAQR0), which here runs the double-shift iteration.
+    // real Schur form (DLAQR0), which here runs the double-shift iteration; the first column of a double-shift product
+    // (DLAQR1), which the real multishift sweep of VE.12.cs calls.
     internal partial class VE<T0>
     {
         /// <summary>
@@ -350,6 +351,38 @@ namespace A
                 t[p + 1, p + 1] = t11;
                 if (wantq) O(n, q.Column(p), q.Column(p + 1), cs, sn.Conjugate());
             }
+        }
+            /// <summary>
+        /// DLAQR1: a multiple of the first column of (H - (sr1 + i·si1)·I)·(H - (sr2 + i·si2)·I) for the leading n-by-n
+        /// block of h, n = 2 or 3 (other orders leave v unchanged); the shifts are real or a conjugate pair.
+        /// </summary>
+        public static void Z(int n, Array2D<T0> h, T0 sr1, T0 si1, T0 sr2, T0 si2, Array1D<T0> v)
+        {
+            if (n != 2 && n != 3)
+                return;
+            T0 d1 = Minus(h[0, 0], sr2);
+            T0 s = Plus(Plus(Magnitude(d1), Magnitude(si2)), Magnitude(h[1, 0]));
+            if (n == 3)
+                s = Plus(s, Magnitude(h[2, 0]));
+            if (IsZero0(s))
+            {
+                for (int i = 0; i < n; i++)
+                    v[i] = Zero0;
+                return;
+            }
+            T0 h21s = Over(h[1, 0], s);
+            T0 first = Minus(Times(Minus(h[0, 0], sr1), Over(d1, s)), Times(si1, Over(si2, s)));
+            T0 shiftSum = Plus(sr1, sr2);
+            if (n == 2)
+            {
+                v[0] = Plus(Times(h21s, h[0, 1]), first);
+                v[1] = Times(h21s, Minus(Plus(h[0, 0], h[1, 1]), shiftSum));
+                return;
+            }
+            T0 h31s = Over(h[2, 0], s);
+            v[0] = Plus(Plus(first, Times(h[0, 1], h21s)), Times(h[0, 2], h31s));
+            v[1] = Plus(Times(h21s, Minus(Plus(h[0, 0], h[1, 1]), shiftSum)), Times(h[1, 2], h31s));
+            v[2] = Plus(Times(h31s, Minus(Plus(h[0, 0], h[2, 2]), shiftSum)), Times(h21s, h[2, 1]));
         }
     }
 }
