@@ -144,5 +144,32 @@ namespace Extreme.Tests
             Assert.Equal(2.5, Aggregators.Mean.Aggregate(Vector.Create(1, 2, 3, 4)));
             Assert.True(double.IsNaN(Aggregators.Mean.Aggregate(Vector.Create(double.NaN))));
         }
+
+        [Fact]
+        public void MultivariateNormal_DistributionFunctionOfFourCorrelatedVariables()
+        {
+            // Equicorrelated with correlation 1/2, the probability that all n variables are below their mean is 1/(n+1).
+            var covariance = Matrix.Create<double>(4, 4, (i, j) => i == j ? 1.0 : 0.5);
+            var distribution = new Extreme.Statistics.Distributions.MultivariateNormalDistribution(Vector.Create<double>(4), covariance);
+
+            Assert.Equal(0.2, distribution.DistributionFunction(Vector.Create<double>(4)), 4);
+        }
+
+        [Fact]
+        public void MultivariateNormal_DistributionFunctionStandardizesEveryVariable()
+        {
+            // The first two variables correlated (variances 4 and 1), the others independent: the probability
+            // factors into a bivariate one and normal ones, in the integrated (4) and the sampled (5) dimensions.
+            Matrix<double> Covariance(int n) => Matrix.Create<double>(n, n, (i, j) => i == j ? (i == 0 ? 4.0 : 1.0) : i + j == 1 ? 1.0 : 0.0);
+            var pair = new Extreme.Statistics.Distributions.MultivariateNormalDistribution(Vector.Create(1.0, 0.5), Covariance(2));
+            double p = pair.DistributionFunction(Vector.Create(1.5, 0.3))
+                * Extreme.Statistics.Distributions.NormalDistribution.DistributionFunction(-0.2, 0, 1)
+                * Extreme.Statistics.Distributions.NormalDistribution.DistributionFunction(0.4, 0, 1);
+
+            var four = new Extreme.Statistics.Distributions.MultivariateNormalDistribution(Vector.Create(1.0, 0.5, 0, 0), Covariance(4));
+            Assert.Equal(p, four.DistributionFunction(Vector.Create(1.5, 0.3, -0.2, 0.4)), 5);
+            var five = new Extreme.Statistics.Distributions.MultivariateNormalDistribution(Vector.Create(1.0, 0.5, 0, 0, 0), Covariance(5));
+            Assert.Equal(p / 2, five.DistributionFunction(Vector.Create(1.5, 0.3, -0.2, 0.4, 0)), 3);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using Extreme.Mathematics;
+using Extreme.Statistics.Random;
 
 namespace Extreme
 {
@@ -7,12 +8,12 @@ namespace Extreme
     public static class NumericsConfiguration
     {
         [ThreadStatic]
-        static Random defaultRandom;
+        static ExtendedRandom defaultRandom;
 
         /// <summary>The generator used where no random number generator is given (one per thread).</summary>
-        public static Random DefaultRandomNumberGenerator
+        public static ExtendedRandom DefaultRandomNumberGenerator
         {
-            get { return defaultRandom ?? (defaultRandom = new Random()); }
+            get { return defaultRandom ?? (defaultRandom = new ExtendedRandom()); }
             set { defaultRandom = value; }
         }
 

@@ -2,7 +2,7 @@ using System;
 using Extreme.Mathematics;
 using Extreme.Mathematics.Calculus;
 using Extreme.Mathematics.LinearAlgebra;
-using Extreme.Mathematics.Random;
+using Extreme.Statistics.Random;
 using Extreme.Statistics.Distributions;
 using ExtremeMath = Extreme.Mathematics.Elementary;
 using M = System.Math;
@@ -388,8 +388,7 @@ namespace Extreme.Statistics.Distributions
             // A new Cholesky factor is computed on each call; it throws if Σ is not positive
             // definite, since there is no eigen fallback here.
             scaledFactor = covarianceMatrix.GetCholeskyDecomposition().LowerTriangularFactor;
-            // Row 0 is not scaled, so limits[0] keeps the scale of the first factor element.
-            for (int i = 1; i < n; i++)
+            for (int i = 0; i < n; i++)
             {
                 double diagonal = scaledFactor[i, i];
                 for (int j = 0; j < i; j++)
@@ -466,8 +465,7 @@ namespace Extreme.Statistics.Distributions
 
             double estimate = 0;
             double error = 1;
-            // This uses the raw x[0], not the scaled limits[0] that the integrator path uses.
-            double firstValue = phi(x[0]);
+            double firstValue = phi(limits[0]);
 
             // generate the shift multipliers
             double[] shifts = new double[n - 1];
