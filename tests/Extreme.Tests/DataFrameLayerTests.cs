@@ -43,6 +43,20 @@ namespace Extreme.Tests
             Assert.Throws<System.FormatException>(() => DataFrame.ReadCsv(Text("a,b\n1,2\n3\n"), culture: CultureInfo.InvariantCulture));
         }
 
+        [Fact]
+        public void FixedWidthDataFileReader_CutsEachLineAtTheColumnBreaks()
+        {
+            var reader = new Extreme.Statistics.IO.FixedWidthDataFileReader(Text("idnamval\n 1abc1.5\n22de  -3\n"), 1, new[] { 2, 5 },
+                NumberStyles.Float, CultureInfo.InvariantCulture);
+
+            var df = reader.ReadDataFrame();
+
+            Assert.Equal(new[] { "id", "nam", "val" }, df.ColumnIndex.ToArray());
+            Assert.Equal(new[] { 1, 22 }, df.GetColumn<int>("id").ToArray());
+            Assert.Equal(new[] { "abc", "de " }, df.GetColumn<string>("nam").ToArray());
+            Assert.Equal(new[] { 1.5, -3 }, df.GetColumn<double>("val").ToArray());
+        }
+
         static DataFrame<long, string> Frame(string[] keys, string column, double[] values)
         {
             return DataFrame.FromColumns(new IVector[] { Vector.Create(keys), Vector.Create(values) }, Index.Default(keys.Length),
