@@ -103,3 +103,21 @@ namespace Extreme.DataAnalysis
         }
     }
 }
+
+namespace Extreme.Mathematics
+{
+    public abstract partial class Vector<T>
+    {
+        /// <summary>The column mapping of this vector (the plain one: the element type's missing value, no indexes).</summary>
+        internal MI<T> rv => MI<T>.TheIndexMapping;
+    }
+}
+
+namespace Extreme
+{
+    internal static class IndexMappingMembers
+    {
+        /// <summary>The value that stands for a missing value under <paramref name="mapping"/>.</summary>
+        internal static A get_BB<A>(this MI<A> mapping) => mapping.MissingValue;
+    }
+}
