@@ -63,13 +63,7 @@ namespace Extreme.Mathematics
         /// <summary>Gets whether only the nonzero elements are stored.</summary>
         public virtual bool IsSparse { get { return false; } }
 
-        /// <summary>Returns a sparse vector with the nonzero elements of this vector.</summary>
-        public virtual SparseVector<T> ToSparseVector()
-        {
-            var result = new SparseVector<T>(Length, NonzeroCount);
-            foreach (IndexValuePair<T> element in NonzeroElements) result.InsertValue(element.Value, element.Index);
-            return result;
-        }
+        // ToSparseVector is in Vector.Sparse.cs.
     }
 
     public static partial class Vector
