@@ -5,7 +5,7 @@ using Extreme.Mathematics.LinearAlgebra.IO;
 
 namespace Extreme
 {
-	class DataElement<T> : MatFileDataElement, ILinearArrayData
+	partial class DataElement<T> : MatFileDataElement, ILinearArrayData
 	{
 		private T[] data;
 

@@ -85,7 +85,10 @@ namespace Extreme
         /// <returns>A <see cref="MatFileDataElement" />.</returns>
         public MatFileDataElement GetDataElement(string name)
         {
-            return null;
+            // Looked up among the elements the file holds; null when none has the name.
+            MatFileDataElement element;
+            var elements = DataElements;
+            return elements != null && elements.TryGetValue(name, out element) ? element : null;
         }
 
         /// <summary>
@@ -95,7 +98,14 @@ namespace Extreme
         /// <returns>A dictionary containing the named data elements.</returns>
         public Dictionary<string, MatFileDataElement> GetDataElements(params string[] names)
         {
-            return null;
+            // The named elements the file holds; names it does not hold are left out.
+            var result = new Dictionary<string, MatFileDataElement>();
+            foreach (string name in names)
+            {
+                var element = GetDataElement(name);
+                if (element != null) result[name] = element;
+            }
+            return result;
         }
 
         void Initialize(bool skippedPart)

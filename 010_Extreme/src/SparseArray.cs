@@ -7,7 +7,7 @@ using Extreme.Mathematics.LinearAlgebra.IO;
 
 namespace Extreme
 {
-	class SparseArray : MatFileDataElement
+	partial class SparseArray : MatFileDataElement
 	{
 		MatFileReader.ArrayFlags flags;
 		int[] dimensions;

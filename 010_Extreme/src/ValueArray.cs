@@ -6,7 +6,7 @@ using Extreme.Mathematics.LinearAlgebra.IO;
 
 namespace Extreme
 {
-	class ValueArray<T> : MatFileDataElement
+	partial class ValueArray<T> : MatFileDataElement
 	{
 		MatFileReader.ArrayFlags flags;
 		int[] dimensions;
