@@ -28,6 +28,11 @@ namespace NumericsExample
             var m = Matrix.Create(3, 3, new double[] { 4, -2, 1, -2, 4, -2, 1, -2, 4 }, MatrixElementOrder.ColumnMajor);
             Console.WriteLine($"Linear system: x = {m.Solve(Vector.Create(3.0, 0.0, 9.0))}, det = {m.GetDeterminant()}");
 
+            // The second-difference matrix [[2, -1, 0], [-1, 2, -1], [0, -1, 2]]: eigenvalues 2 - sqrt 2, 2, 2 + sqrt 2.
+            var s = Matrix.CreateSymmetric<double>(3);
+            for (int i = 0; i < 3; i++) { s[i, i] = 2; if (i > 0) s[i, i - 1] = -1; }
+            Console.WriteLine($"Eigenvalues of [[2,-1,0],[-1,2,-1],[0,-1,2]]: {s.GetEigenvalueDecomposition().Eigenvalues}");
+
             // A Gaussian peak: height 2 at x = 5, sigma 1.5 (the curve's width is 2 sigma), offset 0.3, at x = 0..10.
             double[] xs = new double[11], ys = new double[11];
             for (int i = 0; i < xs.Length; i++) { xs[i] = i; ys[i] = 0.3 + 2 * Math.Exp(-(i - 5.0) * (i - 5.0) / (2 * 1.5 * 1.5)); }
