@@ -182,7 +182,7 @@ namespace Extreme
 			if (IsSingular())
 				throw new MatrixSingularException();
 
-			Mathematics.MatrixTriangle storedTriangle = UpperTriangularFactor.get_SG().StoredTriangle;
+			Mathematics.MatrixTriangle storedTriangle = UpperTriangularFactor.SG.StoredTriangle;
             TriangularMatrix<Mathematics.Complex<A>> t;
 
 			if (storedTriangle == Extreme.Mathematics.MatrixTriangle.Upper)
@@ -199,7 +199,7 @@ namespace Extreme
 			Extreme.Mathematics.CoreImplementations<A>.Decompositions.CholeskyInvert(storedTriangle, t.RowCount, t.Storage, out info);
 			// The inverse is Hermitian and fills only the triangle that held the factor, so that
 			// same triangle is marked as stored.
-			return new HermitianMatrix<Mathematics.Complex<A>>(t.RowCount, t.Storage, ArrayAttributes.ReadOnlyDefault | ArrayAttributes.Hermitian | ArrayAttributes.Z(t.get_SG().StoredTriangle) | ArrayAttributes.O(ArrayMutability.MutableValues));
+			return new HermitianMatrix<Mathematics.Complex<A>>(t.RowCount, t.Storage, ArrayAttributes.ReadOnlyDefault | ArrayAttributes.Hermitian | ArrayAttributes.Z(t.SG.StoredTriangle) | ArrayAttributes.O(ArrayMutability.MutableValues));
 		}
 		
 		public override Mathematics.Complex<A> EstimateConditionNumber()
@@ -207,7 +207,7 @@ namespace Extreme
 			this.Decompose();
 			int info;
 			A reciprocalCondition;
-            Mathematics.MatrixTriangle storedTriangle = UpperTriangularFactor.get_SG().StoredTriangle;
+            Mathematics.MatrixTriangle storedTriangle = UpperTriangularFactor.SG.StoredTriangle;
             TriangularMatrix<Mathematics.Complex<A>> factor = (TriangularMatrix<Mathematics.Complex<A>>)UpperTriangularFactor;
 
 			CoreImplementations<A>.Decompositions.CholeskyEstimateCondition(storedTriangle, factor.RowCount, factor.Storage, oneNorm, out reciprocalCondition, out info);
@@ -223,7 +223,7 @@ namespace Extreme
 
             // The tolerance is replaced by a threshold scaled against the one-norm of the matrix
             // before diagonal entries are compared.
-            LinearAlgebra.Decomposition<Mathematics.Complex<A>>.RG<A>(ref threshold, this.BaseMatrix, this.BaseMatrix.OneNorm().Re);
+            Mathematics.LinearAlgebra.Decomposition<Mathematics.Complex<A>>.RG<A>(ref threshold, this.BaseMatrix, this.BaseMatrix.OneNorm().Re);
             Mathematics.Vector<Mathematics.Complex<A>> diagonal = this.LowerTriangularFactor.GetDiagonal(0);
 			int num = 0;
 			// Rank counts diagonal entries of the factor whose magnitude reaches the threshold.

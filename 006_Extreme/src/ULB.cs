@@ -268,7 +268,7 @@ namespace Extreme
                 DenseVector<A> target = result?.AsDenseVector();
                 if (target == null)
                 {
-                    target = Vector.Create<A>(LX.fpi(transpose) ? ColumnCount : RowCount);
+                    target = Vector.Create<A>(transpose.IsTranspose() ? ColumnCount : RowCount);
                 }
                 else
                 {

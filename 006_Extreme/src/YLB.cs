@@ -43,9 +43,9 @@ namespace Extreme
       this.pivots = new int[this.factors.RowCount];
       // The norm of the stored triangle is kept for the condition estimate, because the factoring
       // step replaces the storage.
-      this.matrixNorm = LinearAlgebraOperations.SymmetricMatrixNorm<A>(MatrixNorm.OneNorm, this.factors.get_SG().StoredTriangle, this.factors.RowCount, this.factors.Storage);
+      this.matrixNorm = LinearAlgebraOperations.SymmetricMatrixNorm<A>(MatrixNorm.OneNorm, this.factors.SG.StoredTriangle, this.factors.RowCount, this.factors.Storage);
       DecompositionOperations<A, Complex<A>> decompositions = CoreImplementations<A>.Decompositions;
-      decompositions.SymmetricDecompose(this.factors.get_SG().StoredTriangle, this.factors.RowCount, this.factors.Storage, this.pivots, out _);
+      decompositions.SymmetricDecompose(this.factors.SG.StoredTriangle, this.factors.RowCount, this.factors.Storage, this.pivots, out _);
       // The matrix is marked singular when the largest diagonal entry of the factors is below
       // 100·eps·‖A‖₁. For example, with double precision and a one-norm of 10, the cutoff is about
       // 2.2e-13.
@@ -186,7 +186,7 @@ namespace Extreme
       Array1D<A> array = denseVector.RG();
       // The vector is passed as a one-column matrix so it can use the multiple right-hand-side
       // solver.
-      CoreImplementations<A>.Decompositions.SymmetricSolve(this.factors.get_SG().StoredTriangle, this.factors.RowCount, 1, this.factors.Storage, this.pivots, array.AsArray2DFrom(0, result.Length), out _);
+      CoreImplementations<A>.Decompositions.SymmetricSolve(this.factors.SG.StoredTriangle, this.factors.RowCount, 1, this.factors.Storage, this.pivots, array.AsArray2DFrom(0, result.Length), out _);
       denseVector.RG(array);
       return denseVector.CopyTo(result);
     }
@@ -222,7 +222,7 @@ namespace Extreme
       rightHandSide.CopyTo(denseMatrix);
       Array2D<A> array = denseMatrix.ftg();
       // All columns of the right-hand side are solved in one call.
-      CoreImplementations<A>.Decompositions.SymmetricSolve(this.factors.get_SG().StoredTriangle, this.factors.RowCount, result.ColumnCount, this.factors.Storage, this.pivots, array, out _);
+      CoreImplementations<A>.Decompositions.SymmetricSolve(this.factors.SG.StoredTriangle, this.factors.RowCount, result.ColumnCount, this.factors.Storage, this.pivots, array, out _);
       denseMatrix.RG(array);
       return denseMatrix.CopyTo(result);
     }
@@ -270,14 +270,14 @@ namespace Extreme
       {
         symmetricMatrix = (SymmetricMatrix<A>)this.factors.Clone();
       }
-      CoreImplementations<A>.Decompositions.SymmetricInvert(this.factors.get_SG().StoredTriangle, this.factors.RowCount, symmetricMatrix.Storage, this.pivots, out _);
+      CoreImplementations<A>.Decompositions.SymmetricInvert(this.factors.SG.StoredTriangle, this.factors.RowCount, symmetricMatrix.Storage, this.pivots, out _);
       return symmetricMatrix;
     }
 
     public override A EstimateConditionNumber()
     {
       this.Decompose();
-      CoreImplementations<A>.Decompositions.SymmetricEstimateCondition(this.factors.get_SG().StoredTriangle, this.factors.RowCount, this.factors.Storage, this.pivots, this.matrixNorm, out var reciprocalConditionEstimate, out _);
+      CoreImplementations<A>.Decompositions.SymmetricEstimateCondition(this.factors.SG.StoredTriangle, this.factors.RowCount, this.factors.Storage, this.pivots, this.matrixNorm, out var reciprocalConditionEstimate, out _);
       // The solver returns the reciprocal condition number, so this inverts it. An estimate of
       // zero means the matrix is singular.
       return Operations<A>.Reciprocal(reciprocalConditionEstimate);

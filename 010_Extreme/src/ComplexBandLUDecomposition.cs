@@ -34,7 +34,7 @@ namespace Extreme {
       var bandMatrix = BaseMatrix as BandMatrix<Complex<T>>;
       lowerBandwidth = bandMatrix.LowerBandwidth;
       upperBandwidth = bandMatrix.UpperBandwidth;
-      if (storage.O) {
+      if (storage.IsVoid) {
         // The view starts lowerBandwidth rows before the stored band. This leaves lowerBandwidth
         // extra superdiagonal rows, so U can hold lowerBandwidth + upperBandwidth superdiagonals
         // after pivoting.

@@ -13,6 +13,7 @@ namespace Extreme.Mathematics
         /// <summary>The QR decomposition A = Q R of this matrix (Q: m×m orthogonal, R: m×n upper triangular).</summary>
         public virtual QRDecomposition<T> GetQRDecomposition(bool overwriteMatrix)
         {
+            if (ProviderDecompositions.Serves<T>()) return new ULB<T>(AsDenseMatrix(), overwriteMatrix);
             return new ManagedQRDecomposition<T>(this, overwriteMatrix);
         }
 

@@ -145,6 +145,9 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// <summary>The LU decomposition of a band matrix, computed on its dense form.</summary>
         internal LUDecomposition<T> GetLUDecomposition(BandMatrix<T> matrix, bool overwrite)
         {
+            Type part = ProviderDecompositions.ServedComplexPart<T>();
+            if (part != null)
+                return ProviderDecompositions.Create<LUDecomposition<T>>(typeof(ComplexBandLUDecomposition<>), part, matrix, overwrite);
             return matrix.ToDenseMatrix().GetLUDecomposition(true);
         }
 

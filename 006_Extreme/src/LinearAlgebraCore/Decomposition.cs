@@ -44,13 +44,23 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// <summary>A negative threshold becomes epsilon times the larger dimension times the norm.</summary>
         internal static void SetThreshold(ref T threshold, Matrix<T> matrix, T norm)
         {
+            SetThreshold(ref threshold, matrix, norm, matrix.RowCount, matrix.ColumnCount);
+        }
+
+        static void SetThreshold(ref T threshold, Matrix<T> matrix, T norm, int rowCount, int columnCount)
+        {
             if (Operations<T>.Sign(threshold) < 0)
                 threshold = Operations<T>.Multiply(Operations<T>.Multiply(Operations<T>.Epsilon,
-                    Operations<T>.FromInt32(Math.Max(matrix.RowCount, matrix.ColumnCount))), norm);
+                    Operations<T>.FromInt32(Math.Max(rowCount, columnCount))), norm);
         }
 
         /// <summary>Same as <see cref="SetThreshold"/>: a negative tolerance becomes the default rank tolerance.</summary>
         internal static void EnsureRankTolerance(ref T tolerance, Matrix<T> matrix, T norm) { SetThreshold(ref tolerance, matrix, norm); }
+        internal static void CheckTolerance(ref T tolerance, Matrix<T> matrix, T norm) { SetThreshold(ref tolerance, matrix, norm); }
+
+        /// <summary><see cref="SetThreshold"/> for a complex matrix, whose tolerance and norm are real.</summary>
+        internal static void EG<TReal>(ref TReal tolerance, Matrix<T> matrix, TReal norm) { Decomposition<TReal>.SetThreshold(ref tolerance, null, norm, matrix.RowCount, matrix.ColumnCount); }
+        internal static void RG<TReal>(ref TReal tolerance, Matrix<T> matrix, TReal norm) { EG(ref tolerance, matrix, norm); }
 
         /// <summary>The decomposition must still have its base matrix.</summary>
         protected void CheckDisposed() { if (matrix == null) throw new ObjectDisposedException(GetType().Name); }

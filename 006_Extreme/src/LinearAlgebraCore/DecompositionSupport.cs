@@ -9,7 +9,7 @@ namespace Extreme.Mathematics
     // these short names.
     public abstract partial class Matrix<T>
     {
-        internal ArrayAttributes SG { get { return Attributes; } }
+        internal ArrayAttributes SG { get { return Attributes; } set { Attributes = value; } }
         internal ArrayAttributes FG { get { return Attributes; } }
 
         /// <summary>Throws when <paramref name="other"/> has other dimensions than this matrix.</summary>

@@ -95,5 +95,14 @@ namespace Extreme.Mathematics.LinearAlgebra
 
         public TriangularMatrix<T> ExtractLowerTriangle() { return Matrix.ExtractLowerTriangle(this); }
         public TriangularMatrix<T> ExtractUpperTriangle() { return Matrix.ExtractUpperTriangle(this); }
+
+        /// <summary>The Cholesky decomposition A = L·Lᴴ; for complex elements the provider's (ComplexCholeskyDecomposition).</summary>
+        public override CholeskyDecomposition<T> GetCholeskyDecomposition(bool overwriteMatrix)
+        {
+            Type part = ProviderDecompositions.ServedComplexPart<T>();
+            if (part != null)
+                return ProviderDecompositions.Create<CholeskyDecomposition<T>>(typeof(ComplexCholeskyDecomposition<>), part, this, overwriteMatrix);
+            return base.GetCholeskyDecomposition(overwriteMatrix);
+        }
     }
 }

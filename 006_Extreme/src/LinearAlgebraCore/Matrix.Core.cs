@@ -391,6 +391,7 @@ namespace Extreme.Mathematics
         public virtual LUDecomposition<T> GetLUDecomposition(bool overwriteMatrix)
         {
             if (!IsSquare) throw Matrix.NotSquareException();
+            if (ProviderDecompositions.Serves<T>()) return new DenseLUDecomposition<T>(this, overwriteMatrix);
             int n = RowCount;
             int[] pivots = new int[n];
             T[,] lu = Factor(this, TransposeOperation.None, pivots, out _, out _);

@@ -10,6 +10,10 @@ namespace Extreme.Mathematics
     public enum ArrayMutability
     {
         /// <summary>
+        /// No mutability flag is set.
+        /// </summary>
+        Constant = 0,
+        /// <summary>
         /// The array is supposed to contain constant values,
         /// no changes allowed at all.
         /// </summary>

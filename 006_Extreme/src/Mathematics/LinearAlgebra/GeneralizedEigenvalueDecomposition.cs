@@ -1,3 +1,5 @@
+using Extreme.Mathematics.Generic.LinearAlgebra;
+
 namespace Extreme.Mathematics.LinearAlgebra {
     /// <summary>
     /// Provides the base class for generalized eigenvalue decompositions of two-matrix-sets.

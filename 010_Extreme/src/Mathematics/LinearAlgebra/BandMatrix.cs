@@ -638,7 +638,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             Array2D<T> source = this.Storage;
             Array2D<T> destination = general.storage.Values;
 
-            ILinearAlgebraOperations<T> linearAlgebraCore = CoreImplementations<T>.LinearAlgebra;
+            ILinearAlgebraOperations<T> linearAlgebraCore = CoreImplementations<T>.FullLinearAlgebra;
             // Walks the storage rows. N = upperBandwidth - row is the diagonal index held by that
             // row; for N > 0 the first N slots are unused padding. Example: 4 x 4 with ku = 2, row
             // 0 holds diagonal 2, starting at column 2 with length min(4, 4 - 2) = 2.
@@ -1148,7 +1148,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// </summary>
         public override T[] ToArray(MatrixElementOrder elementOrder)
         {
-            ILinearAlgebraOperations<T> linearAlgebraImplementation = CoreImplementations<T>.LinearAlgebra;
+            ILinearAlgebraOperations<T> linearAlgebraImplementation = CoreImplementations<T>.FullLinearAlgebra;
             Array2D<T> values = new Array2D<T>(this.RowCount, this.ColumnCount);
 
             // Symmetric storage has only the upper band, so each stored diagonal is written to
@@ -1364,7 +1364,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (this.ArrayAttributes.IsUnitDiagonal)
                 throw new ComponentReadOnlyException();
 
-            ILinearAlgebraOperations<T> linearAlgebraImplementation = CoreImplementations<T>.LinearAlgebra;
+            ILinearAlgebraOperations<T> linearAlgebraImplementation = CoreImplementations<T>.FullLinearAlgebra;
             if (this.Structure == Mathematics.MatrixStructure.Symmetric)
             {
                 // Symmetric storage is scaled by diagonal: diagonal i has RowCount - i elements in

@@ -33,13 +33,12 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
 
             re = realPart;
             im = imaginaryPart;
-            RowCount = realPart.RowCount;
-            ColumnCount = realPart.ColumnCount;
+            SetDimensions(realPart.RowCount, realPart.ColumnCount);
 
             // The structure (triangular and so on) is kept only when both parts share it;
             // otherwise the matrix is treated as general.
             if (im != null && im.Structure != re.Structure)
-                Attributes = ArrayAttributes.FromStructure(MatrixStructure.Random);
+                Attributes = ArrayAttributes.FromStructure(MatrixStructure.General);
             else
                 Attributes = ArrayAttributes.FromStructure(re.Structure);
         }
@@ -184,11 +183,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             if (endColumn < 0 || endColumn >= ColumnCount)
                 throw new ArgumentOutOfRangeException("endColumn");
 
-            var rePart = re.GetRow(row, startColumn, endColumn, columnStride);
+            var rePart = re.GetRow(row, startColumn, endColumn, columnStride, intent);
             if (im == null)
                 return new ComposedComplexVector<T>(rePart, null);
             else {
-                return new ComposedComplexVector<T>(rePart, im.GetRow(row, startColumn, endColumn, columnStride));
+                return new ComposedComplexVector<T>(rePart, im.GetRow(row, startColumn, endColumn, columnStride, intent));
             }
         }
 
@@ -222,11 +221,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             if (endRow < 0 || endRow >= RowCount)
                 throw new ArgumentOutOfRangeException("endRow");
 
-            var rePart = re.GetColumn(column, startRow, endRow, rowStride);
+            var rePart = re.GetColumn(column, startRow, endRow, rowStride, intent);
             if (im == null)
                 return new ComposedComplexVector<T>(rePart, null);
             else {
-                return new ComposedComplexVector<T>(rePart, im.GetColumn(column, startRow, endRow, rowStride));
+                return new ComposedComplexVector<T>(rePart, im.GetColumn(column, startRow, endRow, rowStride, intent));
             }
         }
 

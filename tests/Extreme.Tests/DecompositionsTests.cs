@@ -1,0 +1,153 @@
+using System;
+using Extreme.Mathematics;
+using Extreme.Mathematics.LinearAlgebra;
+using Xunit;
+
+namespace Extreme.Tests
+{
+    // The decompositions that run on the provider's DecompositionOperations (the managed LAPACK).
+    public class DecompositionsTests
+    {
+        static Complex<double> C(double re, double im) { return new Complex<double>(re, im); }
+
+        static DenseMatrix<T> Dense<T>(Matrix<T> m) { return Matrix.Create<T>(m.RowCount, m.ColumnCount, m.ToArray(MatrixElementOrder.ColumnMajor), MatrixElementOrder.ColumnMajor); }
+
+        [Fact]
+        public void GeneralizedEigenvalues_OfAGeneralPair()
+        {
+            // det(A - λB) = (4 - 2λ)(3 - λ) - 2 = 2λ² - 10λ + 10: λ = (5 ± √5) / 2.
+            var a = Matrix.Create(2, 2, new double[] { 4, 2, 1, 3 }, MatrixElementOrder.ColumnMajor);
+            var b = Matrix.Create(2, 2, new double[] { 2, 0, 0, 1 }, MatrixElementOrder.ColumnMajor);
+            var ged = a.GetGeneralizedEigenvalueDecomposition(b);
+
+            Assert.False(ged.HasComplexEigenvalues);
+            var values = ged.Eigenvalues.ToArray();
+            Array.Sort(values);
+            Assert.Equal((5 - Math.Sqrt(5)) / 2, values[0], 12);
+            Assert.Equal((5 + Math.Sqrt(5)) / 2, values[1], 12);
+            for (int k = 0; k < 2; k++)
+            {
+                Vector<double> v = ged.Eigenvectors.GetColumn(k);
+                Vector<double> residual = a * v - ged.Eigenvalues[k] * (b * v);
+                Assert.True(residual.Norm() < 1e-12);
+            }
+        }
+
+        [Fact]
+        public void GeneralizedEigenvalues_SymmetricDefinitePair_AndComplexPair()
+        {
+            // A = [[2, 1], [1, 2]], B = diag(1, 2): det(A - λB) = 2λ² - 6λ + 3, λ = (3 ± √3) / 2, in ascending order.
+            var a = Matrix.CreateSymmetric<double>(2);
+            a[0, 0] = 2; a[0, 1] = 1; a[1, 1] = 2;
+            var b = Matrix.CreateSymmetric<double>(2);
+            b[0, 0] = 1; b[1, 1] = 2;
+            var ged = a.GetGeneralizedEigenvalueDecomposition(b);
+            Assert.Equal((3 - Math.Sqrt(3)) / 2, ged.Eigenvalues[0], 12);
+            Assert.Equal((3 + Math.Sqrt(3)) / 2, ged.Eigenvalues[1], 12);
+            Assert.Equal(1.0, ged.EigenvalueDenominators[1]);
+
+            // Complex pair: A = [[1, i], [0, 2]], B = I: the eigenvalues of A, 1 and 2.
+            var ac = Matrix.Create(2, 2, new[] { C(1, 0), C(0, 0), C(0, 1), C(2, 0) }, MatrixElementOrder.ColumnMajor);
+            var bc = Matrix.Create(2, 2, new[] { C(1, 0), C(0, 0), C(0, 0), C(1, 0) }, MatrixElementOrder.ColumnMajor);
+            var values = ac.GetGeneralizedEigenvalueDecomposition(bc).Eigenvalues.ToArray();
+            Array.Sort(values, (x, y) => x.Re.CompareTo(y.Re));
+            Assert.Equal(1.0, values[0].Re, 12);
+            Assert.Equal(2.0, values[1].Re, 12);
+            Assert.Equal(0.0, values[1].Im, 12);
+        }
+
+        [Fact]
+        public void LQDecomposition_LowerTimesOrthogonalRebuildsTheMatrix()
+        {
+            var a = Matrix.Create(2, 3, new double[] { 1, 4, 2, 5, 3, 7 }, MatrixElementOrder.ColumnMajor);
+            var lq = a.GetLQDecomposition();
+
+            DenseMatrix<double> q = Dense(lq.OrthogonalFactor);
+            Matrix<double> l = lq.LowerTriangularFactor;
+            Assert.Equal(0.0, l[0, 1]);
+            Matrix<double> qtq = q.Transpose() * q;
+            Matrix<double> rebuilt = l * q;
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++)
+                {
+                    Assert.Equal(i == j ? 1.0 : 0.0, qtq[i, j], 12);
+                    if (i < 2) Assert.Equal(a[i, j], rebuilt[i, j], 12);
+                }
+        }
+
+        [Fact]
+        public void LQDecomposition_OfAComplexMatrix()
+        {
+            var a = Matrix.Create(2, 2, new[] { C(1, 1), C(0, 2), C(2, 0), C(1, -1) }, MatrixElementOrder.ColumnMajor);
+            var lq = a.GetLQDecomposition();
+            Matrix<Complex<double>> rebuilt = lq.LowerTriangularFactor * Dense(lq.OrthogonalFactor);
+            for (int i = 0; i < 2; i++)
+                for (int j = 0; j < 2; j++)
+                    Assert.True((rebuilt[i, j] - a[i, j]).Magnitude < 1e-12);
+        }
+
+        [Fact]
+        public void ComplexBandLU_SolvesATridiagonalSystem()
+        {
+            // 4 on the diagonal, i above it, 1 below it.
+            var band = Matrix.CreateBanded<Complex<double>>(4, 4, 1, 1);
+            for (int i = 0; i < 4; i++)
+            {
+                band[i, i] = C(4, 0);
+                if (i > 0) band[i, i - 1] = C(1, 0);
+                if (i < 3) band[i, i + 1] = C(0, 1);
+            }
+            var x = Vector.Create(C(1, 0), C(0, 1), C(2, -1), C(-1, 0));
+            Vector<Complex<double>> b = band * x;
+
+            var lu = band.GetLUDecomposition();
+            Vector<Complex<double>> solution = lu.Solve(b);
+            for (int i = 0; i < 4; i++)
+                Assert.True((solution[i] - x[i]).Magnitude < 1e-12);
+        }
+
+        [Fact]
+        public void SymmetricIndefiniteDecomposition_SolvesAndGivesTheDeterminant()
+        {
+            // An indefinite symmetric matrix: its zero diagonal forces 2 x 2 pivots. det = -3 · ... computed densely below.
+            var a = Matrix.CreateSymmetric<double>(3);
+            a[0, 1] = 1; a[0, 2] = 2; a[1, 2] = 3; a[1, 1] = 0; a[2, 2] = 1;
+            var x = Vector.Create(1.0, -2.0, 0.5);
+            var decomposition = a.GetSymmetricIndefiniteDecomposition();
+            Vector<double> solution = decomposition.Solve(a * x);
+            for (int i = 0; i < 3; i++) Assert.Equal(x[i], solution[i], 12);
+            // det [[0,1,2],[1,0,3],[2,3,1]] = 0 - 1(1 - 6) + 2(3 - 0) = 11.
+            Assert.Equal(11.0, decomposition.GetDeterminant(), 10);
+        }
+
+        [Fact]
+        public void ProviderLUAndQR_DetectSingularityAndKeepTheDeterminantSign()
+        {
+            var singular = Matrix.Create(3, 3, new double[] { 1, 2, 3, 2, 4, 6, 0, 1, 1 }, MatrixElementOrder.ColumnMajor);
+            var lu = singular.GetLUDecomposition();
+            Assert.True(lu.IsSingular());
+            Assert.Throws<MatrixSingularException>(() => lu.Solve(Vector.Create(1.0, 2.0, 3.0)));
+
+            // det [[2, 1, 0], [1, 3, 1], [0, 1, 4]] = 2(12 - 1) - 1(4 - 0) = 18; the QR determinant carries the reflectors' signs.
+            var a = Matrix.Create(3, 3, new double[] { 2, 1, 0, 1, 3, 1, 0, 1, 4 }, MatrixElementOrder.ColumnMajor);
+            Assert.Equal(18.0, a.GetQRDecomposition().GetDeterminant(), 10);
+            Assert.Equal(18.0, a.GetLUDecomposition().GetDeterminant(), 10);
+        }
+
+        [Fact]
+        public void CholeskyOfSymmetricAndHermitianMatrices_RefuseIndefiniteOnes()
+        {
+            var a = Matrix.CreateSymmetric<double>(2);
+            a[0, 0] = 4; a[0, 1] = 2; a[1, 1] = 3;
+            Vector<double> x = a.GetCholeskyDecomposition().Solve(Vector.Create(8.0, 7.0));
+            Assert.Equal(1.25, x[0], 12);
+            Assert.Equal(1.5, x[1], 12);
+            a[1, 1] = 1;
+            Assert.False(a.GetCholeskyDecomposition().TryDecompose());
+
+            var h = Matrix.CreateHermitian<Complex<double>>(2);
+            h[0, 0] = C(1, 0); h[0, 1] = C(0, 2); h[1, 1] = C(1, 0);
+            Assert.False(h.GetCholeskyDecomposition().TryDecompose());
+        }
+    }
+}
