@@ -75,15 +75,14 @@ namespace Extreme.Tests
         }
     
 
-        // The managed single-precision linear algebra the single-precision provider hands out.
-        sealed class SingleOperations : ManagedLinearAlgebraOperationsOfSingle { }
-
         // A·B for A = [[1, 2], [3, 4]], B = [[5, 6], [7, 8]] is [[19, 22], [43, 50]]; a 37×23 by 23×41 product matches
-        // the sum of products; U·x = (4, 8) with U = [[2, 1], [0, 4]] gives x = (1, 2).
+        // the sum of products; U·x = (4, 8) with U = [[2, 1], [0, 4]] gives x = (1, 2). All through the linear algebra the
+        // registered single-precision provider hands out.
         [Fact]
         public void SinglePrecision_ManagedProductAndTriangularSolve()
         {
-            var ops = new SingleOperations();
+            LinearAlgebraOperations<float> ops = CoreImplementations<float>.LinearAlgebra;
+            Assert.IsAssignableFrom<ManagedLinearAlgebraOperationsOfSingle>(ops);
             var a = new Array2D<float>(new float[] { 1, 3, 2, 4 }, 0, 2);
             var b = new Array2D<float>(new float[] { 5, 7, 6, 8 }, 0, 2);
             var c = new Array2D<float>(2, 2);

@@ -8,8 +8,8 @@ using Extreme.Mathematics;
 namespace Extreme.Providers
 {
     /// <summary>
-    /// Holds the registered providers of implementations. The managed double-precision provider is there from the start;
-    /// native providers are loaded from their assemblies when present.
+    /// Holds the registered providers of implementations. The managed double- and single-precision providers are there
+    /// from the start; native providers are loaded from their assemblies when present.
     /// </summary>
     public sealed class ProviderManager
     {
@@ -35,6 +35,7 @@ namespace Extreme.Providers
                     {
                         instance = new ProviderManager();
                         instance.RegisterProvider(new ManagedCoreProvider());
+                        instance.RegisterSinglePrecisionProvider(native: false);
                         ready = instance;
                     }
                     return instance;
