@@ -79,7 +79,7 @@ namespace Extreme
                 }
             } else {
                 // Compute inverse of Lower triangular matrix.
-                for (i = n - 2 + 1; i >= 1; i += -1) {
+                for (i = n; i >= 1; i += -1) {
                     if (nonUnit) {
                         a[i - 1, i - 1] = 1.0F/a[i - 1, i - 1];
                         scale = -a[i - 1, i - 1];

@@ -1,6 +1,7 @@
 using System;
 using Extreme.Collections;
 using Extreme.Mathematics;
+using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Mathematics.SignalProcessing;
 using Extreme.Providers;
@@ -109,6 +110,61 @@ namespace Extreme.Tests
             var rhs = new float[] { 4, 8 };
             ops.TriangularSolveInPlace(MatrixTriangle.Upper, TransposeOperation.None, MatrixDiagonal.NonUnitDiagonal, 2, u, rhs);
             Assert.Equal(new float[] { 1, 2 }, rhs);
+        }
+
+        // A = Q·diag(1, 2, 3, 4)·Q with the reflection Q = I - ones/2: the registered single-precision provider's
+        // decompositions (the library's own SSYEVD) give the eigenvalues 1 to 4 and A·v = λ·v, in float precision.
+        [Fact]
+        public void SinglePrecision_SymmetricEigenvaluesThroughTheProvider()
+        {
+            Assert.IsType<ManagedLapackOfSingle>(CoreImplementations<float>.Decompositions);
+            var a = Matrix.CreateSymmetric<float>(4);
+            for (int i = 0; i < 4; i++)
+                for (int j = 0; j <= i; j++)
+                {
+                    float sum = 0;
+                    for (int k = 0; k < 4; k++)
+                        sum += ((i == k ? 1 : 0) - 0.5f) * (k + 1) * ((k == j ? 1 : 0) - 0.5f);
+                    a[i, j] = sum;
+                }
+            var eigen = a.GetEigenvalueDecomposition();
+            Vector<float> values = eigen.Eigenvalues;
+            Matrix<float> vectors = eigen.Eigenvectors;
+            for (int k = 0; k < 4; k++)
+            {
+                Assert.Equal(k + 1, values[k], 5);
+                for (int i = 0; i < 4; i++)
+                {
+                    float av = 0;
+                    for (int j = 0; j < 4; j++)
+                        av += a[i, j] * vectors[j, k];
+                    Assert.Equal(values[k] * vectors[i, k], av, 5);
+                }
+            }
+        }
+
+        // The lower triangle [[2, 0, 0], [1, 4, 0], [3, 5, 8]] inverted in place gives L·L⁻¹ = I, its last diagonal element
+        // 1/8 included; an invalid order is reported under the single-precision routine's name.
+        [Fact]
+        public void SinglePrecision_LowerTriangularInverseAndInvalidArgument()
+        {
+            var ops = CoreImplementations<float>.Decompositions;
+            float[] lower = { 2, 1, 3, 0, 4, 5, 0, 0, 8 };
+            var inverse = new Array2D<float>((float[])lower.Clone(), 0, 3);
+            ops.TriangularInvert(MatrixTriangle.Lower, MatrixDiagonal.NonUnitDiagonal, 3, inverse, out int info);
+            Assert.Equal(0, info);
+            Assert.Equal(0.125f, inverse[2, 2]);
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j <= i; j++)
+                {
+                    float sum = 0;
+                    for (int k = j; k <= i; k++)
+                        sum += lower[i + 3 * k] * inverse[k, j];
+                    Assert.Equal(i == j ? 1 : 0, sum, 6);
+                }
+
+            var error = Assert.Throws<ArithmeticException>(() => ops.CholeskyDecompose(MatrixTriangle.Upper, -1, new Array2D<float>(1, 1), out int bad));
+            Assert.Contains("'SPOTRF'", error.Message);
         }
     }
 }

@@ -5,8 +5,10 @@ using Extreme.Mathematics;
 // The single-precision LAPACK entry points ManagedLapackOfSingle calls (LUDecompose, QRDecompose, ... with float and
 // Complex<float> arrays), which no file holds. Each is the routine of its name in single precision (SGETRF, CGETRF,
 // SGEEV, ...): same argument order, results in place, same info codes and workspace queries (lwork = -1 leaves the
-// optimal size in work[0]). Each runs the double-precision routine of ManagedLapack.Routines on widened copies of its
-// arrays and rounds the results back, so an invalid argument is reported under the double-precision routine's name.
+// optimal size in work[0]). Where the library's own single-precision LAPACK (FUB) holds the routine, the entry runs it,
+// and an invalid argument is reported under the single-precision routine's name. The others run the double-precision
+// routine of ManagedLapack.Routines on widened copies of their arrays and round the results back, so an invalid argument
+// is reported under the double-precision routine's name.
 namespace Extreme.Mathematics.LinearAlgebra.Implementation
 {
     public sealed partial class ManagedLapack
@@ -76,12 +78,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>CGETRI: LUInvert in single precision.</summary>
+        /// <summary>CGETRI: LUInvert in single precision, by the library's own single-precision routine.</summary>
         internal static void LUInvert(int n, Array2D<Complex<float>> a, Array1D<int> ipiv, Array1D<Complex<float>> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zgetri(n, wide.Of(a), ipiv, wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.O(n, a, ipiv, work, lwork, out info);
         }
 
         /// <summary>CGECON: LUEstimateCondition in single precision.</summary>
@@ -94,28 +94,22 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             rcond = (float)rcondWide;
         }
 
-        /// <summary>CGEQRF: QRDecompose in single precision.</summary>
+        /// <summary>CGEQRF: QRDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void QRDecompose(int m, int n, Array2D<Complex<float>> a, Array1D<Complex<float>> tau, Array1D<Complex<float>> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zgeqrf(m, n, wide.Of(a), wide.Of(tau), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.AB(m, n, a, tau, work, lwork, out info);
         }
 
-        /// <summary>CGERQF: RQDecompose in single precision.</summary>
+        /// <summary>CGERQF: RQDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void RQDecompose(int m, int n, Array2D<Complex<float>> a, Array1D<Complex<float>> tau, Array1D<Complex<float>> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zgerqf(m, n, wide.Of(a), wide.Of(tau), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.BB(m, n, a, tau, work, lwork, out info);
         }
 
-        /// <summary>CGEQLF: QLDecompose in single precision.</summary>
+        /// <summary>CGEQLF: QLDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void QLDecompose(int m, int n, Array2D<Complex<float>> a, Array1D<Complex<float>> tau, Array1D<Complex<float>> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zgeqlf(m, n, wide.Of(a), wide.Of(tau), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.CB(m, n, a, tau, work, lwork, out info);
         }
 
         /// <summary>CGELQF: LQDecompose in single precision.</summary>
@@ -126,36 +120,28 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>CUNMQR: QRUnitaryMultiply in single precision.</summary>
+        /// <summary>CUNMQR: QRUnitaryMultiply in single precision, by the library's own single-precision routine.</summary>
         internal static void QRUnitaryMultiply(MatrixOperationSide side, TransposeOperation trans, int m, int n, int k, Array2D<Complex<float>> a, Array1D<Complex<float>> tau, Array2D<Complex<float>> c, Array1D<Complex<float>> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zunmqr(side, trans, m, n, k, wide.Of(a), wide.Of(tau), wide.Of(c), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.O(side, trans, m, n, k, a, tau, c, work, lwork, out info);
         }
 
-        /// <summary>CUNMRQ: RQUnitaryMultiply in single precision.</summary>
+        /// <summary>CUNMRQ: RQUnitaryMultiply in single precision, by the library's own single-precision routine.</summary>
         internal static void RQUnitaryMultiply(MatrixOperationSide side, TransposeOperation trans, int m, int n, int k, Array2D<Complex<float>> a, Array1D<Complex<float>> tau, Array2D<Complex<float>> c, Array1D<Complex<float>> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zunmrq(side, trans, m, n, k, wide.Of(a), wide.Of(tau), wide.Of(c), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.BB(side, trans, m, n, k, a, tau, c, work, lwork, out info);
         }
 
-        /// <summary>CUNMQL: QLUnitaryMultiply in single precision.</summary>
+        /// <summary>CUNMQL: QLUnitaryMultiply in single precision, by the library's own single-precision routine.</summary>
         internal static void QLUnitaryMultiply(MatrixOperationSide side, TransposeOperation trans, int m, int n, int k, Array2D<Complex<float>> a, Array1D<Complex<float>> tau, Array2D<Complex<float>> c, Array1D<Complex<float>> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zunmql(side, trans, m, n, k, wide.Of(a), wide.Of(tau), wide.Of(c), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.Z(side, trans, m, n, k, a, tau, c, work, lwork, out info);
         }
 
-        /// <summary>CUNMLQ: LQUnitaryMultiply in single precision.</summary>
+        /// <summary>CUNMLQ: LQUnitaryMultiply in single precision, by the library's own single-precision routine.</summary>
         internal static void LQUnitaryMultiply(MatrixOperationSide side, TransposeOperation trans, int m, int n, int k, Array2D<Complex<float>> a, Array1D<Complex<float>> tau, Array2D<Complex<float>> c, Array1D<Complex<float>> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zunmlq(side, trans, m, n, k, wide.Of(a), wide.Of(tau), wide.Of(c), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.AB(side, trans, m, n, k, a, tau, c, work, lwork, out info);
         }
 
         /// <summary>CTRTRS: TriangularSolve in single precision.</summary>
@@ -166,12 +152,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>CTRTRI: TriangularInvert in single precision.</summary>
+        /// <summary>CTRTRI: TriangularInvert in single precision, by the library's own single-precision routine.</summary>
         internal static void TriangularInvert(MatrixTriangle uplo, MatrixDiagonal diag, int n, Array2D<Complex<float>> a, out int info)
         {
-            var wide = new Widening();
-            Routines.ztrtri(uplo, diag, n, wide.Of(a), out info);
-            wide.Narrow();
+            FUB.Z(uplo, diag, n, a, out info);
         }
 
         /// <summary>CTRCON: TriangularEstimateCondition in single precision.</summary>
@@ -218,38 +202,28 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             rcond = (float)rcondWide;
         }
 
-        /// <summary>CHETRF: HermitianDecompose in single precision.</summary>
+        /// <summary>CHETRF: HermitianDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void HermitianDecompose(MatrixTriangle uplo, int n, Array2D<Complex<float>> a, Array1D<int> ipiv, Array1D<Complex<float>> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zhetrf(uplo, n, wide.Of(a), ipiv, wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.O(uplo, n, a, ipiv, work, lwork, out info);
         }
 
-        /// <summary>CHETRS: HermitianSolve in single precision.</summary>
+        /// <summary>CHETRS: HermitianSolve in single precision, by the library's own single-precision routine.</summary>
         internal static void HermitianSolve(MatrixTriangle uplo, int n, int nrhs, Array2D<Complex<float>> a, Array1D<int> ipiv, Array2D<Complex<float>> b, out int info)
         {
-            var wide = new Widening();
-            Routines.zhetrs(uplo, n, nrhs, wide.Of(a), ipiv, wide.Of(b), out info);
-            wide.Narrow();
+            FUB.O(uplo, n, nrhs, a, ipiv, b, out info);
         }
 
-        /// <summary>CHETRI: HermitianInvert in single precision.</summary>
+        /// <summary>CHETRI: HermitianInvert in single precision, by the library's own single-precision routine.</summary>
         internal static void HermitianInvert(MatrixTriangle uplo, int n, Array2D<Complex<float>> a, Array1D<int> ipiv, Array1D<Complex<float>> work, out int info)
         {
-            var wide = new Widening();
-            Routines.zhetri(uplo, n, wide.Of(a), ipiv, wide.Of(work), out info);
-            wide.Narrow();
+            FUB.O(uplo, n, a, ipiv, work, out info);
         }
 
-        /// <summary>CHECON: HermitianEstimateCondition in single precision.</summary>
+        /// <summary>CHECON: HermitianEstimateCondition in single precision, by the library's own single-precision routine.</summary>
         internal static void HermitianEstimateCondition(MatrixTriangle uplo, int n, Array2D<Complex<float>> a, Array1D<int> ipiv, float anorm, out float rcond, Array1D<Complex<float>> work, out int info)
         {
-            var wide = new Widening();
-            double rcondWide;
-            Routines.zhecon(uplo, n, wide.Of(a), ipiv, anorm, out rcondWide, wide.Of(work), out info);
-            wide.Narrow();
-            rcond = (float)rcondWide;
+            FUB.O(uplo, n, a, ipiv, anorm, out rcond, work, out info);
         }
 
         /// <summary>CGESDD: SingularValueDecompose in single precision.</summary>
@@ -268,12 +242,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>CHEEVD: HermitianEigenvalueDecompose in single precision.</summary>
+        /// <summary>CHEEVD: HermitianEigenvalueDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void HermitianEigenvalueDecompose(char jobz, MatrixTriangle uplo, int n, Array2D<Complex<float>> a, Array1D<float> w, Array1D<Complex<float>> work, int lwork, Array1D<float> rwork, int lrwork, Array1D<int> iwork, int liwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zheevd(jobz, uplo, n, wide.Of(a), wide.Of(w), wide.Of(work), lwork, wide.Of(rwork), lrwork, iwork, liwork, out info);
-            wide.Narrow();
+            FUB.O(jobz, uplo, n, a, w, work, lwork, rwork, lrwork, iwork, liwork, out info);
         }
 
         /// <summary>CHEGVD: HermitianGeneralizedEigenvalueDecompose in single precision.</summary>
@@ -284,12 +256,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>CGEEV: EigenvalueDecompose in single precision.</summary>
+        /// <summary>CGEEV: EigenvalueDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void EigenvalueDecompose(char jobvl, char jobvr, int n, Array2D<Complex<float>> a, Array1D<Complex<float>> w, Array2D<Complex<float>> vl, Array2D<Complex<float>> vr, Array1D<Complex<float>> work, int lwork, Array1D<float> rwork, out int info)
         {
-            var wide = new Widening();
-            Routines.zgeev(jobvl, jobvr, n, wide.Of(a), wide.Of(w), wide.Of(vl), wide.Of(vr), wide.Of(work), lwork, wide.Of(rwork), out info);
-            wide.Narrow();
+            FUB.O(jobvl, jobvr, n, a, w, vl, vr, work, lwork, rwork, out info);
         }
 
         /// <summary>CGGEV: GeneralizedEigenvalueDecompose in single precision.</summary>
@@ -300,12 +270,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>CGBTRF: BandLUDecompose in single precision.</summary>
+        /// <summary>CGBTRF: BandLUDecompose in single precision, by the library's own CGBTF2 (the same factorization, unblocked).</summary>
         internal static void BandLUDecompose(int m, int n, int kl, int ku, Array2D<Complex<float>> ab, Array1D<int> ipiv, out int info)
         {
-            var wide = new Widening();
-            Routines.zgbtrf(m, n, kl, ku, wide.Of(ab), ipiv, out info);
-            wide.Narrow();
+            FUB.AB(m, n, kl, ku, ab, ipiv, out info);
         }
 
         /// <summary>CGBTRS: BandLUSolve in single precision.</summary>
@@ -316,14 +284,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>CGBCON: BandLUEstimateCondition in single precision.</summary>
+        /// <summary>CGBCON: BandLUEstimateCondition in single precision, by the library's own single-precision routine.</summary>
         internal static void BandLUEstimateCondition(MatrixNorm norm, int n, int kl, int ku, Array2D<Complex<float>> ab, Array1D<int> ipiv, float anorm, out float rcond, Array1D<Complex<float>> work, Array1D<float> rwork, out int info)
         {
-            var wide = new Widening();
-            double rcondWide;
-            Routines.zgbcon(norm, n, kl, ku, wide.Of(ab), ipiv, anorm, out rcondWide, wide.Of(work), wide.Of(rwork), out info);
-            wide.Narrow();
-            rcond = (float)rcondWide;
+            FUB.O(norm, n, kl, ku, ab, ipiv, anorm, out rcond, work, rwork, out info);
         }
 
         /// <summary>CPBTRF: BandCholeskyDecompose in single precision.</summary>
@@ -386,12 +350,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             rcond = (float)rcondWide;
         }
 
-        /// <summary>SGEQRF: QRDecompose in single precision.</summary>
+        /// <summary>SGEQRF: QRDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void QRDecompose(int m, int n, Array2D<float> a, Array1D<float> tau, Array1D<float> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.dgeqrf(m, n, wide.Of(a), wide.Of(tau), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.AB(m, n, a, tau, work, lwork, out info);
         }
 
         /// <summary>SGERQF: RQDecompose in single precision.</summary>
@@ -418,20 +380,16 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>SGEQP3: QRDecompose in single precision.</summary>
+        /// <summary>SGEQP3: QRDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void QRDecompose(int m, int n, Array2D<float> a, Array1D<int> jpvt, Array1D<float> tau, Array1D<float> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.dgeqp3(m, n, wide.Of(a), jpvt, wide.Of(tau), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.O(m, n, a, jpvt, tau, work, lwork, out info);
         }
 
-        /// <summary>SORMQR: QROrthogonalMultiply in single precision.</summary>
+        /// <summary>SORMQR: QROrthogonalMultiply in single precision, by the library's own single-precision routine.</summary>
         internal static void QROrthogonalMultiply(MatrixOperationSide side, TransposeOperation trans, int m, int n, int k, Array2D<float> a, Array1D<float> tau, Array2D<float> c, Array1D<float> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.dormqr(side, trans, m, n, k, wide.Of(a), wide.Of(tau), wide.Of(c), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.CB(side, trans, m, n, k, a, tau, c, work, lwork, out info);
         }
 
         /// <summary>SORMRQ: RQOrthogonalMultiply in single precision.</summary>
@@ -458,12 +416,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>SSYTRF: SymmetricDecompose in single precision.</summary>
+        /// <summary>SSYTRF: SymmetricDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void SymmetricDecompose(MatrixTriangle uplo, int n, Array2D<float> a, Array1D<int> ipiv, Array1D<float> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.dsytrf(uplo, n, wide.Of(a), ipiv, wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.O(uplo, n, a, ipiv, work, lwork, out info);
         }
 
         /// <summary>SSYTRS: SymmetricSolve in single precision.</summary>
@@ -492,30 +448,22 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             rcond = (float)rcondWide;
         }
 
-        /// <summary>STRTRI: TriangularInvert in single precision.</summary>
+        /// <summary>STRTRI: TriangularInvert in single precision, by the library's own single-precision routine.</summary>
         internal static void TriangularInvert(MatrixTriangle uplo, MatrixDiagonal diag, int n, Array2D<float> a, out int info)
         {
-            var wide = new Widening();
-            Routines.dtrtri(uplo, diag, n, wide.Of(a), out info);
-            wide.Narrow();
+            FUB.STRTRI(uplo, diag, n, a, out info);
         }
 
-        /// <summary>STRTRS: TriangularSolve in single precision.</summary>
+        /// <summary>STRTRS: TriangularSolve in single precision, by the library's own single-precision routine.</summary>
         internal static void TriangularSolve(MatrixTriangle uplo, TransposeOperation trans, MatrixDiagonal diag, int n, int nrhs, Array2D<float> a, Array2D<float> b, out int info)
         {
-            var wide = new Widening();
-            Routines.dtrtrs(uplo, trans, diag, n, nrhs, wide.Of(a), wide.Of(b), out info);
-            wide.Narrow();
+            FUB.Z(uplo, trans, diag, n, nrhs, a, b, out info);
         }
 
-        /// <summary>STRCON: TriangularEstimateCondition in single precision.</summary>
+        /// <summary>STRCON: TriangularEstimateCondition in single precision, by the library's own single-precision routine.</summary>
         internal static void TriangularEstimateCondition(MatrixNorm norm, MatrixTriangle uplo, MatrixDiagonal diag, int n, Array2D<float> a, out float rcond, Array1D<float> work, Array1D<int> iwork, out int info)
         {
-            var wide = new Widening();
-            double rcondWide;
-            Routines.dtrcon(norm, uplo, diag, n, wide.Of(a), out rcondWide, wide.Of(work), iwork, out info);
-            wide.Narrow();
-            rcond = (float)rcondWide;
+            FUB.O(norm, uplo, diag, n, a, out rcond, work, iwork, out info);
         }
 
         /// <summary>SPOCON: CholeskyEstimateCondition in single precision.</summary>
@@ -528,28 +476,22 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             rcond = (float)rcondWide;
         }
 
-        /// <summary>SPOTRF: CholeskyDecompose in single precision.</summary>
+        /// <summary>SPOTRF: CholeskyDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void CholeskyDecompose(MatrixTriangle uplo, int n, Array2D<float> a, out int info)
         {
-            var wide = new Widening();
-            Routines.dpotrf(uplo, n, wide.Of(a), out info);
-            wide.Narrow();
+            FUB.CB(uplo, n, a, out info);
         }
 
-        /// <summary>SPOTRI: CholeskyInvert in single precision.</summary>
+        /// <summary>SPOTRI: CholeskyInvert in single precision, by the library's own single-precision routine.</summary>
         internal static void CholeskyInvert(MatrixTriangle uplo, int n, Array2D<float> a, out int info)
         {
-            var wide = new Widening();
-            Routines.dpotri(uplo, n, wide.Of(a), out info);
-            wide.Narrow();
+            FUB.DB(uplo, n, a, out info);
         }
 
-        /// <summary>SPOTRS: CholeskySolve in single precision.</summary>
+        /// <summary>SPOTRS: CholeskySolve in single precision, by the library's own single-precision routine.</summary>
         internal static void CholeskySolve(MatrixTriangle uplo, int n, int nrhs, Array2D<float> a, Array2D<float> b, out int info)
         {
-            var wide = new Widening();
-            Routines.dpotrs(uplo, n, nrhs, wide.Of(a), wide.Of(b), out info);
-            wide.Narrow();
+            FUB.BB(uplo, n, nrhs, a, b, out info);
         }
 
         /// <summary>SGESDD: SingularValueDecompose in single precision.</summary>
@@ -560,12 +502,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>SGGSVD: GeneralizedSingularValueDecompose in single precision.</summary>
+        /// <summary>SGGSVD: GeneralizedSingularValueDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void GeneralizedSingularValueDecompose(char jobu, char jobv, char jobq, int m, int n, int p, out int k, out int l, Array2D<float> a, Array2D<float> b, Array1D<float> alpha, Array1D<float> beta, Array2D<float> u, Array2D<float> v, Array2D<float> q, Array1D<float> work, int lwork, Array1D<int> iwork, out int info)
         {
-            var wide = new Widening();
-            Routines.dggsvd(jobu, jobv, jobq, m, n, p, out k, out l, wide.Of(a), wide.Of(b), wide.Of(alpha), wide.Of(beta), wide.Of(u), wide.Of(v), wide.Of(q), wide.Of(work), lwork, iwork, out info);
-            wide.Narrow();
+            FUB.O(jobu, jobv, jobq, m, n, p, out k, out l, a, b, alpha, beta, u, v, q, work, lwork, iwork, out info);
         }
 
         /// <summary>SGBTRF: BandLUDecompose in single precision.</summary>
@@ -576,12 +516,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>SGBTRS: BandLUSolve in single precision.</summary>
+        /// <summary>SGBTRS: BandLUSolve in single precision, by the library's own single-precision routine.</summary>
         internal static void BandLUSolve(TransposeOperation trans, int n, int kl, int ku, int nrhs, Array2D<float> ab, Array1D<int> ipiv, Array2D<float> b, out int info)
         {
-            var wide = new Widening();
-            Routines.dgbtrs(trans, n, kl, ku, nrhs, wide.Of(ab), ipiv, wide.Of(b), out info);
-            wide.Narrow();
+            FUB.BB(trans, n, kl, ku, nrhs, ab, ipiv, b, out info);
         }
 
         /// <summary>SGBCON: BandLUEstimateCondition in single precision.</summary>
@@ -594,12 +532,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             rcond = (float)rcondWide;
         }
 
-        /// <summary>STBTRS: BandTriangularSolve in single precision.</summary>
+        /// <summary>STBTRS: BandTriangularSolve in single precision, by the library's own single-precision routine.</summary>
         internal static void BandTriangularSolve(MatrixTriangle uplo, TransposeOperation trans, MatrixDiagonal diag, int n, int kd, int nrhs, Array2D<float> ab, Array2D<float> b, out int info)
         {
-            var wide = new Widening();
-            Routines.dtbtrs(uplo, trans, diag, n, kd, nrhs, wide.Of(ab), wide.Of(b), out info);
-            wide.Narrow();
+            FUB.Z(uplo, trans, diag, n, kd, nrhs, ab, b, out info);
         }
 
         /// <summary>SPBTRF: BandCholeskyDecompose in single precision.</summary>
@@ -628,20 +564,16 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             rcond = (float)rcondWide;
         }
 
-        /// <summary>SSYEVD: SymmetricEigenvalueDecompose in single precision.</summary>
+        /// <summary>SSYEVD: SymmetricEigenvalueDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void SymmetricEigenvalueDecompose(char jobz, MatrixTriangle uplo, int n, Array2D<float> a, Array1D<float> w, Array1D<float> work, int lwork, Array1D<int> iwork, int liwork, out int info)
         {
-            var wide = new Widening();
-            Routines.dsyevd(jobz, uplo, n, wide.Of(a), wide.Of(w), wide.Of(work), lwork, iwork, liwork, out info);
-            wide.Narrow();
+            FUB.O(jobz, uplo, n, a, w, work, lwork, iwork, liwork, out info);
         }
 
-        /// <summary>SSYGVD: SymmetricGeneralizedEigenvalueDecompose in single precision.</summary>
+        /// <summary>SSYGVD: SymmetricGeneralizedEigenvalueDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void SymmetricGeneralizedEigenvalueDecompose(int itype, char jobz, MatrixTriangle uplo, int n, Array2D<float> a, Array2D<float> b, Array1D<float> w, Array1D<float> work, int lwork, Array1D<int> iwork, int liwork, out int info)
         {
-            var wide = new Widening();
-            Routines.dsygvd(itype, jobz, uplo, n, wide.Of(a), wide.Of(b), wide.Of(w), wide.Of(work), lwork, iwork, liwork, out info);
-            wide.Narrow();
+            FUB.O(itype, jobz, uplo, n, a, b, w, work, lwork, iwork, liwork, out info);
         }
 
         /// <summary>SGEEV: EigenvalueDecompose in single precision.</summary>
@@ -652,12 +584,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             wide.Narrow();
         }
 
-        /// <summary>SGGEV: GeneralizedEigenvalueDecompose in single precision.</summary>
+        /// <summary>SGGEV: GeneralizedEigenvalueDecompose in single precision, by the library's own single-precision routine.</summary>
         internal static void GeneralizedEigenvalueDecompose(char jobvl, char jobvr, int n, Array2D<float> a, Array2D<float> b, Array1D<float> alphar, Array1D<float> alphai, Array1D<float> beta, Array2D<float> vl, Array2D<float> vr, Array1D<float> work, int lwork, out int info)
         {
-            var wide = new Widening();
-            Routines.dggev(jobvl, jobvr, n, wide.Of(a), wide.Of(b), wide.Of(alphar), wide.Of(alphai), wide.Of(beta), wide.Of(vl), wide.Of(vr), wide.Of(work), lwork, out info);
-            wide.Narrow();
+            FUB.BB(jobvl, jobvr, n, a, b, alphar, alphai, beta, vl, vr, work, lwork, out info);
         }
     }
 }
