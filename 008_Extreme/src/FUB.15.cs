@@ -10,10 +10,8 @@ namespace Extreme
 		/// has deflated (n0 &lt; i0). pp selects the ping (0) or pong (1) half of each group of
 		/// four entries; pp == 2 marks a block already reversed by the caller.
 		/// </summary>
-		public static void Z(int i0, ref int n0, Extreme.Collections.Array1D<float> z, ref int pp, out float dmin, out float sigma, ref float desig, float qmax, ref int nfail, ref int iter, ref int ndiv, bool ieee, ref int ttype, ref float dmin1, ref float dmin2, ref float dn, ref float dn1, ref float dn2, ref float g, ref float tau)
+		public static void Z(int i0, ref int n0, Extreme.Collections.Array1D<float> z, ref int pp, ref float dmin, ref float sigma, ref float desig, float qmax, ref int nfail, ref int iter, ref int ndiv, bool ieee, ref int ttype, ref float dmin1, ref float dmin2, ref float dn, ref float dn1, ref float dn2, ref float g, ref float tau)
 		{
-			dmin = 0;
-			sigma = 0;
 			int ipn4 = 0;
 			int j4 = 0;
 			int n0in = 0;
@@ -608,7 +606,7 @@ namespace Extreme
 						split = true;
 						break;
 					}
-					Z(i0, ref n0, q, ref pp, out dmin, out sigma, ref desig, qmax, ref nfail, ref iter, ref ndiv, ieee, ref ttype, ref dmin1, ref dmin2, ref dn, ref dn1, ref dn2, ref g, ref tau);
+					Z(i0, ref n0, q, ref pp, ref dmin, ref sigma, ref desig, qmax, ref nfail, ref iter, ref ndiv, ieee, ref ttype, ref dmin1, ref dmin2, ref dn, ref dn1, ref dn2, ref g, ref tau);
 					pp = 1 - pp;
 
 					// Check for splits.
