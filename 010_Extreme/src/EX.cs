@@ -124,6 +124,9 @@ namespace Extreme
                 destinationArray[destinationBase + i] = value;
         }
 
+        /// <summary>SetValue, under the name the level-2 helpers (Blas2) call it by.</summary>
+        public static void O(int length, A value, Array1D<A> destination) { SetValue(length, value, destination); }
+
         public static void SetValue(int length, A value, ArraySlice<A> destination)
         {
             var destinationArray = destination.Values;
