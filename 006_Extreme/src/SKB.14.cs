@@ -282,7 +282,7 @@ namespace Extreme
                     }
                     else
                     {
-                        Extreme.Mathematics.LinearAlgebra.Implementation.VectorOperations.SetValue(e - ki - 1, zero, n.From(ki + 1));
+                        Extreme.Mathematics.LinearAlgebra.Implementation.VectorOperations.SetValue(e - ki - 1, zero, n.From(ki + 1 + iv * e));
                         index = e;
                         // The accumulated block is flushed when its first slot is used or on the
                         // last eigenvalue (ki = 0), so no computed vector is left in work.
@@ -397,7 +397,7 @@ namespace Extreme
                     }
                     else
                     {
-                        Extreme.Mathematics.LinearAlgebra.Implementation.VectorOperations.SetValue(ki, zero, n);
+                        Extreme.Mathematics.LinearAlgebra.Implementation.VectorOperations.SetValue(ki, zero, n.From(iv * e));
                         index = ki;
                         // The block is flushed when full or at the last eigenvalue.
                         if (iv == blockSize || ki + 1 == e)

@@ -750,9 +750,9 @@ namespace A
             if ((k - 1) + 1 < n + 1)
             {
                 ops.Copy(n - k + 1, dsigma.From(k), d.From(k));
-                VE<T0>.V(MatrixTriangle.Lower, n + 1, (n - k + 1), u2.From(0, k),
+                VE<T0>.V(MatrixTriangle.Both, n + 1, (n - k + 1), u2.From(0, k),
                     u.From(0, k));
-                VE<T0>.V(MatrixTriangle.Lower, n - k + 1, m + 1, vt2.From(k, 0),
+                VE<T0>.V(MatrixTriangle.Both, n - k + 1, m + 1, vt2.From(k, 0),
                     vt.From(k, 0));
             }
 
