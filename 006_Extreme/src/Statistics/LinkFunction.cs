@@ -361,18 +361,18 @@ namespace Extreme.Statistics
         {
             // Each call creates a new instance. Model families match a power link by its type and
             // its Power value, never by reference.
-            return new PowerLinkFunction(exponent);
+            return new PowerLink(exponent);
         }
 
         /// <summary>
         /// Internal so that model families can read the exponent through Power when checking
         /// compatibility.
         /// </summary>
-        internal class PowerLinkFunction : LinkFunction
+        internal class PowerLink : LinkFunction
         {
             private double power;
 
-            public PowerLinkFunction(double exponent)
+            public PowerLink(double exponent)
             {
                 this.power = exponent;
             }
@@ -534,18 +534,18 @@ namespace Extreme.Statistics
         {
             // The argument is stored as k without a check; "nbinom(0)" reaches this point, and a k
             // of 0 makes 1.0 / k infinite.
-            return new NegativeBinomialLinkFunction(numberOfTrials);
+            return new NegativeBinomialLink(numberOfTrials);
         }
 
         /// <summary>
         /// Internal so the negative binomial family can recognise this type. Any instance counts as
         /// compatible, whatever its k.
         /// </summary>
-        internal class NegativeBinomialLinkFunction : LinkFunction
+        internal class NegativeBinomialLink : LinkFunction
         {
             private int k;
 
-            public NegativeBinomialLinkFunction(int m)
+            public NegativeBinomialLink(int m)
             {
                 this.k = m;
             }
