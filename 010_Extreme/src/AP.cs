@@ -6,7 +6,6 @@ using Extreme.Mathematics.Algorithms;
 using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Mathematics.Optimization;
-using Extreme.Mathematics.Optimization.Implementation;
 
 namespace Extreme
 {
@@ -64,16 +63,16 @@ namespace Extreme
         DenseVector<double> _costVector;
         Matrix<double> _hessianMatrix;
         DenseVector<double> _multiplierVector;
-        private HP _program;
+        private QuadraticProgramData _program;
         #endregion
 
         #region Constructors
 
         public AP(QuadraticProgram program)
         {
-            _program = new HP(program);
+            _program = new QuadraticProgramData(program);
         }
-        internal AP(HP program)
+        internal AP(QuadraticProgramData program)
         {
             _program = program;
         }
@@ -440,8 +439,9 @@ namespace Extreme
             _triangular = new Extreme.Collections.Array2D<double>(_dimension, _dimension + 1).From(-1, -1);
             // The inverse factor, packed factor and work vectors share one workspace. Each is a
             // view offset into _activeMultipliers, so the offsets below must stay consistent with
-            // the workspace size computed in IG.
-            _inverseFactor = _activeMultipliers.AsArray2DFrom(_dimension, _dimension).From(-1, -1);
+            // the workspace size computed in IG. The inverse factor starts after the _dimension
+            // multipliers, at element _dimension + 1.
+            _inverseFactor = _activeMultipliers.AsArray2DFrom(_dimension + 1, _dimension).From(-1, -1);
             _factor = _activeMultipliers.From(_dimension + _dimension * _dimension);
             _workVector = _factor.From(_dimension * (_dimension + 3) / 2);
             _diagonalCopy = _workVector.From(_dimension);
@@ -780,8 +780,9 @@ namespace Extreme
                             phase++;
                             stallCounter = -1;
                             // Phase 1 permits one more full pass after restarting. Any later pass
-                            // with no violation ends the solve.
-                            if (phase != 1)
+                            // with no violation ends the solve, and so does a constraint that the
+                            // dual step cannot bring in (the constraints are inconsistent).
+                            if (phase != 1 || _lastConstraint < 0)
                             {
                                 break;
                             }
@@ -1047,14 +1048,14 @@ namespace Extreme
         /// <summary>
         /// Turns row bounds cl &lt;= a.x &lt;= cu into the solver's form. Equal bounds become one
         /// equality column and come first. Each finite side of a range becomes a &gt;= column, and
-        /// the lower side is negated so both read as a.x - rhs sign conventions. Returns the
+        /// the upper side is negated so both read as column.x &gt;= rhs. Returns the
         /// matrix, right-hand sides and the equality count.
         /// </summary>
         Tuple<DenseMatrix<double>, DenseVector<double>, int> BuildConstraints()
         {
             int m = 0;
             int k = 0;
-            for (int i = 0; i < ((LO)_program).V; i++)
+            for (int i = 0; i < _program.get_V(); i++)
             {
                 double cl = _program.afi[i], cu = _program.afj[i];
                 if (Elementary.IsFinite(cl))
@@ -1075,12 +1076,12 @@ namespace Extreme
                 k++;
             }
             _program.Z();
-            DenseMatrix<double> ab = Matrix.Create<double>(_program.Z, k + m);
+            DenseMatrix<double> ab = Matrix.Create<double>(_program.get_Z(), k + m);
             DenseVector<double> cd = Vector.Create<double>(k + m);
             // Equalities fill columns 0..m-1, and inequalities follow from index m.
             k = m;
             m = 0;
-            for (int i = 0; i < ((LO)_program).V; i++)
+            for (int i = 0; i < _program.get_V(); i++)
             {
                 double cl = _program.afi[i], cu = _program.afj[i];
                 if (Elementary.IsFinite(cl))
@@ -1088,7 +1089,7 @@ namespace Extreme
                     if (Elementary.IsFinite(cu) && cl == cu)
                     {
                         _program.afm[i].CopyTo(ab.GetColumn(m));
-                        cd[m] = -cl;
+                        cd[m] = cl;
                         m++;
                         continue;
                     }
@@ -1097,13 +1098,13 @@ namespace Extreme
                 if (Elementary.IsFinite(cl))
                 {
                     _program.afm[i].CopyTo(ab.GetColumn(k));
-                    ab.GetColumn(k).MultiplyInPlace(-1.0);
                     cd[k] = cl;
                     k++;
                 }
                 if (Elementary.IsFinite(cu))
                 {
                     _program.afm[i].CopyTo(ab.GetColumn(k));
+                    ab.GetColumn(k).MultiplyInPlace(-1.0);
                     cd[k] = -cu;
                     k++;
                 }
@@ -1275,9 +1276,9 @@ namespace Extreme
         /// </summary>
         public void IG()
         {
-            _variableCount = _program.Z;
+            _variableCount = _program.get_Z();
 
-            _hessianMatrix = _program.O;
+            _hessianMatrix = _program.QuadraticTerm;
 
             _dimension = _variableCount;
 
@@ -1344,6 +1345,11 @@ namespace Extreme
             _status = 0;
 
             Solve();
+
+            // Solve leaves why it stopped in _lastConstraint: 1 at the iteration limit, 2 when the
+            // objective stalled, the negated number of a constraint that cannot be met.
+            if (_status == 0 && _lastConstraint != 0)
+                _status = _lastConstraint > 0 ? _lastConstraint : 10 - _lastConstraint;
 
             int N;
 

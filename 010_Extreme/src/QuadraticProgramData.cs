@@ -4,10 +4,10 @@ namespace Extreme {
 	/// <summary>
 	/// Quadratic program data: the data held by the base type plus the quadratic objective term.
 	/// </summary>
-	internal class QuadraticProgramData:LO {
+	internal class QuadraticProgramData:FBB {
 		internal Matrix<double> QuadraticTerm;
 		internal QuadraticProgramData(int variableCount,int constraintCount,double[] objectiveCoefficients,double[] lowerBounds,double[] upperBounds)
-			:base(variableCount,constraintCount,objectiveCoefficients,lowerBounds,upperBounds){ }
+			:base(constraintCount,variableCount,objectiveCoefficients,lowerBounds,upperBounds){ }
 		internal QuadraticProgramData(QuadraticProgram program):
 			base(program){
 			// QuadraticTerm is left null by the other constructor.

@@ -1,6 +1,7 @@
 using System;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.Optimization;
 using Xunit;
 
 namespace Extreme.Tests
@@ -148,6 +149,25 @@ namespace Extreme.Tests
             var h = Matrix.CreateHermitian<Complex<double>>(2);
             h[0, 0] = C(1, 0); h[0, 1] = C(0, 2); h[1, 1] = C(1, 0);
             Assert.False(h.GetCholeskyDecomposition().TryDecompose());
+        }
+        [Fact]
+        public void QuadraticProgram_MaximizesWithAnEqualityAndABound_AndReportsInfeasibility()
+        {
+            // maximize -x² - y² + 2x + 4y subject to x + y = 2, y <= 0.5: the maximum 2.5 is at (1.5, 0.5).
+            var qp = new QuadraticProgram(Matrix.Create(2, 2, new double[] { -2, 0, 0, -2 }, MatrixElementOrder.ColumnMajor),
+                Vector.Create(2.0, 4.0)) { ExtremumType = ExtremumType.Maximum };
+            qp.Variables[1].UpperBound = 0.5;
+            qp.AddLinearConstraint("sum", Vector.Create(1.0, 1.0), ConstraintType.Equal, 2.0);
+            DenseVector<double> x = qp.Solve();
+            Assert.Equal(OptimizationModelStatus.Optimal, qp.Status);
+            Assert.Equal(1.5, x[0], 9);
+            Assert.Equal(0.5, x[1], 9);
+            Assert.Equal(2.5, qp.OptimalValue, 9);
+
+            // With x <= 0 as well, x + y = 2 cannot be met.
+            qp.Variables[0].UpperBound = 0;
+            qp.Solve();
+            Assert.Equal(OptimizationModelStatus.Infeasible, qp.Status);
         }
     }
 }

@@ -7,15 +7,15 @@ namespace Extreme.Mathematics.Optimization
 {
     /// <summary>
     /// Represents quadratic programs: minimize/maximize ½xᵀHx + cᵀx subject to linear constraints
-    /// l ≤ Ax ≤ u and bounds on the variables. H must be positive definite on the space the
-    /// equality and active constraints leave free (negative definite for a maximization).
+    /// l ≤ Ax ≤ u and bounds on the variables. The linear part is the variables' costs, as in a linear
+    /// program; H must be positive definite (negative definite for a maximization). The program is
+    /// solved by the dual active-set method of AP.
     /// </summary>
-    public class QuadraticProgram : OptimizationModel
+    public class QuadraticProgram : LinearProgram
     {
         Matrix<double> quadraticCost;
-        Vector<double> linearCost;
 
-        public QuadraticProgram() : base((Func<string, DecisionVariable>)null) { }
+        public QuadraticProgram() { }
 
         internal QuadraticProgram(DecisionVariableCollection variables, ConstraintCollection constraints)
             : base(variables, constraints) { }
@@ -25,9 +25,8 @@ namespace Extreme.Mathematics.Optimization
             : this()
         {
             Require.ArgumentNotNull(linearCost, "linearCost");
-            for (int j = 0; j < linearCost.Length; j++) AddVariable(null, double.NegativeInfinity, double.PositiveInfinity);
+            for (int j = 0; j < linearCost.Length; j++) AddVariable(null, linearCost[j], double.NegativeInfinity, double.PositiveInfinity);
             SetQuadraticCost(quadraticCost);
-            SetLinearCost(linearCost);
         }
 
         /// <summary>Sets H, the matrix of the quadratic part of the objective.</summary>
@@ -39,48 +38,33 @@ namespace Extreme.Mathematics.Optimization
             quadraticCost = value;
         }
 
-        /// <summary>Sets c, the coefficients of the linear part of the objective.</summary>
+        /// <summary>Sets c, the coefficients of the linear part of the objective (the costs of the variables).</summary>
         public void SetLinearCost(Vector<double> value)
         {
             Require.ArgumentNotNull(value, "value");
             if (value.Length != Variables.Count)
                 throw new DimensionMismatchException(DimensionType.Length, "value", DimensionType.Length, "Variables");
-            linearCost = value;
+            for (int j = 0; j < value.Length; j++) ((LinearProgramVariable)Variables[j]).Cost = value[j];
+        }
+
+        /// <summary>The matrix of the quadratic term of the program that is minimized: H, negated for a
+        /// maximization (the costs are negated with it), zero when none is set.</summary>
+        internal Matrix<double> O
+        {
+            get
+            {
+                int n = Variables.Count;
+                double sign = ExtremumType == ExtremumType.Maximum ? -1 : 1;
+                return Matrix.Create<double>(n, n, (i, j) => quadraticCost == null ? 0 : sign * quadraticCost[i, j]);
+            }
         }
 
         protected override OptimizationSolutionReport SolveModel()
         {
-            int n = Variables.Count;
-            double sign = ExtremumType == ExtremumType.Maximum ? -1 : 1;
-            var h = new double[n, n];
-            var c = new double[n];
-            for (int i = 0; i < n; i++)
-            {
-                c[i] = linearCost == null ? 0 : sign * linearCost[i];
-                for (int j = 0; j < n; j++) h[i, j] = quadraticCost == null ? 0 : sign * quadraticCost[i, j];
-            }
-            var constraints = new LinearConstraintSet(this);
-            var report = new OptimizationSolutionReport();
-            double[] x = constraints.FeasiblePoint(null);
-            if (x == null)
-            {
-                report.ModelStatus = OptimizationModelStatus.Infeasible;
-                report.Status = AlgorithmStatus.NoResult;
-                return report;
-            }
-            int iterations;
-            bool done = ActiveSetQuadraticSolver.Minimize(h, c, constraints, x, out iterations);
-            double value = 0;
-            for (int i = 0; i < n; i++)
-            {
-                value += c[i] * x[i];
-                for (int j = 0; j < n; j++) value += 0.5 * x[i] * h[i, j] * x[j];
-            }
-            report.Result = Vector.Create(x);
-            report.OptimalValue = sign * value;
-            report.ModelStatus = done ? OptimizationModelStatus.Optimal : OptimizationModelStatus.Unknown;
-            report.Status = done ? AlgorithmStatus.Converged : AlgorithmStatus.IterationLimitExceeded;
-            report.IterationsNeeded = iterations;
+            var solver = new AP(this);
+            solver.IG();
+            var report = (OptimizationSolutionReport)solver.SolutionReport;
+            if (ExtremumType == ExtremumType.Maximum) report.OptimalValue = -report.OptimalValue;
             return report;
         }
     }
@@ -157,15 +141,11 @@ namespace Extreme.Mathematics.Optimization
             for (int i = 0; i < n; i++) hessian[i, i] = 1;
             bool converged = false;
             int iteration = 0;
-            var shifted = constraints.Shifted();
             while (iteration < MaxIterations && !converged)
             {
                 iteration++;
                 // The step d solves the quadratic model subject to the constraints on x + d; d = 0 is feasible.
-                constraints.ShiftTo(x, shifted);
-                var d = new double[n];
-                int qpIterations;
-                ActiveSetQuadraticSolver.Minimize(hessian, gx, shifted, d, out qpIterations);
+                double[] d = constraints.Step(hessian, gx, x);
                 double dNorm = 0, xNorm = 0, slope = 0;
                 for (int i = 0; i < n; i++) { dNorm = Math.Max(dNorm, Math.Abs(d[i])); xNorm = Math.Max(xNorm, Math.Abs(x[i])); slope += gx[i] * d[i]; }
                 if (dNorm <= Tolerance * (1 + xNorm) || slope >= 0) { converged = true; break; }
@@ -238,8 +218,6 @@ namespace Extreme.Mathematics.Optimization
         readonly List<int> origin = new List<int>();
         readonly List<double> originSign = new List<double>();
 
-        LinearConstraintSet() { }
-
         internal LinearConstraintSet(OptimizationModel model)
         {
             N = model.Variables.Count;
@@ -286,23 +264,21 @@ namespace Extreme.Mathematics.Optimization
             G.Add(g); H.Add(h); IsEquality.Add(equality); origin.Add(source); originSign.Add(sign);
         }
 
-        /// <summary>A copy of the rows to be shifted by <see cref="ShiftTo"/>.</summary>
-        internal LinearConstraintSet Shifted()
+        /// <summary>The step d that minimizes ½dᵀBd + gᵀd subject to the constraints on x + d: a quadratic program.</summary>
+        internal double[] Step(double[,] b, double[] g, double[] x)
         {
-            var copy = new LinearConstraintSet { N = N, A = A, RowLower = RowLower, RowUpper = RowUpper, Lower = Lower, Upper = Upper };
-            copy.Build();
-            return copy;
-        }
-
-        /// <summary>Sets the rows of <paramref name="target"/> to the constraints on d for the point x + d.</summary>
-        internal void ShiftTo(double[] x, LinearConstraintSet target)
-        {
-            for (int k = 0; k < G.Count; k++)
+            var qp = new QuadraticProgram();
+            for (int j = 0; j < N; j++) qp.AddVariable(null, g[j], Lower[j] - x[j], Upper[j] - x[j]);
+            for (int i = 0; i < RowLower.Length; i++)
             {
-                double gx = 0;
-                for (int j = 0; j < N; j++) gx += G[k][j] * x[j];
-                target.H[k] = H[k] - gx;
+                var row = Vector.Create<double>(N);
+                double ax = 0;
+                for (int j = 0; j < N; j++) { row[j] = A[i, j]; ax += A[i, j] * x[j]; }
+                qp.AddLinearConstraint(null, row, RowLower[i] - ax, RowUpper[i] - ax);
             }
+            qp.SetQuadraticCost(Matrix.Create<double>(N, N, (i, j) => b[i, j]));
+            Vector<double> d = qp.Solve();
+            return qp.Status == OptimizationModelStatus.Optimal ? d.ToArray() : new double[N];
         }
 
         /// <summary>Returns <paramref name="guess"/> when it satisfies the constraints, otherwise a point that does (null when none does).</summary>
@@ -327,77 +303,6 @@ namespace Extreme.Mathematics.Optimization
             double s = -H[k];
             for (int j = 0; j < N; j++) s += G[k][j] * x[j];
             return s;
-        }
-    }
-
-    /// <summary>
-    /// The primal active-set method for convex quadratic programs: from a feasible point, each
-    /// step solves the problem with the working constraints as equalities, stops at the first
-    /// constraint it would cross, and drops a constraint whose multiplier is negative.
-    /// </summary>
-    internal static class ActiveSetQuadraticSolver
-    {
-        /// <summary>Minimizes ½xᵀHx + cᵀx from the feasible point x (overwritten with the solution).</summary>
-        internal static bool Minimize(double[,] h, double[] c, LinearConstraintSet constraints, double[] x, out int iterations)
-        {
-            int n = x.Length;
-            var working = new List<int>();
-            for (int k = 0; k < constraints.G.Count; k++) if (constraints.IsEquality[k]) working.Add(k);
-            int maxIterations = 10 * (n + constraints.G.Count) + 100;
-            for (iterations = 0; iterations < maxIterations; iterations++)
-            {
-                double[] g = new double[n];
-                for (int i = 0; i < n; i++) { g[i] = c[i]; for (int j = 0; j < n; j++) g[i] += h[i, j] * x[j]; }
-
-                // KKT system of the working set: [H  -Gᵀ; G  0] [p; λ] = [-g; 0].
-                int w = working.Count, size = n + w;
-                var kkt = Matrix.Create<double>(size, size);
-                var rhs = Vector.Create<double>(size);
-                for (int i = 0; i < n; i++)
-                {
-                    rhs[i] = -g[i];
-                    for (int j = 0; j < n; j++) kkt[i, j] = h[i, j];
-                }
-                for (int r = 0; r < w; r++)
-                    for (int j = 0; j < n; j++)
-                    {
-                        double v = constraints.G[working[r]][j];
-                        kkt[n + r, j] = v;
-                        kkt[j, n + r] = -v;
-                    }
-                Vector<double> solution;
-                try { solution = kkt.Solve(rhs); }
-                catch (MatrixSingularException) { return false; }
-
-                double pNorm = 0, xNorm = 0;
-                for (int i = 0; i < n; i++) { pNorm = Math.Max(pNorm, Math.Abs(solution[i])); xNorm = Math.Max(xNorm, Math.Abs(x[i])); }
-                if (pNorm <= 1e-12 * (1 + xNorm))
-                {
-                    // Optimal unless an inequality in the working set has a negative multiplier.
-                    int drop = -1;
-                    double most = -1e-12;
-                    for (int r = 0; r < w; r++)
-                        if (!constraints.IsEquality[working[r]] && solution[n + r] < most) { most = solution[n + r]; drop = r; }
-                    if (drop < 0) return true;
-                    working.RemoveAt(drop);
-                    continue;
-                }
-
-                double alpha = 1;
-                int blocking = -1;
-                for (int k = 0; k < constraints.G.Count; k++)
-                {
-                    if (working.Contains(k)) continue;
-                    double gp = 0;
-                    for (int j = 0; j < n; j++) gp += constraints.G[k][j] * solution[j];
-                    if (gp >= -1e-14) continue;
-                    double limit = Math.Max(0, -constraints.Residual(k, x) / gp);
-                    if (limit < alpha) { alpha = limit; blocking = k; }
-                }
-                for (int i = 0; i < n; i++) x[i] += alpha * solution[i];
-                if (blocking >= 0) working.Add(blocking);
-            }
-            return false;
         }
     }
 }
