@@ -1,5 +1,6 @@
 using System;
 using Extreme.Mathematics;
+using Extreme.Mathematics.LinearAlgebra;
 using Extreme.Statistics;
 using Xunit;
 
@@ -7,6 +8,104 @@ namespace Extreme.Tests
 {
     public class LapackTests2
     {
+        static readonly Quad Tolerance = (Quad)1e-28;
+
+        static Quad Abs(Quad x) { return x < 0 ? -x : x; }
+
+        [Fact]
+        public void LUSolve_OfAQuadMatrix_KeepsQuadPrecision()
+        {
+            // The 5-by-5 Hilbert matrix (condition about 5e5) and b = A·1: x = 1 to about 1e-26 in Quad, 1e-11 in double.
+            int n = 5;
+            var a = Matrix.Create<Quad>(n, n, (i, j) => (Quad)1 / (Quad)(i + j + 1));
+            var b = Vector.Create<Quad>(n, i => { Quad sum = 0; for (int j = 0; j < n; j++) sum += a[i, j]; return sum; });
+            Vector<Quad> x = a.GetLUDecomposition().Solve(b);
+            for (int i = 0; i < n; i++)
+                Assert.True(Abs(x[i] - 1) < (Quad)1e-24, "x[" + i + "] = " + x[i]);
+        }
+
+        [Fact]
+        public void SymmetricEigenvalueDecomposition_OfAQuadMatrix_KeepsQuadPrecision()
+        {
+            // [[2, -1, 0], [-1, 2, -1], [0, -1, 2]] has eigenvalues 2 - √2, 2 and 2 + √2.
+            var a = Matrix.CreateSymmetric<Quad>(3);
+            for (int i = 0; i < 3; i++)
+            {
+                a[i, i] = 2;
+                if (i > 0)
+                    a[i, i - 1] = -1;
+            }
+            var eigen = a.GetEigenvalueDecomposition();
+            Quad root2 = Operations<Quad>.Sqrt(2);
+            Quad[] expected = { 2 - root2, 2, 2 + root2 };
+            for (int k = 0; k < 3; k++)
+            {
+                Assert.True(Abs(eigen.Eigenvalues[k] - expected[k]) < Tolerance, "λ" + k + " = " + eigen.Eigenvalues[k]);
+                for (int i = 0; i < 3; i++)
+                {
+                    Quad av = 0;
+                    for (int j = 0; j < 3; j++)
+                        av += a[i, j] * eigen.Eigenvectors[j, k];
+                    Assert.True(Abs(av - expected[k] * eigen.Eigenvectors[i, k]) < Tolerance);
+                }
+            }
+        }
+
+        [Fact]
+        public void SymmetricEigenvalues_AboveTheLeafSize_ComeFromDivideAndConquer()
+        {
+            // The second-difference matrix of order 40 (beyond the 25 rows the tridiagonal QL/QR iteration takes) has
+            // the eigenvalues 2 - 2·cos(kπ/41).
+            int n = 40;
+            var a = Matrix.CreateSymmetric<Quad>(n);
+            for (int i = 0; i < n; i++)
+            {
+                a[i, i] = 2;
+                if (i > 0)
+                    a[i, i - 1] = -1;
+            }
+            var eigen = a.GetEigenvalueDecomposition();
+            Quad pi = Operations<Quad>.Pi;
+            for (int k = 1; k <= n; k++)
+                Assert.True(Abs(eigen.Eigenvalues[k - 1] - (2 - 2 * Operations<Quad>.Cos(k * pi / (n + 1)))) < Tolerance);
+            // The eigenvectors are orthonormal.
+            Matrix<Quad> v = eigen.Eigenvectors;
+            for (int p = 0; p < n; p += 7)
+                for (int q = 0; q < n; q += 5)
+                {
+                    Quad dot = 0;
+                    for (int i = 0; i < n; i++)
+                        dot += v[i, p] * v[i, q];
+                    Assert.True(Abs(dot - (p == q ? 1 : 0)) < Tolerance);
+                }
+        }
+
+        [Fact]
+        public void NonsymmetricEigenvalueDecomposition_OfAQuadMatrix_FindsTheComplexPair()
+        {
+            // The companion matrix of (x - 2)(x² - 2x + 5): eigenvalues 2 and 1 ± 2i.
+            var a = Matrix.Create<Quad>(3, 3, (i, j) => new Quad[,] { { 0, 0, 10 }, { 1, 0, -9 }, { 0, 1, 4 } }[i, j]);
+            var eigen = (Mathematics.Generic.LinearAlgebra.NonsymmetricEigenvalueDecomposition<Quad>)a.GetEigenvalueDecomposition(false);
+            Vector<Complex<Quad>> values = eigen.ComplexEigenvalues;
+            Matrix<Complex<Quad>> vectors = eigen.ComplexEigenvectors;
+            var expected = new[] { new Complex<Quad>(2, 0), new Complex<Quad>(1, 2), new Complex<Quad>(1, -2) };
+            foreach (var lambda in expected)
+            {
+                int k = 0;
+                for (int j = 1; j < 3; j++)
+                    if (Complex<Quad>.Abs(values[j] - lambda) < Complex<Quad>.Abs(values[k] - lambda))
+                        k = j;
+                Assert.True(Complex<Quad>.Abs(values[k] - lambda) < Tolerance);
+                for (int i = 0; i < 3; i++)
+                {
+                    Complex<Quad> av = Complex<Quad>.Zero;
+                    for (int j = 0; j < 3; j++)
+                        av = av + a[i, j] * vectors[j, k];
+                    Assert.True(Complex<Quad>.Abs(av - lambda * vectors[i, k]) < Tolerance);
+                }
+            }
+        }
+
         [Fact]
         public void ModelFamily_AcceptsThePowerAndNegativeBinomialLinksOfItsKind()
         {

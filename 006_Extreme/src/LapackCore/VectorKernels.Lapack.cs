@@ -72,5 +72,8 @@ namespace Extreme.Mathematics
     {
         /// <summary>The value a vector element takes when the vector is scaled by zero: the element is cleared.</summary>
         internal static double O(double x) { return 0.0; }
+
+        /// <summary>x raised to the real power y, as the generic divide and conquer calls it for its table sizes.</summary>
+        internal static double Pow(double x, double y) { return Math.Pow(x, y); }
     }
 }

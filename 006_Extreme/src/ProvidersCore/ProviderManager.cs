@@ -36,6 +36,7 @@ namespace Extreme.Providers
                         instance = new ProviderManager();
                         instance.RegisterProvider(new ManagedCoreProvider());
                         instance.RegisterSinglePrecisionProvider(native: false);
+                        instance.RegisterGenericProvider();
                         ready = instance;
                     }
                     return instance;

@@ -3,6 +3,7 @@
 using System;
 using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Collections;
+using Extreme.Providers;
 
 #endregion
 
@@ -11,7 +12,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
     /// <summary>
     /// Implements basic operations on a matrix in which the elements are of a generic type.
     /// </summary>
-    public class GenericDecompositionOperations<T> :
+    public partial class GenericDecompositionOperations<T> :
          DecompositionOperations<T>
     {
         /// <summary>
