@@ -932,11 +932,5 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 im[i] = (Real<T>)v[i].Im * scale;
             }
         }
-
-        /// <summary>ZGGSVD for generic element types: not yet written (the generic complex GSVP/TGSJA ports are missing).</summary>
-        public static void Ggsvd(char jobu, char jobv, char jobq, int m, int n, int p, out int k, out int l, Array2D<Complex<T>> a, Array2D<Complex<T>> b, Array1D<T> alpha, Array1D<T> beta, Array2D<Complex<T>> u, Array2D<Complex<T>> v, Array2D<Complex<T>> q, Array1D<int> iwork, out int info)
-        {
-            throw new NotSupportedException("The complex generalized singular value decomposition is not available for " + typeof(T).Name + " elements.");
-        }
     }
 }
