@@ -23,7 +23,7 @@ namespace Extreme
 
         /// <summary>
         /// The constructor does no work; all state lives in the native library reached through
-        /// Loader and Lapack64F.
+        /// MklRuntime and Lapack64F.
         /// </summary>
         public PL()
         {
@@ -32,8 +32,8 @@ namespace Extreme
         public override string Name
         {
             // The name comes from the loaded native library, not from this class, so it reflects
-            // whatever Loader resolved at run time.
-            get { return Loader.GetName(); }
+            // whatever MklRuntime reports at run time.
+            get { return MklRuntime.GetMklVersionStringManaged(); }
         }
 
         public override global::Extreme.Providers.Platform Platform
@@ -47,8 +47,8 @@ namespace Extreme
         {
             // The thread count is read from and written to the Blas domain, so setting it here
             // also affects other BLAS-domain callers sharing the native library.
-            get { return Loader.GetMaxDegreeOfParallelism(MklDomain.Blas); } 
-            set { Loader.SetMaxDegreeOfParallelism(MklDomain.Blas, value); } 
+            get { return MklRuntime.GetMaxDegreeOfParallelism(MklDomain.Blas); } 
+            set { MklRuntime.SetMaxDegreeOfParallelism(MklDomain.Blas, value); } 
         }
 
         /// <summary>

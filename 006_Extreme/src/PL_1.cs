@@ -716,7 +716,7 @@ namespace Extreme
         /// kd is the number of off-diagonals in the selected triangle. The band leading dimension
         /// must be at least kd+1.
         /// </summary>
-        public override void BandTriangularSolve(
+        public void BandTriangularSolve(
             MatrixTriangle storageTriangle,
             TransposeOperation trans,
             MatrixDiagonal diag,
