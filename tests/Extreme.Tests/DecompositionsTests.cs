@@ -35,7 +35,7 @@ namespace Extreme.Tests
         }
 
         [Fact]
-        public void GeneralizedEigenvalues_SymmetricDefinitePair_AndComplexPair()
+        public void GeneralizedEigenvalues_SymmetricDefinite_Complex_AndHermitianPairs()
         {
             // A = [[2, 1], [1, 2]], B = diag(1, 2): det(A - λB) = 2λ² - 6λ + 3, λ = (3 ± √3) / 2, in ascending order.
             var a = Matrix.CreateSymmetric<double>(2);
@@ -55,6 +55,15 @@ namespace Extreme.Tests
             Assert.Equal(1.0, values[0].Re, 12);
             Assert.Equal(2.0, values[1].Re, 12);
             Assert.Equal(0.0, values[1].Im, 12);
+
+            // Hermitian pair: A = [[2, i], [-i, 2]], B = I: the eigenvalues 1 and 3, real and ascending.
+            var ah = Matrix.CreateHermitian<Complex<double>>(2);
+            ah[0, 0] = C(2, 0); ah[0, 1] = C(0, 1); ah[1, 1] = C(2, 0);
+            var bh = Matrix.CreateHermitian<Complex<double>>(2);
+            bh[0, 0] = C(1, 0); bh[1, 1] = C(1, 0);
+            var hermitian = ah.GetGeneralizedEigenvalueDecomposition(bh);
+            Assert.Equal(1.0, hermitian.Eigenvalues[0].Re, 12);
+            Assert.Equal(3.0, hermitian.Eigenvalues[1].Re, 12);
         }
 
         [Fact]
