@@ -20,6 +20,7 @@ namespace Extreme.Mathematics
         /// <summary>The singular value decomposition of this matrix with the requested factors.</summary>
         public virtual SingularValueDecomposition<T> GetSingularValueDecomposition(SingularValueDecompositionFactors requestedFactors, bool overwriteMatrix)
         {
+            if (ProviderDecompositions.Serves<T>()) return new XLB<T>(AsDenseMatrix(), requestedFactors, overwriteMatrix);
             return new ManagedSingularValueDecomposition<T>(this as LinearAlgebra.DenseMatrix<T> ?? ToDenseMatrix(), requestedFactors, overwriteMatrix);
         }
     }
