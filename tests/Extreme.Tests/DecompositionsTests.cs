@@ -178,5 +178,37 @@ namespace Extreme.Tests
             qp.Solve();
             Assert.Equal(OptimizationModelStatus.Infeasible, qp.Status);
         }
+        [Fact]
+        public void ComplexLUQRSingularValueAndHermitianEigen_OnTheProvider_AndBandCholesky()
+        {
+            // A = [[2, i], [1, 3]]: A (1, 1 + i) = (1 + i, 4 + 3i).
+            var a = Matrix.Create(2, 2, new[] { C(2, 0), C(1, 0), C(0, 1), C(3, 0) }, MatrixElementOrder.ColumnMajor);
+            var b = Vector.Create(C(1, 1), C(4, 3));
+            Vector<Complex<double>> x = a.GetLUDecomposition().Solve(b);
+            Assert.True((x[0] - C(1, 0)).Magnitude < 1e-12 && (x[1] - C(1, 1)).Magnitude < 1e-12);
+            var qr = a.GetQRDecomposition();
+            Matrix<Complex<double>> rebuilt = Dense(qr.OrthogonalFactor) * qr.UpperTriangularFactor;
+            Assert.True((rebuilt[1, 0] - a[1, 0]).Magnitude < 1e-12 && (rebuilt[0, 1] - a[0, 1]).Magnitude < 1e-12);
+
+            // The singular values of diag(3i, -4) are 4 and 3.
+            var d = Matrix.Create(2, 2, new[] { C(0, 3), C(0, 0), C(0, 0), C(-4, 0) }, MatrixElementOrder.ColumnMajor);
+            var svd = d.GetSingularValueDecomposition(SingularValueDecompositionFactors.SingularValues, false);
+            Assert.Equal(4.0, svd.SingularValues[0].Re, 12);
+            Assert.Equal(3.0, svd.SingularValues[1].Re, 12);
+
+            // The Hermitian [[2, i], [-i, 2]] has the eigenvalues 1 and 3.
+            var h = Matrix.CreateHermitian<Complex<double>>(2);
+            h[0, 0] = C(2, 0); h[0, 1] = C(0, 1); h[1, 1] = C(2, 0);
+            var eigen = h.GetEigenvalueDecomposition();
+            Assert.Equal(1.0, eigen.Eigenvalues[0].Re, 12);
+            Assert.Equal(3.0, eigen.Eigenvalues[1].Re, 12);
+
+            // A symmetric positive definite tridiagonal band matrix.
+            var band = Matrix.CreateBanded<double>(3, 3, 1, 1);
+            for (int i = 0; i < 3; i++) { band[i, i] = 4; if (i > 0) { band[i, i - 1] = 1; band[i - 1, i] = 1; } }
+            var y = Vector.Create(1.0, -1.0, 2.0);
+            Vector<double> solution = band.GetCholeskyDecomposition().Solve(band * y);
+            for (int i = 0; i < 3; i++) Assert.Equal(y[i], solution[i], 12);
+        }
     }
 }

@@ -1,8 +1,8 @@
 using System;
 using Extreme.Mathematics.LinearAlgebra;
 
-// The QR and singular value decompositions that LinearCurveFitter asks of a dense matrix, computed on the
-// managed path (Householder reflections; one-sided Jacobi rotations).
+// The QR and singular value decompositions that LinearCurveFitter asks of a dense matrix: the provider's when one
+// serves the element type, otherwise computed here (Householder reflections; one-sided Jacobi rotations).
 namespace Extreme.Mathematics
 {
     public abstract partial class Matrix<T>
@@ -14,6 +14,8 @@ namespace Extreme.Mathematics
         public virtual QRDecomposition<T> GetQRDecomposition(bool overwriteMatrix)
         {
             if (ProviderDecompositions.Serves<T>()) return new ULB<T>(AsDenseMatrix(), overwriteMatrix);
+            Type part = ProviderDecompositions.ServedComplexPart<T>();
+            if (part != null) return ProviderDecompositions.Create<QRDecomposition<T>>(typeof(ComplexQRDecomposition<>), part, AsDenseMatrix(), overwriteMatrix);
             return new ManagedQRDecomposition<T>(this, overwriteMatrix);
         }
 
@@ -21,6 +23,8 @@ namespace Extreme.Mathematics
         public virtual SingularValueDecomposition<T> GetSingularValueDecomposition(SingularValueDecompositionFactors requestedFactors, bool overwriteMatrix)
         {
             if (ProviderDecompositions.Serves<T>()) return new XLB<T>(AsDenseMatrix(), requestedFactors, overwriteMatrix);
+            Type part = ProviderDecompositions.ServedComplexPart<T>();
+            if (part != null) return ProviderDecompositions.Create<SingularValueDecomposition<T>>(typeof(JLB<>), part, AsDenseMatrix(), requestedFactors, overwriteMatrix);
             return new ManagedSingularValueDecomposition<T>(this as LinearAlgebra.DenseMatrix<T> ?? ToDenseMatrix(), requestedFactors, overwriteMatrix);
         }
     }

@@ -154,6 +154,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// <summary>The Cholesky decomposition of a symmetric band matrix.</summary>
         internal CholeskyDecomposition<T> GetCholeskyDecomposition(BandMatrix<T> matrix, bool overwrite)
         {
+            if (ProviderDecompositions.Serves<T>()) return new BandMatrixCholeskyDecomposition<T>(matrix, overwrite);
             return new ManagedCholeskyDecomposition<T>(matrix, overwrite);
         }
     }

@@ -104,5 +104,14 @@ namespace Extreme.Mathematics.LinearAlgebra
                 return ProviderDecompositions.Create<CholeskyDecomposition<T>>(typeof(ComplexCholeskyDecomposition<>), part, this, overwriteMatrix);
             return base.GetCholeskyDecomposition(overwriteMatrix);
         }
+
+        /// <summary>The eigenvalue decomposition; for complex elements the provider's Hermitian one (VHB).</summary>
+        public override EigenvalueDecomposition<T> GetEigenvalueDecomposition(bool overwriteMatrix)
+        {
+            Type part = ProviderDecompositions.ServedComplexPart<T>();
+            if (part != null)
+                return ProviderDecompositions.Create<EigenvalueDecomposition<T>>(typeof(VHB<>), part, this, overwriteMatrix);
+            return base.GetEigenvalueDecomposition(overwriteMatrix);
+        }
     }
 }

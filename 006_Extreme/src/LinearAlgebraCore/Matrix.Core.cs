@@ -392,6 +392,8 @@ namespace Extreme.Mathematics
         {
             if (!IsSquare) throw Matrix.NotSquareException();
             if (ProviderDecompositions.Serves<T>()) return new DenseLUDecomposition<T>(this, overwriteMatrix);
+            Type part = ProviderDecompositions.ServedComplexPart<T>();
+            if (part != null) return ProviderDecompositions.Create<LUDecomposition<T>>(typeof(CLB<>), part, this, overwriteMatrix);
             int n = RowCount;
             int[] pivots = new int[n];
             T[,] lu = Factor(this, TransposeOperation.None, pivots, out _, out _);

@@ -528,15 +528,14 @@ namespace Extreme.Mathematics.LinearAlgebra
                 if (RowCount != ColumnCount)
                     return false;
 
-                // Check if lower diagonals are equal to upper diagonals
-                int start = storage.Values.Offset + storage.UpperBandwidth * storage.Values.LeadingDimension;
-                int upperValuesStart = storage.Values.Offset + storage.UpperBandwidth + this.LowerBandwidth;
-                T[] values = storage.Values.Values;
+                // Check if lower diagonals are equal to upper diagonals: A(i + k, i) is in storage row
+                // ku + k of column i, A(i, i + k) in storage row ku - k of column i + k.
+                Array2D<T> values = storage.Values;
                 for (int k = 1; k <= this.LowerBandwidth; k++)
                 {
                     int rowCount = this.RowCount - k;
                     for (int i = 0; i < rowCount; i++)
-                        if (!Operations<T>.EqualTo(values[start + k], values[upperValuesStart + k]))
+                        if (!Operations<T>.EqualTo(values[storage.UpperBandwidth + k, i], values[storage.UpperBandwidth - k, i + k]))
                             return false;
                 }
                 return true;
