@@ -1,6 +1,8 @@
 using System;
+using Extreme.Collections;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
+using Extreme.Mathematics.LinearAlgebra.Implementation;
 using Extreme.Statistics;
 using Xunit;
 
@@ -102,6 +104,64 @@ namespace Extreme.Tests
                     for (int j = 0; j < 3; j++)
                         av = av + a[i, j] * vectors[j, k];
                     Assert.True(Complex<Quad>.Abs(av - lambda * vectors[i, k]) < Tolerance);
+                }
+            }
+        }
+
+        [Fact]
+        public void ComplexEigenvalues_AboveTheSmallMatrixSize_ComeFromTheMultishiftIteration()
+        {
+            // ZGEEV of A = Q·T·Qᴴ, T upper triangular with the eigenvalues (k mod 10) + i·(k div 10) on its diagonal and
+            // off-diagonal entries falling off as 1/(j-i)², Q a Householder reflector: order 100 is past the 75 rows the
+            // single-shift iteration takes alone.
+            int n = 100;
+            var u = new Complex<double>[n];
+            for (int i = 0; i < n; i++)
+                u[i] = new Complex<double>(Math.Cos(i), Math.Sin(2 * i));
+            double uu = 0;
+            foreach (var x in u)
+                uu += x.Re * x.Re + x.Im * x.Im;
+            var t = new Complex<double>[n, n];
+            for (int i = 0; i < n; i++)
+                for (int j = i; j < n; j++)
+                    t[i, j] = i == j ? new Complex<double>(i % 10, i / 10)
+                        : new Complex<double>(Math.Sin(i + 2 * j), Math.Cos(3 * i - j)) * (0.5 / ((j - i) * (j - i)));
+            // Q·T·Qᴴ = T - (2/uᴴu)·(u·(uᴴT) + (T·u)·uᴴ) + (4·uᴴTu/(uᴴu)²)·u·uᴴ.
+            var uT = new Complex<double>[n];
+            var tu = new Complex<double>[n];
+            Complex<double> uTu = Complex<double>.Zero;
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < n; j++)
+                {
+                    uT[j] = uT[j] + u[i].Conjugate() * t[i, j];
+                    tu[i] = tu[i] + t[i, j] * u[j];
+                }
+            for (int i = 0; i < n; i++)
+                uTu = uTu + u[i].Conjugate() * tu[i];
+            var a = new Array2D<Complex<double>>(n, n);
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < n; j++)
+                    a[i, j] = t[i, j] - (2 / uu) * (u[i] * uT[j] + tu[i] * u[j].Conjugate())
+                        + (4 / (uu * uu)) * uTu * u[i] * u[j].Conjugate();
+            var w = new Array1D<Complex<double>>(n);
+            var v = new Array2D<Complex<double>>(n, n);
+            CoreImplementations<double>.Decompositions.EigenvalueDecompose('N', 'V', n, a.Clone(), w, v, v, out int info);
+            Assert.Equal(0, info);
+            for (int k = 0; k < n; k++)
+            {
+                var lambda = new Complex<double>(k % 10, k / 10);
+                int m = 0;
+                for (int j = 1; j < n; j++)
+                    if (Complex<double>.Abs(w[j] - lambda) < Complex<double>.Abs(w[m] - lambda))
+                        m = j;
+                Assert.True(Complex<double>.Abs(w[m] - lambda) < 1e-8, "λ = " + lambda + ", nearest " + w[m]);
+                // A·v = λ·v for its eigenvector.
+                for (int i = 0; i < n; i++)
+                {
+                    Complex<double> av = Complex<double>.Zero;
+                    for (int j = 0; j < n; j++)
+                        av = av + a[i, j] * v[j, m];
+                    Assert.True(Complex<double>.Abs(av - w[m] * v[i, m]) < 1e-8);
                 }
             }
         }

@@ -119,28 +119,29 @@ namespace A
 
         /// <summary>
         /// Applies the reflector I - tau·(1, v2)·(1, v2)ᴴ in plane (k, k+1): from the left to columns first..last-1 and
-        /// from the right to rows rowFirst..rowLast-1 of h, and from the right to rows zFirst..zLast-1 of z.
+        /// from the right to rows rowFirst..rowLast-1 of h, and from the right to rows zFirst..zLast-1 of z. With realProduct
+        /// (ZLAHQR, whose reflected vectors have a real second entry) tau·v2 is real and only its real part is kept.
         /// </summary>
-        static void ApplyPlaneReflector(Array2D<Complex<T0>> h, int k, Complex<T0> tau, Complex<T0> v2, int first, int last, int rowFirst, int rowLast,
+        static void ApplyPlaneReflector(Array2D<Complex<T0>> h, int k, Complex<T0> tau, Complex<T0> v2, bool realProduct, int first, int last, int rowFirst, int rowLast,
             bool wantz, Array2D<Complex<T0>> z, int zFirst, int zLast)
         {
-            T0 t2 = (tau * v2).Re;
+            Complex<T0> t2 = realProduct ? new Complex<T0>((tau * v2).Re) : tau * v2;
             for (int j = first; j < last; j++)
             {
-                Complex<T0> sum = tau.Conjugate() * h[k, j] + Scaled(t2, h[k + 1, j]);
+                Complex<T0> sum = tau.Conjugate() * h[k, j] + t2.Conjugate() * h[k + 1, j];
                 h[k, j] = h[k, j] - sum;
                 h[k + 1, j] = h[k + 1, j] - sum * v2;
             }
             for (int j = rowFirst; j < rowLast; j++)
             {
-                Complex<T0> sum = tau * h[j, k] + Scaled(t2, h[j, k + 1]);
+                Complex<T0> sum = tau * h[j, k] + t2 * h[j, k + 1];
                 h[j, k] = h[j, k] - sum;
                 h[j, k + 1] = h[j, k + 1] - sum * v2.Conjugate();
             }
             if (wantz)
                 for (int j = zFirst; j < zLast; j++)
                 {
-                    Complex<T0> sum = tau * z[j, k] + Scaled(t2, z[j, k + 1]);
+                    Complex<T0> sum = tau * z[j, k] + t2 * z[j, k + 1];
                     z[j, k] = z[j, k] - sum;
                     z[j, k + 1] = z[j, k + 1] - sum * v2.Conjugate();
                 }
@@ -264,7 +265,7 @@ namespace A
                         V(2, ref alpha, tail, out tau);
                         v[0] = alpha;
                         if (k > m) { h[k, k - 1] = v[0]; h[k + 1, k - 1] = Complex<T0>.Zero; }
-                        ApplyPlaneReflector(h, k, tau, v[1], k, i2, i1, System.Math.Min(k + 3, i + 1), wantz, z, iloz - 1, ihiz);
+                        ApplyPlaneReflector(h, k, tau, v[1], true, k, i2, i1, System.Math.Min(k + 3, i + 1), wantz, z, iloz - 1, ihiz);
                         if (k == m && m > l)
                         {
                             // With an exceptional shift the first reflector can leave H(m+1, m) complex.
@@ -311,6 +312,8 @@ namespace A
             if (kbot - ktop < 1) return;
             int top = ktop - 1, bottom = kbot - 1;
             int jfirst = wantt ? 0 : top, jlast = wantt ? n : kbot;
+            // The caller (ZLAQR0) keeps scratch below the subdiagonal; the chase reads H(k+2, k) as zero before its bulge.
+            for (int j = top; j < bottom - 1; j++) h[j + 2, j] = Complex<T0>.Zero;
             Complex<T0>[] r = new Complex<T0>[2];
             for (int shift = 0; shift < nshfts; shift++)
             {
@@ -321,7 +324,7 @@ namespace A
                     Complex<T0> alpha = r[0], tau;
                     V(2, ref alpha, new ArraySlice<Complex<T0>>(r, 1, 1), out tau);
                     if (k > top) { h[k, k - 1] = alpha; h[k + 1, k - 1] = Complex<T0>.Zero; }
-                    ApplyPlaneReflector(h, k, tau, r[1], k, jlast, jfirst, System.Math.Min(k + 3, bottom + 1), wantz, z, iloz - 1, ihiz);
+                    ApplyPlaneReflector(h, k, tau, r[1], false, k, jlast, jfirst, System.Math.Min(k + 3, bottom + 1), wantz, z, iloz - 1, ihiz);
                 }
             }
         }
