@@ -167,6 +167,30 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void ComplexTriangularConditionEstimate_IsTheOneNormConditionNumber()
+        {
+            // ZTRCON, and CTRCON through it: [[1+i, 2], [0, i]] has the 1-norm 3 and an inverse [[(1-i)/2, 1+i], [0, -i]] of 1-norm 1 + √2; its
+            // transpose, stored as the lower triangle, has the same 1-norm condition number.
+            double expected = 1 / (3 * (1 + Math.Sqrt(2)));
+            var upper = new Array2D<Complex<double>>(2, 2);
+            upper[0, 0] = new Complex<double>(1, 1);
+            upper[0, 1] = new Complex<double>(2, 0);
+            upper[1, 1] = new Complex<double>(0, 1);
+            CoreImplementations<double>.Decompositions.TriangularEstimateCondition(MatrixNorm.OneNorm, MatrixTriangle.Upper,
+                MatrixDiagonal.NonUnitDiagonal, 2, upper, out double rcond, out int info);
+            Assert.Equal(0, info);
+            Assert.Equal(expected, rcond, 12);
+            var lower = new Array2D<Complex<float>>(2, 2);
+            lower[0, 0] = new Complex<float>(1, 1);
+            lower[1, 0] = new Complex<float>(2, 0);
+            lower[1, 1] = new Complex<float>(0, 1);
+            CoreImplementations<float>.Decompositions.TriangularEstimateCondition(MatrixNorm.OneNorm, MatrixTriangle.Lower,
+                MatrixDiagonal.NonUnitDiagonal, 2, lower, out float rcondSingle, out info);
+            Assert.Equal(0, info);
+            Assert.Equal(expected, rcondSingle, 5);
+        }
+
+        [Fact]
         public void ModelFamily_AcceptsThePowerAndNegativeBinomialLinksOfItsKind()
         {
             // Poisson takes the square-root, identity and log powers; Gamma the identity, log and reciprocal ones.

@@ -74,7 +74,7 @@ namespace Extreme
         /// <summary>DLANTB.</summary>
         public static double Z(MatrixNorm norm, MatrixTriangle uplo, MatrixDiagonal diag, int n, int k, Array2D<double> ab, Array1D<double> work) { return HY.V(norm, uplo, diag, n, k, ab, work); }
         /// <summary>ZLANTR.</summary>
-        public static double O(MatrixNorm norm, MatrixTriangle uplo, MatrixDiagonal diag, int m, int n, Array2D<Complex<double>> a, Array1D<double> work) { return Z(norm, uplo, diag, m, n, a, work); }
+        public static double O(MatrixNorm norm, MatrixTriangle uplo, MatrixDiagonal diag, int m, int n, Array2D<Complex<double>> a, Array1D<double> work) { return Mathematics.LinearAlgebra.Implementation.ManagedBlas.LapackAuxiliary<double>.Norm(norm, uplo, diag, m, n, a, work); }
 
         /// <summary>DLARFG.</summary>
         public static void O(int n, ref double alpha, ArraySlice<double> x, out double tau) { VE<double>.O(n, ref alpha, x, out tau); }
