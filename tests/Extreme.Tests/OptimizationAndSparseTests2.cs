@@ -221,6 +221,22 @@ namespace Extreme.Tests
             Assert.Equal(1.0 / 9, halton[2][1], 12);
         }
 
+        [Fact]
+        public void QuasiRandom_FaurePointsFillEveryElementaryBox()
+        {
+            // In three dimensions the base is 3. The sequence starts at index 3^4 - 1, so its points
+            // 1..27 are the indices 81..107: one aligned block of 3^3, which puts exactly one point
+            // in each elementary box of volume 3^-3 (3^k1 x 3^k2 x 3^k3 cells with k1 + k2 + k3 = 3).
+            double[][] points = Extreme.Mathematics.Random.QuasiRandom.FaureSequence(3, 28).Select(p => p.ToArray()).Skip(1).ToArray();
+            for (int k1 = 0; k1 <= 3; k1++)
+                for (int k2 = 0; k1 + k2 <= 3; k2++)
+                {
+                    int[] k = { k1, k2, 3 - k1 - k2 };
+                    var cells = points.Select(p => string.Join(",", Enumerable.Range(0, 3).Select(i => (int)(p[i] * Math.Pow(3, k[i])))));
+                    Assert.Equal(27, cells.Distinct().Count());
+                }
+        }
+
         // A MAT-file (level 5) element: its tag (type, byte count) and its data padded to 8 bytes.
         static byte[] MatElement(int type, byte[] data)
         {

@@ -86,7 +86,7 @@ namespace Extreme.Mathematics.Random
 
             int[,] c = new int[size + 1, size + 1];
 
-            c[0, 0] = 0;
+            c[0, 0] = 1;
             for (int i = 1; i <= size; i++)
             {
                 c[i, 0] = 1;
