@@ -65,15 +65,14 @@ namespace Extreme.Tests
 
         // 300 values of a GARCH(1, 1) process with omega = 0.1, alpha = 0.15, beta = 0.75, driven by normal variates
         // made by Box-Muller from a 64-bit linear congruential generator.
-        static Vector<double> GarchSeries()
+        static Vector<double> GarchSeries(ulong state = 12345, int n = 300, double omega = 0.1, double alpha = 0.15, double beta = 0.75)
         {
-            ulong state = 12345;
             Func<double> uniform = () =>
             {
                 state = unchecked(state * 6364136223846793005UL + 1442695040888963407UL);
                 return ((state >> 11) + 0.5) / (1UL << 53);
             };
-            var z = new double[300];
+            var z = new double[n];
             for (int i = 0; i < z.Length; i += 2)
             {
                 double r = Math.Sqrt(-2 * Math.Log(uniform())), angle = 2 * Math.PI * uniform();
@@ -81,10 +80,10 @@ namespace Extreme.Tests
                 z[i + 1] = r * Math.Sin(angle);
             }
             var u = new double[z.Length];
-            double h = 0.1 / (1 - 0.15 - 0.75);
+            double h = omega / (1 - alpha - beta);
             for (int t = 0; t < u.Length; t++)
             {
-                if (t > 0) h = 0.1 + 0.15 * u[t - 1] * u[t - 1] + 0.75 * h;
+                if (t > 0) h = omega + alpha * u[t - 1] * u[t - 1] + beta * h;
                 u[t] = Math.Sqrt(h) * z[t];
             }
             return Vector.Create(u);
@@ -104,6 +103,19 @@ namespace Extreme.Tests
             // The one-step variance forecast follows the fitted recursion from the unconditional variance.
             double v = 0.2340896 / (1 - 0.0946018 - 0.5849016);
             Assert.Equal(0.2340896 + (0.0946018 + 0.5849016) * v, model.Forecast(1)[0], 3);
+        }
+
+        [Fact]
+        public void Garch_FitOfALongerSeriesReachesTheMaximumLikelihood()
+        {
+            // The ARCH start is the AR coefficient of u² less beta; with beta left in, alpha + beta started above 1 and
+            // the fit ended at zero with a NaN likelihood. Maximum: omega 0.1344, alpha 0.2269, beta 0.6596, -563.147.
+            var model = new GarchModel(GarchSeries(2024, 400, 0.2, 0.2, 0.6), 1, 1);
+            model.Fit();
+            Assert.Equal(0.134, model.Constant.Value, 0.01);
+            Assert.Equal(0.227, model.ArchParameters[0].Value, 0.01);
+            Assert.Equal(0.660, model.GarchParameters[0].Value, 0.02);
+            Assert.Equal(-563.1, model.LogLikelihood, 0.1);
         }
 
         [Fact]

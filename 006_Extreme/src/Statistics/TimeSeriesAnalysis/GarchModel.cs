@@ -540,9 +540,9 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
             // Initial guess
             initialGuess[0] = r0;
             for (int i = 0; i < q; ++i) {
-                // The ARCH start for lag i adds the GARCH coefficient at the same lag, reading
-                // garchCoefficients only when 1+i < p.
-                initialGuess[1 + i] = -(b[1 + i] + (1 + i < p ? garchCoefficients[1 + i] : 0));
+                // The ARCH start for lag 1+i is the AR coefficient less the GARCH coefficient at
+                // the same lag (α = φ - β), which is there when 1+i <= p.
+                initialGuess[1 + i] = -(b[1 + i] + (i < p ? garchCoefficients[1 + i] : 0));
             }
             for (int i = 0; i < p; ++i) {
                 initialGuess[1 + i + q] = garchCoefficients[1 + i];
