@@ -210,5 +210,21 @@ namespace Extreme.Tests
             Vector<double> solution = band.GetCholeskyDecomposition().Solve(band * y);
             for (int i = 0; i < 3; i++) Assert.Equal(y[i], solution[i], 12);
         }
+
+        [Fact]
+        public void EigenvaluesOfAGeneralComplexMatrix()
+        {
+            // A = [[1, 2i], [i, 1]]: (1 - λ)² = 2i·i = -2, λ = 1 ± i√2.
+            var a = Matrix.Create(2, 2, new[] { C(1, 0), C(0, 1), C(0, 2), C(1, 0) }, MatrixElementOrder.ColumnMajor);
+            var eigen = a.GetEigenvalueDecomposition();
+            var values = eigen.Eigenvalues.ToArray();
+            Array.Sort(values, (x, y) => x.Im.CompareTo(y.Im));
+            Assert.True((values[0] - C(1, -Math.Sqrt(2))).Magnitude < 1e-12 && (values[1] - C(1, Math.Sqrt(2))).Magnitude < 1e-12);
+            for (int k = 0; k < 2; k++)
+            {
+                Vector<Complex<double>> v = eigen.Eigenvectors.GetColumn(k);
+                Assert.True((a * v - eigen.Eigenvalues[k] * v).Norm().Re < 1e-12 && v.Norm().Re > 0.5);
+            }
+        }
     }
 }

@@ -1,7 +1,8 @@
 using Extreme.Mathematics.LinearAlgebra;
 
-// The eigenvalue decompositions the matrices hand out: the general real (nonsymmetric) one of a dense matrix and the
-// symmetric one, both computed by the decomposition operations of the core provider.
+// The eigenvalue decompositions the matrices hand out: the general real (nonsymmetric) one of a dense matrix, the general
+// complex (non-Hermitian) one for Complex<A> elements, and the symmetric one, all computed by the decomposition operations
+// of the core provider.
 namespace Extreme.Mathematics
 {
     public abstract partial class Matrix<T>
@@ -13,6 +14,9 @@ namespace Extreme.Mathematics
         public virtual EigenvalueDecomposition<T> GetEigenvalueDecomposition(bool overwriteMatrix)
         {
             if (!IsSquare) throw Matrix.NotSquareException();
+            System.Type part = ProviderDecompositions.ServedComplexPart<T>();
+            if (part != null)
+                return ProviderDecompositions.Create<EigenvalueDecomposition<T>>(typeof(Generic.LinearAlgebra.NonHermitianEigenvalueDecomposition<>), part, AsDenseMatrix(), overwriteMatrix);
             return new DenseEigenvalueDecomposition<T>(this as LinearAlgebra.DenseMatrix<T> ?? ToDenseMatrix(), overwriteMatrix);
         }
     }

@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-
+using Extreme.Mathematics.LinearAlgebra;
 
 
 
@@ -59,8 +59,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
             int size = dataMatrix.RowCount;
             int info;
 
-            DenseMatrix<Complex<T>> vectors = Matrix<Complex<T>>.Create(size, size);
-            DenseVector<Complex<T>> values = Vector<Complex<T>>.Create(size);
+            DenseMatrix<Complex<T>> vectors = Matrix.Create<Complex<T>>(size, size);
+            DenseVector<Complex<T>> values = Vector.Create<Complex<T>>(size);
 
             // The 'N' and 'V' flags with the same storage passed twice request one set of
             // eigenvectors, which is written into vectors.
@@ -70,7 +70,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
 
             // A zero smallest eigenvalue magnitude marks the matrix singular. The info result is
             // not checked here.
-            if (Operations<T>.IsZero(VectorExtensions.AbsoluteMin<T>(values))) {
+            if (Operations<T>.IsZero(Vector.AbsoluteMin<T>(values))) {
                 SetSingular();
             }
 
