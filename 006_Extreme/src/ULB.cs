@@ -162,6 +162,8 @@ namespace Extreme
 
             public override Matrix<A> Transpose()
             {
+                // The reflectors act on all rows, so a thin factor's transpose is formed explicitly.
+                if (thin) { EnsureExplicitMatrix(); return explicitMatrix.Transpose(); }
                 var transposed = new TLB(decomposition, thin);
 
                 // A transpose shares the same reflectors and only flips the stored transpose flag,
@@ -177,6 +179,7 @@ namespace Extreme
                 {
                     return Transpose();
                 }
+                if (thin) { EnsureExplicitMatrix(); return explicitMatrix.ConjugateTranspose(); }
 
                 var transposed = new TLB(decomposition, thin);
                 transposed.SG = SG.ConjugateTranspose(false);

@@ -25,6 +25,13 @@ namespace Extreme.Tests
             for (int i = 0; i < 5; i++)
                 for (int j = 0; j < 3; j++)
                     Assert.Equal(a[i, j], rebuilt[i, j], 12);
+            // Its transpose is 3x5, and Q1ᵀ·Q1 is the 3x3 identity.
+            Assert.Equal((3, 5), (q1.Transpose().RowCount, q1.Transpose().ColumnCount));
+            Matrix<double> qtq = q1.Transpose() * q1;
+            Assert.Equal((3, 3), (qtq.RowCount, qtq.ColumnCount));
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++)
+                    Assert.Equal(i == j ? 1.0 : 0.0, qtq[i, j], 12);
 
             // Least squares through QR against the normal equations (A'A) x = A'b.
             var b = Vector.Create(ys);

@@ -1,5 +1,7 @@
 using System;
 using BelnoVia.Dto;
+using BelnoVia.Mvvm.ViewExecutors;
+using BelnoVia.Mvvm.ViewModel;
 using BelnoVia.Redux.Actions;
 using BelnoVia.Redux.State;
 using BelnoVia.Utils;
@@ -101,6 +103,20 @@ public class StoreTests
         Assert.Equal(1, ((CountModel)Assert.Single(workspace.AllWidgetList).Content.Model).Count);
         // An action that is neither a platform action nor a widget action has no reducer.
         Assert.Throws<ArgumentException>(() => store.Dispatch(new UnknownAction()));
+    }
+
+    [Fact]
+    public void TheSplashDimsTheMainWindowWhileItIsOpenAndRestoresItWhenItCloses()
+    {
+        using var workingDirectory = PlatformFixture.LayOutModulesFolder();
+        var store = PlatformFixture.LoadPlatformWithStore();
+        var splash = new SplashScreenViewModel { ModelProperty = new SplashScreenViewExecutor { Store1 = store } };
+
+        // SplashScreenWindow runs the toggle when it is loaded and again when it is closed.
+        splash.ToggleCommand.Execute(null);
+        Assert.Equal(0.5, store.GetState().AppWindow.WindowOpacity);
+        splash.ToggleCommand.Execute(null);
+        Assert.Equal(1.0, store.GetState().AppWindow.WindowOpacity);
     }
 
     private sealed class UnknownAction : IAction

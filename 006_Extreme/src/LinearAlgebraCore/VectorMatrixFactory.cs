@@ -205,6 +205,8 @@ namespace Extreme.Mathematics
             int n = rt ? right.RowCount : right.ColumnCount;
             if (k != (rt ? right.ColumnCount : right.RowCount)) throw new DimensionMismatchException(DimensionType.Column, "left", DimensionType.Row, "right");
             result = result ?? new DenseMatrix<T>(m, n);
+            // A matrix that holds its elements only implicitly (a decomposition's orthogonal factor) gives them through ToArray.
+            if (!(right is DenseMatrix<T>)) right = new DenseMatrix<T>(right.RowCount, right.ColumnCount, right.ToArray(MatrixElementOrder.ColumnMajor), MatrixElementOrder.ColumnMajor);
             Vector<T> column = new DenseVector<T>(k);
             for (int j = 0; j < n; j++)
             {

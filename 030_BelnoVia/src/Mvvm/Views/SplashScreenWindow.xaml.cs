@@ -27,5 +27,8 @@ namespace BelnoVia.Mvvm.Views
 
             ((SplashScreenViewModel)DataContext).ToggleCommand.Execute(null);
         }
+
+        // Whichever button closes the splash, the shadow toggled on load is toggled back.
+        private void SplashScreen_OnClosed(object sender, EventArgs e) => ((SplashScreenViewModel)DataContext).ToggleCommand.Execute(null);
     }
 }
