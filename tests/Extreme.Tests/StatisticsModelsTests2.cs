@@ -63,7 +63,7 @@ namespace Extreme.Tests
             Assert.Equal(1, model.Predict(Vector.Create(6.5)));
         }
 
-        // 300 values of a GARCH(1, 1) process with omega = 0.1, alpha = 0.15, beta = 0.75, driven by normal variates
+        // Values of a GARCH(1, 1) process (by default 300, omega = 0.1, alpha = 0.15, beta = 0.75), driven by normal variates
         // made by Box-Muller from a 64-bit linear congruential generator.
         static Vector<double> GarchSeries(ulong state = 12345, int n = 300, double omega = 0.1, double alpha = 0.15, double beta = 0.75)
         {

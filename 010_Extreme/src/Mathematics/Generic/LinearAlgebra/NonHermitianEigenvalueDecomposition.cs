@@ -4,6 +4,7 @@ using Extreme.Mathematics.LinearAlgebra;
 
 
 
+
 namespace Extreme.Mathematics.Generic.LinearAlgebra {
     /// <summary>
     /// Represents an eigen-decomposition for matrices with complex coefficients and
