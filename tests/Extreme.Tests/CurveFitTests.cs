@@ -185,5 +185,19 @@ namespace Extreme.Tests
             // I0 is evaluated through a Chebyshev series.
             Assert.Equal(1.2660658777520082, Special.BesselI0(1), 12);
         }
+
+        [Fact]
+        public void LinearCurveFitter_BandsAreScaledOnceByTheStandardError()
+        {
+            var fitter = new LinearCurveFitter
+            {
+                Curve = new Polynomial(1),
+                XValues = Vector.Create(new[] { 0.0, 1, 2, 3 }),
+                YValues = Vector.Create(new[] { 1.0, 3, 2, 5 })
+            };
+            fitter.Fit();
+            Assert.Equal(2.49962, fitter.GetConfidenceBandwidth(1.5, 0.95), 4);
+            Assert.Equal(5.58931, fitter.GetPredictionBandwidth(1.5, 0.95), 4);
+        }
     }
 }

@@ -1,7 +1,9 @@
 using System;
 using Extreme.Mathematics;
 using Extreme.Mathematics.Calculus;
+using Extreme.Mathematics.Curves;
 using Extreme.Mathematics.EquationSolvers;
+using Extreme.Mathematics.SpecialFunctions;
 using Xunit;
 
 namespace Extreme.Tests
@@ -50,6 +52,30 @@ namespace Extreme.Tests
             var report = FunctionMath.FindMinimum(rosenbrock, gradient, Vector.Create(-1.2, 1.0));
             Assert.Equal(1.0, report.Result[0], 4);
             Assert.Equal(1.0, report.Result[1], 4);
+        }
+
+        [Fact]
+        public void LinearCombination_MultiplyAndDivideScaleAPolynomial()
+        {
+            var p = new Polynomial(new double[] { 1, 2 });
+            Assert.Equal(10.0, LinearCombination.Multiply(2, p).ValueAt(2), 12);
+            Assert.Equal(2.5, LinearCombination.Divide(p, 2).ValueAt(2), 12);
+        }
+
+        [Fact]
+        public void LinearCombination_AddsPolynomialsOfTheSameDegree()
+        {
+            var sum = LinearCombination.Add(new Polynomial(new double[] { 1, 2 }), new Polynomial(new double[] { 3, 1 }));
+            Assert.Equal(10.0, sum.ValueAt(2), 12);
+        }
+
+        [Fact]
+        public void BinomialEnumerator_EnumeratesTheCoefficientsFromTheStart()
+        {
+            var enumerator = new BinomialEnumerator(4);
+            var values = new System.Collections.Generic.List<double>();
+            while (enumerator.MoveNext()) values.Add(enumerator.Current);
+            Assert.Equal(new[] { 1.0, 4, 6, 4, 1 }, values);
         }
     }
 }

@@ -61,5 +61,12 @@ namespace Extreme.Tests
             var ranks = Stats.Ranks(Vector.Create(new[] { 3.0, 1.0, 3.0, 2.0 }));
             Assert.Equal(new[] { 3.5, 1.0, 3.5, 2.0 }, ranks.ToArray());
         }
+
+        [Fact]
+        public void NormalDistribution_LogDensityIsTheLogarithmOfTheDensity()
+        {
+            Assert.Equal(-2.91894, new NormalDistribution(0, 1).LogProbabilityDensityFunction(2), 5);
+            Assert.Equal(-1.61209, new NormalDistribution(1, 2).LogProbabilityDensityFunction(1), 5);
+        }
     }
 }

@@ -166,5 +166,15 @@ namespace Extreme.Tests
             var error = Assert.Throws<ArithmeticException>(() => ops.CholeskyDecompose(MatrixTriangle.Upper, -1, new Array2D<float>(1, 1), out int bad));
             Assert.Contains("'SPOTRF'", error.Message);
         }
+
+        [Fact]
+        public void WindowFunctions_PeriodicSamplingIsNotMirrored()
+        {
+            var hann = WindowFunctions.Hanning(4, WindowSampling.Periodic).ToArray();
+            Assert.Equal(new[] { 0.0, 0.5, 1, 0.5 }, Array.ConvertAll(hann, v => Math.Round(v, 12)));
+            var hamming = WindowFunctions.Hamming(5, WindowSampling.Periodic);
+            for (int k = 0; k < 5; k++)
+                Assert.Equal(0.54 - 0.46 * Math.Cos(2 * Math.PI * k / 5), hamming[k], 12);
+        }
     }
 }

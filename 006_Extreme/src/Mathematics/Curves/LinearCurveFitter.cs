@@ -70,9 +70,9 @@ namespace Extreme.Mathematics.Curves
         }
 
         /// <summary>
-        /// The half-width of the prediction band at x is t * s * sqrt(1 + b^T C b), where b is the
-        /// basis values at x and C is the covariance matrix. The extra 1 accounts for the scatter
-        /// of a new observation.
+        /// The half-width of the prediction band at x is t * sqrt(s^2 + b^T C b), where b is the
+        /// basis values at x and C is the covariance matrix, which already holds s^2. The extra s^2
+        /// accounts for the scatter of a new observation.
         /// </summary>
         public override double GetPredictionBandwidth(double x,
             double confidenceLevel)
@@ -80,7 +80,7 @@ namespace Extreme.Mathematics.Curves
             DenseVector<double> basisVect = Vector.Create<double>(fit.Basis.Length);
             fit.Basis.FillValues(x, basisVect);
             double predictionFactor = Elementary.Sqrt(
-                1d + basisVect.DotProduct(this.GetVarianceCovarianceMatrix() *
+                this.StandardError * this.StandardError + basisVect.DotProduct(this.GetVarianceCovarianceMatrix() *
                 basisVect));
             // A two-sided quantile is used. For example, a confidence level of 0.95 gives the
             // 0.975 quantile with n - p degrees of freedom.
@@ -88,11 +88,11 @@ namespace Extreme.Mathematics.Curves
                 0.5 * (1d + confidenceLevel),
                 XValues.Length - fit.Parameters.Count);
 
-            return predictionFactor * this.StandardError * quantile;
+            return predictionFactor * quantile;
         }
 
         /// <summary>
-        /// This is the same as the prediction band but without the 1 inside the root, so it only
+        /// This is the same as the prediction band but without the s^2 inside the root, so it only
         /// covers the uncertainty of the fitted curve itself.
         /// </summary>
         public override double GetConfidenceBandwidth(double x,
@@ -106,7 +106,7 @@ namespace Extreme.Mathematics.Curves
                 0.5 * (1d + confidenceLevel),
                 XValues.Length - fit.Parameters.Count);
 
-            return predictionFactor * this.StandardError * quantile;
+            return predictionFactor * quantile;
         }
 
         protected override Curve ComputeFit(

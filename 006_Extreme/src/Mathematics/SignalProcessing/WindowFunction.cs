@@ -36,35 +36,10 @@ namespace Extreme.Mathematics.SignalProcessing
             Require.ArgumentNotNull(coefficientFunction, "coefficientFunction");
 
             this.length = length;
-            // With Symmetric sampling, the function is called once for each index from 0 to length
-            // - 1.
-            if (sampling == WindowSampling.Symmetric)
-            {
-                coefficients = Vector.Create<double>(length, coefficientFunction,
-                    ArrayMutability.MutableValues);
-            }
-            else
-            {
-                // Otherwise only the first half is evaluated and mirrored. For length 5 the
-                // indices 0 to 2 are evaluated, and index 2 is the middle, which is not
-                // duplicated.
-                int halfLength = (length + 1) / 2;
-                coefficients = Vector.Create<double>(length);
-
-                for (int i = 0; i < halfLength; i++)
-                {
-                    double value = coefficientFunction(i);
-                    coefficients.SetValue(value, i);
-
-                    int j = length - 1 - i;
-                    // For odd lengths the middle index maps onto itself, so it is written only
-                    // once.
-                    if (i != j)
-                    {
-                        coefficients.SetValue(value, length - 1 - i);
-                    }
-                }
-            }
+            // The function is called once for each index from 0 to length - 1. A periodic window
+            // is not symmetric, so no half is mirrored.
+            coefficients = Vector.Create<double>(length, coefficientFunction,
+                ArrayMutability.MutableValues);
         }
 
         #region Public properties

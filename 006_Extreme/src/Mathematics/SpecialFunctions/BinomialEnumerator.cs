@@ -19,8 +19,7 @@ namespace Extreme.Mathematics.SpecialFunctions
     public class BinomialEnumerator : IEnumerator
     {
         /// <summary>
-        /// k and currentValue start at zero until Reset is called, so callers must Reset before the
-        /// first MoveNext.
+        /// k is -1 and currentValue is C(n, 0) = 1 before the first MoveNext.
         /// </summary>
         private int n;
         private int k;
@@ -29,17 +28,19 @@ namespace Extreme.Mathematics.SpecialFunctions
         public BinomialEnumerator(int degree)
         {
             this.n = degree;
+            Reset();
         }
 
         public void Reset()
         {
-            k = 0;
+            k = -1;
             currentValue = 1;
         }
 
         public bool MoveNext()
         {
             if (k >= n) return false;
+            if (k < 0) { k = 0; return true; } // The first value is C(n, 0) = 1.
             // Multiplying before dividing keeps each step exact as C(n, k+1) = C(n, k)(n-k)/(k+1);
             // for n = 4 this yields 4, 6, 4, 1.
             currentValue *= n - k;

@@ -278,9 +278,9 @@ namespace Extreme.Statistics.Distributions
         public override double LogProbabilityDensityFunction(double x)
         {
             double z = (x - mean) / standardDeviation;
-            // The constant is ln(2π), which together with −0.5·z² gives the log density with logσ
+            // The constant is ½·ln(2π), which together with −0.5·z² gives the log density with logσ
             // subtracted.
-            return -1.8378770664093454836 - logσ - 0.5 * z * z;
+            return -0.91893853320467274178 - logσ - 0.5 * z * z;
         }
 
         /// <summary>

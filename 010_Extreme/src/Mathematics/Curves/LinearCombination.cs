@@ -197,8 +197,10 @@ namespace Extreme.Mathematics.Curves
                 throw new ArgumentNullException("combination");
             }
             // Two combinations are compared by basis reference, not by contents, so two equal but
-            // separate basis objects are not treated as the same basis.
-            if (combination.Basis != this.basis)
+            // separate basis objects are not treated as the same basis. Combinations that keep no
+            // basis reference, such as polynomials, must have the same type and length.
+            if (combination.basis != this.basis || combination.GetType() != GetType()
+                || combination.parameters.Length != this.parameters.Length)
             {
                 throw new ArgumentException(Strings.OnlyAddSameBasis);
             }
@@ -344,13 +346,13 @@ namespace Extreme.Mathematics.Curves
             // at their initial values.
             if (factor == 0.0)
             {
-                return new LinearCombination(combination.basis);
+                return new LinearCombination(combination.Basis);
             }
 
             // A new instance is created, not a clone, so the result is always a plain
             // LinearCombination built from the basis, whatever the runtime type of the input.
             LinearCombination product
-                 = new LinearCombination(combination.basis);
+                 = new LinearCombination(combination.Basis);
             for (int i = 0; i < combination.parameters.Length; i++)
             {
                 product.parameters[i] = factor * combination.parameters[i];
