@@ -145,7 +145,7 @@ namespace Extreme
                     // "R" keeps enough digits for the value to parse back to the same number.
                     format = "R";
                 }
-                else if (KDB.Z(vector.ElementType))
+                else if (KDB.Z(vector.ElementType) && vector.ElementType.Assembly == typeof(KDB).Assembly)
                 {
                     format = "N";
                 }

@@ -1,4 +1,7 @@
 using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
 using Extreme.DataAnalysis;
 using Extreme.Mathematics;
 using Xunit;
@@ -84,6 +87,16 @@ namespace Extreme.Tests
             Assert.Equal(new[] { 3.0, 4.0 }, column.As<double>().ToArray());
             Assert.Same(frame.RowIndex, column.Index);
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => frame.GetColumn(5L));
+        }
+
+        [Fact]
+        public void WriteCsv_IntegerColumnsRoundTripUnchanged()
+        {
+            string text = "city,pop,area\nOslo,709037,454.5\n\"Bergen, NO\",291940,465.25\nTromso,77544,2521\n";
+            var frame = DataFrame.ReadCsv(new MemoryStream(Encoding.UTF8.GetBytes(text)), culture: CultureInfo.InvariantCulture);
+            var stream = new MemoryStream();
+            frame.WriteCsv(stream, writeRowKeys: false, culture: CultureInfo.InvariantCulture);
+            Assert.Equal(text, Encoding.UTF8.GetString(stream.ToArray()).Replace("\r\n", "\n"));
         }
     }
 }

@@ -309,5 +309,11 @@ namespace Extreme.Tests
                 Assert.Equal(2.0, s.ToMatrix()[2, 2]);
             }
         }
+
+        [Fact]
+        public void QuasiRandom_HaltonSequenceYieldsTheRequestedNumberOfPoints()
+        {
+            Assert.Equal(4, Extreme.Mathematics.Random.QuasiRandom.HaltonSequence(2, 4).Count());
+        }
     }
 }

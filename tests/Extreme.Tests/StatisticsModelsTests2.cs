@@ -330,5 +330,63 @@ namespace Extreme.Tests
             Assert.Equal(0.7311098435, t5.DistributionFunction(3.0), 9);
             Assert.Equal(3.0, t5.InverseDistributionFunction(0.7311098435), 6);
         }
+
+        [Fact]
+        public void LinearRegression_FormulaWithMinusOneFitsWithoutIntercept()
+        {
+            // Least squares through the origin: X'X = (204, 216; 216, 236), X'y = (325.6, 339.1), so b = (29 / 12, -0.775).
+            var frame = new DataFrame<long, string>().AddColumn("y", Vector.Create(3.1, 4.9, 5.2, 8.1, 7.8, 10.9, 10.1, 11.2))
+                .AddColumn("x1", Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8)).AddColumn("x2", Vector.Create(2.0, 1, 4, 3, 6, 5, 8, 9));
+            var model = new LinearRegressionModel(frame, "y ~ x1 + x2 - 1", (string)null);
+            model.Fit();
+            Assert.Equal(new[] { Math.Round(29 / 12.0, 10), -0.775 }, model.ParameterValues.ToArray().Select(b => Math.Round(b, 10)).ToArray());
+        }
+
+        [Fact]
+        public void PolynomialRegression_RecoversCubicCoefficients()
+        {
+            var x = Vector.Create(1.0, 2, 3, 4, 5, 6);
+            var model = new PolynomialRegressionModel(Vector.Create(6, i => 1 - x[i] + 0.5 * Math.Pow(x[i], 3)), x, 3);
+            model.Fit();
+            Assert.Equal(new[] { 1.0, -1, 0, 0.5 }, model.ParameterValues.ToArray().Select(b => Math.Round(b, 8)).ToArray());
+        }
+
+        [Fact]
+        public void Garch_MaximumLikelihoodFitOfAnArch1Series()
+        {
+            var model = new GarchModel(GarchSeries(77, 300, 0.5, 0.4, 0), 1);
+            model.Fit();
+            Assert.Equal(0.3872, model.Constant.Value, 4);
+            Assert.Equal(0.4668, model.ArchParameters[0].Value, 4);
+            Assert.Equal(-353.29, model.LogLikelihood, 2);
+        }
+
+        [Fact]
+        public void ExponentialSmoothing_SingleFitReachesTheLeastSquaresWeight()
+        {
+            // With l0 = y0 and li = a y(i-1) + (1 - a) l(i-1) fitted to y1..y7, the sum of squares is least at a = 0.65479.
+            var model = new ExponentialSmoothingModel(Vector.Create(3.0, 5, 4, 6, 5, 7, 6, 8), ExponentialSmoothingMethod.Single);
+            model.Fit();
+            Assert.Equal(0.65479, model.Parameters.Values[0], 4);
+            Assert.Equal(7.35139, model.Forecast(1)[0], 4);
+        }
+
+        [Fact]
+        public void TimeSeries_AutocovarianceIsDividedByTheLength()
+        {
+            // Deviations from the mean 5 have squares summing to 60 and lag-1 products summing to 27, over n = 10.
+            var autocovariance = Vector.Create(1.0, 3, 2, 5, 4, 6, 5, 8, 7, 9).AutoCovarianceFunction(1);
+            Assert.Equal(new[] { 6.0, 2.7 }, autocovariance.ToArray().Select(c => Math.Round(c, 12)).ToArray());
+        }
+
+        [Fact]
+        public void HierarchicalClusterAnalysis_CentroidLinkageMergesAtTheCentroidDistance()
+        {
+            // The centroid of {0, 1, 5, 6} is 3, so 20 joins at the squared distance 17^2.
+            var data = Matrix.Create(new double[,] { { 0 }, { 1 }, { 5 }, { 6 }, { 20 } });
+            var centroid = new HierarchicalClusterAnalysis(data) { Standardize = false, LinkageMethod = LinkageMethod.Centroid };
+            centroid.Fit();
+            Assert.Equal(289.0, centroid.DendrogramRoot.DistanceMeasure, 10);
+        }
     }
 }

@@ -111,7 +111,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         public override Vector<T> GetSubvector(int startIndex, int endIndex, int stride, Intent intent)
         {
             if (intent == Intent.ReadOnlyCopy || intent == Intent.WritableCopy) return base.GetSubvector(startIndex, endIndex, stride, intent);
-            if (startIndex < 0 || startIndex >= Length && Length > 0) throw new ArgumentOutOfRangeException("startIndex");
+            if (startIndex < 0 || startIndex >= Length && Length > 0 && endIndex != startIndex - 1) throw new ArgumentOutOfRangeException("startIndex");
             if (endIndex >= Length) throw new ArgumentOutOfRangeException("endIndex");
             if (stride == 0) throw new ArgumentOutOfRangeException("stride");
             int count = Math.Max(0, (endIndex - startIndex) / stride + 1);

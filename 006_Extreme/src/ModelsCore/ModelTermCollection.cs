@@ -48,11 +48,14 @@ namespace Extreme.DataAnalysis.Models
             foreach (var term in terms)
             {
                 var expanded = term.Expand(expandCategorical, allowRankDeficientEncoding);
-                foreach (var t in expanded.Kind == ModelTermKind.Union ? expanded.Children : new[] { expanded })
+                foreach (var t in Flatten(expanded))
                     if (!result.Contains(t)) result.Add(t);
             }
             return result;
         }
+
+        static IEnumerable<ModelTerm> Flatten(ModelTerm term) =>
+            term.Kind == ModelTermKind.Union ? term.Children.SelectMany(Flatten) : new[] { term };
 
         public ModelTermCollection Expand(bool allowRankDeficientEncoding)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Extreme.Mathematics;
 using Extreme.Mathematics.LinearAlgebra;
 
@@ -276,7 +277,7 @@ namespace Extreme.DataAnalysis.Models
 
         /// <summary>
         /// Fills targets and features from a formula "y ~ x1 + x2" (FormulaParser.cs is out of the build:
-        /// only additive terms of plain column names are read here).
+        /// only additive terms of plain column names, and "- 1" or "+ 0" for no intercept, are read here).
         /// </summary>
         public void PopulateFromFormula(IDataFrame dataFrame, string formula)
         {
@@ -284,7 +285,7 @@ namespace Extreme.DataAnalysis.Models
             var rhs = sides[sides.Length - 1];
             if (sides.Length > 1)
                 Targets.Populate(dataFrame, sides[0].Trim());
-            var terms = rhs.Split('+').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
+            var terms = Regex.Replace(rhs, @"-\s*", "+-").Split('+').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
             if (terms.Contains("0") || terms.Contains("-1")) Features.RemoveIntercept();
             Features.Populate(dataFrame, terms.Where(s => s != "1" && s != "0" && s != "-1").ToArray());
         }

@@ -181,14 +181,14 @@ namespace Extreme.Mathematics.Random
             // rounding error accumulated by the incremental updates room to stay under 1.
             double epsilon = 1.0 - 4.440892098500626e-16 * length;
 
-            // The first point yielded is (1/b1, 1/b2, …), and the loop then yields length more
-            // points, length + 1 in all.
+            // The first point yielded is (1/b1, 1/b2, …), and the loop then yields length - 1 more
+            // points, length in all.
             Array.Copy(neededBases, result, dimension);
 
-            yield return resultVector;
+            if (length > 0) yield return resultVector;
 
             int i;
-            for (i = 0; i < length; i++)
+            for (i = 1; i < length; i++)
             {
                 for (int j = 0; j < dimension; j++)
                 {

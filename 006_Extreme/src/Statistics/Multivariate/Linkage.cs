@@ -101,7 +101,7 @@ namespace Extreme.Statistics.Multivariate
       {
         // Count values here are the counts before the merge, because Merge adds otherNode's count
         // only after every update.
-        double f = (double)Count(otherNode) / (double)Count(mergeNode);
+        double f = (double)Count(otherNode) / (Count(otherNode) + Count(mergeNode));
         SimilarityMatrix s = SimilarityMatrix;
         return f * s[otherNode, cluster] + (1-f) * s[mergeNode, cluster]
           - f * (1-f) * s[mergeNode, otherNode];

@@ -198,6 +198,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
         private class SingleExponetialSmoothingCurve : ExponentialSmoothingCurve
         {
             Vector<double> lp, y;
+            double dl;
 
             public SingleExponetialSmoothingCurve(Vector<double> y)
                 : base(1)
@@ -255,9 +256,11 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
                 double al = this.Parameters[0];
                 var ix = (int)x;
 
-                // Derivative with respect to alpha holding the previous level fixed, so the
-                // recursive dependence is ignored.
-                derivatives[0] = this.y[ix - 1] - this.lp[ix - 1];
+                // Derivative with respect to alpha, carrying the previous level's own dependence
+                // on alpha; index 1 starts the recursion from the fixed first level.
+                if (ix == 1) this.dl = 0;
+                this.dl = this.y[ix - 1] - this.lp[ix - 1] + (1 - al) * this.dl;
+                derivatives[0] = this.dl;
             }
         }
 

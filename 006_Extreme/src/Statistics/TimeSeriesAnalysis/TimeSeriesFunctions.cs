@@ -29,12 +29,11 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
             // Sums from m = 0 to order, of the term variable[m] * variable[m + h] up to h = order
             var guhTilde = new double[order + 1];
             for (int m = 0; m < n; ++m) {
-                // Adds x[m]*x[m+h] for h up to order, cut short near the end of the series; sums
-                // are not divided by n.
+                // Adds x[m]*x[m+h] for h up to order, cut short near the end of the series.
                 LinearAlgebraOperations.MultiplyAndAddInPlace(
                     System.Math.Min(order + 1, n - m), prenTilde[m], prenTilde.From(m), guhTilde);
             }
-            return Vector.Create<double>(guhTilde, true, ArrayMutability.MutableStructure);
+            return Vector.Create<double>(guhTilde, true, ArrayMutability.MutableStructure).MultiplyInPlace(1.0 / n);
         }
 
         /// <summary>
@@ -44,7 +43,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
         /// <param name="order">The maximum lag for which to compute the autocovariance.</param>
         public static Vector<double> AutocorrelationFunction(this Vector<double> variable, int order) {
             Vector<double> acf = variable.AutoCovarianceFunction(order);
-            // Normalizing by lag 0 cancels the missing 1/n; a constant series gives a zero
+            // Normalizing by lag 0 cancels the 1/n; a constant series gives a zero
             // division.
             acf.MultiplyInPlace(1 / acf[0]);
             return acf;
