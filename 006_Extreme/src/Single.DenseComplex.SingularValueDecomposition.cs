@@ -60,13 +60,11 @@ namespace Extreme
                 u = l.Storage;
                 LeftSingularVectors = l;
             }
+            DenseMatrix<Complex<A>> r = null;
             if (computeLeft || computeRight)
             {
-                var r = Matrix.Create<Complex<A>>(columnCount, columnCount);
+                r = Matrix.Create<Complex<A>>(columnCount, columnCount);
                 v = r.Storage;
-                // The conjugate transpose of the right factor is stored, so the columns of
-                // RightSingularVectors are the right singular vectors.
-                RightSingularVectors = r.ConjugateTranspose();
             }
 
             char jobz = computeLeft || computeRight ? 'A' : 'N';
@@ -74,6 +72,10 @@ namespace Extreme
             int info;
             CoreImplementations<A>.Decompositions.SingularValueDecompose(
                 jobz, rowCount, columnCount, matrix.Storage, e, u, v, out info);
+            // The conjugate transpose of the right factor is stored, so the columns of
+            // RightSingularVectors are the right singular vectors; it is taken once r is filled.
+            if (r != null)
+                RightSingularVectors = r.ConjugateTranspose();
 
             SingularValues = new ComposedComplexVector<A>(Vector.Create(rank, e, true, ArrayMutability.MutableStructure), (Vector<A>)null);
 

@@ -59,8 +59,10 @@ namespace Extreme {
       }
       int order = input.RowCount;
       int info;
+      // The dense view shares the working copy's storage, which the routine overwrites with the
+      // eigenvectors.
       DenseMatrix<Complex<A>> eigenvectors =
-        (DenseMatrix<Complex<A>>)Matrix.Create<Complex<A>>(order, order);
+        Matrix.Create<Complex<A>>(order, order, input.Storage, MatrixElementOrder.ColumnMajor, ArrayMutability.MutableValues);
       DenseVector<A> eigenvalues = Vector.Create<A>(order);
       CoreImplementations<A>.Decompositions.HermitianEigenvalueDecompose(
         'V', input.StoredTriangle, order, input.Storage,

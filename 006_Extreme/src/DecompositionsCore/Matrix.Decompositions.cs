@@ -73,9 +73,12 @@ namespace Extreme.Mathematics
         public SymmetricIndefiniteDecomposition<T> GetSymmetricIndefiniteDecomposition() { return GetSymmetricIndefiniteDecomposition(false); }
 
         /// <summary>The L·D·Lᵀ decomposition of this symmetric indefinite matrix (its lower triangle when it is not a
-        /// <see cref="SymmetricMatrix{T}"/>), possibly overwriting it.</summary>
+        /// <see cref="SymmetricMatrix{T}"/>), possibly overwriting it; L·D·Lᴴ for a complex <see cref="HermitianMatrix{T}"/>.</summary>
         public virtual SymmetricIndefiniteDecomposition<T> GetSymmetricIndefiniteDecomposition(bool overwriteMatrix)
         {
+            Type part = ProviderDecompositions.ServedComplexPart<T>();
+            if (part != null && this is HermitianMatrix<T>)
+                return ProviderDecompositions.Create<SymmetricIndefiniteDecomposition<T>>(typeof(ZKB<>), part, this, overwriteMatrix);
             return new YLB<T>(this, overwriteMatrix);
         }
     }

@@ -264,8 +264,8 @@ namespace Extreme.Mathematics.LinearAlgebra {
 
             var linv = L.GetInverse(overwrite);
             // With the inverse of L, the outer product builds inv(L)^* times inv(L), which equals
-            // inv(A) and is symmetric.
-            return SymmetricMatrix<T>.FromOuterProduct(linv);
+            // inv(A) and is symmetric (Hermitian for complex elements, where ^* conjugates).
+            return Operations<T>.IsReal ? SymmetricMatrix<T>.FromOuterProduct(linv) : linv.ConjugateTranspose() * linv;
         }
 
         /// <summary>
