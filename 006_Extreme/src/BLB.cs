@@ -302,9 +302,9 @@ namespace Extreme
                     _matrix = DenseMatrix<Complex<A>>.GetIdentity(RowCount);
                 }
 
-                // The identity is multiplied in place, with the same matrix given as both input
-                // and output.
-                var empty = Multiply(MatrixOperationSide.Left, TransposeOperation.None, _matrix, _matrix);
+                // The identity is multiplied in place from the right ([I 0]·Q), with the same
+                // matrix given as both input and output.
+                var empty = Multiply(MatrixOperationSide.Right, TransposeOperation.None, _matrix, _matrix);
 
             }
 

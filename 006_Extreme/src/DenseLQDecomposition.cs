@@ -363,7 +363,7 @@ namespace Extreme
 
             /// <summary>
             /// Builds the explicit Q once and caches it by applying the reflectors to an identity,
-            /// or to a unit-diagonal rectangle for the thin factor.
+            /// or to a unit-diagonal rectangle for the thin factor, from the right: [I 0]·Q.
             /// </summary>
             private void EnsureComplete()
             {
@@ -378,7 +378,7 @@ namespace Extreme
                 else
                     matrix = DenseMatrix<A>.GetIdentity(RowCount);
 
-                Matrix<A> temporaryResult = MultiplyInPlace(MatrixOperationSide.Left, TransposeOperation.None,
+                Matrix<A> temporaryResult = MultiplyInPlace(MatrixOperationSide.Right, TransposeOperation.None,
                     matrix, matrix);
             }
 

@@ -67,7 +67,8 @@ namespace Extreme
             {
                 base.TrimmedUpperTriangularFactor = matrix;
             }
-            base.OrthogonalFactor = new OrthogonalFactorMatrix(this);
+            base.OrthogonalFactor = new OrthogonalFactorMatrix(this, false);
+            base.ThinOrthogonalFactor = new OrthogonalFactorMatrix(this, true);
             base.Done = true;
         }
 
@@ -75,19 +76,16 @@ namespace Extreme
         {
             CC.O(this, null);
             this.Decompose();
-            // The determinant is the product of R's diagonal, with its sign adjusted below from
-            // the count of reflectors and the last Householder scalar.
+            // The determinant is the product of R's diagonal times those of the reflectors: a
+            // reflector with scalar tau has determinant -tau/conj(tau), and 1 when tau is zero.
             Complex<T> determinant = this.factors.GetDiagonal(0).Product();
-            int count = Math.Min(this.factors.RowCount, this.factors.ColumnCount);
-            if ((count % 2) == 0)
+            for (int k = 0; k < this.householderScalars.Length; k++)
             {
-                determinant = -determinant;
-            }
-            // Reads the last Householder scalar, so the factorization must have at least one
-            // reflector; with an empty matrix the index is -1.
-            if (this.householderScalars[count - 1] == Operations<Complex<T>>.FromInt32(2))
-            {
-                determinant = -determinant;
+                Complex<T> tau = this.householderScalars[k];
+                if (tau != Operations<Complex<T>>.Zero)
+                {
+                    determinant = -determinant * tau / tau.Conjugate();
+                }
             }
             return determinant;
         }
@@ -101,7 +99,8 @@ namespace Extreme
             private ComplexQRDecomposition<T> decomposition;
             private DenseMatrix<Complex<T>> explicitMatrix;
 
-            public OrthogonalFactorMatrix(ComplexQRDecomposition<T> qrDecomposition) : base(qrDecomposition.BaseMatrix.RowCount, qrDecomposition.BaseMatrix.RowCount, ArrayAttributes.Default | ArrayAttributes.Full)
+            // The thin factor of a tall matrix keeps Q's leading min(rows, columns) columns.
+            public OrthogonalFactorMatrix(ComplexQRDecomposition<T> qrDecomposition, bool thin) : base(qrDecomposition.BaseMatrix.RowCount, thin ? Math.Min(qrDecomposition.BaseMatrix.RowCount, qrDecomposition.BaseMatrix.ColumnCount) : qrDecomposition.BaseMatrix.RowCount, ArrayAttributes.Default | ArrayAttributes.Full)
             {
                 this.decomposition = qrDecomposition;
             }
@@ -211,8 +210,10 @@ namespace Extreme
                 {
                     return;
                 }
-                this.explicitMatrix = DenseMatrix<Complex<T>>.GetIdentity(this.decomposition.factors.RowCount);
-                // Q is formed once by applying it to the identity in place, and then cached.
+                this.explicitMatrix = Matrix.Create<Complex<T>>(this.RowCount, this.ColumnCount);
+                this.explicitMatrix.GetDiagonal().SetValue(Operations<Complex<T>>.One);
+                // Q is formed once by applying it to the identity (its leading columns for the thin
+                // factor) in place, and then cached.
                 this.Multiply(MatrixOperationSide.Left, TransposeOperation.None, (Matrix<Complex<T>>)this.explicitMatrix, (Matrix<Complex<T>>)this.explicitMatrix);
             }
 

@@ -226,5 +226,90 @@ namespace Extreme.Tests
                 Assert.True((a * v - eigen.Eigenvalues[k] * v).Norm().Re < 1e-12 && v.Norm().Re > 0.5);
             }
         }
+
+        [Fact]
+        public void RankFromTheSingularValues()
+        {
+            Assert.Equal(1, Matrix.Create(2, 2, new double[] { 1, 2, 2, 4 }, MatrixElementOrder.ColumnMajor).Rank());
+            var upper = Matrix.CreateUpperTriangular<double>(3, 3);
+            upper[0, 0] = 1; upper[0, 2] = 2; upper[1, 1] = 3; upper[2, 2] = 4;
+            Assert.Equal(3, upper.Rank(1e-10));
+        }
+
+        [Fact]
+        public void ThinLQFactorsRebuildTheWideMatrix()
+        {
+            // C = [[1, 1, 1], [0, 1, 2]] = L1·Q1, Q1 the first two rows of Q.
+            double[] values = { 1, 0, 1, 1, 1, 2 };
+            var c = Matrix.Create(2, 3, values, MatrixElementOrder.ColumnMajor);
+            var f = Matrix.Create(2, 3, Array.ConvertAll(values, v => (float)v), MatrixElementOrder.ColumnMajor);
+            var z = Matrix.Create(2, 3, Array.ConvertAll(values, v => C(v, 0)), MatrixElementOrder.ColumnMajor);
+            var lq = c.GetLQDecomposition();
+            var flq = f.GetLQDecomposition();
+            var zlq = z.GetLQDecomposition();
+            Matrix<double> rebuilt = lq.TrimmedLowerTriangularFactor * lq.ThinOrthogonalFactor;
+            Matrix<float> floatRebuilt = flq.TrimmedLowerTriangularFactor * flq.ThinOrthogonalFactor;
+            Matrix<Complex<double>> complexRebuilt = zlq.TrimmedLowerTriangularFactor * zlq.ThinOrthogonalFactor;
+            for (int i = 0; i < 2; i++)
+                for (int j = 0; j < 3; j++)
+                {
+                    Assert.Equal(c[i, j], rebuilt[i, j], 12);
+                    Assert.Equal(f[i, j], floatRebuilt[i, j], 5);
+                    Assert.True((complexRebuilt[i, j] - z[i, j]).Magnitude < 1e-12);
+                }
+        }
+
+        [Fact]
+        public void ComplexQRDeterminantWithComplexReflectors()
+        {
+            var a = Matrix.Create(2, 2, new[] { C(0, 1), C(0, 0), C(0, 0), C(1, 0) }, MatrixElementOrder.ColumnMajor);
+            Assert.True((a.GetQRDecomposition().GetDeterminant() - C(0, 1)).Magnitude < 1e-12);
+            // A3 + i·A3i, A3 = [[4, -2, 1], [3, 6, -4], [2, 1, 8]], A3i = [[1, 0, -1], [0, 2, 0], [1, 0, 1]]: 225 + 149i.
+            double[] re = { 4, 3, 2, -2, 6, 1, 1, -4, 8 }, im = { 1, 0, 1, 0, 2, 0, -1, 0, 1 };
+            var b = Matrix.Create(3, 3, new Complex<double>[9], MatrixElementOrder.ColumnMajor);
+            for (int k = 0; k < 9; k++) b[k % 3, k / 3] = C(re[k], im[k]);
+            Assert.True((b.GetQRDecomposition().GetDeterminant() - C(225, 149)).Magnitude < 1e-9);
+        }
+
+        static DenseMatrix<Complex<double>> TallComplex() { return Matrix.Create(3, 2, new[] { C(1, 0), C(1, 0), C(1, 1), C(0, 1), C(1, 0), C(2, 0) }, MatrixElementOrder.ColumnMajor); }
+
+        [Fact]
+        public void ComplexQRThinFactorsRebuildTheTallMatrix()
+        {
+            var b = TallComplex();
+            var qr = b.GetQRDecomposition();
+            Matrix<Complex<double>> rebuilt = qr.ThinOrthogonalFactor * qr.TrimmedUpperTriangularFactor;
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 2; j++) Assert.True((rebuilt[i, j] - b[i, j]).Magnitude < 1e-12);
+        }
+
+        [Fact]
+        public void ComplexQRFullFactorOfTheTallMatrix_RebuildsItAndSolvesLeastSquares()
+        {
+            var b = TallComplex();
+            var qr = b.GetQRDecomposition();
+            Matrix<Complex<double>> rebuilt = qr.OrthogonalFactor * qr.UpperTriangularFactor;
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 2; j++) Assert.True((rebuilt[i, j] - b[i, j]).Magnitude < 1e-12);
+            // B·(1, 1) = (1 + i, 2, 3 + i).
+            Vector<Complex<double>> x = qr.LeastSquaresSolve(Vector.Create(C(1, 1), C(2, 0), C(3, 1)));
+            Assert.True((x[0] - C(1, 0)).Magnitude < 1e-12 && (x[1] - C(1, 0)).Magnitude < 1e-12);
+        }
+
+        [Fact]
+        public void ImplicitComplexOrthogonalFactorsTranspose()
+        {
+            Matrix<Complex<double>> q = TallComplex().GetQRDecomposition().OrthogonalFactor;
+            Matrix<Complex<double>> qhq = q.ConjugateTranspose() * q;
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++) Assert.True((qhq[i, j] - C(i == j ? 1 : 0, 0)).Magnitude < 1e-12);
+            // The LQ factor of [[1 + i, 2, 0], [3, i, 1]]: its transpose and conjugate transpose.
+            var a = Matrix.Create(2, 3, new[] { C(1, 1), C(3, 0), C(2, 0), C(0, 1), C(0, 0), C(1, 0) }, MatrixElementOrder.ColumnMajor);
+            Matrix<Complex<double>> lq = a.GetLQDecomposition().OrthogonalFactor, explicitLq = Dense(lq);
+            Matrix<Complex<double>> transposed = lq.Transpose(), conjugated = lq.ConjugateTranspose();
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++)
+                    Assert.True(transposed[j, i] == explicitLq[i, j] && conjugated[j, i] == explicitLq[i, j].Conjugate());
+        }
     }
 }

@@ -58,7 +58,7 @@ namespace Extreme
         internal static void O<T>(Vector<T> vector, int length, string name)
         {
             O(vector, name);
-            if (vector.Length != length) throw new DimensionMismatchException(DimensionType.Length, name, DimensionType.Length);
+            if (vector.Length < length) throw new DimensionMismatchException(DimensionType.Length, name, DimensionType.Length);
         }
     }
 

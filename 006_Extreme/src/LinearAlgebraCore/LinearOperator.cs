@@ -128,7 +128,7 @@ namespace Extreme.Mathematics
         public virtual bool IsSingular() { throw new NotSupportedException(); }
         public virtual T EstimateConditionNumber() { throw new NotSupportedException(); }
         public virtual int Rank(T tolerance) { throw new NotSupportedException(); }
-        public int Rank() { return Rank(Operations<T>.Zero); }
+        public int Rank() { return Rank(Operations<T>.FromInt32(-1)); }
 
         public static void CheckInstances(object value, string paramName) { if (value == null) throw new ArgumentNullException(paramName); }
         public static void VerifyRightHandSide(object value, string paramName) { if (value == null) throw new ArgumentNullException(paramName); }

@@ -162,9 +162,11 @@ namespace Extreme.Mathematics
         public T[,] ToArray2D()
         {
             T[,] result = new T[RowCount, ColumnCount];
+            // Read through ToArray: a decomposition's implicit factor gives its elements only there.
+            T[] values = ToArray(MatrixElementOrder.ColumnMajor);
             for (int j = 0; j < ColumnCount; j++)
                 for (int i = 0; i < RowCount; i++)
-                    result[i, j] = GetValue(i, j);
+                    result[i, j] = values[i + j * RowCount];
             return result;
         }
 
@@ -175,10 +177,11 @@ namespace Extreme.Mathematics
             if (destination == null) throw new ArgumentNullException("destination");
             bool transposed = operation == TransposeOperation.Transpose || operation == TransposeOperation.ConjugateTranspose;
             bool conjugate = operation == TransposeOperation.Conjugate || operation == TransposeOperation.ConjugateTranspose;
+            T[] values = ToArray(MatrixElementOrder.ColumnMajor);
             for (int j = 0; j < ColumnCount; j++)
                 for (int i = 0; i < RowCount; i++)
                 {
-                    T value = GetValue(i, j);
+                    T value = values[i + j * RowCount];
                     if (conjugate) value = Operations<T>.Conjugate(value);
                     if (transposed) destination.SetValue(value, j, i); else destination.SetValue(value, i, j);
                 }

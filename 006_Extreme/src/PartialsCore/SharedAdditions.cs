@@ -15,5 +15,11 @@ namespace Extreme.Mathematics
         {
             return GetSingularValueDecomposition(SingularValueDecompositionFactors.Thin, false).GetPseudoInverse();
         }
+
+        /// <summary>The rank: the number of singular values at or above the tolerance.</summary>
+        public override int Rank(T tolerance)
+        {
+            return GetSingularValueDecomposition(SingularValueDecompositionFactors.SingularValues, false).Rank(tolerance);
+        }
     }
 }
