@@ -207,5 +207,87 @@ namespace Extreme.Tests
             Assert.Equal(0.1777363669582641, test.Statistic, 9);
             Assert.False(test.Reject());
         }
+
+        static readonly Vector<double> SampleX = Vector.Create(2.1, 3.4, 1.9, 5.6, 4.2, 3.3, 2.8, 4.9);
+        static readonly Vector<double> SampleY = Vector.Create(1.8, 2.9, 2.5, 4.1, 3.0, 3.6, 2.2, 3.9);
+
+        [Fact]
+        public void Laplace_MaximumLikelihoodScaleIsMeanAbsoluteDeviationAroundMedian()
+        {
+            // Median 3.35; the mean of |x - 3.35| is 8 / 8 = 1.
+            var laplace = new Statistics.Distributions.LaplaceDistribution(SampleX, Statistics.Distributions.EstimationMethod.MaximumLikelihood);
+            Assert.Equal(3.35, laplace.LocationParameter, 12);
+            Assert.Equal(1.0, laplace.ScaleParameter, 12);
+        }
+
+        [Fact]
+        public void Skewness_SampleAndPopulationEstimates()
+        {
+            // g1 = sqrt(n) m3 / m2^1.5 = 0.29312; G1 = g1 sqrt(n(n - 1)) / (n - 2) = 0.36558.
+            Assert.Equal(0.3655826748, Stats.Skewness(SampleX), 9);
+            Assert.Equal(0.2931182390, Stats.PopulationSkewness(SampleX), 9);
+        }
+
+        [Fact]
+        public void AverageAbsoluteDeviation_IsMeanOfAbsoluteDeviationsFromMean()
+        {
+            // Mean 4; |x - 4| = 3, 2, 1, 0, 6, whose mean is 2.4.
+            Assert.Equal(2.4, Stats.AverageAbsoluteDeviation(Vector.Create(1.0, 2, 3, 4, 10)), 12);
+        }
+
+        [Fact]
+        public void TTests_PairedAndPooledUnpaired()
+        {
+            var paired = HypothesisTests.PairedTTest(SampleX, SampleY, 0, HypothesisType.TwoTailed);
+            Assert.Equal(2.0606352, paired.Statistic, 6);
+            Assert.Equal(0.0783, paired.PValue, 4);
+            var unpaired = HypothesisTests.UnpairedTTest(SampleX, SampleY, 0, true, HypothesisType.TwoTailed);
+            Assert.Equal(0.9632564, unpaired.Statistic, 6);
+            Assert.Equal(0.35176, unpaired.PValue, 5);
+        }
+
+        [Fact]
+        public void OneSampleZTestOfProportion_TestsAgainstTheGivenProportion()
+        {
+            // (0.4 - 0.3) / sqrt(0.3 * 0.7 / 100) = 2.1822.
+            var test = new OneSampleZTestOfProportion(100, 0.3) { SampleProportion = 0.4 };
+            Assert.Equal(2.1821789, test.Statistic, 6);
+        }
+
+        [Fact]
+        public void LogisticRegression_McFaddenPseudoRSquared()
+        {
+            // 1 - LL / LL0 = 1 - (-8.029878) / (20 ln 0.5) = 0.42077.
+            var hours = Vector.Create(0.5, 0.75, 1, 1.25, 1.5, 1.75, 1.75, 2, 2.25, 2.5, 2.75, 3, 3.25, 3.5, 4, 4.25, 4.5, 4.75, 5, 5.5);
+            var pass = Vector.Create(0.0, 0, 0, 0, 0, 0, 1, 0, 1, 0, 1, 0, 1, 0, 1, 1, 1, 1, 1, 1);
+            var model = new LogisticRegressionModel(new DataFrame<long, string>().AddColumn("hours", hours).AddColumn("pass", pass), "pass", "hours");
+            model.Fit();
+            Assert.Equal(0.4207667, model.GetMcFaddenPseudoRSquared(), 6);
+        }
+
+        [Fact]
+        public void ChiSquareGoodnessOfFit_OnIntervalHistogram()
+        {
+            var normal = new Statistics.Distributions.NormalDistribution();
+            var random = new MersenneTwister(1);
+            var sample = Vector.Create(400, i => normal.Sample(random));
+            var test = new ChiSquareGoodnessOfFitTest(Extreme.DataAnalysis.Histogram.CreateHistogram(sample, new IntervalIndex<double>(-3, 3, 6)), normal);
+            // Sum over the unit bins of (o - e)^2 / e, e from the normal probability of each bin times the count in [-3, 3).
+            double total = sample.Count(v => v >= -3 && v < 3), expected = 0;
+            for (int k = -3; k < 3; k++)
+            {
+                double o = sample.Count(v => v >= k && v < k + 1), e = total * (normal.DistributionFunction(k + 1) - normal.DistributionFunction(k));
+                expected += (o - e) * (o - e) / e;
+            }
+            Assert.Equal(expected, test.Statistic, 9);
+        }
+
+        [Fact]
+        public void GeneralizedEsdTest_OutlierIndexesAsFirstCall()
+        {
+            // 4.0 lies furthest from the mean, then 15.0.
+            var test = new GeneralizedEsdTest(Vector.Create(10.1, 9.9, 10.0, 10.2, 9.8, 10.1, 9.9, 15.0, 4.0, 10.0, 10.3, 9.7), 3);
+            Assert.Equal(new[] { 8, 7 }, test.GetOutlierIndexes().ToArray());
+        }
     }
 }

@@ -82,15 +82,15 @@ namespace Extreme.Statistics
             ExceptionMessages.CheckArgumentNull(sample1, "sample1");
             ExceptionMessages.CheckArgumentNull(sample2, "sample2");
 
-            // Each sample is reduced to its own size, mean and standard deviation, so the two
+            // Each sample is reduced to its own size, mean and variance, so the two
             // sizes may differ. The variance assumption is passed through unchanged.
             return new TwoSampleTTest(
                 sample1.Count,
                 Stats.Mean(sample1),
-                Stats.StandardDeviation(sample1),
+                Stats.Variance(sample1),
                 sample2.Count,
                 Stats.Mean(sample2),
-                Stats.StandardDeviation(sample2),
+                Stats.Variance(sample2),
                 difference,
                 SamplePairing.Unpaired,
                 assumeEqualVariances,
@@ -119,15 +119,11 @@ namespace Extreme.Statistics
                 sample1, "sample1",
                 sample2, "sample2");
 
-            // Per-sample summaries are passed with Paired, and the equal-variance flag is always
-            // true here. Pairing the values is left to TwoSampleTTest.
+            // The samples themselves are passed with Paired, so TwoSampleTTest can pair the values;
+            // the equal-variance flag is always true here.
             return new TwoSampleTTest(
-                sample1.Count,
-                Stats.Mean(sample1),
-                Stats.StandardDeviation(sample1),
-                sample2.Count,
-                Stats.Mean(sample2),
-                Stats.StandardDeviation(sample2),
+                sample1,
+                sample2,
                 difference,
                 SamplePairing.Paired,
                 true,
@@ -442,7 +438,7 @@ namespace Extreme.Statistics
         /// <param name="numberOfEstimatedParameters">Number of parameters (from sample) used to estimate frequencies.</param>
         /// <returns>The ChiSquareGoodnessOfFitTest object.</returns>
         public static ChiSquareGoodnessOfFitTest GoodnessOfFitTest(
-            this Histogram<double> histogram,
+            this Histogram<Interval<double>> histogram,
             ContinuousDistribution distribution,
             int numberOfEstimatedParameters)
         {

@@ -25,8 +25,8 @@ namespace Extreme.Statistics {
         /// <param name="degreesOfFreedom">The number of degrees of freedom.</param>
         /// <returns>The normalization factor for the skewness.</returns>
         private static double SkewnessFactor(double degreesOfFreedom) {
-            // For n = 10, this is 9 * 8 / 100 = 0.72.
-            return (degreesOfFreedom - 1.0) * (degreesOfFreedom - 2.0) / (degreesOfFreedom * degreesOfFreedom);
+            // For n = 10, this is 8 / sqrt(90) = 0.843.
+            return (degreesOfFreedom - 2.0) / System.Math.Sqrt(degreesOfFreedom * (degreesOfFreedom - 1.0));
         }
 
         /// <summary>
@@ -776,16 +776,15 @@ namespace Extreme.Statistics {
             return values.Median();
         }
         /// <summary>
-        /// Calculates the median of the absolute deviations from the mean of a vector.
+        /// Calculates the mean of the absolute deviations from the mean of a vector.
         /// </summary>
         /// <param name="values">A vector.</param>
         /// <returns>The average absolute deviation.</returns>
         public static double AverageAbsoluteDeviation(this Extreme.Mathematics.Vector<double> values) {
-            // Deviations are taken from the mean, but their median, not their mean, is returned.
             double m= values.Mean();
             values = (values - m).AbsInPlace();
 
-            return values.Median();
+            return values.Mean();
         }
       #endregion
 
@@ -1955,8 +1954,8 @@ namespace Extreme.Statistics {
         public static double PopulationSkewness<T>(T[] values) {
             CF.O(values, "values");
 
-            // The sample skewness is scaled by (n - 1)(n - 2) / n^2. For n = 10, that is 72 / 100
-            // = 0.72.
+            // The sample skewness is scaled by (n - 2) / sqrt(n(n - 1)). For n = 10, that is
+            // 8 / sqrt(90) = 0.843.
             return Stats.Skewness(values) * SkewnessFactor(values.Length);
         }
         /// <summary>

@@ -66,7 +66,7 @@ namespace Extreme.DataAnalysis
         {
             double m2, m3, m4;
             Moments(values, out m2, out m3, out m4);
-            return m3 * Math.Sqrt(values.Length / (m2 * m2 * m2));
+            return values.Length * m3 * Math.Sqrt((values.Length - 1) / (m2 * m2 * m2)) / (values.Length - 2);
         }
 
         static double KurtosisOf(Vector<double> values)

@@ -598,7 +598,7 @@ namespace Extreme.Statistics
             if (!Computed)
                 throw Model.NotComputedException();
 
-            return 1 - Math.Exp(LogLikelihood - GetBaseLogLikelihood());
+            return 1 - LogLikelihood / GetBaseLogLikelihood();
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace Extreme.Statistics.Distributions
                     // The median and the mean absolute deviation around it are the maximum
                     // likelihood estimates for the Laplace distribution.
                     Initialize(variable.Median(),
-                        variable.MedianAbsoluteDeviation());
+                        (variable - variable.Median()).AbsInPlace().Mean());
                     return;
                 case EstimationMethod.MatchingMoments:
                     Initialize(variable.Mean(),

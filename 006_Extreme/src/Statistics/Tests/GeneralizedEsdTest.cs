@@ -212,8 +212,7 @@ namespace Extreme.Statistics.Tests
         /// <returns>A vector of indices.</returns>
         public Vector<int> GetOutlierIndexes()
         {
-            // This uses the counts from the last calculation and does not trigger one itself, so
-            // it must be called after the statistic has been computed.
+            DoRelevantCalculations();
             var result = new int[actualOutliers];
             Array.Copy(lastIndex, result, actualOutliers);
             return Vector.Create(result);

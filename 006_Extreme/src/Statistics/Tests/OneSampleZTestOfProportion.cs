@@ -53,7 +53,7 @@ namespace Extreme.Statistics.Tests
             if (proportion < 0 || proportion > 1)
                 throw new ArgumentOutOfRangeException("proportion");
             this.sampleCount = count;
-            this.populationProportion = proportion;
+            this.sampleProportion = proportion;
         }
 
 
@@ -175,7 +175,7 @@ namespace Extreme.Statistics.Tests
                 if (condition(Sample[i]))
                     count++;
             }
-            sampleProportion = (double)count / sampleCount;
+            populationProportion = (double)count / sampleCount;
         }
 
         /// <summary>

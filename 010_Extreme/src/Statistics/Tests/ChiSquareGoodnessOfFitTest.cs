@@ -152,7 +152,7 @@ namespace Extreme.Statistics.Tests
 		/// The number of parameters of the distribution that were estimated from the
 		/// data. The degrees of freedom for the χ² test will be reduced by this difference.
 		/// </param>
-		public ChiSquareGoodnessOfFitTest(Histogram<double> histogram,
+		public ChiSquareGoodnessOfFitTest(Histogram<Interval<double>> histogram,
 			ContinuousDistribution distribution, int numberOfEstimatedParameters)
 			: base(null, HypothesisType.OneTailedUpper, 0.05, new ChiSquareDistribution(1))
 		{
@@ -175,7 +175,7 @@ namespace Extreme.Statistics.Tests
 		/// The theoretical distribution to be fitted to the
 		/// data.
 		/// </param>
-		public ChiSquareGoodnessOfFitTest(Histogram<double> histogram,
+		public ChiSquareGoodnessOfFitTest(Histogram<Interval<double>> histogram,
 			ContinuousDistribution distribution)
 			: this(histogram, distribution, 0)
 		{
