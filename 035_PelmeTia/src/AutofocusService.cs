@@ -109,11 +109,11 @@ namespace PelmeTia
             List<double> thresholdValues = new List<double>();
             // The thresholds are the midpoints of each stair step. For example, start 0, end 2 and
             // step 0.5 give 0.25, 0.75, 1.25 and 1.75. That makes 4 steps, with a signal from 0 to
-            // 2, an amplitude of 1 and an offset of 1. Rounding affects only the stored values,
-            // not the loop variable.
-            for (double value = coarseSweepStart + (coarseSweepStep / 2); value <= coarseSweepEnd - (coarseSweepStep / 2); value += coarseSweepStep)
+            // 2, an amplitude of 1 and an offset of 1. Each midpoint is computed from its index, so
+            // no rounding accumulates and the last stair is kept.
+            for (int i = 0; i < (int)Math.Round((coarseSweepEnd - coarseSweepStart) / coarseSweepStep, 3); i++)
             {
-                thresholdValues.Add((float)Math.Round(value, 4));
+                thresholdValues.Add((float)Math.Round(coarseSweepStart + (i + 0.5) * coarseSweepStep, 4));
             }
 
             // These bounds throw if no midpoint fits, which happens when the range is narrower
@@ -345,9 +345,9 @@ namespace PelmeTia
             double frameDuration = (timeFrameAF >= (lensSettleTime / 1000.0 + 0.05f * timeFrameAF + exposureTimeAf / 1000000.0)) ? timeFrameAF : lensSettleTime / 1000.0 + 0.05f * timeFrameAF + exposureTimeAf / 1000000.0;
 
             List<double> thresholdValues = new List<double>();
-            for (double value = fineSweepStart + (fineSweepStep / 2); value <= fineSweepEnd - (fineSweepStep / 2); value += fineSweepStep)
+            for (int i = 0; i < (int)Math.Round((fineSweepEnd - fineSweepStart) / fineSweepStep, 3); i++)
             {
-                thresholdValues.Add(Math.Round(value, 4));
+                thresholdValues.Add(Math.Round(fineSweepStart + (i + 0.5) * fineSweepStep, 4));
             }
 
             double signalStart = thresholdValues.First() - (fineSweepStep / 2);

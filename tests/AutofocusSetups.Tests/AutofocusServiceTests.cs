@@ -50,6 +50,20 @@ public class AutofocusServiceTests
     }
 
     [Fact]
+    public void FastAutofocusSweeps_DriveEveryStairOfTheRange()
+    {
+        var bench = new Bench();
+        var service = new PelmeTia.AutofocusService();
+
+        var stairs = new[] { (-2, 2, 0.1f), (0, 2, 0.1f), (-5, 5, 0.2f), (-2, 2, 0.25f) }
+            .Select(range => service.SetAutofocusFirstSweepPreset(bench.Lens, range.Item3, range.Item1, range.Item2, 0.002, 0, 1, 0).Item1);
+        service.AutofocusSecondSweepStatic(bench.Camera, bench.Lens, 0.1f, -2, 2, 0.002, false, 0, 1000, 0, 0.1f, 1);
+
+        Assert.Equal(new[] { 40, 20, 50, 16 }, stairs);
+        Assert.Equal(40d, bench.LensFake.CallsTo("SetValue").Single(call => (int)call[0] == 24843)[1]);
+    }
+
+    [Fact]
     public void SharpnessScores_RankTheFocusedFrameAboveABlurredOne()
     {
         var service = new AutofocusServiceManager();

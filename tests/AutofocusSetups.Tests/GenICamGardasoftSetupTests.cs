@@ -73,11 +73,12 @@ public class GenICamGardasoftSetupTests
     /// <summary>
     /// Starts the autofocus on the focus area and waits until it has restarted device polling.
     /// </summary>
-    private void RunAutofocus(IAutoFocusWidgetViewExecutor executor, int pixelWidth, float minFocalPower, float maxFocalPower)
+    private void RunAutofocus(IAutoFocusWidgetViewExecutor executor, int pixelWidth, float minFocalPower, float maxFocalPower,
+        float fineSweepDelta = 0.05f, float coarseSweepDelta = 0.25f)
     {
         using var done = new ManualResetEventSlim();
         _polling.RestartPollingEvent += _ => done.Set();
-        executor.StartAutofocus(0, 0, pixelWidth, 96, 0, minFocalPower, maxFocalPower, 0.05f, 0.25f, null,
+        executor.StartAutofocus(0, 0, pixelWidth, 96, 0, minFocalPower, maxFocalPower, fineSweepDelta, coarseSweepDelta, null,
             EAutofocusSavingOptions.None, 1, 1, 0, 0, 1000);
         Assert.True(done.Wait(TimeSpan.FromSeconds(60)));
     }
@@ -141,6 +142,22 @@ public class GenICamGardasoftSetupTests
         Assert.Equal(executor.Model.BestFocus, bench.FocalPower, 3);
         Assert.Equal(16, executor.Model.RealPlotValues.Count);
         Assert.Equal(0, bench.CameraFake.CallsTo("SetCameraParameter").Last(call => (string)call[0] == "TriggerMode")[1]);
+    }
+
+    [Fact]
+    public void CurrentModeAutofocus_DrivesTheLensInMilliamperesAndFindsTheSharpestCurrent()
+    {
+        var bench = new Bench();
+        // The lens is sharpest at 50 mA.
+        bench.LensFake.Answers["SetInputSignalStaticInputCurrent"] = a => bench.FocalPower = (float)a[1] / 100;
+        var executor = OpenWidget(LoadSetup(bench.Camera, bench.Lens));
+        executor.SetPixelSizeLimits();
+        executor.SetIsCurrent(true);
+
+        RunAutofocus(executor, 96, -100, 100, 5, 20);
+
+        Assert.InRange(executor.Model.BestFocus, 45, 55);
+        Assert.Equal(executor.Model.BestFocus, bench.FocalPower * 100, 3);
     }
 
     [Fact]

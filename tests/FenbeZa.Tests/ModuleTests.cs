@@ -154,6 +154,18 @@ namespace FenbeZa.Tests
         }
 
         [Fact]
+        public void LinearAnalogPlotIsAStraightLineFromMinimumToMaximumFocalPower()
+        {
+            var executor = Executor<IFocalSystemAnalogModeViewExecutor>(ConnectedModule(out _));
+            executor.SetFocalPowerBoundaries(1f, 5f);
+
+            executor.IsAnalogTransitionChanged(false);
+
+            Assert.Equal(new[] { (0d, 1d), (2d, 1.8), (4d, 2.6), (6d, 3.4), (8d, 4.2), (10d, 5d) },
+                executor.Model.StepPointsChart.Select(point => (point.X, System.Math.Round(point.Y, 5))));
+        }
+
+        [Fact]
         public void WaveformChosenByShapeAndTriggerIsWrittenWithItsRange()
         {
             var container = ConnectedModule(out _);

@@ -170,6 +170,23 @@ public class MrE2ModuleTests : IDisposable
         File.Delete(path);
     }
 
+    [Fact]
+    public async Task ResonantAmplitudeControlSwitchedOffInTheWidgetIsOffOnTheBoard()
+    {
+        var id = new EntityId(1, "DVLP1234");
+        var controller = (IMrE2ForMr15Dash30DeviceController)_container.Resolve<IDeviceControllerResolver>()
+            .Resolve(new ElectronicProperties(new ElectronicType("MR-E-2"), "DVLP1234"), id, EConnectionType.ComPort);
+        var executor = _container.Resolve<IControlModeResonantAmplitudeViewExecutor>();
+        executor.PostConstructor();
+        executor.WidgetId = new WidgetId(new EntityId(9, "Resonant amplitude"), id, null, null);
+        executor.RegisterWidgetSharedEvent(new SharedEvent());
+
+        await executor.SetValues(false, 0.8f, true);
+
+        Assert.False(controller.ReadResonantAmplitudeControlEnabled());
+        Assert.Equal(0.8f, controller.ReadDesiredMechanicalAmplitude());
+    }
+
     /// <summary>
     /// MrE2Registrar.Register less the view model registrations: its conventions, its errors, properties,
     /// systems and reducers, the controller (without the interception proxy) and the development flag.

@@ -424,14 +424,13 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
         }
 
         /// <summary>
-        /// In current mode the value is divided by 1000 before SetCurrent. Example: 150 becomes
-        /// 0.15.
+        /// In current mode the value is in mA, as SetCurrent takes it.
         /// </summary>
         private void SetDiopterValue(IGeneralSetupLensDriver controller, float value)
         {
             if (Model.IsCurrent)
             {
-                controller.SetCurrent(value / 1000.0f);
+                controller.SetCurrent(value);
             } else
             {
                 controller.SetDiopter(value);

@@ -335,9 +335,9 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
 
         private ChartValues<ObservablePoint> GetLinearTransitionPoints()
         {
-            // Step for the linear plot. With min -2 and max 3 it is 0.5, giving -2, -1, 0, 1, 2 at
+            // Step for the linear plot. With min 1 and max 5 it is 0.4, giving 1, 1.8, 2.6, 3.4, 4.2 at
             // 0..8 V. The 10 V point uses the maximum directly.
-            var dopLength = (Math.Abs(_minimumFocalPower) + Math.Abs(_maximumFocalPower)) / 10;
+            var dopLength = (_maximumFocalPower - _minimumFocalPower) / 10;
             var stepPointsChart = new ChartValues<ObservablePoint>
             {
                 new ObservablePoint(0, _minimumFocalPower),

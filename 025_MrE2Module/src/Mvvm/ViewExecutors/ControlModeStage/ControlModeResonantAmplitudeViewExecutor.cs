@@ -39,11 +39,11 @@ namespace MrE2Module.Mvvm.ViewExecutors.ControlModeStage
 
             var controller = _productControllersHolder.GetController(WidgetId.ElectronicId);
 
-            // Control is switched off while the desired amplitude is written and switched on again
-            // afterwards. These three steps run strictly in this order.
+            // Control is switched off while the desired amplitude is written and then set to the
+            // chosen state. These three steps run strictly in this order.
             await Task.Run(() => controller.WriteResonantAmplitudeControlEnabled(false));
             await Task.Run(() => controller.WriteDesiredMechanicalAmplitude(desiredMechanicalAmplitude));
-            await Task.Run(() => controller.WriteResonantAmplitudeControlEnabled(true));
+            await Task.Run(() => controller.WriteResonantAmplitudeControlEnabled(isEnabled));
 
             Model.IsEnabled = isEnabled;
             Model.DesiredMechanicalAmplitude = desiredMechanicalAmplitude;
