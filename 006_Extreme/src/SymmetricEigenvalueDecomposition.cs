@@ -63,7 +63,7 @@ namespace Extreme
             for (int i = 0; i < eigenvalues.Length; i++) {
                 // The inverse is the sum of outer products weighted by 1/λ; a zero λ is excluded
                 // by the singular check above.
-                symmetricMatrix.AddOuterProduct(Operations<T>.Reciprocal(eigenvalues[i]), eigenvectors.GetRow(i));
+                symmetricMatrix.AddOuterProduct(Operations<T>.Reciprocal(eigenvalues[i]), eigenvectors.GetColumn(i));
             }
             return symmetricMatrix;
         }

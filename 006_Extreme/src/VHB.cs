@@ -113,7 +113,7 @@ namespace Extreme {
         // because the eigenvalues are real. For example, λ = 4 adds the outer product with weight
         // 0.25.
         result.AddOuterProduct(Operations<A>.Reciprocal(eigenvalues[i].Re),
-          eigenvectors.GetRow(i));
+          eigenvectors.GetColumn(i));
       }
       return result;
     }

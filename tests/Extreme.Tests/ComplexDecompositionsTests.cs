@@ -75,5 +75,19 @@ namespace Extreme.Tests
             Assert.True((decomposition.GetDeterminant() - C(-3, 0)).Magnitude < 1e-12);
             AssertClose(Identity(2), decomposition.GetInverse() * h);
         }
+
+        [Fact]
+        public void EigenvalueDecompositionInverse_SumsTheEigenvectorColumns()
+        {
+            // Σ (1/λₖ)·vₖvₖᴴ over the eigenvector columns vₖ is the inverse, for P above and for a real symmetric matrix.
+            var p = Matrix.CreateHermitian<Complex<double>>(3);
+            p[0, 0] = C(4, 0); p[0, 1] = C(2, 2); p[1, 1] = C(5, 0); p[1, 2] = C(1, 1); p[2, 2] = C(3, 0);
+            AssertClose(Identity(3), p.GetEigenvalueDecomposition().GetInverse() * p);
+            var s = Matrix.CreateSymmetric<double>(3);
+            s[0, 0] = 4; s[0, 1] = 1; s[0, 2] = 2; s[1, 1] = 3; s[2, 2] = 5;
+            Matrix<double> product = s.GetEigenvalueDecomposition().GetInverse() * s;
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++) Assert.Equal(i == j ? 1.0 : 0.0, product[i, j], 12);
+        }
     }
 }
