@@ -310,6 +310,9 @@ namespace Extreme.Tests
             for (int i = 0; i < 3; i++)
                 for (int j = 0; j < 3; j++)
                     Assert.True(transposed[j, i] == explicitLq[i, j] && conjugated[j, i] == explicitLq[i, j].Conjugate());
+            // The implicit factor times a vector of its full length.
+            var v = Vector.Create(C(1, 0), C(0, 1), C(2, -1));
+            Assert.True((lq * v - explicitLq * v).Norm().Re < 1e-12);
         }
     }
 }

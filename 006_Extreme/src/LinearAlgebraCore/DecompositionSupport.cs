@@ -104,7 +104,7 @@ namespace Extreme
 
         internal static void CheckDimension<T>(Vector<T> vector, int length, string name)
         {
-            if (vector.Length != length) throw new DimensionMismatchException(DimensionType.Length, name, DimensionType.Length);
+            if (vector.Length < length) throw new DimensionMismatchException(DimensionType.Length, name, DimensionType.Length);
         }
     }
 }
