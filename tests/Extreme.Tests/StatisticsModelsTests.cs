@@ -286,8 +286,10 @@ namespace Extreme.Tests
         public void GeneralizedEsdTest_OutlierIndexesAsFirstCall()
         {
             // 4.0 lies furthest from the mean, then 15.0.
-            var test = new GeneralizedEsdTest(Vector.Create(10.1, 9.9, 10.0, 10.2, 9.8, 10.1, 9.9, 15.0, 4.0, 10.0, 10.3, 9.7), 3);
-            Assert.Equal(new[] { 8, 7 }, test.GetOutlierIndexes().ToArray());
+            var v = Vector.Create(10.1, 9.9, 10.0, 10.2, 9.8, 10.1, 9.9, 15.0, 4.0, 10.0, 10.3, 9.7);
+            Assert.Equal(new[] { 8, 7 }, new GeneralizedEsdTest(v, 3).GetOutlierIndexes().ToArray());
+            Assert.Equal(new[] { 8, 7 }, new GeneralizedEsdTest(v, 3).GetOutlierIndexes(0.05).ToArray());
+            Assert.Equal(3, new GeneralizedEsdTest(v, 3).Statistics.Length);
         }
     }
 }

@@ -188,7 +188,7 @@ namespace Extreme.Statistics.Tests
         /// <value>A vector of statistics.</value>
         public Vector<double> Statistics
         {
-            get { return z; }
+            get { DoRelevantCalculations(); return z; }
         }
 
         /// <summary>
@@ -226,6 +226,7 @@ namespace Extreme.Statistics.Tests
         /// <remarks>The returned vector may be of length 0.</remarks>
         public Vector<int> GetOutlierIndexes(double significanceLevel)
         {
+            DoRelevantCalculations();
             int nOut = 0;
             // As with the primary count, the result is the largest number of outliers whose
             // statistic exceeds its critical value, even if a smaller count does not.
