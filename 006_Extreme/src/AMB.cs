@@ -244,8 +244,8 @@ namespace Extreme
             index++;
           }
           rowIndices[position] = i;
-          values[position] = value;
-          diagonal = Operations<A>.Subtract(diagonal, Operations<A>.PowN(value, 2));
+          values[position] = Operations<A>.Conjugate(value);
+          diagonal = Operations<A>.Subtract(diagonal, Operations<A>.ConjugateMultiply(value, value));
           j--;
         }
         // A zero or negative remaining diagonal means the matrix is not positive definite. The

@@ -218,5 +218,104 @@ namespace Extreme.Tests
             Assert.Equal(x.ToArray(), p.Solve(Matrix.Create(3, 1, y.ToArray(), MatrixElementOrder.ColumnMajor)).ToArray());
             Assert.Equal(x.ToArray(), p.SolveInto(TransposeOperation.Transpose, p.Multiply(TransposeOperation.Transpose, x), null).ToArray());
         }
+
+        [Fact]
+        public void BandMatrix_TransposeAndConjugateTranspose_MirrorTheElements()
+        {
+            // A = [[1, 2, 0], [3, 4, 5], [0, 6, 7]]; the complex copy has each element times (1 + i).
+            var a = Matrix.CreateBanded<double>(3, 3, 1, 1);
+            var c = Matrix.CreateBanded<Complex<double>>(3, 3, 1, 1);
+            double[,] values = { { 1, 2, 0 }, { 3, 4, 5 }, { 0, 6, 7 } };
+            for (int i = 0; i < 3; i++)
+                for (int j = Math.Max(0, i - 1); j < Math.Min(3, i + 2); j++) { a[i, j] = values[i, j]; c[i, j] = new Complex<double>(values[i, j], values[i, j]); }
+            Matrix<double> t = a.Transpose();
+            Matrix<Complex<double>> h = c.ConjugateTranspose();
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++)
+                {
+                    Assert.Equal(values[j, i], t[i, j]);
+                    Assert.Equal(new Complex<double>(values[j, i], -values[j, i]), h[i, j]);
+                }
+        }
+
+        [Fact]
+        public void ComplexBandMatrix_HermitianCholeskyDecomposition_SolvesAndGivesTheDeterminant()
+        {
+            // A = [[4, 1+i, 0], [1-i, 4, 1], [0, 1, 4]]: det = 4·15 - (1+i)(1-i)·4 = 52.
+            var a = Matrix.CreateBanded<Complex<double>>(3, 3, 1, 1);
+            a[0, 0] = a[1, 1] = a[2, 2] = 4;
+            a[0, 1] = new Complex<double>(1, 1); a[1, 0] = new Complex<double>(1, -1);
+            a[1, 2] = a[2, 1] = 1;
+            var x = Vector.Create(new Complex<double>(1, 0), new Complex<double>(0, 1), new Complex<double>(2, -1));
+            var cholesky = a.GetCholeskyDecomposition();
+            Vector<Complex<double>> solution = cholesky.Solve(a * x);
+            for (int i = 0; i < 3; i++) Assert.True((solution[i] - x[i]).Magnitude < 1e-12);
+            Assert.True((cholesky.GetDeterminant() - 52).Magnitude < 1e-12);
+        }
+
+        [Fact]
+        public void ComplexSparseMatrix_CholeskyDecomposition_SolvesAndGivesTheDeterminant()
+        {
+            // P = [[4, 2+2i, 0], [2-2i, 5, 1+i], [0, 1-i, 3]], Hermitian positive definite with determinant 28.
+            // Renumbered by o = (1, 0, 2), its middle row comes first and the fill-reducing ordering swaps rows 0 and 1.
+            foreach (int[] o in new[] { new[] { 0, 1, 2 }, new[] { 1, 0, 2 } })
+            {
+                SparseCompressedColumnMatrix<Complex<double>> p = Matrix.CreateSparse<Complex<double>>(3, 3, 7);
+                p[o[0], o[0]] = 4; p[o[1], o[1]] = 5; p[o[2], o[2]] = 3;
+                p[o[0], o[1]] = new Complex<double>(2, 2); p[o[1], o[0]] = new Complex<double>(2, -2);
+                p[o[1], o[2]] = new Complex<double>(1, 1); p[o[2], o[1]] = new Complex<double>(1, -1);
+                var x = Vector.Create(new Complex<double>(1, 0), new Complex<double>(0, 1), new Complex<double>(2, -1));
+                var cholesky = p.GetCholeskyDecomposition();
+                Vector<Complex<double>> solution = cholesky.Solve(p * x);
+                for (int i = 0; i < 3; i++) Assert.True((solution[i] - x[i]).Magnitude < 1e-12);
+                Assert.True((cholesky.GetDeterminant() - 28).Magnitude < 1e-12);
+            }
+        }
+
+        [Fact]
+        public void QuadDecompositions_SymmetricAndSparse_GiveTheExpectedResults()
+        {
+            // P = [[2, 1], [1, 2]] (det 3, inverse [[2, -1], [-1, 2]] / 3), B = diag(1, 2), x = (1, -2), P·x = (0, -3).
+            Quad tolerance = (Quad)1e-28;
+            var p = Matrix.CreateSymmetric<Quad>(2);
+            p[0, 0] = 2; p[0, 1] = 1; p[1, 1] = 2;
+            var b = Matrix.CreateSymmetric<Quad>(2);
+            b[0, 0] = 1; b[1, 1] = 2;
+            var rhs = Vector.Create<Quad>(0, -3);
+            Func<Quad, Quad, bool> near = (u, v) => (u - v < 0 ? v - u : u - v) < tolerance;
+            var cholesky = p.GetCholeskyDecomposition();
+            Matrix<Quad> l = cholesky.LowerTriangularFactor, llt = l * l.Transpose();
+            Assert.True(near(llt[0, 0], 2) && near(llt[1, 0], 1) && near(llt[1, 1], 2));
+            Vector<Quad> x = cholesky.Solve(rhs);
+            Assert.True(near(x[0], 1) && near(x[1], -2));
+            var indefinite = p.GetSymmetricIndefiniteDecomposition();
+            x = indefinite.Solve(rhs);
+            Assert.True(near(x[0], 1) && near(x[1], -2) && near(indefinite.GetDeterminant(), 3));
+            Assert.True(near(indefinite.GetInverse()[0, 1] * 3, -1));
+            // det(P - λB) = 2λ² - 6λ + 3: λ = (3 ± √3) / 2.
+            var eigenvalues = p.GetGeneralizedEigenvalueDecomposition(b).Eigenvalues;
+            Quad root3 = Operations<Quad>.Sqrt(3);
+            Assert.True(near(eigenvalues[0], (3 - root3) / 2) && near(eigenvalues[1], (3 + root3) / 2));
+
+            SparseCompressedColumnMatrix<Quad> s = Matrix.CreateSparse<Quad>(2, 2, 4);
+            s[0, 1] = 1; s[1, 0] = 2; s[1, 1] = 3;
+            x = s.GetLUDecomposition().Solve(Vector.Create<Quad>(1, 2));
+            Assert.True(near(2 * x[0], -1) && near(x[1], 1));
+            SparseCompressedColumnMatrix<Complex<Quad>> z = Matrix.CreateSparse<Complex<Quad>>(2, 2, 4);
+            z[0, 1] = new Complex<Quad>(1, 0); z[1, 0] = new Complex<Quad>(2, 0); z[1, 1] = new Complex<Quad>(0, 1);
+            Assert.True(Complex<Quad>.Abs(z.GetLUDecomposition().GetDeterminant() + new Complex<Quad>(2, 0)) < tolerance);
+        }
+
+        [Fact]
+        public void SparseMatrix_SingularValuesOnly_AreComputed()
+        {
+            // A = [[3, 0, 0], [4, 5, 0], [0, 0, 2]]: singular values 3√5, √5, 2.
+            SparseCompressedColumnMatrix<double> a = Matrix.CreateSparse<double>(3, 3, 4);
+            a[0, 0] = 3; a[1, 0] = 4; a[1, 1] = 5; a[2, 2] = 2;
+            var values = a.GetSingularValueDecomposition(SingularValueDecompositionFactors.SingularValues, false).SingularValues;
+            Assert.Equal(3 * Math.Sqrt(5), values[0], 12);
+            Assert.Equal(Math.Sqrt(5), values[1], 12);
+            Assert.Equal(2.0, values[2], 12);
+        }
     }
 }

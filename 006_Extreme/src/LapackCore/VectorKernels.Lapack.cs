@@ -10,6 +10,9 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         public static int AbsoluteMaxIndex<T>(int n, ArraySlice<T> x)
         {
             if (n < 1) return -1;
+            // Element types without a double magnitude (Quad, BigFloat, ...) are compared in their own arithmetic.
+            if (!(x[0] is double || x[0] is float || x[0] is Complex<double> || x[0] is Complex<float>))
+                return CoreImplementations<T>.FullLinearAlgebra.AbsoluteMaxIndex(n, x);
             int index = 0;
             double max = Magnitude1(x[0]);
             for (int i = 1; i < n; i++)
@@ -26,8 +29,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             if (v is double d) return Math.Abs(d);
             if (v is Complex<double> z) return Math.Abs(z.Re) + Math.Abs(z.Im);
             if (v is float f) return Math.Abs(f);
-            if (v is Complex<float> zf) return Math.Abs(zf.Re) + Math.Abs(zf.Im);
-            return Convert.ToDouble(Operations<T>.Abs(value));
+            var zf = (Complex<float>)v;
+            return Math.Abs(zf.Re) + Math.Abs(zf.Im);
         }
 
         public static void Swap<T>(int n, ArraySlice<T> x, ArraySlice<T> y) { VectorDataOperations<T>.Swap(n, x, y); }

@@ -99,7 +99,8 @@ namespace Extreme
 
         /// <summary>
         /// The upper triangle of the symmetric permutation P A Pᵀ of this symmetric n x n matrix: element
-        /// (i, j) goes to (inverse[i], inverse[j]). A matrix kept in its lower triangle is read from there.
+        /// (i, j) goes to (inverse[i], inverse[j]), conjugated when it crosses the diagonal. A matrix kept in its
+        /// lower triangle is read from there.
         /// </summary>
         internal GJB<T> O(int n, Permutation inverse)
         {
@@ -111,7 +112,7 @@ namespace Extreme
                     int i = aze.RowIndices[k];
                     if (triangle == MatrixTriangle.Lower ? i < j : i > j) continue;
                     int pi = inverse[i], pj = inverse[j];
-                    rows[Math.Max(pi, pj)].Add(new KeyValuePair<int, T>(Math.Min(pi, pj), azf[k]));
+                    rows[Math.Max(pi, pj)].Add(new KeyValuePair<int, T>(Math.Min(pi, pj), pi > pj ? Operations<T>.Conjugate(azf[k]) : azf[k]));
                 }
             var counts = new int[n];
             for (int j = 0; j < n; j++) counts[j] = rows[j].Count;

@@ -445,14 +445,9 @@ namespace Extreme.Mathematics.LinearAlgebra
             return new CMB<T>(this, overwriteMatrix);
         }
 
-        static double Magnitude(T value)
+        static T Magnitude(T value)
         {
-            object v = value;
-            if (v is double d) return Math.Abs(d);
-            if (v is float f) return Math.Abs(f);
-            if (v is Complex<double> z) return z.Magnitude;
-            if (v is Complex<float> w) return w.Magnitude;
-            return Convert.ToDouble(Operations<T>.Abs(value));
+            return Operations<T>.Abs(value);
         }
 
         /// <summary>
@@ -466,7 +461,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             out SparseCompressedColumnMatrix<T> upper, out Permutation rowPermutation)
         {
             int n = ColumnCount, status = 0;
-            double factor = Magnitude(threshold);
+            T factor = Magnitude(threshold);
             var rowLength = new int[n];
             for (int k = 0; k < NonzeroCount; k++) rowLength[rowIndexes[k]]++;
             var pivotStep = new int[n];
@@ -485,14 +480,14 @@ namespace Extreme.Mathematics.LinearAlgebra
                 int column = columnOrder[step];
                 int stamp = step + 1;
                 touched.Clear();
-                double columnMax = 0;
+                T columnMax = Operations<T>.Zero;
                 for (int p = columnStarts[column]; p < columnStarts[column + 1]; p++)
                 {
                     int i = rowIndexes[p];
                     x[i] = values[p];
                     mark[i] = stamp;
                     touched.Add(i);
-                    columnMax = Math.Max(columnMax, Magnitude(values[p]));
+                    columnMax = Operations<T>.Max(columnMax, Magnitude(values[p]));
                     if (pivotStep[i] >= 0) pending.Add(pivotStep[i]);
                 }
                 uRows[step] = new List<int>();
@@ -520,25 +515,25 @@ namespace Extreme.Mathematics.LinearAlgebra
                     }
                 }
                 // Choose the pivot among the rows not yet pivoted.
-                double max = 0;
+                T max = Operations<T>.Zero;
                 foreach (int i in touched)
-                    if (pivotStep[i] < 0) max = Math.Max(max, Magnitude(x[i]));
+                    if (pivotStep[i] < 0) max = Operations<T>.Max(max, Magnitude(x[i]));
                 int row = -1;
-                if (max > Operations<double>.Epsilon * n * columnMax)
+                if (Operations<T>.GreaterThan(max, Operations<T>.Multiply(Operations<T>.FromDouble(Operations<double>.Epsilon * n), columnMax)))
                 {
                     foreach (int i in touched)
                     {
                         if (pivotStep[i] >= 0) continue;
-                        double a = Magnitude(x[i]);
-                        if (a * factor < max || a == 0) continue;
-                        if (row < 0 || rowLength[i] < rowLength[row] || (rowLength[i] == rowLength[row] && a > Magnitude(x[row]))) row = i;
+                        T a = Magnitude(x[i]);
+                        if (Operations<T>.LessThan(Operations<T>.Multiply(a, factor), max) || Operations<T>.IsZero(a)) continue;
+                        if (row < 0 || rowLength[i] < rowLength[row] || (rowLength[i] == rowLength[row] && Operations<T>.GreaterThan(a, Magnitude(x[row])))) row = i;
                     }
                 }
                 if (row < 0)
                 {
                     if (status == 0) status = -1 - step;
                     foreach (int i in touched)
-                        if (pivotStep[i] < 0 && (row < 0 || Magnitude(x[i]) > Magnitude(x[row]))) row = i;
+                        if (pivotStep[i] < 0 && (row < 0 || Operations<T>.GreaterThan(Magnitude(x[i]), Magnitude(x[row])))) row = i;
                     if (row < 0)
                     {
                         row = 0;

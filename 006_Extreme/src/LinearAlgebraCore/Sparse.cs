@@ -459,8 +459,8 @@ namespace Extreme.Mathematics.LinearAlgebra
             full.Decompose();
             int k = MaxSingularValues > 0 ? Math.Min(MaxSingularValues, full.SingularValues.Length) : full.SingularValues.Length;
             SingularValues = full.SingularValues.GetSubvector(0, k - 1).ToDenseVector();
-            LeftSingularVectors = full.LeftSingularVectors.GetSubmatrix(0, full.LeftSingularVectors.RowCount - 1, 0, k - 1);
-            RightSingularVectors = full.RightSingularVectors.GetSubmatrix(0, full.RightSingularVectors.RowCount - 1, 0, k - 1);
+            LeftSingularVectors = full.LeftSingularVectors?.GetSubmatrix(0, full.LeftSingularVectors.RowCount - 1, 0, k - 1);
+            RightSingularVectors = full.RightSingularVectors?.GetSubmatrix(0, full.RightSingularVectors.RowCount - 1, 0, k - 1);
             Done = true;
         }
     }

@@ -1332,7 +1332,9 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             DebugChecks.CheckMatrix(destination, "destination");
 
-            operation &= TransposeOperation.Transpose;
+            operation &= Operations<T>.TransposeOperationMask;
+            if (operation != TransposeOperation.None)
+                return base.CopyTo(destination, operation);
 
             if (RowCount > destination.RowCount)
                 throw new DimensionMismatchException(DimensionType.Row, "destination", Resources.GetString("dimensionMismatchNotEnoughRows"));
@@ -1453,15 +1455,21 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// </returns>
         public override CholeskyDecomposition<T> GetCholeskyDecomposition(bool overwriteMatrix)
         {
-            // Cholesky needs a symmetric matrix. A general band with symmetric values is first
-            // converted to symmetric storage, using its upper band.
-            if (!this.IsSymmetrical)
+            // Cholesky needs a Hermitian matrix (symmetric for real elements): each element is the
+            // conjugate of its mirror. A general real band with such values is first converted to
+            // symmetric storage, using its upper band.
+            if (!this.IsSquare)
                 throw new InvalidOperationException();
+            for (int i = 0; i < RowCount; i++)
+                for (int j = i; j <= Math.Min(RowCount - 1, i + Math.Max(LowerBandwidth, storage.UpperBandwidth)); j++)
+                    if (!Operations<T>.EqualTo(GetValue(i, j), Operations<T>.Conjugate(GetValue(j, i))))
+                        throw new InvalidOperationException();
 
-            // Symmetric-structured matrices are used as they are; others are extracted from their
-            // upper band, which holds the same values because symmetry was checked above.
+            // Symmetric-structured matrices are used as they are, and so are complex ones, whose
+            // symmetric storage would mirror the upper band unconjugated; real ones are extracted
+            // from their upper band, which holds the same values because symmetry was checked above.
             BandMatrix<T> symmetric =
-                (this.Structure == Mathematics.MatrixStructure.Symmetric)
+                (this.Structure == Mathematics.MatrixStructure.Symmetric || !Operations<T>.IsReal)
                 ? this
                 : BandMatrix<T>.ExtractSymmetric(this, this.storage.UpperBandwidth, MatrixTriangle.Upper);
 
