@@ -206,5 +206,58 @@ namespace Extreme.Tests
             // V(mu) = mu + k mu^2.
             Assert.Equal(21.0, nb.VarianceFunction(3), 12);
         }
+
+        static void AssertClose(BigFloat expected, BigFloat actual)
+        {
+            Assert.True(BigFloat.Abs(actual - expected) < BigFloat.ScaleByPowerOfTwo(1, -100), expected + " vs " + actual);
+        }
+
+        static Matrix<BigFloat> BigFloatMatrix(int rows, params int[] values)
+        {
+            return Matrix.Create<BigFloat>(rows, values.Length / rows, (i, j) => values[i * values.Length / rows + j]);
+        }
+
+        [Fact]
+        public void BigFloatDecompositions_GiveTheValuesOfDouble()
+        {
+            // [[3, 0], [4, 5]] has the singular values 3√5 and √5, and so the condition number 3; the first column of
+            // [[1, 0], [1, 1], [1, 2]] has the norm √3 = |R₁₁|; [[0, 1], [-2, -3]] has the eigenvalues -2 and -1.
+            var a = BigFloatMatrix(2, 3, 0, 4, 5);
+            Vector<BigFloat> values = a.GetSingularValueDecomposition(SingularValueDecompositionFactors.SingularValues, false).SingularValues;
+            AssertClose(3 * BigFloat.Sqrt(5), values[0]);
+            AssertClose(BigFloat.Sqrt(5), values[1]);
+            AssertClose(3, a.GetConditionNumber());
+            AssertClose(BigFloat.Sqrt(3), BigFloat.Abs(BigFloatMatrix(3, 1, 0, 1, 1, 1, 2).GetQRDecomposition().UpperTriangularFactor[0, 0]));
+            BigFloat[] eigenvalues = BigFloatMatrix(2, 0, 1, -2, -3).GetEigenvalueDecomposition().Eigenvalues.ToArray();
+            Array.Sort(eigenvalues);
+            AssertClose(-2, eigenvalues[0]);
+            AssertClose(-1, eigenvalues[1]);
+        }
+
+        [Fact]
+        public void BigFloatDecompositions_TakeTheEmptyElementsOfTheirWorkArraysAsZero()
+        {
+            // [[3, 0], [4, 5]]: pseudo-inverse [[1/3, 0], [-4/15, 1/5]], QR determinant 15. The band [[4, 2, 0], [1, 4, 2],
+            // [0, 1, 4]]: determinant 48, A·(1, 2, 3) = (8, 15, 14), (A⁻¹)₀₀ = 14/48. One with an empty column is singular.
+            var a = BigFloatMatrix(2, 3, 0, 4, 5);
+            Matrix<BigFloat> pseudoInverse = a.GetPseudoInverse();
+            AssertClose(BigFloat.Divide(-4, 15), pseudoInverse[1, 0]);
+            AssertClose(15, a.GetQRDecomposition().GetDeterminant());
+            var band = Matrix.CreateBanded<BigFloat>(3, 3, 1, 1);
+            for (int i = 0; i < 3; i++)
+            {
+                band[i, i] = 4;
+                if (i > 0) { band[i, i - 1] = 1; band[i - 1, i] = 2; }
+            }
+            var lu = band.GetLUDecomposition();
+            AssertClose(48, lu.GetDeterminant());
+            Vector<BigFloat> x = lu.Solve(Vector.Create<BigFloat>(8, 15, 14));
+            for (int i = 0; i < 3; i++)
+                AssertClose(i + 1, x[i]);
+            AssertClose(BigFloat.Divide(14, 48), lu.GetInverse()[0, 0]);
+            var singular = Matrix.CreateBanded<BigFloat>(2, 2, 1, 1);
+            singular[0, 1] = singular[1, 1] = 1;
+            AssertClose(0, singular.GetLUDecomposition().GetDeterminant());
+        }
     }
 }

@@ -513,9 +513,9 @@ namespace A
 
 		private static BigFloat DlamchBigFloat(char parameter)
 		{
-			// Epsilon follows the current default accuracy goal, so the constants change when that
-			// goal changes.
-			AccuracyGoal accuracy = BigFloat .DefaultAccuracyGoal ;
+			// Epsilon follows the current default accuracy goal (the initial one when the default
+			// inherits from the operands), so the constants change when that goal changes.
+			AccuracyGoal accuracy = BigFloat .DefaultAccuracyGoal .InheritFromOperands ? BigFloat .InitialAccuracyGoal : BigFloat .DefaultAccuracyGoal ;
 			BigFloat epsilon = BigFloat .ScaleByPowerOfTwo (BigFloat .One , -accuracy.BinaryPrecision);
 			switch (parameter)
 			{

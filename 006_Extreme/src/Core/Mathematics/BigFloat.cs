@@ -180,6 +180,7 @@ namespace Extreme.Mathematics
 
         public static BigFloat Add(BigFloat a, BigFloat b, AccuracyGoal goal, RoundingMode mode)
         {
+            a = a ?? Zero; b = b ?? Zero;  // default(BigFloat), as in a new array, is zero
             BigFloat s = Special(a, b);
             if (s != null) return s;
             if (!a.IsFinite || !b.IsFinite)
@@ -199,6 +200,7 @@ namespace Extreme.Mathematics
 
         public static BigFloat Multiply(BigFloat a, BigFloat b, AccuracyGoal goal, RoundingMode mode)
         {
+            a = a ?? Zero; b = b ?? Zero;
             BigFloat s = Special(a, b);
             if (s != null) return s;
             if (!a.IsFinite || !b.IsFinite)
@@ -214,6 +216,7 @@ namespace Extreme.Mathematics
         /// <summary>Division; a zero divisor gives NaN for 0/0 and a signed infinity otherwise.</summary>
         public static BigFloat Divide(BigFloat a, BigFloat b, AccuracyGoal goal, RoundingMode mode)
         {
+            a = a ?? Zero; b = b ?? Zero;
             BigFloat s = Special(a, b);
             if (s != null) return s;
             if (!a.IsFinite)
@@ -242,13 +245,14 @@ namespace Extreme.Mathematics
 
         public static BigFloat Negate(BigFloat x)
         {
+            x = x ?? Zero;
             if (x.kind == Kind.PositiveInfinity) return NegativeInfinity;
             if (x.kind == Kind.NegativeInfinity) return PositiveInfinity;
             if (x.kind == Kind.NaN) return x;
             return new BigFloat(-x.mantissa, x.exponent, x.precision);
         }
 
-        public static BigFloat Abs(BigFloat x) { return x.Sign < 0 ? Negate(x) : x; }
+        public static BigFloat Abs(BigFloat x) { return x is null ? Zero : x.Sign < 0 ? Negate(x) : x; }
 
         public static BigFloat ScaleByPowerOfTwo(BigFloat x, int power)
         {
@@ -542,7 +546,7 @@ namespace Extreme.Mathematics
         public static BigFloat operator -(BigFloat a) { return Negate(a); }
         public static BigFloat operator *(BigFloat a, BigFloat b) { return Multiply(a, b); }
         public static BigFloat operator /(BigFloat a, BigFloat b) { return Divide(a, b); }
-        public static bool operator ==(BigFloat a, BigFloat b) { return ReferenceEquals(a, b) || (!ReferenceEquals(a, null) && !ReferenceEquals(b, null) && a.kind != Kind.NaN && a.CompareTo(b) == 0); }
+        public static bool operator ==(BigFloat a, BigFloat b) { return ReferenceEquals(a, b) || ((a ?? Zero).kind != Kind.NaN && (a ?? Zero).CompareTo(b) == 0); }
         public static bool operator !=(BigFloat a, BigFloat b) { return !(a == b); }
         public static bool operator <(BigFloat a, BigFloat b) { return !IsNaN(a) && !IsNaN(b) && a.CompareTo(b) < 0; }
         public static bool operator >(BigFloat a, BigFloat b) { return !IsNaN(a) && !IsNaN(b) && a.CompareTo(b) > 0; }
@@ -552,10 +556,14 @@ namespace Extreme.Mathematics
         /// <summary>Orders NaN below every other value.</summary>
         public int CompareTo(BigFloat other)
         {
-            if (ReferenceEquals(other, null)) return 1;
+            other = other ?? Zero;
             if (kind == Kind.NaN || other.kind == Kind.NaN) return kind == other.kind ? 0 : kind == Kind.NaN ? -1 : 1;
             if (!IsFinite || !other.IsFinite)
                 return (!IsFinite ? InfinitySign * 2 : 0).CompareTo(!other.IsFinite ? other.InfinitySign * 2 : 0);
+            // Signs, then the leading bits' positions decide before aligning mantissas whose exponents may be far apart.
+            if (Sign != other.Sign) return Sign.CompareTo(other.Sign);
+            long top = exponent + BitLength(mantissa), otherTop = other.exponent + BitLength(other.mantissa);
+            if (Sign != 0 && top != otherTop) return Sign * top.CompareTo(otherTop);
             long e = Math.Min(exponent, other.exponent);
             return (mantissa << (int)(exponent - e)).CompareTo(other.mantissa << (int)(other.exponent - e));
         }
