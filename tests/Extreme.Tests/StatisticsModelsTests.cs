@@ -252,6 +252,10 @@ namespace Extreme.Tests
             // (0.4 - 0.3) / sqrt(0.3 * 0.7 / 100) = 2.1822.
             var test = new OneSampleZTestOfProportion(100, 0.3) { SampleProportion = 0.4 };
             Assert.Equal(2.1821789, test.Statistic, 6);
+            // From a sample: 4 of 10 values above 5, (0.4 - 0.3) / sqrt(0.3 * 0.7 / 10) = 0.6901.
+            var fromSample = new OneSampleZTestOfProportion { Sample = Vector.Create(1.0, 7, 2, 8, 3, 9, 4, 6, 5, 0), Proportion = 0.3 };
+            fromSample.SetCondition<double>(value => value > 5);
+            Assert.Equal(0.6900656, fromSample.Statistic, 6);
         }
 
         [Fact]

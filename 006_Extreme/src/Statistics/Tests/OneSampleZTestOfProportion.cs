@@ -175,7 +175,7 @@ namespace Extreme.Statistics.Tests
                 if (condition(Sample[i]))
                     count++;
             }
-            populationProportion = (double)count / sampleCount;
+            populationProportion = (double)count / SampleCount;
         }
 
         /// <summary>
@@ -197,7 +197,7 @@ namespace Extreme.Statistics.Tests
 
             // Standard error √(p(1 - p)/n). Example: p = 0.5 and n = 100 give 0.05. When p is 0 or
             // 1 it is zero, and the division then yields infinity or NaN.
-            double stdErr = Math.Sqrt(sampleProportion * (1 - sampleProportion) / sampleCount);
+            double stdErr = Math.Sqrt(sampleProportion * (1 - sampleProportion) / SampleCount);
 
             return (populationProportion - sampleProportion) / stdErr;
 
