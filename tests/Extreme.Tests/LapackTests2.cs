@@ -237,12 +237,14 @@ namespace Extreme.Tests
         [Fact]
         public void BigFloatDecompositions_TakeTheEmptyElementsOfTheirWorkArraysAsZero()
         {
-            // [[3, 0], [4, 5]]: pseudo-inverse [[1/3, 0], [-4/15, 1/5]], QR determinant 15. The band [[4, 2, 0], [1, 4, 2],
+            // [[3, 0], [4, 5]]: pseudo-inverse [[1/3, 0], [-4/15, 1/5]], QR determinant 15, L·Q = A. The band [[4, 2, 0], [1, 4, 2],
             // [0, 1, 4]]: determinant 48, A·(1, 2, 3) = (8, 15, 14), (A⁻¹)₀₀ = 14/48. One with an empty column is singular.
             var a = BigFloatMatrix(2, 3, 0, 4, 5);
             Matrix<BigFloat> pseudoInverse = a.GetPseudoInverse();
             AssertClose(BigFloat.Divide(-4, 15), pseudoInverse[1, 0]);
             AssertClose(15, a.GetQRDecomposition().GetDeterminant());
+            var lq = a.GetLQDecomposition();
+            AssertClose(4, (lq.LowerTriangularFactor * lq.OrthogonalFactor)[1, 0]);
             var band = Matrix.CreateBanded<BigFloat>(3, 3, 1, 1);
             for (int i = 0; i < 3; i++)
             {
@@ -258,6 +260,17 @@ namespace Extreme.Tests
             var singular = Matrix.CreateBanded<BigFloat>(2, 2, 1, 1);
             singular[0, 1] = singular[1, 1] = 1;
             AssertClose(0, singular.GetLUDecomposition().GetDeterminant());
+            // The symmetric indefinite [[1, 2], [2, 1]] (determinant -3, A·(1, 1) = (3, 3)) and the symmetric pair [[2, 1], [1, 2]], diag(1, 2).
+            var s = Matrix.CreateSymmetric<BigFloat>(2);
+            s[0, 0] = s[1, 1] = 1; s[0, 1] = 2;
+            var indefinite = s.GetSymmetricIndefiniteDecomposition();
+            AssertClose(-3, indefinite.GetDeterminant());
+            AssertClose(1, indefinite.Solve(Vector.Create<BigFloat>(3, 3))[0]);
+            var p = Matrix.CreateSymmetric<BigFloat>(2);
+            p[0, 0] = p[1, 1] = 2; p[0, 1] = 1;
+            var d = Matrix.CreateSymmetric<BigFloat>(2);
+            d[0, 0] = 1; d[1, 1] = 2;
+            AssertClose((3 - BigFloat.Sqrt(3)) / 2, p.GetGeneralizedEigenvalueDecomposition(d).Eigenvalues[0]);
         }
     }
 }
