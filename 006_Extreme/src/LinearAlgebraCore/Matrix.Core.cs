@@ -43,6 +43,20 @@ namespace Extreme.Mathematics
             }
         }
 
+        /// <summary>Whether each element is the conjugate of its mirror (symmetric for real elements).</summary>
+        public virtual bool IsHermitian
+        {
+            get
+            {
+                if (!IsSquare) return false;
+                if (Structure == MatrixStructure.Hermitian || Operations<T>.IsReal && Structure == MatrixStructure.Symmetric) return true;
+                for (int j = 1; j < RowCount; j++)
+                    for (int i = 0; i < j; i++)
+                        if (!Operations<T>.EqualTo(GetValue(j, i), Operations<T>.Conjugate(GetValue(i, j)))) return false;
+                return true;
+            }
+        }
+
         bool IsTriangular(bool upper)
         {
             for (int j = 0; j < ColumnCount; j++)

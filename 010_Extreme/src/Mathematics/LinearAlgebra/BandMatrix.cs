@@ -1458,12 +1458,8 @@ namespace Extreme.Mathematics.LinearAlgebra
             // Cholesky needs a Hermitian matrix (symmetric for real elements): each element is the
             // conjugate of its mirror. A general real band with such values is first converted to
             // symmetric storage, using its upper band.
-            if (!this.IsSquare)
+            if (Operations<T>.IsReal ? !this.IsSymmetrical : !this.IsHermitian)
                 throw new InvalidOperationException();
-            for (int i = 0; i < RowCount; i++)
-                for (int j = i; j <= Math.Min(RowCount - 1, i + Math.Max(LowerBandwidth, storage.UpperBandwidth)); j++)
-                    if (!Operations<T>.EqualTo(GetValue(i, j), Operations<T>.Conjugate(GetValue(j, i))))
-                        throw new InvalidOperationException();
 
             // Symmetric-structured matrices are used as they are, and so are complex ones, whose
             // symmetric storage would mirror the upper band unconjugated; real ones are extracted
