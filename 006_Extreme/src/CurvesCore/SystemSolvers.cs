@@ -51,7 +51,7 @@ namespace Extreme.Mathematics.EquationSolvers
                 if (J == null) J = Matrix.Create<double>(targetFunctions.Length, x.Length);
                 for (int i = 0; i < targetFunctions.Length; i++)
                 {
-                    var g = gradientsOfTargetFunctions[i](x, null);
+                    var g = gradientsOfTargetFunctions[i](x, Vector.Create<double>(x.Length));
                     for (int j = 0; j < x.Length; j++) J[i, j] = g[j];
                 }
                 return J;

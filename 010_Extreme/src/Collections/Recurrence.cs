@@ -71,9 +71,9 @@ namespace Extreme.Collections
             this.period = period;
             this.unit = unit;
             this.offset = offset;
-            // A zero offset clears the offset unit, so start-of-period patterns use the plain
-            // period start without an offset step.
-            this.offsetUnit = offset == 0 ? DateTimeUnit.None : offsetUnit;
+            // The offset unit is kept for a zero offset too, so start-of-period patterns are
+            // aligned to the period start.
+            this.offsetUnit = offsetUnit;
             // The check is on the argument, not the field, so a week unit picks up the culture's
             // first day of week even when the offset is zero.
             if (offsetUnit == DateTimeUnit.Week)
@@ -407,10 +407,18 @@ namespace Extreme.Collections
                 return;
             // Descending order steps periods backward from the start instead of forward.
             Int32 sign = sortOrder == SortOrder.Ascending ? 1 : -1;
-            Int32 curOrdinal;
             // Dates are computed from the aligned period start, not from the raw input date.
-            startDate = GetOffsetStart(startDate);
+            DateTime alignedStart = GetOffsetStart(startDate);
+            FillDates(alignedStart, length, sign, dates);
+            // A first date before the start (after it when descending) is not part of the
+            // recurrence from that start, so the dates begin one period further on.
+            if (sign * (dates[0] - startDate).Ticks < 0)
+                FillDates(Increment(alignedStart, sign * period), length, sign, dates);
+        }
 
+        private void FillDates(DateTime startDate, Int32 length, Int32 sign, DateTime[] dates)
+        {
+            Int32 curOrdinal;
             switch (GetCycle())
             {
                 case Cycle.None:
@@ -705,7 +713,6 @@ namespace Extreme.Collections
                 day--;
             }
 
-            // A zero offset, such as day 1, clears the offset unit in the constructor.
             return new Recurrence(this.period, this.unit, day, DateTimeUnit.Day);
         }
 

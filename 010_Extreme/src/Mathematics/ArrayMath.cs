@@ -78,11 +78,11 @@ namespace Extreme.Mathematics
                 case TypeCode.Int32:
                     // Enumerable.Sum for int uses checked arithmetic, so an overflowing total
                     // throws instead of wrapping.
-                    return (U)(object)source.Sum((Func<T, int>)(object)selector);
+                    return (U)(object)Enumerable.Sum(source, (Func<T, int>)(object)selector);
                 case TypeCode.Single:
-                    return (U)(object)source.Sum((Func<T, float>)(object)selector);
+                    return (U)(object)Enumerable.Sum(source, (Func<T, float>)(object)selector);
                 case TypeCode.Double:
-                    return (U)(object)source.Sum((Func<T, double>)(object)selector);
+                    return (U)(object)Enumerable.Sum(source, (Func<T, double>)(object)selector);
                 default:
                     // An empty source gives Operations<U>.Zero.
                     U sum = Operations<U>.Zero;

@@ -130,9 +130,9 @@ namespace Extreme.Mathematics
 		public static Interval Subtract
 		(Interval interval1, Interval interval2 )
 		{
-			// Subtraction pairs lower with lower and upper with upper, so [5, 9] - [1, 2] gives
-			// [4, 7], not the interval-arithmetic [3, 8]; the result can have lower above upper.
-			return new Interval(interval1.lowerBound - interval2.lowerBound, interval1.upperBound - interval2.upperBound);
+			// The lowest difference takes the other interval's upper bound, so [5, 9] - [1, 2]
+			// gives [3, 8].
+			return new Interval(interval1.lowerBound - interval2.upperBound, interval1.upperBound - interval2.lowerBound);
 		}
 		public static Interval Subtract(Interval interval, double shift)
 		{

@@ -167,10 +167,10 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             int rowCount = RowCount;
             Matrix<double> identityMatrix = Matrix.CreateDiagonal(Vector.CreateConstant(rowCount, 1.0));
-            // This yields P·A = L·U with L = U = I, where the row permutation is the inverse of
-            // the represented one and the column permutation is the identity. The same identity
+            // This yields P·A = L·U with L = U = I, where the row permutation is the represented
+            // one and the column permutation is the identity. The same identity
             // matrix serves as both L and U because neither is changed here.
-            return LUDecomposition<double>.Create(this, false, permutation.GetInverse(),
+            return LUDecomposition<double>.Create(this, false, permutation,
                 identityMatrix, identityMatrix, new Permutation(rowCount));
         }
 
