@@ -75,8 +75,8 @@ public class InverseChiSquareDistribution : ContinuousDistribution {
     if (x <= 0) { return 0; }
 
     // If X is inverse chi square, then 1/X is chi square. P(X<=x) equals P(chi square >= 1/x),
-    // which is the upper gamma tail. Here P(a, 1/(2x)) is used.
-    return Special.RegularizedGammaP(0.5 * this.degreesOfFreedom, 0.5 / x);
+    // which is the upper gamma tail Q(a, 1/(2x)).
+    return Special.RegularizedGammaQ(0.5 * this.degreesOfFreedom, 0.5 / x);
   }
 
   /// <summary>
@@ -89,7 +89,7 @@ public class InverseChiSquareDistribution : ContinuousDistribution {
 
     // Inverts the cumulative function above by solving for the gamma argument y, then returning x
     // = 1/(2y).
-    return 0.5 / Special.InverseRegularizedGammaP(0.5 * this.degreesOfFreedom, probability);
+    return 0.5 / Special.InverseRegularizedGammaQ(0.5 * this.degreesOfFreedom, probability);
   }
 
   /// <summary>
@@ -98,7 +98,7 @@ public class InverseChiSquareDistribution : ContinuousDistribution {
   public override double SurvivorDistributionFunction(double x) {
     if (x <= 0) { return 1; }
 
-    return Special.RegularizedGammaQ(0.5 * this.degreesOfFreedom, 0.5 / x);
+    return Special.RegularizedGammaP(0.5 * this.degreesOfFreedom, 0.5 / x);
   }
 
   #endregion

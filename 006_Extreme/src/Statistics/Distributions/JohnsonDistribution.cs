@@ -444,13 +444,12 @@ namespace Extreme.Statistics.Distributions
                 {
                     case JohnsonDistributionType.Bounded:
                         // The Bounded type has no closed form; its moments come from numeric
-                        // integration of the partial moment function.
-                        return FunctionMath.Integrate(FirstMomentFunction, Double.NegativeInfinity, Double.PositiveInfinity);
+                        // integration over its support.
+                        return FunctionMath.Integrate(FirstMomentFunction, ξ, ξ + λ);
                     case JohnsonDistributionType.LogNormal:
                         return ξ + λ * Math.Exp(0.5 / (δ * δ) - γ / δ);
                     case JohnsonDistributionType.Normal:
-                        // The Normal case ignores λ here, unlike the Variance, which scales by λ.
-                        return ξ - γ / δ;
+                        return ξ - λ * γ / δ;
                     default: // S_U distribution
                         return ξ - λ * Math.Exp(1.0 / (2.0 * δ * δ)) * Math.Sinh(γ / δ);
                 }
@@ -468,9 +467,10 @@ namespace Extreme.Statistics.Distributions
                 switch (type)
                 {
                     case JohnsonDistributionType.Bounded:
-                        return FunctionMath.Integrate(SecondMomentFunction, Double.NegativeInfinity, Double.PositiveInfinity);
+                        double mean = Mean;
+                        return FunctionMath.Integrate(SecondMomentFunction, ξ, ξ + λ) - mean * mean;
                     case JohnsonDistributionType.LogNormal:
-                        return λ * λ * w * (w - 1.0) * Math.Exp(2.0 * γ / δ);
+                        return λ * λ * w * (w - 1.0) * Math.Exp(-2.0 * γ / δ);
                     case JohnsonDistributionType.Normal:
                         return Elementary.Pow(λ / δ, 2);
                     default: // S_U distribution
@@ -481,12 +481,12 @@ namespace Extreme.Statistics.Distributions
 
         double FirstMomentFunction(double cmy)
         {
-            return MomentFunction(1, cmy);
+            return cmy * ProbabilityDensityFunction(cmy);
         }
 
         double SecondMomentFunction(double cmz)
         {
-            return MomentFunction(2, cmz);
+            return cmz * cmz * ProbabilityDensityFunction(cmz);
         }
 
         /// <summary>

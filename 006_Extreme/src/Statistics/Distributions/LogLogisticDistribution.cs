@@ -106,7 +106,11 @@ namespace Extreme.Statistics.Distributions
         /// <returns>Distribution function evaluated at location x.</returns>
         public override double DistributionFunction(double x)
         {
-            // Below the location, a fractional power of a negative base is NaN.
+            if (x <= location)
+            {
+                return 0;
+            }
+
             return 1 / (1 + Math.Pow((x - location) / scale, -shape));
         }
 
@@ -200,9 +204,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                // c uses shape/π, where the usual form is π/shape; the moments below rely on this
-                // c.
-                double c = shape / Math.PI;
+                double c = Math.PI / shape;
                 return location + scale * c / Math.Sin(c);
             }
         }
@@ -214,7 +216,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                double c = shape / Math.PI;
+                double c = Math.PI / shape;
                 double c1 = 1 / Math.Sin(c);
                 double c2 = 1 / Math.Sin(2 * c);
 
@@ -229,7 +231,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                double c = shape / Math.PI;
+                double c = Math.PI / shape;
                 double c1 = 1 / Math.Sin(c);
                 double c2 = 1 / Math.Sin(2 * c);
                 double c3 = 1 / Math.Sin(3 * c);
@@ -246,7 +248,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                double c = shape / Math.PI;
+                double c = Math.PI / shape;
                 double c1 = 1 / Math.Sin(c);
                 double c2 = 1 / Math.Sin(2 * c);
                 double c3 = 1 / Math.Sin(3 * c);
@@ -254,7 +256,7 @@ namespace Extreme.Statistics.Distributions
 
                 return ((-(3 * Math.PI * Math.PI) * Math.PI * c1 * c1 * c1 * c1) - (12 * shape * shape * Math.PI * c1 * c3)
                     + (4 * shape * shape * shape * c4) + (12 * Math.PI * Math.PI * shape * c1 * c1 * c2))
-                    / (Constants.SqrtPi * Elementary.Pow((Math.PI * c1 * c1) - (2 * shape * c2), 2)) - 3;
+                    / (Math.PI * Elementary.Pow((Math.PI * c1 * c1) - (2 * shape * c2), 2)) - 3;
             }
         }
 

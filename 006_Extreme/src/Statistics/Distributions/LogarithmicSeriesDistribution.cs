@@ -144,9 +144,15 @@ namespace Extreme.Statistics.Distributions
         public override double DistributionFunction(int n)
         {
             if (n < 0) return 0.0;
-            // The tail beyond n equals the incomplete beta B(p; n+1, 0) divided by -log(1-p), so
-            // the CDF is 1 minus that tail. For n = 0 this gives 0.
-            return 1.0 + Special.IncompleteBeta(n + 1.0, 0.0, p) / log1mp;
+            // The sum of P(k) = -p^k / (k log(1-p)) for k = 1..n (the tail, B(p; n+1, 0), needs an
+            // incomplete beta with b = 0, outside that function's domain). For n = 0 this gives 0.
+            double sum = 0.0, pk = 1.0;
+            for (int k = 1; k <= n; k++)
+            {
+                pk *= p;
+                sum += pk / k;
+            }
+            return -sum / log1mp;
         }
 
         /// <summary>
@@ -205,7 +211,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                return (2.0 * p * p + 3.0 * p * log1mp + (1.0 + p) * log1mp * log1mp) / (log1mp * (p + log1mp) * Math.Sqrt(-p * (p + log1mp))) * log1mp;
+                return -(2.0 * p * p + 3.0 * p * log1mp + (1.0 + p) * log1mp * log1mp) / (log1mp * (p + log1mp) * Math.Sqrt(-p * (p + log1mp))) * log1mp;
             }
         }
 
@@ -217,7 +223,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                return (6.0 * p * p * p + log1mp* (12.0 * p * p * log1mp * (p * (7.0 + 4.0 * p) + log1mp * (1.0 + 4.0 * p + p * p))))/(p* Math.Pow(p + log1mp, 2.0));
+                return -(6.0 * p * p * p + log1mp * (12.0 * p * p + log1mp * (p * (7.0 + 4.0 * p) + log1mp * (1.0 + 4.0 * p + p * p))))/(p* Math.Pow(p + log1mp, 2.0));
             }
         }
 

@@ -115,8 +115,8 @@ namespace Extreme.Statistics.Distributions
                 throw new ArgumentOutOfRangeException("probability");
             }
             
-            // X²/(2a²) follows a gamma(3/2) distribution, so x = a·sqrt(2·Q⁻¹(1.5, ·)).
-            return Math.Sqrt(2.0*a*a*Special.InverseRegularizedGammaQ(1.5, probability));
+            // X²/(2a²) follows a gamma(3/2) distribution, so x = a·sqrt(2·P⁻¹(1.5, ·)).
+            return Math.Sqrt(2.0*a*a*Special.InverseRegularizedGammaP(1.5, probability));
         }
 
         #endregion
@@ -178,7 +178,7 @@ namespace Extreme.Statistics.Distributions
             get
             {
                 // Skewness and kurtosis do not depend on the scale, so they are constants.
-                return -0.4856928280495908;
+                return 0.4856928280495908;
             }
         }
 
@@ -199,7 +199,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                return 0.02704096070407354;
+                return 0.10816384281629415;
             }
         }
 

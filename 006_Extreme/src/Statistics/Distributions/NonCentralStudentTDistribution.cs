@@ -595,11 +595,11 @@ namespace Extreme.Statistics.Distributions
                 double m1 = this.Mean;
                 double deltasq = delta * delta;
                 double variance = (deltasq + 1) * v / (v - 2) - m1 * m1;
-                // Fourth central moment over variance squared; it needs ν > 4.
+                // Fourth central moment over variance squared, less 3 (the excess); it needs ν > 4.
                 double kurtosis = (-3 * variance + v * (deltasq * (v + 1) + 3 * (3 * v - 5)) / ((v - 3) * (v - 2)))
                     * (-m1 * m1) + v * v * (deltasq * deltasq + 6 * deltasq + 3) / ((v - 4) * (v - 2));
                 kurtosis /= variance * variance;
-                return kurtosis;
+                return kurtosis - 3;
             }
         }
     }

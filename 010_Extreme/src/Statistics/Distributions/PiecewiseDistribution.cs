@@ -200,9 +200,9 @@ namespace Extreme.Statistics.Distributions
             if (order < 0)
                 throw new ArgumentOutOfRangeException("order");
 
-            // For order zero the integral is the probability mass between 0 and x.
+            // For order zero the integral is the probability mass up to x.
             if (order == 0)
-                return DistributionFunction(x) - DistributionFunction(0);
+                return DistributionFunction(x);
 
             if (x <= this.cdf.Parameters[0]) return 0;
 
