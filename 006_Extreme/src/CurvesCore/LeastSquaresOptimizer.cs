@@ -52,6 +52,7 @@ namespace Extreme.Mathematics.Optimization
             double[] p = start.ToArray(), trial = new double[n], h = new double[n], g = new double[n], d = new double[n];
             double[] r = new double[m], rt = new double[m];
             double[,] J = new double[m, n], A = new double[n, n], M = new double[n, n];
+            bool[] held = new bool[n];
             evaluations = 0; iterations = 0;
             Project(p);
             double f = SumOfSquares(p, r);
@@ -75,12 +76,15 @@ namespace Extreme.Mathematics.Optimization
                             A[i, j] = A[j, i] = a;
                         }
                         d[i] = Math.Max(d[i], A[i, i]);
+                        // A parameter at a bound that the descent direction -g would cross is held there.
+                        held[i] = (LowerBounds != null && p[i] <= LowerBounds[i] && gi > 0)
+                            || (UpperBounds != null && p[i] >= UpperBounds[i] && gi < 0);
                     }
                     recompute = false;
                     // Scaled gradient: the cosine between the residual and each Jacobian column.
                     double gmax = 0;
                     for (int i = 0; i < n; i++)
-                        if (A[i, i] > 0) gmax = Math.Max(gmax, Math.Abs(g[i]) / Math.Sqrt(A[i, i] * f));
+                        if (A[i, i] > 0 && !held[i]) gmax = Math.Max(gmax, Math.Abs(g[i]) / Math.Sqrt(A[i, i] * f));
                     if (f == 0 || gmax <= AbsoluteTolerance)
                     {
                         status = AlgorithmStatus.Converged;
@@ -90,25 +94,26 @@ namespace Extreme.Mathematics.Optimization
                 iterations++;
                 for (int i = 0; i < n; i++)
                 {
-                    for (int j = 0; j < n; j++) M[i, j] = A[i, j];
+                    for (int j = 0; j < n; j++) M[i, j] = held[i] || held[j] ? (i == j ? 1 : 0) : A[i, j];
                     M[i, i] += lambda * (d[i] > 0 ? d[i] : 1.0);
-                    h[i] = -g[i];
+                    h[i] = held[i] ? 0 : -g[i];
                 }
                 if (!CholeskySolve(M, h))
                 {
                     lambda *= nu; nu *= 2;
                     continue;
                 }
+                for (int i = 0; i < n; i++) trial[i] = p[i] + h[i];
+                Project(trial);
                 double hNorm = 0, pNorm = 0;
                 for (int i = 0; i < n; i++)
                 {
-                    trial[i] = p[i] + h[i];
+                    h[i] = trial[i] - p[i];
                     hNorm += h[i] * h[i];
                     pNorm += p[i] * p[i];
                 }
-                Project(trial);
                 double ft = SumOfSquares(trial, rt);
-                // Predicted decrease of the quadratic model: -2 h'g - h'Ah.
+                // Predicted decrease of the quadratic model for the step taken (after clipping): -2 h'g - h'Ah.
                 double predicted = 0;
                 for (int i = 0; i < n; i++)
                 {

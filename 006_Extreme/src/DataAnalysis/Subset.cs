@@ -335,14 +335,14 @@ namespace Extreme.DataAnalysis
       // Both are contiguous slices (they can be represented by intervals).
       int originalLength = subset1.OriginalLength;
 
-      // Intersection of two non-wrapping ranges is [max start, min end); disjoint ranges become an
-      // empty-looking range (a, a).
+      // Intersection of two non-wrapping ranges is [max start, min end); disjoint or touching ranges
+      // give the empty subset, since a range (a, a) would count as the whole set.
       int a = Math.Max(subset1.StartIndex, subset2.StartIndex);
       int b = Math.Min(subset1.EndIndex, subset2.EndIndex);
 
-      if (a > b)
+      if (a >= b)
       {
-        return new Subset(originalLength, a, a);
+        return Subset.Empty;
       }
 
       return new Subset(originalLength, a, b);
@@ -625,7 +625,7 @@ namespace Extreme.DataAnalysis
     {
       int originalLength = subset1.OriginalLength;
 
-      int a = Math.Max(subset1.StartIndex, subset2.StartIndex);
+      int a = Math.Max(subset1.EndIndex, subset2.EndIndex);
       int b = Math.Min(subset1.StartIndex, subset2.StartIndex);
 
       if (a < b)
@@ -644,7 +644,7 @@ namespace Extreme.DataAnalysis
       {
         if (subset1.EndIndex < subset2.StartIndex)
         {
-          return new Subset(originalLength, subset2.StartIndex, subset1.EndIndex);
+          return new Subset(originalLength, subset2.StartIndex, Math.Max(subset1.EndIndex, subset2.EndIndex));
         }
 
         // Second is inside the first: return all elements of the original Frame.
@@ -666,14 +666,14 @@ namespace Extreme.DataAnalysis
         }
         for (int k = subset2.StartIndex; k < originalLength; k++)
         {
-          indexes[subset1.Length + k] = k;
+          indexes[subset2.EndIndex + subset1.Length + k - subset2.StartIndex] = k;
         }
 
         return new Subset(originalLength, indexes, true);
       }
 
       {
-        return new Subset(originalLength, Math.Min(subset1.StartIndex, subset2.StartIndex), subset1.EndIndex);
+        return new Subset(originalLength, Math.Min(subset1.StartIndex, subset2.StartIndex), subset2.EndIndex);
       }
     }
 

@@ -257,7 +257,7 @@ namespace Extreme.Mathematics.Optimization
     public class LinearConstraint : Constraint
     {
         internal LinearConstraint(string name, double lowerBound, double upperBound)
-            : base(name, lowerBound, upperBound) { Type = lowerBound == upperBound ? ConstraintType.Equal : ConstraintType.LessThanOrEqual; }
+            : base(name, lowerBound, upperBound) { Type = lowerBound == upperBound ? ConstraintType.Equal : double.IsPositiveInfinity(upperBound) ? ConstraintType.GreaterThanOrEqual : ConstraintType.LessThanOrEqual; }
 
         internal LinearConstraint(string name, ConstraintType type, double rightHandSide)
             : base(name, type, rightHandSide) { }

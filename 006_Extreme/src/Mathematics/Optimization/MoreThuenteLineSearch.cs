@@ -45,8 +45,8 @@ namespace Extreme.Mathematics.Optimization
             double descentFactor, double curvatureFactor)
         {
             this.optimizer = optimizer;
-            if (this.descentFactor <= 0) ThrowException.ArgumentOutOfRange("descentFactor");
-            if (curvatureFactor0 <= 0) ThrowException.ArgumentOutOfRange("curvatureFactor");
+            if (descentFactor <= 0) ThrowException.ArgumentOutOfRange("descentFactor");
+            if (curvatureFactor <= 0) ThrowException.ArgumentOutOfRange("curvatureFactor");
 
             this.descentFactor = descentFactor;
             this.curvatureFactor0 = curvatureFactor;
@@ -66,7 +66,7 @@ namespace Extreme.Mathematics.Optimization
             get { return descentFactor; }
             set 
             {
-                if (descentFactor <= 0 || descentFactor >= 1) ThrowException.ArgumentOutOfRange("value");
+                if (value <= 0 || value >= 1) ThrowException.ArgumentOutOfRange("value");
                 descentFactor = value; 
             }
         }
@@ -75,7 +75,7 @@ namespace Extreme.Mathematics.Optimization
             get { return curvatureFactor0; }
             set 
             {
-                if (curvatureFactor0 <= 0 || curvatureFactor0 >= 1) ThrowException.ArgumentOutOfRange("value");
+                if (value <= 0 || value >= 1) ThrowException.ArgumentOutOfRange("value");
                 curvatureFactor0 = value; 
             }
         }
@@ -105,7 +105,6 @@ namespace Extreme.Mathematics.Optimization
             // is positive because df0 < 0.
             dfDescent = descentFactor * df0;
             dfCurvature = -curvatureFactor0 * df0;
-            fDescent = f0 + step * dfDescent;
 
             width = maxStep - minStep;
             // Twice the width ensures the bisection test in Iterate does not trigger on the first
@@ -123,7 +122,8 @@ namespace Extreme.Mathematics.Optimization
             // initial steps
             step = 1.0;
             minStep = 0;
-            maxStep = 1.0;
+            maxStep = step + extrapolationFactor * (step - step1);
+            fDescent = f0 + step * dfDescent;
 
             f = Evaluate(step);
             df = EvaluateDerivative(step);
