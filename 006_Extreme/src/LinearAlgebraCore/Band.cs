@@ -208,10 +208,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 }
         }
 
-        /// <summary>y = alpha A x + beta y for a symmetric band matrix with k off-diagonals, one triangle stored.</summary>
-        internal static void BandSymmetricMultiplyAndAddInPlace<T>(MatrixTriangle storedTriangle, int n, int k, T alpha,
+        /// <summary>y = alpha op(A) x + beta y for a symmetric band matrix with k off-diagonals, one triangle stored
+        /// (A equals its transpose, so op(A) is A, or conj(A) when <paramref name="trans"/> conjugates).</summary>
+        internal static void BandSymmetricMultiplyAndAddInPlace<T>(MatrixTriangle storedTriangle, TransposeOperation trans, int n, int k, T alpha,
             Array2D<T> a, ArraySlice<T> x, T beta, ArraySlice<T> y)
         {
+            bool c = trans == TransposeOperation.Conjugate || trans == TransposeOperation.ConjugateTranspose;
             int ku = storedTriangle == MatrixTriangle.Lower ? 0 : k;
             var product = new T[n];
             for (int j = 0; j < n; j++)
@@ -219,6 +221,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 {
                     bool stored = storedTriangle == MatrixTriangle.Lower ? i >= j : i <= j;
                     T v = stored ? a[ku + i - j, j] : a[ku + j - i, i];
+                    if (c) v = Operations<T>.Conjugate(v);
                     product[i] = Operations<T>.Add(product[i], Operations<T>.Multiply(v, x[j]));
                 }
             for (int i = 0; i < n; i++)

@@ -251,10 +251,17 @@ namespace Extreme.Mathematics
 
         // Arithmetic
 
+        /// <summary>The end of the rows of <paramref name="column"/> that a loop over the elements visits: a symmetric or
+        /// Hermitian matrix stores (i, j) and (j, i) once, so only its upper triangle is visited.</summary>
+        int StoredRowEnd(int column)
+        {
+            return Structure == MatrixStructure.Symmetric || Structure == MatrixStructure.Hermitian ? column + 1 : RowCount;
+        }
+
         public virtual Matrix<T> MultiplyInPlace(T factor)
         {
             for (int j = 0; j < ColumnCount; j++)
-                for (int i = 0; i < RowCount; i++)
+                for (int i = 0; i < StoredRowEnd(j); i++)
                     SetValue(Operations<T>.Multiply(factor, GetValue(i, j)), i, j);
             return this;
         }
@@ -266,7 +273,7 @@ namespace Extreme.Mathematics
         {
             RequireSameSize(matrix, "matrix");
             for (int j = 0; j < ColumnCount; j++)
-                for (int i = 0; i < RowCount; i++)
+                for (int i = 0; i < StoredRowEnd(j); i++)
                     SetValue(Operations<T>.Add(GetValue(i, j), Operations<T>.Multiply(factor, matrix.GetValue(i, j))), i, j);
             return this;
         }
@@ -309,11 +316,18 @@ namespace Extreme.Mathematics
 
         public Matrix<T> Multiply(Matrix<T> matrix) { return Matrix.Multiply(this, matrix); }
 
-        public static Matrix<T> operator +(Matrix<T> left, Matrix<T> right) { return left.Clone().AddInPlace(right); }
-        public static Matrix<T> operator -(Matrix<T> left, Matrix<T> right) { return left.Clone().SubtractInPlace(right); }
-        public static Matrix<T> operator -(Matrix<T> matrix) { return matrix.Clone().MultiplyInPlace(Operations<T>.MinusOne); }
-        public static Matrix<T> operator *(T factor, Matrix<T> matrix) { return matrix.Clone().MultiplyInPlace(factor); }
-        public static Matrix<T> operator *(Matrix<T> matrix, T factor) { return matrix.Clone().MultiplyInPlace(factor); }
+        /// <summary>A copy of <paramref name="matrix"/> that can hold the result of an operation with <paramref name="other"/>:
+        /// it keeps the structure only when <paramref name="other"/> has the same one and the diagonal is not fixed to ones.</summary>
+        static Matrix<T> CloneFor(Matrix<T> matrix, Matrix<T> other)
+        {
+            return matrix.Structure == other.Structure && !matrix.IsUnitDiagonal ? matrix.Clone() : matrix.ToDenseMatrix();
+        }
+
+        public static Matrix<T> operator +(Matrix<T> left, Matrix<T> right) { return CloneFor(left, right).AddInPlace(right); }
+        public static Matrix<T> operator -(Matrix<T> left, Matrix<T> right) { return CloneFor(left, right).SubtractInPlace(right); }
+        public static Matrix<T> operator -(Matrix<T> matrix) { return CloneFor(matrix, matrix).MultiplyInPlace(Operations<T>.MinusOne); }
+        public static Matrix<T> operator *(T factor, Matrix<T> matrix) { return CloneFor(matrix, matrix).MultiplyInPlace(factor); }
+        public static Matrix<T> operator *(Matrix<T> matrix, T factor) { return CloneFor(matrix, matrix).MultiplyInPlace(factor); }
         public static Matrix<T> operator *(Matrix<T> left, Matrix<T> right) { return Matrix.Multiply(left, right); }
 
         // Norms

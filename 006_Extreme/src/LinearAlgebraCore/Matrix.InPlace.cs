@@ -36,7 +36,7 @@ namespace Extreme.Mathematics
         public Matrix<T> MapInPlace(Func<T, T> function)
         {
             for (int j = 0; j < ColumnCount; j++)
-                for (int i = 0; i < RowCount; i++)
+                for (int i = 0; i < StoredRowEnd(j); i++)
                     SetValue(function(GetValue(i, j)), i, j);
             return this;
         }

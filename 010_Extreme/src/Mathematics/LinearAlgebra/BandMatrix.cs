@@ -924,9 +924,14 @@ namespace Extreme.Mathematics.LinearAlgebra
             // Calculate the row within the storage
             row -= column - this.storage.UpperBandwidth;
 
-            // Check for out of bounds coordinates
+            // Check for out of bounds coordinates: an element outside the band is zero, and may
+            // only be set to zero.
             if (row < 0 || row >= this.TotalBandwidth)
+            {
+                if (Operations<T>.IsZero(value))
+                    return;
                 throw new ComponentReadOnlyException();
+            }
 
             // If the matrix has unit diagonal, continue
             if (this.ArrayAttributes.IsUnitDiagonal)
@@ -1025,7 +1030,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 // Symmetric storage has one stored triangle, so the symmetric kernel receives the
                 // lower bandwidth as the single bandwidth.
                 LinearAlgebraOperations.BandSymmetricMultiplyAndAddInPlace<T>(
-                    this.ArrayAttributes.StoredTriangle,
+                    this.ArrayAttributes.StoredTriangle, transpose,
                     this.RowCount, this.LowerBandwidth,
                     Operations<T>.One,
                     this.storage.Values,
@@ -1128,7 +1133,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
                 // We have no in-place multiplication for symmetric storage
                 LinearAlgebraOperations.BandSymmetricMultiplyAndAddInPlace<T>(
-                    this.ArrayAttributes.StoredTriangle,
+                    this.ArrayAttributes.StoredTriangle, transpose,
                     this.RowCount, this.LowerBandwidth,
                     productFactor,
                     this.storage.Values,
@@ -1196,10 +1201,10 @@ namespace Extreme.Mathematics.LinearAlgebra
                         int end = GetLastRowInColumn(column) - unitDiagonalEndOffset;
                         int length = end - start;
 
-                        // A column with no in-band rows means every later column is also below the
-                        // band (column > RowCount - 1 + kl), so the loop ends.
-                        if (length == 0)
-                            break;
+                        // A column may have no stored rows: column 0 of a unit-diagonal upper band,
+                        // or a column past the band; later columns may still have some.
+                        if (length <= 0)
+                            continue;
 
                         linearAlgebraImplementation.Copy(length, this.storage.GetColumnSlice(start, column), values.ColumnFrom(start, column));
                     }
@@ -1371,7 +1376,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 // Symmetric storage is scaled by diagonal: diagonal i has RowCount - i elements in
                 // storage row ku - i.
                 for (int i = 0; i <= this.LowerBandwidth; i++)
-                    linearAlgebraImplementation.MultiplyInPlace(RowCount - i, factor, storage.GetRowSlice(this.UpperBandwidth - i, i));
+                    linearAlgebraImplementation.MultiplyInPlace(RowCount - i, factor, storage.Values.RowFrom(this.storage.UpperBandwidth - i, i));
             }
             else
             {
@@ -1646,7 +1651,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             {
                 case Mathematics.MatrixStructure.UpperTriangular:
                 case Mathematics.MatrixStructure.LowerTriangular:
-                    return null;
+                    return SolveInto(TransposeOperation.None, Matrix.CreateIdentity<T>(RowCount), null);
                 case Mathematics.MatrixStructure.General:
                 case Mathematics.MatrixStructure.Symmetric:
                     return this.GetDecompositionOperator()
@@ -1665,7 +1670,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             {
                 case Mathematics.MatrixStructure.UpperTriangular:
                 case Mathematics.MatrixStructure.LowerTriangular:
-                    return false;
+                    return Operations<T>.IsZero(Vector.AbsoluteMin(GetDiagonal()));
                 case Mathematics.MatrixStructure.General:
                 case Mathematics.MatrixStructure.Symmetric:
                     return this.GetDecompositionOperator()
