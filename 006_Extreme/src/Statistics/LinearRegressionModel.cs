@@ -74,6 +74,18 @@ namespace Extreme.Statistics
             {
             }
 
+            protected override IList<int> SelectColumns()
+            {
+                int p = Features.ColumnCount;
+                var statisticsMatrix = Matrix.Create<double>(p + 1, p + 1);
+                ComputeUpdateStatistics(Vector.Create<double>(p), Vector.Create<double>(p), statisticsMatrix, out _, out _);
+                // Each step enters or removes one variable; this bounds a selection that cycles.
+                iterationLimit = 10 * (p + 1);
+                var columns = ForwardStepwise(ref statisticsMatrix, Options.Method);
+                columns.Sort();
+                return columns;
+            }
+
             private void ComputeCopyUpdateStatistics(
                 ref DenseMatrix<double> previousStatisticsMatrix,
                 int k,
@@ -328,8 +340,6 @@ namespace Extreme.Statistics
                     }
                 }
 
-                // iterationLimit is never assigned in the code shown, so it holds its default of 0
-                // and the loop body does not run unless it is set elsewhere.
                 for (int step = 0; step < this.iterationLimit; ++step)
                 {
                     // Choose the variable to enter or leave

@@ -302,8 +302,8 @@ namespace Extreme.Statistics
 
             public override double Inverse(double x)
             {
-                // Returns the negative root of 1/x.
-                return -1.0 / Math.Sqrt(x);
+                // The mean is the positive root of 1/x.
+                return 1.0 / Math.Sqrt(x);
             }
 
 

@@ -545,8 +545,10 @@ namespace Extreme.Statistics
             /// is compatible with this model family.</returns>
             public override bool IsLinkFunctionCompatible(LinkFunction linkFunction)
             {
-                // The same accepted set as Poisson. The canonical Logit instance is not in it.
-                if ((object)linkFunction == (object)LinkFunction.Log
+                if ((object)linkFunction == (object)LinkFunction.Logit
+                    || (object)linkFunction == (object)LinkFunction.Probit
+                    || (object)linkFunction == (object)LinkFunction.ComplementaryLogLog
+                    || (object)linkFunction == (object)LinkFunction.Log
                     || (object)linkFunction == (object)LinkFunction.Identity)
                 {
                     return true;

@@ -46,13 +46,20 @@ namespace Extreme
             NoIntercept = NoIntercept || !input.Features.HasIntercept;
             InputSchema = input.Features.ExpandedSchema;
             var terms = InputSchema.Where(t => t.Kind != ModelTermKind.Constant).ToList();
-            if (!NoIntercept) terms.Insert(0, ModelTerm.Constant);
-            ParameterSchema = new ModelTermCollection(terms, false);
 
             Targets = input.Targets.AsVector<double>();
             if (Targets == null) throw new InvalidOperationException("The model has no dependent variable.");
             Features = input.Features.AsMatrix<double>() ?? Matrix.Create<double>(Targets.Length, 0);
             Weights = input.Weights.AsVector<double>();
+            // A fitter that selects features (stepwise regression) fits only the columns it selects.
+            var columns = SelectColumns();
+            if (columns != null)
+            {
+                terms = columns.Select(j => terms[j]).ToList();
+                Features = Features.GetColumns(columns);
+            }
+            if (!NoIntercept) terms.Insert(0, ModelTerm.Constant);
+            ParameterSchema = new ModelTermCollection(terms, false);
 
             int n = Targets.Length, k = Features.ColumnCount, p = k + (NoIntercept ? 0 : 1);
             if (p == 0) throw new InvalidOperationException("The model has no parameters.");
@@ -120,6 +127,9 @@ namespace Extreme
             Diagnostics = diagnostics;
             Regressor = (TRegressor)(PU<double>)new RegressionModel.LinearParameterFunction(parameters, NoIntercept);
         }
+
+        /// <summary>The columns of <see cref="Features"/> to fit, in order, or null for all of them.</summary>
+        protected virtual IList<int> SelectColumns() { return null; }
     }
 
     internal abstract class ModelFitter<TRegressor, TOptions, TDiagnostics> : ModelFitter<TRegressor, TDiagnostics>

@@ -350,10 +350,13 @@ namespace Extreme.Statistics.Multivariate
                     result.counts[0],
                     i => (dataMatrix.Rows[i] - meanVector).NormSquared(),
                     ArrayMutability.MutableValues);
-                result.clusterSumOfSquares[0] = normSqs.NormSquared();
+                result.clusterSumOfSquares[0] = normSqs.Sum();
                 // Taking square roots of the squared norms gives each point's distance to the
                 // center.
                 result.ClusterCenterDistances = normSqs.SqrtInPlace();
+                result.Centers = dataColumnVectors;
+                result.predictionsByRow = assignments;
+                result.Predictions = Vector.CreateCategorical(Index.Create(1), assignments, ArrayMutability.Immutable);
             }
 
             private void InitializeFromAssignments(int K, Random rng)

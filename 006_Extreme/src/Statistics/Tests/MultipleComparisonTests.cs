@@ -475,7 +475,8 @@ namespace Extreme.Statistics.Tests
 
             int k = cells.Length;
 
-            double n0 = anovaModel.ObservationsPerCell;
+            // ObservationsPerCell throws for unbalanced cells, and only Tukey reads n0.
+            double n0 = anovaModel.IsBalanced ? anovaModel.ObservationsPerCell : 0;
             // Only the Tukey case with unbalanced cells replaces n0 by the harmonic mean of the
             // cell counts. Example: counts 4 and 6 give 2/(1/4 + 1/6) = 4.8.
             if (type == AnovaPostHocTestType.Tukey && !anovaModel.IsBalanced)
@@ -670,9 +671,8 @@ namespace Extreme.Statistics.Tests
         {
             get
             {
-                // This is computed from Samples, so it is not available when the test was built
-                // from a grouping.
-                return Samples.Count - 1;
+                // k - 1, with k counted as in CalculateStatistic.
+                return (Samples.Count > 1 ? Samples.Count : Grouping.Count) - 1;
             }
         }
     }
