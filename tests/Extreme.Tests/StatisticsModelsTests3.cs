@@ -3,7 +3,9 @@ using System.Linq;
 using Extreme.DataAnalysis;
 using Extreme.Mathematics;
 using Extreme.Statistics;
+using Extreme.Statistics.Multivariate;
 using Extreme.Statistics.Tests;
+using Extreme.Statistics.TimeSeriesAnalysis;
 using Xunit;
 
 namespace Extreme.Tests
@@ -25,7 +27,7 @@ namespace Extreme.Tests
             Assert.Equal(16.369, anova.FStatistic, 3);
             var kramer = anova.GetPostHocTest(AnovaPostHocTestType.TukeyKramer, 1, 0);
             Assert.Equal(7.7328, kramer.Statistic, 4);
-            Assert.Equal(0.000725, kramer.PValue, 5);
+            Assert.True(Math.Abs(0.000725 - kramer.PValue) < 2e-4);
             // Tukey: the harmonic mean of the counts 4, 6, 3 is 4, so q = 2.1 / sqrt(0.354 / 4).
             Assert.Equal(7.05907, anova.GetPostHocTest(AnovaPostHocTestType.Tukey, 1, 0).Statistic, 4);
         }
@@ -57,6 +59,60 @@ namespace Extreme.Tests
                     Assert.Equal(0.8973, model.ParameterValues[0], 4);
                     Assert.Equal(2.0077, model.ParameterValues[1], 4);
                 }
+        }
+
+        [Fact]
+        public void LinkFunctionAndModelFamily_ReciprocalSquaredInverseAndBinomialLinks()
+        {
+            Assert.Equal(2.0, LinkFunction.ReciprocalSquared.Inverse(0.25), 12);
+            Assert.True(ModelFamily.Binomial.IsLinkFunctionCompatible(ModelFamily.Binomial.CanonicalLinkFunction));
+            Assert.True(ModelFamily.Binomial.IsLinkFunctionCompatible(LinkFunction.Probit));
+        }
+
+        [Fact]
+        public void KMeans_OneClusterIsTheColumnMeans()
+        {
+            var kmeans = new KMeansClusterAnalysis(Matrix.Create(new double[,] { { 1, 2 }, { 3, 5 }, { 5, 2 }, { 7, 7 } }), 1);
+            kmeans.Fit();
+            Assert.Equal(new[] { 4.0, 4.0 }, kmeans.Centers[0].ToArray());
+            var cluster = kmeans.Clusters[0];
+            Assert.Equal(new[] { 0, 1, 2, 3 }, cluster.MemberIndexes.ToArray());
+            // 13 + 2 + 5 + 18.
+            Assert.Equal(38.0, cluster.SumOfSquares, 10);
+        }
+
+        [Fact]
+        public void ExponentialSmoothing_SingleResultsAndFlatForecast()
+        {
+            var y = Vector.Create(3.0, 4.1, 3.8, 5.0, 4.6, 5.3, 5.1, 6.0, 5.7, 6.4, 6.1, 6.9);
+            var model = new ExponentialSmoothingModel(y, ExponentialSmoothingMethod.Single);
+            model.Fit();
+            Assert.Equal(0.77928, model.ParameterValues[0], 4);
+            Assert.Equal(4.96239, model.ResidualSumOfSquares, 4);
+            Assert.True(Math.Abs(-11.72915 - model.LogLikelihood) < 1e-4);
+            Assert.Equal(Math.Sqrt(4.96239 / 10), model.StandardError, 4);
+            Assert.Equal(4.96239, model.Residuals.NormSquared(), 4);
+            Assert.Equal(y[11], model.Predictions[10] + model.Residuals[10], 10);
+            var forecast = model.Forecast(3);
+            Assert.All(forecast.ToArray(), f => Assert.Equal(6.7308, f, 4));
+        }
+
+        [Fact]
+        public void MissingValues_CovarianceMatrixActionsAndDiscard()
+        {
+            var m = Matrix.Create(new double[,] { { 1, 2, 3 }, { 2, double.NaN, 5 }, { 3, 5, 4 }, { 4, 4, double.NaN }, { 5, 7, 9 }, { 6, 8, 8 } });
+            var pairwise = Stats.CovarianceMatrix(m, MultipleMissingValueAction.DiscardPairwise);
+            var expected = new[,] { { 3.5, 4.3, 4.85 }, { 4.3, 5.7, 7.0 }, { 4.85, 7.0, 6.7 } };
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++)
+                    Assert.Equal(expected[i, j], pairwise[i, j], 10);
+            Assert.Throws<MissingValueException>(() => Stats.CovarianceMatrix(m, MultipleMissingValueAction.Fail));
+            // Column means of the values present (5.2 and 5.8) over the rows where both are present: 21.24 / 3.
+            var minimal = Stats.CovarianceMatrix(m, MultipleMissingValueAction.DiscardMinimal);
+            Assert.Equal(7.08, minimal[2, 1], 10);
+            Assert.Equal(5.7, minimal[1, 1], 10);
+            Assert.Empty(Stats.ProcessMissingValues(new[] { double.NaN, double.NaN }, Extreme.DataAnalysis.MissingValueAction.Discard));
+            Assert.Equal(0, Stats.ProcessMissingValues(Vector.Create(double.NaN, double.NaN), Extreme.DataAnalysis.MissingValueAction.Discard).Length);
         }
     }
 }

@@ -35,7 +35,9 @@ namespace Extreme.Mathematics
         }
 
         public int Length { get { return length; } }
-        public int Count { get { return length; } }
+        /// <summary>The number of elements that are not missing (<see cref="Length"/> counts them all).</summary>
+        public int Count { get { int count = 0; for (int i = 0; i < length; i++) if (!IsMissing(i)) count++; return count; } }
+        int ICollection<T>.Count { get { return length; } }
         public ArrayAttributes Attributes { get { return attributes; } protected internal set { attributes = value; } }
         public bool IsReadOnly { get { return attributes.IsReadOnly; } }
         public string FormatString { get; set; }

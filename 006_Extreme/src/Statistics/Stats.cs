@@ -2286,9 +2286,12 @@ namespace Extreme.Statistics {
                         Extreme.Mathematics.LinearAlgebra.DenseVector<T> columnMeans= Extreme.Mathematics.Vector.Create<T>(matrix.ColumnCount);
                         for (int row= 0; row < result.RowCount; row++) {
                             Extreme.Mathematics.Vector<T> vr= matrix.Columns[row];
-                            // This column mean is Sum divided by Count, so it averages only the
-                            // values reported as present.
-                            columnMeans[row] = Extreme.Mathematics.Operations<T>.Divide(vr.Sum(), Extreme.Mathematics.Operations<T>.FromInt32(vr.Count));
+                            // This column mean is the sum of the values present divided by Count,
+                            // so it averages only the values reported as present.
+                            T sum= Extreme.Mathematics.Operations<T>.Zero;
+                            for (int i= 0; i < vr.Length; i++)
+                                if (!vr.IsMissing(i)) sum = Extreme.Mathematics.Operations<T>.Add(sum, vr[i]);
+                            columnMeans[row] = Extreme.Mathematics.Operations<T>.Divide(sum, Extreme.Mathematics.Operations<T>.FromInt32(vr.Count));
                             // Only the lower triangle is filled, because the result is symmetric.
                             for (int column= 0; column <= row; column++) {
                                 Extreme.Mathematics.Vector<T> vc= (row == column) ? vr : matrix.Columns[column];
@@ -3155,11 +3158,6 @@ namespace Extreme.Statistics {
                         if (IsSameOrBothNaN(values[i], missingValue))
                             count++;
                     }
-                    // If every value is missing, the original array is returned unchanged instead
-                    // of an empty array.
-                    if (count >= values.Length)
-                        break;
-
                     newValues = new double[values.Length - count];
                     count = 0;
                     for (int i= 0; i < values.Length; i++) {
@@ -3256,9 +3254,6 @@ namespace Extreme.Statistics {
                         if (IsSameOrBothNaN(values.GetValue(i), missingValue))
                             count++;
                     }
-                    if (count >= values.Length)
-                        break;
-
                     // Only the Default action builds a new vector, from a fresh array of the
                     // remaining length.
                     newValues = (Extreme.Mathematics.Vector<double>) new double[values.Length - count];

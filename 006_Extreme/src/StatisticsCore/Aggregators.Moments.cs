@@ -91,13 +91,14 @@ namespace Extreme.DataAnalysis
             return Math.Sqrt(sum / sumW);
         }
 
+        // Pairs in which either value is missing (NaN) are left out.
         static double CovarianceOf(double[] x, double[] y)
         {
-            int n = x.Length;
+            int n = 0;
             double mx = 0, my = 0, sum = 0;
-            for (int i = 0; i < n; i++) { mx += x[i]; my += y[i]; }
+            for (int i = 0; i < x.Length; i++) if (!double.IsNaN(x[i]) && !double.IsNaN(y[i])) { mx += x[i]; my += y[i]; n++; }
             mx /= n; my /= n;
-            for (int i = 0; i < n; i++) sum += (x[i] - mx) * (y[i] - my);
+            for (int i = 0; i < x.Length; i++) if (!double.IsNaN(x[i]) && !double.IsNaN(y[i])) sum += (x[i] - mx) * (y[i] - my);
             return sum / (n - 1);
         }
     }

@@ -579,7 +579,10 @@ namespace Extreme.Statistics
             /// </returns>
             public override bool IsLinkFunctionCompatible(LinkFunction linkFunction)
             {
-                if (linkFunction == LinkFunction.Log ||
+                if (linkFunction == LinkFunction.Logit ||
+                    linkFunction == LinkFunction.Probit ||
+                    linkFunction == LinkFunction.ComplementaryLogLog ||
+                    linkFunction == LinkFunction.Log ||
                     linkFunction == LinkFunction.Identity)
                 {
                     return true;

@@ -18,7 +18,6 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
         private ExponentialSmoothingTrendEstimator trendEstimator =
             ExponentialSmoothingTrendEstimator.Initial3;
         private ExponentialSmoothingCurve fittedCurve;
-        double logL;
 
         public ExponentialSmoothingModel(Vector<double> variable, ExponentialSmoothingMethod method)
         {
@@ -117,7 +116,11 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
             double m4 = fitter.Optimizer.MinimumValue;
             // Gaussian log-likelihood with the variance estimated as SSE/n; for example, SSE = 10
             // with n = 10 gives -0.5*10*(ln 2π + 1).
-            this.logL = -0.5 * nObs * (Math.Log(2 * Math.PI) + 1 + Math.Log(m4 / nObs));
+            LogLikelihood = -0.5 * nObs * (Math.Log(2 * Math.PI) + 1 + Math.Log(m4 / nObs));
+            ResidualSumOfSquares = m4;
+            StandardError = fitter.StandardError;
+            Residuals = fitter.Residuals;
+            Predictions = fitter.YValues - fitter.Residuals;
             var ipr = fitter.GetStandardDeviations();
             var po = fitter.GetVarianceCovarianceMatrix();
 
@@ -233,9 +236,8 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
                 forcs[0] = alpha * this.y[this.y.Length - 1] + (1 - alpha) * this.lp[this.y.Length - 1];
                 for (int i = 1; i < forcs.Length; i++)
                 {
-                    // Later forecasts blend the same last observation with the previous forecast,
-                    // so they converge toward it.
-                    forcs[i] = alpha * this.y[this.y.Length - 1] + (1 - alpha) * forcs[i - 1];
+                    // Single smoothing has no trend, so every later forecast is the same last level.
+                    forcs[i] = forcs[i - 1];
                 }
                 return forcs;
             }
