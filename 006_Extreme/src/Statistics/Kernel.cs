@@ -41,7 +41,7 @@ namespace Extreme.Statistics
             this.kernelFunction = kernelFunction;
             this.norm = norm;
             this.order = order;
-            support = domain;
+            support = this.domain = domain;
         }
 
         /// <summary>

@@ -361,19 +361,19 @@ namespace Extreme.Statistics
 
 			double lowerBound = input.Min() - padding * bandwidth;
 			double upperBound = input.Max() + padding * bandwidth;
-			// The step divides the range by dataPoints, while CreateRange spaces its points over
-			// dataPoints minus one gaps. For example, a range of 10 with 5 points gives a step of
-			// 2 but a spacing of 2.5.
+			// The range is cut into dataPoints pieces of width stepwidth, and the density is taken
+			// at their midpoints, strictly inside the bounds.
 			double stepwidth = (upperBound - lowerBound) / dataPoints;
 
-			var values = Vector.CreateRange(lowerBound, upperBound, dataPoints, ArrayMutability.Immutable);
+			var values = Vector.CreateRange(lowerBound + stepwidth / 2, upperBound - stepwidth / 2, dataPoints, ArrayMutability.Immutable);
 
 			var densities = Estimate(input, kernel, values, bandwidth, bandwidthEstimator, bandwidthAdjustment);
-			// The cumulative sum times the step is a left Riemann approximation of the CDF at each
-			// grid point. It is passed as the piece probabilities without being normalised to end
-			// at exactly one.
+			// The cumulative sum times the step integrates the density up to the right end of each
+			// piece; less half the piece's own density it approximates the CDF at the midpoint.
+			// It is passed as the piece probabilities without being normalised to end at exactly
+			// one.
 			return new PiecewiseDistribution(lowerBound, upperBound, values.Storage.Values, 
-				densities.CumulativeSumInPlace().MultiplyInPlace(stepwidth).ToArray());
+				densities.CumulativeSum().AddScaledInPlace(-0.5, densities).MultiplyInPlace(stepwidth).ToArray());
 		}
 
 		/// <summary>

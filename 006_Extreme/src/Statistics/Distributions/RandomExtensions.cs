@@ -126,7 +126,7 @@ namespace Extreme.Statistics.Distributions
             // Right-multiplying by (covariance factor)⁻¹·U first whitens the columns to identity
             // sample covariance and then imposes the target. The resulting sample correlation
             // equals the target matrix up to rounding.
-            residuals.Multiply(covDecomp.Solve(cholesky));
+            residuals = (DenseMatrix<double>)residuals.Multiply(covDecomp.Solve(cholesky));
 
             var x = Vector.Create<double>(numberOfRandomVariables);
             var result = new Vector<double>[distributions.Length];

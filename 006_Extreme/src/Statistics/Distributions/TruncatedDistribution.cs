@@ -147,7 +147,7 @@ namespace Extreme.Statistics.Distributions {
     /// </summary>
     /// <value>Mean of the distribution.</value>
     public override double Mean {
-      get { return InverseDistributionFunction(0.5); }
+      get { return GetExpectationValue(x => x); }
     }
     /// <summary>
     /// Gets the variance of the distribution. This property is not supported.

@@ -219,9 +219,8 @@ namespace Extreme.Statistics.Random
         {
             get
             {
-                // Reverses the mapping in the constructor: (p + r) / 2 would give the level back,
-                // but this adds p and r directly.
-                return (RanLuxLuxuryLevel)(p + r);
+                // Reverses the mapping in the constructor, p = 2 * level - r.
+                return (RanLuxLuxuryLevel)((p + r) / 2);
             }
         }
     }

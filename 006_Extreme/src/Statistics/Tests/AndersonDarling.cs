@@ -220,9 +220,12 @@ namespace Extreme.Statistics.Tests
             {
                 return FApproximate(x * adjustment);
             }
-            // The spline only interpolates between tabulated points; outside 0.922 to 1.957 (for
-            // the exponential case) the value is whatever the natural spline extrapolates.
-            return approximationSpline.ValueAt(x * adjustment);
+            // The spline gives the tabulated significance level, the upper tail. Outside the
+            // tabulated thresholds (0.922 to 1.957 for the exponential case) it is not
+            // extrapolated: the level stays at its end value.
+            double t = Math.Min(Math.Max(x * adjustment, approximationSpline.GetXValue(0)),
+                approximationSpline.GetXValue(approximationSpline.NumberOfIntervals));
+            return 1 - approximationSpline.ValueAt(t);
         }
 
         /// <summary>
@@ -238,9 +241,12 @@ namespace Extreme.Statistics.Tests
             {
                 return FPrime(x * adjustment);
             }
-            // The density is taken as the spline's slope at the adjusted point. The result is not
-            // multiplied by adjustment, unlike FPrime.
-            return approximationSpline.SlopeAt(x * adjustment);
+            // The density is minus the slope of the significance level at the adjusted point, times
+            // adjustment as in FPrime; it is zero outside the tabulated thresholds.
+            double t = x * adjustment;
+            if (t < approximationSpline.GetXValue(0) || t > approximationSpline.GetXValue(approximationSpline.NumberOfIntervals))
+                return 0;
+            return -adjustment * approximationSpline.SlopeAt(t);
         }
     }
 

@@ -129,7 +129,7 @@ namespace Extreme.Statistics.Tests
         {
             get
             {
-                return true;
+                return false;
             }
         }
 
