@@ -2585,7 +2585,8 @@ namespace Extreme.Statistics {
             // Each row of Q is weighted by the reciprocal of its eigenvalue-weighted norm (the weights
             // are the clipped eigenvalues, the squares of the scale factors). Without this, the outer
             // product would not have unit diagonal entries.
-            Extreme.Mathematics.LinearAlgebra.DenseVector<T> weights= Q.ReduceRows(row => Extreme.Mathematics.Operations<T>.Reciprocal(row.WeightedNorm(Extreme.Mathematics.Vector.Max(Extreme.Mathematics.Operations<T>.Zero, eigen.Eigenvalues))));
+            Extreme.Mathematics.Vector<T> clipped= Extreme.Mathematics.Vector.Max(Extreme.Mathematics.Operations<T>.Zero, eigen.Eigenvalues);
+            Extreme.Mathematics.LinearAlgebra.DenseVector<T> weights= Q.ReduceRows(row => Extreme.Mathematics.Operations<T>.Reciprocal(row.WeightedNorm(clipped)));
             Extreme.Mathematics.LinearAlgebra.SymmetricMatrix<T> result= Extreme.Mathematics.LinearAlgebra.SymmetricMatrix<T>.FromOuterProduct(Q.ToDenseMatrix().ScaleColumnsInPlace(eigenvalues).ScaleRowsInPlace(weights), Extreme.Mathematics.MatrixOperationSide.Right);
 
             // This multiplier is proportional to the dimension times the element type's epsilon.
@@ -2644,7 +2645,8 @@ namespace Extreme.Statistics {
 
             Extreme.Mathematics.Matrix<double> Q= eigen.Eigenvectors;
             // A row of Q with zero weighted norm gives an infinite weight here.
-            Extreme.Mathematics.LinearAlgebra.DenseVector<double> weights= Q.ReduceRows(row => 1.0 / row.WeightedNorm(Extreme.Mathematics.Vector.Max(0.0, eigen.Eigenvalues)));
+            Extreme.Mathematics.Vector<double> clipped= Extreme.Mathematics.Vector.Max(0.0, eigen.Eigenvalues);
+            Extreme.Mathematics.LinearAlgebra.DenseVector<double> weights= Q.ReduceRows(row => 1.0 / row.WeightedNorm(clipped));
             Extreme.Mathematics.LinearAlgebra.SymmetricMatrix<double> result= Extreme.Mathematics.LinearAlgebra.SymmetricMatrix<double>.FromOuterProduct(Q.ToDenseMatrix().ScaleColumnsInPlace(eigenvalues).ScaleRowsInPlace(weights), Extreme.Mathematics.MatrixOperationSide.Right);
 
             // This is the double counterpart of the generic toleranceMultiplier step. Both
