@@ -39,8 +39,8 @@ namespace Argon.BatchProcessing
         public bool ProcessBatch()
         {
             bool result = true;
-            // Clears each fault data's system list, then rebuilds. The calculation list is never
-            // cleared, so a second call appends a fresh set after the old ones.
+            // Clears each fault data's system list, then rebuilds. The calculation list is also
+            // cleared, so a second call replaces the old set with a fresh one.
             BuildCalculatorStructures();
 
             foreach (BatchCalcHazardAssessment calc in myListHazardAssessmentCalcs)
@@ -69,6 +69,7 @@ namespace Argon.BatchProcessing
                 }
             }
 
+            myListHazardAssessmentCalcs.Clear();
             foreach (BatchInputRiskAssessment assessment in myBatchProcessor.ListHazardAssesments)
             {
                 BatchCalcHazardAssessment newCalc = new BatchCalcHazardAssessment(assessment, this);
