@@ -656,12 +656,13 @@ namespace Argon.BatchProcessing
         public void OpenFromXML(XmlReader reader)
         {	
             // Expects the reader to be on the HazardScenario start element.
+            int profileDepth = reader.Depth;
             reader.ReadStartElement(ClassXmlID);
 
             // Elements may come in any order. An element that is absent leaves the current value,
-            // so defaults from the constructor survive. The loop only ends at the end of the
-            // reader.
-            while (!reader.EOF)   // Go through all the nodes
+            // so defaults from the constructor survive. The loop ends at the HazardScenario end
+            // element, or at the end of the reader.
+            while (!reader.EOF && !(reader.NodeType == XmlNodeType.EndElement && reader.Depth == profileDepth))   // Go through all the nodes
             {
                 // Process all the values in the node. Beware, as the values may appear in a different order.
                 switch (reader.Name)
@@ -730,6 +731,11 @@ namespace Argon.BatchProcessing
                         reader.Read();
                         break;
                 }
+            }
+
+            if (!reader.EOF)
+            {
+                reader.ReadEndElement();
             }
         }
 
