@@ -227,9 +227,9 @@ namespace Argon.BatchProcessing
             bool result = false;
             myWorksheetName = myWorksheet.Name;
             Excel.Range usedRange = myWorksheet.UsedRange;            
-            // Value2 of a numeric cell is a double, and the implicit conversion to string would
-            // then throw at runtime.
-            string firstValue = usedRange.Cells[1, 1].Value2;          
+            // Value2 of a numeric cell is a double, so it is taken as text only when it holds a
+            // string; any other value gives null.
+            string firstValue = usedRange.Cells[1, 1].Value2 as string;          
          
             if ((!string.IsNullOrEmpty(firstValue)) && (firstValue == AssetNameTitleValue))
             {
