@@ -212,6 +212,12 @@ namespace Argon.BatchProcessing
         /// <param name="e"></param>
         public void UpdateProgressBar(Object sender, EventArgs e)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new EventHandler(UpdateProgressBar), new object[] { sender, e });
+                return;
+            }
+
             if (!myCancel)
             {
                 if (sender != null)
