@@ -353,7 +353,7 @@ namespace Argon.CalculatorDataStructures
 
                 if (success)
                 {
-                    if (myCoincidenceInputs.CoincidenceReduction == null)
+                    if (myCoincidenceInputs == null || myCoincidenceInputs.CoincidenceReduction == null)
                     {
                         coincidenceReductionFactor = 1.0;
                     }
