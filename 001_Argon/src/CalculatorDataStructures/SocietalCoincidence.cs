@@ -79,7 +79,12 @@ namespace Argon.CalculatorDataStructures
         public int NumberOfPeople
         {
             get { return myNumberOfPeople; }
-            set { myNumberOfPeople = value; }
+            set
+            {
+                myNumberOfPeople = value;
+                Array.Resize(ref myProbabilityAtLeastI, myNumberOfPeople);
+                Array.Resize(ref myProbabilityEqualToI, myNumberOfPeople);
+            }
         }
 
         public double NumberOfContactsPerYear
