@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using Microsoft.VisualBasic.FileIO;
 using System.IO;
+using System.Globalization;
 using Argon.XmlCollections;
 using Argon.CalculatorDataStructures;
 using Argon.Enumerations;
@@ -116,6 +117,7 @@ namespace Argon.DesignCurves
             {
                 // Only curves attached directly to top level groups are collected here, and a top
                 // level group that never received a data definition has a null list.
+                if (curveGroup.ListStandardCurves == null) continue;
                 foreach (StandardCurve standardCurve in curveGroup.ListStandardCurves)
                 {
                     titleCurveGroup.ListStandardCurves.Add(standardCurve);
@@ -157,6 +159,7 @@ namespace Argon.DesignCurves
                 // null would fail here.
                 foreach( CurveGroup cg in listCurveGroup )
                 {
+                    if (cg.ListStandardCurves == null) continue;
                     foreach( StandardCurve sc in cg.ListStandardCurves)
                     {
                         sc.DataFilename = fi.Name;
@@ -171,6 +174,7 @@ namespace Argon.DesignCurves
             //Now add all of these defined standard curves to the first curve group.
             foreach (CurveGroup curveGroup in listCsvCurveGroups)
             {
+                if (curveGroup.ListStandardCurves == null) continue;
                 foreach (StandardCurve standardCurve in curveGroup.ListStandardCurves)
                 {
                     titleCurveGroup.ListStandardCurves.Add(standardCurve);
@@ -394,12 +398,12 @@ namespace Argon.DesignCurves
                             if (fields.Length >= (listStandardCurves.Count + 1))
                             {
                                 double timeValue = 0.0;
-                                if (double.TryParse(fields[0], out timeValue))
+                                if (double.TryParse(fields[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out timeValue))
                                 {
                                     for (int j = 1; j < (listStandardCurves.Count + 1); j++)
                                     {
                                         double voltageValue = 0.0;
-                                        if (double.TryParse(fields[j], out voltageValue))
+                                        if (double.TryParse(fields[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out voltageValue))
                                         {
                                             listStandardCurves[j - 1].AddNewTimeVoltagePair(timeValue, voltageValue);
                                         }
