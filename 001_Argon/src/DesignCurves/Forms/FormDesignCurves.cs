@@ -659,11 +659,14 @@ namespace Argon.DesignCurves.Forms
             {
                 // The optimal tags are cleared first, so no expression is highlighted while a new
                 // search is running.
-                txtOptRationalNumNumerator.Tag = null;
-                txtOptRationalNumNumerator.Text = string.Empty;
-                txtOptRationalNumDenominator.Tag = null;
-                txtOptRationalNumDenominator.Text = string.Empty;
-                txtTrendLineFunctionRational.BackColor = SystemColors.Control;
+                this.Invoke((MethodInvoker)delegate
+                {
+                    txtOptRationalNumNumerator.Tag = null;
+                    txtOptRationalNumNumerator.Text = string.Empty;
+                    txtOptRationalNumDenominator.Tag = null;
+                    txtOptRationalNumDenominator.Text = string.Empty;
+                    txtTrendLineFunctionRational.BackColor = SystemColors.Control;
+                });
 
                 // These are the counts reported if no pair gives a valid fit, because the minimum
                 // is then never replaced.
@@ -699,10 +702,13 @@ namespace Argon.DesignCurves.Forms
                 // A full collection follows the many fits built by the search.
                 GC.Collect();
 
-                txtOptRationalNumNumerator.Tag = optNum;
-                txtOptRationalNumNumerator.Text = (optNum).ToString();
-                txtOptRationalNumDenominator.Tag = optDenom;
-                txtOptRationalNumDenominator.Text = (optDenom).ToString();
+                this.Invoke((MethodInvoker)delegate
+                {
+                    txtOptRationalNumNumerator.Tag = optNum;
+                    txtOptRationalNumNumerator.Text = (optNum).ToString();
+                    txtOptRationalNumDenominator.Tag = optDenom;
+                    txtOptRationalNumDenominator.Text = (optDenom).ToString();
+                });
 
                 // The optimal tags must be set before this call, because the completion path reads
                 // them to choose the highlight.
