@@ -158,7 +158,7 @@ namespace Argon.Forms
 
             // Each clipboard line fills one row, starting from the row and column of the first
             // selected cell. Cells within a line are tab separated.
-            string[] lines = Clipboard.GetText().Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            string[] lines = Clipboard.GetText().TrimEnd('\r', '\n').Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
             foreach (string line in lines)
             {
                 string[] cells = line.Split('\t');
@@ -563,8 +563,8 @@ namespace Argon.Forms
                     if (!string.IsNullOrEmpty(myTextBox.Text) && (double.Parse(myTextBox.Text) > 5.0))
                     {
                         //throw a validation error, no value must be in (0,5]
-                        double test = double.Parse("a");
                         txtFaultDuration.Text = "5.0";
+                        double test = double.Parse("a");
                     }
                     // Reached only for an empty box or a numeric value of 5 or less, and it clears
                     // any earlier error.
