@@ -21,7 +21,7 @@ namespace Argon.Inputs
         /// </summary>
         private double? myOverridenCoincidenceValue;
         /// <summary>
-        /// Decimal in memory, but loading parses it as an integer, so a saved value must be whole.
+        /// Decimal in memory, and loading parses it as a decimal, so a saved value may have a fraction.
         /// </summary>
         private decimal myPopulationSize;
 
@@ -225,8 +225,8 @@ namespace Argon.Inputs
                         }
                         break;
                     case "PopulationSize":
-                        // Throws if the stored text is not a whole number.
-                        this.PopulationSize = (decimal)reader.ReadElementContentAsInt();
+                        // Throws if the stored text is not a decimal number.
+                        this.PopulationSize = reader.ReadElementContentAsDecimal();
                         break;
                     // Skips whitespace, unknown elements and this element's own end tag.
                     default:
