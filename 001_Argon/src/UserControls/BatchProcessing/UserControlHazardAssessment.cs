@@ -1178,7 +1178,7 @@ namespace Argon.UserControls.BatchProcessing
                         string surfaceLayer = string.Empty;
 
                         // A null cell throws here. The catch below then styles only the changed
-                        // cell and does not record its column.
+                        // cell and records its column.
                         currentPath = flexGrid1[e.Row, ColumnIndexCurrentPath].ToString();
                         footwear = flexGrid1[e.Row, ColumnIndexFootwear].ToString();
                         wetDry = flexGrid1[e.Row, ColumnIndexWetDry].ToString();
@@ -1309,6 +1309,10 @@ namespace Argon.UserControls.BatchProcessing
                 {
                     C1.Win.C1FlexGrid.CellRange cr = flexGrid1.GetCellRange(e.Row, e.Col);
                     cr.Style = myStyleError;
+                    if (!myListErrorColumns.Contains(e.Col))
+                    {
+                        myListErrorColumns.Add(e.Col);
+                    }
                 }
             }
 
@@ -1494,7 +1498,7 @@ namespace Argon.UserControls.BatchProcessing
                 // Columns 9 to 14 are locked unless the scenario is AccessScenario.OtherString.
                 // The societal gathering columns 15 and 16 fall outside this range.
                 cancellMode = true;
-                string lang = flexGrid1[e.Row, ColumnIndexContactScenario].ToString();
+                string lang = Convert.ToString(flexGrid1[e.Row, ColumnIndexContactScenario]);
 
                 if (!string.IsNullOrEmpty(lang))
                 {
@@ -1688,6 +1692,7 @@ namespace Argon.UserControls.BatchProcessing
                     // Collapses the selection to the start row, in the column where the mouse was
                     // last pressed.
                     flexGrid1.Select(inputStartRow, myMouseDownColIndex, false);
+                    myPastingData = false;
 
                     if (pasteOk)
                     {
