@@ -768,9 +768,9 @@ namespace Argon.UserControls.BatchProcessing
                         {
                             foreach (int iCorrection in otherErrorIndices)
                             {
-                                if (flexGrid[iCorrection + flexGrid.Rows.Fixed, ColumnIndexClearingTime] is double && (double)flexGrid[iCorrection + flexGrid.Rows.Fixed, ColumnIndexClearingTime] == 1.0)
+                                if (flexGrid[iCorrection + newRowFromPasteIndex, ColumnIndexClearingTime] is double && (double)flexGrid[iCorrection + newRowFromPasteIndex, ColumnIndexClearingTime] == 1.0)
                                 {
-                                    flexGrid[iCorrection + flexGrid.Rows.Fixed, ColumnIndexClearingTime] = -1.00;
+                                    flexGrid[iCorrection + newRowFromPasteIndex, ColumnIndexClearingTime] = -1.00;
                                 }
                             }
                         }
