@@ -642,7 +642,7 @@ namespace Argon.UserControls
       )
     {
       Point pt;
-      Bar bar = this.dotNetBarManager1.Bars["barHazardAssessment"];
+      Bar bar = this.zbarHazardAssessment;
       pt = bar.PointToClient(MousePosition);
 
       Rectangle rc = bar.GrabHandleRect;
@@ -1190,7 +1190,7 @@ namespace Argon.UserControls
 
     /// <summary>
     /// Returns true when the caller must stop. That happens when the user cancels, or when Yes is
-    /// chosen and SaveBatch returns true, which it does only when grid errors block the save. A
+    /// chosen and the save does not complete, which leaves Save enabled. A
     /// successful save returns false, so the pending action goes ahead. Any exception is swallowed
     /// and treated as "no unsaved changes".
     /// </summary>
@@ -1224,7 +1224,7 @@ namespace Argon.UserControls
             }
             else if (r == DialogResult.Yes)
             {
-              ret = this.SaveBatch(false);
+              ret = this.SaveBatch(false) || this.buttonItemSave.Enabled;
             }
           }
         }
@@ -1243,8 +1243,8 @@ namespace Argon.UserControls
 
     /// <summary>
     /// The return value is inverted with respect to success: true means grid errors blocked the
-    /// save. A successful save and a failed save both return false, which lets
-    /// CheckForUnsavedChanges continue after either one.
+    /// save. A successful save and a failed save both return false; CheckForUnsavedChanges
+    /// tells them apart by whether Save is still enabled.
     /// </summary>
     private bool SaveBatch(bool requestFilename)
     {
