@@ -14,6 +14,7 @@ namespace Argon.UserControls
 		private int myArrowPositionMax;
 		private int myArrowPositionBad;
 		private double myProbabilityFatality;
+		private bool myResultsShown;
 
 		public bool AllowHighlighting { get; set; }
 
@@ -47,6 +48,7 @@ namespace Argon.UserControls
 			labelMinTargetRange.Visible = false;
 			labelMaxTargetRange.Visible = false;
 			panelDesignProbabilityFatality.Visible = false;
+			myResultsShown = false;
 		}
 
 		/// <summary>
@@ -56,6 +58,7 @@ namespace Argon.UserControls
 		public RiskStateEnum UpdateRiskRegionIndividual(double probabilityFatality)
 		{
 			myProbabilityFatality = probabilityFatality;
+			myResultsShown = true;
 			var riskState = ArgonCalculator.DetermineRiskStateIndividual(probabilityFatality);
 
 			labelMinTargetRange.Visible = true;
@@ -120,7 +123,10 @@ namespace Argon.UserControls
 		{
 			// Positions are refreshed first so the arrow is placed against the new widths.
 			UpdateRiskRangeArrowPointerLocations();
-			UpdateRiskRegionIndividual(myProbabilityFatality);
+			if (myResultsShown)
+			{
+				UpdateRiskRegionIndividual(myProbabilityFatality);
+			}
 		}
 
 		public void ReverseControlsZOrder()
