@@ -71,10 +71,10 @@ namespace Argon.Utilities
         // Any WMI failure counts as not UNC.
         try
         {
-          // Paths over three characters are cut to the drive part, e.g. "Z:\data" becomes "Z:",
+          // Paths of three or more characters are cut to the drive part, e.g. "Z:\data" becomes "Z:",
           // then quoted to match the text of the WMI object path.
           string driveName = path;
-          if (path.Length > 3)
+          if (path.Length >= 3)
           {
             driveName = path.Substring(0, 2);
           }
