@@ -66,11 +66,12 @@ namespace Argon.Utilities
         /// <returns></returns>
         public static RiskStateEnum GetLowestState(List<RiskStateEnum> states)
         {
-            // Because the seed takes part in the minimum, the result can never rank above
-            // NotAssigned; if NotAssigned has the lowest value, any list returns NotAssigned.
+            // A null or empty list returns NotAssigned; otherwise the first listed state
+            // seeds the minimum, so only listed states take part in the comparison.
             RiskStateEnum result = RiskStateEnum.NotAssigned;
-            if (states != null)
+            if (states != null && states.Count > 0)
             {
+                result = states[0];
                 foreach (RiskStateEnum state in states)
                 {
                     result = GetLowestState(result, state);
