@@ -76,12 +76,12 @@ namespace BasicCameraModule.Device
         }
 
         /// <summary>
-        /// The isPeriodic argument is not forwarded, so the wrapped controller receives false on
-        /// every call.
+        /// The isPeriodic argument is forwarded, so the wrapped controller receives the caller's
+        /// value on every call.
         /// </summary>
         public void AssignProducts(bool isPeriodic = false)
         {
-            _sourceController.AssignProducts(false);
+            _sourceController.AssignProducts(isPeriodic);
         }
 
         public bool Connect(IIpAddressPortPair ipPair)
