@@ -15,8 +15,8 @@ namespace EepromDecodersModule.EepromDecoders
         /// returned unchanged. Drift Parameter Temperature is raw/10 - 10, so raw 350 gives 25.0.
         /// Drift Gain Tempco is raw/1250000 - 0.0004, so raw 500 gives 0. Drift gains 1 to 3 are
         /// raw/100000, so raw 1023 gives about 0.01023. Time constant 1 is raw/20, so raw 511 gives
-        /// 25.55. Time constant 3 is raw*20, so raw 511 gives 10220. The final 276 is past the end
-        /// of Number of series (271 + 4 = 275).
+        /// 25.55. Time constant 3 is raw*20, so raw 511 gives 10220. The final 276 is the end
+        /// of Number of series (272 + 4 = 276).
         /// </summary>
         public LensEepromV62StructureDecoder()
             : base(new List<EepromValue>
@@ -54,7 +54,7 @@ namespace EepromDecodersModule.EepromDecoders
                         value => (float) value / 20f),
                     new EepromValue("Drift time constant 2", 253, 9, EValueType.Uint, value => (ushort) value),
                     new EepromValue("Drift time constant 3", 262, 9, EValueType.Uint, value => (ushort) value * 20),
-                    new EepromValue("Number of series", 271, 4, EValueType.Uint, value => (ushort) value + 1)
+                    new EepromValue("Number of series", 272, 4, EValueType.Uint, value => (ushort) value + 1)
                 },
                 true, 276)
         {
