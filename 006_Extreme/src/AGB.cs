@@ -22,10 +22,12 @@ internal class AGB {
                 if (initialAvailable){
                     initialAvailable=false;
                     backend=initial;
+                }else if (pool.Count==0){
+                    backend=initial.CloneWithBasis();
                 }else if (pool.Count>1){
                     backend=pool.Pop();
                 }else{
-                    // This branch assumes the stack is non-empty; if it is empty, Pop throws.
+                    // One backend is left: it stays as the template the new one is cloned from.
                     DualSimplexSolver template=pool.Pop();
                     backend=template.CloneWithBasis();
                     pool.Push(template);
