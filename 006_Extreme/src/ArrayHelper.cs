@@ -475,7 +475,7 @@ namespace Extreme
             }
             else if (direction == Direction.Forward)
             {
-                if (index == array.Length)
+                if (index == end)
                 {
                     index = -1;
                 }
@@ -511,7 +511,7 @@ namespace Extreme
             }
             else if (direction == Direction.Forward)
             {
-                if (index == array.Length)
+                if (index == end)
                 {
                     index = -1;
                 }
@@ -919,6 +919,8 @@ namespace Extreme
                 double shift = alphaP + probability * (1.0 - alphaP - betaP);
                 int index = (int)Math.Floor(probability * l + shift);
                 double weight = probability * l + shift - index;
+                if (index < 1) return sorted[0];
+                if (index >= l) return sorted[l - 1];
                 return ((1 - weight) * sorted[index - 1] + weight * sorted[index]);
             }
         }
@@ -981,6 +983,8 @@ namespace Extreme
                 double shift = alphaP + probability * (1.0 - alphaP - betaP);
                 int index = (int)Math.Floor(probability * n + shift);
                 double weight = probability * n + shift - index;
+                if (index < 1) return sorted[0];
+                if (index >= n) return sorted[n - 1];
                 return new DateTime((long)((1 - weight) * sorted[index - 1].Ticks + weight * sorted[index].Ticks));
             }
         }
