@@ -188,7 +188,7 @@ namespace Extreme
                 dec.Decompose();
 
                 var b = result as DenseMatrix<Complex<A>>;
-                if (null == result)
+                if (null == b)
                     b = Matrix.Create<Complex<A>>(matrix.RowCount, matrix.ColumnCount);
                 matrix.CopyTo(b);
 
@@ -223,9 +223,8 @@ namespace Extreme
             {
                 var b = result.AsDenseVector();
                 if (null == b)
-                    b = right.AsDenseVector();
-                else
-                    right.CopyTo(b);
+                    b = Vector.Create<Complex<A>>(right.Length);
+                right.CopyTo(b);
 
                 var c = Multiply(transpose, b);
 
@@ -262,6 +261,7 @@ namespace Extreme
                     var g = Multiply(MatrixOperationSide.Right, rightOperation, leftFactor, result);
                 }
 
+                result.MultiplyInPlace(productFactor);
                 return result;
             }
 
