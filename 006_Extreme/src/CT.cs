@@ -39,9 +39,9 @@ namespace Extreme
 		{
 			this.comparer = ElementType<A>.Comparer;
 			if (capacity > 0)
-				valueLookup = new Dictionary<A, int>(capacity);
+				valueLookup = new Dictionary<A, int>(capacity, comparer ?? ElementType<A>.EqualityComparer);
 			else
-				valueLookup = new Dictionary<A, int>();
+				valueLookup = new Dictionary<A, int>(comparer ?? ElementType<A>.EqualityComparer);
 			equalityComparer = comparer ?? ElementType<A>.EqualityComparer;
 		}
 
@@ -190,10 +190,11 @@ namespace Extreme
 		/// <returns></returns>
 		public CT<A> RG(int expansion = 0)
 		{
-			// valueArray must already exist here. Only EnsureValues builds it.
+			// EnsureValues builds valueArray if it does not exist yet.
+			EnsureValues();
 			var result = new CT<A>(equalityComparer, valueArray.Length + expansion);
 			result.valueArray = (A[])valueArray.Clone();
-			result.valueLookup = new Dictionary<A, int>(valueLookup);
+			result.valueLookup = new Dictionary<A, int>(valueLookup, valueLookup.Comparer);
 			return result;
 		}
 
@@ -207,8 +208,7 @@ namespace Extreme
 				// Level indexes run from 0 to Count - 1 with no gaps, so each value's index is its
 				// array slot.
 				valueArray = new A[valueLookup.Count];
-				// valueArray is built once and is not refreshed after RG adds values. Such values
-				// are missing from it until it is rebuilt.
+				// valueArray is cleared when RG adds values, so it is rebuilt here on next use.
 				foreach (KeyValuePair<A, int> kv in valueLookup)
 					valueArray[kv.Value] = kv.Key;
 				return true;
@@ -234,6 +234,7 @@ namespace Extreme
 			}
 			// A new value gets the next index, equal to the current Count, so indexes stay dense
 			// in insertion order.
+			valueArray = null;
 			return valueLookup[value] = valueLookup.Count;
 		}
 		#endregion
