@@ -243,7 +243,7 @@ namespace Extreme
                 // The factor list is built once on first use and cached for later calls.
                 if (this.factors == null)
                 {
-                    Mathematics.Matrix<Mathematics.Complex<A>>[] factorArray = new Mathematics.Matrix<Mathematics.Complex<A>>[] { LowerTriangularFactor, LowerTriangularFactor.Transpose() };
+                    Mathematics.Matrix<Mathematics.Complex<A>>[] factorArray = new Mathematics.Matrix<Mathematics.Complex<A>>[] { LowerTriangularFactor, UpperTriangularFactor };
                     this.factors = new ReadOnlyCollection<Mathematics.Matrix<Mathematics.Complex<A>>>(factorArray);
                 }
                 return this.factors;
