@@ -225,7 +225,7 @@ namespace Extreme
             if (m >= numberOfSingularValues)
             {
                 // C Initialize R. R is upper triangular.
-                var trimmedCast = Matrix.CreateUpperTriangular(numberOfSingularValuesShould, numberOfSingularValuesShould, a.Storage.From(0, n - (k + l)), MatrixDiagonal.NonUnitDiagonal, MatrixElementOrder.ColumnMajor);
+                var trimmedCast = Matrix.CreateUpperTriangular(numberOfSingularValues, numberOfSingularValues, a.Storage.From(0, n - (k + l)), MatrixDiagonal.NonUnitDiagonal, MatrixElementOrder.ColumnMajor);
                 // Places R in the last k+l columns of the zero-filled result, so the first n-k-l
                 // columns stay zero.
                 Matrix<Complex<A>> nstr = trimmedCast.CopyTo(trimmedTriangularMatrix.GetSubmatrix(0, k + l - 1, n - k - l, n - 1));
@@ -237,7 +237,7 @@ namespace Extreme
             {
                 // Copies the upper triangle of the first m rows of R, which starts at column n-k-l
                 // of A, into the matching columns of the result.
-                CoreImplementations<Complex<A>>.RawLinearAlgebra.Copy(MatrixTriangle.Upper, m, k + l, a.Storage,
+                CoreImplementations<Complex<A>>.RawLinearAlgebra.Copy(MatrixTriangle.Upper, m, k + l, a.Storage.From(0, n - k - l),
                     trimmedTriangularMatrix.Storage.From(0, n - k - l));
 
                 // Copies the lower-right (k+l-m)-square block of R, held in B from row m-k and
@@ -246,7 +246,9 @@ namespace Extreme
                 CoreImplementations<Complex<A>>.RawLinearAlgebra.Copy(MatrixTriangle.Upper, k + l - m, k + l - m, b.Storage.From(m - k, n + m - k - l),
                     trimmedTriangularMatrix.Storage.From(m, m + n - k - l));
 
-                TrimmedSharedTriangularFactor = Matrix.CreateUpperTriangular(numberOfSingularValuesShould, numberOfSingularValuesShould, trimmedTriangularMatrix.Storage.From(0, n - k - l), MatrixDiagonal.NonUnitDiagonal, MatrixElementOrder.ColumnMajor);
+                TrimmedSharedTriangularFactor = Matrix.CreateUpperTriangular(numberOfSingularValues, numberOfSingularValues, trimmedTriangularMatrix.Storage.From(0, n - k - l), MatrixDiagonal.NonUnitDiagonal, MatrixElementOrder.ColumnMajor);
+
+                SharedTriangularFactor = trimmedTriangularMatrix;
             }
 
             // Done.
