@@ -36,10 +36,10 @@ namespace Extreme
 			if (triangle == MatrixTriangle.Lower)
 			{
 				i = 0;
-				// With columnCount greater than rowCount, rowCount - i goes to zero and then
-				// negative for the later columns, so the caller must keep columnCount at most
-				// rowCount.
-				for (; i < columnCount; i += 1)
+				// With columnCount greater than rowCount, rowCount - i would go to zero and then
+				// negative for the later columns, so only the first min(rowCount, columnCount)
+				// columns are copied.
+				for (; i < Math.Min(rowCount, columnCount); i += 1)
 				{
 					Array1D<T> destinationColumn = destination.Column(i);
 					Array1D<T> sourceColumn = source.Column(i);
