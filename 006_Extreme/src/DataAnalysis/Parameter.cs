@@ -191,7 +191,7 @@ namespace Extreme.DataAnalysis
 		{
 			// Without the sampled data, the t-test is rebuilt from the estimate, so this requires
 			// a Student t sampling distribution.
-			if (Variable.As<double>() == null)
+			if (Variable == null || Variable.As<double>() == null)
 			{
 				// If we only have the estimated value, we can use the standard error to 
 				// conduct a t-test.
