@@ -45,7 +45,8 @@ namespace Extreme.DataAnalysis
 			// The interval is built on the untransformed scale and its bounds are then mapped, so
 			// f should be increasing for the bounds to stay in order.
 			var interval = base.GetConfidenceInterval(confidenceLevel);
-			return new Interval(function(interval.LowerBound), function(interval.UpperBound));
+			double halfWidth = 0.5 * (interval.UpperBound - interval.LowerBound) / Math.Abs(derivative(baseValue));
+			return new Interval(function(baseValue - halfWidth), function(baseValue + halfWidth));
 		}
 
 		/// <summary>
