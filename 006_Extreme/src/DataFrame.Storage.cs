@@ -240,16 +240,16 @@ namespace Extreme
         public IDataFrameStorage Append(IVector values)
         {
             _columns.Add(values);
-            // Widens the cached type with the new column's type. The cache is not reset here, so
-            // adding a column can only keep or widen the common type.
-            _elementType = LinearAlgebraOperations.FindCommonType(_elementType, values.ElementType);
+            // The cache is cleared so the common type is recomputed over all columns, including
+            // the new one.
+            _elementType = null;
             return this;
         }
 
         public IDataFrameStorage Insert(int index, IVector values)
         {
             _columns.Insert(index, values);
-            _elementType = LinearAlgebraOperations.FindCommonType(_elementType, values.ElementType);
+            _elementType = null;
             return this;
         }
 
