@@ -50,12 +50,16 @@ namespace Extreme
                 eigenvectorMatrix.Storage, eigenvectorMatrix.Storage,
                 out status);
 
-            // The matrix is marked singular only when the smallest real part and the smallest
-            // imaginary part are both zero.
-            if (Operations<A>.IsZero(Vector.AbsoluteMin<A>(realComponent)))
+            // The matrix is marked singular only when some eigenvalue has both its real part
+            // and its imaginary part zero.
+            for (int eigenIndex = 0; eigenIndex < rowCount; eigenIndex++)
             {
-                if (Operations<A>.IsZero(Vector.AbsoluteMin<A>(imaginaryComponent)))
+                if (Operations<A>.IsZero(realComponent.GetValue(eigenIndex))
+                    && Operations<A>.IsZero(imaginaryComponent.GetValue(eigenIndex)))
+                {
                     SetSingular();
+                    break;
+                }
             }
 
             RawEigenvectors = eigenvectorMatrix;
