@@ -83,8 +83,9 @@ namespace Extreme
             SkipWhiteSpace();
             if (hasInputVariables)
                 Assert('~');
-            // Steps past the '~', or past one character of any kind when there is no input side.
-            index++;
+            // Steps past the '~' when there is an input side.
+            if (hasInputVariables)
+                index++;
 
             // Parse the remaining part of the formula
 
@@ -309,7 +310,7 @@ namespace Extreme
                 index++;
                 // After one '*' is consumed, another '*' means "**" with no term before it; a
                 // valid power is handled in ParseGenTerm.
-                if (nextX2 && nextX2c == '*')
+                if (IsEol && next == '*')
                 {
                     throw new FormatException("Unexpected '**'");
                 }
@@ -414,13 +415,13 @@ namespace Extreme
             nam = ScanWord();
             SkipWhiteSpace();
 
-            // Looks one past the current character, which is the character right after the word,
-            // not the next one.
-            if (nextX2)
+            // Looks at the current character, which is the character right after the word.
+            if (IsEol)
             {
-                if (nextX2c == '(')
+                if (next == '(')
                 {
                     // The call is parsed only to consume it, then rejected.
+                    index++;
                     var expr = ParseVariable();
                     Assert(')');
                     index++;
