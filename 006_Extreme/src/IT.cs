@@ -5,6 +5,7 @@ using Extreme.Mathematics;
 using Extreme.DataAnalysis;
 using System.Runtime.Serialization;
 using System.Security;
+using System.Threading;
 
 namespace Extreme
 {
@@ -85,8 +86,12 @@ namespace Extreme
 						// The capacity is the number of rows, and the stride is the number of
 						// distinct second-level values. Row (3, 7) with 10 second-level values
 						// gets key 37.
-						pairIndex = new PairStorage(((VBB)level1Storage).LevelIndexes.Length, level2Storage.Index.Length);
-						this.BuildPairIndex();
+						var storage = new PairStorage(((VBB)level1Storage).LevelIndexes.Length, level2Storage.Index.Length);
+						int[] i1 = ((VBB)level1Storage).LevelIndexes;
+						int[] i2 = ((VBB)level2Storage).LevelIndexes;
+						for (int i = 0; i < i1.Length; i++)
+							storage.Add(i1[i], i2[i], i);
+						Volatile.Write(ref pairIndex, storage);
 					}
 		}
 
@@ -205,9 +210,9 @@ namespace Extreme
 
 			result.level1Storage = new CategoricalStorage<A>(uniq1, level1Indexes);
 			result.level2Storage = new CategoricalStorage<T1>(uniq2, level2Indexes);
-			// The pair index is created empty. Because it is no longer null, EnsurePairIndex will
-			// not fill it.
+			// The pair index is created and filled here, since EnsurePairIndex only fills a null one.
 			result.pairIndex = new PairStorage(level1Indexes.Length, uniq2.Length);
+			result.BuildPairIndex();
 			result.offsets[l1] = c;
 			return result;
 		}
@@ -252,6 +257,7 @@ namespace Extreme
 			// The level indexes here are positions in level1 and level2 themselves, so those
 			// inputs are taken to hold distinct values.
 			result.pairIndex = new PairStorage(level1Indexes.Length, level2.Length);
+			result.BuildPairIndex();
 			result.offsets[l1] = c;
 			return result;
 		}
@@ -564,8 +570,22 @@ namespace Extreme
 			if (other.Length == 0)
 				return this;
 
-			// Only another instance of this type is handled here. Anything else makes nli2 null.
+			// Another instance of this type is used directly. Anything else is converted first.
 			var nli2 = other as IT<A, T1>;
+			if (nli2 == null)
+			{
+				var values1 = new A[other.Length];
+				var values2 = new T1[other.Length];
+				for (int i = 0; i < values1.Length; i++)
+				{
+					var value = other.GetValue(i);
+					values1[i] = value.Item1;
+					values2[i] = value.Item2;
+				}
+				nli2 = new IT<A, T1>(values1.Length);
+				nli2.level1Storage = new CategoricalStorage<A>(values1);
+				nli2.level2Storage = new CategoricalStorage<T1>(values2);
+			}
 			int[] newLservs1 = new int[Length + other.Length];
 			Array.Copy(level1Storage.LevelIndexes, newLservs1, level1Storage.LevelIndexes.Length);
 			Array.Copy(nli2.level1Storage.LevelIndexes, 0, newLservs1, level1Storage.LevelIndexes.Length, nli2.level1Storage.LevelIndexes.Length);
