@@ -67,7 +67,7 @@ namespace Extreme
 			{
 				// The slice ends at the last written position: with start 2, stride 3 and 4
 				// elements it spans 2 to 11.
-				Vector<A> vector3 = vector1.CopyTo(vector2.GetSlice(start, start + (vector1.Length - 1) * stride));
+				Vector<A> vector3 = vector1.CopyTo(vector2.GetSlice(start, start + (vector1.Length - 1) * stride, stride));
 			}
 		}
 
