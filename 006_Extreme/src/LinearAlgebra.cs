@@ -104,7 +104,8 @@ namespace Extreme
                 return false;
             // Same rule as the whole-vector overload, but only the requested range is asked of the
             // base first. On failure the entire base is still cloned.
-            if (this.Attributes.CopyOnWrite || !baseVect.TryEnsureWritable(startIndex, endIndex))
+            int baseFirst = start + startIndex * stride, baseLast = start + endIndex * stride;
+            if (this.Attributes.CopyOnWrite || !baseVect.TryEnsureWritable(Math.Min(baseFirst, baseLast), Math.Max(baseFirst, baseLast)))
             {
                 baseVect = baseVect.Clone(Mathematics.LinearAlgebra.CloningMethod.AllElementsWritable);
                 this.Attributes = this.Attributes.WithCopyAvoidable(false);
@@ -122,7 +123,7 @@ namespace Extreme
             if (this.Attributes.IsReadOnly)
                 return false;
             // Same rule as above, applied to a single element.
-            if (this.Attributes.CopyOnWrite || !baseVect.TryEnsureWritable(index))
+            if (this.Attributes.CopyOnWrite || !baseVect.TryEnsureWritable(start + index * stride))
             {
                 baseVect = baseVect.Clone(Mathematics.LinearAlgebra.CloningMethod.AllElementsWritable);
                 this.Attributes = this.Attributes.WithCopyAvoidable(false);
@@ -338,6 +339,8 @@ namespace Extreme
             // Make sure we arrange sparse vectors in the correct order, because
             // we have two specialised implementations, depending on the ratio
             // of non-zero elements.
+            if (m == 0 || n == 0)
+                return 0;
             if (12 * m < n)
                 return UnbalancedInnerProduct(a, b);
             if (12 * n < m)
