@@ -32,7 +32,7 @@ namespace Extreme
         /// Built lazily, and null until first needed. It maps a combined key from the three level
         /// codes to a row number.
         /// </summary>
-        private LevelLookup m_LevelLookup;
+        private volatile LevelLookup m_LevelLookup;
 
 
         internal MT(int length) : base(length)
@@ -108,12 +108,21 @@ namespace Extreme
                     {
                         // Level 1 passes the row count only as a capacity hint. The distinct-value
                         // counts of levels 2 and 3 set the strides of the combined key.
-                        m_LevelLookup = new LevelLookup(
+                        LevelLookup lookup = new LevelLookup(
                             m_Level1Storage.LevelIndexes.Length,
                             m_Level2Storage.Index.Length,
                             m_Level3Storage.Index.Length);
 
-                        Initialize();
+                        for (int i = 0; i < m_Level1Storage.LevelIndexes.Length; i++)
+                        {
+                            lookup.Add(
+                                m_Level1Storage.LevelIndexes[i],
+                                m_Level2Storage.LevelIndexes[i],
+                                m_Level3Storage.LevelIndexes[i],
+                                i);
+                        }
+
+                        m_LevelLookup = lookup;
                     }
                 }
             }
