@@ -230,18 +230,21 @@ namespace Extreme.Mathematics.Algorithms
 
             if (searchSpace.IsAccepted)
             {
-                // The new candidate solution is not better than the best
-                // encountered so far. Stop processing it.
-                if (!(searchSpace.Objective < bestBound_))
+                lock (mutex_)
                 {
-                    return;
-                }
+                    // The new candidate solution is not better than the best
+                    // encountered so far. Stop processing it.
+                    if (!(searchSpace.Objective < bestBound_))
+                    {
+                        return;
+                    }
 
-                // In a parallel search these writes happen without taking mutex_, so concurrent
-                // nodes may race on the incumbent.
-                bestSolution_ = searchSpace;
-                bestBound_ = searchSpace.Objective;
-                searchQueue_.LowerBoundFound = true;
+                    // The check and these writes happen under mutex_, so concurrent
+                    // nodes update the incumbent one at a time.
+                    bestSolution_ = searchSpace;
+                    bestBound_ = searchSpace.Objective;
+                    searchQueue_.LowerBoundFound = true;
+                }
 
                 if (OptimizationGoal == OptimizationGoal.FirstFeasibleSolution)
                 {
