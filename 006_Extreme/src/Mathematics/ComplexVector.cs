@@ -808,14 +808,14 @@ namespace Extreme.Mathematics
             {
                 foreach (ComplexVector row in matrix.Rows)
                 {
-                    this.SetValue(row.DotProduct(u), i++);
+                    this.SetValue(row.Conjugate().DotProduct(u), i++);
                 }
             }
             else // if (side == ...) 
             {
                 foreach (ComplexVector column in matrix.Columns)
                 {
-                    this.SetValue(column.DotProduct(u), i++);
+                    this.SetValue(column.Conjugate().DotProduct(u), i++);
                 }
             }
             return this;
@@ -1445,6 +1445,7 @@ namespace Extreme.Mathematics
                 }
                 fft.BackwardTransform(result, temp);
             }
+            temp.Multiply(1.0 / size);
 
             return((ComplexGeneralVector)temp.GetSubvector(
                 0, vector1.Length + vector2.Length - 2));
