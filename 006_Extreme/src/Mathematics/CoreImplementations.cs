@@ -21,7 +21,7 @@ namespace Extreme.Mathematics
             nativeProviderPath = string.Empty;
             // The "{0}" in the name is a composite format placeholder, so the value must stay
             // usable with string.Format.
-            NativeProviderBaseName = "Extreme.Numerics.Net40.{0}.Parallel";
+            NativeProviderBaseName = GetDefaultProvider();
         }
 
         /// <summary>
