@@ -211,6 +211,7 @@ namespace Extreme.Mathematics.Curves
             set
             {
                 xValues = value;
+                currentWeightFunction = null;
             }
         }
 
@@ -224,6 +225,7 @@ namespace Extreme.Mathematics.Curves
             set
             {
                 yValues = value;
+                currentWeightFunction = null;
             }
         }
 
@@ -282,18 +284,15 @@ namespace Extreme.Mathematics.Curves
         {
             get
             {
-                // Weights are computed lazily and cached. They are recomputed only when the
-                // function object has changed, not when XValues or YValues change, so cached
-                // weights can be stale after new data is set.
+                // Weights are computed lazily and cached. They are recomputed when the
+                // function object has changed or when XValues or YValues are set.
                 if (WeightFunction != null)
                 {
-                    // The buffer is sized from xValues when first created and is not resized
-                    // later; xValues and yValues must already be set before this is read.
-                    if (weights == null)
-                        weights = Vector.Create<double>(xValues.Length);
-
+                    // A new buffer is sized from xValues on each recomputation; xValues and
+                    // yValues must already be set before this is read.
                     if (weightFunction != currentWeightFunction)
                     {
+                        weights = Vector.Create<double>(xValues.Length);
                         for (int i = 0; i < xValues.Length; i++)
                             weights[i] = WeightFunction(xValues[i], yValues[i]);
 
@@ -340,6 +339,9 @@ namespace Extreme.Mathematics.Curves
                 // recomputes it. Setting the same function again keeps the cache.
                 if (value != currentWeightFunction)
                     currentWeightFunction = null;
+
+                if (value == null && weightFunction != null)
+                    weights = null;
 
                 weightFunction = value; 
             }
