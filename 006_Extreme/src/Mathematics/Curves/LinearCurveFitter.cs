@@ -267,6 +267,7 @@ namespace Extreme.Mathematics.Curves
                 for( int i = 0; i < XValues.Length; i++ )
                 {
                     basis.FillValues(XValues[i], basisVector);
+                    Scale(basisVector);
                     // This runs after Solve, which overwrote normalVector in place, so
                     // normalVector now holds the coefficients and these are the fitted residuals.
                     Residuals[i] = YValues[i] - normalVector.DotProduct(basisVector);
@@ -279,7 +280,7 @@ namespace Extreme.Mathematics.Curves
             
                 // Compute the estimate of the standard deviation.
                 standardError = Math.Sqrt(
-                    squaredResidualsSum/(normalMatrix.RowCount - paramCount));
+                    squaredResidualsSum/(XValues.Length - paramCount));
 
                 // Compute the variance-covariance matrix.
                 Matrix<double> varianceCovarianceFactor =
