@@ -58,7 +58,7 @@ namespace Extreme.Mathematics.Curves.Nonlinear
 		{
 			if (Elementary.IsNaN(x) || x < 0.0)
 			{
-				return x;
+				return Double.NaN;
 			}
 
 			var a = Parameters[0];
