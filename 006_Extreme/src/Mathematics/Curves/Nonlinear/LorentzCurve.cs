@@ -133,10 +133,10 @@ namespace Extreme.Mathematics.Curves.Nonlinear
 			derivatives[0] = 1;
 			// The center derivative is the negative of the x derivative: 8x·B·W·c²·(π/2) reduces
 			// to this form with the area factor applied.
-			derivatives[1] = 8d * x * c;
+			derivatives[1] = 8d * x * c * area * width * c * (System.Math.PI / 2);
 			// The width derivative is zero when 4x² = W², that is, at the half-maximum points x =
 			// ±W/2.
-			derivatives[2] = area * (c*c) * (4 * x * x - width * width);
+			derivatives[2] = area * (c*c) * (4 * x * x - width * width) * (System.Math.PI / 2);
 			// The derivative with respect to the area B is the unit peak shape W·c.
 			derivatives[3] = width * c;
 		}
