@@ -405,6 +405,10 @@ namespace Extreme.Mathematics.Curves
             // Writing to the parameter array directly bypasses the change hook, so no per-element
             // check is run while the values are being written.
             Array.Copy(tmp, this.parameters, NumberOfIntervals + 1);
+            if (indexes.Length > 0) {
+                // This will trigger sending the appropriate event
+                SetParameter(0, this.parameters[0]);
+            }
         }
 
         /// <summary>
