@@ -42,7 +42,7 @@ namespace Extreme.Mathematics.DataAnalysis.IO
 
             /// <summary>
             /// Floating-point columns use round-trip "R" formatting so reading back gives the same
-            /// value; other numeric types use "N".
+            /// value; other numeric types use "G".
             /// </summary>
             public static ColumnSpecification Create(IVector v)
             {
@@ -53,7 +53,7 @@ namespace Extreme.Mathematics.DataAnalysis.IO
                 if (TypeUtility.IsExtremeFloatingPoint(v.ElementType))
                     fs = "R";
                 else if (TypeUtility.IsExtremeNumericType(v.ElementType))
-                    fs = "N";
+                    fs = "G";
                 // Non-numeric columns fall back to the vector's own format string.
                 if (string.IsNullOrEmpty(fs))
                     fs = v.FormatString;
