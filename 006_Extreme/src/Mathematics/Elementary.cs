@@ -264,7 +264,7 @@ namespace Extreme.Mathematics
                             x,
                             System.Linq.Expressions.Expression.Call(sqrtMethod,
                                 System.Linq.Expressions.Expression.Subtract(
-                                    System.Linq.Expressions.Expression.Power(x, two), one)))),
+                                    one, System.Linq.Expressions.Expression.Power(x, two))))),
                     new System.Linq.Expressions.ParameterExpression[] { x }));
 
             cosDictionary.Add(
@@ -338,9 +338,11 @@ namespace Extreme.Mathematics
                     System.Linq.Expressions.Expression.Divide(
                         System.Linq.Expressions.Expression.Subtract(
                             System.Linq.Expressions.Expression.Multiply(
-                                x, System.Linq.Expressions.Expression.Call(cosMethod, x)),
-                            System.Linq.Expressions.Expression.Call(sinMethod, x)),
-                        System.Linq.Expressions.Expression.Power(x, two)),
+                                System.Linq.Expressions.Expression.Multiply(PI, x),
+                                System.Linq.Expressions.Expression.Call(cosPiMethod, x)),
+                            System.Linq.Expressions.Expression.Call(sinPiMethod, x)),
+                        System.Linq.Expressions.Expression.Multiply(
+                            PI, System.Linq.Expressions.Expression.Power(x, two))),
                     new System.Linq.Expressions.ParameterExpression[] { x }));
 
             // d/dx x^n = n * x^(n-1). The int n is converted to double for the product, and Pow is
@@ -391,7 +393,9 @@ namespace Extreme.Mathematics
                 clipMethod,
                 System.Linq.Expressions.Expression.Lambda(
                     System.Linq.Expressions.Expression.Condition(
-                        System.Linq.Expressions.Expression.GreaterThanOrEqual(y, x),
+                        System.Linq.Expressions.Expression.And(
+                            System.Linq.Expressions.Expression.GreaterThanOrEqual(y, x),
+                            System.Linq.Expressions.Expression.GreaterThan(z, y)),
                         one, zero, typeof(double)),
                     new System.Linq.Expressions.ParameterExpression[] { x, y, z }));
 
@@ -428,9 +432,9 @@ namespace Extreme.Mathematics
         /// or NaN if any of the numbers is NaN.</returns>
         public static double Max(double x, double y)
         {
-            // When y is NaN, x is returned. Comparisons with NaN are always false, so only the
-            // explicit check on y routes NaN there.
-            if (x > y || IsNaN(y))
+            // When x is NaN, x is returned. Comparisons with NaN are always false, so a NaN y
+            // falls through to the else branch and is returned.
+            if (x > y || IsNaN(x))
                 return x;
             else
                 return y;
@@ -477,8 +481,8 @@ namespace Extreme.Mathematics
         /// or NaN if any of the numbers is NaN.</returns>
         public static double Min(double x, double y)
         {
-            // Mirror of Max: when y is NaN, x is returned.
-            if (x < y || IsNaN(y))
+            // Mirror of Max: a NaN argument is returned.
+            if (x < y || IsNaN(x))
                 return x;
             else
                 return y;
@@ -524,7 +528,7 @@ namespace Extreme.Mathematics
         /// or NaN if any of the numbers is NaN.</returns>
         public static float Max(float x, float y)
         {
-            if (x > y || IsNaN(y))
+            if (x > y || IsNaN(x))
                 return x;
             else
                 return y;
@@ -570,7 +574,7 @@ namespace Extreme.Mathematics
         /// or NaN if any of the numbers is NaN.</returns>
         public static float Min(float x, float y)
         {
-            if (x < y || IsNaN(y))
+            if (x < y || IsNaN(x))
                 return x;
             else
                 return y;
