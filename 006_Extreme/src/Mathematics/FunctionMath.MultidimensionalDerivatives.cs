@@ -1435,8 +1435,7 @@ namespace Extreme.Mathematics
             }
             if (hessian == null)
             {
-                // The denominators h_i h_j are stored in the matrix, and each entry below divides
-                // by its own slot.
+                // A new matrix is created when none is supplied; every entry is overwritten below.
                 hessian = Matrix.Create<double>(n, n).AddOuterProductInPlace(h);
             }
 
@@ -1455,9 +1454,9 @@ namespace Extreme.Mathematics
                     double tmp = dx[i];
                     // Adds the step for coordinate i.
                     dx[i] = tmp + h[i];
-                    // Overwriting symmetric slots at once needs i <= j. A supplied hessian is
-                    // divided as-is, so it must already hold h_i h_j.
-                    hessian[i, j] = hessian[j, i] = ((function(dx) - w[j]) - w[i] + f) / hessian[j, i];
+                    // Overwriting symmetric slots at once needs i <= j. Each entry is divided by
+                    // h_i h_j.
+                    hessian[i, j] = hessian[j, i] = ((function(dx) - w[j]) - w[i] + f) / (h[i] * h[j]);
                     // Restores coordinate i.
                     dx[i] = tmp;
                 }
