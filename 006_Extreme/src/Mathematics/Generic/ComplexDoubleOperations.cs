@@ -720,7 +720,7 @@ namespace Extreme.Mathematics.Generic
                         Math.Atan(
                             Math.Sqrt(
                                 0.5*(apb + Math.Abs(z.Re))*
-                                (imabs*imabs/(a + Math.Abs(z.Re) + 1) + (b + (1 - Math.Abs(z.Re))))/Math.Abs(z.Re))) :
+                                (imabs*imabs/(a + Math.Abs(z.Re) + 1) + (b + (1 - Math.Abs(z.Re)))))/Math.Abs(z.Re)) :
                         Math.Atan(
                             imabs*
                             Math.Sqrt(0.5*(apb + Math.Abs(z.Re)) * (1/(a + Math.Abs(z.Re) + 1) + 1/(b + (Math.Abs(z.Re) - 1))))/
