@@ -111,9 +111,9 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             int stride, info;
             double[] vData = Extreme.Mathematics.LinearAlgebra.Kernel.CopyToContiguousStorage(result, out stride);
-            // The factor is passed as full triangular storage with leading dimension g.stride; the
+            // The factor is passed as band storage with leading dimension g.stride; the
             // result data is copied to contiguous storage first because LAPACK needs unit spacing.
-            Kernel.Lapack.Dpotrs(g.triangleMode, g.rowCount, 1, g.data, 0, g.stride, vData, stride, result.length, out info);
+            Kernel.Lapack.Dpbtrs(g.triangleMode, g.rowCount, g.upperBandwidth, 1, g.data, 0, g.stride, vData, stride, result.length, out info);
             Extreme.Mathematics.LinearAlgebra.Kernel.CopyFromContiguousStorage(vData, result);
             return result;
         }
