@@ -232,9 +232,9 @@ namespace Extreme.Mathematics.LinearAlgebra {
         }
 
         /// <summary>
-        /// Rebuilds the layout from the serialized fields. The stored offset is counted into
-        /// storedBandwidth because LU-allocated matrices keep offset extra rows above the band.
-        /// stride is then taken to equal storedBandwidth.
+        /// Rebuilds the layout from the serialized fields. The stored offset is added to
+        /// storedBandwidth to give stride, because LU-allocated matrices keep offset extra rows
+        /// above the band.
         /// </summary>
         BandMatrix(SerializationInfo info, StreamingContext context)
             : base(info, context) {
@@ -246,15 +246,15 @@ namespace Extreme.Mathematics.LinearAlgebra {
             structure = (MatrixStructure)info.GetInt32("structure");
             // The symmetric form stores only ku + 1 rows, so kl is left out of its stored height.
             if (structure == MatrixStructure.Symmetric) {
-                storedBandwidth = offset + upperBandwidth + 1;
+                storedBandwidth = upperBandwidth + 1;
             }
             else {
-                storedBandwidth = offset + upperBandwidth + 1 + lowerBandwidth;
+                storedBandwidth = upperBandwidth + 1 + lowerBandwidth;
             }
             // The data array is restored whole, including any LU workspace rows, so offset still
             // points at the first band row.
             data = (double[])info.GetValue("data", typeof(double[]));
-            stride = storedBandwidth;
+            stride = offset + storedBandwidth;
         }
 
         /// <summary>
@@ -302,14 +302,13 @@ namespace Extreme.Mathematics.LinearAlgebra {
                 ThrowException.ArgumentOutOfRange("upperBandwidth");
             }
 
-            // If a band-storage general matrix is passed in, use it directly
+            // A general matrix passed in is handled through the copy path
             GeneralMatrix generalMatrix = matrix as GeneralMatrix;
-            // A GeneralMatrix's array is aliased unless a copy is requested, so the result shares
-            // storage with the input.
+            // A GeneralMatrix uses dense storage, which cannot be shared with band layout, so
+            // its band is always copied.
             if (generalMatrix != null && intent != Intent.Copy) {
-                // Use the encapsulation constructor
-                return new BandMatrix(matrix.rowCount, matrix.columnCount, lowerBandwidth,
-                    upperBandwidth, generalMatrix.data, generalMatrix.offset, generalMatrix.stride);
+                // Take the copy path
+                return Extract(matrix, lowerBandwidth, upperBandwidth, Intent.Copy);
             }
             else {
                 // Copy path: a fresh band matrix receives diagonals 0..ku and -1..-kl of the
@@ -348,10 +347,8 @@ namespace Extreme.Mathematics.LinearAlgebra {
         /// taken to contain only ones, in which case it does not have to be stored, or
         /// whether the diagonal is to be stored and has to be set by the user.</para>
 
-        /// <para>Re-extracting the band from a triangular matrix means a higher
-        /// performance, because there is no need to copy the data of the input
-        /// matrix. Changes to the extracted matrix will be reflected in the original
-        /// matrix.</para>
+        /// <para>The band is copied from the input matrix, so changes to the
+        /// extracted matrix are not reflected in the original matrix.</para>
         /// </returns>
         public static BandMatrix Extract(TriangularMatrix matrix, MatrixTriangleMode triangleMode,
             int bandwidth, MatrixDiagonalMode unitDiagonal) {
@@ -393,33 +390,30 @@ namespace Extreme.Mathematics.LinearAlgebra {
                 ThrowException.ArgumentOutOfRange("bandwidth");
             }
 
-            // If a band-matrix is passed in with the same triangular form, use it directly
+            // A triangular matrix uses dense storage, so its band is always copied
             TriangularMatrix triangularMatrix = matrix;
-            // When the triangle modes match and no copy is requested, the input's storage is
-            // shared rather than copied. Both bandwidths are set to the requested bandwidth.
+            // When the triangle modes match and no copy is requested, the band is still copied,
+            // since dense storage cannot be shared with band layout.
             if (triangularMatrix != null && intent != Intent.Copy
                 && triangularMatrix.TriangleMode == triangleMode) {
-                // Use the encapsulation constructor
-                return new BandMatrix(matrix.rowCount, matrix.columnCount, bandwidth,
-                    bandwidth, triangularMatrix.data, triangularMatrix.offset,
-                    triangularMatrix.stride);
+                // Take the copy path
+                return Extract(matrix, triangleMode, bandwidth, unitDiagonal, Intent.Copy);
             }
             else {
                 BandMatrix band = new BandMatrix(triangleMode, matrix.rowCount,
                     matrix.columnCount, bandwidth, unitDiagonal);
 
                 // With a unit diagonal the copy starts at source diagonal 1. Each source diagonal
-                // d is written to stored diagonal d - startDiag, or startDiag - d on the lower
-                // side.
+                // is written to the same diagonal of the band.
                 int startDiag = unitDiagonal == MatrixDiagonalMode.UnitDiagonal ? 1 : 0;
                 if (triangleMode == MatrixTriangleMode.Lower) {
                     for (int index = startDiag; index <= bandwidth; index++) {
-                        matrix.GetDiagonal(-index).CopyTo(band.GetDiagonal(startDiag - index));
+                        matrix.GetDiagonal(-index).CopyTo(band.GetDiagonal(-index));
                     }
                 }
                 else {
                     for (int index = startDiag; index <= bandwidth; index++) {
-                        matrix.GetDiagonal(index).CopyTo(band.GetDiagonal(index - startDiag));
+                        matrix.GetDiagonal(index).CopyTo(band.GetDiagonal(index));
                     }
                 }
                 return band;
@@ -690,6 +684,10 @@ namespace Extreme.Mathematics.LinearAlgebra {
                     generalMatrix.data, generalMatrix.offset + i, generalMatrix.stride);
             }
 
+            if (diagonalMode == MatrixDiagonalMode.UnitDiagonal) {
+                GetDiagonal(0).CopyTo(generalMatrix.GetDiagonal(0));
+            }
+
             // A symmetric source stores only its superdiagonals, so each one is also written as
             // the matching sub-diagonal of the general result.
             if (structure == MatrixStructure.Symmetric) {
@@ -787,7 +785,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
 
                     // If the whole range lies inside the band, the row is a plain strided view
                     // over the data.
-                    if (length == n) {
+                    if (length == n && diagonalMode != MatrixDiagonalMode.UnitDiagonal) {
                         // It is just a general vector
                         return new GeneralVector(n, data, firstOffset, stride - 1);
                     }
@@ -1172,7 +1170,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
                         int lastZeroes = Math.Max(col - (rowCount - 1 - lowerBandwidth), 0);
                         Kernel.Level1.Dcopy(storedBandwidth - firstZeroes - lastZeroes,
                             data, offset + firstZeroes + stride * col, 1, components,
-                            Math.Max(0, col - upperBandwidth) * rowCount + col, rowCount);
+                            Math.Max(0, col - upperBandwidth) * columnCount + col, columnCount);
                     }
 
                     if (diagonalMode == MatrixDiagonalMode.UnitDiagonal) {
