@@ -159,6 +159,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 		{
 			int kl = info.GetInt32("kl");
 			int ku = info.GetInt32("ku");
+			this.lowerBandwidth = kl;
+			this.upperBandwidth = ku;
 			int offset = info.GetInt32("offset");
 			int leadingDimension;
 			
@@ -329,13 +331,13 @@ namespace Extreme.Mathematics.LinearAlgebra
 				lowerBandwidth, upperBandwidth);
 
 			// Just copy those diagonals into
-			for (int d = 0; d <= upperBandwidth; ++d)
+			for (int d = 0; d <= bandMatrix.UpperBandwidth; ++d)
 			{
 				matrix.GetDiagonal(d).CopyTo(bandMatrix.GetDiagonal(d));
 			}
 
 			// Starts at 1 because the main diagonal was already copied in the loop above.
-			for (int d = 1; d <= lowerBandwidth; ++d)
+			for (int d = 1; d <= bandMatrix.LowerBandwidth; ++d)
 			{
 				matrix.GetDiagonal(-d).CopyTo(bandMatrix.GetDiagonal(-d));
 			}
@@ -450,26 +452,24 @@ namespace Extreme.Mathematics.LinearAlgebra
 					bandwidth, unitDiagonal);
 			}
 
-			// With a unit diagonal, source diagonals are read from offset 1 and shifted one place
-			// toward the main diagonal in the target: source diagonal 1 lands on target diagonal
-			// 0.
+			// With a unit diagonal, source diagonals are read from offset 1, so the implied main
+			// diagonal is not copied.
 			int d0 = (unitDiagonal == MatrixDiagonal.Unit) ? 1 : 0;
 
 			if (storedTriangle == MatrixTriangle.Lower)
 			{
-				// Lower case: source diagonal -d goes to target diagonal d0 - d, so for d0 = 1, d
-				// = 2 it lands on -1.
+				// Lower case: source diagonal -d goes to target diagonal -d.
 				for (int d = d0; d <= bandwidth; ++d)
 				{
-					matrix.GetDiagonal(-d).CopyTo(bandMatrix.GetDiagonal(d0 - d));
+					matrix.GetDiagonal(-d).CopyTo(bandMatrix.GetDiagonal(-d));
 				}
 			}
 			else
 			{
-				// Upper case: source diagonal d goes to target diagonal d - d0.
+				// Upper case: source diagonal d goes to target diagonal d.
 				for (int d = d0; d <= bandwidth; ++d)
 				{
-					matrix.GetDiagonal(d).CopyTo(bandMatrix.GetDiagonal(d - d0));
+					matrix.GetDiagonal(d).CopyTo(bandMatrix.GetDiagonal(d));
 				}
 			}
 
@@ -639,8 +639,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 				if (RowCount != ColumnCount)
 					return false;
 
-				// The loop compares storage entries at fixed indices offset by d, so the index i
-				// of the inner loop never moves them.
+				// Each element (i + d, i) below the diagonal is compared with its mirror (i, i + d).
 				Int32 diagonalIndexBase = storage.ArrayValues.Offset + storage.UpperBandwidth * storage.ArrayValues.LeadingDimension;
 				Int32 leftRightDistance = storage.ArrayValues.Offset + storage.UpperBandwidth + LowerBandwidth;
 				T[] values = storage.ArrayValues.Values;
@@ -649,7 +648,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 				{
 					for (Int32 element = RowCount - d, i = 0; i < element; ++i)
 					{
-						if (!Operations<T>.EqualTo(values[diagonalIndexBase + d], values[leftRightDistance + d]))
+						if (!Operations<T>.EqualTo(GetValue(i + d, i), GetValue(i, i + d)))
 							return false;
 					}
 				}
@@ -687,8 +686,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 				// not zero.
 				for (Int32 column = 0; column < ColumnCount; ++column)
 				{
-					Int32 firstRow = (Int32)Math.Min(column + LowerBandwidth, RowCount);
-					for (Int32 row = 1; row < firstRow; ++row)
+					Int32 firstRow = (Int32)Math.Min(column + LowerBandwidth + 1, RowCount);
+					for (Int32 row = column + 1; row < firstRow; ++row)
 					{
 						if (!Operations<T>.IsZero(GetValue(row, column)))
 							return false;
@@ -716,8 +715,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 				// Otherwise the stored entries above the diagonal are checked.
 				for (Int32 row = 0; row < RowCount; ++row)
 				{
-					Int32 firstColumn = (Int32)Math.Min(row + storage.UpperBandwidth, ColumnCount);
-					for (Int32 column = 1; column < firstColumn; ++column)
+					Int32 firstColumn = (Int32)Math.Min(row + storage.UpperBandwidth + 1, ColumnCount);
+					for (Int32 column = row + 1; column < firstColumn; ++column)
 					{
 						if (!Operations<T>.IsZero(GetValue(row, column)))
 							return false;
@@ -891,7 +890,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
 					return (new BlockVector<T>(
 								new Vector<T>[]{
-									Vector.Create(count - columnRowStart - postfix, values, ArrayMutability.MutableStructure),
+									Vector.Create(count - postfix, values, ArrayMutability.MutableStructure),
 									postfixZeroes
 								}
 							)
@@ -899,7 +898,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 				}
 				else
 				{
-					return Vector.Create(count - columnRowStart, values, ArrayMutability.MutableStructure);
+					return Vector.Create(count, values, ArrayMutability.MutableStructure);
 				}
 			}
 		}
@@ -969,7 +968,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
 					return (new BlockVector<T>(
 								new Vector<T>[]{
-									Vector.Create(count - rowColumnStart - postfix, values, ArrayMutability.MutableStructure),
+									Vector.Create(count - postfix, values, ArrayMutability.MutableStructure),
 									postfixZeroes
 								}
 							)
@@ -977,7 +976,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 				}
 				else
 				{
-					return Vector.Create(count - rowColumnStart, values, ArrayMutability.MutableStructure);
+					return Vector.Create(count, values, ArrayMutability.MutableStructure);
 				}
 			}
 		}
@@ -1368,11 +1367,10 @@ namespace Extreme.Mathematics.LinearAlgebra
 
 			DenseVector<T> denseRight = rightFactor.AsDenseVector();
 			DenseVector<T> denseResult = result as DenseVector<T>;
-			// With no dense result, left's dense form becomes the accumulator, which may be left's
-			// own storage.
+			// With no dense result, a dense copy of left becomes the accumulator.
 			if (denseResult == null)
 			{
-				denseResult = left.AsDenseVector();
+				denseResult = left.ToDenseVector();
 			}
 			else
 			{
@@ -1408,7 +1406,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 				{
 					// Otherwise result is scaled by leftFactor first, and the product is added
 					// afterwards.
-					result.MultiplyInPlace(leftFactor);
+					denseResult.MultiplyInPlace(leftFactor);
 				}
 
 				// The in-place triangular multiply overwrites its vector, so right's own storage
@@ -1424,7 +1422,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 				{
 					// The triangular product sits in denseRight and is added into result scaled by
 					// productFactor.
-					result.AddScaledInPlace(productFactor, denseRight);
+					denseResult.AddScaledInPlace(productFactor, denseRight);
 				}
 			}
 			else if (this.Structure == MatrixStructure.Symmetric)
@@ -1443,7 +1441,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 						denseResult.Storage);
 			}
 
-			return result;
+			return result == null || ReferenceEquals(result, denseResult) ? denseResult : denseResult.CopyTo(result);
 		}
 
 		/// <summary>
@@ -1526,10 +1524,9 @@ namespace Extreme.Mathematics.LinearAlgebra
 					{
 						Int32 startRow = GetFirstRowForColumn(column) + offset;
 						Int32 length = GetLastRowForColumn(column) - skipEnd - startRow;
-						// The loop stops at the first column with nothing stored, since later
-						// columns of a wide matrix lie past the band as well.
-						if (length == 0)
-							break;
+						// Columns with nothing to copy are skipped.
+						if (length <= 0)
+							continue;
 
 						blas.Copy(length, storage.GetColumnSlice(startRow, column), result.ColumnFrom(startRow, column));
 					}
@@ -1719,16 +1716,17 @@ namespace Extreme.Mathematics.LinearAlgebra
 		{
 			Require.NotNull(destination, "destination");
 
-			// Only the transpose bit is kept; the copy below does not use it.
+			// Only the transpose bit is kept; a transposed copy writes diagonal d to diagonal -d.
 			operation = operation & TransposeOperation.Transpose;
+			bool transposed = operation == TransposeOperation.Transpose;
 
-			if (RowCount > destination.RowCount)
+			if ((transposed ? ColumnCount : RowCount) > destination.RowCount)
 			{
 				throw new DimensionMismatchException(DimensionType.Row, "destination",
 					ExceptionMessages.GetString("dimensionMismatchNotEnoughRows"));
 			}
 
-			if (ColumnCount > destination.ColumnCount)
+			if ((transposed ? RowCount : ColumnCount) > destination.ColumnCount)
 			{
 				throw new DimensionMismatchException(DimensionType.Column, "destination",
 					ExceptionMessages.GetString("dimensionMismatchNotEnoughColumns"));
@@ -1738,7 +1736,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 			// values.
 			for (Int32 d = -LowerBandwidth; d <= storage.UpperBandwidth; ++d)
 			{
-				GetDiagonal(d).CopyTo(destination.GetDiagonal(d));
+				GetDiagonal(d).CopyTo(destination.GetDiagonal(transposed ? -d : d));
 			}
 
 			return destination;
@@ -1971,6 +1969,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
 					// The solve is done in place in solution, which holds the right-hand side on
 					// entry.
+					rightHandSide.CopyTo(result);
 					solution = result.AsDenseVector();
 
 					LinearAlgebraOperations.BandTriangularSolveInPlace(
@@ -2065,6 +2064,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 					if (Operations<T>.IsZero(Vector.AbsoluteMin(GetDiagonal())))
 						throw new MatrixSingularException();
 
+					rightHandSide.CopyTo(result);
 					DenseMatrix<T> resultMatrix = result.AsDenseMatrix();
 					Int32 info;
 					// The solve overwrites resultMatrix in place, which is copied back into
