@@ -376,6 +376,9 @@ namespace Extreme.Mathematics.LinearAlgebra.BlasInterface
         return;
       }
 
+      // The data is real, so Conjugate is handled like None.
+      if (transA == TransposeOperation.Conjugate) transA = TransposeOperation.None;
+
       // With alpha 0 the result is zero whatever A holds. Passing alpha to Dmscal zeroes B without
       // reading A.
       if (alpha == 0.0)
@@ -906,6 +909,9 @@ namespace Extreme.Mathematics.LinearAlgebra.BlasInterface
       {
         return;
       }
+
+      // The data is real, so Conjugate is handled like None.
+      if (transA == TransposeOperation.Conjugate) transA = TransposeOperation.None;
 
       // With alpha 0 the solution is zero, so B is cleared without reading A.
       if (alpha == 0.0)
