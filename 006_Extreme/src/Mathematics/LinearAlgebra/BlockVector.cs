@@ -248,8 +248,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 
         /// <summary>
         /// Makes one block's element writable. If the block cannot do this itself and this vector
-        /// is not immutable, the block is replaced with a freshly allocated vector of the same
-        /// length. Returns false only when this vector's own mutability is immutable.
+        /// is not immutable, the block is replaced with a copy of its values.
+        /// Returns false only when this vector's own mutability is immutable.
         /// </summary>
         bool EnsureWritableBlock(int blockIndex, int paramOffset)
         {
@@ -264,7 +264,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 }
 
                 // Copy-on-write; assign a new array to the block
-                blocks[blockIndex] = Vector.Create<T>(blocks[blockIndex].Length);
+                blocks[blockIndex] = blocks[blockIndex].Clone();
             }
 
             return true;
@@ -957,7 +957,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// </summary>
         protected override Vector<T> SubtractAsLeftCore(T value, Vector<T> result) =>
             ElementwiseOperation((a, b) =>
-                Vector.SubtractInto(value, a, b), result);
+                Vector.SubtractInto(a, value, b), result);
 
         /// <summary>
         /// Evaluates the operation on a block-by-block basis.
