@@ -56,14 +56,14 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 			}
 			public DoubleComplex Current {
 				get {
-					if (currentOffset < 0) {
+					if (index < 0) {
 						throw Messages.EnumNotStartedException();
 					}
-					else if (currentOffset >= v.length) {
+					else if (index >= v.length) {
 						throw Messages.EnumFinishedException();
 					}
 
-					return v.data[currentOffset];
+					return v.GetValue(index);
 				}
 			}
 
@@ -436,8 +436,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 				newData[i] = data[srcIndex];
 				srcIndex += stride;
 			}
-			// The new array is contiguous, so the stride must be reset to match.
+			// The new array is contiguous and starts at zero, so the stride and offset must be
+			// reset to match.
 			stride = 1;
+			offset = 0;
 			data = newData;
 		}
 
@@ -507,7 +509,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 		}
 
 		/// <summary>
-		/// The whole target, from startIndex to g.length, is rewritten: leading zeros, band,
+		/// The whole target range, from startIndex to startIndex + length, is rewritten: leading zeros, band,
 		/// optional unit, then trailing zeros.
 		/// </summary>
 		private ComplexVector CopyTo(ComplexGeneralVector g, int startIndex) {
@@ -540,7 +542,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 
 			// Overwrite zeros at end
 			overwritten += this.endIndex - this.startIndex;
-			for (; overwritten < g.length; overwritten++) {
+			for (; overwritten < this.length; overwritten++) {
 				g.data[gOffset] = DoubleComplex.Zero;
 				gOffset += g.stride;
 			}
@@ -666,7 +668,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 				return base.Add(factor, vector);
 			}
 			ComplexBandVector vBand = vector as ComplexBandVector;
-			if (vBand != null) {
+			if (vBand != null && vBand.unit == UnitElementPosition.None) {
 				// Check that range in target vector contains the range of the given
 				if (startIndex > vBand.startIndex || endIndex < vBand.endIndex) {
 					throw new ComponentReadOnlyException();
@@ -1136,14 +1138,16 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 				// A window that starts before the band becomes a band vector offset by the leading
 				// zeros, or a constant zero vector if it never reaches the band.
 				if (startIndex < this.startIndex) {
-					if (startIndex + resultLength < this.startIndex) {
+					int lead = this.unit == UnitElementPosition.First ? 1 : 0;
+					int tail = this.unit == UnitElementPosition.Last && this.endIndex - startIndex < resultLength ? 1 : 0;
+					if (startIndex + resultLength <= this.startIndex - lead) {
 						return new ComplexConstantVector(resultLength, DoubleComplex.Zero);
 					}
 					else {
 						// reuseComponentArray is true here, so the subvector shares this vector's
 						// storage and writes through it are visible in both.
-						return new ComplexBandVector(resultLength, this.startIndex - startIndex, Math.Min(this.startIndex - startIndex + resultLength, this.endIndex - startIndex) - 1,
-						  this.unit, this.data, this.offset, this.stride, true);
+						return new ComplexBandVector(resultLength, this.startIndex - startIndex - lead, Math.Min(resultLength, this.endIndex - startIndex + tail) - 1,
+						  tail == 0 && this.unit == UnitElementPosition.Last ? UnitElementPosition.None : this.unit, this.data, this.offset, this.stride, true);
 					}
 				}
 				else if (startIndex < this.endIndex) {
@@ -1154,7 +1158,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 						return new ComplexGeneralVector(resultLength, data, o, this.stride);
 					}
 					else {
-						return new ComplexBandVector(resultLength, 0, this.endIndex - startIndex - 1, this.unit, data, o, this.stride, true);
+						bool lastInside = this.unit == UnitElementPosition.Last && startIndex + resultLength > this.endIndex;
+						return new ComplexBandVector(resultLength, 0, this.endIndex - startIndex - (lastInside ? 0 : 1), lastInside ? this.unit : UnitElementPosition.None, data, o, this.stride, true);
 					}
 				}
 				else {
@@ -1193,15 +1198,28 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 		/// Gets a vector that holds the real parts of the components.
 		/// </summary>
 		public override Vector GetRealPart() {
-			double[] result = new double[endIndex - startIndex];
+			int ss = startIndex, se = endIndex;
+			if (unit == UnitElementPosition.First && ss > 0) {
+				ss--;
+			}
+			else if (unit == UnitElementPosition.Last && se < length) {
+				se++;
+			}
+			double[] result = new double[se - ss];
 			int srcIndex = offset;
-			for (int i = 0; i < result.Length; i++) {
+			for (int i = startIndex - ss; i < endIndex - ss; i++) {
 				result[i] = data[srcIndex].Re;
 				srcIndex += stride;
 			}
+			if (ss < startIndex) {
+				result[0] = 1;
+			}
+			else if (se > endIndex) {
+				result[result.Length - 1] = 1;
+			}
 
-			// The result has the same band but no unit entry, and it owns the new array.
-			return new BandVector(length, startIndex, endIndex - 1, result, 0, 1, true);
+			// The result covers the band and the unit position as a stored one, and it owns the new array.
+			return new BandVector(length, ss, se - 1, result, 0, 1, true);
 		}
 
 		/// <summary>
@@ -1309,7 +1327,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 						result.data[0] = DoubleComplex.One;
 					}
 					else if (unit == UnitElementPosition.Last) {
-						result.data[this.endIndex] = DoubleComplex.One;
+						result.data[this.endIndex - ss] = DoubleComplex.One;
 					}
 
 					return result;
