@@ -124,6 +124,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 		{
 			if (rightHandSide == null)
 				ThrowException.ArgumentNull("rightHandSide");
+			if (BaseMatrix.columnCount != rightHandSide.rowCount)
+				throw new DimensionMismatchException(DimensionType.Row, "rightHandSide", DimensionType.Column);
 
 			Decompose();
 			if (IsSingular())
