@@ -318,15 +318,20 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             // The layout formulas below are written for column-major storage. Row-major storage of
             // this matrix is column-major storage of its transpose, and transposing moves diagonal
             // k to diagonal -k.
+            int rows = this.rowCount, columns = this.columnCount;
             if (elementOrder == MatrixElementOrder.RowMajor)
+            {
                 index = -index;
+                rows = this.columnCount;
+                columns = this.rowCount;
+            }
             // A superdiagonal k starts at column k, so at offset + k * stride, and each step moves
             // by 1 + stride. For a 3x4 column-major matrix with stride 3, index 1 gives length 3
             // at 3, 7 and 11, which are (0,1), (1,2) and (2,3).
             if (index > 0)
-                return new ComplexGeneralVector(Math.Min(this.rowCount, this.columnCount - index), data, offset + index * stride, 1 + stride);
+                return new ComplexGeneralVector(Math.Min(rows, columns - index), data, offset + index * stride, 1 + stride);
             else
-                return new ComplexGeneralVector(Math.Min(this.rowCount + index, this.columnCount), data, offset - index, 1 + stride);
+                return new ComplexGeneralVector(Math.Min(rows + index, columns), data, offset - index, 1 + stride);
         }
 
         /// <summary>
@@ -488,7 +493,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             // A shared-array view has one stride, between lines, and a step of 1 inside a line.
             // That fits only when the stride along the contiguous direction is 1. Other cases go
             // to the base implementation.
-            if ((elementOrder == MatrixElementOrder.ColumnMajor && rowStride != 1) ||
+            if (transposeOperation != TransposeOperation.None ||
+                (elementOrder == MatrixElementOrder.ColumnMajor && rowStride != 1) ||
                 (elementOrder == MatrixElementOrder.RowMajor && columnStride != 1))
                 return base.GetSubmatrix(startRow, endRow, rowStride, startColumn, endColumn, columnStride, transposeOperation);
             // Example: a column-major 4x4 matrix with stride 4, rows 1 to 3 and columns 0 to 3
@@ -636,7 +642,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 TransposeOperation op2 = matrix2.elementOrder == MatrixElementOrder.RowMajor
                     ? TransposeOperation.None : TransposeOperation.Transpose;
 
-                ComplexKernel.Level3.Zgemm(op1, op2, rowCount, columnCount, matrix1.columnCount,
+                ComplexKernel.Level3.Zgemm(op2, op1, columnCount, rowCount, matrix1.columnCount,
                     factor, matrix2.data, matrix2.offset, matrix2.stride, matrix1.data, matrix1.offset, matrix1.stride,
                     DoubleComplex.One, this.data, this.offset, this.stride);
             }
@@ -718,12 +724,14 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 else
                 {
                     // For row-major storage the block is the transpose in column-major terms. The
-                    // vectors swap roles, which means vector1 is passed in the conjugated position
-                    // on this path.
-                    ComplexKernel.Level2.Zgerc(endIndex2 - startIndex2, endIndex1 - startIndex1,
+                    // vectors swap roles, so a conjugated copy of vector2 is used with the
+                    // unconjugated update on this path.
+                    DoubleComplex[] conjugate2 = new DoubleComplex[endIndex2 - startIndex2];
+                    for (int k = 0; k < conjugate2.Length; k++)
+                        conjugate2[k] = vector2[startIndex2 + k].Conjugate();
+                    ComplexKernel.Level2.Zgeru(endIndex2 - startIndex2, endIndex1 - startIndex1,
                                             factor,
-                                            vector2Storage.StorageArray, vector2Storage.StorageOffset,
-                                            vector2Storage.StorageIncrement,
+                                            conjugate2, 0, 1,
                                             vector1Storage.StorageArray, vector1Storage.StorageOffset,
                                             vector1Storage.StorageIncrement,
                                             this.data, this.offset + startIndex2 + startIndex1 * stride, this.stride);
@@ -1229,12 +1237,23 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
         {
             // beta is the scale applied to the result's existing contents by the kernel. The
             // overwrite flag chooses between One and Zero.
-            DoubleComplex beta = overwrite ? DoubleComplex.One : DoubleComplex.Zero;
+            DoubleComplex beta = overwrite ? DoubleComplex.Zero : DoubleComplex.One;
 
             // Row-major operands are passed to the kernel as transposes of their column-major
-            // view. The result itself is always addressed as column-major here.
+            // view. A row-major result is filled as the transpose of the product.
             TransposeOperation trans1 = matrix1.ElementOrder == MatrixElementOrder.ColumnMajor ? TransposeOperation.None : TransposeOperation.Transpose;
             TransposeOperation trans2 = matrix2.ElementOrder == MatrixElementOrder.ColumnMajor ? TransposeOperation.None : TransposeOperation.Transpose;
+
+            if (resultMatrix.ElementOrder == MatrixElementOrder.RowMajor)
+            {
+                ComplexKernel.Level3.Zgemm(
+                    matrix2.ElementOrder == MatrixElementOrder.RowMajor ? TransposeOperation.None : TransposeOperation.Transpose,
+                    matrix1.ElementOrder == MatrixElementOrder.RowMajor ? TransposeOperation.None : TransposeOperation.Transpose,
+                    resultMatrix.columnCount, resultMatrix.rowCount, matrix1.columnCount,
+                    DoubleComplex.One, matrix2.data, matrix2.offset, matrix2.stride, matrix1.data, matrix1.offset, matrix1.stride,
+                    beta, resultMatrix.data, resultMatrix.offset, resultMatrix.stride);
+                return resultMatrix;
+            }
 
             ComplexKernel.Level3.Zgemm(trans1, trans2, resultMatrix.rowCount, resultMatrix.columnCount, matrix1.columnCount,
                 DoubleComplex.One, matrix1.data, matrix1.offset, matrix1.stride, matrix2.data, matrix2.offset, matrix2.stride,
