@@ -239,7 +239,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     // Storage offsets are used because, with a negative stride, the copy kernel
                     // starts from the lowest array index.
                     ComplexKernel.Level1.Zcopy(
-                        length, data, StorageOffset, stride, gv.data, gv.StorageOffset + index, gv.stride);
+                        length, data, StorageOffset, stride, gv.data,
+                        gv.offset + gv.stride * (gv.stride < 0 ? index + length - 1 : index), gv.stride);
                 }
                 else
                 {
@@ -471,7 +472,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
         public override ComplexVector GetSubvector(int startIndex, int endIndex, int stride)
         {
             if (startIndex < 0 || startIndex > length) ThrowException.ArgumentOutOfRange("startIndex");
-            if (endIndex > length || endIndex < 0) ThrowException.ArgumentOutOfRange("endIndex");
+            if (endIndex >= length || endIndex < 0) ThrowException.ArgumentOutOfRange("endIndex");
 
             if (stride == 1)
                 return new ComplexGeneralVector(
@@ -487,11 +488,11 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
         {
             if (function == null) ThrowException.ArgumentNull("function");
 
-            // The loop is bounded by offset comparison, which relies on a positive stride.
+            // The loop stops when the offset reaches the end offset, for either sign of stride.
             int endOffset = offset + stride * length;
 
             int currentOffset = offset;
-            while (currentOffset < endOffset)
+            while (currentOffset != endOffset)
             {
                 data[currentOffset] = function(data[currentOffset]);
 
