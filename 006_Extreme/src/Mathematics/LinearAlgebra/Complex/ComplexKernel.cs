@@ -161,7 +161,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 
                 level1 = managedLevel1;
                 level2 = managedLevel2;
-                level3 = native3;
+                level3 = managedLevel3;
+                lapack = managedLapack;
             }
             finally { Monitor.Exit(lockObject); }
 		}
@@ -180,8 +181,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 
                 level1 = native1 == null ? managedLevel1 : native1;
                 level2 = native2 == null ? managedLevel2 : native2;
-                level3 = native3;
-                lapack = nativeLapack;
+                level3 = native3 == null ? managedLevel3 : native3;
+                lapack = nativeLapack == null ? managedLapack : nativeLapack;
             }
             finally { Monitor.Exit(lockObject); }
         }
@@ -206,6 +207,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             ComplexBlasLevel2 level2,
             ComplexBlasLevel3 level3)
         {
+            if (!initialized) { Initialize(); }
             // Only allow one thread in at a time, since these methods
             // may be used to change the kernel while in use.
             Monitor.Enter(lockObject);
