@@ -56,7 +56,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 
 					// The residual sum of squares is the norm of the rest
 					residualSumOfSquares = qtb.GetSubvector(matrix.ColumnCount,
-						qtb.Length - matrix.ColumnCount).NormSquared();
+						qtb.Length - 1).NormSquared();
 
 					// The first n entries of Q^H b are solved in place against R to give x.
 					qrd.UpperTriangularFactor.Solve(solution, true);
