@@ -110,14 +110,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 		/// </summary>
 		public override ComplexMatrix Transpose()
 		{
-			// Any transposed mode, including ConjugateTranspose, maps to None here, which drops a
-			// pending conjugation; only None becomes Transpose.
-			return new ComplexMatrixView(
-				matrix,
-				startRow, startRow + rowCount - 1, rowStride,
-				startColumn, startColumn + columnCount - 1, columnStride,
-				(transpose == TransposeOperation.None) ?
-				TransposeOperation.Transpose : TransposeOperation.None);
+			// Transposing swaps None with Transpose and Conjugate with ConjugateTranspose.
+			return CreateView(
+				transpose == TransposeOperation.None ? TransposeOperation.Transpose
+				: transpose == TransposeOperation.Transpose ? TransposeOperation.None
+				: transpose == TransposeOperation.Conjugate ? TransposeOperation.ConjugateTranspose
+				: TransposeOperation.Conjugate);
 		}
 		/// <summary>
 		/// Returns the complex conjugate of this matrix.
@@ -134,18 +132,13 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 					newTranspose = TransposeOperation.ConjugateTranspose;
 					break;
 				case TransposeOperation.Conjugate:
-					// Conjugating a Conjugate view returns the backing matrix itself, not a view,
-					// so any offsets and strides are lost.
-					return matrix;
+					newTranspose = TransposeOperation.None;
+					break;
 				case TransposeOperation.ConjugateTranspose:
 					newTranspose = TransposeOperation.Transpose;
 					break;
 			}
-			return new ComplexMatrixView(
-				matrix,
-				startRow, startRow + rowCount - 1, rowStride,
-				startColumn, startColumn + columnCount - 1, columnStride,
-				newTranspose);
+			return CreateView(newTranspose);
 		}
 		/// <summary>
 		/// Returns the conjugate transpose of this matrix.
@@ -165,14 +158,26 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 					newTranspose = TransposeOperation.Transpose;
 					break;
 				case TransposeOperation.ConjugateTranspose:
-					// Likewise, this returns the raw backing matrix for a ConjugateTranspose view.
-					return matrix;
+					newTranspose = TransposeOperation.None;
+					break;
 			}
 
+			return CreateView(newTranspose);
+		}
+
+		/// <summary>
+		/// Creates a view on the same backing window with the specified transpose mode.
+		/// </summary>
+		private ComplexMatrixView CreateView(TransposeOperation newTranspose)
+		{
+			bool transposed = transpose == TransposeOperation.Transpose
+				|| transpose == TransposeOperation.ConjugateTranspose;
+			int rows = transposed ? columnCount : rowCount;
+			int columns = transposed ? rowCount : columnCount;
 			return new ComplexMatrixView(
 				matrix,
-				startRow, startRow + rowCount - 1, rowStride,
-				startColumn, startColumn + columnCount - 1, columnStride,
+				startRow, startRow + (rows - 1) * rowStride, rowStride,
+				startColumn, startColumn + (columns - 1) * columnStride, columnStride,
 				newTranspose);
 		}
 
