@@ -558,7 +558,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             this.ApplyQ(TransposeOperation.ConjugateTranspose, solution);
             // The subvector runs from index 0 to columnCount - 1 inclusive. The solution is in
             // those entries, and the entries beyond them are left as computed.
-            this.UpperTriangularFactor.Solve(
+            this.TrimmedUpperTriangularFactor.Solve(
                 solution.GetSubvector(0, qr.columnCount - 1));
 
             return solution;
