@@ -74,7 +74,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
         /// </returns>
         public override DoubleComplex GetValue(int index)
         {
-            return matrix[row, startColumn + index * stride];
+            DoubleComplex value = matrix[row, startColumn + index * stride];
+            return conjugate ? new DoubleComplex(value.Re, -value.Im) : value;
         }
 
         /// <summary>
@@ -88,7 +89,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
         /// </param>
         public override void SetValue(DoubleComplex value, int index)
         {
-            matrix[row, startColumn + index * stride] = value;
+            matrix[row, startColumn + index * stride] = conjugate ? new DoubleComplex(value.Re, -value.Im) : value;
         }
     }
 }
