@@ -648,6 +648,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             // Unlike the vector overload, this solve requires an exactly square matrix.
             if (this.rowCount != this.columnCount)
                 throw new DimensionMismatchException(Resources.GetString("matrixNotSquare"));
+            if (this.rowCount != rightHandSide.rowCount)
+                throw new DimensionMismatchException();
 
             if (this.GetDiagonal().AbsoluteMin() == 0)
                 throw new MatrixSingularException();
@@ -1196,6 +1198,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             if (this.rowCount != this.columnCount)
                 throw Matrix.NotSquareException();
 
+            // An implied unit diagonal is never zero, so the stored diagonal is not read.
+            if (this.unitDiagonal == MatrixDiagonalMode.UnitDiagonal)
+                return false;
+
             // Walks the stored diagonal in steps of stride + 1, which is the same in either
             // storage order.
             int index = offset;
@@ -1357,11 +1363,19 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             // Only the triangle is copied; the rest of the new array stays zero.
             var destination = new DoubleComplex[rowCount * columnCount];
             if (this.elementOrder == elementOrder) {
-                // Zlacpy copies a rowCount x rowCount block with leading dimension rowCount, so
-                // here the layout is treated as square.
-                ComplexKernel.Lapack.Zlacpy(triangleMode, rowCount, rowCount, data,
-                    offset, stride, destination, 0, rowCount);
-                this.stride = this.rowCount;
+                // Zlacpy copies the stored trapezoid; row-major storage is copied as its
+                // column-major transpose, with the triangle flipped.
+                if (elementOrder == MatrixElementOrder.ColumnMajor) {
+                    ComplexKernel.Lapack.Zlacpy(triangleMode, rowCount, columnCount, data,
+                        offset, stride, destination, 0, rowCount);
+                    this.stride = this.rowCount;
+                }
+                else {
+                    ComplexKernel.Lapack.Zlacpy(
+                        triangleMode == MatrixTriangleMode.Upper ? MatrixTriangleMode.Lower : MatrixTriangleMode.Upper,
+                        columnCount, rowCount, data, offset, stride, destination, 0, columnCount);
+                    this.stride = this.columnCount;
+                }
             }
             else {
                 if (this.elementOrder == MatrixElementOrder.ColumnMajor) {
