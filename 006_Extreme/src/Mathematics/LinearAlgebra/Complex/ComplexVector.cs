@@ -671,13 +671,13 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             // Compute dot products of the rows or columns with the original vector
             Int32 i = 0;
             // With the matrix on the left each row is dotted with the vector; on the right each
-            // column is used. DotProduct conjugates the row or column, not the vector.
+            // column is used. DotProduct conjugates the row or column, so it is conjugated first.
             if (side == MatrixOperationSide.Left)
                 foreach (ComplexVector vect in matrix.Rows)
-                    SetValue(vect.DotProduct(factor), i++);
+                    SetValue(vect.Conjugate().DotProduct(factor), i++);
             else
                 foreach (ComplexVector vect in matrix.Columns)
-                    SetValue(vect.DotProduct(factor), i++);
+                    SetValue(vect.Conjugate().DotProduct(factor), i++);
 
             return this;
         }
@@ -1274,11 +1274,11 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     temp2.ComponentwiseMultiply(temp1);
                 }
 
-                // The backward transform here is not divided by the transform length, unlike
-                // InverseFourierTransform, so any scaling depends on the Fft implementation in
-                // use.
+                // The backward transform is divided by the transform length afterwards, as in
+                // InverseFourierTransform.
                 transformer.BackwardTransform(temp2, temp1);
             }
+            temp1.Multiply(1.0 / fullResultLength);
 
             // The linear convolution of lengths n1 and n2 has n1 + n2 - 1 components, so the end
             // index is n1 + n2 - 2; the padded tail beyond that is dropped. Example: lengths 5 and
