@@ -17,7 +17,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 		internal bool conjugate;
 
 		internal ComplexVectorView(ComplexVector v, int startIndex, int endIndex, int stride, bool conjugate)
-			: base(1+Math.Abs(endIndex-startIndex)/stride)
+			: base(1+Math.Abs(endIndex-startIndex)/Math.Abs(stride))
 		{
 			vector = v;
 			offset = startIndex;
