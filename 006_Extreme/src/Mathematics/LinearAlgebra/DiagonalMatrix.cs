@@ -214,10 +214,9 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (IsSingular()) { throw new MatrixSingularException(); }
 
             GeneralVector result = rightHandSide;
-            // When overwrite is true the right-hand side is cloned, and when it is false it is
-            // divided in place. This is the reverse of what the flag name suggests, so callers
-            // passing false get their vector modified.
-            if (overwrite)
+            // When overwrite is false the right-hand side is cloned, and when it is true it is
+            // divided in place.
+            if (!overwrite)
             {
                 result = (GeneralVector) rightHandSide.Clone();
             }
@@ -241,9 +240,9 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (IsSingular()) { throw new MatrixSingularException(); }
 
             GeneralMatrix result = rightHandSide;
-            // The overwrite handling matches the vector overload: true copies, false modifies
+            // The overwrite handling matches the vector overload: false copies, true modifies
             // rightHandSide in place.
-            if (overwrite)
+            if (!overwrite)
             {
                 result = rightHandSide.ToGeneralMatrix();
             }
@@ -413,7 +412,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (rowStride == 1)
             {
                 // Return a diagonal band view
-                return new BandVector(viewLength, column - startRow, column - startRow, gdiag.data, 0, 1, true);
+                return new BandVector(viewLength, column - startRow, column - startRow, gdiag.data, column, 1, true);
             }
             else
             {
@@ -516,9 +515,9 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// </summary>
         public override double[] GetComponents(MatrixElementOrder elementOrder)
         {
-            // The buffer is sized rowCount squared, so this assumes a square shape; the element
-            // order argument is not used for the layout.
-            double[] result = new double[rowCount * rowCount];
+            // The buffer is sized rowCount by columnCount; the element order argument is not
+            // used for the layout.
+            double[] result = new double[rowCount * columnCount];
             if (index >= 0)
             {
                 for (int i = 0; i < Math.Min(rowCount, columnCount - index); i++)
@@ -528,7 +527,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             }
             else 
             {
-                for (int i = 0; i < Math.Min(rowCount, columnCount - i); i++)
+                for (int i = 0; i < Math.Min(rowCount + index, columnCount); i++)
                 {
                     result[-index + rowCount * i + i] = diagonal.GetValue(i);
                 }
