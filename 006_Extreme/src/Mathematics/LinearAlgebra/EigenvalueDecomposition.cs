@@ -80,8 +80,11 @@ namespace Extreme.Mathematics.LinearAlgebra {
 
             // The matrix is marked singular only when some eigenvalue is exactly zero in both
             // parts, so an eigenvalue near zero does not count.
-            if (lr.AbsoluteMin() == 0.0 && li.AbsoluteMin() == 0.0) {
-                SetSingular();
+            for (int i = 0; i < lr.Length; i++) {
+                if (lr[i] == 0.0 && li[i] == 0.0) {
+                    SetSingular();
+                    break;
+                }
             }
 
             lComplex = new ComplexGeneralVector(lr.data, li.data);
