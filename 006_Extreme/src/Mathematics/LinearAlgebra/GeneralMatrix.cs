@@ -566,9 +566,13 @@ namespace Extreme.Mathematics.LinearAlgebra
             // Row-major storage is the column-major storage of the transpose, whose superdiagonals
             // are this matrix's subdiagonals. Negating the index lets the column-major formulas
             // below serve both orders.
+            int diagRows = rowCount;
+            int diagColumns = columnCount;
             if (elementOrder == MatrixElementOrder.RowMajor)
             {
                 index = -index;
+                diagRows = columnCount;
+                diagColumns = rowCount;
             }
 
             // Superdiagonal k starts at element (0, k), k columns in. Its length is bounded by
@@ -578,14 +582,14 @@ namespace Extreme.Mathematics.LinearAlgebra
             {
                 // Each step along a diagonal moves one line forward and one element along it,
                 // which is 1 + stride in the array.
-                return new GeneralVector(Math.Min(rowCount, columnCount - index),
+                return new GeneralVector(Math.Min(diagRows, diagColumns - index),
                     data, offset + index * stride, 1 + stride);
             }
             else
             {
                 // Subdiagonal -k starts at element (k, 0), k places into the first column. For a 4
                 // x 3 matrix with k = -1, the length is min(4 - 1, 3) = 3.
-                return new GeneralVector(Math.Min(rowCount + index, columnCount),
+                return new GeneralVector(Math.Min(diagRows + index, diagColumns),
                     data, offset - index, 1 + stride);
             }
         }
@@ -887,11 +891,12 @@ namespace Extreme.Mathematics.LinearAlgebra
             }
             else
             {
+                GeneralMatrix view;
                 if (elementOrder == MatrixElementOrder.ColumnMajor)
                 {
                     // The view's stride is the parent stride times the column step. A step of 2 in
                     // a matrix with stride 10 gives a view stride of 20.
-                    return new GeneralMatrix(1 + endRow - startRow, (endColumn - startColumn)
+                    view = new GeneralMatrix(1 + endRow - startRow, (endColumn - startColumn)
                         / columnStride + 1, data, offset + startRow + stride * startColumn,
                         stride * columnStride, elementOrder);
                 }
@@ -899,10 +904,13 @@ namespace Extreme.Mathematics.LinearAlgebra
                 {
                     // The row-major case mirrors this: the view's stride is the parent stride
                     // times the row step.
-                    return new GeneralMatrix((endRow - startRow) / rowStride + 1,
+                    view = new GeneralMatrix((endRow - startRow) / rowStride + 1,
                         1 + endColumn - startColumn, data, offset + startRow * stride + startColumn,
                         stride * rowStride, elementOrder);
                 }
+                return (transposeOperation == TransposeOperation.None
+                    || transposeOperation == TransposeOperation.Conjugate)
+                    ? view : view.Transpose();
             }
         }
 
@@ -1137,8 +1145,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                 TransposeOperation trans2 = matrix2.elementOrder == MatrixElementOrder.RowMajor
                     ? TransposeOperation.None
                     : TransposeOperation.Transpose;
-                Kernel.Level3.Dgemm(trans1, trans2,
-                    rowCount, columnCount, matrix1.columnCount, factor,
+                Kernel.Level3.Dgemm(trans2, trans1,
+                    columnCount, rowCount, matrix1.columnCount, factor,
                     matrix2.data, matrix2.offset, matrix2.stride,
                     matrix1.data, matrix1.offset, matrix1.stride, 1.0,
                     data, offset, stride);
@@ -1890,7 +1898,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         internal static GeneralMatrix MultiplyInternal(GeneralMatrix matrix1, GeneralMatrix matrix2, GeneralMatrix resultMatrix,
             bool overwrite)
         {
-            double beta = overwrite ? 1 : 0;
+            double beta = overwrite ? 0 : 1;
             // The flags describe storage only. The result is read as column-major, as in the
             // default layout.
             TransposeOperation transposeA = matrix1.ElementOrder == MatrixElementOrder.ColumnMajor ? TransposeOperation.None : TransposeOperation.Transpose;
@@ -2470,7 +2478,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             else
             {
                 // Without slack in the columns, each column must widen by one. Otherwise the rows
-                // already fit and no move is made here.
+                // already fit and each column shifts its rows from index on by one into the slack.
                 if (rowCount == stride)
                 {
                     int newDataLength = columnCount * (stride + 1);
@@ -2495,6 +2503,14 @@ namespace Extreme.Mathematics.LinearAlgebra
                             index);
                     }
                     stride++;
+                }
+                else
+                {
+                    for (int i = 0; i < columnCount; i++)
+                    {
+                        Array.Copy(this.data, offset + index + i * stride, this.data,
+                            offset + index + 1 + i * stride, rowCount - index);
+                    }
                 }
             }
             // The count rises before the copy, so GetRow(index) sees the gap row as part of the
