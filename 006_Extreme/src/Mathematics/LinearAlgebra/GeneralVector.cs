@@ -333,7 +333,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
                 if (vectorsAreDistinct)
                 {
-                    Kernel.Level1.Dcopy(length, this.data, this.StorageOffset, this.stride, generalVector.data, generalVector.StorageOffset + index, generalVector.stride);
+                    Kernel.Level1.Dcopy(length, this.data, this.StorageOffset, this.stride, generalVector.data, generalVector.stride < 0 ? generalVector.offset + (index + length - 1) * generalVector.stride : generalVector.offset + index * generalVector.stride, generalVector.stride);
                 }
                 else
                 {
@@ -830,7 +830,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             }
             int end = offset + stride * length;
             int storageIndex = offset;
-            while (storageIndex < end)
+            while (storageIndex != end)
             {
                 data[storageIndex] = function(data[storageIndex]);
                 storageIndex += stride;
