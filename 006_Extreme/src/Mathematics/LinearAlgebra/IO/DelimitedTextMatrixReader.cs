@@ -67,6 +67,8 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 				while (index < line.Length)
 				{
 					index++;
+					if (index >= line.Length)
+						break;
 					nextIndex = line.IndexOfAny(columnDelimiters, index);
 
 					// Skip consecutive separators
@@ -150,10 +152,10 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 			int index = 0;
 			while (k < columnCount)
 			{
-				// The search starts one character past the field start, so a field that begins
+				// The search starts at the field start, so a field that begins
 				// with a delimiter (an empty field) still takes one slot.
 				int nextIndex =
-					line.IndexOfAny(columnDelimiters, index + 1);
+					line.IndexOfAny(columnDelimiters, index);
 				// If there is no next, the length is the next index.
 				if (nextIndex < 0)
 					nextIndex = line.Length;
@@ -168,7 +170,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 					x[k] = double.NaN;
 				}
 				k++;
-				// Past the end of the line, index exceeds the length and Substring throws, so
+				// Past the end of the line, index exceeds the length and the search throws, so
 				// short rows fail here rather than padding.
 				index = nextIndex + 1;
 			}
@@ -235,9 +237,9 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 			IFormatProvider formatProvider)
 			: base(reader)
 		{
-			// Zero is refused here and in the setter, so at least one line is always skipped on
-			// this path; the other constructors leave startRow at 0 and skip nothing.
-			if (startRow < 1)
+			// Negative values are refused here and in the setter; 0 skips nothing, as the other
+			// constructors do by leaving startRow at 0.
+			if (startRow < 0)
 				ThrowException.ArgumentOutOfRange("startRow");
 
 			this.startRow = startRow;
@@ -269,7 +271,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 			get { return startRow; }
 			set
 			{
-				if (value < 1)
+				if (value < 0)
 					ThrowException.ArgumentOutOfRange("value");
 				startRow = value;
 			}
@@ -470,12 +472,21 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 				return null;
 
 			// Place in matrix
-			var x = new GeneralMatrix(m, columnCount);
+			int[] included = new int[columnCount];
+			int n = 0;
+			for (int j = 0; j < columnCount; ++j)
+				if (Array.IndexOf(excludeColumns, j) < 0)
+					included[n++] = j;
+			var x = new GeneralMatrix(m, n);
 			for (int k = 0; k < m; ++k)
 			{
 				// Storage is column-major with leading dimension m, so row k is copied with stride
 				// m starting at offset k.
-				Kernel.Level1.Dcopy(columnCount, rows[k], 0, 1, x.data, k, m);
+				if (n == columnCount)
+					Kernel.Level1.Dcopy(columnCount, rows[k], 0, 1, x.data, k, m);
+				else
+					for (int j = 0; j < n; ++j)
+						x.data[j * m + k] = rows[k][included[j]];
 			}
 
 			return x;
