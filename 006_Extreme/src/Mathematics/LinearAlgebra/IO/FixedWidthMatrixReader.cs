@@ -151,10 +151,11 @@ namespace Extreme.Mathematics.LinearAlgebra.IO {
             int pos = 0;
             int lastColumnIndex = columnBreaks.Length;
             for (int j = 0; j <= columnBreaks.Length; j++) {
-                // The last field runs to the end of the line. A line shorter than a break position
-                // makes Substring throw.
+                // The last field runs to the end of the line. Fields beyond the end of a short line
+                // are read as empty.
+                int start = Math.Min(pos, line.Length);
                 string value = j == lastColumnIndex ?
-                  line.Substring(pos) : line.Substring(pos, columnBreaks[j] - pos);
+                  line.Substring(start) : line.Substring(start, Math.Min(columnBreaks[j], line.Length) - start);
                 // A field that cannot be parsed, including an empty one, becomes NaN so the row
                 // keeps its width.
                 if (!Double.TryParse(value, numberStyles, formatProvider, out values[j])) {
