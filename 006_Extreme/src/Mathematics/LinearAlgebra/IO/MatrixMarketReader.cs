@@ -218,7 +218,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
                 s = reader.ReadLine();
             }
             string l = s.Trim();
-            string[] parts = l.Split(new char[] { ' ' });
+            string[] parts = l.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length < 2)
                 throw new FormatException();
             count = 0;
@@ -257,10 +257,12 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
             {
                 if (s.Length > 0)
                 {
-                    double d = double.Parse(s.Trim(), NumberStyles.Any, null);
+                    double d = double.Parse(s.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture);
                     matrix[row, column] = d;
                     if (structure == MatrixStructure.SkewSymmetric)
                         matrix[column, row] = -d;
+                    else if (structure == MatrixStructure.Symmetric)
+                        matrix[column, row] = d;
                     row++;
                     if (row == rows)
                     {
@@ -356,10 +358,12 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
                     string v = s.Substring(p - 1);
                     double value = 1.0;
                     if (type != MatrixMarketDataType.Pattern)
-                        value = double.Parse(v, NumberStyles.Any, null);
+                        value = double.Parse(v, NumberStyles.Any, CultureInfo.InvariantCulture);
                     matrix[row - 1, column - 1] = value;
                     if (structure == MatrixStructure.SkewSymmetric)
                         matrix[column - 1, row - 1] = -value;
+                    else if (structure == MatrixStructure.Symmetric || structure == MatrixStructure.Hermitian)
+                        matrix[column - 1, row - 1] = value;
                 }
             }
 
@@ -403,6 +407,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
                     }
                     string v = s.Substring(p - 1);
                     DoubleComplex value = new DoubleComplex(1.0, 0.0);
+                    DoubleComplex conjugate = value;
                     if (type != MatrixMarketDataType.Pattern)
                     {
                         string[] parts = v.Split(spaces, StringSplitOptions.RemoveEmptyEntries);
@@ -411,10 +416,17 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
                         value = new DoubleComplex(
                             double.Parse(parts[0], NumberStyles.Any, null),
                             double.Parse(parts[1], NumberStyles.Any, null));
+                        conjugate = new DoubleComplex(
+                            double.Parse(parts[0], NumberStyles.Any, null),
+                            -double.Parse(parts[1], NumberStyles.Any, null));
                     }
                     matrix[row - 1, column - 1] = value;
                     if (structure == MatrixStructure.SkewSymmetric)
                         matrix[column - 1, row - 1] = -value;
+                    else if (structure == MatrixStructure.Symmetric)
+                        matrix[column - 1, row - 1] = value;
+                    else if (structure == MatrixStructure.Hermitian)
+                        matrix[column - 1, row - 1] = conjugate;
                 }
             }
 
