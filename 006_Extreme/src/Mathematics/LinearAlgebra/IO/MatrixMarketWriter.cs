@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Extreme.Mathematics.LinearAlgebra.Complex;
 
@@ -124,7 +125,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 				{
 					// E17 gives enough significant digits that a double read back should equal the
 					// value written.
-					writer.WriteLine("  {0:E17}", column.GetValue(i));
+					writer.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:E17}", column.GetValue(i)));
 				}
 			}
 		}
