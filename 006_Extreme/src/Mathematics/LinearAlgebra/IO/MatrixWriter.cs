@@ -102,14 +102,13 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
             // Check the path
             if (path == null)
                 ThrowException.ArgumentNull("path");
-            // The file must already exist, because OpenWrite does not truncate it: shorter output
-            // leaves old bytes after the new text.
+            // The file must already exist; its previous contents are replaced by the new output.
             if (!File.Exists(path))
                 throw new FileNotFoundException(null, path);
 
             // The stream is closed once writing finishes, because the StreamWriter in the overload
             // below disposes it.
-            WriteMatrix(matrix, File.OpenWrite(path), format);
+            WriteMatrix(matrix, File.Create(path), format);
         }
 
         public static void WriteMatrix(Matrix matrix, Stream stream, MatrixStorageFormat format)
@@ -156,9 +155,9 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
             if (path == null)
                 ThrowException.ArgumentNull("path");
 
-            // Unlike the real overload this does not require the file to exist; OpenWrite creates
-            // it and does not truncate, so old content may remain.
-            WriteComplexMatrix(matrix, File.OpenWrite(path), format);
+            // Unlike the real overload this does not require the file to exist; Create creates
+            // it or truncates any existing content.
+            WriteComplexMatrix(matrix, File.Create(path), format);
         }
 
         public static void WriteComplexMatrix(ComplexMatrix matrix, Stream stream, MatrixStorageFormat format)
@@ -202,9 +201,9 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 
         protected virtual void Dispose(bool disposing)
         {
-            // An owned writer is closed even from the finalizer. The field is cleared only on an
-            // explicit Close.
-            if (writer != null && ownsWriter)
+            // An owned writer is closed only on an explicit Close, never from the finalizer. The
+            // field is cleared only on an explicit Close.
+            if (disposing && writer != null && ownsWriter)
                 writer.Close();
 
             if (disposing)
