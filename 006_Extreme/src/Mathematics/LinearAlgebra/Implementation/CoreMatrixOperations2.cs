@@ -206,8 +206,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 		}
 
 		/// <summary>
-		/// Unlike Gather and DotProduct, Scatter subtracts 1, so indx here is one-based. An index
-		/// of 0 targets y[-1].
+		/// Like Gather and DotProduct, Scatter uses zero-based indices, so it inverts Gather.
 		/// </summary>
 		public void Scatter(int n, Array1D<T> x, Array1D<int> indx, ArraySlice<T> y)
 		{
@@ -216,9 +215,9 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 			CF.O(y, "y");
 			for (int i = 0; i < n; ++i)
 			{
-				// x[i] goes to y at position indx[i] - 1. Example: indx (1,3) with x (a,b) sets
+				// x[i] goes to y at position indx[i]. Example: indx (0,2) with x (a,b) sets
 				// y[0]=a and y[2]=b. When an index repeats, the later write wins.
-				y[indx[i] - 1] = x[i];
+				y[indx[i]] = x[i];
 			}
 		}
 
@@ -283,8 +282,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 			CF.O(y, "y");
 			for (int i = 0; i < n; ++i)
 			{
-				// One-based indices, as in the real Scatter.
-				y[indx[i] - 1] = x[i];
+				// Zero-based indices, as in the real Scatter.
+				y[indx[i]] = x[i];
 			}
 		}
 
