@@ -400,14 +400,14 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         {
             // The rank-1 update is run as a rank-k update with k = 1 and beta = 1, so the existing
             // contents of a are accumulated into, not replaced.
-            SymmetricRankUpdate(storedTriangle, TransposeOperation.Transpose, 1, n, alpha, x.AsArray2D(x.Stride), Complex<T>.One, a);
+            SymmetricRankUpdate(storedTriangle, TransposeOperation.Transpose, n, 1, alpha, x.AsArray2D(x.Stride), Complex<T>.One, a);
         }
 
         void ILinearAlgebraOperations<Complex<T>>.SymmetricRankUpdate(MatrixTriangle storedTriangle, int n, Complex<T> alpha,
             ArraySlice<Complex<T>> x, ArraySlice<Complex<T>> y,
             Array2D<Complex<T>> a)
         {
-            SymmetricRankUpdate(storedTriangle, TransposeOperation.Transpose, 1, n, alpha, x.AsArray2D(x.Stride), y.AsArray2D(y.Stride), Complex<T>.One,
+            SymmetricRankUpdate(storedTriangle, TransposeOperation.Transpose, n, 1, alpha, x.AsArray2D(x.Stride), y.AsArray2D(y.Stride), Complex<T>.One,
                 a);
         }
 
