@@ -215,8 +215,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                     }
                     else
                     {
-                        // Column i of B is scaled by the diagonal entry of A at (i, i) and added
-                        // to column i of C. A column with no stored diagonal entry contributes
+                        // Row i of B is scaled by the diagonal entry of A at (i, i) and added
+                        // to row i of C. A column with no stored diagonal entry contributes
                         // nothing.
                         for (int i = 0; i < diagLength; i++)
                         {
@@ -225,7 +225,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                             // aRows, which is aPointerE[i] - aPointerB[i] entries long, and
                             // returns its position in d.
                             if (IndexTools.TryFindIndex(aRows, aPointerB[i], aPointerE[i] - aPointerB[i], i, out d))
-                                o.MultiplyAndAddInPlace(n, alpha * a[d], b.Column(i), c.Column(i));
+                                o.MultiplyAndAddInPlace(n, alpha * a[d], b.Row(i), c.Row(i));
                         }
                     }
                     return;
@@ -714,9 +714,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             switch (structure)
             {
                 case MatrixStructure.Diagonal:
-                    // A diagonal A only touches the first k entries of y, so only those are scaled
-                    // by beta.
-                    VectorOperations.Scale(k, beta, y);
+                    // All entries of y (m, or k when A is transposed) are scaled by beta,
+                    // although a diagonal A only adds to the first min(m, k).
+                    VectorOperations.Scale(transA == TransposeOperation.None || transA == TransposeOperation.Conjugate
+                        ? m : k, beta, y);
                     // With a unit diagonal, no stored values are read, and y gets alpha*x over k
                     // entries.
                     if (matrixDiagonal == MatrixDiagonal.UnitDiagonal)
@@ -1886,7 +1887,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                             int d;
                             // The search covers only column i's row indices and looks for row i.
                             if (IndexTools.TryFindIndex(aRows, aPointerB[i], aPointerE[i] - aPointerB[i], i, out d))
-                                o.MultiplyAndAddInPlace(n, alpha * a[d], b.Column(i), c.Column(i));
+                                o.MultiplyAndAddInPlace(n, alpha * a[d], b.Row(i), c.Row(i));
                         }
                     }
                     return;
@@ -2890,10 +2891,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 return;
             }
             // y receives x unless both slices are the same object with the same offset and stride.
-            // Unlike the real overload, there is no zero-alpha shortcut and no separate alpha
-            // scaling step on this path.
+            // Unlike the real overload, there is no zero-alpha shortcut on this path.
             if (x != y || x.Offset != y.Offset || x.Stride != y.Stride)
                 LinearAlgebraOperations.Copy(m, x, y);
+            if (alpha != 1.0)
+                for (int i = 0; i < m; i++)
+                    y[i] *= alpha;
             // Contiguous storage lets the array-based upper solvers index y.Values directly. The
             // lower triangle uses a slice-based contiguous routine instead.
             if (y.Offset == 0 && y.Stride == 1)
