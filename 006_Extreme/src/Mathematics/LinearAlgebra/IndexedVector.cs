@@ -95,7 +95,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 			if (stride == 1)
 				length = System.Math.Abs(endIndex - startIndex) + 1;
 			else
-				length = System.Math.Abs(endIndex - startIndex) / stride + 1;
+				length = System.Math.Abs(endIndex - startIndex) / System.Math.Abs(stride) + 1;
 
 			// The new offset and stride compose with this view's own, so the subvector shares data
 			// and indexes with this view.
