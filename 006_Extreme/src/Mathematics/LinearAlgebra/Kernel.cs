@@ -187,15 +187,15 @@ namespace Extreme.Mathematics.LinearAlgebra
         managedLapack = new LapackInterface.ManagedLapack();
 
         // Select the default implementations.
-        level1 = managedLevel1;
+        if (level1 == null) level1 = managedLevel1;
         // Level 1 defaults to managed code even when a native Level 1 was found; only UseNative
         // selects native1.
-        level2 = native2 == null ? managedLevel2 : native2;
-        level3 = native3 == null ? managedLevel3 : native3;
-        lapack = nativeLapack == null ? managedLapack : nativeLapack;
+        if (level2 == null) level2 = native2 == null ? managedLevel2 : native2;
+        if (level3 == null) level3 = native3 == null ? managedLevel3 : native3;
+        if (lapack == null) lapack = nativeLapack == null ? managedLapack : nativeLapack;
         // This stays null when no native sparse kernel exists, because there is no managed sparse
         // fallback.
-        sparse = nativeSparse;
+        if (sparse == null) sparse = nativeSparse;
         // This is set last, inside the lock, so the unlocked early return in Initialize only ever
         // sees a fully selected set of kernels.
         initialized = true;
