@@ -307,7 +307,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 			{
 				Decompose();
 				// In column-major order U is the first min(m, n) rows of 'lu', with its own
-				// diagonal. The row-major case extracts it with a unit diagonal instead.
+				// diagonal. The row-major case extracts it with its own diagonal as well.
 				if (lu.elementOrder == MatrixElementOrder.ColumnMajor)
 				{
 					return TriangularMatrix.ExtractUpperTriangle(
@@ -316,7 +316,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 						MatrixDiagonalMode.NonUnitDiagonal);
 				}
 				else
-					return TriangularMatrix.ExtractUpperTriangle(lu, MatrixDiagonalMode.UnitDiagonal);
+					return TriangularMatrix.ExtractUpperTriangle(lu, MatrixDiagonalMode.NonUnitDiagonal);
 			}
 		}
 
@@ -427,7 +427,12 @@ namespace Extreme.Mathematics.LinearAlgebra
 			if (null == (Matrix)rightHandSide)
 				ThrowException.ArgumentNull("rightHandSide");
 
-			// This overload does not check squareness or row count before solving.
+			if (BaseMatrix.rowCount != BaseMatrix.columnCount)
+				throw Matrix.NotSquareException();
+
+			if (BaseMatrix.rowCount != rightHandSide.rowCount)
+				throw new DimensionMismatchException(DimensionType.Row, "rightHandSide", DimensionType.Row);
+
 			bool decomposed = DecomposeInternal(false);
 
 			if (IsSingular())
