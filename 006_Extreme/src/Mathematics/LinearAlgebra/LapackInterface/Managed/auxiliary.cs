@@ -612,7 +612,7 @@ namespace Extreme.Mathematics.LinearAlgebra.LapackInterface.Managed
             double cnum1;
             double mul;
             
-	        const double smlnum = 1e-323;
+	        const double smlnum = 2.220446049250313e-308;
 
             if (n <= 0) return;
 
