@@ -2499,7 +2499,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             // nonzero one. A matrix with one column is always lower triangular.
             for (int j = 1; j < columnCount; j++)
             {
-               for (int i = 0; i < j; i++)
+               for (int i = 0; i < j && i < rowCount; i++)
                {
                   if (this.GetValue(i, j) != 0.0)
                   {
@@ -2523,7 +2523,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             // upper triangular.
             for (int i = 1; i < rowCount; i++)
             {
-               for (int j = 0; j < i; j++)
+               for (int j = 0; j < i && j < columnCount; j++)
                {
                   if (this.GetValue(i, j) != 0.0)
                   {
@@ -2542,6 +2542,10 @@ namespace Extreme.Mathematics.LinearAlgebra
       {
          get
          {
+            if (rowCount != columnCount)
+            {
+               return false;
+            }
             for (int i = 1; i < rowCount; i++)
             {
 
