@@ -102,7 +102,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
 			} else {
 				// For a transposed view, a view column selects a source row and a view row selects
 				// a source column.
-				return matrix.IsComponentWritable(startColumn + columnStride * column, startRow + rowStride * row);
+				return matrix.IsComponentWritable(startRow + rowStride * column, startColumn + columnStride * row);
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
 			if (transpose == TransposeOperation.None) {
 				return matrix[startRow + rowStride * row, startColumn + columnStride * column];
 			} else {
-				return matrix[startColumn + columnStride * column, startRow + rowStride * row];
+				return matrix[startRow + rowStride * column, startColumn + columnStride * row];
 			}
 		}
 
@@ -130,7 +130,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
 			if (transpose == TransposeOperation.None) {
 				matrix[startRow + rowStride * row, startColumn + columnStride * column] = value;
 			} else {
-				matrix[startColumn + columnStride * column, startRow + rowStride * row] = value;
+				matrix[startRow + rowStride * column, startColumn + columnStride * row] = value;
 			}
 		}
 
