@@ -123,6 +123,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // Initialize the result --
             Vector<double> productTarget = Vector.MultiplyInto(leftFactor, left, result);
+            result = productTarget;
 
             // Return early if possible --
             if (productFactor == 0.0)
