@@ -110,11 +110,11 @@ namespace Extreme.Mathematics.LinearAlgebra
 				if (matrix.ColumnCount != BaseMatrix.RowCount)
 					throw new DimensionMismatchException(DimensionType.Column, "matrix", DimensionType.Row);
 
-				// The conjugate transpose is transformed here, yet the untouched input matrix is
+				// The conjugate transpose is transformed here, and its conjugate transpose is
 				// what gets returned.
 				Matrix<T> transposeB = matrix.ConjugateTranspose();
 				orthogonalFactor.SolveInto(operation, transposeB, transposeB);
-				return matrix;
+				return transposeB.ConjugateTranspose().AsDenseMatrix();
 			}
 		}
 
@@ -384,8 +384,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 		public override T GetDeterminant()
 		{
 			Decompose();
-			// Only the triangular factor's determinant is used here.
-			return lowerTriangularFactor.GetDeterminant();
+			// The determinant is the product of the determinants of both factors.
+			return Operations<T>.Multiply(orthogonalFactor.GetDeterminant(), lowerTriangularFactor.GetDeterminant());
 		}
 		#endregion
 
