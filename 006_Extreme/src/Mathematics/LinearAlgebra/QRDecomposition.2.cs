@@ -242,7 +242,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 				vector.length, 1, Math.Min( qr.columnCount, qr.rowCount ),
 				qr.data, qr.offset, qr.stride,
 				tau.data, tau.offset,
-				rightHandSideData, 0, rightHandSideData.Length,
+				rightHandSideData, rightHandSideOffset, rightHandSideData.Length,
 				out info );
 
 			// Restore result data.
@@ -741,9 +741,17 @@ namespace Extreme.Mathematics.LinearAlgebra
 				product *= diagonalElements[i];
 			}
 
-			// The sign flips when the column count is even, so for 2 by 2 the product is negated
-			// and for 3 by 3 it is kept.
-			if ( ( qr.columnCount & 1 ) == 0 )
+			// Each reflection with a nonzero scalar has determinant -1; one with a zero scalar is
+			// the identity. The sign flips when the count of nonzero scalars is odd.
+			int reflections = 0;
+			for ( int i = 0; i < tau.Length; i++ )
+			{
+				if ( tau[i] != 0.0 )
+				{
+					reflections++;
+				}
+			}
+			if ( ( reflections & 1 ) == 1 )
 			{
 				return -product;
 			}
@@ -910,9 +918,10 @@ namespace Extreme.Mathematics.LinearAlgebra
 			ApplyQ( TransposeOperation.Transpose, b );
 
 			// Solve for x.
-			this.UpperTriangularFactor.Solve( b.GetSubvector( 0, qr.columnCount - 1 ) );
+			GeneralVector x = b.GetSubvector( 0, qr.columnCount - 1 ).ToGeneralVector();
+			this.TrimmedUpperTriangularFactor.Solve( x, true );
 
-			return b;
+			return x;
 		}
 
 		#endregion
