@@ -117,11 +117,11 @@ namespace Extreme.Mathematics.LinearAlgebra
                 if (matrix.ColumnCount != BaseMatrix.RowCount)
                     throw new DimensionMismatchException(DimensionType.Column, "matrix", DimensionType.Row);
 
-                // The conjugate transpose is transformed here, yet the untouched input matrix is
+                // The conjugate transpose is transformed here, and its conjugate transpose is
                 // what gets returned.
                 Matrix<T> transposeB = matrix.ConjugateTranspose();
                 orthogonalFactor.SolveInto(operation, transposeB, transposeB);
-                return matrix;
+                return transposeB.ConjugateTranspose().AsDenseMatrix();
             }
         }
 
