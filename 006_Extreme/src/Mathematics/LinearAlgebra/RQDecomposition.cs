@@ -110,11 +110,10 @@ namespace Extreme.Mathematics.LinearAlgebra
                 if (matrix.ColumnCount != BaseMatrix.RowCount)
                     throw new DimensionMismatchException(DimensionType.Column, "matrix", DimensionType.Row);
 
-                // The conjugate transpose is transformed here, yet the untouched input matrix is
-                // what gets returned.
+                // The conjugate transpose is transformed here and then transposed back.
                 Matrix<T> transposeB = matrix.ConjugateTranspose();
-                orthogonalFactor.SolveInto(operation, transposeB, transposeB);
-                return matrix;
+                transposeB = orthogonalFactor.SolveInto(operation, transposeB, transposeB);
+                return transposeB.ConjugateTranspose().AsDenseMatrix();
             }
         }
 
@@ -380,8 +379,8 @@ namespace Extreme.Mathematics.LinearAlgebra
         public override T GetDeterminant()
         {
             Decompose();
-            // The determinant is taken from the triangular factor alone.
-            return upperTriangularFactor.GetDeterminant();
+            // The determinant is the product of the determinants of both factors.
+            return Operations<T>.Multiply(orthogonalFactor.GetDeterminant(), upperTriangularFactor.GetDeterminant());
         }
         #endregion
 
