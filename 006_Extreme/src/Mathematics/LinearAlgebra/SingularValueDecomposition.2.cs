@@ -44,12 +44,21 @@ namespace Extreme.Mathematics.LinearAlgebra
 		public override void Decompose()
 		{
 			if (Done)
-				return;
+			{
+				if (this.u != null || (requestedFactors &
+					 (SingularValueDecompositionFactors.LeftSingularVectors |
+					  SingularValueDecompositionFactors.RightSingularVectors)) == 0)
+					return;
+				if (Overwrite)
+					ThrowException.InvalidOperation();
+			}
 		  
 			// With Overwrite set, Dgesdd destroys the caller's matrix. Otherwise a copy is made
 			// below so BaseMatrix stays intact.
 			if (Overwrite)
 				a = BaseMatrix as GeneralMatrix;
+			else
+				a = null;
 
 			if (a == null)
 				a = BaseMatrix.ToGeneralMatrix();
