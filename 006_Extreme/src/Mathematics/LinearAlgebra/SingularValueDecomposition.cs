@@ -157,7 +157,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // Only the leading r singular triplets are used, so x = V1 * S1^-1 * U1^H * b. Zero
             // singular values beyond the rank are never divided by.
-            requestedFactors = SingularValueDecompositionFactors.LeftSingularVectors;
+            requestedFactors = SingularValueDecompositionFactors.LeftSingularVectors
+                | SingularValueDecompositionFactors.RightSingularVectors;
             Decompose();
             // With r = 0 the index ranges below end at -1.
             int r = Rank();
@@ -197,7 +198,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // Same rank-truncated formula as the vector overload, applied column by column.
             // UnscaleRowsInPlace divides row i by s1[i].
-            requestedFactors = SingularValueDecompositionFactors.LeftSingularVectors;
+            requestedFactors = SingularValueDecompositionFactors.LeftSingularVectors
+                | SingularValueDecompositionFactors.RightSingularVectors;
             Decompose();
             int r = Rank();
             var u1 = LeftSingularVectors;
@@ -283,14 +285,15 @@ namespace Extreme.Mathematics.LinearAlgebra
             }
             else
             {
-                operation ^= TransposeOperation.Transpose; // Toggle transpose operation
+                // op(A)^-1 = U^(op ^ ConjugateTranspose) * Sigma^-1 * V^op, so V takes op itself.
+                operation ^= TransposeOperation.ConjugateTranspose;
 
                 result = LinearOperator<T>.MultiplyInto(V, operation ^ TransposeOperation.ConjugateTranspose,
                     rightHandSide, result);
 
                 var tmp = result.ElementwiseDivideInPlace(singularValues);
 
-                return LinearOperator<T>.MultiplyInto(U, TransposeOperation.None, result, result);
+                return LinearOperator<T>.MultiplyInto(U, operation, result, result);
             }
         }
 
