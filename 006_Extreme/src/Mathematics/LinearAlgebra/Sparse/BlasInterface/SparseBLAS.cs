@@ -118,10 +118,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse.BlasInterface
 
             for (int i = 0; i < n; i++)
             {
-                // Indices are taken as one-based here, unlike the other methods in this class.
-                // Index 1 writes y[yOffset], and index 0 lands incy elements before yOffset.
+                // Indices are zero-based here, like the other methods in this class.
+                // Index 0 writes y[yOffset], and index 1 writes y[yOffset + incy].
                 // Duplicate indices keep the last x value.
-                y[yOffset + (indx[indxOffset + i] - 1) * incy] = x[xOffset + i];
+                y[yOffset + indx[indxOffset + i] * incy] = x[xOffset + i];
             }
         }
         #endregion
