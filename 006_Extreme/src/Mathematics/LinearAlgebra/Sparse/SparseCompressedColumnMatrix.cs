@@ -412,7 +412,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
                 ThrowException.ArgumentOutOfRange("nonzeroCount");
 
             // No more slots than cells are ever allocated.
-            nonzeroCount = Math.Min(nonzeroCount, rowCount * columnCount);
+            nonzeroCount = (int)Math.Min((long)nonzeroCount, (long)rowCount * (long)columnCount);
             Allocate(nonzeroCount);
         }
 
@@ -1097,7 +1097,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
                     }
                     else
                     {
-                        result = new GeneralMatrix(matrix.columnCount, columnCount);
+                        result = new GeneralMatrix(matrix.columnCount, rowCount);
                         int i = 0;
                         foreach (GeneralVector row in result.Rows)
                         {
@@ -1245,7 +1245,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
                                 {
                                     int startIndex = start - this.pointerB[j];
                                     this.InsertEntry(Double.NaN, i, j);
-                                    start = this.pointerB[j] + startIndex;
+                                    start = this.pointerB[j] + startIndex + 1;
                                     end = this.pointerE[j] - 1;
                                 }
                                 rightStart++;
@@ -1416,7 +1416,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
                         int row = this.rows[i] - 1;
 
                         // Only proceed if we are in the right triangle
-                        if (!((row < j) ^ (TriangleMode == MatrixTriangleMode.Upper)))
+                        if (row == j || !((row < j) ^ (TriangleMode == MatrixTriangleMode.Upper)))
                         {
                             // Only proceed if the diagonal is non-unit or this is not the
                             // diagonal
@@ -1511,6 +1511,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
             result.rows = new int[elementCount];
             result.pointerB = new int[rowCount + 1];
             result.pointerE = new int[rowCount];
+            result.elementCount = elementCount;
 
             for (int j = 0; j < this.columnCount; j++)
             {
@@ -1813,7 +1814,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
             public NonzeroEnumerator(SparseCompressedColumnMatrix m)
             {
                 this.m = m;
-                index = -1;
+                index = m.pointerB[0] - 2;
                 column = 0;
                 // Reads column 0 at construction, so a matrix with no columns fails here.
                 e = this.m.pointerE[0] - 1;
@@ -1967,6 +1968,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
                 if (value == 0)
                 {
                     elementCount -= (m.pointerE[column] - m.pointerB[column]);
+                    m.IncrementNonzeroCount(m.pointerB[column] - m.pointerE[column]);
                     m.pointerE[column] = m.pointerB[column];
                 }
                 else
@@ -3180,6 +3182,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
                 if (TryFindIndex(row, j, out indexIndex))
                 {
                     pointerE[j]--;
+                    IncrementNonzeroCount(-1);
                     while (indexIndex < pointerE[j] - 1)
                     {
                         this.values[indexIndex] = this.values[indexIndex + 1];
@@ -3240,8 +3243,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 
                 // Moves the remaining values up over the deleted ones.
                 Array.Copy(values, index + i, values, index, pointerE[j] - 1 - (index + i));
-                for (int k = 0; k < i; k++)
-                    rows[index + k] = rows[index + k + i] - count;
+                for (int k = index; k < pointerE[j] - 1 - i; k++)
+                    rows[k] = rows[k + i] - count;
 
                 pointerE[j] -= i;
                 this.elementCount -= i;
