@@ -803,10 +803,15 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
             TransposeOperation transposeB, double factor, Matrix matrix)
         {
             // A zero factor makes the second operand irrelevant. The clone is returned
-            // untransposed, even when transposeA asks for a transpose.
+            // transposed when transposeA asks for a transpose.
             if (factor == 0.0)
             {
-                return this.Clone();
+                if (transposeA == TransposeOperation.None
+                    || transposeA == TransposeOperation.Conjugate)
+                {
+                    return this.Clone();
+                }
+                return this.Transpose();
             }
 
             SparseMatrix sp = matrix as SparseMatrix;
