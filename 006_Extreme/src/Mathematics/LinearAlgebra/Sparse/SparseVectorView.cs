@@ -214,17 +214,24 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 			if (length != vector.length)
 				ThrowException.LengthMismatch("vector");
 
-			// k counts entries dropped so far, and survivors are shifted left by k. indexes is not
-			// shifted, so positions and values can drift apart after a drop.
+			// k counts entries dropped so far, and survivors are shifted left by k, together with
+			// their positions.
 			int k = 0;
 			for (int i = 0; i < elementCount; i++)
 			{
-				// A zero factor removes the entry from this view rather than storing a zero.
+				// A zero factor stores a zero in the parent and removes the entry from this view.
 				double v = vector.GetValue(indexes[i]);
 				if (v == 0d)
+				{
+					values[valueIndexes[i]] = 0d;
 					k++;
+				}
 				else
-					values[valueIndexes[i - k]] = values[valueIndexes[i]] * v;
+				{
+					values[valueIndexes[i]] *= v;
+					indexes[i - k] = indexes[i];
+					valueIndexes[i - k] = valueIndexes[i];
+				}
 			}
 			elementCount -= k;
 
@@ -289,16 +296,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 				elementCount = 0;
 			else
 			{
-				if (values.Length < length)
-				{
-					values = new double[length];
-					indexes = new int[length];
-				}
-				for (int i = 0; i < values.Length; i++)
-				{
+				for (int i = 0; i < elementCount; i++)
 					values[valueIndexes[i]] = value;
-					indexes[i] = i;
-				}
 			}
 			return this;
 		}
@@ -326,12 +325,16 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 			if (factor == 0)
 				return this;
 
-			// check if the vector is a full vector, in which case we unpack the sparse vector and use the BLAS function
+			// check if the vector is a full vector, in which case each nonzero contribution is added in turn
 			GeneralVector gv1 = vector as GeneralVector;
 			if (null != gv1)
 			{
-				Unpack();
-				Kernel.Level1.Daxpy(length, factor, gv1.data, gv1.offset, gv1.stride, values, 0, 1);
+				for (int i = 0; i < length; i++)
+				{
+					double d = factor * gv1.GetValue(i);
+					if (d != 0d)
+						SetValue(GetValue(i) + d, i);
+				}
 				return this;
 			}
 
@@ -348,7 +351,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 		public override Vector Multiply(double factor)
 		{
 			if (length > 0)
-				Kernel.Level1.Dscal(elementCount, factor, values, 0, 1);
+				for (int i = 0; i < elementCount; i++)
+					values[valueIndexes[i]] *= factor;
 			return this;
 		}
 
@@ -363,8 +367,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 			GeneralVector gv = vector as GeneralVector;
 			if (null != gv)
 			{
-				// note, we do not unpack this vector, the call is faster
-				return Kernel.Level1.Ddot(length, gv.data, gv.offset, gv.stride, values, 0, 1);
+				// note, we do not unpack this vector; only stored entries are used
+				for (int i = 0; i < elementCount; i++)
+					result += values[valueIndexes[i]] * gv.GetValue(indexes[i]);
+				return result;
 			}
 			for (int i = 0; i < elementCount; i++)
 			{
@@ -379,7 +385,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 			if (order == 2)
 			{
 				// Zero entries add nothing to any p-norm, so stored entries are enough.
-				return Kernel.Level1.Dnrm2(elementCount, values, 0, 1);
+				return Kernel.Level1.Dnrm2(elementCount, GetStoredValues(), 0, 1);
 			}
 
 			double result = 0;
@@ -398,7 +404,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 			// Exact equality on doubles is used only to pick the special case for 2.
 			if (order == 2d)// note, this comparison holds for IEEEs infinity values
 			{
-				return Kernel.Level1.Dnrm2(elementCount, values, 0, 1);
+				return Kernel.Level1.Dnrm2(elementCount, GetStoredValues(), 0, 1);
 			}
 
 			double result = 0;
@@ -418,7 +424,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 		/// <returns></returns>
 		public override double OneNorm()
 		{
-			return Kernel.Level1.Dasum(elementCount, values, 0, 1);
+			return Kernel.Level1.Dasum(elementCount, GetStoredValues(), 0, 1);
 		}
 
 		#region Max
@@ -513,10 +519,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 			if (elementCount == 0)
 				return 0;
 
-			// Starts from max 0, so a positive stored value wins. If none is positive, the
-			// fallback looks for an implicit zero.
+			// Starts from max 0 when an implicit zero exists, so only a positive stored value wins,
+			// and from -infinity otherwise. If none wins, the fallback looks for an implicit zero.
 			int minIndex = -1;
-			double max = 0;
+			double max = elementCount < length ? 0 : double.NegativeInfinity;
 			{
 				{
 					for (int i = 0; i < elementCount; i++)
@@ -538,6 +544,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 							if (indexes[i] > i)
 								return i;
 						}
+						if (elementCount < length)
+							return elementCount;
 					}
 				}
 			}
@@ -548,9 +556,22 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 		/// <inheritdoc/>
 		public override int AbsoluteMaxIndex()
 		{
-			// Idamax is 1-based, so one is subtracted. The result is a slot in values, not a
-			// vector position.
-			return Kernel.Level1.Idamax(elementCount, values, 0, 1) - 1;
+			if (length == 0)
+				return -1;
+			if (elementCount == 0)
+				return 0;
+
+			int maxIndex = indexes[0];
+			double max = System.Math.Abs(values[valueIndexes[0]]);
+			for (int i = 1; i < elementCount; i++)
+			{
+				if (System.Math.Abs(values[valueIndexes[i]]) > max)
+				{
+					max = System.Math.Abs(values[valueIndexes[i]]);
+					maxIndex = indexes[i];
+				}
+			}
+			return maxIndex;
 		}
 		#endregion
 		#region MinIndex
@@ -606,6 +627,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 					if (indexes[i] > i)
 						return i;
 				}
+				return elementCount;
 			}
 
 			// all stored values are nonzero
@@ -615,8 +637,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 				if (System.Math.Abs(values[valueIndexes[i]]) < min)
 				{
 					min = System.Math.Abs(values[valueIndexes[i]]);
-					// Records the slot i in the stored entries, not indexes[i].
-					minIndex = i;
+					// Records the position of stored entry i.
+					minIndex = indexes[i];
 				}
 			}
 
@@ -688,14 +710,17 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 			{
 				int length = 1 + System.Math.Abs(endIndex - startIndex);
 
-        // The copied positions stay as in the parent, not shifted by startIndex.
+        // The copied positions are shifted by startIndex.
         int[] index = new int[i2 - i1];
         System.Array.Copy(indexes, i1, index, 0, i2 - i1);
+        for (int j = 0; j < index.Length; j++)
+          index[j] -= startIndex;
 
         if (needToCloneData)
         {
           double[] subvalues = new double[i2 - i1];
-          System.Array.Copy(values, i1, subvalues, 0, i2 - i1);
+          for (int j = 0; j < subvalues.Length; j++)
+            subvalues[j] = values[valueIndexes[i1 + j]];
           result = new SparseGeneralVector(length, subvalues, index);
         }
         else
@@ -748,11 +773,11 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
               if (subIndex == iii)
               {
                 subvalues[elementCount] = values[valueIndexes[ii]];
-                subIndexes[elementCount] = iii;
+                subIndexes[elementCount] = (iii - startIndex) / stride;
                 elementCount++;
               }
             }
-            result = new SparseGeneralVector(1 + System.Math.Abs(endIndex - startIndex), subvalues, subIndexes);
+            result = new SparseGeneralVector(1 + System.Math.Abs(endIndex - startIndex) / stride, subvalues, subIndexes);
           }
           else
           {
@@ -768,11 +793,11 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
               if (subIndex == iii)
               {
                 valueIndexes[elementCount] = this.valueIndexes[ii];
-                subIndexes[elementCount] = iii;
+                subIndexes[elementCount] = (iii - startIndex) / stride;
                 elementCount++;
               }
             }
-            result = new SparseVectorView(1 + System.Math.Abs(endIndex - startIndex), values, subIndexes, valueIndexes);
+            result = new SparseVectorView(1 + System.Math.Abs(endIndex - startIndex) / stride, values, subIndexes, valueIndexes);
           }
         }
 			}
@@ -801,7 +826,9 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 		/// </summary>
 		public override Vector Clone(CloningMethod method)
 		{
-			return new SparseGeneralVector(length, (double[])values.Clone(), (int[])indexes.Clone());
+			int[] idx = new int[elementCount];
+			System.Array.Copy(indexes, idx, elementCount);
+			return new SparseGeneralVector(length, GetStoredValues(), idx);
 		}
 
 		/// <summary>
@@ -819,6 +846,14 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 			indexes = idx;
 		}
 		#endregion
+
+		private double[] GetStoredValues()
+		{
+			double[] stored = new double[elementCount];
+			for (int i = 0; i < elementCount; i++)
+				stored[i] = values[valueIndexes[i]];
+			return stored;
+		}
 
 		/// <summary>
 		/// Expands to dense storage, with indexes becoming 0..length-1. valueIndexes is left
