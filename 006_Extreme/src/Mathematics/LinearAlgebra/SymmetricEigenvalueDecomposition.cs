@@ -131,9 +131,9 @@ namespace Extreme.Mathematics.LinearAlgebra
             SymmetricMatrix retval = new SymmetricMatrix(l.Length);
             for (int i = 0; i < l.Length; i++)
             {
-                // Builds the inverse as a sum of (1 / λ_i) times the outer product of row i of x,
-                // using rows of x where A = X Λ Xᵀ would use columns.
-                retval.AddOuterProduct(1.0 / this.l[i], this.x.GetRow(i));
+                // Builds the inverse as a sum of (1 / λ_i) times the outer product of column i of x,
+                // following A = X Λ Xᵀ.
+                retval.AddOuterProduct(1.0 / this.l[i], this.x.GetColumn(i));
             }
             return retval;
         }
@@ -151,9 +151,8 @@ namespace Extreme.Mathematics.LinearAlgebra
         public override double EstimateConditionNumber()
         {
             this.Decompose();
-            // Uses the largest and smallest signed eigenvalues; for indefinite matrices this is
-            // not max|λ| divided by min|λ|.
-            return Math.Abs(this.l.Max() / this.l.Min());
+            // Uses the largest and smallest eigenvalues in absolute value: max|λ| divided by min|λ|.
+            return Math.Abs(this.l.AbsoluteMax() / this.l.AbsoluteMin());
         }
 
         /// <summary>
@@ -203,11 +202,10 @@ namespace Extreme.Mathematics.LinearAlgebra
                 // Works on a copy so that the caller's right-hand side is left unchanged.
                 rightHandSide = rightHandSide.ToGeneralMatrix();
             }
-            // The three steps compute X Λ⁻¹ Xᵀ b in the opposite order, applying X first and Xᵀ
-            // last.
-            rightHandSide.PreMultiply(x);
-            rightHandSide.UnscaleRows(l);
+            // The three steps compute X Λ⁻¹ Xᵀ b, applying Xᵀ first and X last.
             rightHandSide.PreMultiply(x.Transpose());
+            rightHandSide.UnscaleRows(l);
+            rightHandSide.PreMultiply(x);
             return rightHandSide;
         }
         /// <summary>
