@@ -486,7 +486,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             SymmetricMatrix result = new SymmetricMatrix(rowCount);
             for (int i = 0; i < rowCount; i++)
             {
-                result.AddOuterProduct(function(eigenvalues[i]), eigenvectorMatrix.GetRow(i));
+                result.AddOuterProduct(function(eigenvalues[i]), eigenvectorMatrix.GetColumn(i));
             }
             return result;
         }
