@@ -596,7 +596,14 @@ namespace Extreme.Mathematics.LinearAlgebra
 
         protected override double NormInternal(MatrixNorm norm)
         {
-            // The stored triangle mode is passed regardless of element order.
+            // The kernel reads column-major storage, so a row-major matrix is first copied into
+            // column-major order.
+            if (elementOrder == MatrixElementOrder.RowMajor)
+            {
+                TriangularMatrix copy = (TriangularMatrix)this.ShallowCopy();
+                copy.CloneData();
+                return copy.NormInternal(norm);
+            }
             return Kernel.Lapack.Dlantr(norm, triangleMode, unitDiagonal, rowCount, columnCount, data, offset, stride);
         }
 
@@ -1032,9 +1039,9 @@ namespace Extreme.Mathematics.LinearAlgebra
             else
             {
                 // In the other layouts, segment i starts at the top of column (or row) i and holds
-                // rowCount - i elements. This mirrors the branch above and assumes a square shape.
+                // i + 1 elements. This mirrors the branch above and assumes a square shape.
                 for (int i = 0; i < rowCount; i++)
-                    Kernel.Level1.Dscal(rowCount - i, factor, data, offset + i * stride, 1);
+                    Kernel.Level1.Dscal(i + 1, factor, data, offset + i * stride, 1);
             }
             return this;
         }
@@ -1266,11 +1273,13 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// </remarks>
         public override bool IsSingular()
         {
-            // Only the stored diagonal is inspected, so a unit-diagonal matrix is judged by
-            // whatever values are stored in those diagonal slots.
+            // Only the stored diagonal is inspected; a unit-diagonal matrix is never singular.
             if (rowCount != columnCount)
                 // Matrix is not square
                 throw Matrix.NotSquareException();
+
+            if (unitDiagonal == MatrixDiagonalMode.UnitDiagonal)
+                return false;
 
             int i = offset;
             for (int n = 0; n < rowCount; n++)
@@ -1343,6 +1352,15 @@ namespace Extreme.Mathematics.LinearAlgebra
                 // Matrix is not square
                 throw Matrix.NotSquareException();
 
+            // The kernel reads column-major storage, so a row-major matrix is first copied into
+            // column-major order.
+            if (elementOrder == MatrixElementOrder.RowMajor)
+            {
+                TriangularMatrix copy = (TriangularMatrix)this.ShallowCopy();
+                copy.CloneData();
+                return copy.EstimateConditionNumber();
+            }
+
             int errorFlag;
             double condition;
             Kernel.Lapack.Dtrcon(MatrixNorm.OneNorm, triangleMode, unitDiagonal, rowCount,
@@ -1363,16 +1381,19 @@ namespace Extreme.Mathematics.LinearAlgebra
             double[] newData = new double[rowCount * columnCount];
             if (this.elementOrder == elementOrder)
             {
-                // This copies a square of rowCount by rowCount with the destination leading
-                // dimension rowCount, so it covers only the leading square block of the triangle.
-                Kernel.Lapack.Dlacpy(this.triangleMode, rowCount, rowCount, data, offset, stride, newData, 0, rowCount);
-                // The stride chosen here is the leading dimension of the new array. Column-major
-                // storage with rowCount rows steps columnCount between columns only when the
-                // matrix is square.
+                // This copies the whole stored triangle, with the destination leading dimension
+                // matching the element order.
                 if (this.elementOrder == MatrixElementOrder.ColumnMajor)
-                    stride = columnCount;
+                    Kernel.Lapack.Dlacpy(this.triangleMode, rowCount, columnCount, data, offset, stride, newData, 0, rowCount);
                 else
+                    Kernel.Lapack.Dlacpy(this.triangleMode == MatrixTriangleMode.Upper ? MatrixTriangleMode.Lower : MatrixTriangleMode.Upper,
+                        columnCount, rowCount, data, offset, stride, newData, 0, columnCount);
+                // The stride chosen here is the leading dimension of the new array. Column-major
+                // storage steps rowCount between columns; row-major steps columnCount between rows.
+                if (this.elementOrder == MatrixElementOrder.ColumnMajor)
                     stride = rowCount;
+                else
+                    stride = columnCount;
             }
             else
             {
