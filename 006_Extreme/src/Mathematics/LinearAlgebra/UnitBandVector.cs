@@ -301,7 +301,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 if (index == startIndex - 1)
                     return 1;
             }
-            else if (index == endIndex)
+            else if (unit == UnitElementPosition.Last && index == endIndex)
                 return 1;
 
             if (index < startIndex || index >= endIndex)
@@ -436,7 +436,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             }
             // Brings i up to the component count written so far before the trailing zeros.
             i += this.endIndex - this.startIndex;
-            while (i < g.length)
+            while (i < length)
             {
                 g.data[gIndex] = 0;
                 gIndex += g.stride;
@@ -629,9 +629,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                         if (bv.startIndex < startIndex && bv.endIndex >= startIndex)
                             partial += bv.data[bv.offset + bv.stride * (startIndex - bv.startIndex - 1)];
                         break;
-                    // For None, endIndex is not a unit position, but any stored value there is
-                    // still added.
-                    default:
+                    // For None, endIndex is not a unit position, so nothing is added.
+                    case UnitElementPosition.Last:
                         if (bv.endIndex > endIndex && bv.startIndex <= endIndex)
                             partial += bv.data[bv.offset + bv.stride * (endIndex - bv.startIndex)];
                         break;
@@ -677,19 +676,19 @@ namespace Extreme.Mathematics.LinearAlgebra
                         }
                         break;
                     default:
-                        if (ubv.endIndex > endIndex && ubv.startIndex <= endIndex)
+                        if (unit == UnitElementPosition.Last && ubv.endIndex > endIndex && ubv.startIndex <= endIndex)
                             partial += ubv.data[ubv.offset + ubv.stride * (endIndex - ubv.startIndex)];
 
                         if (ubv.unit == UnitElementPosition.First)
                         {
                             if (startIndex < ubv.startIndex && endIndex >= ubv.startIndex)
                                 partial += data[offset + stride * (ubv.startIndex - startIndex - 1)];
-                            else if (ubv.startIndex - 1 == endIndex)
+                            else if (unit == UnitElementPosition.Last && ubv.startIndex - 1 == endIndex)
                                 partial += 1;
                         }
                         else if (ubv.unit == UnitElementPosition.Last)
                         {
-                            if (ubv.endIndex == endIndex)
+                            if (unit == UnitElementPosition.Last && ubv.endIndex == endIndex)
                                 partial += 1;
                             else if (endIndex > ubv.endIndex && startIndex <= ubv.endIndex)
                                 partial += data[offset + stride * (ubv.endIndex - startIndex)];
@@ -1064,7 +1063,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 }
                 else
                 {
-                    if (endIndex < length)
+                    if (endIndex < length && (unit == UnitElementPosition.Last || target < 0))
                         return endIndex;
                 }
             }
@@ -1273,7 +1272,9 @@ namespace Extreme.Mathematics.LinearAlgebra
                             vector = new GeneralVector(count, data, vecOffset, this.stride);
                         else
                             vector = new UnitBandVector(count, 0,
-                     this.endIndex - startIndex - 1, unit, data, vecOffset, this.stride, true);
+                     this.endIndex - startIndex - (unit == UnitElementPosition.Last && startIndex + count > this.endIndex ? 0 : 1),
+                     (unit == UnitElementPosition.Last && startIndex + count > this.endIndex) ? unit : UnitElementPosition.None,
+                     data, vecOffset, this.stride, true);
                     }
                     else
                         vector = new ConstantVector(count, 0);
@@ -1407,8 +1408,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                     Kernel.Level1.Dcopy(endIndex - startIndex, data, offset, stride, bv.data, startIndex - start, 1);
                     if (unit == UnitElementPosition.First)
                         bv.data[0] = 1;
-                    else if (unit == UnitElementPosition.Last)
-                        bv.data[endIndex] = 1;
+                    else if (unit == UnitElementPosition.Last && end > endIndex)
+                        bv.data[endIndex - start] = 1;
                     return bv;
                 case CloningMethod.AllComponentsWritable:
                     return ToGeneralVector();
