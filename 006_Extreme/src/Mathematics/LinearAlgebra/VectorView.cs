@@ -13,7 +13,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
 		private int stride;
 		
 		internal VectorView(Vector v, int startIndex, int endIndex, int stride) :
-			base(1 + Math.Abs(endIndex - startIndex) / stride)
+			base(1 + Math.Abs((endIndex - startIndex) / stride))
 		{
 			this.vector = v;
 			this.offset = startIndex;
