@@ -616,7 +616,7 @@ namespace Extreme.Mathematics
 				}
 				if ( f0 == null )
 				{
-					f0 = new GeneralVector( x.Length );
+					f0 = new GeneralVector( J == null ? x.Length : J.RowCount );
 				}
 				if ( J == null )
 				{
