@@ -109,7 +109,8 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming.Implementation
 
                     // Uses the exact ratio against the relaxed bound from pass one; ties in pivot
                     // size keep the first row found.
-                    if ((thetaJ <= normDxB) && (Math.Abs(alpha) > maxpivot))
+                    if ((thetaJ <= normDxB) && (thetaJ >= -normXBOld * feasibilityTolerance)
+                        && (Math.Abs(alpha) > maxpivot))
                     {
                         j0 = j;
                         maxpivot = Math.Abs(alpha);
