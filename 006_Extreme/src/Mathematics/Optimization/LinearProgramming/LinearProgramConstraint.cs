@@ -94,8 +94,8 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming
                     break;
                 case LinearProgramConstraintType.EqualConstraint:
                     // For an equality constraint the sign of the range chooses the side: a
-                    // negative range widens it upward and a positive range widens it downward.
-                    if (range < 0)
+                    // positive range widens it upward and a negative range widens it downward.
+                    if (range > 0)
                     {
                         UpperBound += Math.Abs(range);
                     }
