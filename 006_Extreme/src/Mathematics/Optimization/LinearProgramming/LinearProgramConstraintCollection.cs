@@ -254,13 +254,17 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming
                 if (this.nameTable.TryGetValue(key, out existing))
                 {
                     int position = existing.position;
-                    // The new constraint takes the old one's row slot, and its own coefficients
-                    // are copied into that matrix row.
+                    // The new constraint takes the old one's row slot, its own coefficients, if any,
+                    // are copied into that matrix row, and it is then bound to that row.
                     value.position = position;
                     list[position] = value;
                     this.nameTable[key] = value;
-                    resizable.DeleteRow(position);
-                    resizable.InsertRow(position, value.coefficients);
+                    if (value.coefficients != null)
+                    {
+                        resizable.DeleteRow(position);
+                        resizable.InsertRow(position, value.coefficients);
+                    }
+                    value.coefficients = (SparseVector)(object)coefficients.GetRow(position);
                 }
                 else
                 {
