@@ -220,12 +220,14 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming {
                 LinearProgramVariable variable;
                 if (this.nameTable.TryGetValue(key, out variable)) {
                     int index = variable.position;
-                    // The replacement takes the old variable's index, but the name table still
-                    // maps the key to the old variable.
+                    // The replacement takes the old variable's index, and the name table maps
+                    // the key to the replacement.
                     value.position = index;
                     this.list[index] = value;
-                    this.resizable.DeleteRow(index);
-                    this.resizable.InsertRow(index, value.coefficients);
+                    this.nameTable[key] = value;
+                    this.resizable.DeleteColumn(index);
+                    this.resizable.InsertColumn(index, value.coefficients);
+                    value.coefficients = (SparseVector)this.coefficients.GetColumn(index);
                 } else {
                     this.Add(value, true);
                 }
