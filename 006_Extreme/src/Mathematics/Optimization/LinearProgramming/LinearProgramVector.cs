@@ -16,7 +16,7 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming
         internal int position;
         string name;
         double lowerBound = 0.0;
-        double upperBound;
+        double upperBound = Double.PositiveInfinity;
         internal double value = 0.0;
 
         // The column of the constraint matrix corresponding to
