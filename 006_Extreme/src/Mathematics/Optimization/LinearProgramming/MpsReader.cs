@@ -59,7 +59,7 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming
                 lineNumber++;
 
                 // Skip comments
-                if (line[0] == '*')
+                if (line.Length == 0 || line[0] == '*')
                 {
                     continue;
                 }
@@ -71,7 +71,7 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming
                     {
                         section = MpsSection.Name;
                         // The name is taken from column 7 onward, per fixed MPS layout.
-                        program.Name = line.Substring(6).Trim();
+                        if (line.Length > 6) program.Name = line.Substring(6).Trim();
                     }
                     else if (line.StartsWith("ROWS"))
                     {
@@ -322,9 +322,10 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming
             if (line.Length <= 24) return Double.NaN;
             
             double result;
-            // Parsing uses the current culture; unparsable or missing text becomes NaN, which
+            // Parsing uses the invariant culture; unparsable or missing text becomes NaN, which
             // callers treat as absent or invalid.
-            if (Double.TryParse(line.Substring(24, Math.Min(line.Length, 36) - 24), out result))
+            if (Double.TryParse(line.Substring(24, Math.Min(line.Length, 36) - 24),
+                NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
             {
                 return result;
             }
@@ -343,7 +344,8 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming
             if (line.Length <= 49) return Double.NaN;
 
             double result;
-            if (Double.TryParse(line.Substring(49, Math.Min(line.Length, 61) - 49), out result))
+            if (Double.TryParse(line.Substring(49, Math.Min(line.Length, 61) - 49),
+                NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
             {
                 return result;
             }
