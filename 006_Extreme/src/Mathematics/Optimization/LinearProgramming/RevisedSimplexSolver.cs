@@ -737,7 +737,7 @@ namespace Extreme.Mathematics.Optimization.LinearProgramming
                             // optimalityTolerance.
                             t = Math.Max(thetaD * pair.Value - d[pair.Index] - optimalityTolerance, 0.0);
                         }
-                        else if (pair.Value > 0.0 && (status[pair.Index] == BasisStatus.Zero ||
+                        else if (pair.Value < 0.0 && (status[pair.Index] == BasisStatus.Zero ||
                             status[pair.Index] == BasisStatus.AtUpperBound))
                         {
                             t = Math.Min(thetaD * pair.Value - d[pair.Index] + optimalityTolerance, 0.0);
