@@ -124,9 +124,9 @@ namespace Extreme.Mathematics.SignalProcessing
                 ThrowException.ArgumentNull("function");
             }
 
-            // The loop runs over data.Length, which equals the stored half only when offset is 0
-            // and stride is 1, as with the public constructor.
-            for (var i = 0; i < data.Length; i++)
+            // The loop runs over the stored half, elements 0 through halfLength, whatever the
+            // offset and stride.
+            for (var i = 0; i < halfLength + 1; i++)
             {
                 data[this.offset + i * stride] = function(data[this.offset + i * stride]);
             }
@@ -158,7 +158,7 @@ namespace Extreme.Mathematics.SignalProcessing
                 ThrowException.LengthMismatch("vector");
             }
 
-            for (var i = 0; i < data.Length; i++)
+            for (var i = 0; i < halfLength + 1; i++)
             {
                 // Only stored elements are multiplied, each by the matching low-index element of
                 // the other vector.
