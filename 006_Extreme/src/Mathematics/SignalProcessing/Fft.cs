@@ -219,6 +219,10 @@ namespace Extreme.Mathematics.SignalProcessing
 				}
 				else
 				{
+					if (outputFormat == RealFftFormat.OneSided)
+					{
+						csOutput.GetSubvector(1, (input.Length - 1) / 2).Multiply(2);
+					}
 					// Just copy half of the csOutput to output
 					int n = csOutput.Length;
 					// Copies elements 0 up to n/2, which is exactly n/2 + 1 values, matching the
@@ -392,7 +396,7 @@ namespace Extreme.Mathematics.SignalProcessing
 				}
 				else
 				{
-					csInput = new ComplexConjugateSignalVector(output.Length);
+					csInput = new ComplexConjugateSignalVector(output.Length, input.ToGeneralVector());
 				}
 			}
 			if (outputFormat == RealFftFormat.OneSided)
@@ -403,9 +407,9 @@ namespace Extreme.Mathematics.SignalProcessing
 				csInput.GetSubvector(1, (output.Length - 1) / 2).Multiply(0.5);
 			}
 			BackwardTransform(csInput, complexOutput);
-			// The halving is reversed only for a general-vector input, whose storage the wrapper
-			// may share; an input that was already conjugate-symmetric is left halved.
-			if (outputFormat == RealFftFormat.OneSided && input is ComplexGeneralVector)
+			// The halving is reversed so that any storage shared with the caller's input
+			// gets its original values back.
+			if (outputFormat == RealFftFormat.OneSided)
 			{
 				// Restore the subvector to its original values
 				csInput.GetSubvector(1, (output.Length - 1) / 2).Multiply(2);
