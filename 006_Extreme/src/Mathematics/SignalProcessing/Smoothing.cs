@@ -394,9 +394,11 @@ namespace Extreme.Mathematics.SignalProcessing
                             input = input.From(1);
                         }
 
-                        // When the interior loop ends, input points at the last full window. The
-                        // remaining outputs are evaluated there at positions halfDataWindow + 1
+                        // The remaining outputs use the last full window, which starts at n -
+                        // windowLength, and are evaluated there at positions halfDataWindow + 1
                         // onward.
+                        input = signal.AsDenseVector().Storage
+                            .From(signal.Length - windowLength);
                         for (int i = 0; i < halfDataWindow; i++)
                         {
                             result[signal.Length - halfDataWindow + i] = raw.DotProduct(
