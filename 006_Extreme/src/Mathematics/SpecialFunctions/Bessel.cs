@@ -466,7 +466,7 @@ namespace Extreme.Mathematics.SpecialFunctions
 
         /// <summary>
         /// The two phase tables are assigned after their modulus tables. The outer null check tests
-        /// only the modulus field.
+        /// only the phase field.
         /// </summary>
         static ChebyshevSeries order0ModulusApproximation;
         static ChebyshevSeries order0PhaseApproximation;
@@ -479,7 +479,7 @@ namespace Extreme.Mathematics.SpecialFunctions
             // Transform x to the interval -1...1
             double transformedX = (32.0 / (x * x)) - 1.0;
 
-            if (order0ModulusApproximation == null) {
+            if (order0PhaseApproximation == null) {
                 lock (lockObject)
                 {
                     if (order0ModulusApproximation == null)
@@ -554,7 +554,7 @@ namespace Extreme.Mathematics.SpecialFunctions
             // Transform x to the interval -1...1
             double transformedX = (32.0 / (x * x)) - 1.0;
 
-            if (order1ModulusApproximation == null)
+            if (order1PhaseApproximation == null)
             {
                 lock (lockObject)
                 {
