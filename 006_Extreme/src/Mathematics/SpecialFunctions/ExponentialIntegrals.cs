@@ -40,7 +40,7 @@ namespace Extreme.Mathematics.SpecialFunctions
             {
                 // Coefficient series are built lazily on first use without a lock; concurrent
                 // first calls may each build one.
-                if (fExpansion1 == null)
+                if (gExpansion1 == null)
                 {
                     fExpansion1 = new ChebyshevSeries(new double[] {
                         -0.11910819690513635,
