@@ -32,7 +32,7 @@ namespace Extreme.Mathematics.SpecialFunctions
         // Values of the digamma function at the first integers
         static double[] psiValues = new double[]
         {
-            double.PositiveInfinity, 0.5772156649015329, 0.42278433509846713, 0.9227843350984671,
+            double.PositiveInfinity, -0.5772156649015329, 0.42278433509846713, 0.9227843350984671,
             1.2561176684318005, 1.5061176684318005, 1.7061176684318005, 1.8727843350984672,
             2.01564147795561, 2.14064147795561, 2.251752589066721, 2.351752589066721,
             2.442661679975812, 2.5259950133091453, 2.6029180902322224, 2.6743466616607936,
@@ -1773,7 +1773,7 @@ namespace Extreme.Mathematics.SpecialFunctions
                 double h = 0.5 * (a - 1 - x);
                 double d = y * (1 + h * y);
                 // Small steps add a second-order (Halley-type) correction; larger ones fall back
-                // to a plain Newton step.
+                // to a plain Newton step, taken in exponential form when it would not keep x positive.
                 if (Math.Abs(y) <= 0.1 && Math.Abs(h * y) <= 0.1)
                 {
                     x = x * (1 - d);
@@ -1785,7 +1785,7 @@ namespace Extreme.Mathematics.SpecialFunctions
                 else
                 {
                     d = y;
-                    x = x * (1 - d);
+                    x = d < 1 ? x * (1 - d) : x * Math.Exp(-d);
                 }
 
                 if (Math.Abs(d) <= 1e-10)
