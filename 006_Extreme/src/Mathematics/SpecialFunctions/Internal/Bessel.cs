@@ -840,7 +840,7 @@ namespace Extreme.Mathematics.SpecialFunctions.Internal
 			// Maps x ≥ 4 onto (-1, 1]. For example, 4 gives 32/16 − 1 = 1 and 8 gives -0.5.
 			double u = 32.0 / (x * x) - 1.0;
 
-			if (order0ModulusApproximation == null)
+			if (order0ModulusApproximation == null || order0PhaseApproximation == null)
 			{
 				lock (lockObject)
 				{
@@ -907,7 +907,7 @@ namespace Extreme.Mathematics.SpecialFunctions.Internal
 		{
 			double u = 32.0 / (x * x) - 1;
 
-			if (order1ModulusApproximation == null)
+			if (order1ModulusApproximation == null || order1PhaseApproximation == null)
 			{
 				lock (lockObject)
 				{
