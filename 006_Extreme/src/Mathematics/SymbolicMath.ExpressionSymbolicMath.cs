@@ -921,6 +921,10 @@ namespace Extreme.Mathematics
                 var derivatives = differentiator.AccumulateInto(simplified, oneValueExpression);
 
                 // Step 3: Clear derivatives to zero
+                // The gradient is a block local sized like the argument.
+                differentiator.locals.Add(jacobianParameter);
+                differentiator.statements.Add(Expression.Assign(jacobianParameter,
+                    Expression.Convert(Expression.Call(variable, "Clone", null), typeof(Vector<double>))));
                 differentiator.ClearDerivative();
 
                 // Step 4: Accumulate derivatives
