@@ -221,13 +221,13 @@ namespace Extreme.Mathematics
                                     return
                                         Expression.Multiply(
                                             leftBinaryExpression.Left,
-                                            Expression.Constant((double)(leftBinaryExpression.Right as ConstantExpression).Value * GetDouble(rightConstant)));
+                                            Expression.Constant(Convert.ChangeType(GetDouble(leftBinaryExpression.Right as ConstantExpression) * GetDouble(rightConstant), leftBinaryExpression.Right.Type)));
                                 }
                                 else if (leftBinaryExpression.Left.NodeType == ExpressionType.Constant)
                                 {
                                     return
                                         Expression.Multiply(
-                                            Expression.Constant((double)(leftBinaryExpression.Left as ConstantExpression).Value * GetDouble(rightConstant)),
+                                            Expression.Constant(Convert.ChangeType(GetDouble(leftBinaryExpression.Left as ConstantExpression) * GetDouble(rightConstant), leftBinaryExpression.Left.Type)),
                                             leftBinaryExpression.Right);
                                 }
                             }
