@@ -958,6 +958,8 @@ namespace Extreme.Mathematics
                 // the method with every argument fixed except the one being varied.
                 var increasedParameter = parameterExpressions.Clone() as ParameterExpression[];
                 increasedParameter[position] = numericalParameter;
+                // Instance methods take the instance as the first lambda parameter.
+                var instanceParameter = method.IsStatic ? null : Expression.Parameter(method.DeclaringType);
 
                 // This builds (a0..an) => Derivative(t => method(a0..t..an), a_position).
                 // Evaluating the derivative numerically this way costs several extra calls per
@@ -967,11 +969,12 @@ namespace Extreme.Mathematics
                         SymbolicMath.derivativeMethod,
                         Expression.Lambda(
                             Expression.Call(
+                                instanceParameter,
                                 method,
                                 increasedParameter),
                             numericalParameter),
                             parameterExpressions[position]),
-                    parameterExpressions);
+                    instanceParameter == null ? parameterExpressions : new[] { instanceParameter }.Concat(parameterExpressions).ToArray());
 
                 return true;
             }
@@ -1103,11 +1106,11 @@ namespace Extreme.Mathematics
                     Expression.Add(oneValueExpression,
                         Expression.Multiply(x, x))),
                 x));
-            // This is d/dx of atan2(x, y) = -y / (x² + y²), with x as the first argument. For
-            // example, at (1, 1) it gives -0.5.
+            // This is d/dx of atan2(x, y) = y / (x² + y²), with x as the first argument. For
+            // example, at (1, 1) it gives 0.5.
             derivatives1.Add(atan2Method, Expression.Lambda(
                 Expression.Divide(
-                    Expression.Negate(y),
+                    y,
                     Expression.Add(
                         Expression.Power(x, twoValueExpression),
                         Expression.Power(y, twoValueExpression))),
@@ -1195,20 +1198,22 @@ namespace Extreme.Mathematics
 
             derivatives2.Add(atan2Method, Expression.Lambda(
                     Expression.Divide(
-                        x,
+                        Expression.Negate(x),
                         Expression.Add(
                             Expression.Power(x, twoValueExpression),
                             Expression.Power(y, twoValueExpression))),
                     x, y));
-            // This is d/dy of ln x / ln y = -ln x / (ln y)². For example, at x = 8, y = 2 it gives
-            // -3 / ln 2 ≈ -4.33.
+            // This is d/dy of ln x / ln y = -ln x / (y (ln y)²). For example, at x = 8, y = 2 it gives
+            // -3 / (2 ln 2) ≈ -2.16.
             derivatives2.Add(logMethod3, Expression.Lambda(
                     Expression.Divide(
                         Expression.Negate(
                             Expression.Call(logMethod1, x)),
-                        Expression.Power(
-                            Expression.Call(logMethod1, y),
-                            twoValueExpression)),
+                        Expression.Multiply(
+                            y,
+                            Expression.Power(
+                                Expression.Call(logMethod1, y),
+                                twoValueExpression))),
                     x, y));
             // This is d/dy of x^y = ln x · x^y, which is only defined for x > 0. For x <= 0 it
             // yields NaN.
