@@ -162,7 +162,7 @@ namespace Extreme
 							scaleFunction = v => Math.Sqrt(v.Length - 1) * Stats.StandardDeviation(v);
 						else
 						{
-							scaleFunction = v => v.WeightedNorm(weights);
+							scaleFunction = v => Vector.SubtractInto(v, Stats.WeightedMean(v, weights), Vector.Create<double>(v.Length)).WeightedNorm(weights);
 						}
 					}
 					break;
