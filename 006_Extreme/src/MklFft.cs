@@ -95,6 +95,7 @@ namespace Extreme
             if (nativeHandle != IntPtr.Zero)
             {
                 MklFunctions.DfiFreeDescriptor(nativeHandle);
+                nativeHandle = IntPtr.Zero;
             }
         }
     }
