@@ -111,8 +111,8 @@ namespace Extreme
 
                         baseOfRepresentation = 10;
 
-                        // For C, D, G and N the precision is a minimum digit count, padded with
-                        // leading zeros further down.
+                        // For D and G the precision is a minimum digit count, padded with
+                        // leading zeros further down. For C and N it counts decimal places.
                         addFractionalZeroes = true;
 
                         useGroupSeparator = false;
@@ -121,10 +121,14 @@ namespace Extreme
                         {
                             isCurrency = true;
                             useGroupSeparator = true;
+                            addFractionalZeroes = false;
                         }
 
                         if (formatChar == 'n' || formatChar == 'N')
+                        {
                             useGroupSeparator = true;
+                            addFractionalZeroes = false;
+                        }
 
                         break;
 
@@ -191,9 +195,11 @@ namespace Extreme
                 }
 
                 // Add fractional part
-                if ((formatChar == 'f' || formatChar == 'F') && precision > 0)
+                if (!addFractionalZeroes && precision > 0)
                 {
-                    sb.Append(numberFormat.NumberDecimalSeparator);
+                    sb.Append(isCurrency
+                                  ? numberFormat.CurrencyDecimalSeparator
+                                  : numberFormat.NumberDecimalSeparator);
                     sb.Append('0', precision);
                 }
 
