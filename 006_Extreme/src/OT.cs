@@ -103,14 +103,16 @@ namespace Extreme
                 {
                     if (lookupTable == null)
                     {
-                        lookupTable = new Dictionary<A, int>(Length);
+                        var table = new Dictionary<A, int>(Length);
 
                         for (int i = 0; i < m_Values.Length; i++)
                         {
                             // With duplicate values, a lookup returns the last position holding
                             // that value.
-                            lookupTable[m_Values[i]] = i;
+                            table[m_Values[i]] = i;
                         }
+
+                        lookupTable = table;
                     }
                 }
             }
