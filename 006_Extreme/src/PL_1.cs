@@ -143,7 +143,7 @@ namespace Extreme
             // This guards against a storage array too short for the last element. With leading
             // dimension 4 and offset 0, element (2,1) sits at index 6, so an array of length 5
             // throws before native code could read past it.
-            if (a.Values.Length < a.GetIndex(m - 1, n - 1))
+            if (a.Values.Length <= a.GetIndex(m - 1, n - 1))
             {
                 throw new InvalidOperationException();
             }
@@ -180,7 +180,7 @@ namespace Extreme
 
             // The last-element index check throws InvalidOperationException instead of letting the
             // native routine read out of range.
-            if (a.Values.Length < a.GetIndex(m - 1, n - 1))
+            if (a.Values.Length <= a.GetIndex(m - 1, n - 1))
             {
                 throw new InvalidOperationException();
             }
@@ -216,7 +216,7 @@ namespace Extreme
                 return;
             }
 
-            if (a.Values.Length < a.GetIndex(m - 1, n - 1))
+            if (a.Values.Length <= a.GetIndex(m - 1, n - 1))
             {
                 throw new InvalidOperationException();
             }
@@ -252,7 +252,7 @@ namespace Extreme
                 return;
             }
 
-            if (a.Values.Length < a.GetIndex(m - 1, n - 1))
+            if (a.Values.Length <= a.GetIndex(m - 1, n - 1))
             {
                 throw new InvalidOperationException();
             }
