@@ -695,15 +695,20 @@ namespace Extreme
                 j = l - 1;
                 goto Label5;
                 Label4:;
-                // A row that has a nonzero entry before the last column does not qualify as
-                // isolated.
+                // A row with a second nonzero entry does not qualify as isolated, and the search
+                // moves on to the row above.
                 j = jp1 - 1;
                 for (; j < l; j++)
                 {
-                    if (rowA[j] == 0d)
+                    if (rowA[j] != 0d || rowB[j] != 0d)
                     {
-                        _ = rowB[j];
+                        break;
                     }
+                }
+                if (j < l)
+                {
+                    i--;
+                    continue;
                 }
                 j = jp1 - 2;
                 Label5:;
@@ -737,10 +742,15 @@ namespace Extreme
                 i = ip1 - 1;
                 for (; i < l; i++)
                 {
-                    if (columnA[i] == 0d)
+                    if (columnA[i] != 0d || columnB[i] != 0d)
                     {
-                        _ = columnB[i];
+                        break;
                     }
+                }
+                if (i < l)
+                {
+                    j++;
+                    continue;
                 }
                 i = ip1 - 2;
                 Label9:;
