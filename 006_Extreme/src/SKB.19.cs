@@ -62,7 +62,8 @@ namespace Extreme {
             //
             //     Decode and test the input parameters
             //
-            bothv = side == Extreme.Mathematics.MatrixOperationSide.Left;
+            // Side Left is how a request for both sides arrives as well: the right vectors are computed too when vr can hold them.
+            bothv = side == Extreme.Mathematics.MatrixOperationSide.Left && vr.Values != null && ldvr >= Math.Max(1, n);
             rightv = side == Extreme.Mathematics.MatrixOperationSide.Right | bothv;
             leftv = side == Extreme.Mathematics.MatrixOperationSide.Left | bothv;
             allv = howMany == 'A';
