@@ -137,7 +137,7 @@ namespace Extreme
             // triangle starting at column n - k - l.
             if ((rowCount >= tmpRank))
             {
-                var triangularMatrix = Matrix.CreateUpperTriangular<A>(trimRank, trimRank, matrix.Storage.From(0, (columnCount - (k+l))), MatrixDiagonal.NonUnitDiagonal, MatrixElementOrder.ColumnMajor);
+                var triangularMatrix = Matrix.CreateUpperTriangular<A>(tmpRank, tmpRank, matrix.Storage.From(0, (columnCount - (k+l))), MatrixDiagonal.NonUnitDiagonal, MatrixElementOrder.ColumnMajor);
                 triangularMatrix.CopyTo(d.GetSubmatrix(0, k + l - 1, columnCount - k - l, columnCount - 1));
                 TrimmedSharedTriangularFactor = triangularMatrix;
                 SharedTriangularFactor = d;
@@ -147,11 +147,12 @@ namespace Extreme
 
                 // Otherwise the first m rows of R come from the first matrix and the remaining k +
                 // l - m rows from the second matrix, starting at row m - k.
-                CoreImplementations<A>.RawLinearAlgebra.Copy(MatrixTriangle.Upper, rowCount, k + l, matrix.Storage, d.Storage.From(0, (columnCount - k - l)));
+                CoreImplementations<A>.RawLinearAlgebra.Copy(MatrixTriangle.Upper, rowCount, k + l, matrix.Storage.From(0, (columnCount - k - l)), d.Storage.From(0, (columnCount - k - l)));
 
                 CoreImplementations<A>.RawLinearAlgebra.Copy(MatrixTriangle.Upper, k + l - rowCount, k + l - rowCount, secondaryMatrix.Storage.From(rowCount - k, columnCount + rowCount -k - l), d.Storage.From(rowCount, rowCount + columnCount - k - l));
 
-                TrimmedSharedTriangularFactor = Matrix.CreateUpperTriangular<A>(trimRank, trimRank, d.Storage.From(0, (columnCount - k - l)), MatrixDiagonal.NonUnitDiagonal, MatrixElementOrder.ColumnMajor);
+                TrimmedSharedTriangularFactor = Matrix.CreateUpperTriangular<A>(tmpRank, tmpRank, d.Storage.From(0, (columnCount - k - l)), MatrixDiagonal.NonUnitDiagonal, MatrixElementOrder.ColumnMajor);
+                SharedTriangularFactor = d;
             }
 
             Done = true;
