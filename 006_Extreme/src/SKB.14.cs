@@ -65,7 +65,8 @@ namespace Extreme
             int ldvr = k.LeadingDimension;
             Func<Complex<double>, double> cabs1 = value => Math.Abs(value.Re) + Math.Abs(value.Im);
 
-            bothSides = a == Extreme.Mathematics.MatrixOperationSide.Left;
+            // Side Left is how a request for both sides arrives as well: the right vectors are computed too when k can hold them.
+            bothSides = a == Extreme.Mathematics.MatrixOperationSide.Left && k.Values != null && k.LeadingDimension >= Math.Max(1, e);
             rightVectors = a == Extreme.Mathematics.MatrixOperationSide.Right || bothSides;
             leftVectors = a == Extreme.Mathematics.MatrixOperationSide.Left || bothSides;
             allVectors = b == 'A';
