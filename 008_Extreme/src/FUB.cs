@@ -66,7 +66,7 @@ namespace Extreme
             {
                 info = -3;
             }
-            else if (normin != MatrixNorm.One && normin != MatrixNorm.One)
+            else if (!Enum.IsDefined(typeof(MatrixNorm), normin))
             {
                 info = -4;
             }
