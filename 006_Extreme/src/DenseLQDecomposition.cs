@@ -333,6 +333,7 @@ namespace Extreme
                     MultiplyInPlace(MatrixOperationSide.Right, rightOperation,
                         leftFactor, result);
 
+                result.MultiplyInPlace(productFactor);
                 return result;
             }
 
