@@ -168,8 +168,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                     else
                     {
                         // With a non-unit diagonal, each stored diagonal entry A(i,i) found by
-                        // WE.TryFindIndex scales its column. Where no diagonal entry is stored,
-                        // nothing is added, so that column is treated as zero.
+                        // WE.TryFindIndex scales row i of b into row i of c. Where no diagonal
+                        // entry is stored, nothing is added, so that row is treated as zero.
                         for (int i = 0; i < size; i++)
                         {
                             int di;
@@ -177,7 +177,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                                 aPointerE[i] - aPointerB[i], i, out di)) // i, i
                             {
                                 linearAlgebra.MultiplyAndAddInPlace(n,
-                                   alpha * a[di], b.Column(i), c.Column(i));
+                                   alpha * a[di], b.Row(i), c.Row(i));
                             }
                         }
                     }
@@ -1408,7 +1408,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                                 aPointerE[i] - aPointerB[i], i, out di)) // i, i
                             {
                                 linearAlgebra.MultiplyAndAddInPlace(n,
-                                   alpha * a[di], b.Column(i), c.Column(i));
+                                   alpha * a[di], b.Row(i), c.Row(i));
                             }
                         }
                     }
@@ -2213,6 +2213,13 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             if (x != y)
             {
                 LinearAlgebraOperations.Copy(m, x, y);
+            }
+            if (alpha != 1.0f)
+            {
+                for (int i = 0; i < m; i++)
+                {
+                    y[i] *= alpha;
+                }
             }
             if (y.Offset == 0 && y.Stride == 1)
             {
