@@ -194,11 +194,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
 			// keep their old values.
 			for (int i = 0; i < n; i++)
 			{
-				// Here one is subtracted from each stored index, so index 1 lands on y[yOffset]
-				// and index 0 would fall one step of incy before it. This differs from the gather
-				// routines above, which use the stored index as is. If an index repeats, the entry
-				// later in x overwrites the earlier one.
-				y[yOffset + ((indx[indxOffset + i] - 1) * incy)] = x[xOffset + i];
+				// The stored index is used as is, like the gather routines above, so index 0
+				// lands on y[yOffset]. If an index repeats, the entry later in x overwrites the
+				// earlier one.
+				y[yOffset + (indx[indxOffset + i] * incy)] = x[xOffset + i];
 			}
 		}
 
