@@ -113,7 +113,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             // The check compares the array length with the index of the last element, so it
             // catches storage that is too short before a raw pointer is handed out. For m=2, n=3
             // and lda=2 at offset 0, the last index is 5.
-            if (a.Values.Length < a.GetIndex(m - 1, n - 1))
+            if (a.Values.Length <= a.GetIndex(m - 1, n - 1))
                 throw new InvalidOperationException();
             // The stride may exceed m when a is a sub-block.
             var lda = a.LeadingDimension;
@@ -139,7 +139,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (m == 0 || n == 0)
                 return;
             // The length check against the last element prevents native writes past the end of a.
-            if (a.Values.Length < a.GetIndex(m - 1, n - 1))
+            if (a.Values.Length <= a.GetIndex(m - 1, n - 1))
                 throw new InvalidOperationException();
 
             // The stride may exceed m when a is a sub-block.
@@ -166,7 +166,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (m == 0 || n == 0)
                 return;
             // The length check against the last element prevents native writes past the end of a.
-            if (a.Values.Length < a.GetIndex(m - 1, n - 1))
+            if (a.Values.Length <= a.GetIndex(m - 1, n - 1))
                 throw new InvalidOperationException();
             // The stride may exceed m when a is a sub-block.
             var lda = a.LeadingDimension;
@@ -190,7 +190,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (m == 0 || n == 0)
                 return;
             // The length check against the last element prevents native writes past the end of a.
-            if (a.Values.Length < a.GetIndex(m - 1, n - 1))
+            if (a.Values.Length <= a.GetIndex(m - 1, n - 1))
                 throw new InvalidOperationException();
             // The stride may exceed m when a is a sub-block.
             var lda = a.LeadingDimension;
