@@ -99,7 +99,7 @@ namespace Extreme.Mathematics.SpecialFunctions
             }
             else if (x * Math.Pow(2, -26) <= 1.0)
             {
-                if (fExpansion2 == null)
+                if (gExpansion2 == null)
                 {
                     fExpansion2 = new ChebyshevSeries(new double[] {
                         -0.03484092538970132,
