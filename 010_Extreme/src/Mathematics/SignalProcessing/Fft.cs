@@ -243,6 +243,8 @@ namespace Extreme.Mathematics.SignalProcessing
                         conjOutput.CopyTo(output);
                     else
                     {
+                        if (outputFormat == RealFftFormat.OneSided)
+                            conjOutput.GetSlice(1, (input.Length - 1) / 2).MultiplyInPlace(Operations<Complex<T>>.FromInt32(2));
                         int n = conjOutput.Length;
                         // A one-sided output only has room for the first n / 2 + 1 values of the
                         // full conjugate-symmetric spectrum.
@@ -336,8 +338,7 @@ namespace Extreme.Mathematics.SignalProcessing
             this.Commit();
             var outputStorage = output.AsDenseVector();
             // This is the same three-way handling as the forward transform: use a conjugate-signal
-            // vector as is, wrap a dense vector, or otherwise create a temporary of the output's
-            // length.
+            // vector as is, wrap a dense vector, or otherwise wrap a dense copy of the input.
             var conjInput = input as ComplexConjugateSignalVector<T>;
             DenseVector<Complex<T>> inputStorage = null;
             if (conjInput == null)
@@ -346,7 +347,7 @@ namespace Extreme.Mathematics.SignalProcessing
                 if (inputStorage != null)
                     conjInput = new ComplexConjugateSignalVector<T>(output.Length, inputStorage);
                 else
-                    conjInput = new ComplexConjugateSignalVector<T>(output.Length);
+                    conjInput = new ComplexConjugateSignalVector<T>(output.Length, input.ToDenseVector());
             }
 
             // This undoes the doubling applied by the one-sided forward transform, so the backward
@@ -354,9 +355,9 @@ namespace Extreme.Mathematics.SignalProcessing
             if (outputFormat == RealFftFormat.OneSided)
                 conjInput.GetSlice(1, (output.Length - 1) / 2).DivideInPlace(Operations<Complex<T>>.FromInt32(2));
             this.BackwardTransform(conjInput, outputStorage);
-            // When the caller passed a dense vector, the halving above may have changed the
-            // caller's own values. Multiplying by 2 again restores the input as it was given.
-            if (outputFormat == RealFftFormat.OneSided && input is DenseVector<Complex<T>>)
+            // The halving above may have changed the caller's own values (a dense or
+            // conjugate-signal input). Multiplying by 2 again restores the input as it was given.
+            if (outputFormat == RealFftFormat.OneSided)
                 conjInput.GetSlice(1, (output.Length - 1) / 2).MultiplyInPlace(Operations<Complex<T>>.FromInt32(2));
 
             if (output != outputStorage)
