@@ -119,7 +119,7 @@ namespace Extreme.Mathematics {
             sderDict1.Add(asinh, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(one, System.Linq.Expressions.Expression.Call(sqrt, System.Linq.Expressions.Expression.Add(one, System.Linq.Expressions.Expression.Power(x, two)))), x));
             sderDict1.Add(acosh, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(one, System.Linq.Expressions.Expression.Call(sqrt, System.Linq.Expressions.Expression.Subtract(System.Linq.Expressions.Expression.Power(x, two), one))), x));
             sderDict1.Add(atanh, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(one, System.Linq.Expressions.Expression.Subtract(one, System.Linq.Expressions.Expression.Multiply(x, x))), x));
-            sderDict1.Add(asech, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(minusOne, System.Linq.Expressions.Expression.Multiply(x, System.Linq.Expressions.Expression.Call(sqrt, System.Linq.Expressions.Expression.Subtract(System.Linq.Expressions.Expression.Power(x, two), one)))), x));
+            sderDict1.Add(asech, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(minusOne, System.Linq.Expressions.Expression.Multiply(x, System.Linq.Expressions.Expression.Call(sqrt, System.Linq.Expressions.Expression.Subtract(one, System.Linq.Expressions.Expression.Power(x, two))))), x));
             sderDict1.Add(acsch, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(minusOne, System.Linq.Expressions.Expression.Multiply(x, System.Linq.Expressions.Expression.Call(sqrt, System.Linq.Expressions.Expression.Add(System.Linq.Expressions.Expression.Power(x, two), one)))), x));
             sderDict1.Add(acoth, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(one, System.Linq.Expressions.Expression.Subtract(one, System.Linq.Expressions.Expression.Multiply(x, x))), x));
             sderDict1.Add(expMinus1, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Call(exp, x), x));
@@ -131,7 +131,7 @@ namespace Extreme.Mathematics {
             // Uses the identity W'(x) = W / (x(1 + W)), which is written here as W / (x*W + x). At
             // x = e, W = 1, so the value is 1/(2e) ≈ 0.184.
             sderDict1.Add(lambertW, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(System.Linq.Expressions.Expression.Call(lambertW, x), System.Linq.Expressions.Expression.Add(System.Linq.Expressions.Expression.Multiply(x, System.Linq.Expressions.Expression.Call(lambertW, x)), x)), x));
-            sderDict1.Add(sinc, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(System.Linq.Expressions.Expression.Subtract(System.Linq.Expressions.Expression.Multiply(x, System.Linq.Expressions.Expression.Call(cos, x)), System.Linq.Expressions.Expression.Call(sin, x)), System.Linq.Expressions.Expression.Power(x, two)), x));
+            sderDict1.Add(sinc, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(System.Linq.Expressions.Expression.Subtract(System.Linq.Expressions.Expression.Multiply(System.Linq.Expressions.Expression.Multiply(pi, x), System.Linq.Expressions.Expression.Call(cospi, x)), System.Linq.Expressions.Expression.Call(sinpi, x)), System.Linq.Expressions.Expression.Multiply(pi, System.Linq.Expressions.Expression.Power(x, two))), x));
             // The derivative with respect to x is n * x^(n-1). The int n is converted to double so
             // the Multiply node has two operands of the same type.
             sderDict1.Add(pow_int, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Multiply(System.Linq.Expressions.Expression.Convert(n, typeof(double)), System.Linq.Expressions.Expression.Call(pow_int, x, System.Linq.Expressions.Expression.Subtract(n, oneInt))), x, n));
@@ -139,7 +139,7 @@ namespace Extreme.Mathematics {
             sderDict1.Add(step, System.Linq.Expressions.Expression.Lambda(zero, x));
             // Partial derivative of hypot with respect to its second argument: y / hypot(x, y).
             sderDict2.Add(hypot, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Divide(y, System.Linq.Expressions.Expression.Call(hypot, x, y)), x, y));
-            sderDict2.Add(clip, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Condition(System.Linq.Expressions.Expression.GreaterThanOrEqual(y, x), one, zero, typeof(double)), x, y, z));
+            sderDict2.Add(clip, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Condition(System.Linq.Expressions.Expression.And(System.Linq.Expressions.Expression.GreaterThanOrEqual(y, x), System.Linq.Expressions.Expression.GreaterThan(z, y)), one, zero, typeof(double)), x, y, z));
             sderDict3.Add(clip, System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Condition(System.Linq.Expressions.Expression.And(System.Linq.Expressions.Expression.GreaterThanOrEqual(z, x), System.Linq.Expressions.Expression.LessThan(z, y)), one, zero, typeof(double)), x, y, z));
             return derivativeFunctions;
         }
