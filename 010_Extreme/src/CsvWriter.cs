@@ -147,7 +147,7 @@ namespace Extreme
                 }
                 else if (KDB.Z(vector.ElementType) && vector.ElementType.Assembly == typeof(KDB).Assembly)
                 {
-                    format = "N";
+                    format = "G";
                 }
                 // Other types use the vector's own format, such as the date pattern set by the
                 // date column builder.
