@@ -146,12 +146,14 @@ namespace Extreme
     {
       if (ReferenceEquals(this.lookupTable, null)) {
         // The capacity is the full length, which is the most entries the table can ever need.
-        this.lookupTable = new Dictionary<A, int>(this.Length);
+        // The table is filled before it is published, so another thread never reads it half built.
+        var table = new Dictionary<A, int>(this.Length);
         for (int i = 0; i < this.values.Length; i++) {
           // Plain assignment overwrites earlier entries, so a repeated label maps to its last
           // position and no exception is thrown for duplicates.
-          this.lookupTable[this.values[i]] = i;
+          table[this.values[i]] = i;
         }
+        this.lookupTable = table;
       }
     }
 
