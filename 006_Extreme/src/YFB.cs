@@ -93,7 +93,8 @@ internal class YFB : LGB {
                 deltaOD=(simplex.basicValues.GetValue(k)-simplex.basicLowerBounds.GetValue(k))/pivot;
             }
 
-            if (deltaOD <= leastDeltaOD && System.Math.Abs(pivot)>max_pivot){
+            // Rows the first pass skipped as clearly negative stay skipped here.
+            if (deltaOD <= leastDeltaOD && deltaOD >= -leastDeltaODPlusEpsilon*primalFeasibilityTolerance && System.Math.Abs(pivot)>max_pivot){
                 entering=k;
                 max_pivot=Math.Abs(pivot);
             }
