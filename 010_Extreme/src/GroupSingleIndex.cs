@@ -12,8 +12,8 @@ namespace Extreme
         /// </summary>
         private Dictionary<A, int> dict;
         /// <summary>
-        /// Position-to-value array, built lazily from dict. It stays set after that, so later
-        /// additions are not reflected.
+        /// Position-to-value array, built lazily from dict. It is cleared when a key is added, so
+        /// it is rebuilt on next use.
         /// </summary>
         private A[] level0;
         private IComparer<A> ordering;
@@ -36,11 +36,11 @@ namespace Extreme
 
             if (capacity > 0)
             {
-                dict = new Dictionary<A, int>(capacity);
+                dict = new Dictionary<A, int>(capacity, keyComparer ?? ElementType<A>.EqualityComparer);
             }
             else
             {
-                dict = new Dictionary<A, int>();
+                dict = new Dictionary<A, int>(keyComparer ?? ElementType<A>.EqualityComparer);
             }
 
             this.keyComparer = keyComparer ?? ElementType<A>.EqualityComparer;
@@ -193,9 +193,10 @@ namespace Extreme
 
         public GroupSingleIndex<A> Copy(int extraCapacity = 0)
         {
+            EnsureValues();
             GroupSingleIndex<A> copy = new GroupSingleIndex<A>(keyComparer, level0.Length + extraCapacity);
             copy.level0 = (A[])level0.Clone();
-            copy.dict = new Dictionary<A, int>(dict);
+            copy.dict = new Dictionary<A, int>(dict, dict.Comparer);
             return copy;
         }
 
@@ -246,6 +247,7 @@ namespace Extreme
             }
 
             // New keys get the next position, which equals the current count.
+            level0 = null;
             return dict[key] = dict.Count;
         }
 
