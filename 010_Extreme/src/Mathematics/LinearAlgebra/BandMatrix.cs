@@ -299,10 +299,10 @@ namespace Extreme.Mathematics.LinearAlgebra
                 lowerBandwidth, upperBandwidth);
 
             // Loop through the diagonals
-            for (int i = 0; i <= upperBandwidth; i++)
+            for (int i = 0; i <= bm.UpperBandwidth; i++)
                 matrix.GetDiagonal(i).CopyTo(bm.GetDiagonal(i));
             // Starts at 1 because the main diagonal was copied with the upper diagonals.
-            for (int i = 1; i <= lowerBandwidth; i++)
+            for (int i = 1; i <= bm.LowerBandwidth; i++)
                 matrix.GetDiagonal(-i).CopyTo(bm.GetDiagonal(-i));
 
             return bm;
@@ -726,14 +726,14 @@ namespace Extreme.Mathematics.LinearAlgebra
                     Vector<T> blockTail = ConstantVector<T>.Create(finalSkip, Intent.ReadOnlyCopy);
                     return new BlockVector<T>(
                         Vector.Create<T>(
-                                newSubLength1 - subStart - finalSkip,
+                                newSubLength1 - finalSkip,
                                 currentSeg,
                                 ArrayMutability.MutableStructure),
                         blockTail);
                 }
                 else
                     return Vector.Create<T>(
-                            newSubLength1 - subStart,
+                            newSubLength1,
                             currentSeg,
                             ArrayMutability.MutableStructure);
             }
@@ -791,14 +791,14 @@ namespace Extreme.Mathematics.LinearAlgebra
                     Vector<T> blockTail = ConstantVector<T>.Create(finalSkip, Intent.ReadOnlyCopy);
                     return new BlockVector<T>(
                         Vector.Create<T>(
-                                newSubLength1 - subStart - finalSkip,
+                                newSubLength1 - finalSkip,
                                 currentSeg,
                                 ArrayMutability.MutableStructure),
                         blockTail);
                 }
                 else
                     return Vector.Create<T>(
-                            newSubLength1 - subStart,
+                            newSubLength1,
                             currentSeg,
                             ArrayMutability.MutableStructure);
             }
