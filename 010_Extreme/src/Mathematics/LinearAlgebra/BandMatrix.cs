@@ -173,7 +173,8 @@ namespace Extreme.Mathematics.LinearAlgebra
             else
                 witdh = bandUpperBandwidth + bandLowerBandwidth + 1;
             T[] values = (T[])info.GetValue("values", typeof(T[]));
-            this.storage = new FullBandStorage<T>(bandUpperBandwidth, values, offset, witdh);
+            // Storage allocated for an LU decomposition keeps offset extra rows above the band.
+            this.storage = new FullBandStorage<T>(bandUpperBandwidth, values, offset, offset + witdh);
         }
 
         #endregion
@@ -352,20 +353,6 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (bandwidth < 0)
                 throw new ArgumentOutOfRangeException("bandwidth");
 
-            // Optimize extraction from full band matrix to preserve storage
-            TriangularMatrix<T> tm = matrix as TriangularMatrix<T>;
-            // Triangular storage is reused only when no copy is required and the requested
-            // triangle matches the stored one.
-            if (tm != null && !intent.RequiresCopy())
-            {
-                if (tm.StoredTriangle == storedTriangle)
-                {
-                    return new BandMatrix<T>(matrix.RowCount, matrix.ColumnCount,
-                        bandwidth, bandwidth, tm.Storage,
-                        ArrayAttributes.GetMutabilityAttribute(ArrayMutability.MutableValues) | tm.Attributes);
-                }
-            }
-
             // Create a new band matrix
             BandMatrix<T> bm;
             if (storedTriangle == MatrixTriangle.Upper)
@@ -375,18 +362,18 @@ namespace Extreme.Mathematics.LinearAlgebra
                 bm = Matrix.CreateLowerBanded<T>(matrix.RowCount, matrix.ColumnCount,
                         bandwidth, unitDiagonal);
 
-            // With a unit diagonal the main diagonal is not copied, and each source diagonal index
-            // is shifted by one when written to the result.
+            // With a unit diagonal the main diagonal is not copied; each source diagonal is
+            // written to the same diagonal of the result.
             int unitDiagonalOffset = unitDiagonal == MatrixDiagonal.Unit ? 1 : 0;
             if (storedTriangle == MatrixTriangle.Lower)
             {
                 for (int i = unitDiagonalOffset; i <= bandwidth; i++)
-                    matrix.GetDiagonal(-i).CopyTo(bm.GetDiagonal(unitDiagonalOffset - i));
+                    matrix.GetDiagonal(-i).CopyTo(bm.GetDiagonal(-i));
             }
             else
             {
                 for (int i = unitDiagonalOffset; i <= bandwidth; i++)
-                    matrix.GetDiagonal(i).CopyTo(bm.GetDiagonal(i - unitDiagonalOffset));
+                    matrix.GetDiagonal(i).CopyTo(bm.GetDiagonal(i));
             }
 
             return bm;
@@ -428,16 +415,6 @@ namespace Extreme.Mathematics.LinearAlgebra
             // Argument checks
             if (bandwidth < 0)
                 throw new ArgumentOutOfRangeException("bandwidth");
-
-            // Optimize case of triangular source
-            TriangularMatrix<T> tm = matrix as TriangularMatrix<T>;
-            if (tm != null)
-            {
-                // A triangular source is shared instead of copied when the intent allows.
-                if (!intent.RequiresCopy())
-                    return new BandMatrix<T>(matrix.RowCount, matrix.ColumnCount, bandwidth, bandwidth,
-                            tm.Storage, ArrayAttributes.GetMutabilityAttribute(ArrayMutability.MutableValues) | tm.Attributes);
-            }
 
             // Create a new band matrix
             BandMatrix<T> bm = Matrix.CreateSymmetricBanded<T>(matrix.RowCount, bandwidth);
@@ -656,6 +633,10 @@ namespace Extreme.Mathematics.LinearAlgebra
                     linearAlgebraCore.Copy(length, source.Row(row), destination.Row(row));
                 }
             }
+
+            // The implicit ones of a unit diagonal are not stored, so they are written explicitly.
+            if (this.IsUnitDiagonal)
+                this.GetDiagonal(0).CopyTo(general.GetDiagonal(0));
 
             // A symmetric source stores only superdiagonals. Each superdiagonal i is mirrored into
             // subdiagonal i of the result, whose storage row is resultUpperBandwidth + i, because
@@ -1219,7 +1200,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                         int overhead = Math.Max(this.storage.UpperBandwidth - column, 0);
                         linearAlgebraImplementation.Copy(this.TotalBandwidth - overhead - Math.Max(column - (RowCount - 1 - this.LowerBandwidth), 0),
                             this.Storage.ColumnFrom(overhead, column),
-                            values.RowFrom(column, Math.Max(0, column - this.storage.UpperBandwidth)));
+                            new Array2D<T>(values.Values, 0, ColumnCount).RowFrom(column, Math.Max(0, column - this.storage.UpperBandwidth)));
                     }
 
                     // Add unit diagonals, if any
