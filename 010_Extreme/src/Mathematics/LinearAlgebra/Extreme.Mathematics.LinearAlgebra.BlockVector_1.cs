@@ -263,17 +263,16 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// <param name="index">The index within the block.</param>
         private Boolean EnsureIndex(Int32 blockIndex, Int32 index)
         {
-            // If the block will not allow writing and the vector is copy-on-write, it gets a fresh
-            // block of the same length.
+            // If the block will not allow writing and the vector is copy-on-write, it gets a
+            // writable copy of the block.
             if (!blocks[blockIndex].TryEnsureWritable(index))
             {
                 if (!Attributes.CopyOnWrite)
                 {
                     return false;
                 }
-                // The fresh block is created by Vector.Create with the same length; the old
-                // contents are not copied into it.
-                blocks[blockIndex] = Vector.Create<T>(blocks[blockIndex].Length);
+                // The block is replaced by a writable copy of its values.
+                blocks[blockIndex] = blocks[blockIndex].Clone();
             }
             return true;
         }
@@ -292,7 +291,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 {
                     return false;
                 }
-                blocks[blockIndex] = Vector.Create<T>(blocks[blockIndex].Length);
+                blocks[blockIndex] = blocks[blockIndex].Clone();
             }
             return true;
         }
@@ -346,7 +345,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 {
                     return false;
                 }
-                blocks[block] = Vector.Create<T>(blocks[block].Length);
+                blocks[block] = blocks[block].Clone();
             }
             return true;
         }
@@ -852,7 +851,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
         protected override Vector<T> SubtractAsLeftCore(T value, Vector<T> result)
         {
-            return PerformOperation((vec, vec2) => Vector.SubtractInto(value, vec, vec2), result);
+            return PerformOperation((vec, vec2) => Vector.SubtractInto(vec, value, vec2), result);
         }
 
         protected override Vector<T> SubtractAsRightCore(T left, Vector<T> result)
