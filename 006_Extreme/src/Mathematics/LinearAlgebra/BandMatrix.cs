@@ -395,15 +395,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 		/// ignored.
 		/// </para>
 		/// <para>
-		/// If the <paramref name="matrix"/> is a triangular matrix with the
-		/// same stored triangle and the <paramref name="intent"/> parameter
-		/// does not request a copy, then the resulting band matrix
-		/// shares the underlying storage with the input <paramref name="matrix"/>.
-		/// This is efficient but changes in the values of one matrix will also
-		/// affect the values in the other matrix.
-		/// </para>
-		/// <para>
-		/// In all other cases, the values are copied such that the resulting
+		/// The values are copied such that the resulting
 		/// matrix gets its own independent storage.
 		/// </para>
 		/// </remarks>
@@ -411,29 +403,6 @@ namespace Extreme.Mathematics.LinearAlgebra
 		{
 			Require.NotNull(matrix, "matrix");
 			Require.ValueNotLessThan(bandwidth, 0, "bandwidth");
-
-			TriangularMatrix<T> triangularMatrix = matrix as TriangularMatrix<T>;
-			if (triangularMatrix != null)
-			{
-				// Sharing applies only when no copy is requested and the triangles agree;
-				// otherwise the values of the other triangle would be read.
-				if (!VectorOperations.IsCopyRequested(intent))
-				{
-					// Storage is reused only when the source stores the same triangle that is
-					// requested.
-					if (triangularMatrix.StoredTriangle == storedTriangle)
-					{
-						// Same matrix element region - can reuse the original values
-						return new BandMatrix<T>(
-							matrix.RowCount, matrix.ColumnCount,
-							bandwidth, bandwidth,
-							triangularMatrix.Storage,
-							ArrayAttributes.FromArrayMutability(ArrayMutability.MutableValues)
-							|
-							triangularMatrix.ArrayAttributes);
-					}
-				}
-			}
 
 			// Need to allocate value-copy
 			BandMatrix<T> bandMatrix;
@@ -516,14 +485,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 		/// <paramref name="matrix"/> into the new band matrix. The matrix
 		/// <paramref name="matrix"/> must be square.</para>
 		/// <para>
-		/// If the <paramref name="matrix"/> is a triangular matrix and the
-		/// <paramref name="intent"/> parameter does not request a copy, then the
-		/// resulting band matrix shares the underlying storage
-		/// with the input <paramref name="matrix"/>. This is efficient but changes in the values
-		/// of one matrix will also affect the values in the other matrix.
-		/// </para>
-		/// <para>
-		/// In all other cases, the values are copied such that the resulting
+		/// The values are copied such that the resulting
 		/// matrix gets its own independent storage.
 		/// </para>
 		/// </remarks>
@@ -532,23 +494,6 @@ namespace Extreme.Mathematics.LinearAlgebra
 		{
 			Require.NotNull(matrix, "matrix");
 			Require.ValueNotLessThan(bandwidth, 0, "bandwidth");
-
-			TriangularMatrix<T> triangularMatrix = matrix as TriangularMatrix<T>;
-			if (triangularMatrix != null)
-			{
-				// Any triangular source is shared when no copy is requested, whichever triangle it
-				// stores.
-				if (!VectorOperations.IsCopyRequested(intent))
-				{
-					return new BandMatrix<T>(
-						matrix.RowCount, matrix.ColumnCount,
-						bandwidth, bandwidth,
-						triangularMatrix.Storage,
-						ArrayAttributes.FromArrayMutability(ArrayMutability.MutableValues)
-						|
-						triangularMatrix.ArrayAttributes);
-				}
-			}
 
 			// Need to allocate value-copy
 			BandMatrix<T> bandMatrix = Matrix.CreateSymmetricBanded<T>(matrix.RowCount, bandwidth);
