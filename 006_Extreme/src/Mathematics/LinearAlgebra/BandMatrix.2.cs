@@ -462,17 +462,8 @@ namespace Extreme.Mathematics.LinearAlgebra {
                 ThrowException.ArgumentOutOfRange("bandwidth");
             }
 
-            // If a band-matrix is passed in with the same triangular form, use it directly
-            TriangularMatrix triangularMatrix = matrix as TriangularMatrix;
-            // Any triangular input is aliased without checking its triangle mode against the
-            // requested one.
-            if (triangularMatrix != null && intent != Intent.Copy) {
-                // Use the encapsulation constructor
-                return new BandMatrix(matrix.rowCount, matrix.columnCount, bandwidth,
-                    bandwidth, triangularMatrix.data, triangularMatrix.offset,
-                    triangularMatrix.stride);
-            }
-            else {
+            // A triangular matrix uses dense storage, so its band is always copied
+            {
                 // The symmetric constructor stores only the upper band. Both branches below
                 // therefore write into superdiagonals 0..bandwidth, taking sub-diagonals of the
                 // input when Lower is requested.
