@@ -54,16 +54,15 @@ namespace Extreme
             RowPermutation = pivots.ToPermutation();
             // Only rows are pivoted, so the column permutation is the identity.
             ColumnPermutation = new Mathematics.Permutation(BaseMatrix.ColumnCount);
-            // The factors are extracted with different diagonal flags depending on element order:
-            // column-major gives a unit-diagonal lower factor, and row-major a unit-diagonal upper
-            // factor.
+            // In either element order the lower factor has the unit diagonal; column-major keeps
+            // only the first min(m, n) rows of U.
             if (factors.ElementOrder == Mathematics.MatrixElementOrder.ColumnMajor) {
                 UpperTriangularFactor = Mathematics.Matrix.ExtractUpperTriangle<Mathematics.Complex<T>>(factors, Math.Min(factors.RowCount, factors.ColumnCount), factors.ColumnCount, Mathematics.MatrixDiagonal.NonUnitDiagonal);
                 LowerTriangularFactor = Mathematics.Matrix.ExtractLowerTriangle<Mathematics.Complex<T>>(factors, factors.RowCount, Math.Min(factors.RowCount, factors.ColumnCount), Mathematics.MatrixDiagonal.UnitDiagonal);
             }
             else {
-                UpperTriangularFactor = Mathematics.Matrix.ExtractUpperTriangle<Mathematics.Complex<T>>(factors, Mathematics.MatrixDiagonal.UnitDiagonal);
-                LowerTriangularFactor = Mathematics.Matrix.ExtractLowerTriangle<Mathematics.Complex<T>>(factors, Mathematics.MatrixDiagonal.NonUnitDiagonal);
+                UpperTriangularFactor = Mathematics.Matrix.ExtractUpperTriangle<Mathematics.Complex<T>>(factors, Mathematics.MatrixDiagonal.NonUnitDiagonal);
+                LowerTriangularFactor = Mathematics.Matrix.ExtractLowerTriangle<Mathematics.Complex<T>>(factors, Mathematics.MatrixDiagonal.UnitDiagonal);
             }
             Done = true; return true;
         }

@@ -89,8 +89,7 @@ namespace Extreme
             ColumnPermutation = new Permutation(BaseMatrix.ColumnCount);
 
             // In column-major storage, U holds the first min(m, n) rows and L has a unit diagonal.
-            // In row-major storage the native routine factors the transpose, so the unit diagonal
-            // moves to U.
+            // Row-major storage is written back in its own order, so L keeps the unit diagonal.
             if (factorization.ElementOrder == MatrixElementOrder.ColumnMajor)
             {
                 UpperTriangularFactor = Matrix.ExtractUpperTriangle(factorization,
@@ -103,9 +102,9 @@ namespace Extreme
             else
             {
                 UpperTriangularFactor = Matrix.ExtractUpperTriangle(factorization,
-                    MatrixDiagonal.UnitDiagonal);
-                LowerTriangularFactor = Matrix.ExtractLowerTriangle(factorization,
                     MatrixDiagonal.NonUnitDiagonal);
+                LowerTriangularFactor = Matrix.ExtractLowerTriangle(factorization,
+                    MatrixDiagonal.UnitDiagonal);
             }
 
             Done = true;
