@@ -337,7 +337,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 						MatrixDiagonalMode.UnitDiagonal);
 				}
 				else
-					return TriangularMatrix.ExtractLowerTriangle(lu, MatrixDiagonalMode.NonUnitDiagonal);
+					return TriangularMatrix.ExtractLowerTriangle(lu, MatrixDiagonalMode.UnitDiagonal);
 			}
 		}
 
