@@ -133,18 +133,14 @@ namespace Extreme
             // the orthogonal part, which is a product of one sign per reflector.
             A determinant = factoredMatrix.GetDiagonal(0).Product();
             int count = Math.Min(factoredMatrix.RowCount, factoredMatrix.ColumnCount);
-            // Each reflector has determinant -1, so an even count of reflectors flips the sign
-            // here, and the last scalar adjusts it again below.
-            if ((count & 1) == 0)
+            // Each reflector with a nonzero scalar has determinant -1; one with a zero scalar is
+            // the identity and leaves the sign alone.
+            for (int i = 0; i < count; i++)
             {
-                determinant = Operations<A>.Negate(determinant);
-            }
-
-            // A last scalar equal to 2 marks a reflector whose sign contribution differs, so the
-            // determinant is negated once more.
-            if (Operations<A>.EqualTo(householderScalars[count - 1], Operations<A>.FromInt32(2)))
-            {
-                determinant = Operations<A>.Negate(determinant);
+                if (!Operations<A>.IsZero(householderScalars[i]))
+                {
+                    determinant = Operations<A>.Negate(determinant);
+                }
             }
 
             return determinant;
