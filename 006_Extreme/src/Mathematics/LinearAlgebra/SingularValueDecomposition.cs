@@ -245,9 +245,9 @@ namespace Extreme.Mathematics.LinearAlgebra
             }
             else
             {
-                // For a transposed system the roles of U and V swap, so the transpose bit is
-                // cleared and V is applied first.
-                operation ^= TransposeOperation.Transpose; // Toggle transpose operation
+                // For a transposed system the roles of U and V swap and V is applied first:
+                // op(A)^-1 = U^(op ^ ConjugateTranspose) * Sigma^-1 * V^op.
+                operation ^= TransposeOperation.ConjugateTranspose;
 
                 result = LinearOperator<T>.MultiplyInto(V, operation ^ TransposeOperation.ConjugateTranspose,
                     rightHandSide, result);

@@ -452,7 +452,7 @@ namespace Extreme.Mathematics.LinearAlgebra {
         throw new MatrixSingularException();
 
       // Without the transpose bit, x = V S^-1 U^H b. With it, U and V swap roles, so x = U S^-1
-      // V^H b.
+      // V^H b for the conjugate transpose and conj(U) S^-1 V^T b for the transpose.
       if ((operation & TransposeOperation.Transpose) == 0) {
         // XOR with ConjugateTranspose applies the adjoint of U. If operation already carries only
         // a conjugate flag, the XOR cancels it.
@@ -461,9 +461,8 @@ namespace Extreme.Mathematics.LinearAlgebra {
         return LinearOperator<T>.MultiplyInto(rightSingularVectors, operation, result, result);
       }
       else {
-        // Clear the transpose bit so any conjugate flag that remains is passed to the products
-        // with V and U.
-        operation = operation ^ TransposeOperation.Transpose;
+        // V takes the operation itself and U the operation XOR ConjugateTranspose.
+        operation = operation ^ TransposeOperation.ConjugateTranspose;
         result = LinearOperator<T>.MultiplyInto(rightSingularVectors, operation ^ TransposeOperation.ConjugateTranspose, rightHandSide, result);
         Matrix<T> temp = result.UnscaleRowsInPlace(singularValues);
         return LinearOperator<T>.MultiplyInto(leftSingularVectors, operation, result, result);
@@ -513,10 +512,10 @@ namespace Extreme.Mathematics.LinearAlgebra {
         return LinearOperator<T>.MultiplyInto(rightSingularVectors, operation, result, result);
       }
       else {
-        operation = operation ^ TransposeOperation.Transpose;
+        operation = operation ^ TransposeOperation.ConjugateTranspose;
         result = LinearOperator<T>.MultiplyInto(rightSingularVectors, operation ^ TransposeOperation.ConjugateTranspose, rightHandSide, result);
         result.ElementwiseDivideInPlace(singularValues);
-        return LinearOperator<T>.MultiplyInto(leftSingularVectors, TransposeOperation.None, result, result);
+        return LinearOperator<T>.MultiplyInto(leftSingularVectors, operation, result, result);
       }
     }
 
