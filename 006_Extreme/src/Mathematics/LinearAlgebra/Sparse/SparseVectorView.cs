@@ -602,6 +602,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 					if (indexes[i] > i)
 						return i;
 				}
+				return elementCount;
 			}
 			return minIndex;
 		}
@@ -836,14 +837,17 @@ namespace Extreme.Mathematics.LinearAlgebra.Sparse
 		/// </summary>
 		public override void CloneData()
 		{
-			// Copies the first elementCount slots of values directly, not through valueIndexes.
-			double[] tmp = new double[elementCount];
-			System.Array.Copy(values, tmp, elementCount);
+			// Copies the mapped entries, after which stored entry i lives at values[i].
+			double[] tmp = GetStoredValues();
 			values = tmp;
 
 			int[] idx = new int[elementCount];
 			System.Array.Copy(indexes, idx, elementCount);
 			indexes = idx;
+
+			valueIndexes = new int[elementCount];
+			for (int i = 0; i < elementCount; i++)
+				valueIndexes[i] = i;
 		}
 		#endregion
 
