@@ -236,9 +236,10 @@ namespace Extreme.Mathematics.LinearAlgebra
             {
                 rightHandSide = rightHandSide.ToGeneralVector();
             }
-            rightHandSide.Multiply(x, MatrixOperationSide.Left);
-            rightHandSide.ComponentwiseDivide(l);
+            // X Λ⁻¹ Xᵀ b: the matrix on the right gives Xᵀ b first, on the left X last.
             rightHandSide.Multiply(x, MatrixOperationSide.Right);
+            rightHandSide.ComponentwiseDivide(l);
+            rightHandSide.Multiply(x, MatrixOperationSide.Left);
             return rightHandSide;
         }
         /// <summary>
