@@ -71,9 +71,9 @@ namespace Extreme
         public override T EstimateConditionNumber() {
             Decompose();
             Vector<T> eigenvalues = Eigenvalues;
-            // The ratio of the largest to the smallest eigenvalue by sign, not by magnitude; e.g.
-            // eigenvalues -4 and 2 give |2 / -4| = 0.5.
-            return Operations<T>.Abs(Operations<T>.Divide(eigenvalues.Max(), eigenvalues.Min()));
+            // The ratio of the largest to the smallest eigenvalue in magnitude; e.g. eigenvalues -4
+            // and 2 give 4 / 2 = 2.
+            return Operations<T>.Divide(eigenvalues.AbsoluteMax(), eigenvalues.AbsoluteMin());
         }
 
         public override int Rank(T tolerance) {
@@ -101,8 +101,11 @@ namespace Extreme
             }
             Vector<T> eigenvalues = Eigenvalues;
             Matrix<T> eigenvectors = Eigenvectors;
-            // Solves in three steps: multiply the right-hand side by the eigenvectors, divide by
-            // the eigenvalues, then multiply back with the opposite transpose.
+            // Solves in three steps: multiply the right-hand side by the transposed eigenvectors,
+            // divide by the eigenvalues, then multiply back with the opposite transpose. A equals
+            // its conjugate transpose, so None acts as ConjugateTranspose and Conjugate as Transpose.
+            if ((operation & TransposeOperation.Transpose) == 0)
+                operation ^= TransposeOperation.ConjugateTranspose;
             result = LinearOperator<T>.MultiplyInto(eigenvectors, operation, rightHandSide, result);
             Vector<T> v = result.ElementwiseDivideInPlace(eigenvalues);
             // XOR with ConjugateTranspose flips the operation, so the last product undoes the
@@ -122,6 +125,8 @@ namespace Extreme
             }
             Vector<T> eigenvalues = Eigenvalues;
             Matrix<T> eigenvectors = Eigenvectors;
+            if ((operation & TransposeOperation.Transpose) == 0)
+                operation ^= TransposeOperation.ConjugateTranspose;
             result = LinearOperator<T>.MultiplyInto(eigenvectors, operation, rightHandSide, result);
             // Dividing each row by its eigenvalue handles every right-hand-side column at once.
             result.UnscaleRowsInPlace(eigenvalues);

@@ -125,10 +125,10 @@ namespace Extreme {
     public override Complex<A> EstimateConditionNumber() {
       this.Decompose();
       Vector<Complex<A>> eigenvalues = this.Eigenvalues;
-      // Ratio of the vector's Max to its Min, returned as a magnitude. For example, 8 and 2 give
+      // Ratio of the largest to the smallest eigenvalue in magnitude. For example, 8 and -2 give
       // 4.
-      Complex<A> result = (eigenvalues.Max()
-        / eigenvalues.Min()).Magnitude;
+      Complex<A> result = (eigenvalues.AbsoluteMax()
+        / eigenvalues.AbsoluteMin()).Magnitude;
       return result;
     }
     /// <summary>
@@ -185,16 +185,18 @@ namespace Extreme {
       }
       Vector<Complex<A>> eigenvalues = this.Eigenvalues;
       Matrix<Complex<A>> eigenvectors = this.Eigenvectors;
-      // A Hermitian matrix factors as V·Λ·Vᴴ, so the solve applies one eigenvector product,
-      // divides by the eigenvalues, then applies the adjoint product. `result` may be null here
+      // A Hermitian matrix factors as V·Λ·Vᴴ, so the solve applies one transposed eigenvector
+      // product, divides by the eigenvalues, then applies the adjoint product. A equals Aᴴ, so
+      // None acts as ConjugateTranspose and Conjugate as Transpose. `result` may be null here
       // and is allocated by the multiply.
+      if ((operation & TransposeOperation.Transpose) == 0)
+        operation ^= TransposeOperation.ConjugateTranspose;
       result = LinearOperator<Complex<A>>.MultiplyInto(eigenvectors,
         operation, rightHandSide, result);
       // This is the Λ⁻¹ step. The singular check above guarantees no eigenvalue is exactly zero,
       // so no element divides by zero.
       result = result.ElementwiseDivideInPlace(eigenvalues);
-      // XOR with ConjugateTranspose turns None into ConjugateTranspose and back, so this product
-      // is always the adjoint of the first one. `result` is both input and output.
+      // XOR with ConjugateTranspose makes this product the adjoint of the first one. `result` is both input and output.
       result = LinearOperator<Complex<A>>.MultiplyInto(eigenvectors,
         operation ^ TransposeOperation.ConjugateTranspose, result, result);
       return result;
@@ -229,6 +231,8 @@ namespace Extreme {
       }
       Vector<Complex<A>> eigenvalues = this.Eigenvalues;
       Matrix<Complex<A>> eigenvectors = this.Eigenvectors;
+      if ((operation & TransposeOperation.Transpose) == 0)
+        operation ^= TransposeOperation.ConjugateTranspose;
       result = LinearOperator<Complex<A>>.MultiplyInto(eigenvectors,
         operation, rightHandSide, result);
       // Matrix counterpart of the elementwise divide: row i of every column is divided by
