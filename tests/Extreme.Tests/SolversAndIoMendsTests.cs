@@ -1,0 +1,81 @@
+using System;
+using Extreme.Mathematics;
+using Extreme.Mathematics.LinearAlgebra;
+using Xunit;
+
+namespace Extreme.Tests
+{
+    // Decompositions whose older, out-of-build renderings were mended: the same faults in the in-build classes.
+    public class SolversAndIoMendsTests
+    {
+        static Complex<double> C(double re, double im) { return new Complex<double>(re, im); }
+
+        [Fact]
+        public void LUDecompositionInPlace_OfRowMajorMatrix_GivesUnitLowerFactorAndDeterminant()
+        {
+            // [[2, 1, 1], [4, 3, 3], [8, 7, 9]] has determinant 4; P·A = L·U with L unit lower triangular.
+            var a = Matrix.Create(3, 3, new double[] { 2, 1, 1, 4, 3, 3, 8, 7, 9 }, MatrixElementOrder.RowMajor);
+            var original = a.Clone();
+            var lu = a.GetLUDecomposition(true);
+            lu.Decompose();
+            for (int i = 0; i < 3; i++)
+                Assert.Equal(1.0, lu.LowerTriangularFactor[i, i]);
+            var product = lu.LowerTriangularFactor * lu.UpperTriangularFactor;
+            Assert.Equal(8.0, product[0, 0], 12);
+            Assert.Equal(2.0, product[1, 0], 12);
+            Assert.Equal(4.0, product[2, 0], 12);
+            Assert.Equal(4.0, lu.GetDeterminant(), 12);
+
+            // The complex rendering: det [[2, 1], [4, 5]] = 6.
+            var c = Matrix.Create(2, 2, new[] { C(2, 0), C(1, 0), C(4, 0), C(5, 0) }, MatrixElementOrder.RowMajor);
+            var clu = c.GetLUDecomposition(true);
+            Assert.True((clu.GetDeterminant() - C(6, 0)).Magnitude < 1e-12);
+        }
+
+        [Fact]
+        public void QRDecompositionDeterminant_HasTheSignOfTheMatrixDeterminant()
+        {
+            // Reflections with a zero scalar are the identity, so the sign follows the nonzero scalars only.
+            Assert.Equal(1.0, Matrix.Create(2, 2, new double[] { 1, 0, 0, 1 }, MatrixElementOrder.ColumnMajor).GetQRDecomposition().GetDeterminant(), 12);
+            Assert.Equal(3.0, Matrix.Create(2, 2, new double[] { 1, 0, 2, 3 }, MatrixElementOrder.ColumnMajor).GetQRDecomposition().GetDeterminant(), 12);
+            Assert.Equal(-1.0, Matrix.Create(2, 2, new double[] { -1, 0, 0, 1 }, MatrixElementOrder.ColumnMajor).GetQRDecomposition().GetDeterminant(), 12);
+        }
+
+        [Fact]
+        public void ComplexSingularValueDecomposition_SolvesTransposedSystems()
+        {
+            var a = Matrix.Create(2, 2, new[] { C(1, 2), C(0, 1), C(3, -1), C(2, 0.5) }, MatrixElementOrder.ColumnMajor);
+            var x = Vector.Create(C(1, 0), C(1, 1));
+            var svd = a.GetSingularValueDecomposition(SingularValueDecompositionFactors.All, false);
+            foreach (var op in new[] { TransposeOperation.Transpose, TransposeOperation.ConjugateTranspose })
+            {
+                Matrix<Complex<double>> opA = op == TransposeOperation.Transpose ? a.Transpose() : a.ConjugateTranspose();
+                Assert.True((svd.SolveInto(op, opA * x, null) - x).Norm().Re < 1e-12, op + " (vector)");
+                var b = Matrix.Create(2, 1, new[] { (opA * x)[0], (opA * x)[1] }, MatrixElementOrder.ColumnMajor);
+                Assert.True((svd.SolveInto(op, b, null).GetColumn(0) - x).Norm().Re < 1e-12, op + " (matrix)");
+            }
+        }
+
+        [Fact]
+        public void SymmetricEigenvalueDecomposition_SolvesAndEstimatesTheConditionNumber()
+        {
+            // An indefinite symmetric matrix with the eigenvalues -3.1504, 0.7664 and 5.3840.
+            var s = Matrix.CreateSymmetric<double>(3);
+            s[0, 0] = 4; s[0, 1] = 1; s[0, 2] = 2; s[1, 1] = -3; s[1, 2] = 0.5; s[2, 2] = 2;
+            var eigen = s.GetEigenvalueDecomposition();
+            var x = Vector.Create(1.0, 2.0, 3.0);
+            Assert.True((eigen.Solve(s * x) - x).Norm() < 1e-12);
+            var b = Matrix.Create(3, 1, new[] { (s * x)[0], (s * x)[1], (s * x)[2] }, MatrixElementOrder.ColumnMajor);
+            Assert.True((eigen.Solve(b).GetColumn(0) - x).Norm() < 1e-12);
+            Assert.Equal(5.383997586703499 / 0.7664250294796169, eigen.EstimateConditionNumber(), 10);
+
+            // The Hermitian rendering: [[2, i], [-i, 3]] has the eigenvalues (5 ± √5) / 2.
+            var h = Matrix.CreateHermitian<Complex<double>>(2);
+            h[0, 0] = C(2, 0); h[0, 1] = C(0, 1); h[1, 1] = C(3, 0);
+            var hermitian = h.GetEigenvalueDecomposition();
+            var z = Vector.Create(C(1, 1), C(2, -1));
+            Assert.True((hermitian.Solve(h * z) - z).Norm().Re < 1e-12);
+            Assert.Equal((5 + Math.Sqrt(5)) / (5 - Math.Sqrt(5)), hermitian.EstimateConditionNumber().Re, 10);
+        }
+    }
+}
