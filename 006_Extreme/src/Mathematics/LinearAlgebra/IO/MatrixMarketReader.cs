@@ -300,8 +300,8 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
                     if (parts.Length != 2)
                         throw new FormatException();
                     DoubleComplex z = new DoubleComplex(
-                        double.Parse(parts[0], NumberStyles.Any, null),
-                        double.Parse(parts[1], NumberStyles.Any, null));
+                        double.Parse(parts[0], NumberStyles.Any, CultureInfo.InvariantCulture),
+                        double.Parse(parts[1], NumberStyles.Any, CultureInfo.InvariantCulture));
                     matrix[row, column] = z;
                     if (structure == MatrixStructure.SkewSymmetric)
                         matrix[column, row] = -z;
@@ -414,11 +414,11 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
                         if (parts.Length != 2)
                             throw new FormatException();
                         value = new DoubleComplex(
-                            double.Parse(parts[0], NumberStyles.Any, null),
-                            double.Parse(parts[1], NumberStyles.Any, null));
+                            double.Parse(parts[0], NumberStyles.Any, CultureInfo.InvariantCulture),
+                            double.Parse(parts[1], NumberStyles.Any, CultureInfo.InvariantCulture));
                         conjugate = new DoubleComplex(
-                            double.Parse(parts[0], NumberStyles.Any, null),
-                            -double.Parse(parts[1], NumberStyles.Any, null));
+                            double.Parse(parts[0], NumberStyles.Any, CultureInfo.InvariantCulture),
+                            -double.Parse(parts[1], NumberStyles.Any, CultureInfo.InvariantCulture));
                     }
                     matrix[row - 1, column - 1] = value;
                     if (structure == MatrixStructure.SkewSymmetric)

@@ -147,7 +147,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 				for (int i = 0; i < column.Length; i++)
 				{
 					DoubleComplex value = column.GetValue(i);
-					writer.WriteLine("  {0:E17} {1:E17}", value.Re, value.Im);
+					writer.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:E17} {1:E17}", value.Re, value.Im));
 				}
 			}
 		}
