@@ -279,9 +279,9 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
         protected virtual void Dispose(bool disposing)
         {
             // After Close the field is null, so a second Close or Dispose does nothing. The
-            // finalizer path (disposing false) still closes an owned writer but leaves the field
-            // set.
-            if (writer != null)
+            // finalizer path (disposing false) leaves the writer alone, since it may already be
+            // finalized.
+            if (disposing && writer != null)
             {
                 // Close the stream if it was opened in the constructor.
                 if (this.isWriterOwned)
@@ -439,7 +439,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
             foreach (Vector<double> column in matrix.Columns)
             {
                 for (int i = 0; i < column.Length; i++)
-                    writer.WriteLine("  {0:E17}", column.GetValue(i));
+                    writer.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "  {0:E17}", column.GetValue(i)));
             }
         }
 
@@ -457,7 +457,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
                     Complex<double> z = column.GetValue(i);
                     // The real part comes first and the imaginary part second, separated by a
                     // space on one line, in the same column-major order as the real case.
-                    writer.WriteLine("  {0:E17} {1:E17}", z.Re, z.Im);
+                    writer.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "  {0:E17} {1:E17}", z.Re, z.Im));
                 }
             }
         }
