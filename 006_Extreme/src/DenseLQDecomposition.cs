@@ -120,16 +120,11 @@ namespace Extreme
 
             int diagCount = Math.Min(factorization.RowCount, factorization.ColumnCount);
 
-            // Each reflector flips the sign, but a reflector whose scalar is 0 is the identity and
-            // does not; the even-count negation and the check on the last scalar together
-            // reproduce that parity.
-            if ((diagCount & 1) == 0)
-                value = Operations<A>.Negate(value);
-
-            // The sign is adjusted from the last reflector scalar, and diagCount − 1 is −1 for an
-            // empty matrix, so this needs at least one row and one column.
-            if (Operations<A>.EqualTo(scalars[diagCount - 1], Operations<A>.FromInt32(2)))
-                value = Operations<A>.Negate(value);
+            // Each reflector with a nonzero scalar flips the sign; one whose scalar is 0 is the
+            // identity and does not.
+            for (int i = 0; i < diagCount; i++)
+                if (!Operations<A>.IsZero(scalars[i]))
+                    value = Operations<A>.Negate(value);
 
             return value;
         }

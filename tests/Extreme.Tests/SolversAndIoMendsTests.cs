@@ -39,6 +39,8 @@ namespace Extreme.Tests
             Assert.Equal(1.0, Matrix.Create(2, 2, new double[] { 1, 0, 0, 1 }, MatrixElementOrder.ColumnMajor).GetQRDecomposition().GetDeterminant(), 12);
             Assert.Equal(3.0, Matrix.Create(2, 2, new double[] { 1, 0, 2, 3 }, MatrixElementOrder.ColumnMajor).GetQRDecomposition().GetDeterminant(), 12);
             Assert.Equal(-1.0, Matrix.Create(2, 2, new double[] { -1, 0, 0, 1 }, MatrixElementOrder.ColumnMajor).GetQRDecomposition().GetDeterminant(), 12);
+            Assert.Equal(1.0, Matrix.Create(2, 2, new double[] { 1, 0, 0, 1 }, MatrixElementOrder.ColumnMajor).GetLQDecomposition().GetDeterminant(), 12);
+            Assert.Equal(-1.0, Matrix.Create(2, 2, new double[] { -1, 0, 0, 1 }, MatrixElementOrder.ColumnMajor).GetLQDecomposition().GetDeterminant(), 12);
         }
 
         [Fact]
