@@ -262,6 +262,7 @@ namespace Argon.DesignCurves.Forms
                             {
                                 foreach (CurveGroup curveGroup in listCurveGroups)
                                 {
+                                    if (curveGroup.ListStandardCurves == null) continue;
                                     foreach (StandardCurve standardCurve in curveGroup.ListStandardCurves)
                                     {
                                         listStandardCurves.Add(standardCurve);
