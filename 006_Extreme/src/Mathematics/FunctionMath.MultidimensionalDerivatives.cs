@@ -1296,7 +1296,8 @@ namespace Extreme.Mathematics
             // Holds f(x + h).
             Vector<double> arg2 = null;
 
-            // Buffers are sized from the first x and reused after that.
+            // Buffers are sized from the first call (the output length from a supplied Jacobian)
+            // and reused after that.
             return (x, jacobian) =>
             {
                 // Create a temporary matrix if necessary
@@ -1306,11 +1307,11 @@ namespace Extreme.Mathematics
                 }
                 if (arg2 == null)
                 {
-                    arg2 = Vector.Create<double>(x.Length);
+                    arg2 = Vector.Create<double>(jacobian == null ? x.Length : jacobian.RowCount);
                 }
                 if (arg0 == null)
                 {
-                    arg0 = Vector.Create<double>(x.Length);
+                    arg0 = Vector.Create<double>(jacobian == null ? x.Length : jacobian.RowCount);
                 }
                 if (jacobian == null)
                 {
