@@ -25,6 +25,11 @@ namespace Extreme {
                 if (available.Count > 1) {
                     return available.Pop();
                 }
+                if (available.Count == 0) {
+                    XBB clone = firstElement.GG();
+                    created.Add(clone);
+                    return clone;
+                }
 
                 var el = available.Pop();
 

@@ -30,14 +30,18 @@ namespace Extreme
                     initialAvailable = false;
                     r = initial;
                 }
+                else if (available.Count == 0)
+                {
+                    r = initial.EG();
+                    created.Add(r);
+                }
                 else if (available.Count > 1)
                 {
                     r = available.Pop();
                 }
                 else
                 {
-                    // Throws InvalidOperationException if the stack is empty, so a second request
-                    // before any solver has been returned fails.
+                    // One solver is left: it stays as the parent the new one is created from.
                     YO parent = available.Pop();
                     YO newX = parent.EG();
                     created.Add(newX);
