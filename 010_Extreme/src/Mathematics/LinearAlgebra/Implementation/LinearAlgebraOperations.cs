@@ -189,7 +189,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         /// </summary>
         void ILinearAlgebraOperations<Complex<T>>.SymmetricRankUpdate(MatrixTriangle storedTriangle, int n, Complex<T> alpha, ArraySlice<Complex<T>> x, Array2D<Complex<T>> a)
         {
-            SymmetricRankUpdate(storedTriangle, TransposeOperation.Transpose, 1, n,
+            SymmetricRankUpdate(storedTriangle, TransposeOperation.Transpose, n, 1,
                 alpha, x.AsArray2D(x.Stride), Complex<T>.One, a);
         }
 
@@ -199,7 +199,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         /// </summary>
         void ILinearAlgebraOperations<Complex<T>>.SymmetricRankUpdate(MatrixTriangle storedTriangle, int n, Complex<T> alpha, ArraySlice<Complex<T>> x, ArraySlice<Complex<T>> y, Array2D<Complex<T>> a)
         {
-            SymmetricRankUpdate(storedTriangle, TransposeOperation.Transpose, 1, n,
+            SymmetricRankUpdate(storedTriangle, TransposeOperation.Transpose, n, 1,
                 alpha, x.AsArray2D(x.Stride), y.AsArray2D(y.Stride), Complex<T>.One, a);
         }
 

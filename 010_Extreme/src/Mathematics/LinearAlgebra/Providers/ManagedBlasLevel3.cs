@@ -288,6 +288,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                 double[] a, int aOffset, int lda,
                 double[] b, int bOffset, int ldb)
             {
+                // The data is real, so Conjugate is handled like None.
+                if (transA == TransposeOperation.Conjugate) transA = TransposeOperation.None;
                 // b is overwritten in place with no work buffer. In every branch the loop
                 // direction is chosen so that each entry of b is still unmodified when it is read
                 // as an input.
@@ -668,6 +670,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                 double[] a, int aOffset, int lda,
                 double[] b, int bOffset, int ldb)
             {
+                // The data is real, so Conjugate is handled like None.
+                if (transA == TransposeOperation.Conjugate) transA = TransposeOperation.None;
                 // Dtrsm only dispatches on side. Every argument, including side itself, is passed
                 // through unchanged, and b receives the solution x in place.
                 if(side == MatrixOperationSide.Left)
