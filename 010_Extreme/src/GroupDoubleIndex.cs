@@ -74,7 +74,7 @@ namespace Extreme
             offsets = (int[])info.GetValue("offsets", typeof(int[]));
         }
 
-        private void FillKeyDictionary()
+        private void FillKeyDictionary(PairDictionary dictionary)
         {
             int[] indexes1 = level1.LevelIndexes;
             int[] indexes2 = level2.LevelIndexes;
@@ -82,7 +82,7 @@ namespace Extreme
             {
                 // Add overwrites, so a repeated pair keeps the highest row number and Count stays
                 // below Length.
-                keyDictionary.Add(indexes1[i], indexes2[i], i);
+                dictionary.Add(indexes1[i], indexes2[i], i);
             }
         }
 
@@ -96,8 +96,10 @@ namespace Extreme
                 {
                     if (keyDictionary == null)
                     {
-                        keyDictionary = new PairDictionary(level1.LevelIndexes.Length, level2.Index.Length);
-                        FillKeyDictionary();
+                        var dictionary = new PairDictionary(level1.LevelIndexes.Length, level2.Index.Length);
+                        FillKeyDictionary(dictionary);
+                        // Published only once filled, so a reader outside the lock never sees it half built.
+                        System.Threading.Volatile.Write(ref keyDictionary, dictionary);
                     }
                 }
             }
@@ -139,7 +141,7 @@ namespace Extreme
             level1 = level1[permutation];
             level2 = level2[permutation];
             keyDictionary.Clear();
-            FillKeyDictionary();
+            FillKeyDictionary(keyDictionary);
         }
 
         /// <summary>
@@ -203,9 +205,9 @@ namespace Extreme
             }
             result.level1 = new CategoricalStorage<T1>(levels1, indexes1);
             result.level2 = new CategoricalStorage<T2>(levels2, indexes2);
-            // Created empty; EnsureKeyDictionary skips filling a non-null dictionary, so pair
-            // lookups on this result find nothing.
+            // Filled here, since EnsureKeyDictionary only fills a null dictionary.
             result.keyDictionary = new PairDictionary(indexes1.Length, levels2.Length);
+            result.FillKeyDictionary(result.keyDictionary);
             result.offsets[length1] = position;
             return result;
         }
@@ -241,6 +243,7 @@ namespace Extreme
             result.level1 = new CategoricalStorage<T1>(level1Index, indexes1);
             result.level2 = new CategoricalStorage<T2>(level2Index, indexes2);
             result.keyDictionary = new PairDictionary(indexes1.Length, level2Index.Length);
+            result.FillKeyDictionary(result.keyDictionary);
             result.offsets[length1] = position;
             return result;
         }
