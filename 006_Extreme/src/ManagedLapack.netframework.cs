@@ -934,7 +934,7 @@ namespace Extreme
         #region DLASD5
 
         /// <summary>
-        /// Solves the 2-by-2 secular equation for the singular value at index 0 or 1, given d[0]
+        /// Solves the 2-by-2 secular equation for the singular value at one-based index 1 or 2, given d[0]
         /// &lt; d[1] and weight rho. It returns delta[j] = d[j] - sigma and work[j] = d[j] + sigma,
         /// so that differences of squares can be formed without cancellation. The root is found as
         /// tau = sigma^2 - d^2 relative to the nearer pole, and sigma is then recovered as d + tau

@@ -94,8 +94,8 @@ namespace EepromDecodersModule.EepromDecoders;
             if((ushort)SubVersion.GetValue() == 1)
             {
                 // The step block starts right after the last point of the last series. That
-                // point's current field starts 24 bits into the point, so adding 48 lands 24 bits
-                // past the 48-bit point. This assumes at least one block and one point, or the
+                // point's current field is its first field, so adding 48 lands at the end of the
+                // 48-bit point. This assumes at least one block and one point, or the
                 // indexing throws.
                 var smartStepHeaderStartIndexInBits = temperatureSeries[numberOfCalibrationBlocks - 1].MeasurementSeriesPoints[(int)temperatureSeries[numberOfCalibrationBlocks - 1].NumberOfPoints.GetValue()-1][1].StartIndex+48;
                 var smartStepSectionValues = DecodeEepromKeyValues(bytes, CreateSmartStepSectionEepromList(smartStepHeaderStartIndexInBits));

@@ -95,8 +95,8 @@ namespace Extreme.Mathematics.Generic
 
         public bool LeftShift(bool a, int b)
         {
-            // Treats the value as a one-bit number: shifting left by a positive count drops the
-            // bit, so only a zero or negative count leaves true.
+            // A zero or positive count keeps the bit; a negative count, a shift the other way,
+            // clears it.
             return a && b >= 0;
         }
 
