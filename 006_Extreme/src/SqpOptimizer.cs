@@ -129,6 +129,12 @@ namespace Extreme
 			if (hasHessian)
 			{
 				objectiveValue = program.ObjectiveGradientAndHessian(point, gradient, hessian);
+				if (program.ExtremumType == ExtremumType.Maximum)
+				{
+					objectiveValue = -objectiveValue;
+					gradient.MultiplyInPlace(-1);
+					hessian.MultiplyInPlace(-1);
+				}
 				CalculateMatrixLDLt();
 			}
 			else
@@ -378,13 +384,19 @@ namespace Extreme
 				// The negated old Lagrangian gradient is taken before the gradient is overwritten.
 				// The new one is added later to form y.
 				gy = Vector.NegateInto(gradient, null)
-					.SubtractProductInPlace(constraintJacobian, multipliers);
+					.AddProductInPlace(constraintJacobian, multipliers);
 			}
 
 			/* Calculate function value and gradient */
 			if (hasHessian)
 			{
 				objectiveValue = program.ObjectiveGradientAndHessian(point, gradient, hessian);
+				if (program.ExtremumType == ExtremumType.Maximum)
+				{
+					objectiveValue = -objectiveValue;
+					gradient.MultiplyInPlace(-1);
+					hessian.MultiplyInPlace(-1);
+				}
 				CalculateMatrixLDLt();
 			}
 			else
