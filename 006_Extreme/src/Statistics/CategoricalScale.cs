@@ -142,15 +142,15 @@ namespace Extreme.Statistics {
 
           for (int i = 0; i < indexes.Length; i++) {
             // After reversal, ascending position p becomes max - p. With 3 levels, ascending index
-            // 0 becomes 2. A missing entry (-1) would index the lookup out of range here.
-            indexes[i] = maxIndex - invertedSortIndexes[indexes[i]];
+            // 0 becomes 2. A missing entry (-1) stays missing.
+            indexes[i] = indexes[i] < 0 ? -1 : maxIndex - invertedSortIndexes[indexes[i]];
           }
         }
         else{
           for (int i = 0; i < indexes.Length; i++) {
-            // Remaps each observation to its level's new position. A missing entry (-1) would
-            // index the lookup out of range here.
-            indexes[i] = invertedSortIndexes[indexes[i]];
+            // Remaps each observation to its level's new position. A missing entry (-1) stays
+            // missing.
+            indexes[i] = indexes[i] < 0 ? -1 : invertedSortIndexes[indexes[i]];
           }
         }
       }
