@@ -83,7 +83,7 @@ namespace Extreme.Statistics {
       // Counts only observations whose level index is non-negative; a negative index marks a
       // missing value.
       for (int i = 0; i < this.Length; i++) {
-        if (!this.IsMissing(i)) {
+        if (!this.IsMissing(this.Filter != null ? this.Filter[i] : i)) {
           this.count++;
         }
       }
@@ -108,6 +108,7 @@ namespace Extreme.Statistics {
       // Only the observations that pass the current filter take part. Level indexes follow the
       // scale order, so sorting the indexes sorts the observations.
       int[] values = indexes.GetComponents(this.Filter);
+      values = Array.FindAll<int>(values, delegate(int v) { return v >= 0; });
       Array.Sort<int>(values);
 
       // In an ascending scale a smaller index means a smaller level. In a descending scale a
@@ -438,11 +439,11 @@ namespace Extreme.Statistics {
       // those rows get 1.0.
       int levelIndex = this.scale.GetLevelIndex(level);
 
-      // Indicators are sized by the filtered length, but the loop reads indexes[i] by raw
-      // position, without going through the filter.
+      // Indicators are sized by the filtered length, and the loop maps each filtered position to
+      // its stored position.
       double[] indicators = new double[this.Length];
       for (int i = 0; i < this.Length; i++) {
-        if (this.indexes[i] == levelIndex) {
+        if (this.indexes[this.Filter != null ? this.Filter[i] : i] == levelIndex) {
           indicators[i] = 1.0;
         }
       }
@@ -539,8 +540,9 @@ namespace Extreme.Statistics {
       }
 
       // A value that is not on the scale maps to -1, so assigning it stores a missing observation.
-      // The cached statistics are not reset here.
+      // The cached statistics are reset afterwards.
       indexes.SetValue(this.scale.Map(value), index);
+      this.ResetCalculations();
     }
 
 
@@ -600,9 +602,9 @@ namespace Extreme.Statistics {
     public override Array ToArray() {
       object[] result = new object[this.indexes.Length];
       for (int i = 0; i < this.indexes.Length; i++) {
-        // Covers every observation, filtered or not. A missing observation (negative index) makes
-        // the scale indexer throw.
-        result[i] = this.scale[this.indexes.GetValue(i)];
+        // Covers every observation, filtered or not. A missing observation (negative index) yields
+        // the missing value.
+        result[i] = this.GetValueUnfiltered(i);
       }
 
       return result;
@@ -669,9 +671,10 @@ namespace Extreme.Statistics {
         throw CategoricalScale.NotOnUnorderedException();
       }
 
-      // A missing x sorts first. A missing y has a negative index, so it sorts below any valid x.
+      // A missing x sorts first, and two missing values are equal. A missing y has a negative
+      // index, so it sorts below any valid x.
       if (this.IsMissing(x)) {
-        return -1;
+        return this.IsMissing(y) ? 0 : -1;
       }
 
       int xIndex = this.indexes[x];
@@ -751,8 +754,9 @@ namespace Extreme.Statistics {
         ThrowException.ArgumentOutOfRange("value");
       }
 
-      // The cached statistics are not reset after the insert.
+      // The cached statistics are reset after the insert.
       this.indexes.Insert(index, valueIndex);
+      this.ResetCalculations();
     }
 
 
@@ -770,6 +774,7 @@ namespace Extreme.Statistics {
       }
 
       this.indexes.RemoveAt(index);
+      this.ResetCalculations();
     }
     #endregion
 
