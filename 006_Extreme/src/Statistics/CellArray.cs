@@ -189,9 +189,8 @@ namespace Extreme.Statistics
                     {
                         for (int k = 0; k < marginalLength; k++)
                         {
-                            // This reads count[k] from the start of the array, not the cells of
-                            // the current line.
-                            if (count[k] != this.observationsPerCell)
+                            // This reads the cells of the current line, one stride apart.
+                            if (count[ind + k * marginalStride] != this.observationsPerCell)
                             {
                                 this.isBalanced = false;
                                 break;
@@ -216,8 +215,6 @@ namespace Extreme.Statistics
                     {
                         indexes[current]++;
                         if (indexes[current] < outBounds[current]) break;
-                        current++;
-                        if (current == indexes.Length) break;
                         indexes[current] = 0;
                     }
                 } while (current < indexes.Length);
@@ -433,6 +430,9 @@ namespace Extreme.Statistics
 
             int start = 0;
             int i0 = start;
+            while (i0 < linearcellIndexes.Length && linearcellIndexes[i0] < 0)
+                i0++;
+            start = i0;
             // Only indexes below totalItems are visited; with extra-index slots in the layout,
             // linear indexes beyond that are not reached.
             for (int index = 0; index < this.totalItems; index++)
