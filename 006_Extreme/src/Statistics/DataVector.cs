@@ -142,7 +142,7 @@ namespace Extreme.Statistics
                 // data.
                 for (int j = 0; j < filter.Indexes.Length; j++)
                 {
-                    if (data[filter.Indexes[j]].Equals(value))
+                    if (Object.Equals(data[filter.Indexes[j]], value))
                         return j;
                 }
 
