@@ -150,7 +150,7 @@ namespace Extreme.Statistics
                 results[index++] = start;
                 start = Add(start, unitCount, unit);
             }
-            // Include closes with upperBound itself. CompleteAndInclude appends one more step past
+            // Include closes with upperBound itself. CompleteAndInclude closes with the boundary
             // where the loop stopped.
             switch (endBehavior)
             {
@@ -159,7 +159,7 @@ namespace Extreme.Statistics
                     break;
 
                 case BoundaryIntervalBehavior.CompleteAndInclude:
-                    results[index++] = Add(start, unitCount, unit);
+                    results[index++] = start;
                     break;
 
                 case BoundaryIntervalBehavior.Exclude:
