@@ -84,7 +84,7 @@ namespace Extreme.Statistics
 			count = 0;
 			for (int i = 0; i < Length; i++)
 			{
-				DateTime x = data.GetValue(i);
+				DateTime x = this[i];
 				// Entries equal to the missing marker are left out of count, sum, sum of squares,
 				// minimum and maximum. CountValid and CountMissing depend on this.
 				if (x != missingValue)
@@ -109,7 +109,7 @@ namespace Extreme.Statistics
 
 			// The mean in days is turned back into ticks. For two values at day 10 and day 12, sum
 			// is 22 and count is 2, so the mean is day 11.
-			mean = new DateTime((long)(sum * TimeSpan.TicksPerDay / count));
+			mean = count == 0 ? missingValue : new DateTime((long)(sum * TimeSpan.TicksPerDay / count));
 			// This is the population sum of squared deviations, sumOfSquares - sum²/n. It is
 			// clamped at zero because rounding can push the difference slightly negative when all
 			// values lie close together, and Math.Sqrt of a negative number gives NaN.
@@ -117,7 +117,7 @@ namespace Extreme.Statistics
 			// Dividing by count gives the population standard deviation in days, which is then
 			// scaled back to ticks. StandardDeviation applies the sample correction on top of this
 			// value.
-			standardDeviation = new TimeSpan((long)(Math.Sqrt(sumOfDeviationsSquared / count) *
+			standardDeviation = count == 0 ? TimeSpan.Zero : new TimeSpan((long)(Math.Sqrt(sumOfDeviationsSquared / count) *
 				TimeSpan.TicksPerDay));
 
 			// Set the statistics as available.
@@ -134,24 +134,31 @@ namespace Extreme.Statistics
 				return; // If already calculated, done.
 			}
 
-			// Make a sorted copy of the data.
-			DateTime[] components = data.GetComponents();
-			// The sorted array is the one returned by GetComponents. The median is then taken from
+			// Make a sorted copy of the valid values in the current view.
+			List<DateTime> values = new List<DateTime>();
+			foreach (DateTime x in data.GetComponents(Filter))
+				if (!IsMissing(x)) values.Add(x);
+			DateTime[] components = values.ToArray();
+			// The sorted array is the one built above. The median is then taken from
 			// its middle.
 			Array.Sort(components);
 
 			// For an odd length the median is the middle entry: length 5 uses index 2. For an even
 			// length it is the tick average of the two middle entries: length 4 averages indices 1
 			// and 2.
-			if ((data.Length & 1) == 1)
+			if (components.Length == 0)
+			{
+				median = missingValue;
+			}
+			else if ((components.Length & 1) == 1)
 			{
 				// If the sample size is odd, the median is the middle value.
-				median = components[(data.Length - 1) / 2];
+				median = components[(components.Length - 1) / 2];
 			}
 			else
 			{
 				// Otherwise, the middle two values are averaged.
-				median = new DateTime((components[data.Length / 2].Ticks + components[data.Length / 2 - 1].Ticks) / 2);
+				median = new DateTime((components[components.Length / 2].Ticks + components[components.Length / 2 - 1].Ticks) / 2);
 			}
 
 			// Set the statistics as available.
@@ -549,7 +556,7 @@ namespace Extreme.Statistics
 				case MissingValueAction.Default:
 					DateTime[] components = new DateTime[data.Length];
 					int k = 0;
-					for (int i = data.Length - 1; i >= 0; i--)
+					for (int i = 0; i < data.Length; i++)
 					{
 						DateTime x = data.GetValue(i);
 						if (!IsMissing(i)) components[k++] = x;
@@ -558,6 +565,7 @@ namespace Extreme.Statistics
 
 					// When nothing is missing, the existing data vector is kept as it is.
 					if (!flag) break;
+					Array.Resize(ref components, k);
 					data = new DataVector<DateTime>(components);
 					break;
 				case MissingValueAction.Ignore: break;
@@ -633,6 +641,7 @@ namespace Extreme.Statistics
 		public override void SetValueUnfiltered(object value, int index)
 		{
 			data[index] = (DateTime)value;
+			ResetCalculations();
 		}
 
 		/// <summary>Creates a new <see cref="DateTimeVariable"/> that is a deep copy of
@@ -702,8 +711,9 @@ namespace Extreme.Statistics
 		/// the second element precedes the first in the sort order.</returns>
 		public override int Compare(int x, int y)
 		{
-			// A missing first element is ordered before everything else. Only x is checked here.
-			if (IsMissing(x)) return -1; // missing values always go on top.
+			// Missing elements are ordered before everything else and are equal to each other.
+			if (IsMissing(x)) return IsMissing(y) ? 0 : -1; // missing values always go on top.
+			if (IsMissing(y)) return 1;
 
 			// This code omits extensive argument checking comparison methods
 			// because it is made not to be invoked from user code.
@@ -798,6 +808,7 @@ namespace Extreme.Statistics
 				ThrowException.ArgumentOutOfRange("index");
 
 			data.RemoveAt(index);
+			ResetCalculations();
 		}
 
 		/// <summary>Removes all elements from the <see cref="DateTimeVariable"/>.</summary>
@@ -841,6 +852,7 @@ namespace Extreme.Statistics
 				ThrowException.ArgumentOutOfRange("index");
 
 			data.Insert(index, item);
+			ResetCalculations();
 		}
 
 		/// <summary>Adds an item to the <see cref="DateTimeVariable"/>.</summary>
