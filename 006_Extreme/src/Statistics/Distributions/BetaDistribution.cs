@@ -296,7 +296,7 @@ namespace Extreme.Statistics.Distributions
             if (x < lowerBound || x >= lowerBound + scale)
                 return double.NegativeInfinity;
             x = (x - lowerBound) / scale;
-            return logPdfTerm + Math.Log(x) * (a - 1) + Math.Log(1 - x) * (b - 1);
+            return logPdfTerm + (a == 1 ? 0 : Math.Log(x) * (a - 1)) + Math.Log(1 - x) * (b - 1);
         }
 
         public override double DistributionFunction(double x)
