@@ -52,7 +52,7 @@ namespace Extreme.Statistics.Distributions
 
         private void Initialize(Histogram<T> values)
         {
-            histogram = values;
+            histogram = new Histogram<T>(values.ToArray(), values.Bins, ArrayMutability.MutableValues);
             double sum = values.Sum();
             int n = values.Length;
             int filled = 0; // number of underfull slots
