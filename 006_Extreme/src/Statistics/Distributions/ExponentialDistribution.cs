@@ -119,7 +119,8 @@ namespace Extreme.Statistics.Distributions
         /// <returns>The value of the probability density function un the distribution at x</returns>        
         public override double LogProbabilityDensityFunction(double x)
         {
-            // Has no x < 0 branch, so it gives a finite value where the density itself is 0.
+            // Returns negative infinity for x < 0, where the density itself is 0.
+            if (x < 0) return double.NegativeInfinity;
             return -x / scale - logScale;
         }
 
