@@ -253,12 +253,13 @@ namespace Extreme.Statistics.Distributions
             }
             else if (order == 1)
             {
-                double lse = System.Math.Exp(location / scale);
-                double r = 1 / scale;
+                double K = largest ? 1 : -1;
+                double lse = System.Math.Exp(K * location / scale);
+                double r = K / scale;
                 double t = -lse * System.Math.Exp(-r * x);
-                // Closed form in terms of exp(location/scale) and the exponential integral. It is
+                // Closed form in terms of exp(+-location/scale) and the exponential integral. It is
                 // used instead of numerical quadrature.
-                return x * System.Math.Exp(t) + scale * Special.ExponentialIntegral(t);
+                return K * x * System.Math.Exp(t) + scale * (Special.ExponentialIntegral(t) - Special.ExponentialIntegral(-lse));
             }
 
             // Orders 2 and up fall back to the base class computation.
@@ -342,7 +343,7 @@ namespace Extreme.Statistics.Distributions
         public override double Skewness
         {
             // Skewness and kurtosis do not depend on location or scale.
-            get { return 1.1395470994046486; }
+            get { return largest ? 1.1395470994046486 : -1.1395470994046486; }
         }
 
         /// <summary>
