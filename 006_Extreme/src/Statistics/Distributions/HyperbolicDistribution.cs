@@ -48,9 +48,9 @@ namespace Extreme.Statistics.Distributions
         {
             if (scale <= 0)
                 throw new ArgumentOutOfRangeException("scale");
-            // Asymmetry must not exceed tail heaviness, or gamma would be the square root of a
-            // negative number.
-            if (asymmetry > tailHeaviness)
+            // The magnitude of asymmetry must be less than tail heaviness, or gamma would be zero
+            // or the square root of a negative number.
+            if (!(System.Math.Abs(asymmetry) < tailHeaviness))
                 throw new ArgumentException("The parameter beta must be less than alpha.");
 
             Construct(location, tailHeaviness, asymmetry, scale);
