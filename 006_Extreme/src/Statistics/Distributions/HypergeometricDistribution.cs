@@ -420,17 +420,20 @@ public class HypergeometricDistribution : DiscreteDistribution {
         }
         double x22 = x5 * x1 * x1 * x1 * x1;
 
-        // Only when log V is below the lower squeeze is the exact log density evaluated for the
-        // final test.
+        // Below the lower squeeze, k is accepted at once. Between the squeezes, the exact log
+        // density is evaluated for the final test.
         if (LogV < (c1 - 0.25 * (r2l + l2 + r2 + x22) + (y + kstart) * (d1 - s1) - 0.0078)) {
-          // Pre-squeeze passed: confirm with the exact density
-          if (LogV <= A - Special.LogGamma(1 + k) - Special.LogGamma(1 + xl - k) - Special.LogGamma(1 + n - k) - Special.LogGamma(1 + xr - n + k)) {
-            // Accept
-            break;
-          } else {
-            // Reject
-            continue;
-          }
+          // Pre-squeeze passed
+          break;
+        }
+
+        // Confirm with the exact density
+        if (LogV <= A - Special.LogGamma(1 + k) - Special.LogGamma(1 + xl - k) - Special.LogGamma(1 + n - k) - Special.LogGamma(1 + xr - n + k)) {
+          // Accept
+          break;
+        } else {
+          // Reject
+          continue;
         }
 
       } while (true);
