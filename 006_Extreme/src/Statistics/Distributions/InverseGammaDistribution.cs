@@ -98,8 +98,9 @@ public class InverseGammaDistribution : ContinuousDistribution {
   /// <inheritdoc/>
   public override double Kurtosis {
     get {
-      // There is no shape guard, so shape values of 3 or 4 divide by zero. The result is excess
-      // kurtosis.
+      // The result is excess kurtosis.
+      if (this.shape <= 4) { return double.NaN; }
+
       return (30 * this.shape - 66) / ((this.shape - 3) * (this.shape - 4));
     }
   }
