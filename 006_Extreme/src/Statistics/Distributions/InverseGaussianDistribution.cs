@@ -71,9 +71,18 @@ public class InverseGaussianDistribution : ContinuousDistribution {
     double Z = Math.Sqrt(this.scale / 2.0) / Math.Sqrt(x);
     double Y = x / this.location;
 
-    // The second term multiplies exp(2λ/μ) by an erfc that shrinks fast. A large λ/μ can overflow
-    // the exponential to infinity times zero.
-    return 0.5 * (1 + Special.Erf(Z * (Y - 1.0))) + 0.5 * Math.Exp(2 * this.scale / this.location) * (1 - Special.Erf(Z * (Y + 1.0)));
+    // The second term multiplies exp(2λ/μ) by an erfc that shrinks fast. Its exponent combines
+    // with the erfc decay to -(Z(Y-1))², which is evaluated directly for large arguments.
+    double w = Z * (Y - 1.0);
+    return 0.5 * (1 + Special.Erf(w)) + 0.5 * ExpTimesErfc(2 * this.scale / this.location, w * w, Z * (Y + 1.0));
+  }
+
+  // Returns exp(a)·erfc(z), where a = z² - w, without overflow or underflow for large z.
+  private static double ExpTimesErfc(double a, double w, double z) {
+    if (z < 20) { return Math.Exp(a) * Special.Erfc(z); }
+    double t = 1.0 / (2 * z * z);
+    double series = 1 - t * (1 - 3 * t * (1 - 5 * t * (1 - 7 * t)));
+    return Math.Exp(-w) / (z * Math.Sqrt(Math.PI)) * series;
   }
 
   /// <summary>
