@@ -416,7 +416,9 @@ namespace Extreme.Statistics.Distributions
         {
             // Infinite degrees of freedom reduce to a normal distribution shifted by b.
             if (double.IsInfinity(a))
-                return NormalDistribution.Standard.DistributionFunction(x - b);
+                return complement
+                    ? NormalDistribution.Standard.SurvivorDistributionFunction(x - b)
+                    : NormalDistribution.Standard.DistributionFunction(x - b);
 
             double hArg;
             // Reflection P(T ≤ −x; b) = 1 − P(T ≤ x; −b), so only x ≥ 0 is handled below, with the
@@ -543,9 +545,9 @@ namespace Extreme.Statistics.Distributions
             {
                 // The mean exists only for ν > 1; at ν ≤ 1 the Gamma arguments are nonpositive,
                 // and no guard is applied.
+                if (double.IsInfinity(degreesOfFreedom)) return delta;
                 return delta * Math.Sqrt(degreesOfFreedom / 2)
-                    * Special.Gamma((degreesOfFreedom - 1) * 0.5)
-                    / Special.Gamma((degreesOfFreedom - 1) * 0.5 + 0.5);
+                    * I1exp((degreesOfFreedom - 1) * 0.5, 0.5);
             }
         }
 
@@ -557,6 +559,8 @@ namespace Extreme.Statistics.Distributions
             get
             {
                 double v = degreesOfFreedom;
+                // Infinite degrees of freedom give a normal distribution shifted by delta.
+                if (double.IsInfinity(v)) return 1;
                 // When delta is zero the mean is zero, so the central t variance ν/(ν−2) follows
                 // directly.
                 if (delta == 0) return v / (v - 2);
@@ -573,6 +577,7 @@ namespace Extreme.Statistics.Distributions
             get
             {
                 double v = degreesOfFreedom;
+                if (double.IsInfinity(v)) return 0;
                 double m1 = this.Mean;
                 double deltasq = delta * delta;
                 double variance = (deltasq + 1) * v / (v - 2) - m1 * m1;
@@ -592,6 +597,7 @@ namespace Extreme.Statistics.Distributions
             get
             {
                 double v = degreesOfFreedom;
+                if (double.IsInfinity(v)) return 0;
                 double m1 = this.Mean;
                 double deltasq = delta * delta;
                 double variance = (deltasq + 1) * v / (v - 2) - m1 * m1;
