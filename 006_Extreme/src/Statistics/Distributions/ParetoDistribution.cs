@@ -119,8 +119,10 @@ namespace Extreme.Statistics.Distributions
                 switch (order)
                 {
                     case 1:
-                        // The closed form has (1 − shape) as a divisor, so shape = 1 divides by
-                        // zero.
+                        // The closed form has (1 − shape) as a divisor, so shape = 1 uses the
+                        // logarithmic limit.
+                        if (shape == 1)
+                            return scale * (Elementary.Log1PlusX(x / scale) + scale / (scale + x) - 1);
                         return ((scale + shape * x)
                             * Math.Pow(scale / (scale + x), shape) - scale)
                             / (1 - shape);
@@ -140,7 +142,9 @@ namespace Extreme.Statistics.Distributions
                 if (x <= scale)
                     return 0;
 
-                // Partial moment from scale up to x. It divides by zero when order equals shape.
+                // Partial moment from scale up to x. When order equals shape it is logarithmic.
+                if (order == shape)
+                    return shape * Math.Pow(scale, shape) * Math.Log(x / scale);
                 return shape * Math.Pow(scale, shape)
                     * (Math.Pow(x, order - shape) - Math.Pow(scale, order - shape))
                     / (order - shape);
