@@ -115,12 +115,12 @@ namespace Extreme.Statistics.Distributions
         /// </para>
         /// <para>- or -</para>
         /// <para>
-        /// <paramref name="lowerBound"/> is larger than
+        /// <paramref name="lowerBound"/> is not smaller than
         /// the first value of <paramref name="xValues"/>.
         /// </para>
         /// <para>- or -</para>
         /// <para>
-        /// <paramref name="upperBound"/> is smaller than
+        /// <paramref name="upperBound"/> is not larger than
         /// the last value of <paramref name="xValues"/>.
         /// </para>
         /// <para>- or -</para>
@@ -159,9 +159,9 @@ namespace Extreme.Statistics.Distributions
                     DimensionType.Length, nameof(xValues), DimensionType.Length, nameof(probabilities));
             }
 
-            // The bounds may equal but not cut into the x-range: lowerBound must not exceed
-            // xValues[0], and upperBound must not fall below the last x-value.
-            if ((lowerBound > xValues[0]) || (upperBound < xValues[xValues.Length - 1]))
+            // The bounds must lie strictly outside the x-range: lowerBound must be below
+            // xValues[0], and upperBound must be above the last x-value.
+            if ((lowerBound >= xValues[0]) || (upperBound <= xValues[xValues.Length - 1]))
             {
                 throw GetExceptionForInvalidArray(nameof(xValues));
             }
@@ -334,9 +334,9 @@ namespace Extreme.Statistics.Distributions
         {
             CF.O(order, 0, nameof(order));
 
-            // The order-0 moment function is measured from 0, so it returns F(x) - F(0).
+            // The order-0 moment function is the distribution function F(x).
             if (order == 0)
-                return DistributionFunction(x) - DistributionFunction(0);
+                return DistributionFunction(x);
 
             if (x <= cdf.Parameters[0])
                 return 0;
