@@ -788,7 +788,8 @@ namespace Extreme.Statistics.Distributions
         /// <value>
         /// The variance of the distribution.
         /// </value>
-        public override double Variance => degreesOfFreedom / (degreesOfFreedom - 2);
+        public override double Variance => degreesOfFreedom > 2 ? degreesOfFreedom / (degreesOfFreedom - 2)
+            : degreesOfFreedom > 1 ? double.PositiveInfinity : double.NaN;
 
         /// <summary>
         /// Gets <see cref="ContinuousDistribution.Skewness"/>, the skewness of the distribution.
