@@ -175,8 +175,8 @@ namespace Extreme.Statistics.Distributions {
       if (order == 0) return DistributionFunction(x) - DistributionFunction(0);
       if (x <= location) return 0;
       // This branch is for shape 1, the exponential case, and uses a closed form built on the
-      // incomplete gamma function.
-      if (shape == 1) return Math.Exp(-location / scale) * Elementary.Pow(-scale, order) * Special.IncompleteGamma(1 + order, -x / scale);
+      // incomplete gamma function. A negative location falls back to numerical integration.
+      if (shape == 1 && location >= 0) return Math.Exp(location / scale) * Elementary.Pow(scale, order) * (Special.IncompleteGamma(1 + order, location / scale) - Special.IncompleteGamma(1 + order, x / scale));
       // With location 0, the partial moment is λ^k·[Γ(1+k/s) - Γ(1+k/s, (x/λ)^s)]. Other locations
       // fall back to numerical integration in the base class.
       if (location == 0) return Elementary.Pow(scale, order) * (Special.Gamma(1 + (double)order / shape) - Special.IncompleteGamma(1 + (double)order / shape, Math.Pow(x / scale, shape)));
