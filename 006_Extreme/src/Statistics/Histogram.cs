@@ -255,10 +255,11 @@ namespace Extreme.Statistics
         /// </summary>
         public Histogram Clone()
         {
-            // The shallow copy shares the scale and the bins object with the source; only the
-            // values array is copied.
+            // The shallow copy shares the scale with the source; the values array is copied and
+            // the clone gets its own bins object.
             Histogram clone = (Histogram)MemberwiseClone();
             clone.values = (double[])values.Clone();
+            clone.bins = new HistogramBinCollection(clone);
             return clone;
         }
 
