@@ -362,7 +362,7 @@ namespace Extreme.Statistics
             Vector<double> sample,
             double mean = double.NaN, double standardDeviation = double.NaN)
         {
-            return new AndersonDarlingTest(sample);
+            return new AndersonDarlingTest(sample, mean, standardDeviation);
         }
         #endregion
         #region Shapiro-Wilk test
