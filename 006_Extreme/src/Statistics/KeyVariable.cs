@@ -368,11 +368,10 @@ namespace Extreme.Statistics
 					ThrowException.ArgumentOutOfRange("index");
 				}
 				#region Check to see if the key is already in the collection
-				// Clears the slot first so that rewriting a key with its own value is not taken as
-				// a duplicate.
+				// Skips the check when the key is rewritten with its own value, so that it is not
+				// taken as a duplicate.
 				T oldValue = data[index];
-				data[index] = default(T);
-				if (data.Contains(value))
+				if (!EqualityComparer<T>.Default.Equals(oldValue, value) && data.Contains(value))
 				{
 					// Restores the old value so the data is unchanged when the duplicate check
 					// fails.
@@ -488,7 +487,8 @@ namespace Extreme.Statistics
 		/// <param name="item">The object to insert into the variable.</param>
 		public void Insert(int index, T item)
 		{
-			// The guard here is the opposite of Insert(int, object).
+			// The guard here matches Variable's own: insertion is refused while CanAddRemove is
+			// false, that is while the variable is in a collection.
 			if (!CanAddRemove)
 			{
 				throw NotWhenInCollectionException();
@@ -536,13 +536,13 @@ namespace Extreme.Statistics
 			{
 				ThrowException.ArgumentOutOfRange("arrayIndex");
 			}
-			// The room needed is based on the filtered Length, while the values copied come from
-			// data.
+			// The room needed is based on the filtered Length, and only the filtered values are
+			// copied.
 			if (arrayIndex + this.Length > array.Length)
 			{
 				throw Extreme.Mathematics.Vector.NotLongEnough("array");
 			}
-			data.CopyTo(array, arrayIndex);
+			Array.Copy(data.GetComponents(this.Filter), 0, array, arrayIndex, this.Length);
 		}
 
 		#endregion
