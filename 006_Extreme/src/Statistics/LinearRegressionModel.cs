@@ -336,6 +336,7 @@ namespace Extreme.Statistics
                             // For backward methods the fixed column has already been swept in by
                             // the loop above; sweeping it again would remove it.
                             ComputeCopyUpdateStatistics(ref statisticsMatrix, i, ref newStatistics);
+                            errorDegreesOfFreedom++;
                         }
                     }
                 }
@@ -1030,7 +1031,7 @@ namespace Extreme.Statistics
             return Vector.Map(
                 (residual, leverage) => residual /
                     // Compute the estimated variance with the ith observation excluded
-                    (Math.Sqrt(((ssr - (residual * residual)) / degreesOfFreedom) * (1.0 - leverage))),
+                    (Math.Sqrt(((ssr - (residual * residual) / (1.0 - leverage)) / degreesOfFreedom) * (1.0 - leverage))),
                 this.Residuals,
                 this.Leverage);
         }
@@ -1104,8 +1105,8 @@ namespace Extreme.Statistics
         {
             PopulateResidualVariables();
 
-            var temp = this.GetStudentizedResiduals();
-            // Uses the internally studentized residuals, not the deleted ones.
+            var temp = this.GetStudentizedDeletedResiduals();
+            // Uses the deleted studentized residuals.
             return Vector.ElementwiseMultiply(temp, this.Leverage.Map(h => Math.Sqrt(h / (1.0 - h))));
         }
 
