@@ -53,7 +53,10 @@ namespace Extreme.Statistics.Multivariate
         /// Computes the correlation distance between two vectors.
         /// </summary>
         public static readonly Func<Vector<double>, Vector<double>, double> CorrelationDistance
-            = Statistics.Stats.Correlation;
+            = delegate(Vector<double> x, Vector<double> y)
+                {
+                    return 1.0 - Statistics.Stats.Correlation(x, y);
+                };
 
         #endregion
 
