@@ -259,9 +259,9 @@ namespace Extreme.Statistics.Multivariate.Hierarchical
 
         protected override double distance(int r, int rr, int nr)
         {
-            // Uses the count of rr before the merge adds nr's count; e.g. counts 1 and 3 give
-            // alpha = 0.333.
-            double alpha = (double)getCount(nr)/(double)getCount(rr);
+            // Uses the counts of rr and nr before the merge combines them; e.g. counts 3 and 1 give
+            // alpha = 0.25.
+            double alpha = (double)getCount(nr)/((double)getCount(rr) + (double)getCount(nr));
             SimilarityMatrix distanceMatrix = SimilarityMatrix;
             return alpha*distanceMatrix[nr, r] + (1 - alpha)*distanceMatrix[rr, r] - alpha*(1 - alpha)*distanceMatrix[rr, nr];
         }
