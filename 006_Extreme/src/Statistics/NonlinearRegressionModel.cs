@@ -168,7 +168,7 @@ namespace Extreme.Statistics
         /// Represents the class used to perform the nonlinear regression model fitting.
         /// </summary>
         private partial class NonlinearRegressionModelFitter : 
-            RegressionFitter<FittedSimpleRegressor, NonlinearRegressionModelPrivateData, RegressionDiagnostics<double>>
+            RegressionFitter<FittedSimpleNonlinearRegressor, NonlinearRegressionModelPrivateData, RegressionDiagnostics<double>>
         {
             /// <summary>
             /// The base is given true, which appears to be the no-intercept flag, since the curve
