@@ -575,7 +575,7 @@ namespace Extreme.Statistics
             if (this.Filter == null)
                 return this.data.GetEnumerator();
             else
-                return data.GetEnumerator();
+                return ToArray().GetEnumerator();
         }
 
 
@@ -654,7 +654,7 @@ namespace Extreme.Statistics
             double valueX = data[x];
             double valueY = data[y];
 
-            if (IsMissingValue(valueX)) return -1;
+            if (IsMissingValue(valueX)) return IsMissingValue(valueY) ? 0 : -1;
             if (IsMissingValue(valueY)) return 1;
 
             if (valueX < valueY) return -1;
@@ -931,8 +931,8 @@ namespace Extreme.Statistics
                     sum += Math.Abs(value - mean);
                 }
             }
-            // Divides by the cached count. The caller must have made the basic statistics current;
-            // the overload without arguments does this through Mean.
+            // Divides by the cached count, which is made current first.
+            CalculateBasicStatistics();
             return sum / count;
         }
 
@@ -1119,9 +1119,8 @@ namespace Extreme.Statistics
             public NumericalVariable Sqrt()
             {
                 double[] result = new double[variable.Length];
-                // The loop bound is the storage length, but the indexer checks against the
-                // filtered length. The two agree only when no filter is set.
-                for (int i = 0; i < variable.data.Length; i++)
+                // The loop bound is the filtered length, which the indexer checks against.
+                for (int i = 0; i < variable.Length; i++)
                 {
                     result[i] = Math.Sqrt(variable[i]);
                 }
@@ -1135,7 +1134,7 @@ namespace Extreme.Statistics
             public NumericalVariable Exp()
             {
                 double[] result = new double[variable.Length];
-                for (int i = 0; i < variable.data.Length; i++)
+                for (int i = 0; i < variable.Length; i++)
                 {
                     result[i] = Math.Exp(variable[i]);
                 }
@@ -1150,7 +1149,7 @@ namespace Extreme.Statistics
             public NumericalVariable Log()
             {
                 double[] result = new double[variable.Length];
-                for (int i = 0; i < variable.data.Length; i++)
+                for (int i = 0; i < variable.Length; i++)
                 {
                     result[i] = Math.Log(variable[i]);
                 }
@@ -1165,7 +1164,7 @@ namespace Extreme.Statistics
             public NumericalVariable Abs()
             {
                 double[] result = new double[variable.Length];
-                for (int i = 0; i < variable.data.Length; i++)
+                for (int i = 0; i < variable.Length; i++)
                 {
                     result[i] = Math.Abs(variable[i]);
                 }
@@ -2745,9 +2744,9 @@ namespace Extreme.Statistics
                         {
                             // Moving sum is reset if missing value encountered
                             positiveSum = negativeSum = 0;
-                            if (value > 0)
+                            if (referenceVariable[i] > 0)
                                 positiveSum = value;
-                            else
+                            else if (referenceVariable[i] < 0)
                                 negativeSum = -value;
                         }
                         else
@@ -2853,9 +2852,9 @@ namespace Extreme.Statistics
                         {
                             // Moving sum is reset if missing value encountered
                             positiveSum = negativeSum = 0;
-                            if (value > 0)
+                            if (referenceVariable[i] > 0)
                                 positiveSum = value;
-                            else
+                            else if (referenceVariable[i] < 0)
                                 negativeSum = -value;
                         }
                         else
@@ -3860,24 +3859,23 @@ namespace Extreme.Statistics
 
             if (double.IsNaN(oldValue))
             {
-                for (int i = 0; i < data.Length; i++)
+                for (int i = 0; i < this.Length; i++)
                 {
-                    // Reads through the filtered indexer but writes to the same raw position, so
-                    // the two agree only without a filter.
+                    // Reads and writes through the filtered indexer, so both use the same position.
                     if (double.IsNaN(this[i]))
                     {
-                        data.SetValue(newValue, i);
+                        this[i] = newValue;
                         isValueReplaced = true;
                     }
                 }
             }
             else
             {
-                for (int i = 0; i < data.Length; i++)
+                for (int i = 0; i < this.Length; i++)
                 {
                     if (this[i] == oldValue)
                     {
-                        data.SetValue(newValue, i);
+                        this[i] = newValue;
                         isValueReplaced = true;
                     }
                 }
@@ -4044,6 +4042,7 @@ namespace Extreme.Statistics
                 ThrowException.ArgumentOutOfRange("index");
             }
             data.RemoveAt(index);
+            ResetCalculations();
         }
 
 
@@ -4070,6 +4069,7 @@ namespace Extreme.Statistics
             else if (index < 0 || index > data.Length)
                 ThrowException.ArgumentOutOfRange("index");
             data.Insert(index, item);
+            ResetCalculations();
         }
 
         public void Add(double item)
@@ -4320,7 +4320,7 @@ namespace Extreme.Statistics
             GeneralVector result = new GeneralVector(this.Length);
             int i;
 
-            for (i = 0; i < data.length; i++)
+            for (i = 0; i < this.Length; i++)
             {
                 result[i] = (this[i] - this.mean) / standardDeviation;
             }
