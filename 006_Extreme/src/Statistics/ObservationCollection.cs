@@ -115,7 +115,7 @@ namespace Extreme.Statistics
         public void Add(params object[] values)
         {
             // Count is the filtered length when a filter is active, so this appends at the
-            // filtered end. That position is then mapped through the filter in Insert.
+            // filtered end. Insert maps that position to the physical end.
             Insert(this.Count, values);
         }
 
@@ -136,7 +136,7 @@ namespace Extreme.Statistics
             // Filtered positions map to physical rows, so an insert at position i lands before
             // physical row Filter[i].
             if (!unfiltered && collection.Filter != null)
-                index = collection.Filter[index];
+                index = index == collection.Filter.FilteredLength ? count : collection.Filter[index];
 
             int j = 0;
             foreach (Variable variable in collection)
@@ -359,12 +359,12 @@ namespace Extreme.Statistics
         /// <param name="arrayIndex">The position at which copying starts.</param>
         public void CopyTo(Observation[] array, int arrayIndex)
         {
-            // The loop bound is collection.Observations.Count, not this view's Count.
+            // The loop bound is this view's Count.
             if (unfiltered || collection.Filter == null)
-                for (int i = 0; i < collection.Observations.Count; i++)
+                for (int i = 0; i < Count; i++)
                     array[arrayIndex + i] = new Observation(collection, i);
             else
-                for (int i = 0; i < collection.Observations.Count; i++)
+                for (int i = 0; i < Count; i++)
                     array[arrayIndex + i] = new Observation(collection, collection.Filter[i]);
         }
 
