@@ -79,7 +79,7 @@ namespace Extreme.Statistics.Random
             coefficients = new int[(hi_max + 1) * (hi_max + 1)];
 			// Row i of this table holds binomial coefficients C(i, j) mod prime, each row (hi_max
 			// + 1) wide.
-			coefficients[0] = 0;
+			coefficients[0] = 1;
 			int i;
 			for (int j = 1; j <= hi_max; j++)
             {
