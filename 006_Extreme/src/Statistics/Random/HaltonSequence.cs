@@ -11,15 +11,15 @@ namespace Extreme.Statistics.Random
     {
         private double tolerance;
         /// <summary>
-        /// Stores reciprocals of the first 40 primes, one base per dimension, so Dimension may be
-        /// at most 40 here.
+        /// Stores reciprocals of the first 41 primes, one base per dimension plus the next one,
+        /// so Dimension may be at most 40 here.
         /// </summary>
         private static double[] prime = new double[] { 1 / 2.0, 1 / 3.0, 1 / 5.0, 1 / 7.0, 
             1 / 11.0, 1 / 13.0, 1 / 17.0, 1 / 19.0, 1 / 23.0, 1 / 29.0, 1 / 31.0, 1 / 37.0, 1 / 41.0, 
             1 / 43.0, 1 / 47.0, 1 / 53.0, 1 / 59.0, 1 / 61.0, 1 / 67.0, 1 / 71.0, 1 / 73.0, 1 / 79.0, 1 / 83.0,
             1 / 89.0, 1 / 97.0 , 1 / 101.0 , 1 / 103.0 , 1 / 107.0 , 1 / 109.0 , 1 / 113.0 , 1 / 127.0 , 
             1 / 131.0 , 1 / 137.0 , 1 / 139.0 , 1 / 149.0 , 1 / 151.0 , 1 / 157.0 , 1 / 163.0 , 
-            1 / 167.0 , 1 / 173.0 };
+            1 / 167.0 , 1 / 173.0 , 1 / 179.0 };
 
         /// <summary>
         /// Initializes a new <see cref="HaltonSequence"/> instance.
@@ -48,7 +48,7 @@ namespace Extreme.Statistics.Random
 
         protected override void Initialize()
         {
-            // Indexes prime[Dimension], one past the last base used, so Dimension must be below
+            // Indexes prime[Dimension], one past the last base used, so Dimension must be at most
             // 40. The tolerance shrinks as Capacity grows; it bounds how small a digit increment
             // may get before rounding would corrupt the sequence.
             tolerance = 0.9*(1.0 / (Capacity / prime[Dimension]) - 2.2250738585072012e-15);
