@@ -91,8 +91,9 @@ namespace Extreme.Statistics
             string[] independentVariables, bool noIntercept = false, 
             string weightVariable = null) : this()
         {
-            // The noIntercept argument shapes the feature columns here, but the noIntercept field
-            // used in FitCore keeps its default until the NoIntercept property is set.
+            // The noIntercept argument shapes the feature columns here and also sets the
+            // noIntercept field used in FitCore.
+            this.noIntercept = noIntercept;
             Data.Features.Populate(dataFrame, noIntercept, independentVariables);
             Data.Targets.Populate(dataFrame, dependentVariable);
             Data.Weights.Populate(dataFrame, weightVariable);
@@ -119,6 +120,7 @@ namespace Extreme.Statistics
             bool noIntercept = false, Vector<double> weightData = null)
             : this()
         { 
+            this.noIntercept = noIntercept;
             Data.Features.Populate(independentData, noIntercept, (string)null);
             Data.Targets.Populate(dependentData, null);
             Data.Weights.Populate(weightData, null);
@@ -236,6 +238,10 @@ namespace Extreme.Statistics
             }
             set
             {
+                if (value != privateData.RegularizePositive)
+                {
+                    ResetFit();
+                }
                 privateData.RegularizePositive = value;
             }
         }
@@ -363,9 +369,10 @@ namespace Extreme.Statistics
         {
             var x = IndependentVariables;
             var y = DependentVariable;
-            // beta1 is computed from the largest element of X'y, divided by the number of rows
+            // beta1 is computed from the largest absolute element of X'y, divided by the number of rows
             // times the ratio; a ratio of 0 makes it infinite.
-            var beta1 = Math.Abs((x.Transpose() * y).Max()) / (x.RowCount * privateData.RegularizationRatio);
+            var xty = x.Transpose() * y;
+            var beta1 = Math.Max(Math.Abs(xty.Max()), Math.Abs(xty.Min())) / (x.RowCount * privateData.RegularizationRatio);
             // Runs from beta1 down to beta1 * range on a log scale; for example, 100 values with
             // range 1e-3 span three decades, about 14.4 values per factor of ten.
             return Vector.CreateLogarithmicRange<double>(length, 10, Math.Log10(beta1),
