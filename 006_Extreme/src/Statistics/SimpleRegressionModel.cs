@@ -56,6 +56,7 @@ namespace Extreme.Statistics
             SimpleRegressionKind kind = SimpleRegressionKind.Linear, bool noIntercept = false)
             : this(kind)
         {
+            this.noIntercept = noIntercept;
             // Intercept handling is left to the noIntercept flag, so no separate intercept column
             // is added here. Missing rows are created rather than rejected.
             Data.Features.Populate(dataFrame, noIntercept, independentVariable,
@@ -89,6 +90,7 @@ namespace Extreme.Statistics
             bool noIntercept = false)
             : this(kind)
         {
+            this.noIntercept = noIntercept;
             // The predictor is wrapped in a single-column array. noIntercept decides whether an
             // intercept column is added.
             Data.Features.Populate(new Vector<double>[] { independentVariable }, noIntercept);
@@ -169,29 +171,29 @@ namespace Extreme.Statistics
         /// <returns>A <see cref="Curve"/> instance.</returns>
         public Curve GetRegressionCurve()
         {
-            // The curve always reads two parameter values in order [0], [1], even when NoIntercept
-            // is set. Each curve is built from three delegates: value, derivative and integral.
-            var a = ParameterValues[0];
-            var b = ParameterValues[1];
+            // Without an intercept, a takes the fixed constant that Predict uses and b the single
+            // parameter. Each curve is built from three delegates: value, derivative and integral.
+            var a = noIntercept ? (kind == SimpleRegressionKind.Power || kind == SimpleRegressionKind.Exponential ? 1.0 : 0.0) : ParameterValues[0];
+            var b = ParameterValues[noIntercept ? 0 : 1];
             switch (kind)
             {
                 case SimpleRegressionKind.Linear:
                     return GetRegressionLine();
                 case SimpleRegressionKind.Exponential:
                     return new GeneralCurve(
-                        x => System.Math.Exp(a * x + b),
-                        x => a * System.Math.Exp(a * x + b),
-                        x => System.Math.Exp(a * x + b) / a);
+                        x => a * System.Math.Exp(b * x),
+                        x => a * b * System.Math.Exp(b * x),
+                        x => a * System.Math.Exp(b * x) / b);
                 case SimpleRegressionKind.Logarithmic:
                     return new GeneralCurve(
-                        x => a * System.Math.Log(x) + b,
-                        x => a / x,
-                        x => a * x * System.Math.Log(x) + (b - a) * x);
+                        x => b * System.Math.Log(x) + a,
+                        x => b / x,
+                        x => b * x * System.Math.Log(x) + (a - b) * x);
                 case SimpleRegressionKind.Inverse:
                     return new GeneralCurve(
-                        x => a / x + b,
-                        x => -a / (x * x),
-                        x => a * System.Math.Log(x) + b * x);
+                        x => b / x + a,
+                        x => -b / (x * x),
+                        x => b * System.Math.Log(x) + a * x);
                 case SimpleRegressionKind.Power:
                     return new GeneralCurve(
                         x => a * System.Math.Pow(x, b),
@@ -439,8 +441,8 @@ namespace Extreme.Statistics
                 x = Vector.Join(Vector.CreateConstant(1, 1.0), x);
             }
             var xVarianceProduct = System.Math.Sqrt(x.DotProduct(CovarianceMatrix * x    ));
-            // The number of parameters is fixed at 2 here, even when there is no intercept.
-            var p = 2;
+            // The number of parameters is 2 with an intercept and 1 without.
+            var p = noIntercept ? 1 : 2;
             var distribution = new FDistribution(p, NumberOfObservations - p);
             // Working-Hotelling multiplier: W = sqrt(p · F(level; p, n - p)). The band half-width
             // is W times the standard error sqrt(xᵀ·Cov·x).
