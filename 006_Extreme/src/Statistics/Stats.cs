@@ -590,8 +590,8 @@ namespace Extreme.Statistics {
         /// <param name="values">A vector.</param>
         /// <returns>The mid-mean of the vector.</returns>
         public static double MidMean(Extreme.Mathematics.Vector<double> values) {
-            // 25 percent is discarded in total, roughly half from each end of the sorted data.
-            return Stats.TrimmedMean(values, 25);
+            // 50 percent is discarded in total, roughly half from each end of the sorted data.
+            return Stats.TrimmedMean(values, 50);
         }
         /// <summary>
         /// Calculates the winsorized mean of a vector.
@@ -2687,7 +2687,7 @@ namespace Extreme.Statistics {
             // The standard deviations are taken from the diagonal of the covariance matrix, as in
             // the generic overload.
             Extreme.Mathematics.Vector<double> diag= Extreme.Mathematics.Vector.Sqrt(result.GetDiagonal());
-            Extreme.Mathematics.Matrix<double> U= Extreme.Mathematics.Matrix.ExtractUpperTriangle(result).UnscaleColumnsInPlace(diag).UnscaleRowsInPlace(diag);
+            result.UnscaleRowsAndColumnsInPlace(diag);
 
             return result;
         }
