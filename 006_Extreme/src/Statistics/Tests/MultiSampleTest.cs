@@ -54,7 +54,7 @@ namespace Extreme.Statistics.Tests
                 if (samples.ColumnCount == 1)
                 {
                     if (samples[0].ElementType == typeof(Vector<T>))
-                        this.samples.AddRange((IEnumerable<Vector<T>>)samples);
+                        this.samples.AddRange((IEnumerable<Vector<T>>)samples[0]);
                 }
                 // Every column whose element type is exactly T becomes one sample. Columns of any
                 // other type are skipped without an error.
