@@ -180,6 +180,7 @@ namespace Extreme.Statistics.Tests
             {
                 if (Sample != null)
                     throw CannotSetError("SampleMean");
+                InvalidateResults();
                 sampleMean = value;
             }
         }
