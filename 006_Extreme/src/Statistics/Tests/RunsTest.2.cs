@@ -217,7 +217,7 @@ namespace Extreme.Statistics.Tests
             // Calculate variance of number of runs
             double variance =
                 (nSquare * (nSquare + n * (1.0 + n)) - 2 * n * nCube - (double)n * (double)n * n) /
-                ((double)n * (double)n * (n + 1.0));
+                ((double)n * (double)n * (n - 1.0));
 
             Distribution = NormalDistribution.Standard;
 
