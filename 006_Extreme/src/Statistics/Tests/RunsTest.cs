@@ -115,7 +115,7 @@ namespace Extreme.Statistics.Tests
             int prev = int.MaxValue;
             runCount = 0;
             int[] countByLevel = new int[sample.CategoryIndex.Length];
-            int n = sample.Length;
+            int n = 0;
 
             var indexes = sample.LevelIndexes;
             for (int i = 0; i < sample.Length; i++)
@@ -123,10 +123,11 @@ namespace Extreme.Statistics.Tests
                 int index = indexes.GetValue(i);
 
                 // Negative level indexes mark missing values. These are skipped without breaking
-                // the current run, but they are still included in n.
+                // the current run, and they are not included in n.
                 if (index < 0) continue;
 
                 countByLevel[index]++;
+                n++;
                 if (index != prev)
                 {
                     runCount++;
@@ -149,7 +150,7 @@ namespace Extreme.Statistics.Tests
 
             // Calculate variance
             double var = System.Math.Sqrt(
-                (d1 * (d1 + n * (1.0 + n)) - 2 * n * d2 - (double) n * n * n) / ((double) n * n * (n + 1.0)));
+                (d1 * (d1 + n * (1.0 + n)) - 2 * n * d2 - (double) n * n * n) / ((double) n * n * (n - 1.0)));
 
             // Set the null distribution
             Distribution = NormalDistribution.Standard;
