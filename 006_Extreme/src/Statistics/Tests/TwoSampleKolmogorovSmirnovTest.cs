@@ -67,23 +67,20 @@ namespace Extreme.Statistics.Tests
                         maxD = cum;
                 }
 
-                // Only one value of sample2 is consumed per tie, so further duplicates of x in
-                // sample2 are handled by the while loop on the next i.
-                if (index2 < sample2.Length && sample2[index2] == x)
+                // All values of sample2 equal to x are consumed together, and the distance is only
+                // compared once every duplicate of x in sample1 has been counted as well.
+                while (index2 < sample2.Length && sample2[index2] == x)
                 {
                     index2++;
-                    cum += stdProb2 - stdProb1;
-                    if (cum > maxD)
-                        maxD = cum;
-                    else if (-cum > maxD)
-                        maxD = -cum;
+                    cum += stdProb2;
                 }
-                else
-                {
-                    cum -= stdProb1;
-                    if (-cum > maxD)
-                        maxD = -cum;
-                }
+                cum -= stdProb1;
+                if (i + 1 < sample1.Length && sample1[i + 1] == x)
+                    continue;
+                if (cum > maxD)
+                    maxD = cum;
+                else if (-cum > maxD)
+                    maxD = -cum;
 
                 // The scan stops once sample2 is exhausted. From there, cum only decreases toward
                 // zero, so its absolute value cannot exceed the maximum already recorded.
