@@ -253,9 +253,14 @@ namespace Extreme.Statistics.Tests
         public double Difference
         {
             get { return difference; }
-            // Setting the difference does not clear cached values, so a statistic that was already
-            // computed keeps the old difference.
-            set { difference = value; }
+            // Setting a new difference clears cached values, so the statistic is recomputed
+            // with the new difference.
+            set
+            {
+                if (difference != value)
+                    ClearCalculatedValues();
+                difference = value;
+            }
         }
 
         /// <summary>
