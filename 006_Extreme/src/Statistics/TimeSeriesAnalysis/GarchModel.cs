@@ -307,9 +307,9 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
                 // log-likelihood.
                 result -= (k - d) * (Special.LogGamma((invNu + 1) / 2) - Special.LogGamma(invNu / 2) - 0.5 * Math.Log(Math.PI * (invNu - 2)));
             } else {
-                // In this branch 0.5*logL is added a second time on top of the value already in
+                // In this branch only the normal constant is added to the value already in
                 // result.
-                result += 0.5 * (k - d) * (Math.Log(2) + Math.Log(Math.PI)) + 0.5 * logL;
+                result += 0.5 * (k - d) * (Math.Log(2) + Math.Log(Math.PI));
             }
 
             return result;
@@ -587,7 +587,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
             Predictions = TimeSeries - residuals;
 
             // Backfitted conditional variances:
-            conditionalVariances = Vector.Create<double>(residuals.Length, h.From(1), ArrayMutability.Immutable);
+            conditionalVariances = Vector.Create<double>(residuals.Length, h.From(m), ArrayMutability.Immutable);
 
             // Asymptotic covariance matrix
             SymmetricMatrix<double> a;
@@ -692,7 +692,8 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
             if (responses == null) {
                 // Unconditional standard deviation sqrt(ω/(1 - Σα - Σβ)). For example, ω=0.1 with
                 // a sum of 0.9 gives v=1.
-                double v = Math.Sqrt(ParameterValues[0] / (1 - (ParameterValues.Sum() - ParameterValues[0])));
+                double v = Math.Sqrt(ParameterValues[0] / (1 - (ParameterValues.Sum() - ParameterValues[0]
+                    - (ParameterValues.Length > numTerms ? ParameterValues[numTerms] : 0))));
 
                 for (int t = 1; t <= q; ++t) {
                     pvec1[numPresampleObs - t] = v;
@@ -710,7 +711,8 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
 
             if (variances == null) {
                 if (responses == null) {
-                    double v = ParameterValues[0] / (1 - (ParameterValues.Sum() - ParameterValues[0]));
+                    double v = ParameterValues[0] / (1 - (ParameterValues.Sum() - ParameterValues[0]
+                        - (ParameterValues.Length > numTerms ? ParameterValues[numTerms] : 0)));
                     for (int t = 0; t < numPresampleObs; ++t) {
                         pvec2[t] = v;
                     }
@@ -744,15 +746,14 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
                     }
                 }
             } else {
-                // The check requires p values but the copy below reads q, so q > p with a short
-                // vector runs out of range.
+                // The check requires p values, the number the copy below reads.
                 if (variances.Length < p)
                     throw new InsufficientDataException("The number of pre-sample variances is less than p.",
                         p, variances.Length);
-                for (int t = 0; t < numPresampleObs - q; ++t) {
+                for (int t = 0; t < numPresampleObs - p; ++t) {
                     pvec2[t] = 1;
                 }
-                for (int t = 1; t <= q; ++t) {
+                for (int t = 1; t <= p; ++t) {
                     pvec2[numPresampleObs - t] = variances[variances.Length - t];
                 }
             }
