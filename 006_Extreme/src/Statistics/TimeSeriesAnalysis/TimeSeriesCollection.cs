@@ -270,9 +270,13 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
             }
 
             DateTimeVariable newStart, newEnd;
-            newStart = new DateTimeVariable(new ArraySegment<DateTime>(bounds, 0, length).Array);
+            DateTime[] startBounds = new DateTime[length];
+            Array.Copy(bounds, 0, startBounds, 0, length);
+            newStart = new DateTimeVariable(startBounds);
             newStart.Name = startOfPeriod.Name;
-            newEnd = new DateTimeVariable(new ArraySegment<DateTime>(bounds, 0, length).Array);
+            DateTime[] endBounds = new DateTime[length];
+            Array.Copy(bounds, 1, endBounds, 0, length);
+            newEnd = new DateTimeVariable(endBounds);
             newEnd.Name = endOfPeriod.Name;
 
             TimeSeriesCollection results = new TimeSeriesCollection(newStart, newEnd);
@@ -356,7 +360,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
             if (from < 0 && dateFrom < startOfPeriod[0])
             { from = 0; }
             Int32 to = this.GetRowIndex(dateTo);
-            if (to < 0 && dateTo > endOfPeriod[endOfPeriod.Length - 1])
+            if (to >= endOfPeriod.Length && dateTo > endOfPeriod[endOfPeriod.Length - 1])
             { to = endOfPeriod.Length - 1; }
             if (from < 0 || to < 0)
             { return null; }
