@@ -92,7 +92,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
             if (ljungBoxQ) {
                 // Ljung-Box Q statistics
                 Vector<double> q = Vector.ElementwiseDivide(Vector.ElementwisePow(acf, 2),
-                    Vector.Create<double>(acf.Length, j => n - j + 1, ArrayMutability.MutableValues));
+                    Vector.Create<double>(acf.Length, j => n - j, ArrayMutability.MutableValues));
                 // Lag 0 has correlation 1 and is excluded from the sum.
                 q[0] = 0;
                 q.CumulativeSumInPlace();
@@ -198,9 +198,9 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
                 for (int j = 1; j < binomial.Length; ++j) {
                     newValues[i] += tmpSeries[i + j] * binomial[j];
                 }
-                // oneOrMinusOne now equals (-1)^order for the last term, giving forward
-                // differences with sign (-1)^order relative to the usual ones.
-                newValues[i] += oneOrMinusOne * tmpSeries[i + order];
+                // oneOrMinusOne now equals (-1)^order for the last term; multiplying the sum by it
+                // gives the usual forward differences.
+                newValues[i] = oneOrMinusOne * (newValues[i] + oneOrMinusOne * tmpSeries[i + order]);
             }
             return Vector.Create(newValues);
         }
