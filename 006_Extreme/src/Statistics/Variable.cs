@@ -463,7 +463,6 @@ namespace Extreme.Statistics
                 {
                     filter = dataFilter;
                 }
-                filter = value;
 
                 ResetCalculations();
             }
@@ -813,8 +812,8 @@ namespace Extreme.Statistics
                 ThrowException.ArgumentOutOfRange("endIndex");
             }
 
-            // The end index is passed on unchanged here, unlike in CreateSubset.
-            return CreateView(new Filter(Length, startIndex, endIndex));
+            // endIndex is inclusive here, so one is added, as in CreateSubset.
+            return CreateView(new Filter(Length, startIndex, endIndex + 1));
         }
 
         /// <summary>
