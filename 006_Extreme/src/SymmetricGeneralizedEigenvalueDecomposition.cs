@@ -42,6 +42,9 @@ namespace Extreme
             // Problem type 1 selects A·x = λ·B·x; eigenvectors are written over the first matrix's
             // storage.
             CoreImplementations<T>.Decompositions.SymmetricGeneralizedEigenvalueDecompose(1, 'V', symmetricMatrix.SG.StoredTriangle, n, symmetricMatrix.Storage, symmetricMatrix2.Storage, vector.Storage.Values, out info);
+            if (info != 0) {
+                throw new InvalidOperationException("The generalized eigenvalue problem could not be solved.");
+            }
             if (Operations<T>.IsZero(Vector.AbsoluteMin((Vector<T>)vector))) {
                 SetSingular();
             }
