@@ -65,10 +65,9 @@ namespace Extreme
                 var nextIndex = j + 1;
                 firstGroupIndices.Add(groupedOriginalVectorIndices[j]);
                 while (nextIndex < groupedOriginalVectorIndices.Length &&
-                    comparer.Compare(j, nextIndex) == 0)
+                    comparer.Compare(groupedOriginalVectorIndices[j], groupedOriginalVectorIndices[nextIndex]) == 0)
                 {
                     nextIndex++;
-                    groupedOriginalVectorIndices[nextIndex] = groupedOriginalVectorIndices[j];
                 }
 
                 j = nextIndex;
