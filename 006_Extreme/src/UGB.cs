@@ -287,6 +287,10 @@ namespace Extreme
           tempResult.SetValue(item.Value, item.Index);
         }
       }
+      else if (!ReferenceEquals(updateVector, tempResult))
+      {
+        updateVector.CopyTo(tempResult);
+      }
 
       // BTRAN takes the factors in the reverse of FTRAN order: eta first, then the transpose of U,
       // then the transpose of L, and the row permutation last.
