@@ -236,7 +236,7 @@ namespace Extreme
                 decomposition.Decompose();
 
                 DenseMatrix<A> target = result as DenseMatrix<A>;
-                if (result == null)
+                if (target == null)
                 {
                     target = Matrix.Create<A>(matrix.RowCount, matrix.ColumnCount);
                 }
