@@ -75,6 +75,10 @@ namespace Extreme {
         1, 'V', primaryMatrix.SG.StoredTriangle, order,
         primaryMatrix.Storage, secondaryMatrix.Storage,
         eigenvalues.Storage.Values, out info);
+      if (info != 0) {
+        throw new InvalidOperationException(
+          "The generalized eigenvalue decomposition could not be computed.");
+      }
       // Same rule as the standard case: the decomposition is singular only when an eigenvalue is
       // exactly zero.
       if (Operations<A>.IsZero(
