@@ -291,11 +291,13 @@ namespace Extreme
         // A negative tolerance selects the default of eps·max(rows, cols)·‖A‖₁.
         tolerance = Operations<A>.Multiply(Operations<A>.Multiply(Operations<A>.Epsilon, Operations<A>.FromInt32(Math.Max(base.BaseMatrix.RowCount, base.BaseMatrix.ColumnCount))), base.BaseMatrix.OneNorm());
       }
-      var diagonal = this.LowerTriangularFactor.GetDiagonal(0);
+      // Counts the 1x1 blocks of the block diagonal factor at or above the tolerance; each 2x2
+      // block from the pivoting is nonsingular and counts fully.
+      var diagonal = this.BlockDiagonalFactor.GetDiagonal(0);
       int rank = 0;
       for (int i = 0; i < diagonal.Length; i++)
       {
-        if (Operations<A>.GreaterThanOrEqual(Operations<A>.Abs(diagonal[i]), tolerance))
+        if (this.pivots[i] < 0 || Operations<A>.GreaterThanOrEqual(Operations<A>.Abs(diagonal[i]), tolerance))
         {
           rank++;
         }
