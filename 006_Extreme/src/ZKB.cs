@@ -60,12 +60,18 @@ namespace Extreme
             CoreImplementations<A>.Decompositions.HermitianDecompose(factorized.StoredTriangle, factorized.RowCount, factorized.Storage, pivots, out info);
 
             var epsilon = Operations<A>.Epsilon;
-            // A diagonal entry at or below machine epsilon marks the matrix as singular, so solves
-            // and the inverse refuse to run. Entries inside a 2x2 block are also tested on their
-            // own here.
-            if (Operations<A>.LessThanOrEqual(
-                Vector.AbsoluteMin<A>(factorized.GetDiagonal(0)),
-                epsilon))
+            // A 1x1 block at or below machine epsilon, or a zero block reported by the
+            // factorization, marks the matrix as singular, so solves and the inverse refuse to run.
+            // Entries inside a 2x2 block are not tested on their own.
+            var singular = info > 0;
+            for (var i = 0; i < factorized.RowCount; i++)
+            {
+                if (pivots[i] > 0 && Operations<A>.LessThanOrEqual(
+                    Operations<Complex<A>>.Abs(factorized[i, i]).Re,
+                    epsilon))
+                    singular = true;
+            }
+            if (singular)
             {
                 SetSingular();
             }
@@ -388,14 +394,14 @@ namespace Extreme
                 r = Operations<A>.Multiply(eps, n.Re);
             }
 
-            // Counts the diagonal entries of the lower factor whose magnitude exceeds the
-            // threshold.
-            var diag = LowerTriangularFactor.GetDiagonal(0);
+            // Counts the 1x1 blocks of the block diagonal factor whose magnitude exceeds the
+            // threshold; each 2x2 block from the pivoting is nonsingular and counts fully.
+            var diag = factorized.GetDiagonal(0);
 
             var i = 0;
             for (var j = 0; j < diag.Length; j++)
             {
-                if (Operations<Complex<A>>.Compare(Operations<Complex<A>>.Abs(diag[j]), (Complex<A>)r) > 0)
+                if (pivots[j] < 0 || Operations<Complex<A>>.Compare(Operations<Complex<A>>.Abs(diag[j]), (Complex<A>)r) > 0)
                     i++;
             }
 
