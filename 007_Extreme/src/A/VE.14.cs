@@ -567,7 +567,7 @@ namespace A
 					return epsilon;
 				case 'S':
 				case 's':
-					return (BigRational .One  + epsilon) / epsilon;
+					return (BigRational .One  + epsilon) * epsilon;
 				case 'B':
 				case 'b':
 					return new BigRational ((BigInteger)2);
