@@ -196,13 +196,13 @@ namespace A
             // The remaining steps form the update for the first V rows. They copy the block beside
             // it into DB and then apply the unit-lower and upper-triangular factors.
             VE<T0>.DLACPY(MatrixTriangle.Both, V, Z, AB.From(0,1), DB);
-            implementation.TriangularMultiplyInPlace(MatrixOperationSide.Left, MatrixTriangle.Lower, TransposeOperation.NoTranspose, MatrixDiagonal.Unit, V, Z, Extreme.Mathematics.Operations<T0>.One, AB.From((0 + V), 0), DB);
+            implementation.TriangularMultiplyInPlace(MatrixOperationSide.Right, MatrixTriangle.Lower, TransposeOperation.NoTranspose, MatrixDiagonal.Unit, V, Z, Extreme.Mathematics.Operations<T0>.One, AB.From((0 + V), 0), DB);
             // The extra multiply is needed only when rows remain beyond V + Z.
             if (O > (V + Z))
             {
                 implementation.MultiplyAndAddInPlace(TransposeOperation.NoTranspose, TransposeOperation.NoTranspose, V, Z, (O - V - Z), Extreme.Mathematics.Operations<T0>.One, AB.From(0, Z + 1), AB.From((V + Z), 0), Extreme.Mathematics.Operations<T0>.One, DB);
             }
-            implementation.TriangularMultiplyInPlace(MatrixOperationSide.Left, MatrixTriangle.Upper, TransposeOperation.NoTranspose, MatrixDiagonal.NonUnit, V, Z, Extreme.Mathematics.Operations<T0>.One, CB, DB);
+            implementation.TriangularMultiplyInPlace(MatrixOperationSide.Right, MatrixTriangle.Upper, TransposeOperation.NoTranspose, MatrixDiagonal.NonUnit, V, Z, Extreme.Mathematics.Operations<T0>.One, CB, DB);
         }
     }
 }
