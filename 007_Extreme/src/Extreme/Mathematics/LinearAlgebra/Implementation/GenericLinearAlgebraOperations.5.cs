@@ -144,7 +144,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                     {
                         Array1D<Complex<T>> c_j = c.Column(j);
                         ArraySlice<Complex<T>> a_j = a.Row(j);
-                        if (beta.Equals(Operations<Complex<T>>.Zero))
+                        if (beta.Equals(Operations<T>.Zero))
                         {
                             ManagedBlas.ZeroVector(j + 1, Operations<Complex<T>>.Zero, c_j);
                         }
