@@ -688,13 +688,13 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         /// <summary>
         /// Vector form of the general product. As stored, it scatters column i of A, scaled by
         /// alpha*x[i], into y. Otherwise it forms y[i] += alpha times the dot product of column i
-        /// of A with x. In both forms, beta is applied to the first m entries of y before any
-        /// accumulation.
+        /// of A with x. Beta is applied to the first m entries of y as stored, or the first k
+        /// entries otherwise, before any accumulation.
         /// </summary>
         private void MultiplyGeneral(TransposeOperation transA, int m, int k, T alpha, T[] values, int[] rows,
             int[] pointerB, int[] pointerE, ArraySlice<T> x, T beta, ArraySlice<T> y)
         {
-            if (transA == TransposeOperation.NoTranspose || transA == TransposeOperation.Transpose)
+            if (transA == TransposeOperation.NoTranspose || transA == TransposeOperation.Conjugate)
             {
                 // Beta is applied first because the loop below only adds into y. Zero beta
                 // overwrites y instead of scaling it.
@@ -728,11 +728,11 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             {
                 if (Operations<T>.IsZero(beta))
                 {
-                    VJB<T>.O(m, Operations<T>.Zero, y);
+                    VJB<T>.O(k, Operations<T>.Zero, y);
                 }
                 else if (!Operations<T>.IsOne(beta))
                 {
-                    A.SE<T>.O(m, beta, y);
+                    A.SE<T>.O(k, beta, y);
                 }
                 // Alpha zero skips the column loop, so y keeps only its beta-scaled value.
                 if (!Operations<T>.IsZero(alpha))
