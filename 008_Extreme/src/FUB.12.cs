@@ -52,7 +52,7 @@ namespace Extreme
             else if (!nonUnit && diagonal != Extreme.Mathematics.MatrixDiagonal.UnitDiagonal) {
                 info = -3;
             }
-            else if (norm != Extreme.Mathematics.MatrixNorm.OneNorm && norm != Extreme.Mathematics.MatrixNorm.OneNorm) {
+            else if (norm != Extreme.Mathematics.MatrixNorm.OneNorm && !System.Enum.IsDefined(typeof(Extreme.Mathematics.MatrixNorm), norm)) {
                 info = -4;
             }
             else if (n < 0) {
