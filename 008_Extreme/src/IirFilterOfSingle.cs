@@ -39,10 +39,15 @@ namespace Extreme
         {
             length = System.Math.Max(vector2.Length, vector1.Length);
             state = new float[length];
-            // These may share storage with the caller's vectors, so changing those vectors changes
-            // this filter.
-            denominator = vector2.AsDenseVector().Storage.Values;
-            numerator = vector1.AsDenseVector().Storage.Values;
+            // Both are copied, padded with zeros to a common length and scaled so that
+            // denominator[0] is 1.
+            denominator = new float[length];
+            numerator = new float[length];
+            var a0 = vector2[0];
+            for (int i = 0; i < vector2.Length; i++)
+                denominator[i] = vector2[i] / a0;
+            for (int i = 0; i < vector1.Length; i++)
+                numerator[i] = vector1[i] / a0;
         }
 
         DenseVector<float> ProcessFirstOrder(Vector<float> input, DenseVector<float> result)
