@@ -874,7 +874,7 @@ namespace Extreme
 
         /// <summary>
         /// Row j of A^T x depends on x[0..j], so rows are rewritten from the bottom up. Each dot
-        /// product still reads the original x[0..j-1]. The length i includes the diagonal.
+        /// product still reads the original x[0..j-1]. The length n-i+1 includes the diagonal.
         /// </summary>
         static void TriangularUpperTransposeMultiplyInPlace(int n, Array2D<float> a, ArraySlice<float> x)
         {
@@ -883,14 +883,14 @@ namespace Extreme
                 var x1 = new Array1D<float>(x.Values, x.Offset);
                 for (int i = 1; i <= n; i++)
                 {
-                    x1[n - i] = Algorithms.DotProduct(i, x1, a.Column(n - i));
+                    x1[n - i] = Algorithms.DotProduct(n - i + 1, x1, a.Column(n - i));
                 }
             }
             else
             {
                 for (int i = 1; i <= n; i++)
                 {
-                    x[n - i] = Algorithms.DotProduct(i, x, a.Column(n - i));
+                    x[n - i] = Algorithms.DotProduct(n - i + 1, x, a.Column(n - i));
                 }
             }
         }
@@ -901,18 +901,18 @@ namespace Extreme
             {
                 var x1 = new Array1D<float>(x.Values, x.Offset);
 
-                // The dot product of length i-1 stops before the diagonal, and the unit diagonal
+                // The dot product of length n-i stops before the diagonal, and the unit diagonal
                 // adds the original x[n-i].
-                for (int i = 2; i <= n; i++)
+                for (int i = 1; i <= n; i++)
                 {
-                    x1[n - i] += Algorithms.DotProduct(i - 1, x1, a.Column(n - i));
+                    x1[n - i] += Algorithms.DotProduct(n - i, x1, a.Column(n - i));
                 }
             }
             else
             {
-                for (int i = 2; i <= n; i++)
+                for (int i = 1; i <= n; i++)
                 {
-                    x[n - i] += Algorithms.DotProduct(i - 1, x, a.Column(n - i));
+                    x[n - i] += Algorithms.DotProduct(n - i, x, a.Column(n - i));
                 }
             }
         }
