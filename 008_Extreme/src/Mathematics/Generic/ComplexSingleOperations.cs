@@ -927,7 +927,7 @@ namespace Extreme.Mathematics.Generic
 					(float)Math.Sinh((double)(2f * z.Im)) / (2f * D));
 			}
 			float sin = (float)Math.Sin((double)z.Re);
-			float exp = (float)Math.Exp((double)(-z.Im));
+			float exp = (float)Math.Exp((double)(-Math.Abs(z.Im)));
 			float u_chop = 2f * exp / (1f - exp * exp);
 			float u = u_chop * u_chop;
 			float cosUCHOP = cos;
