@@ -325,7 +325,7 @@ namespace Extreme
                 using (var pValues = values.Pin())
                 using (var pResult = result.Pin())
                 {
-                    MklNativeMethods.Divide(
+                    MklNativeMethods.Pow(
                         shape,
                         pValues.Handle, values.Offset,
                         exponent,
