@@ -113,8 +113,8 @@ namespace Extreme
 				}
 
 				// Negative exponents are the reciprocal of the positive power; b equal to
-				// int.MinValue stays negative when negated.
-				return 1.0f/PowCore(a, -b);
+				// int.MinValue stays negative when negated, so it is split into a times a^int.MaxValue.
+				return 1.0f/(b == int.MinValue ? PowCore(a, int.MaxValue)*a : PowCore(a, -b));
 			}
 
 			// Trailing zero bits are removed by squaring first, so the loop below starts from an
