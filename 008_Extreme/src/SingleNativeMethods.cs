@@ -101,9 +101,9 @@ namespace Extreme
 		public static extern void Cscal(int p0, RSB p1, IntPtr p2, int p3, int p4);
 		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCAXPY", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 		public static extern void Caxpy(int p0, RSB p1, IntPtr p2, int p3, int p4, IntPtr p5, int p6, int p7);
-		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCSOTC", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCDOTC", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 		public static extern RSB Cdotc(int p0, IntPtr p1, int p2, int p3, IntPtr p4, int p5, int p6);
-		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCSOTU", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCDOTU", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 		public static extern RSB Cdotu(int p0, IntPtr p1, int p2, int p3, IntPtr p4, int p5, int p6);
 		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCSWAP", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 		public static extern void Cswap(int p0, IntPtr p1, int p2, int p3, IntPtr p4, int p5, int p6);
@@ -441,7 +441,7 @@ namespace Extreme
 		public static extern void SCeiling(int p0, Single[] p1, int p2, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.Out] Single[] p3, int p4);
 		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCMultiply", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 		public static extern void CMultiply(int p0, IntPtr p1, int p2, IntPtr p3, int p4, IntPtr p5, int p6);
-		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCSivide", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCDivide", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 		public static extern void CDivide(int p0, IntPtr p1, int p2, IntPtr p3, int p4, IntPtr p5, int p6);
 		[System.Runtime.InteropServices.DllImport(SingleNativeMethods.LibraryName, EntryPoint = "xoCExp", ExactSpelling = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 		public static extern void CExp(int p0, IntPtr p1, int p2, IntPtr p3, int p4);
