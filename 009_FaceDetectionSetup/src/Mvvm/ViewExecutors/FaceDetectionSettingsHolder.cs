@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -141,13 +142,13 @@ public class FaceDetectionSettingsHolder : IFaceDetectionSettingsHolder
             var array = dataMtx?.Split(',');
             if(array!=null && array.Length == 5)
             {
-                // Parsing follows the current culture. A locale with a comma decimal separator
-                // would split the values wrongly.
-                var maxInterval =  int.Parse(array[0].Trim(' '));
-                var minPowerlineInDiopter = float.Parse(array[1].Trim(' '));
-                var maxPowerlineInDiopter = float.Parse(array[2].Trim(' '));
-                var topCutOffInDiopter = float.Parse(array[3].Trim(' '));
-                var bottomCutOffInDiopter = float.Parse(array[4].Trim(' '));
+                // Parsing uses the invariant culture, so values use a period as decimal
+                // separator whatever the machine locale.
+                var maxInterval =  int.Parse(array[0].Trim(' '), CultureInfo.InvariantCulture);
+                var minPowerlineInDiopter = float.Parse(array[1].Trim(' '), CultureInfo.InvariantCulture);
+                var maxPowerlineInDiopter = float.Parse(array[2].Trim(' '), CultureInfo.InvariantCulture);
+                var topCutOffInDiopter = float.Parse(array[3].Trim(' '), CultureInfo.InvariantCulture);
+                var bottomCutOffInDiopter = float.Parse(array[4].Trim(' '), CultureInfo.InvariantCulture);
                 // Throws if no config has been set yet. The catch then logs it and false is
                 // returned.
                 _faceDetectionConfig.AutofocusCalibration = new AutofocusCalibration(maxInterval, minPowerlineInDiopter, maxPowerlineInDiopter, topCutOffInDiopter, bottomCutOffInDiopter);
@@ -203,9 +204,9 @@ public class FaceDetectionSettingsHolder : IFaceDetectionSettingsHolder
             
             if (arrayMtx != null && arrayDist != null)
             {
-                var mtx = arrayMtx.Select(value => double.Parse(value.Trim(' ')))
+                var mtx = arrayMtx.Select(value => double.Parse(value.Trim(' '), CultureInfo.InvariantCulture))
                     .ToArray();
-                var dist = arrayDist.Select(value => double.Parse(value.Trim(' ')))
+                var dist = arrayDist.Select(value => double.Parse(value.Trim(' '), CultureInfo.InvariantCulture))
                     .ToArray();
                 if (mtx.Count() == 9 && dist.Count() == 5)
                 {
