@@ -38,10 +38,11 @@ public partial class FaceDetectionFullScreen
         WindowStartupLocation = WindowStartupLocation.Manual;
         WindowState = WindowState.Normal;
 
-        Left = monitorBounds.Left;
-        Top = monitorBounds.Top;
-        Width = monitorBounds.Width;
-        Height = monitorBounds.Height;
+        var dpi = System.Windows.Media.VisualTreeHelper.GetDpi(this);
+        Left = monitorBounds.Left / dpi.DpiScaleX;
+        Top = monitorBounds.Top / dpi.DpiScaleY;
+        Width = monitorBounds.Width / dpi.DpiScaleX;
+        Height = monitorBounds.Height / dpi.DpiScaleY;
 
         WindowState = WindowState.Normal;
     }
