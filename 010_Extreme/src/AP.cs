@@ -495,7 +495,7 @@ namespace Extreme
                         {
                             la.MultiplyAndAddInPlace(TransposeOperation.None, _variableCount, _activeCount, 1.0, _inverseFactor.From(1, 1), _column.From(1), 0.0, _step);
                             la.MultiplyAndAddInPlace(_variableCount, 1.0, _step, _solution.From(1));
-                            la.MultiplyAndAddInPlace(TransposeOperation.Transpose, _variableCount, _variableCount, 1.0, _hessian.From(1, 1), _step, 1.0, _workVector);
+                            la.MultiplyAndAddInPlace(TransposeOperation.Transpose, _variableCount, _variableCount, 1.0, _hessian.From(1, 1), _step, 1.0, _workVector.From(1));
                         }
                         else
                         {
@@ -539,6 +539,7 @@ namespace Extreme
                             if (_activeMultipliers[blocking] < 0.0 && _activeSet[blocking] > _equalityCount)
                             {
                                 DropConstraint(ref _activeCount, blocking, _activeCount);
+                                blocking--;
                             }
                         }
 
@@ -1365,7 +1366,7 @@ namespace Extreme
                 N = _activeWorkspace[Q];
                 // Multipliers are read from the start of the shared workspace, where the active
                 // multipliers live.
-                _multipliers[N] = _workspace[L + Q];
+                _multipliers[N] = _workspace[Q];
             }
 
             var report = (OptimizationSolutionReport)SolutionReport;
