@@ -183,11 +183,12 @@ namespace Extreme {
 						// An upper-side hit only blocks the step if the row stays independent
 						// after it is projected against the active rows. Otherwise adding it would
 						// make the active matrix singular.
-						DenseVector<double> projected = constraint.AsDenseVector();
+						DenseVector<double> projected = Vector.Create<double>(constraint.Length);
+						constraint.CopyTo(projected);
 						double norm = ConstraintNorms[index];
 						for(int k = 0; k < activeIndices.Count; k++){
 							int active = activeIndices[k];
-							projected.AddScaledInPlace(-projected.DotProduct(ConstraintVectors[active])/(norm*ConstraintNorms[active])
+							projected.AddScaledInPlace(-projected.DotProduct(ConstraintVectors[active])/(ConstraintNorms[active]*ConstraintNorms[active])
 								,ConstraintVectors[active]);
 							norm=projected.Norm();
 						}
@@ -221,7 +222,8 @@ namespace Extreme {
 				if(index<EqualityCount&&residual>0){
 					residual=-residual;
 					lowerBounds[index]=-lowerBounds[index];
-					ConstraintVectors[index].MultiplyInPlace(-1);
+					vector=-vector;
+					ConstraintVectors[index]=vector;
 				}
 				if(residual<violation){
 					violation=residual;
@@ -350,7 +352,7 @@ namespace Extreme {
 		}
 		/// <summary>
 		/// The right-hand side for each active entry is its lower bound for EP.Z and EP.AB, and its
-		/// upper bound for EP.BB.
+		/// negated upper bound for EP.BB.
 		/// </summary>
 		public DenseVector<double> GetActiveRightHandSide(){
 			DenseVector<double> values = Vector.Create<double>(activeIndices.Count);
@@ -364,7 +366,7 @@ namespace Extreme {
 				case EP.BB:break;
 				default:continue;
 				}
-				values[i]=upperBounds[index];
+				values[i]=-upperBounds[index];
 			}
 			return values;
 		}
