@@ -259,9 +259,8 @@ namespace Extreme
         public static A[] Subtract<A>(A[] a, A[] b) where A : IEquatable<A>
         {
             var result = new List<A>(a.Length);
-            // Each bit j marks b[j] as already matched. A 64-bit mask covers only the first 64
-            // entries of b.
-            ulong used = 0;
+            // Each flag j marks b[j] as already matched.
+            bool[] used = new bool[b.Length];
             for (int i = 0; i < a.Length; i++)
             {
                 bool found = false;
@@ -269,12 +268,12 @@ namespace Extreme
                 {
                     // Skipping a b[j] that was already used is what keeps a single b entry from
                     // removing two equal items of a.
-                    if ((used & ((ulong)1 << j)) == 0)
+                    if (!used[j])
                     {
                         if (a[i].Equals(b[j]))
                         {
                             found = true;
-                            used |= ((ulong)1 << j);
+                            used[j] = true;
                             break;
                         }
                     }
@@ -539,7 +538,7 @@ namespace Extreme
             }
             // Because the value was not found, this returns false in every case here, whether i is
             // a valid neighbour or -1.
-            return i >= 0;
+            return false;
         }
 
         /// <summary>
@@ -592,7 +591,7 @@ namespace Extreme
             {
                 throw new ArgumentOutOfRangeException("direction");
             }
-            return i >= 0;
+            return false;
         }
 
         /// <summary>
@@ -899,8 +898,15 @@ namespace Extreme
             int l = (int)Math.Floor(b * goodValues + k);
             double delta = b * goodValues + k - l;
             // Linear interpolation between the l-th and (l+1)-th good values, counted from one. If
-            // b is small enough that l = 0, or large enough that l = n, these indices leave the
-            // range.
+            // b is small enough that l = 0, or large enough that l = n, the end value is returned.
+            if (l < 1)
+            {
+                return a[firstIndex];
+            }
+            if (l >= goodValues)
+            {
+                return a[a.Length - 1];
+            }
             return (1 - delta) * a[firstIndex + l - 1] + delta * a[firstIndex + l];
         }
         
@@ -975,6 +981,14 @@ namespace Extreme
             double k = dl + b * (1 - dl - dm);
             int l = (int)Math.Floor(b * goodValues + k);
             double delta = b * goodValues + k - l;
+            if (l < 1)
+            {
+                return a[0];
+            }
+            if (l >= goodValues)
+            {
+                return a[goodValues - 1];
+            }
             // Interpolation happens in double arithmetic, so the result can lie between two
             // integers.
             return (1 - delta) * a[l - 1] + delta * a[l];
@@ -1045,6 +1059,14 @@ namespace Extreme
             double k = dl + b * (1 - dl - dm);
             int l = (int)Math.Floor(b * goodValues + k);
             double delta = b * goodValues + k - l;
+            if (l < 1)
+            {
+                return a[0];
+            }
+            if (l >= goodValues)
+            {
+                return a[goodValues - 1];
+            }
             // Interpolates on Ticks. The cast to long truncates, and the DateTime kind is not
             // carried over.
             return new DateTime((long)((1 - delta) * a[l - 1].Ticks + delta * a[l].Ticks));
