@@ -211,9 +211,9 @@ namespace Extreme {
         /// 
         public ArraySlice<T> Column(int colIndex) {
             // The run begins at row dj - colIndex, the position of the matrix's row 0 in that
-            // column. For columns greater than dj this row is negative, so the start lies before
-            // the column's storage.
-            return (ArraySlice<T>)values.ColumnFrom(dj - colIndex, colIndex);
+            // column. For columns greater than dj it begins at storage row 0, the first band
+            // element of the column.
+            return (ArraySlice<T>)values.ColumnFrom(RowIndex(colIndex), colIndex);
         }
 
         /// <summary>
