@@ -44,8 +44,8 @@ namespace Extreme
                 if (Math.Abs(pivot) < 0.001)
                     continue;
                 double ratio = pivot < 0.0
-                    ? (workspace.BasicValues.GetValue(i) - workspace.BasicLowerBounds.GetValue(i)) / pivot
-                    : (workspace.BasicValues.GetValue(i) - workspace.BasicUpperBounds.GetValue(i)) / pivot;
+                    ? (workspace.BasicLowerBounds.GetValue(i) - workspace.BasicValues.GetValue(i)) / pivot
+                    : (workspace.BasicUpperBounds.GetValue(i) - workspace.BasicValues.GetValue(i)) / pivot;
                 // The comparison is strict, so on equal ratios the first row found is kept.
                 if (ratio < minRatio)
                 {
