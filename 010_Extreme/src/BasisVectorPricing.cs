@@ -173,9 +173,8 @@ namespace Extreme
                 if (Elementary.IsFinite(lower))
                 {
                     double diff = value - lower;
-                    if (diff > 0.0)
+                    if (diff > 0.0 && !(zeroBoundsOnly && lower != 0.0))
                     {
-                        if (zeroBoundsOnly && lower != 0.0) continue;
 
                         double distance = diff * diff / weights[i];
 
