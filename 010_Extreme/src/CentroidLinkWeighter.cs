@@ -10,8 +10,8 @@ namespace Extreme
 
         protected override double ComputeSimilarity(int m, int i, int j)
         {
-            // Ratio of the old sizes of j and i, taken before i's size is increased.
-            double num = ((double)base.GetClusterSize(j)) / ((double)base.GetClusterSize(i));
+            // Old size of j over the combined old sizes of i and j, taken before i's size is increased.
+            double num = ((double)base.GetClusterSize(j)) / ((double)base.GetClusterSize(i) + (double)base.GetClusterSize(j));
             SimilarityMatrix num2 = base.Matrix;
             // A Lance-Williams style update: weights num and 1 - num, with a penalty on the
             // distance between i and j.
