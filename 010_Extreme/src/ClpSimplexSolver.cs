@@ -239,6 +239,10 @@ namespace Extreme
                     denseResult.SetValue(item.Value, item.Index);
                 }
             }
+            else if (!ReferenceEquals(denseResult, cost))
+            {
+                cost.CopyTo(denseResult);
+            }
             double[] workValues = denseResult.Storage.Values;
             // The transposed solve runs the steps of the forward solve in reverse: etas first,
             // then the transposed upper factor, then the transposed lower factor.
