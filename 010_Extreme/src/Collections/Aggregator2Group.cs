@@ -170,17 +170,20 @@ namespace Extreme.Collections
                 Interlocked.CompareExchange(ref aggregators,
                     new Dictionary<Type, IAggregator2<T>>(), null);
             }
-            // Dictionary reads and writes after creation are not synchronized.
-            if (!aggregators.TryGetValue(typeof(U), out aggregator))
+            // Dictionary reads and writes after creation are synchronized on the dictionary.
+            lock (aggregators)
             {
-                // Only successful specializations are stored, so no null values are cached.
-                if (!TrySpecialize(typeof(U), out aggregator))
+                if (!aggregators.TryGetValue(typeof(U), out aggregator))
                 {
-                    aggregator = null;
-                    return false;
+                    // Only successful specializations are stored, so no null values are cached.
+                    if (!TrySpecialize(typeof(U), out aggregator))
+                    {
+                        aggregator = null;
+                        return false;
+                    }
+                    // The indexer assignment tolerates two threads storing the same key at once.
+                    aggregators[typeof(U)] = aggregator;
                 }
-                // The indexer assignment tolerates two threads storing the same key at once.
-                aggregators[typeof(U)] = aggregator;
             }
             return true;
         }
