@@ -172,9 +172,13 @@ namespace Extreme.Collections
                 Interlocked.CompareExchange(ref aggregators,
                     new Dictionary<Type, IAggregator<T>>(), null);
             }
-            // The dictionary itself is read and written here without a lock, so the one-time
-            // creation above is the only step protected against concurrent calls.
-            if (!aggregators.TryGetValue(typeof(U), out aggregator))
+            // Reads and writes of the dictionary are made under a lock on the dictionary itself.
+            bool found;
+            lock (aggregators)
+            {
+                found = aggregators.TryGetValue(typeof(U), out aggregator);
+            }
+            if (!found)
             {
                 // Only successful specializations are stored, so the cache never holds a null
                 // entry.
@@ -185,7 +189,10 @@ namespace Extreme.Collections
                 }
                 // The indexer overwrites rather than adds, so two threads specializing the same
                 // type at once do not throw on a duplicate key.
-                aggregators[typeof(U)] = aggregator;
+                lock (aggregators)
+                {
+                    aggregators[typeof(U)] = aggregator;
+                }
             }
             return true;
         }
