@@ -385,7 +385,7 @@ namespace Extreme.Collections
 						break;
 					default:
 						AggregatorType = typeof(Accumulators.CorrelationAccumulator<>).MakeGenericType(type);
-						Type CorrelationType = typeof(AccumulatorAggregator<,,>).MakeGenericType(type, typeof(double), AggregatorType);
+						Type CorrelationType = typeof(Accumulator2Aggregator<,,>).MakeGenericType(type, typeof(double), AggregatorType);
 						aggregator = (IAggregator2<double>)Activator.CreateInstance(CorrelationType);
 						break;
 				}
@@ -1971,15 +1971,14 @@ namespace Extreme.Collections
 						aggregator = new Accumulator2Aggregator<float, double, SinglePairAccumulator<double, Accumulators.WeightedMeanAccumulator>>();
 						break;
 					case TypeCode.Decimal:
-						aggregator = new Accumulator2Aggregator<decimal, double, Accumulators.DecimalWeightedMeanAccumulator>(z => Math.Sqrt((double)z));
+						aggregator = new Accumulator2Aggregator<decimal, double, Accumulators.DecimalWeightedMeanAccumulator>(z => (double)z);
 						break;
 					default:
 						accumulatorType = typeof(Accumulators.WeightedMeanAccumulator<>).MakeGenericType(type);
 						Type aggregatorType = typeof(Accumulator2Aggregator<,,>).MakeGenericType(type, typeof(double), accumulatorType);
 						ParameterExpression param = Expression.Parameter(type, "z");
-						MethodCallExpression sqrtCall = Expression.Call(typeof(Math).GetMethod("Sqrt"), Expression.Convert(param, typeof(double)));
-						LambdaExpression sqrtLambda = Expression.Lambda(sqrtCall, param);
-						aggregator = (IAggregator2<double>)Activator.CreateInstance(aggregatorType, sqrtLambda.Compile());
+						LambdaExpression convertLambda = Expression.Lambda(Expression.Convert(param, typeof(double)), param);
+						aggregator = (IAggregator2<double>)Activator.CreateInstance(aggregatorType, convertLambda.Compile());
 						break;
 				}
 				return true;
