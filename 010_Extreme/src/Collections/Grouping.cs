@@ -195,7 +195,7 @@ namespace Extreme.Collections
         internal partial class KE : Grouping.PE
         {
             public KE(IIndex index, int size, int offset, bool includePartialWindows)
-                : base(includePartialWindows ? index.GetSlice(offset, index.Length - 1 - offset, 1) : index.GetSlice(offset, index.Length - 1 - size, 1))
+                : base(includePartialWindows ? index.GetSlice(offset, index.Length - 1 - offset, 1) : index.GetSlice(offset, index.Length - size + offset, 1))
             {
                 this.size = size;
                 this.offset = offset;
@@ -420,9 +420,9 @@ namespace Extreme.Collections
 
             public override IEnumerable<int> GetIndexes(int index)
             {
-                // Window index covers positions 0 .. index-1, so it excludes position index
-                // itself. AggregateInto below, by contrast, aggregates 0 .. k, including k.
-                return Enumerable.Range(0, index);
+                // Window index covers positions 0 .. index, including position index itself,
+                // as AggregateInto below aggregates 0 .. k, including k.
+                return Enumerable.Range(0, index + 1);
             }
 
 
@@ -596,13 +596,12 @@ namespace Extreme.Collections
                         for (int i = 0; i < count; i++)
                         {
                             TKey first = index[i];
-                            bool added = false;
+                            bool added = !values.IsMissing(i);
                             // Once last has moved past i, element i was already added while an
-                            // earlier window was being extended, so it must not be added again. In
-                            // that case added stays false, so at the bottom the value is not
-                            // removed either. Elements that were added by the forward scan stay in
-                            // the accumulator and are never removed. This path depends on each
-                            // window ending at or beyond the previous window's end.
+                            // earlier window was being extended, so it must not be added again.
+                            // Either way added records whether the value is present, so at the
+                            // bottom it is removed once its window has been reported. This path
+                            // depends on each window ending at or beyond the previous window's end.
                             if (last < i)
                             {
                                 added = !values.IsMissing(i);
@@ -632,10 +631,9 @@ namespace Extreme.Collections
                             {
                                 result.SetMissing(i);
                             }
-                            // The window's first element is removed only if this pass added it.
-                            // Removing an element that was skipped as missing, or one that was
-                            // added through the forward scan, would leave the accumulator out of
-                            // step with the elements it actually holds.
+                            // The window's first element is removed only if it is present.
+                            // Removing an element that was skipped as missing would leave the
+                            // accumulator out of step with the elements it actually holds.
                             if (added)
                             {
                                 accumulator.Remove(values.GetValue(i));
@@ -831,7 +829,7 @@ namespace Extreme.Collections
                         for (int i = 0; i < count; i++)
                         {
                             TKey first = index[i];
-                            bool added = false;
+                            bool added = !values1.IsMissing(i) && !values2.IsMissing(i);
                             if (last < i)
                             {
                                 // A pair is counted only when both series are present at i.
@@ -1135,11 +1133,11 @@ namespace Extreme.Collections
             for (int i = 1; i < count; i++)
             {
                 // starts[i] = ceil(i*N/count) splits the sorted positions into count runs whose
-                // sizes differ by at most one. starts[0] stays 0, and starts[count] is left at 0
-                // by the array initializer rather than being set to N. For example, N = 6 and
-                // count = 3 give starts 0, 2, 4, 0.
+                // sizes differ by at most one. starts[0] stays 0, and starts[count] is set to N
+                // after the loop. For example, N = 6 and count = 3 give starts 0, 2, 4, 6.
                 starts[i] = (int)Math.Ceiling((double)i * length / count);
             }
+            starts[count] = sorted.Length;
             return new Grouping.QuantileGrouping(Index.Default(count), order, starts).WH<long>();
         }
 
@@ -1318,12 +1316,12 @@ namespace Extreme.Collections
             int[] boundaries;
             if (skipIncomplete && remainder > 0)
             {
-                boundaries = new int[fullCount];
-                int shift = alignToEnd ? 0 : remainder;
+                boundaries = new int[fullCount + 1];
+                int shift = alignToEnd ? remainder : 0;
                 for (int i = 0; i < boundaries.Length; i++)
                 {
-                    // This fills only the start positions of the full chunks, with no final end
-                    // entry. The keys loop below reads boundaries.Length - 1 entries.
+                    // This fills the start positions of the full chunks and the end of the last
+                    // one. The keys loop below reads boundaries.Length - 1 entries.
                     boundaries[i] = shift + i * size;
                 }
             }
