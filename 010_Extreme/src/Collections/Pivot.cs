@@ -72,7 +72,7 @@ namespace Extreme.Collections
             // Counting is done by the untyped base, and the result is then labelled with the typed
             // row and column keys. The frame therefore takes its shape from the base's count
             // matrix.
-            return CountsMatrix().ToDataFrame<R, C>();
+            return CountsMatrix().ToDataFrame<R, C>(RowIndex, ColumnIndex);
         }
     }
 }
