@@ -354,14 +354,14 @@ namespace Extreme.Collections
 
                 case DateTimeUnit.Week:
                     // Moves back to the culture's first day of week. Example: with Monday first, a
-                    // Wednesday gives 3 - 1 = 2, which becomes -5 after the adjustment.
+                    // Wednesday gives 3 - 1 = 2, so the date moves back 2 days.
                     diff = (Int32)date.DayOfWeek -
                         (Int32)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek;
-                    // A negative diff is already a backward step. A positive one is shifted so the
-                    // result is never later than the input.
-                    if (diff > 0)
-                        diff -= 7;
-                    return date.AddDays(diff);
+                    // A negative diff is shifted into 0 to 6 so the result is never later than
+                    // the input.
+                    if (diff < 0)
+                        diff += 7;
+                    return date.AddDays(-diff);
 
                 case DateTimeUnit.Month:
                     return DateTimeExtensions.StartOfMonth(date);
@@ -648,7 +648,7 @@ namespace Extreme.Collections
 						}
 					}
 					else
-						while (next6 <= endDate)
+						while (curOrdinal == 0 || next6 <= endDate)
 						{
 							next6 = startDate2.AddMonths(curOrdinal * incrementMonths2);
 
