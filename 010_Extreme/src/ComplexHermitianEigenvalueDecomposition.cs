@@ -86,11 +86,12 @@ namespace Extreme
             this.Decompose();
             Vector<Complex<A>> eigenvalues = this.Eigenvalues;
             // Ratio of largest to smallest eigenvalue as a magnitude; eigenvalues 8 and 2 give 4.
-            return (Complex<A>) (eigenvalues.Max() / eigenvalues.Min()).Magnitude;
+            return (Complex<A>) (eigenvalues.AbsoluteMax() / eigenvalues.AbsoluteMin()).Magnitude;
         }
 
         public override int Rank(Complex<A> tolerance)
         {
+            this.Decompose();
             int num = 0;
             Vector<Complex<A>> eigenvalues = this.Eigenvalues;
             for (int i = 0; i < eigenvalues.Length; i++)
@@ -164,7 +165,7 @@ namespace Extreme
                 {
                     Matrix<Complex<A>>[] list = new Matrix<Complex<A>>[]
                     {
-                        this.Eigenvectors.Transpose(),
+                        this.Eigenvectors.ConjugateTranspose(),
                         Matrix.CreateDiagonal<Complex<A>>(this.Eigenvalues),
                         this.Eigenvectors
                     };
