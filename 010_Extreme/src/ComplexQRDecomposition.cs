@@ -108,8 +108,8 @@ namespace Extreme
             private DenseVector<Complex<T>> MultiplyInPlace(TransposeOperation transpose, DenseVector<Complex<T>> vector)
             {
                 CC.O(vector, "vector");
-                // The vector length is checked against min(rows, columns) of the base matrix.
-                CC.O(vector, Math.Min(this.decomposition.BaseMatrix.ColumnCount, this.decomposition.BaseMatrix.RowCount), "vector");
+                // The vector length is checked against the row count of the base matrix.
+                CC.O(vector, this.decomposition.BaseMatrix.RowCount, "vector");
                 this.decomposition.Decompose();
                 int info;
                 Array1D<Complex<T>> storage = vector.EG();
