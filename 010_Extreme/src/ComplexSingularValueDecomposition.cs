@@ -59,6 +59,10 @@ namespace Extreme
             char jobu = (wantLeft || wantRight) ? 'A' : 'N';
             int info = 0;
             CoreImplementations<T>.Decompositions.SingularValueDecompose(jobu, rowCount, columnCount, baseMatrix.Storage, singularValues, leftStorage, rightStorage, out info);
+            if (info != 0)
+            {
+                throw new ArithmeticException("The singular value decomposition did not complete (status " + info + ").");
+            }
             // The real singular values are exposed as a complex vector with no imaginary part.
             base.SingularValues = new ComposedComplexVector<T>(Vector.Create<T>(length, singularValues, true, ArrayMutability.MutableStructure), null);
             // Only the last singular value is tested, and only for exact zero. This reads index
