@@ -7,17 +7,31 @@ namespace Extreme
     using System.IO;
 
     /// <summary>
-    /// Writes a data frame as delimited text, quoting a field only when it contains a comma, quote
-    /// or line break.
+    /// Writes a data frame as delimited text, quoting a field only when it contains the separator,
+    /// a comma, quote or line break.
     /// </summary>
     internal static class CsvWriter
     {
         /// <summary>
-        /// The custom separator is not in this set, so a field holding a separator other than the
-        /// comma is written without quotes.
+        /// The custom separator is not in this set; fields holding it are quoted by the overload
+        /// that takes the separator.
         /// </summary>
         private static char[] specialCharacters = new char[] { ',', '\r', '\n', '"' };
         private const string RowKeyLabel = "key";
+
+        private static void WriteField(this StreamWriter writer, string value, string separator)
+        {
+            if (!string.IsNullOrEmpty(separator) && value.Contains(separator))
+            {
+                writer.Write('"');
+                writer.Write(value.Replace("\"", "\"\""));
+                writer.Write('"');
+            }
+            else
+            {
+                writer.WriteField(value);
+            }
+        }
 
         private static void WriteField(this StreamWriter writer, string value)
         {
@@ -67,14 +81,14 @@ namespace Extreme
                     foreach (string label in rowKeyLabels)
                     {
                         writer.Write(str);
-                        writer.WriteField(label);
+                        writer.WriteField(label, separator);
                         str = separator;
                     }
                 }
                 foreach (TColumnKey key in frame.ColumnIndex)
                 {
                     writer.Write(str);
-                    writer.WriteField(key.ToString());
+                    writer.WriteField(key.ToString(), separator);
                     str = separator;
                 }
                 writer.WriteLine();
@@ -92,7 +106,7 @@ namespace Extreme
                 {
                     writer.Write(str3);
                     string keyText = frame.RowIndex[j, i3].ToString();
-                    writer.WriteField(keyText);
+                    writer.WriteField(keyText, separator);
                     str3 = separator;
                 }
                 for (int k2 = 0; k2 < frame.ColumnCount; k2++)
@@ -112,7 +126,7 @@ namespace Extreme
                         // When culture is null, IFormattable falls back to the current culture.
                         text = formats[k2].IsFormattable ? (value as IFormattable).ToString(formats[k2].FormatString, culture) : value.ToString();
                     }
-                    writer.WriteField(text);
+                    writer.WriteField(text, separator);
                     str3 = separator;
                 }
                 writer.WriteLine();
