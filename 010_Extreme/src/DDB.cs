@@ -101,7 +101,7 @@ namespace Extreme
                 foreach (var j in problem.V)
                 {
                     problem.ano[j] = Math.Ceiling(problem.ano[j]);
-                    problem.anp[j] = Math.Ceiling(problem.anp[j]);
+                    problem.anp[j] = Math.Floor(problem.anp[j]);
                 }
                 // The inner loop repeats the cheap reductions until one full pass changes nothing
                 // or a status is decided. Each reduction can expose new empty, singleton or fixed
@@ -1020,7 +1020,7 @@ namespace Extreme
             for (int i = 0; i < rowCount; i++)
             {
                 // Calculate the limits on the row activity
-                if (isRowRemoved[i] || rowCounts[i] == 0)
+                if (isRowRemoved[i])
                 {
                     continue;
                 }
