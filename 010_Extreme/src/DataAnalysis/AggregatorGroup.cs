@@ -59,6 +59,7 @@ namespace Extreme.DataAnalysis
 
             // The cache is keyed by element type. A failed lookup is not stored, so an unsupported
             // type calls TrySpecialize again on every request.
+            lock (_typedAggregatorDictionary)
             if (!_typedAggregatorDictionary.TryGetValue(typeof(T),
                 out genericAggregator))
             {
@@ -290,6 +291,7 @@ namespace Extreme.DataAnalysis
 
             // Only successful lookups are cached, so an unsupported U calls TrySpecialize again on
             // every request.
+            lock (_typedAggregatorDictionary)
             if (!_typedAggregatorDictionary.TryGetValue(typeof(U), out aggregator))
             {
                 if (TrySpecialize(typeof(U), out aggregator))
