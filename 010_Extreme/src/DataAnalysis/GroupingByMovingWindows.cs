@@ -17,9 +17,9 @@ namespace Extreme.DataAnalysis
 
             public override IEnumerable<int> GetIndexes(int index)
             {
-                // Returns 0..index-1, which excludes the element at index, whereas the aggregation
-                // below includes it.
-                return Enumerable.Range(0, index);
+                // Returns 0..index, which includes the element at index, as the aggregation
+                // below does.
+                return Enumerable.Range(0, index + 1);
             }
 
             public override Vector<U> AggregateInto<T, U>(Vector<T> values, Aggregator<T, U> aggregator, 
