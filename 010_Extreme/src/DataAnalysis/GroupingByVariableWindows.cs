@@ -149,11 +149,12 @@ namespace Extreme.DataAnalysis
                 else
                 {
                     // Without an accumulator, the end only ever advances. lastIndex can trail i
-                    // after a one-element window, and TryAggregate then gets last < first.
+                    // after a one-element window, so it is raised to i before each search.
                     int lastIndex = 0;
                     for (int i = 0; i < n; i++)
                     {
                         var firstIndex = i;
+                        if (lastIndex < i) lastIndex = i;
                         var beginningDate = dateIndex[i];
                         for (int j = lastIndex + 1; j < n; j++)
                         {
@@ -386,7 +387,8 @@ namespace Extreme.DataAnalysis
                         var firstIndex = i;
                         var beginningDate = dateIndex[i];
                         // As in the single-vector case, the end only moves forward, and lastIndex
-                        // can lag behind i.
+                        // is raised to i when it lags behind.
+                        if (lastIndex < i) lastIndex = i;
                         for (int j = lastIndex + 1; j < n; j++)
                         {
                             if (!condition(beginningDate, dateIndex[j]))
