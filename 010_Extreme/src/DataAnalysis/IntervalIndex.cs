@@ -41,7 +41,7 @@ namespace Extreme.DataAnalysis
 		/// This array must have one extra item: the right boundary of the
 		/// last bin.</param>
 		public IntervalIndex(T[] bounds)
-			: this(bounds, SpecialBins.BelowMinimum | SpecialBins.AboveMaximum)
+			: this(bounds, SpecialBins.None)
 		{ }
 
 		/// <summary>
