@@ -120,14 +120,15 @@ namespace Extreme
                     }
                     else
                     {
-                        elementType = columns[0].ElementType;
+                        Type common = columns[0].ElementType;
                         for (int i = 1; i < columns.Count; i++)
                         {
                             Type type = columns[i].ElementType;
                             // Folds pairwise from the first column, so the result is a common
                             // ancestor of every column's element type.
-                            elementType = Types.CommonAncestor(type, elementType);
+                            common = Types.CommonAncestor(type, common);
                         }
+                        elementType = common;
                     }
                 }
             }
@@ -225,7 +226,8 @@ namespace Extreme
             columns.Add(column);
             // Widens the cached type with the new column's type instead of discarding the cache,
             // since adding a column can only broaden the common ancestor.
-            elementType = Types.CommonAncestor(elementType, column.ElementType);
+            if (elementType != null)
+                elementType = Types.CommonAncestor(elementType, column.ElementType);
 
             return this;
         }
@@ -239,7 +241,8 @@ namespace Extreme
             int index, IVector column)
         {
             columns.Insert(index, column);
-            elementType = Types.CommonAncestor(elementType, column.ElementType);
+            if (elementType != null)
+                elementType = Types.CommonAncestor(elementType, column.ElementType);
 
             return this;
         }
