@@ -89,9 +89,9 @@ namespace Extreme
         /// <returns>The new copy.</returns>
         public DataFrameStorage Clone()
         {
-            // The clone wraps the same matrix object, so writes through SetColumn on either
-            // instance affect both.
-            return new MatrixDataFrameStorage<T>(columns);
+            // The clone wraps its own copy of the matrix, so writes through SetColumn on either
+            // instance do not affect the other.
+            return new MatrixDataFrameStorage<T>(columns.Clone());
         }
 
         #endregion
