@@ -276,13 +276,14 @@ namespace Extreme
 
         private void BeginSolve()
         {
+            this.LoadModelData();
             if (!this.isWarmStart)
             {
                 // Cold starts may perturb costs up front; a warm start keeps its copied basis's
                 // dual feasibility instead.
                 this.PerturbCostsIfDegenerate(0.25);
+                this.basicCosts = this.basis.FB(this.costs);
             }
-            this.LoadModelData();
             this.phase = Phase.Restart;
             this.Restart();
         }
@@ -478,7 +479,7 @@ namespace Extreme
                     {
                         this.status = OptimizationModelStatus.DualUnbounded;
                     }
-                    else
+                    else if (this.status != OptimizationModelStatus.Unbounded)
                     {
                         this.status = OptimizationModelStatus.Infeasible;
                     }
@@ -650,6 +651,11 @@ namespace Extreme
         {
             // Bounds are widened to contain the current basic values, making the basis primal
             // feasible for the primal cleanup that follows.
+            if (this.lowerBounds == this.model.aff)
+            {
+                this.lowerBounds = (double[]) this.model.aff.Clone();
+                this.upperBounds = (double[]) this.model.afg.Clone();
+            }
             for (int i = 0; i < this.basis.get_FB(); i++)
             {
                 int index = this.basis.FB(i);
@@ -686,12 +692,12 @@ namespace Extreme
                         // The bound is scaled outward by a random factor between 1 and 2
                         // tolerances so that ties between degenerate rows are broken; a bound of
                         // exactly zero is left unchanged by the multiplication.
-                        this.lowerBounds[index] *= 1.0 - (defaultTolerance * (1.0 + this.random.NextDouble()));
+                        this.lowerBounds[index] -= Math.Abs(this.lowerBounds[index]) * (defaultTolerance * (1.0 + this.random.NextDouble()));
                         this.basicLowerBounds[i] = this.lowerBounds[index];
                     }
                     else if (Math.Abs(this.basicValues[i] - this.upperBounds[index]) < defaultTolerance)
                     {
-                        this.upperBounds[index] *= 1.0 + (defaultTolerance * (1.0 + this.random.NextDouble()));
+                        this.upperBounds[index] += Math.Abs(this.upperBounds[index]) * (defaultTolerance * (1.0 + this.random.NextDouble()));
                         this.basicUpperBounds[i] = this.upperBounds[index];
                     }
                 }
@@ -881,7 +887,7 @@ namespace Extreme
         {
             // A solution found with perturbed costs or shifted bounds is not final; the run
             // continues until both are undone.
-            if (this.costsPerturbed || this.boundsShifted)
+            if ((this.costsPerturbed || this.boundsShifted) && (this.status != OptimizationModelStatus.Infeasible) && (this.status != OptimizationModelStatus.DualInfeasible))
             {
                 return AlgorithmStatus.Busy;
             }
@@ -1242,6 +1248,7 @@ namespace Extreme
             // update and any bound flipping are skipped.
             if (Math.Abs(step) < this.dropTolerance)
             {
+                this.flippedIndices.Clear();
                 return 0.0;
             }
             int leaving = this.basis.FB(row);
@@ -1540,7 +1547,7 @@ namespace Extreme
             this.basicValues[leaving] = boundValue + step;
             this.ComputeInverseRow(leaving);
             this.ComputeTableauRow();
-            this.UpdateReducedCosts(entering, leaving, 0.0, this.reducedCosts, this.tableauRow);
+            this.UpdateReducedCosts(entering, leaving, this.reducedCosts[entering] / this.enteringColumn[leaving], this.reducedCosts, this.tableauRow);
             // The pivot element computed from the column (B^-1 a_q) and from the row (e_r^T B^-1
             // A) must agree to about 1e-9 relative; a larger mismatch means the factorization has
             // drifted, so the pivot is abandoned and the basis refactored.
@@ -1710,6 +1717,7 @@ namespace Extreme
             else if (change < (-1E-06 * (1.0 + Math.Abs(this.objectiveValue))))
             {
                 this.ComputeBasicValues();
+                change = 0.0;
             }
             else if (change < (1E-08 * (1.0 + Math.Abs(this.objectiveValue))))
             {
