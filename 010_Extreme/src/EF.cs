@@ -50,6 +50,7 @@ namespace Extreme
             if ((long)builder1.Length * (long)builder2.Length <= (long)int.MaxValue)
             {
                 this.lookup = new PairMap(Length, builder2.Length);
+                this.FillLookup();
             }
             else
                 throw new System.NotSupportedException();
