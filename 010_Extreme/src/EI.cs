@@ -47,7 +47,7 @@ namespace Extreme
     /// <param name="b">Specifies whether the values need to be sorted.</param>
     /// <param name="c">if set to <c>true</c> the values are tested on 
     /// missing values.</param>
-    internal EI(A[] a, bool b, bool c = false) : base(a.Length)
+    internal EI(A[] a, bool b, bool c = false) : base(GetLength(a, c))
     {
       // Counts the entries equal to the element type's missing value, then copies the rest into b2
       // in their original order.
@@ -72,12 +72,13 @@ namespace Extreme
               b2[i - count] = a[i];
             }
           }
+          a = b2;
         }
       }
-      // The stored array is a, not b2, so the filtered copy has no effect on the labels kept here.
+      // When missing values were filtered out, a now refers to the filtered copy b2.
       this.values = a;
       if (b) {
-        // Sorts the caller's array in place, since no copy was made.
+        // Sorts the stored array in place; unless values were filtered out, this is the caller's array.
         Array.Sort(this.values);
       }
     }
@@ -98,6 +99,16 @@ namespace Extreme
     /// <param name="b">if set to <c>true</c> the values are sorted in ascending order.</param>
     internal EI(IEnumerable<A> a, bool b) : this(a.ToArray(), b, false)
     {
+    }
+
+    private static int GetLength(A[] a, bool c)
+    {
+      if (!c) {
+        return a.Length;
+      }
+      var mv = ElementType<A>.MissingValue;
+      Func<A, A, bool> equalTo = Operations<A>.EqualTo;
+      return a.Count(x => !equalTo(x, mv));
     }
 
     #endregion
