@@ -69,7 +69,7 @@ namespace Extreme {
       // int.MaxValue as the frequency means no refactorization is triggered by update counting
       // until a frequency is set.
       this.ao_row = int.MaxValue;
-      this.ao_count = 0;
+      this.ao_count = this.ao_row;
     }
 
     #region Properties
@@ -185,7 +185,7 @@ namespace Extreme {
         switch (ind[i]) {
           case INDIC.FIXED:
             if (lowerBounds[i] < upperBounds[i]) {
-              ind[i] = INDIC.LOWER;
+              ind[i] = Elementary.IsInfinite(lowerBounds[i]) ? (Elementary.IsInfinite(upperBounds[i]) ? INDIC.FREE : INDIC.UPPER) : INDIC.LOWER;
             }
             break;
           case INDIC.LOWER:
