@@ -106,7 +106,8 @@ namespace Extreme
 		{
 			if (Attributes.IsReadOnly)
 				return false;
-			if (Attributes.CopyOnWrite || !other.TryEnsureWritable(startIndex, endIndex))
+			int first = start + startIndex * stride, last = start + endIndex * stride;
+			if (Attributes.CopyOnWrite || !other.TryEnsureWritable(Math.Min(first, last), Math.Max(first, last)))
 			{
 				other = other.Clone(CloningMethod.AllElementsWritable);
 				Attributes = Attributes.WithCopyOnWrite(false);
@@ -118,7 +119,7 @@ namespace Extreme
 		{
 			if (Attributes.IsReadOnly)
 				return false;
-			if (Attributes.CopyOnWrite || !other.TryEnsureWritable(index))
+			if (Attributes.CopyOnWrite || !other.TryEnsureWritable(start + index * stride))
 			{
 				other = other.Clone(CloningMethod.AllElementsWritable);
 				Attributes = Attributes.WithCopyOnWrite(false);
