@@ -203,9 +203,9 @@ namespace Extreme
     /// <returns>A new index.</returns>
     public override Index<long> Append(Index<long> other, bool verify)
     {
-      if (other is GI) {
-        // The result starts at 0 with the combined length, whatever offsets the two indexes have.
-        return new GI(Length + other.Length);
+      if (other is GI && ((GI)other).offset == offset + Length) {
+        // The other index continues this run, so the result keeps this offset with the combined length.
+        return new GI(Length + other.Length, offset);
       } else {
         var array = new Int64[Length + other.Length];
         for (var i = 0; i < Length; i++) {
