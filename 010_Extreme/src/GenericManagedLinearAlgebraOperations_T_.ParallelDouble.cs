@@ -30,18 +30,30 @@ namespace Extreme
 
         /// <summary>
         /// The rows of a and the matching entries of y are split among threads. The serial kernel
-        /// is passed the full m and not the chunk length, along with a sub-view starting at that
-        /// row.
+        /// is passed the chunk length as the row count and the full n, along with a sub-view
+        /// starting at that row.
         /// </summary>
         public override void MultiplyAndAddInPlace(TransposeOperation transA, int m, int n,
             double alpha, Array2D<double> a, ArraySlice<double> x, double beta, ArraySlice<double> y)
         {
+            // A transposed product splits the columns of a instead, which are the rows of the
+            // transpose, so each chunk again writes only its own slice of y.
+            if ((transA & TransposeOperation.Transpose) != 0)
+            {
+                Parallel.ForEach(
+                    Partitioner.Create(0, n, 1 + (n - 1) / parallelOptions.MaxDegreeOfParallelism),
+                    parallelOptions,
+                    range => ManagedLinearAlgebraOperations.Instance.MultiplyAndAddInPlace(transA, m, range.Item2 - range.Item1,
+                        alpha, a.From(0, range.Item1), x, beta, y.From(range.Item1))
+                );
+                return;
+            }
             // The chunk size is ceil(m/degree). For example, m=10 and degree 4 give ranges of 3,
             // 3, 3 and 1 rows. Each chunk writes only its own slice of y.
             Parallel.ForEach(
                 Partitioner.Create(0, m, 1 + (m - 1) / parallelOptions.MaxDegreeOfParallelism),
                 parallelOptions,
-                range => ManagedLinearAlgebraOperations.Instance.MultiplyAndAddInPlace(transA, m, range.Item2 - range.Item1,
+                range => ManagedLinearAlgebraOperations.Instance.MultiplyAndAddInPlace(transA, range.Item2 - range.Item1, n,
                     alpha, a.From(range.Item1, 0), x, beta, y.From(range.Item1))
             );
         }
@@ -143,12 +155,12 @@ namespace Extreme
             {
                 var v = new Array1D<double>(x.Values, x.Offset);
                 for (int i = 1; i <= n; i++)
-                    v[n - i] = VectorKernels.Dot(i, v, a.Column(n - i));
+                    v[n - i] = VectorKernels.Dot(n - i + 1, v, a.Column(n - i));
             }
             else
             {
                 for (int i = 1; i <= n; i++)
-                    x[n - i] = VectorKernels.Dot(i, x, a.Column(n - i));
+                    x[n - i] = VectorKernels.Dot(n - i + 1, x, a.Column(n - i));
             }
         }
 
@@ -161,13 +173,13 @@ namespace Extreme
             if (x.Stride == 1)
             {
                 var v = new Array1D<double>(x.Values, x.Offset);
-                for (int i = 2; i <= n; i++)
-                    v[n - i] += VectorKernels.Dot(i - 1, v, a.Column(n - i));
+                for (int i = 1; i < n; i++)
+                    v[n - i] += VectorKernels.Dot(n - i, v, a.Column(n - i));
             }
             else
             {
-                for (int i = 2; i <= n; i++)
-                    x[n - i] += VectorKernels.Dot(i - 1, x, a.Column(n - i));
+                for (int i = 1; i < n; i++)
+                    x[n - i] += VectorKernels.Dot(n - i, x, a.Column(n - i));
             }
         }
 
@@ -235,31 +247,31 @@ namespace Extreme
             {
                 var v = new Array1D<double>(x.Values, x.Offset);
                 for (int j = 0; j < n; j++)
-                    v[j] = VectorKernels.Dot(j + 1, v.From(j), a.ColumnFrom(j, j));
+                    v[j] = VectorKernels.Dot(n - j, v.From(j), a.ColumnFrom(j, j));
             }
             else
             {
                 for (int j = 0; j < n; j++)
-                    x[j] = VectorKernels.Dot(j + 1, x.From(j), a.ColumnFrom(j, j));
+                    x[j] = VectorKernels.Dot(n - j, x.From(j), a.ColumnFrom(j, j));
             }
         }
 
         /// <summary>
         /// Unit-diagonal variant. The diagonal term is left out and x[j] keeps its own value; the
-        /// loop starts at j=1.
+        /// loop starts at j=0.
         /// </summary>
         private static void Lower_TriMultiply_MtimesX_UT(int n, Array2D<double> a, ArraySlice<double> x)
         {
             if (x.Stride == 1)
             {
                 var v = new Array1D<double>(x.Values, x.Offset);
-                for (int j = 1; j < n; j++)
-                    v[j] += VectorKernels.Dot(j, v.From(j + 1), a.ColumnFrom(j + 1, j));
+                for (int j = 0; j < n - 1; j++)
+                    v[j] += VectorKernels.Dot(n - j - 1, v.From(j + 1), a.ColumnFrom(j + 1, j));
             }
             else
             {
-                for (int j = 1; j < n; j++)
-                    x[j] += VectorKernels.Dot(j, x.From(j + 1), a.ColumnFrom(j + 1, j));
+                for (int j = 0; j < n - 1; j++)
+                    x[j] += VectorKernels.Dot(n - j - 1, x.From(j + 1), a.ColumnFrom(j + 1, j));
             }
         }
 
@@ -359,7 +371,7 @@ namespace Extreme
         /// </summary>
         private static void Lower_TriSolve_Mx_equals_b_NT(int n, Array2D<double> a, ArraySlice<double> x)
         {
-            for (int i = 0; i < n; i++)
+            for (int i = n - 1; i >= 0; i--)
             {
                 var ai = a.Column(i);
                 x[i] = (x[i] - VectorKernels.Dot(n - i - 1, ai.From(i + 1), x.From(i + 1))) /
@@ -369,7 +381,7 @@ namespace Extreme
 
         private static void Lower_TriSolve_Mx_equals_b_UT(int n, Array2D<double> a, ArraySlice<double> x)
         {
-            for (int i = 0; i < n; i++)
+            for (int i = n - 1; i >= 0; i--)
                 x[i] -= VectorKernels.Dot(n - i - 1, a.ColumnFrom(i + 1, i), x.From(i + 1));
         }
 
@@ -902,12 +914,12 @@ namespace Extreme
                         Partitioner.Create(0, n),
                         range =>
                         {
-                            // x[i] is indexed from x.Offset here, so x's indexer is treated as
-                            // taking raw positions in Values. Zero is written through
+                            // i is a raw position in Values counted from x.Offset, so Values is
+                            // indexed directly. Zero is written through
                             // Elementary.Zero instead of multiplying by alpha, so a NaN or
                             // infinity in x does not survive when alpha is 0.
                             int end = x.Offset + range.Item2;
-                            for (int i = x.Offset + range.Item1; i < end; i++) x[i] = Elementary.Zero(x[i]);
+                            for (int i = x.Offset + range.Item1; i < end; i++) x.Values[i] = Elementary.Zero(x.Values[i]);
                         }
                     );
                 else
@@ -918,7 +930,7 @@ namespace Extreme
                             // For non-unit strides, the position is computed as Offset +
                             // index*Stride, and the loop steps by Stride.
                             int end = x.Offset + range.Item2 * x.Stride;
-                            for (int i = x.Offset + range.Item1 * x.Stride; i < end; i += x.Stride) x[i] = Elementary.Zero(x[i]);
+                            for (int i = x.Offset + range.Item1 * x.Stride; i < end; i += x.Stride) x.Values[i] = Elementary.Zero(x.Values[i]);
                         }
                     );
             else
@@ -928,7 +940,7 @@ namespace Extreme
                     range =>
                     {
                         int end = x.Offset + range.Item2;
-                        for (int i = x.Offset + range.Item1; i < end; i++) x[i] *= alpha;
+                        for (int i = x.Offset + range.Item1; i < end; i++) x.Values[i] *= alpha;
                     }
                 );
             else
@@ -938,7 +950,7 @@ namespace Extreme
                     {
                         int end = x.Offset + range.Item2 * x.Stride;
                         for (int i = x.Offset + range.Item1 * x.Stride; i < end; i += x.Stride)
-                            x[i] *= alpha;
+                            x.Values[i] *= alpha;
                     }
                 );
         }
@@ -957,7 +969,7 @@ namespace Extreme
                             // walks both unit-stride vectors.
                             int delta = y.Offset - x.Offset;
                             for (int i = xStart; i < xEnd; i++)
-                                y[i + delta] += x[i];
+                                y.Values[i + delta] += x.Values[i];
                         }
                     );
                 else
@@ -969,7 +981,7 @@ namespace Extreme
                             int xEnd = x.Offset + range.Item2;
                             int delta = y.Offset - x.Offset;
                             for (int i = xStart; i < xEnd; i++)
-                                y[i + delta] += alpha * x[i];
+                                y.Values[i + delta] += alpha * x.Values[i];
                         }
                     );
             else
@@ -995,7 +1007,7 @@ namespace Extreme
                             int j = yStart + from * y.Stride;
                             for (int k = from; k < to; k++)
                             {
-                                y[j] += x[i];
+                                y.Values[j] += x.Values[i];
                                 i += x.Stride;
                                 j += y.Stride;
                             }
@@ -1012,7 +1024,7 @@ namespace Extreme
                             int j = yStart + from * y.Stride;
                             for (int k = from; k < to; k++)
                             {
-                                y[j] += alpha * x[i];
+                                y.Values[j] += alpha * x.Values[i];
                                 i += x.Stride;
                                 j += y.Stride;
                             }
