@@ -642,12 +642,18 @@ namespace Extreme
                 list[last] = pivot;
             }
             int store = start;
+            bool equalGoesLeft = false;
             for (int i = start; i < last; i++)
             {
                 T key = list[i];
-                // Unlike the array versions, only keys strictly less than the pivot go left, so
-                // keys equal to the pivot end up in the right partition.
-                if (GenericSorter<T>.comparer.Compare(key, pivot) < 0)
+                // Unlike the array versions, keys less than the pivot go left and keys equal to
+                // the pivot alternate between the left and right partitions.
+                int order = GenericSorter<T>.comparer.Compare(key, pivot);
+                if (order == 0)
+                {
+                    equalGoesLeft = !equalGoesLeft;
+                }
+                if ((order < 0) || ((order == 0) && equalGoesLeft))
                 {
                     list[i] = list[store];
                     list[store] = key;
