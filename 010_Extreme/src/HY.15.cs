@@ -525,12 +525,14 @@ namespace Extreme
             {
                 e = a * k_;
                 d = 0;
-                // The end index is a*stride, and the test direction follows the sign of the
-                // stride. With a negative stride the loop starts at 0 and moves downwards.
-                while (k_ > 0 ? d <= (e - 1) : d >= (e - 1))
+                // Exactly a elements are read, starting at 0 and advancing by the stride. With a
+                // negative stride the loop starts at 0 and moves downwards.
+                f = 0;
+                while (f < a)
                 {
                     i = i + Complex<double>.Abs(k[d]);
                     d = d + k_;
+                    f++;
                 }
                 c = i;
                 return c;
