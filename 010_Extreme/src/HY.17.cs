@@ -955,8 +955,8 @@ namespace Extreme
                                 //
                                 ops.Swap(
                                     jb,
-                                    blockColumn.From(kv+jj-j+1),
-                                    blockColumn.From(kv+jp+jj-j)
+                                    f.VectorFrom(kv + jj - j + 1, j, ldab - 1),
+                                    f.VectorFrom(kv + jp + jj - j, j, ldab - 1)
                                     );
                             }
                             else
@@ -967,7 +967,7 @@ namespace Extreme
                                 //
                                 ops.Swap(
                                     jj - j,
-                                    blockColumn.From(kv + jj - j + 1),
+                                    f.VectorFrom(kv + jj - j + 1, j, ldab - 1),
                                     work31.Row(jp + jj - j - c - 1)
                                     );
                                 //
@@ -1252,8 +1252,8 @@ namespace Extreme
                             //
                             ops.Swap(
                                 jj - j,
-                                blockColumn.From(kv+jj-j+1),
-                                blockColumn.From(kv+jp+jj-j)
+                                f.VectorFrom(kv + jj - j + 1, j, ldab - 1),
+                                f.VectorFrom(kv + jp + jj - j, j, ldab - 1)
                                 );
                         }
                         else
@@ -1265,7 +1265,7 @@ namespace Extreme
                             //
                             ops.Swap(
                                 jj - j,
-                                blockColumn.From(kv + jj - j + 1),
+                                f.VectorFrom(kv + jj - j + 1, j, ldab - 1),
                                 work31.Row(jp + jj - j - c - 1)
                                 );
                         }
