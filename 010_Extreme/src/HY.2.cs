@@ -59,7 +59,7 @@ namespace Extreme
             {
                 info = -3;
             }
-            else if ((normIn != MatrixNorm.OneNorm) && (normIn != MatrixNorm.OneNorm))
+            else if ((normIn != MatrixNorm.OneNorm) && !Enum.IsDefined(typeof(MatrixNorm), normIn))
             {
                 info = -4;
             }
