@@ -206,8 +206,8 @@ namespace Extreme
                     }
                     else
                     {
-                        pivots[current] = -pivotRow + 1;
-                        pivots[current - 1] = -pivotRow + 1;
+                        pivots[current] = -(pivotRow + 1);
+                        pivots[current - 1] = -(pivotRow + 1);
                     }
                     current -= step;
                 }
@@ -237,7 +237,7 @@ namespace Extreme
                     pivot = pivots[index] - 1;
                     if (pivot + 1 < 0)
                     {
-                        pivot = -pivot + 1 - 1;
+                        pivot = -(pivot + 1) - 1;
                         index++;
                     }
                     index++;
@@ -392,8 +392,8 @@ namespace Extreme
                     else
                     {
                         // Both rows of a 2x2 block store the negated 1-based pivot row.
-                        pivots[current] = -pivotRow + 1;
-                        pivots[current + 1] = -pivotRow + 1;
+                        pivots[current] = -(pivotRow + 1);
+                        pivots[current + 1] = -(pivotRow + 1);
                     }
                 }
                 index = current;
@@ -423,7 +423,7 @@ namespace Extreme
                     pivot = pivots[index] - 1;
                     if (pivot + 1 < 0)
                     {
-                        pivot = -pivot + 1 - 1;
+                        pivot = -(pivot + 1) - 1;
                         index--;
                     }
                     index--;
