@@ -98,9 +98,9 @@ System.Func<Extreme.Mathematics.Complex<double>, double> abs2  =  HY.bw.dkm  ?? 
       }
       else
 {
-        // Both sides of this test compare against OneNorm, so any other norm value is rejected
-        // with -4.
-        if (! (norm == Extreme.Mathematics.MatrixNorm.OneNorm ) && !(norm == Extreme.Mathematics.MatrixNorm.OneNorm ))
+        // Any defined norm value other than OneNorm means the column norms are supplied; a value
+        // outside MatrixNorm is rejected with -4.
+        if (! (norm == Extreme.Mathematics.MatrixNorm.OneNorm ) && !System.Enum.IsDefined(typeof(Extreme.Mathematics.MatrixNorm), norm))
 {
           info =   -4 ;
         }
