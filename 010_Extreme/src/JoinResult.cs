@@ -237,11 +237,12 @@ namespace Extreme
         /// </summary>
         public static JoinResult<A> InnerJoin(IList<A> list1, IList<A> list2)
         {
-            // The right array is sized by the smaller list, so the loop can only write as many
-            // pairs as fit in it.
-            int capacity = Math.Min(list1.Count, list2.Count);
+            // Both arrays are sized by the right list, since each right row yields at most one
+            // pair.
+            int capacity = list2.Count;
             var index = new GDB<A>();
-            int[] leftPositions = index.EG(list1, false);
+            index.EG(list1, false);
+            int[] leftPositions = new int[capacity];
             int[] rightPositions = new int[capacity];
             int numRemovals = 0;
             for (int i = 0; i < list2.Count; i++)
@@ -250,9 +251,10 @@ namespace Extreme
                 if (p >= 0)
                 {
                     // Compacts in place: after k misses, pair i moves to slot i - k, which is
-                    // never ahead of the slot being read.
-                    leftPositions[i - numRemovals] = leftPositions[i];
-                    rightPositions[i - numRemovals] = p;
+                    // never ahead of the slot being read. The left keys are unique and enter the
+                    // index in row order, so the lookup position p is the left row.
+                    leftPositions[i - numRemovals] = p;
+                    rightPositions[i - numRemovals] = i;
                 }
                 else
                 {
@@ -260,8 +262,8 @@ namespace Extreme
                 }
             }
             DataAnalysis.Index<A> newIndex;
-            // After removals the key order of the hash index no longer matches the kept rows, so
-            // the index is rebuilt from the left keys of the kept rows.
+            // The joined rows follow the right list, so the index is built from the keys of the
+            // kept rows, not from the hash index, which holds the left keys in left order.
             if (numRemovals > 0)
             {
                 Array.Resize(ref leftPositions, leftPositions.Length - numRemovals);
@@ -274,7 +276,7 @@ namespace Extreme
             }
             else
             {
-                newIndex = index.EG(true);
+                newIndex = DataAnalysis.Index.Create(list2);
             }
 
             // Return a new join result
