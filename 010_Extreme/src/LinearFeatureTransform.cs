@@ -94,9 +94,9 @@ namespace Extreme
 						}
 						else
 						{
-							// The weighted norm here is taken of the uncentered column, the same
-							// as in the uncentered case.
-							f = b => b.WeightedNorm(weights);
+							// The weighted norm here is taken of the column centered on its
+							// weighted mean, the same center used above.
+							f = b => (b - Stats.WeightedMean(b, weights)).WeightedNorm(weights);
 						}
                     }
                     break;
