@@ -129,7 +129,10 @@ namespace Extreme
 
         bool ReadElement(bool skip, out MatFileDataElement element)
         {
-            element = ReadElement(skip);
+            var stream = FileReader.BaseStream;
+            do
+                element = ReadElement(skip);
+            while (element == null && stream.CanSeek && stream.Position < stream.Length);
             return element != null;
         }
         #endregion
@@ -272,7 +275,7 @@ namespace Extreme
 			var hdr = FileReader.ReadBytes(128);
 			Text = Encoding.ASCII.GetString(hdr, 0, 116);
 			endian = BitConverter.ToUInt16(hdr, 126);
-			IsFileSwapped = endian == 0x393d;
+			IsFileSwapped = hdr[126] == (byte)'M' && hdr[127] == (byte)'I';
 
 			// The subsystem data offset
 			subsystemDataOffset = Uint32(hdr, 116);
@@ -685,7 +688,7 @@ namespace Extreme
 			{
 				case MatlabArrayClass.MxCharClass:
 					if (dimensions[0] == 1)
-						return re;
+						return new ValueArray<char>(arrayFlags, dimensions, msgArrayName, re, im);
 					return new ValueArray<char>(arrayFlags, dimensions, msgArrayName, re, im);
 
 				case MatlabArrayClass.MxDoubleClass:
