@@ -688,7 +688,7 @@ namespace Extreme.Mathematics.Curves
                     // about zero, so a plain average of slopes is used instead.
                     if (tmp < 1.4901161193847656e-08)
                     {
-                        yPrimeValues[i] = 0.5 * (M[i] + M[i + 1]);
+                        yPrimeValues[i] = 0.5 * (M[i - 1] + M[i]);
                     }
                     else
                     {
