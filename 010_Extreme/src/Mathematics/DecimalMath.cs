@@ -604,10 +604,11 @@ new decimal(-53108085, -208759789, 541683145, false, 28),
             }
 
             // Range reduction: value = iv·ln10 + jv·ln1.1 + r. iv is ln10 rounded to the nearest
-            // multiple, which leaves |value| ≤ ln10/2. jv is floored, so 0 ≤ r < ln1.1 and the
+            // multiple, capped at 28 so 10^iv fits a decimal, which leaves |value| ≤ ln10. jv is
+            // floored, so 0 ≤ r < ln1.1 and the
             // series terms stay positive and shrink fast. jv can be negative. For example, value =
             // 3 gives iv = 1, leftover ≈ 0.697, jv = 7 and r ≈ 0.030.
-            int iv = (int)Math.Floor(value / Ln10 + 0.5m);
+            int iv = Math.Min(28, (int)Math.Floor(value / Ln10 + 0.5m));
             value -= (decimal)iv * Ln10;
             int jv = (int)Math.Floor(value / LnOnePointOne);
             value -= (decimal)jv * LnOnePointOne;
@@ -626,6 +627,10 @@ new decimal(-53108085, -208759789, 541683145, false, 28),
 
             // Pow(10, iv) and Pow(1.1m, jv) take the integer-exponent overload, which handles a
             // negative jv by inversion.
+            if (rev)
+            {
+                return 1.0m / sum / Pow(10, iv) / Pow(1.1m, jv);
+            }
             sum = sum * Pow(10, iv) * Pow(1.1m, jv);
 
             if (rev)
