@@ -137,11 +137,11 @@ namespace Extreme.Mathematics.Generic {
 		/// Sets all providers to the managed implementation.
 		/// </summary>
 		public static void UseManaged() {
-			// The managed switch covers these five slots only; the LinearAlgebra and SparseBlas
-			// interface slots are not touched.
+			// The managed switch covers the slots behind each of the provider properties.
 			ImplementationManager<LinearAlgebraOperations<T, Complex<T>>>.UseManaged();
+			ImplementationManager<ILinearAlgebraOperations<T>>.UseManaged();
 			ImplementationManager<DecompositionOperations<T, Complex<T>>>.UseManaged();
-			ImplementationManager<SparseLinearAlgebraOperations<T, Complex<T>>>.UseManaged();
+			ImplementationManager<ISparseLinearAlgebraOperations<T>>.UseManaged();
 			ImplementationManager<FftProvider<T>>.UseManaged();
 			ImplementationManager<IVectorFunctions<T>>.UseManaged();
 		}
@@ -156,11 +156,11 @@ namespace Extreme.Mathematics.Generic {
 			// provider itself throws.
 			var lao = provider.LinearAlgebraOperations;
 			Blas = lao ?? Blas;
+			LinearAlgebra = (lao as ILinearAlgebraOperations<T>) ?? LinearAlgebra;
 			Decompositions = provider.DecompositionOperations ?? Decompositions;
-			// The sparse slot is set through the concrete SparseLinearAlgebraOperations type,
-			// which is a different manager slot from the ISparseLinearAlgebraOperations one behind
-			// the SparseBlas property.
-			ImplementationManager<SparseLinearAlgebraOperations<T, Complex<T>>>.Current = provider.SparseBlas ?? ImplementationManager<SparseLinearAlgebraOperations<T, Complex<T>>>.Current;
+			// The sparse slot is set through the SparseBlas property; the provider's implementations
+			// also implement the interfaces behind LinearAlgebra and SparseBlas.
+			SparseBlas = (provider.SparseBlas as ISparseLinearAlgebraOperations<T>) ?? SparseBlas;
 			Fft = provider.Fft ?? Fft;
 			VectorFunctions = provider.ArrayFunctions ?? VectorFunctions;
 		}
@@ -170,8 +170,9 @@ namespace Extreme.Mathematics.Generic {
 		/// </summary>
 		public static void UseNative() {
 			ImplementationManager<LinearAlgebraOperations<T, Complex<T>>>.UseNative();
+			ImplementationManager<ILinearAlgebraOperations<T>>.UseNative();
 			ImplementationManager<DecompositionOperations<T, Complex<T>>>.UseNative();
-			ImplementationManager<SparseLinearAlgebraOperations<T, Complex<T>>>.UseNative();
+			ImplementationManager<ISparseLinearAlgebraOperations<T>>.UseNative();
 			ImplementationManager<FftProvider<T>>.UseNative();
 			ImplementationManager<IVectorFunctions<T>>.UseNative();
 		}
