@@ -210,7 +210,7 @@ namespace Extreme.Mathematics.Generic
       }
       else
       {
-        return -1;
+        return x.CompareTo(y);
       }
     }
 
