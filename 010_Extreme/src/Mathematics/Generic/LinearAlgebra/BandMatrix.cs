@@ -407,9 +407,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     result = Matrix<T>.CreateLowerBanded(matrix.RowCount, matrix.ColumnCount, bandwidth, unitDiagonal);
                 }
 
-                // For a unit diagonal, the main diagonal is implicit. The source's diagonals are
-                // therefore shifted by one toward the main diagonal: source diagonal i goes to
-                // result diagonal i-1.
+                // For a unit diagonal, the main diagonal is implicit and is not copied. Every
+                // other source diagonal i goes to the same diagonal i of the result.
                 int unitStride = unitDiagonal == MatrixDiagonal.Unit ? 1 : 0;
 
                 // Copy over data from the diagonals within our band structure:
@@ -419,14 +418,14 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     // is treated as all ones.
                     for (int i = unitStride; i <= bandwidth; i++)
                     {
-                        matrix.GetDiagonal(-i).CopyTo(result.GetDiagonal(unitStride - i));
+                        matrix.GetDiagonal(-i).CopyTo(result.GetDiagonal(-i));
                     }
                 }
                 else
                 {
                     for (int i = unitStride; i <= bandwidth; i++)
                     {
-                        matrix.GetDiagonal(i).CopyTo(result.GetDiagonal(i - unitStride));
+                        matrix.GetDiagonal(i).CopyTo(result.GetDiagonal(i));
                     }
                 }
 
@@ -591,9 +590,9 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     // We therefore hereby check whether or not the matrix is actually symmetric:
                     var source = storage;
                     var result = source.AtLOffset;
-                    // k2 and k1 are flat indexes into the band array, used to compare the
-                    // superdiagonal and subdiagonal elements that mirror each other. They do not
-                    // change inside the inner loop.
+                    // k2 and k1 are flat indexes into the band array at the superdiagonal and
+                    // subdiagonal that mirror each other. They do not change inside the inner
+                    // loop.
                     int k2 = result.Offset + source.UOffset * result.LeadingDimension;
                     var source2 = storage;
                     var result2 = source2.AtLOffset;
@@ -608,8 +607,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         for (int i = 0; i < count; i++)
                         {
                             if (!Operations<T>.EqualTo(
-                                values[k2 + o],
-                                values[k1 + o]))
+                                GetValue(i, i + o),
+                                GetValue(i + o, i)))
                             {
                                 return false;
                             }
@@ -641,7 +640,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 {
                     for (int j = 0; j < ColumnCount; j++)
                     {
-                        for (int i = 1; i < Math.Min(j + LowerBandwidth, RowCount); i++)
+                        for (int i = j + 1; i < Math.Min(j + LowerBandwidth + 1, RowCount); i++)
                         {
                             if (!Operations<T>.IsZero(GetValue(i, j)))
                             {
@@ -669,7 +668,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 {
                     for (int i = 0; i < this.RowCount; i++)
                     {
-                        for (int j = 1; j < Math.Min(i + this.storage.UOffset, this.ColumnCount); j++)
+                        for (int j = i + 1; j < Math.Min(i + this.storage.UOffset + 1, this.ColumnCount); j++)
                         {
                             if (!Operations<T>.IsZero(GetValue(i, j)))
                             {
@@ -1126,9 +1125,9 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             DenseVector<T> denseResult = result as DenseVector<T>;
             if (Object.ReferenceEquals(denseResult, null))
             {
-                // When result is not dense, the product is accumulated into the dense form of
+                // When result is not dense, the product is accumulated into a dense copy of
                 // left.
-                denseResult = left.AsDenseVector();
+                denseResult = left.ToDenseVector();
             }
             else
             {
@@ -1158,7 +1157,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
 	            }
 	            else
 	            {
-	                result.MultiplyInPlace(leftFactor);
+	                denseResult.MultiplyInPlace(leftFactor);
 	            }
 	            // The in-place triangular multiply overwrites its input. The caller's rightFactor
 	            // must not be modified, so a copy is made if the dense view aliases it.
@@ -1173,7 +1172,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     this.storage.AtLOffset, denseRightFactor.Storage);
 	            if (!Operations<T>.IsZero(leftFactor))
 	            {
-	                result.AddScaledInPlace(productFactor, denseRightFactor);
+	                denseResult.AddScaledInPlace(productFactor, denseRightFactor);
+	            }
+	            else
+	            {
+	                denseResult.MultiplyInPlace(productFactor);
 	            }
 	        }
 	        else if (Structure == MatrixStructure.Symmetric)
@@ -1190,7 +1193,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
 	                leftFactor, denseResult.Storage);
 	        }
 
-	        return result;
+	        return Object.ReferenceEquals(result, null) ? denseResult : denseResult.CopyTo(result);
         }
 
         #endregion
@@ -1378,17 +1381,18 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 throw new ArgumentNullException("destination");
             }
 
-            // Only the transpose bit is kept. The diagonals below are always copied without
-            // transposing.
+            // Only the transpose bit is kept. When it is set, each diagonal is copied to the
+            // mirrored diagonal of the destination.
             operation &= TransposeOperation.Transpose;
+            int sign = (operation & TransposeOperation.Transpose) == 0 ? 1 : -1;
 
-            if (RowCount > destination.RowCount)
+            if ((sign > 0 ? RowCount : ColumnCount) > destination.RowCount)
             {
                 throw new DimensionMismatchException(DimensionType.Row, "destination",
                     Properties.Resources.dimensionMismatchNotEnoughRows);
             }
 
-            if (ColumnCount > destination.ColumnCount)
+            if ((sign > 0 ? ColumnCount : RowCount) > destination.ColumnCount)
             {
                 throw new DimensionMismatchException(DimensionType.Column, "destination",
                     Properties.Resources.dimensionMismatchNotEnoughColumns);
@@ -1398,7 +1402,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             // left as they were.
             for (int i = -LowerBandwidth; i <= this.storage.UOffset; i++)
             {
-                this.GetDiagonal(i).CopyTo(destination.GetDiagonal(i));
+                this.GetDiagonal(i).CopyTo(destination.GetDiagonal(sign * i));
             }
 
             return destination;
@@ -1563,8 +1567,9 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         // needed when result was not dense.
                         DenseVector<T> denseResult = result.AsDenseVector();
 
-                        // The right-hand side is not copied into result before this call, so the
-                        // kernel works on the current contents of result.
+                        rightHandSide.CopyTo(denseResult);
+                        // The right-hand side is copied into result before this call, and the
+                        // kernel overwrites it with the solution.
                         CoreImplementations<T>.LinearAlgebra.BandTriangularSolveInPlace(
                             this.ArrayAttributes.StorageTriangle, operation, 
                             this.MatrixDiagonal, ColumnCount, Bandwidth, storage.AtLOffset, denseResult.Storage);
@@ -1619,6 +1624,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         }
 
                         DenseMatrix<T> denseResult = result.AsDenseMatrix();
+                        rightHandSide.CopyTo(denseResult, TransposeOperation.None);
 
                         int info;
                         // The info code reported by the kernel is not checked. Singularity has
@@ -1717,9 +1723,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 case MatrixStructure.UpperTriangular:
                 case MatrixStructure.LowerTriangular:
                     {
-                        // Triangular bands are reported as nonsingular without checking their
-                        // diagonal.
-                        return false;
+                        // A triangular band is singular when its diagonal contains a zero.
+                        return Operations<T>.IsZero(this.GetDiagonal().AbsoluteMin());
                     }
                 case MatrixStructure.Symmetric:
                     break;
