@@ -312,7 +312,7 @@ public sealed class BandVector<T> : Vector<T>
 	/// <b>false</b>.</returns>
 	public override bool TryEnsureWritable(int index)
 	{
-		if (YL.V(Attributes))
+		if (!YL.V(Attributes))
 		{
 			// We cannot modify the storage of this instance, the consumer needs
 			// to get a special writable instance.
@@ -1040,7 +1040,7 @@ public sealed class BandVector<T> : Vector<T>
 			// shares this storage, because of reuse.
 			if (startIndex < this.startIndex)
 			{
-				if (startIndex + length < this.startIndex)
+				if (startIndex + length <= this.startIndex)
 				{
 					result = new ConstantVector<T>(length, Operations<T>.Zero);
 				}
