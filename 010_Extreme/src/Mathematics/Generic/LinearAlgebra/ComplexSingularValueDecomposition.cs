@@ -155,13 +155,16 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         /// Computes the determinant.
         /// </summary>
         public override Complex<T> GetDeterminant() {
+            requestedFactors = SingularValueDecompositionFactors.All;
             Decompose();
             if (BaseMatrix.RowCount != BaseMatrix.ColumnCount)
                 throw new DimensionMismatchException();
 
-            // The product of the singular values equals |det M|. The phase of the determinant,
-            // which comes from U and V^*, is not included.
-            return (Complex<T>)singularValues.GetRealPart().Product();
+            // The product of the singular values equals |det M|. The phase of the determinant
+            // comes from det U and det V^*.
+            return Operations<Complex<T>>.Multiply(
+                Operations<Complex<T>>.Multiply(U.GetDeterminant(), (Complex<T>)singularValues.GetRealPart().Product()),
+                V.ConjugateTranspose().GetDeterminant());
         }
 
         /// <summary>
@@ -294,7 +297,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
                 Decompose();
                 if (factors == null) {
                     var fa = new Matrix<Complex<T>>[]
-                        { LeftSingularVectors, SingularValueMatrix, RightSingularVectors.Transpose() };
+                        { LeftSingularVectors, SingularValueMatrix, RightSingularVectors.ConjugateTranspose() };
                     factors = new ReadOnlyCollection<Matrix<Complex<T>>>(fa);
                 }
                 return factors;
