@@ -303,10 +303,10 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 throw new ArgumentNullException("info");
 
             base.GetObjectData(info, context);
-            // Both parts are written as the non-generic Matrix type; a null imaginary part is
+            // Both parts are written as the generic Matrix<T> type; a null imaginary part is
             // stored as null and read back as null.
-            info.AddValue("realPart", re, typeof(Matrix));
-            info.AddValue("imaginaryPart", im, typeof(Matrix));
+            info.AddValue("realPart", re, typeof(Matrix<T>));
+            info.AddValue("imaginaryPart", im, typeof(Matrix<T>));
         }
         #endregion
         #endregion
