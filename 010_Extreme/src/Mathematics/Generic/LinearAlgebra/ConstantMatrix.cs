@@ -140,9 +140,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         /// <returns></returns>
         protected override Vector<T> MultiplyAsLeftCore(TransposeOperation transpose, Vector<T> right, Vector<T> result)
         {
-            // Scales the right vector by the single value. This matches A*x only when every row's
-            // product equals value times one element, as it does for a 1x1 matrix.
-            return Vector<T>.MultiplyInto(GetValue(transpose), right, result);
+            // Every row of the product equals value * sum(right). The length is the row count of
+            // the (possibly transposed) matrix.
+            int n = (transpose & TransposeOperation.Transpose) != 0 ? ColumnCount : RowCount;
+            T product = Operations<T>.Multiply(GetValue(transpose), right.Sum());
+            return Vector<T>.MultiplyInto(product, new ConstantVector<T>(n, Operations<T>.One), result);
         }
 
         /// <summary>
