@@ -81,17 +81,15 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         }
 
         /// <summary>
-        /// Only one index of a one-element vector can succeed: index 0 when the vector is not
-        /// marked read-only.
+        /// No index can be made writable, because SetValue always throws.
         /// </summary>
         public override bool TryEnsureWritable(int index)
         {
-            // Can only return writable if this vector is read-only
-            // and there is only one element.
+            // Storage is never converted, so no element can become writable.
             if (Attributes.IsReadOnly || Length != 1 || index != 0) return false;
-            // The vector is not converted or copied here: true only reports that the conditions
-            // above hold.
-            return true;
+            // The vector is not converted or copied here, so even a one-element vector stays
+            // read-only.
+            return false;
         }
 
         /// <summary>
