@@ -159,18 +159,19 @@ public abstract class Decomposition<T> : LinearOperator<T>
     protected override internal Vector<T> MultiplyAndAddAsLeftFactorCore(T leftFactor, Vector<T> left, T productFactor,
         TransposeOperation transpose, Vector<T> rightFactor, Vector<T> result)
     {
-        // With a zero left factor the extra term is skipped, and the result is just the product.
+        // With a zero left factor the extra term is skipped, and the result is just the scaled product.
         if (Operations<T>.IsZero(leftFactor))
         {
-            return MultiplyAsLeftCore(transpose, rightFactor, result);
+            Vector<T> product = MultiplyAsLeftCore(transpose, rightFactor, result);
+            return Vector<T>.MultiplyInto(productFactor, product, product);
         }
         else
         {
-            Vector<T>.MultiplyInto(leftFactor, left, result);
+            result = Vector<T>.MultiplyInto(leftFactor, left, result);
             // Passing null asks MultiplyAsLeftCore for a new vector, so the step before is not
             // overwritten.
             Vector<T> r2 = MultiplyAsLeftCore(transpose, rightFactor, null);
-            return r2.AddScaledInPlace(productFactor, r2);
+            return result.AddScaledInPlace(productFactor, r2);
         }
     }
 
