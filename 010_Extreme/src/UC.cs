@@ -151,7 +151,7 @@ namespace Extreme
                     break;
 
                 case BoundaryIntervalBehavior.CompleteAndInclude:
-                    dates[count++] = O(current, step, unit);
+                    dates[count++] = current;
                     break;
 
                 case BoundaryIntervalBehavior.Exclude:
