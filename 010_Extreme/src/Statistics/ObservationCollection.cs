@@ -105,8 +105,8 @@ namespace Extreme.Statistics {
             if (!isUnfiltered) {
                 // On a filtered view the index is mapped through the filter before inserting, so
                 // the new row lands at the unfiltered position of the visible row now at that
-                // index.
-                if (parent.Filter != null) index = parent.Filter[index];
+                // index; the filtered end maps to the unfiltered end.
+                if (parent.Filter != null) index = index == parent.Filter.FilteredLength ? unfilteredCount : parent.Filter[index];
             }
             var i = 0;
             foreach (var var in parent) {
@@ -235,14 +235,13 @@ namespace Extreme.Statistics {
         public void CopyTo(Observation[] array, int index) {
             var i = 0;
             if (!isUnfiltered && parent.Filter != null) {
-                // This loop runs to parent.Observations.Count, which may differ from this view's
-                // Count when a filter is active.
-                while (i < parent.Observations.Count) {
+                // The loop bound is this view's Count.
+                while (i < Count) {
                     array[index + i] = new Observation(parent, parent.Filter[i]);
                     i++;
                 }
             } else {
-                while (i < parent.Observations.Count) {
+                while (i < Count) {
                     array[index + i] = new Observation(parent, i);
                     i++;
                 }
