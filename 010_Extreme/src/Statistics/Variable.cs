@@ -254,7 +254,6 @@ namespace Extreme.Statistics
                 {
                     filter = dataFilter;
                 }
-                filter = value;
                 ResetCalculations();
             }
         }
@@ -477,7 +476,8 @@ namespace Extreme.Statistics
             {
                 throw new ArgumentOutOfRangeException("endIndex");
             }
-            return CreateView(new Filter(Length, startIndex, endIndex));
+            // endIndex is inclusive here, so one is added, as in CreateSubset.
+            return CreateView(new Filter(Length, startIndex, endIndex + 1));
         }
 
         /// <summary>
