@@ -99,7 +99,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
                 // here by a cumulative sum after zeroing lag 0.
                 var q = Vector.ElementwiseDivide(
                     Vector.ElementwisePow(autocorrelation, 2),
-                    Vector.Create<double>(autocorrelation.Length, k => n - k + 1.0, ArrayMutability.MutableValues));
+                    Vector.Create<double>(autocorrelation.Length, k => n - (double)k, ArrayMutability.MutableValues));
                 q[0] = 0;
                 q.CumulativeSumInPlace();
                 q.MultiplyInPlace(n * (n + 2));
