@@ -328,10 +328,9 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
             // Each new period starts at bounds[i]; the names carry over so columns stay
             // recognisable.
             startOfPeriod.Name = startOfPeriodVariable.Name;
-            DateTimeVariable endOfPeriod = new DateTimeVariable(bounds.Take(boundCount).ToArray());
+            DateTimeVariable endOfPeriod = new DateTimeVariable(bounds.Skip(1).Take(boundCount).ToArray());
             endOfPeriod.Name = endOfPeriodVariable.Name;
-            // Here start and end hold the same instants, so the result has instantaneous
-            // observations.
+            // Each new period ends at the following bound, bounds[i + 1].
             TimeSeriesCollection result = new TimeSeriesCollection(startOfPeriod, endOfPeriod);
 
             // Get row numbers from those bounds
