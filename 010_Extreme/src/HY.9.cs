@@ -613,11 +613,11 @@ while (true) {
 						            // ...the elements that have been swapped are within
 						            // the first BA columns of the array.
 						            if (jp+jj<j+lowerBandwidth+1) {
-						                ops.Swap(jb, blockColumn.From(kv+jj-j+1), blockColumn.From(kv+jp+jj-j));
+						                ops.Swap(jb, band.VectorFrom(kv+jj-j+1, j, ldab-1), band.VectorFrom(kv+jp+jj-j, j, ldab-1));
 						           } else {
 						                // ...the elements that have been swapped will now
 						                // become part of the upper triangular U.
-						                ops.Swap(jj-j, blockColumn.From(kv+jj-j+1), work31.Row(jp+jj-j-lowerBandwidth-1));
+						                ops.Swap(jj-j, band.VectorFrom(kv+jj-j+1, j, ldab-1), work31.Row(jp+jj-j-lowerBandwidth-1));
 						                ops.Swap(j+jb-jj, band.VectorFrom(kv+1, jj, ldab-1), band.VectorFrom(kv+jp, jj, ldab-1));
 						           }
 						       }
@@ -724,10 +724,10 @@ while (true) {
 						        if (jp+jj<j+lowerBandwidth+1) {
 						            // Interchange is within the first BA columns
 						            // of the array. 
-						            ops.Swap(jj-j, blockColumn.From(kv+jj-j+1), blockColumn.From(kv+jp+jj-j));
+						            ops.Swap(jj-j, band.VectorFrom(kv+jj-j+1, j, ldab-1), band.VectorFrom(kv+jp+jj-j, j, ldab-1));
 						        }
 						        else {
-						            ops.Swap(jj-j, blockColumn.From(kv+jj-j+1), work31.Row(jp+jj-j-lowerBandwidth-1));
+						            ops.Swap(jj-j, band.VectorFrom(kv+jj-j+1, j, ldab-1), work31.Row(jp+jj-j-lowerBandwidth-1));
 						        }
 						    }
 						    nw = System.Math.Min(i3, jj-j+1);
