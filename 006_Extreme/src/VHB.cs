@@ -253,11 +253,12 @@ namespace Extreme {
     public override ReadOnlyCollection<Matrix<Complex<A>>> Factors {
       get {
         this.Decompose();
-        // Factors are built once on first access and cached, in the order Vᵀ, D, V.
+        // Factors are built once on first access and cached, in the order V, D, Vᴴ, whose
+        // product is the matrix.
         if (this.factors == null) {
           Matrix<Complex<A>>[] factors = new Matrix<Complex<A>>[]{
-            this.Eigenvectors.Transpose(), Matrix.CreateDiagonal<Complex<A>>(
-            this.Eigenvalues), this.Eigenvectors};
+            this.Eigenvectors, Matrix.CreateDiagonal<Complex<A>>(
+            this.Eigenvalues), this.Eigenvectors.ConjugateTranspose()};
           this.factors = new ReadOnlyCollection<Matrix<Complex<A>>>(factors);
         }
         return this.factors;
