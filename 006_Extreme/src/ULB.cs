@@ -185,9 +185,9 @@ namespace Extreme
             private DenseVector<A> MultiplyVectorInPlace(TransposeOperation operation, DenseVector<A> vector)
             {
                 CF.O(vector, "vector");
-                // The vector must cover at least as many entries as there are reflectors, or the
-                // reflectors would reach past its end.
-                if (vector.Length < Math.Min(decomposition.BaseMatrix.ColumnCount, decomposition.BaseMatrix.RowCount))
+                // The vector must cover all rows of the base matrix, or the reflectors would reach
+                // past its end.
+                if (vector.Length < decomposition.BaseMatrix.RowCount)
                 {
                     throw Vector.O("vector");
                 }
