@@ -136,13 +136,13 @@ namespace Extreme
         public override ReadOnlyCollection<Matrix<T>> Factors {
             get {
                 Decompose();
-                // The factors are built on first access and the same collection is returned
-                // afterwards.
+                // The factors V, D, Vᵀ, whose product is the matrix, are built on first access and
+                // the same collection is returned afterwards.
                 if (factors == null) {
                     Matrix<T>[] factorArray = new Matrix<T>[] {
-                        Eigenvectors.Transpose(),
+                        Eigenvectors,
                         Matrix.CreateDiagonal<T>(Eigenvalues),
-                        Eigenvectors
+                        Eigenvectors.Transpose()
                     };
                     factors = new ReadOnlyCollection<Matrix<T>>(factorArray);
                 }
