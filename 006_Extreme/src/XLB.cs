@@ -54,6 +54,9 @@ namespace Extreme {
             // Job code: 'S' for thin vectors, 'A' for all of them, 'N' for singular values only.
             char job = wantLeft | wantRight ? (thin ? 'S' : 'A') : 'N';
             CoreImplementations<A>.Decompositions.SingularValueDecompose(job, rowCount, columnCount, matrix.Storage, values, leftStorage, rightStorage, out int info);
+            if (info != 0) {
+                throw new ArithmeticException("The singular value decomposition did not complete (status " + info + ").");
+            }
             base.SingularValues = Vector.Create<A>(count, values, true, ArrayMutability.MutableStructure);
             // Singular values are in descending order, so a zero last value means the matrix is
             // singular.
