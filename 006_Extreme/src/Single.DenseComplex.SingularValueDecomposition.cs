@@ -72,6 +72,8 @@ namespace Extreme
             int info;
             CoreImplementations<A>.Decompositions.SingularValueDecompose(
                 jobz, rowCount, columnCount, matrix.Storage, e, u, v, out info);
+            if (info != 0)
+                throw new ArithmeticException("The singular value decomposition did not complete (status " + info + ").");
             // The conjugate transpose of the right factor is stored, so the columns of
             // RightSingularVectors are the right singular vectors; it is taken once r is filled.
             if (r != null)
