@@ -100,6 +100,10 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             CoreImplementations<T>.Decompositions.SingularValueDecompose(
                 jobu, m, n, inputMatrix.Storage, s, u, vt,  out info);
+            if (info != 0)
+            {
+                throw new ArithmeticException("The singular value decomposition did not complete (status " + info + ").");
+            }
 
             // create matrices from output
             SingularValues = Vector.Create<T>(k, s, true, ArrayMutability.MutableStructure);
