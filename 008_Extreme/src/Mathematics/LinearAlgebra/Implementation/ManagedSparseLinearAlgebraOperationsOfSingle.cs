@@ -597,9 +597,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                     }
                     else
                     {
-                        // When the diagonal is non-unit, y[i] is scaled by beta, and alpha*x[i] is
-                        // added only if a diagonal entry is stored in column i. The stored value
-                        // itself is not used as a factor here.
+                        // When the diagonal is non-unit, y[i] is scaled by beta, and alpha*A(i,i)*x[i]
+                        // is added only if a diagonal entry is stored in column i.
                         for (int i = 0; i < k; i++)
                         {
                             y[i] = beta * y[i];
@@ -608,7 +607,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                             if (WE.TryFindIndex(aRows, aPointerB[i],
                                 aPointerE[i] - aPointerB[i], i, out di)) // i, i
                             {
-                                y[i] += alpha * x[i];
+                                y[i] += alpha * a[di] * x[i];
                             }
                         }
                     }
@@ -1020,7 +1019,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         }
 
         /// <summary>
-        /// Solves op(A)*y = x. The right side is copied into y first, so the solve always works in
+        /// Solves op(A)*y = alpha*x. The right side is copied into y first, so the solve always works in
         /// place in y. The quicker array-based paths run only when y starts at offset 0 with stride
         /// 1, because they index y.Values directly.
         /// </summary>
@@ -1041,6 +1040,13 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             if (x != y)
             {
                 LinearAlgebraOperations.Copy(m, x, y);
+            }
+            if (alpha != 1.0f)
+            {
+                for (int i = 0; i < m; i++)
+                {
+                    y[i] *= alpha;
+                }
             }
             if (y.Offset == 0 && y.Stride == 1)
             {
@@ -1103,10 +1109,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 for (int i = m - 1; i >= 0; i--)
                 {
                     float tmp = y[i];
-                    int ai = aPointerE[i] - 1;
+                    int ai = aPointerE[i];
                     if (matrixDiagonal == MatrixDiagonal.NonUnit)
                     {
-                        tmp = y[i] = tmp / a[ai];
+                        tmp = y[i] = tmp / a[--ai];
                     }
                     while (--ai >= aPointerB[i])
                     {
@@ -1121,7 +1127,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 {
                     float tmp = y[k];
                     int ai = aPointerE[k] - 1;
-                    for (int j = ai - 1; j >= aPointerB[k]; j--)
+                    for (int j = (matrixDiagonal == MatrixDiagonal.NonUnit ? ai - 1 : ai); j >= aPointerB[k]; j--)
                     {
                         tmp -= y[aRows[j]] * a[j];
                     }
@@ -1215,7 +1221,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 {
                     float tmp = y[k];
                     int ai = aPointerE[k] - 1;
-                    for (int j = aPointerB[k]; j < ai; j++)
+                    for (int j = aPointerB[k]; j < (matrixDiagonal == MatrixDiagonal.NonUnit ? ai : ai + 1); j++)
                     {
                         tmp -= y[aRows[j]] * a[j];
                     }
@@ -1807,7 +1813,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                             if (WE.TryFindIndex(aRows, aPointerB[i],
                                 aPointerE[i] - aPointerB[i], i, out di)) // i, i
                             {
-                                y[i] += alpha * x[i];
+                                y[i] += alpha * a[di] * x[i];
                             }
                         }
                     }
@@ -2275,10 +2281,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 for (int i = m - 1; i >= 0; i--)
                 {
                     Complex<Single> tmp = y[i];
-                    int ai = aPointerE[i] - 1;
+                    int ai = aPointerE[i];
                     if (matrixDiagonal == MatrixDiagonal.NonUnit)
                     {
-                        tmp = y[i] = tmp / a[ai];
+                        tmp = y[i] = tmp / a[--ai];
                     }
                     while (--ai >= aPointerB[i])
                     {
@@ -2293,7 +2299,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 {
                     Complex<Single> tmp = y[k];
                     int ai = aPointerE[k] - 1;
-                    for (int j = ai - 1; j >= aPointerB[k]; j--)
+                    for (int j = (matrixDiagonal == MatrixDiagonal.NonUnit ? ai - 1 : ai); j >= aPointerB[k]; j--)
                     {
                         tmp -= y[aRows[j]] * a[j];
                     }
@@ -2378,7 +2384,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 {
                     Complex<Single> tmp = y[k];
                     int ai = aPointerE[k] - 1;
-                    for (int j = aPointerB[k]; j < ai; j++)
+                    for (int j = aPointerB[k]; j < (matrixDiagonal == MatrixDiagonal.NonUnit ? ai : ai + 1); j++)
                     {
                         tmp -= y[aRows[j]] * a[j];
                     }
