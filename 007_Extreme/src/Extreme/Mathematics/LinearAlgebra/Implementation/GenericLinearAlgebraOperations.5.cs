@@ -89,7 +89,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 {
                     // When beta is zero, C is overwritten rather than scaled, so NaN or infinity
                     // already in C cannot carry into the result through 0*NaN.
-                    if (beta.Equals(Operations<Complex<T>>.Zero))
+                    if (beta.Equals(Operations<T>.Zero))
                     {
                         for (j = 0; j < n; j++)
                         {
@@ -112,7 +112,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 }
                 else
                 {
-                    if (beta.Equals(Operations<Complex<T>>.Zero))
+                    if (beta.Equals(Operations<T>.Zero))
                     {
                         for (j = 0; j < n; j++)
                         {
@@ -183,7 +183,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                     {
                         Array1D<Complex<T>> c_j = c.Column(j);
                         ArraySlice<Complex<T>> a_j = a.Row(j);
-                        if (beta.Equals(Operations<Complex<T>>.Zero))
+                        if (beta.Equals(Operations<T>.Zero))
                         {
                             ManagedBlas.ZeroVector(n - j, Operations<Complex<T>>.Zero, c_j.From(j));
                         }
@@ -229,7 +229,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                             temp = Operations<Complex<T>>.Zero;
                             temp = Operations<Complex<T>>.Add.Invoke(temp, ManagedBlas.InnerProduct(k, a_i, a_j));
                             l = k;
-                            if (beta.Equals(Operations<Complex<T>>.Zero))
+                            if (beta.Equals(Operations<T>.Zero))
                             {
                                 c_j[i] = Operations<Complex<T>>.Multiply.Invoke(alpha, temp);
                             }
@@ -245,7 +245,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                         {
                             rtemp = Operations<T>.Add.Invoke(rtemp, a_j[l].MagnitudeSquared);
                         }
-                        if (beta.Equals(Operations<Complex<T>>.Zero))
+                        if (beta.Equals(Operations<T>.Zero))
                         {
                             c[j, j] = new Complex<T>(Operations<T>.Multiply.Invoke(alpha, rtemp));
                         }
@@ -266,7 +266,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                         {
                             rtemp = Operations<T>.Add.Invoke(rtemp, a_j[l].MagnitudeSquared);
                         }
-                        if (beta.Equals(Operations<Complex<T>>.Zero))
+                        if (beta.Equals(Operations<T>.Zero))
                         {
                             c[j, j] = new Complex<T>(Operations<T>.Multiply.Invoke(alpha, rtemp));
                         }
@@ -282,7 +282,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                             temp = Operations<Complex<T>>.Zero;
                             temp = Operations<Complex<T>>.Add.Invoke(temp, ManagedBlas.InnerProduct(k, a_i, a_j));
                             l = k;
-                            if (beta.Equals(Operations<Complex<T>>.Zero))
+                            if (beta.Equals(Operations<T>.Zero))
                             {
                                 c_j[i] = Operations<Complex<T>>.Multiply.Invoke(alpha, temp);
                             }
