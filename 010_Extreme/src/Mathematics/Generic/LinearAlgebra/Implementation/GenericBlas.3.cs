@@ -83,7 +83,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 			{
 				if (upper)
 				{
-					if (beta.Equals(Operations<Complex<T>>.Zero))
+					if (beta.Equals(Operations<T>.Zero))
 					{
 						for (j = 0; j < n; j++)
 						{
@@ -107,7 +107,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 				}
 				else
 				{
-					if (beta.Equals(Operations<Complex<T>>.Zero))
+					if (beta.Equals(Operations<T>.Zero))
 					{
 						for (j = 0; j < n; j++)
 						{
@@ -138,7 +138,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 						{
 							Array1D<Complex<T>> jaj = c.Column(j);
 							ArraySlice<Complex<T>> iva = a.Row(j);
-							if (beta.Equals(Operations<Complex<T>>.Zero))
+							if (beta.Equals(Operations<T>.Zero))
 							{
 								ZJ<Complex<T>>.O(j + 1, Operations<Complex<T>>.Zero, jaj);
 								jl = j + 1;
@@ -176,7 +176,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 						{
 							Array1D<Complex<T>> jaj = c.Column(j);
 							ArraySlice<Complex<T>> iva = a.Row(j);
-							if (beta.Equals(Operations<Complex<T>>.Zero))
+							if (beta.Equals(Operations<T>.Zero))
 							{
 								ZJ<Complex<T>>.O(n - j, Operations<Complex<T>>.Zero, jaj.From(j));
 								jl = n;
@@ -224,7 +224,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 								jl = k;
 								// When beta = 0 the old contents of C are not read, so
 								// uninitialized or NaN entries do not leak into the result.
-								if (beta.Equals(Operations<Complex<T>>.Zero))
+								if (beta.Equals(Operations<T>.Zero))
 								{
 									jaj[l] = Operations<Complex<T>>.Multiply(new Complex<T>(alpha), tmpw);
 								}
@@ -238,7 +238,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 							{
 								tmpa = Operations<T>.Add(tmpa, laj[l].MagnitudeSquared);
 							}
-							if (beta.Equals(Operations<Complex<T>>.Zero))
+							if (beta.Equals(Operations<T>.Zero))
 							{
 								c[j, j] = new Complex<T>(Operations<T>.Multiply(alpha, tmpa));
 							}
@@ -261,7 +261,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 							{
 								tmpa = Operations<T>.Add(tmpa, laj[l].MagnitudeSquared);
 							}
-							if (beta.Equals(Operations<Complex<T>>.Zero))
+							if (beta.Equals(Operations<T>.Zero))
 							{
 								c[j, j] = new Complex<T>(Operations<T>.Multiply(alpha, tmpa));
 							}
@@ -277,7 +277,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 								tmpw = Operations<Complex<T>>.Zero;
 								tmpw = Operations<Complex<T>>.Add(tmpw, ZJ<T>.V(k, lal, laj));
 								jl = k;
-								if (beta.Equals(Operations<Complex<T>>.Zero))
+								if (beta.Equals(Operations<T>.Zero))
 								{
 									jaj[l] = Operations<Complex<T>>.Multiply(new Complex<T>(alpha), tmpw);
 								}
