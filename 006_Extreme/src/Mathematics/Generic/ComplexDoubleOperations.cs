@@ -950,8 +950,8 @@ namespace Extreme.Mathematics.Generic
             }
 
             double sRe = Math.Sin(z.Re);
-            double e = Math.Exp(-z.Im);
-            // v = 2e^-y/(1 - e^-2y) = 1/sinh y, so dSquared is 1/sinh^2 y, which tends to zero as
+            double e = Math.Exp(-Math.Abs(z.Im));
+            // v = 2e^-|y|/(1 - e^-2|y|) = 1/sinh |y|, so dSquared is 1/sinh^2 y, which tends to zero as
             // |Im| grows, and the imaginary part tends to coth y.
             double v = 2 * e / (1 - e * e);
             double dSquared = v * v;
