@@ -701,8 +701,9 @@ namespace Extreme.Mathematics {
                                 return 1 / a;
                             }
                         }
-                        // A negative exponent is computed as the reciprocal of the positive power.
-                        return 1 / PowCore(a, -b);
+                        // A negative exponent is computed as the reciprocal of the positive power;
+                        // int.MinValue stays negative when negated, so it is split into a times a^int.MaxValue.
+                        return 1 / (b == int.MinValue ? PowCore(a, int.MaxValue) * a : PowCore(a, -b));
                     }
 
                     // Squares the base for each trailing zero bit of the exponent, so the lowest
