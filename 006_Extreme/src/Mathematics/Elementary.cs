@@ -966,7 +966,7 @@ namespace Extreme.Mathematics
                         return 1.0 / x;
                 }
                 else
-                    return 1.0 / IntegerPower(x, -n);
+                    return 1.0 / (n == int.MinValue ? IntegerPower(x, int.MaxValue) * x : IntegerPower(x, -n));
             }
 
 			// Handle arbitrary positive power
