@@ -199,7 +199,7 @@ namespace Extreme
         }
 
         /// <summary>
-        /// Each entry of toRemove cancels at most one matching item. Bit l of used marks that
+        /// Each entry of toRemove cancels at most one matching item. Flag l of used marks that
         /// toRemove[l] has already matched, so {1,1,2} minus {1} gives {1,2}. Order of the
         /// remaining items is kept.
         /// </summary>
@@ -207,16 +207,16 @@ namespace Extreme
             where T : IEquatable<T>
         {
             List<T> result = new List<T>(items.Length);
-            ulong used = 0;
+            bool[] used = new bool[toRemove.Length];
             for (int i = 0; i < items.Length; i++)
             {
                 bool found = false;
                 for (int l = 0; l < toRemove.Length; l++)
                 {
-                    if (((used & ((ulong)1 << l)) == 0) && items[i].Equals(toRemove[l]))
+                    if (!used[l] && items[i].Equals(toRemove[l]))
                     {
                         found = true;
-                        used |= (ulong)1 << l;
+                        used[l] = true;
                         break;
                     }
                 }
