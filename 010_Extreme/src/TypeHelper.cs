@@ -40,10 +40,9 @@ namespace Extreme
             {
                 next = current + 1;
                 distinct.Add(order[current]);
-                while ((next < order.Length) && (comparer.Compare(current, next) == 0))
+                while ((next < order.Length) && (comparer.Compare(order[current], order[next]) == 0))
                 {
                     next++;
-                    order[next] = order[current];
                 }
             }
             rank = distinct.ToArray();
