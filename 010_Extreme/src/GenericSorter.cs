@@ -723,7 +723,7 @@ namespace Extreme
         }
 
         /// <summary>
-        /// Same partitioning scheme as IntroSort, but with no depth limit. Each item moves together
+        /// Same partitioning scheme as ListQuickSort, with no depth limit. Each item moves together
         /// with its key, and both the pivot key and its item are parked at the last position.
         /// </summary>
         private static void ListQuickSort<TItem>(IList<T> keys, TItem[] items, int start, int length)
@@ -740,10 +740,18 @@ namespace Extreme
                 items[last] = pivotItem;
             }
             int store = start;
+            bool equalGoesLeft = false;
             for (int i = start; i < last; i++)
             {
                 T key = keys[i];
-                if (GenericSorter<T>.comparer.Compare(key, pivot) <= 0)
+                // Keys less than the pivot go left, and keys equal to it alternate between the
+                // left and right partitions.
+                int order = GenericSorter<T>.comparer.Compare(key, pivot);
+                if (order == 0)
+                {
+                    equalGoesLeft = !equalGoesLeft;
+                }
+                if ((order < 0) || ((order == 0) && equalGoesLeft))
                 {
                     TItem item = items[i];
                     keys[i] = keys[store];
