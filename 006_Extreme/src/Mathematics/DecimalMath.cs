@@ -545,9 +545,10 @@ namespace Extreme.Mathematics
 			bool negative = value < Decimal.Zero;
 			if (negative) value = -value;
 
-			// Rounding to the nearest multiple of ln 10 leaves a remainder in about [-1.15, 1.15].
+			// Rounding to the nearest multiple of ln 10 leaves a remainder in about [-1.15, 1.15];
+			// tens is capped at 28 so 10^tens fits a decimal, which leaves a remainder up to ln 10.
 			// For value = 5, 5/2.3026 = 2.17, so tens = 2 and the remainder is 0.3948.
-			int tens = (int) decimal.Floor(value / Ln10 + 0.5M);
+			int tens = Math.Min(28, (int) decimal.Floor(value / Ln10 + 0.5M));
 			value = value - tens * Ln10;
 			// Floor makes the last remainder non-negative and below ln 1.1. For 0.3948,
 			// 0.3948/0.0953 = 4.14, so elevenths = 4 and the remainder is about 0.0136. A negative
@@ -566,8 +567,10 @@ namespace Extreme.Mathematics
 				term = term * (value / n);
 			}
 			// The integer-exponent Pow overload undoes both reductions: 10^tens and 1.1^elevenths.
+			// Negative inputs divide them out, so e^|value| itself is never formed.
+			if (negative) return (1.0M / sum / Pow(10, tens) / Pow(1.1M, elevenths));
 			sum = sum * Pow(10, tens) * Pow(1.1M, elevenths);
-			// Negative inputs were computed as e^|value| and are inverted here.
+			// Negative inputs have already returned above, so this inversion is not reached.
 			if (negative) return (1.0M / sum);
 			return sum;
 		}
