@@ -449,8 +449,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                     bandwidth, unitDiagonal);
             }
 
-            // With a unit diagonal, the source's main diagonal is skipped. Each source diagonal i
-            // is then written one band closer to the diagonal (i - 1).
+            // With a unit diagonal, the source's main diagonal is skipped. Every other source
+            // diagonal i is written to the same diagonal i of the result.
             int firstDiagonal = unitDiagonal == MatrixDiagonal.UnitDiagonal ? 1 : 0;
 
             if (triangleMode == MatrixTriangle.Lower)
@@ -458,12 +458,12 @@ namespace Extreme.Mathematics.LinearAlgebra
 
                 // Copy diagonals from matrix
                 for (int i = firstDiagonal; i <= bandwidth; i++)
-                    matrix.GetDiagonal(-i).CopyTo(result.GetDiagonal(firstDiagonal - i));
+                    matrix.GetDiagonal(-i).CopyTo(result.GetDiagonal(-i));
             }
             else
             {
                 for (int i = firstDiagonal; i <= bandwidth; i++)
-                    matrix.GetDiagonal(i).CopyTo(result.GetDiagonal(i - firstDiagonal));
+                    matrix.GetDiagonal(i).CopyTo(result.GetDiagonal(i));
             }
 
             return result;
@@ -656,7 +656,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
                     // iterate over all elements on this diagonal
                     for (int j = 0; j < len; j++)
-                        if (storageValues[off1 + i] != storageValues[off2 + i])
+                        if (GetValue(j, j + i) != GetValue(j + i, j))
                             return false;
                 }
                 return true;
@@ -1530,15 +1530,17 @@ namespace Extreme.Mathematics.LinearAlgebra
             if (object.ReferenceEquals(matrix, null))
                 throw new System.ArgumentNullException("matrix");
 
-            // Only the transpose bit of the operation is kept.
+            // Only the transpose bit of the operation is kept. When it is set, each diagonal is
+            // copied to the mirrored diagonal of the destination.
             transpose = transpose & TransposeOperation.Transpose;
+            int sign = transpose == TransposeOperation.Transpose ? -1 : 1;
 
-            if (this.RowCount > matrix.RowCount)
+            if ((sign > 0 ? this.RowCount : this.ColumnCount) > matrix.RowCount)
                 throw new DimensionMismatchException(
                     DimensionType.Row, "matrix",
                     ResourceStrings.GetString("dimensionMismatchNotEnoughRows"));
 
-            if (this.ColumnCount > matrix.ColumnCount)
+            if ((sign > 0 ? this.ColumnCount : this.RowCount) > matrix.ColumnCount)
                 throw new DimensionMismatchException(
                     DimensionType.Column, "matrix",
                     ResourceStrings.GetString("dimensionMismatchNotEnoughColumns"));
@@ -1546,7 +1548,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             // Copy diagonals from this matrix to the destination
             for (int i = -LowerBandwidth; i <= UpperBandwidth; i++)
-                GetDiagonal(i).CopyTo(matrix.GetDiagonal(i));
+                GetDiagonal(i).CopyTo(matrix.GetDiagonal(sign * i));
 
             return matrix;
 
@@ -2065,7 +2067,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                         return false;
                 case MatrixStructure.UpperTriangular:
                 case MatrixStructure.LowerTriangular:
-                    return false;
+                    // A triangular band is singular when its diagonal contains a zero.
+                    return this.GetDiagonal().AbsoluteMin() == 0.0;
             }
 
             DebugHelper.AnnotatedUnreachable();
