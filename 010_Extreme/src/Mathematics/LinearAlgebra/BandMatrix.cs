@@ -1056,7 +1056,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             DenseVector<T> resultStorageWrapper = result as DenseVector<T>;
             if (resultStorageWrapper == null)
-                resultStorageWrapper = left.AsDenseVector();
+                resultStorageWrapper = left.ToDenseVector();
             else
                 left.CopyTo(resultStorageWrapper);
 
@@ -1087,7 +1087,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     rightStorageWrapper = resultStorageWrapper;
                 }
                 else
-                    result.MultiplyInPlace(leftFactor);
+                    resultStorageWrapper.MultiplyInPlace(leftFactor);
 
                 // Avoid overwriting the right vector
                 if (object.ReferenceEquals(rightStorageWrapper, rightFactor))
@@ -1102,7 +1102,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     this.storage.Values,
                     rightStorageWrapper.Storage);
                 if (!Operations<T>.IsZero(leftFactor))
-                    result.AddScaledInPlace(productFactor, rightStorageWrapper);
+                    resultStorageWrapper.AddScaledInPlace(productFactor, rightStorageWrapper);
                 else
                     resultStorageWrapper.MultiplyInPlace(productFactor);
             }
@@ -1123,7 +1123,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                     resultStorageWrapper.Storage);
             }
 
-            return result;
+            // A null or non-dense result receives the product from its dense copy.
+            return result == null || object.ReferenceEquals(result, resultStorageWrapper) ? resultStorageWrapper : resultStorageWrapper.CopyTo(result);
         }
 
         #endregion
