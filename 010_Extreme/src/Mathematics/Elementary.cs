@@ -154,7 +154,7 @@ namespace Extreme.Mathematics {
         /// or <see cref="Double.NaN"/> if one of them is <see cref="Double.NaN"/>.
         /// </returns>
         public static double Max(double x, double y) {
-            if (x > y || Double.IsNaN(y)) {
+            if (x > y || Double.IsNaN(x)) {
                 return x;
             } else {
                 return y;
@@ -210,7 +210,7 @@ namespace Extreme.Mathematics {
         /// or <see cref="Double.NaN"/> if one of them is <see cref="Double.NaN"/>.
         /// </returns>
         public static double Min(double x, double y) {
-            if (x < y || Double.IsNaN(y)) {
+            if (x < y || Double.IsNaN(x)) {
                 return x;
             } else {
                 return y;
@@ -266,7 +266,7 @@ namespace Extreme.Mathematics {
         /// or <see cref="Single.NaN"/> if one of them is <see cref="Single.NaN"/>.
         /// </returns>
         public static float Max(float x, float y) {
-            if (x > y || Single.IsNaN(y)) {
+            if (x > y || Single.IsNaN(x)) {
                 return x;
             } else {
                 return y;
@@ -322,7 +322,7 @@ namespace Extreme.Mathematics {
         /// or <see cref="Single.NaN"/> if one of them is <see cref="Single.NaN"/>.
         /// </returns>
         public static float Min(float x, float y) {
-            if (x < y || Single.IsNaN(y)) {
+            if (x < y || Single.IsNaN(x)) {
                 return x;
             } else {
                 return y;
@@ -1523,7 +1523,7 @@ namespace Extreme.Mathematics {
         public static IEnumerable<double> Powers(double value, int startExponent, int endExponent) {
             double powerValue = Pow(value, startExponent);
             int p = startExponent;
-            while (true) {
+            while (p < endExponent) {
                 // Resetting to exactly 1 at exponent 0 discards rounding accumulated from negative
                 // powers. For Powers(2, -2, 2) the sequence is 0.25, 0.5, 1, 2.
                 if (p == 0) {
@@ -1558,7 +1558,7 @@ namespace Extreme.Mathematics {
         public static IEnumerable<double> Powers(double value, int endExponent) {
             double powerValue = 1.0;
             int p = 0;
-            while (true) {
+            while (p < endExponent) {
                 yield return powerValue;
                 p++;
                 if (p == endExponent) {
