@@ -389,13 +389,13 @@ namespace Extreme
                 Array1D<double> vector = new Array1D<double>(x.Values, x.Offset);
                 for (int k = 1; k <= n; k++)
                 {
-                    vector[n - k] = VectorOperations.Dot(k, vector, a.Column(n - k));
+                    vector[n - k] = VectorOperations.Dot(n - k + 1, vector, a.Column(n - k));
                 }
                 return;
             }
             for (int k = 1; k <= n; k++)
             {
-                x[n - k] = VectorOperations.Dot(k, x, a.Column(n - k));
+                x[n - k] = VectorOperations.Dot(n - k + 1, x, a.Column(n - k));
             }
         }
 
@@ -404,17 +404,17 @@ namespace Extreme
             if (x.Stride == 1)
             {
                 Array1D<double> vector = new Array1D<double>(x.Values, x.Offset);
-                for (int k = 2; k <= n; k++)
+                for (int k = 1; k < n; k++)
                 {
                     int index = n - k;
-                    vector[index] = vector[index] + VectorOperations.Dot(k - 1, vector, a.Column(n - k));
+                    vector[index] = vector[index] + VectorOperations.Dot(n - k, vector, a.Column(n - k));
                 }
                 return;
             }
-            for (int k = 2; k <= n; k++)
+            for (int k = 1; k < n; k++)
             {
                 int index = n - k;
-                x[index] = x[index] + VectorOperations.Dot(k - 1, x, a.Column(n - k));
+                x[index] = x[index] + VectorOperations.Dot(n - k, x, a.Column(n - k));
             }
         }
 
@@ -475,13 +475,13 @@ namespace Extreme
                 Array1D<double> vector = new Array1D<double>(x.Values, x.Offset);
                 for (int j = 0; j < n; j++)
                 {
-                    vector[j] = VectorOperations.Dot(1 + j, vector.From(j), a.ColumnFrom(j, j));
+                    vector[j] = VectorOperations.Dot(n - j, vector.From(j), a.ColumnFrom(j, j));
                 }
                 return;
             }
             for (int j = 0; j < n; j++)
             {
-                x[j] = VectorOperations.Dot(1 + j, x.From(j), a.ColumnFrom(j, j));
+                x[j] = VectorOperations.Dot(n - j, x.From(j), a.ColumnFrom(j, j));
             }
         }
 
@@ -494,15 +494,15 @@ namespace Extreme
             if (x.Stride == 1)
             {
                 Array1D<double> vector = new Array1D<double>(x.Values, x.Offset);
-                for (int j = 1; j < n; j++)
+                for (int j = 0; j < n - 1; j++)
                 {
-                    vector[j] = vector[j] + VectorOperations.Dot(j, vector.From(1 + j), a.ColumnFrom(1 + j, j));
+                    vector[j] = vector[j] + VectorOperations.Dot(n - j - 1, vector.From(1 + j), a.ColumnFrom(1 + j, j));
                 }
                 return;
             }
-            for (int j = 1; j < n; j++)
+            for (int j = 0; j < n - 1; j++)
             {
-                x[j] = VectorOperations.Dot(j, x.From(1 + j), a.ColumnFrom(1 + j, j));
+                x[j] = x[j] + VectorOperations.Dot(n - j - 1, x.From(1 + j), a.ColumnFrom(1 + j, j));
             }
         }
 
@@ -622,11 +622,11 @@ namespace Extreme
 
         /// <summary>
         /// Solving with the transpose of a lower matrix uses entries below j, taken from the part
-        /// of x after j.
+        /// of x after j, so it runs backward from the last entry.
         /// </summary>
         private static void SolveLowerTransposed(int n, Array2D<double> a, ArraySlice<double> x)
         {
-            for (int j = 0; j < n; j++)
+            for (int j = n - 1; j >= 0; j--)
             {
                 Array1D<double> column = a.Column(j);
                 x[j] = (x[j] - VectorOperations.Dot(n - (j + 1), column.From(1 + j), x.From(1 + j))) / column[j];
@@ -635,7 +635,7 @@ namespace Extreme
 
         private static void SolveUnitLowerTransposed(int n, Array2D<double> a, ArraySlice<double> x)
         {
-            for (int j = 0; j < n; j++)
+            for (int j = n - 1; j >= 0; j--)
             {
                 x[j] = x[j] - VectorOperations.Dot(n - (j + 1), a.ColumnFrom(j + 1, j), x.From(j + 1));
             }
