@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Extreme.Collections;
 using Extreme.Mathematics;
 using Extreme.Mathematics.Curves;
 using Xunit;
@@ -50,6 +51,38 @@ namespace Extreme.Tests
             decimal small = DecimalMath.Exp(-66m);
             Assert.True(small >= 0m && small < 1e-27m);
             Assert.Equal(1.0, (double)DecimalMath.Exp(-3m) / Math.Exp(-3), 12);
+        }
+        [Fact]
+        public void TriangularTransposedMultiplyAndSolve_UseTheWholeTriangle()
+        {
+            // Column-major U = [1 2 3; 0 4 5; 0 0 6]; the same array read as lower is L = U'.
+            var stored = new double[] { 1, 0, 0, 2, 4, 0, 3, 5, 6 };
+            var lowerStored = new double[] { 1, 2, 3, 0, 4, 5, 0, 0, 6 };
+            var ops = CoreImplementations<double>.LinearAlgebra;
+
+            var x = new double[] { 1, 1, 1 };
+            ops.TriangularMultiplyInPlace(MatrixTriangle.Upper, TransposeOperation.Transpose, MatrixDiagonal.NonUnitDiagonal, 3, new Array2D<double>(stored, 0, 3), new ArraySlice<double>(x));
+            Assert.Equal(new double[] { 1, 6, 14 }, x);
+
+            x = new double[] { 1, 1, 1 };
+            ops.TriangularMultiplyInPlace(MatrixTriangle.Upper, TransposeOperation.Transpose, MatrixDiagonal.UnitDiagonal, 3, new Array2D<double>(stored, 0, 3), new ArraySlice<double>(x));
+            Assert.Equal(new double[] { 1, 3, 9 }, x);
+
+            x = new double[] { 1, 1, 1 };
+            ops.TriangularMultiplyInPlace(MatrixTriangle.Lower, TransposeOperation.Transpose, MatrixDiagonal.NonUnitDiagonal, 3, new Array2D<double>(lowerStored, 0, 3), new ArraySlice<double>(x));
+            Assert.Equal(new double[] { 6, 9, 6 }, x);
+
+            x = new double[] { 1, 1, 1 };
+            ops.TriangularMultiplyInPlace(MatrixTriangle.Lower, TransposeOperation.Transpose, MatrixDiagonal.UnitDiagonal, 3, new Array2D<double>(lowerStored, 0, 3), new ArraySlice<double>(x));
+            Assert.Equal(new double[] { 6, 6, 1 }, x);
+
+            x = new double[] { 6, 9, 6 };
+            ops.TriangularSolveInPlace(MatrixTriangle.Lower, TransposeOperation.Transpose, MatrixDiagonal.NonUnitDiagonal, 3, new Array2D<double>(lowerStored, 0, 3), new ArraySlice<double>(x));
+            Assert.Equal(new double[] { 1, 1, 1 }, x);
+
+            x = new double[] { 6, 6, 1 };
+            ops.TriangularSolveInPlace(MatrixTriangle.Lower, TransposeOperation.Transpose, MatrixDiagonal.UnitDiagonal, 3, new Array2D<double>(lowerStored, 0, 3), new ArraySlice<double>(x));
+            Assert.Equal(new double[] { 1, 1, 1 }, x);
         }
     }
 }
