@@ -47,10 +47,10 @@ namespace Extreme
                         int end = x.Offset + range.Item2;
                         for (int i = start; i < end; i++)
                         {
-                            // x is indexed here with absolute storage positions (Offset already
-                            // added), unlike TwoNorm and AbsoluteMaxIndex, which index x with
-                            // logical positions 0..n-1.
-                            x[i] = Elementary.MultiplyByZero(x[i]);
+                            // i is an absolute storage position (Offset already added), so
+                            // Values is indexed directly, unlike TwoNorm and AbsoluteMaxIndex,
+                            // which index x with logical positions 0..n-1.
+                            x.Values[i] = Elementary.MultiplyByZero(x.Values[i]);
                         }
                     });
                 }
@@ -67,7 +67,7 @@ namespace Extreme
                         // stride.
                         for (int j = start; j < end; j += x.Stride)
                         {
-                            x[j] = Elementary.MultiplyByZero(x[j]);
+                            x.Values[j] = Elementary.MultiplyByZero(x.Values[j]);
                         }
                     });
                 }
@@ -82,7 +82,7 @@ namespace Extreme
                         int end = x.Offset + range.Item2;
                         for (int k = start; k < end; k++)
                         {
-                            x[k] *= alpha;
+                            x.Values[k] *= alpha;
                         }
                     });
                 }
@@ -94,7 +94,7 @@ namespace Extreme
                         int end = x.Offset + range.Item2 * x.Stride;
                         for (int l = start; l < end; l += x.Stride)
                         {
-                            x[l] *= alpha;
+                            x.Values[l] *= alpha;
                         }
                     });
                 }
@@ -120,7 +120,7 @@ namespace Extreme
                         int yOffset = y.Offset - x.Offset;
                         for (int i = start; i < end; i++)
                         {
-                            y[i + yOffset] += x[i];
+                            y.Values[i + yOffset] += x.Values[i];
                         }
                     });
                 }
@@ -133,7 +133,7 @@ namespace Extreme
                         int yOffset = y.Offset - x.Offset;
                         for (int i = start; i < end; i++)
                         {
-                            y[i + yOffset] += alpha * x[i];
+                            y.Values[i + yOffset] += alpha * x.Values[i];
                         }
                     });
                 }
@@ -165,7 +165,7 @@ namespace Extreme
                         int iy = iyOffset + range.Item1 * y.Stride;
                         for (int i = range.Item1; i < range.Item2; i++)
                         {
-                            y[iy] += x[ix];
+                            y.Values[iy] += x.Values[ix];
                             ix += x.Stride;
                             iy += y.Stride;
                         }
@@ -179,7 +179,7 @@ namespace Extreme
                         int iy = iyOffset + range.Item1 * y.Stride;
                         for (int i = range.Item1; i < range.Item2; i++)
                         {
-                            y[iy] += alpha * x[ix];
+                            y.Values[iy] += alpha * x.Values[ix];
                             ix += x.Stride;
                             iy += y.Stride;
                         }
@@ -368,6 +368,16 @@ namespace Extreme
         }
         public override void MultiplyAndAddInPlace(TransposeOperation transA, int m, int n, float alpha, Array2D<float> a, ArraySlice<float> x, float beta, ArraySlice<float> y)
         {
+            // A transposed product splits the columns of a, the rows of the transpose, instead, so
+            // each chunk again writes only its own block of y.
+            if ((transA & TransposeOperation.Transpose) != 0)
+            {
+                Parallel.ForEach(Partitioner.Create(0, n, 1 + (n - 1) / this.parallelization.MaxDegreeOfParallelism), this.parallelization, delegate(Tuple<int, int> range)
+                {
+                    ManagedLinearAlgebraOperationsOfSingle.managed.MultiplyAndAddInPlace(transA, m, range.Item2 - range.Item1, alpha, a.From(0, range.Item1), x, beta, y.From(range.Item1));
+                });
+                return;
+            }
             // Splits the rows into about MaxDegreeOfParallelism equal chunks. For example, with m
             // 10 and 4 workers, rangeSize is 1 + 9 / 4 = 3, giving chunks [0,3), [3,6), [6,9) and
             // [9,10). When m is 0, rangeSize is 1 and there are no ranges.
@@ -493,33 +503,33 @@ namespace Extreme
                 Array1D<float> values = new Array1D<float>(x.Values, x.Offset);
                 for (int i = 1; i <= n; i++)
                 {
-                    values[n - i] = BLAS.Dot(i, values, A.Column(n - i));
+                    values[n - i] = BLAS.Dot(n - i + 1, values, A.Column(n - i));
                 }
                 return;
             }
             for (int j = 1; j <= n; j++)
             {
-                x[n - j] = BLAS.Dot(j, x, A.Column(n - j));
+                x[n - j] = BLAS.Dot(n - j + 1, x, A.Column(n - j));
             }
         }
         /// <summary>
         /// With a unit diagonal, the dot product leaves out the diagonal and adds to the entry
-        /// instead of replacing it. The last entry is left unchanged.
+        /// instead of replacing it. The first entry is left unchanged.
         /// </summary>
         private static void UpperUnitTransposeMultiply(int n, Array2D<float> A, ArraySlice<float> x)
         {
             if (x.Stride == 1)
             {
                 Array1D<float> values = new Array1D<float>(x.Values, x.Offset);
-                for (int i = 2; i <= n; i++)
+                for (int i = 1; i < n; i++)
                 {
-                    values[n - i] += BLAS.Dot(i - 1, values, A.Column(n - i));
+                    values[n - i] += BLAS.Dot(n - i, values, A.Column(n - i));
                 }
                 return;
             }
-            for (int j = 2; j <= n; j++)
+            for (int j = 1; j < n; j++)
             {
-                x[n - j] += BLAS.Dot(j - 1, x, A.Column(n - j));
+                x[n - j] += BLAS.Dot(n - j, x, A.Column(n - j));
             }
         }
         /// <summary>
@@ -579,13 +589,13 @@ namespace Extreme
                 Array1D<float> values = new Array1D<float>(x.Values, x.Offset);
                 for (int i = 0; i < n; i++)
                 {
-                    values[i] = BLAS.Dot(i + 1, values.From(i), A.ColumnFrom(i, i));
+                    values[i] = BLAS.Dot(n - i, values.From(i), A.ColumnFrom(i, i));
                 }
                 return;
             }
             for (int j = 0; j < n; j++)
             {
-                x[j] = BLAS.Dot(j + 1, x.From(j), A.ColumnFrom(j, j));
+                x[j] = BLAS.Dot(n - j, x.From(j), A.ColumnFrom(j, j));
             }
         }
         /// <summary>
@@ -597,15 +607,15 @@ namespace Extreme
             if (x.Stride == 1)
             {
                 Array1D<float> values = new Array1D<float>(x.Values, x.Offset);
-                for (int i = 1; i < n; i++)
+                for (int i = 0; i < n - 1; i++)
                 {
-                    values[i] += BLAS.Dot(i, values.From(i + 1), A.ColumnFrom(i + 1, i));
+                    values[i] += BLAS.Dot(n - i - 1, values.From(i + 1), A.ColumnFrom(i + 1, i));
                 }
                 return;
             }
-            for (int j = 1; j < n; j++)
+            for (int j = 0; j < n - 1; j++)
             {
-                x[j] += BLAS.Dot(j, x.From(j + 1), A.ColumnFrom(j + 1, j));
+                x[j] += BLAS.Dot(n - j - 1, x.From(j + 1), A.ColumnFrom(j + 1, j));
             }
         }
         /// <summary>
@@ -722,11 +732,11 @@ namespace Extreme
             }
         }
         /// <summary>
-        /// This dot product reads entries after i that have not yet been solved.
+        /// This dot product reads the entries after i, so i must decrease.
         /// </summary>
         private static void LowerTransposeSolve(int n, Array2D<float> A, ArraySlice<float> x)
         {
-            for (int i = 0; i < n; i++)
+            for (int i = n - 1; i >= 0; i--)
             {
                 Array1D<float> column = A.Column(i);
                 x[i] = (x[i] - BLAS.Dot(n - (i + 1), column.From(i + 1), x.From(i + 1))) / column[i];
@@ -734,7 +744,7 @@ namespace Extreme
         }
         private static void LowerUnitTransposeSolve(int n, Array2D<float> A, ArraySlice<float> x)
         {
-            for (int i = 0; i < n; i++)
+            for (int i = n - 1; i >= 0; i--)
             {
                 x[i] -= BLAS.Dot(n - (i + 1), A.ColumnFrom(i + 1, i), x.From(i + 1));
             }
