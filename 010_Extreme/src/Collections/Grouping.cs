@@ -687,9 +687,9 @@ namespace Extreme.Collections
                     {
                         int start = n;
                         TKey first = index[n];
-                        // When end is less than n, because an earlier window ended before n, start
-                        // ends up greater than end. The empty range is then handed to
-                        // TryAggregate.
+                        // When an earlier window ended before n, end is raised to n, so the scan
+                        // starts after n and the window always holds element n.
+                        if (end < n) end = n;
                         int next = end + 1;
                         while (next < count && this.condition(first, index[next]))
                         {
@@ -909,6 +909,7 @@ namespace Extreme.Collections
                     {
                         int start = n;
                         TKey first = index[n];
+                        if (end < n) end = n;
                         int next = end + 1;
                         while (next < count && this.condition(first, index[next]))
                         {
