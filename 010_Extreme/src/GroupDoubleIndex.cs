@@ -336,8 +336,8 @@ namespace Extreme
                 for (int i = 0; i < indexes.Length; i++)
                 {
                     int key1 = level1.Index.Lookup(other.level1[i]);
-                    // Reads this index's own level-2 positions by row, not those of other.
-                    int key2 = level2.LevelIndexes[i];
+                    // Reads the level-2 positions of other by row.
+                    int key2 = other.level2.LevelIndexes[i];
                     int index;
                     if (keyDictionary.TryGetValue(key1, key2, out index))
                     {
