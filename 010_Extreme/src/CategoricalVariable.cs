@@ -59,16 +59,15 @@ namespace Extreme
 
         public override int ColumnCount
         {
-            // One level is dropped, so the count matches a full-rank dummy coding. With 3 levels
-            // it is 2.
-            get { return this.levelCodes.Count - 1; }
+            // One column per level, as Columns yields. With 3 levels it is 3.
+            get { return this.levelCodes.Count; }
         }
 
         public override IEnumerable<ModelTerm> Columns
         {
             get 
             {
-                // This yields an indicator for every level, one more than ColumnCount reports.
+                // This yields an indicator for every level, as many as ColumnCount reports.
                 for (int i = 0; i < this.levelCodes.Length; i++)
                 {
                     yield return new Indicator(this, i);
