@@ -51,9 +51,9 @@ namespace Extreme.Statistics.Distributions
                 throw new DimensionMismatchException(
                     DimensionType.Length, "xValues",
                     DimensionType.Length, "probabilities");
-            // The bounds must enclose the data points because they become the first and last
-            // breakpoints of the curves.
-            if (lowerBound > xValues[0] || upperBound < xValues[xValues.Length - 1])
+            // The bounds must lie strictly outside the data points because they become the first
+            // and last breakpoints of the curves, and an equal bound gives an interval of zero width.
+            if (lowerBound >= xValues[0] || upperBound <= xValues[xValues.Length - 1])
                 throw NotAscendingException("xValues");
 
             CheckStrictlyAscending("xValues", xValues, xValues.Length);
