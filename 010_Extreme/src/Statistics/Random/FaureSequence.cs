@@ -82,7 +82,7 @@ namespace Extreme.Statistics.Random
             #region Parameter computation
             m_MultidimArray = new int[m_MaxCapacityExponent + 1, m_MaxCapacityExponent + 1];
 
-            m_MultidimArray[0, 0] = 0;
+            m_MultidimArray[0, 0] = 1;
             for (int j = 1; j <= m_MaxCapacityExponent; ++j)
             {
                 m_MultidimArray[j, 0] = 1;
