@@ -655,7 +655,7 @@ namespace Extreme.Statistics
         /// <remarks>Equivalent to the trimmed mean with 50% of data excluded.</remarks>
         public static double MidMean(Vector<double> values)
         {
-            return TrimmedMean(values, 25);
+            return TrimmedMean(values, 50);
         }
         #endregion
 
