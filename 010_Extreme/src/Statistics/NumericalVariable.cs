@@ -676,7 +676,7 @@ namespace Extreme.Statistics
         /// </summary>
         public double GetMidMean()
         {
-            return GetTrimmedMean(25);
+            return GetTrimmedMean(50);
         }
 
         /// <summary>
