@@ -173,9 +173,9 @@ namespace Extreme.Statistics.Tests
             runs = 0;
             int nLevels = cv.Scale.Count;
             int[] counts = new int[nLevels];
-            // n includes positions with a negative level index, while counts do not, so the
-            // moments below use the full length.
-            int n = cv.Length;
+            // n counts only positions with a valid level, like counts, so the moments below leave
+            // missing values out.
+            int n = 0;
 
             // Store the counts for each level and calculate the number of runs.
             int k;
@@ -187,6 +187,7 @@ namespace Extreme.Statistics.Tests
                 if (currentLevel >= 0)
                 {
                     counts[currentLevel]++;
+                    n++;
 
                     if (currentLevel != lastLevel)
                     {
