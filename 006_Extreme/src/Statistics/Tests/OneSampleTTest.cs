@@ -204,6 +204,7 @@ namespace Extreme.Statistics.Tests
                 // A negative standard deviation is rejected; zero is accepted.
                 if (value < 0)
                     throw new ArgumentOutOfRangeException("value");
+                InvalidateResults();
                 sampleStandardDeviation = value;
             }
         }
@@ -226,6 +227,7 @@ namespace Extreme.Statistics.Tests
                     throw CannotSetError("SampleSize");
                 if (value < 1)
                     throw new ArgumentOutOfRangeException("value");
+                InvalidateResults();
                 sampleSize = value;
             }
         }
