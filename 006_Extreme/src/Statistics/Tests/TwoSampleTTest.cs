@@ -275,6 +275,7 @@ namespace Extreme.Statistics.Tests
             {
                 if (value != SamplePairing.Unpaired && value != SamplePairing.Paired)
                     throw new ArgumentOutOfRangeException("value");
+                ClearCalculatedValues();
                 pairings = value;
             }
         }
@@ -313,6 +314,7 @@ namespace Extreme.Statistics.Tests
                     throw ParameterLocked(nameof(Count1));
                 if (value <= 1)
                     throw new ArgumentOutOfRangeException("value");
+                ClearCalculatedValues();
                 count1 = value;
             }
         }
@@ -328,6 +330,7 @@ namespace Extreme.Statistics.Tests
             {
                 if (Sample1 != null)
                     throw ParameterLocked(nameof(Mean1));
+                ClearCalculatedValues();
                 mean1 = value;
             }
         }
@@ -344,6 +347,7 @@ namespace Extreme.Statistics.Tests
                 if (Sample1 != null)
                     throw ParameterLocked(nameof(Variance1));
                 CF.Z(value, 0.0, "value");
+                ClearCalculatedValues();
                 variance1 = value;
             }
         }
@@ -361,6 +365,7 @@ namespace Extreme.Statistics.Tests
                     throw ParameterLocked(nameof(Count2));
                 if (value <= 1)
                     throw new ArgumentOutOfRangeException("value");
+                ClearCalculatedValues();
                 count2 = value;
             }
         }
@@ -376,6 +381,7 @@ namespace Extreme.Statistics.Tests
             {
                 if (Sample2 != null)
                     throw ParameterLocked(nameof(Mean2));
+                ClearCalculatedValues();
                 mean2 = value;
             }
         }
@@ -392,6 +398,7 @@ namespace Extreme.Statistics.Tests
                 if (Sample2 != null)
                     throw ParameterLocked(nameof(Variance2));
                 CF.Z(value, 0.0, "value");
+                ClearCalculatedValues();
                 variance2 = value;
             }
         }
