@@ -26,6 +26,9 @@ namespace Extreme.Tests
             var t = new NonCentralStudentTDistribution(double.PositiveInfinity, 1);
             Assert.Equal(0.5, t.SurvivorDistributionFunction(1), 12);
             Assert.Equal(NormalDistribution.Standard.SurvivorDistributionFunction(1), t.SurvivorDistributionFunction(2), 12);
+            // At 1000 degrees of freedom the Gamma values overflow, yet the mean is finite: sqrt(500)·Γ(499.5)/Γ(500).
+            Assert.Equal(1.0007507820709507, new NonCentralStudentTDistribution(1000, 1).Mean, 10);
+            Assert.Equal(1.0, t.Variance, 12);
             // Scale 1000 times the location: the CDF at the mean is about 0.5 + 1/(sqrt(4000 pi)), not NaN.
             double cdf = new InverseGaussianDistribution(1, 1000).DistributionFunction(1);
             Assert.InRange(cdf, 0.505, 0.508);
