@@ -56,8 +56,8 @@ namespace Extreme
                 // The bounds are widened by an absolute and a relative tolerance. This lets the
                 // first pass accept a slightly longer step than the exact bounds would allow.
                 double ratio = pivot < 0.0
-                    ? (workspace.BasicValues.GetValue(i) - workspace.BasicLowerBounds.GetValue(i) - pivotTolerance - relativeTolerance * Math.Abs(workspace.BasicLowerBounds.GetValue(i))) / pivot
-                    : (workspace.BasicValues.GetValue(i) - workspace.BasicUpperBounds.GetValue(i) + pivotTolerance + relativeTolerance * Math.Abs(workspace.BasicUpperBounds.GetValue(i))) / pivot;
+                    ? (workspace.BasicLowerBounds.GetValue(i) - workspace.BasicValues.GetValue(i) - pivotTolerance - relativeTolerance * Math.Abs(workspace.BasicLowerBounds.GetValue(i))) / pivot
+                    : (workspace.BasicUpperBounds.GetValue(i) - workspace.BasicValues.GetValue(i) + pivotTolerance + relativeTolerance * Math.Abs(workspace.BasicUpperBounds.GetValue(i))) / pivot;
                 // A clearly negative ratio means the basic value is already outside its relaxed
                 // bound. Such a row is never selected, and after more than 100 updates it triggers
                 // a refactorization.
@@ -86,8 +86,8 @@ namespace Extreme
                 if (Math.Abs(pivot) < pivotTolerance)
                     continue;
                 double ratio = pivot < 0.0
-                    ? (workspace.BasicValues.GetValue(i) - workspace.BasicLowerBounds.GetValue(i)) / pivot
-                    : (workspace.BasicValues.GetValue(i) - workspace.BasicUpperBounds.GetValue(i)) / pivot;
+                    ? (workspace.BasicLowerBounds.GetValue(i) - workspace.BasicValues.GetValue(i)) / pivot
+                    : (workspace.BasicUpperBounds.GetValue(i) - workspace.BasicValues.GetValue(i)) / pivot;
                 if (ratio <= minRatio)
                 {
                     if (Math.Abs(pivot) > bestPivot)
