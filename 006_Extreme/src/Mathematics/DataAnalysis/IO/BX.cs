@@ -13,11 +13,11 @@ namespace Extreme.Mathematics.DataAnalysis.IO
 
         /// <summary>
         /// Quotes a value containing a comma, quote or line break and doubles its quotes, as CSV
-        /// expects; a different fieldDelimiter does not trigger quoting.
+        /// expects; a value containing a different fieldDelimiter is quoted too.
         /// </summary>
-        private static void WriteCell(this StreamWriter writer, string value)
+        private static void WriteCell(this StreamWriter writer, string value, string fieldDelimiter)
         {
-            if (value.IndexOfAny(csvNeedsQuote) >= 0)
+            if (value.IndexOfAny(csvNeedsQuote) >= 0 || (!string.IsNullOrEmpty(fieldDelimiter) && value.Contains(fieldDelimiter)))
             {
                 writer.Write('\"');
                 writer.Write(value.Replace("\"", "\"\""));
@@ -100,7 +100,7 @@ namespace Extreme.Mathematics.DataAnalysis.IO
                     foreach (string k in rowKeyLabels)
                     {
                         writer.Write(nextDelimiter);
-                        writer.WriteCell(k);
+                        writer.WriteCell(k, fieldDelimiter);
                         nextDelimiter = fieldDelimiter;
                     }
                 }
@@ -108,7 +108,7 @@ namespace Extreme.Mathematics.DataAnalysis.IO
                 foreach (T1 col in thisObject.ColumnIndex)
                 {
                     writer.Write(nextDelimiter);
-                    writer.WriteCell(col.ToString());
+                    writer.WriteCell(col.ToString(), fieldDelimiter);
                     nextDelimiter = fieldDelimiter;
                 }
 
@@ -130,7 +130,7 @@ namespace Extreme.Mathematics.DataAnalysis.IO
                     writer.Write(nextDelimiter);
                     // RowIndex is addressed by key level first, then row position.
                     string value = thisObject.RowIndex[j, i].ToString();
-                    writer.WriteCell(value);
+                    writer.WriteCell(value, fieldDelimiter);
                     nextDelimiter = fieldDelimiter;
                 }
 
@@ -154,7 +154,7 @@ namespace Extreme.Mathematics.DataAnalysis.IO
                         value = columns[j].IsFormattable ? (objvalue as IFormattable).ToString(columns[j].FormatString, culture) :
                             objvalue.ToString();
                     }
-                    writer.WriteCell(value);
+                    writer.WriteCell(value, fieldDelimiter);
                     nextDelimiter = fieldDelimiter;
                 }
 
