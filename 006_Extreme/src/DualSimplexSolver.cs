@@ -472,6 +472,11 @@ namespace Extreme
 
         public void RelaxBounds()
         {
+            if (lowerBounds == model.lowerBounds || upperBounds == model.upperBounds)
+            {
+                lowerBounds = (Double[])model.lowerBounds.Clone();
+                upperBounds = (Double[])model.upperBounds.Clone();
+            }
             for (Int32 i = 0; i < basis.BasisSize; i++)
             {
                 var index = basis.HB(i);
@@ -512,15 +517,15 @@ namespace Extreme
                 if (!IsFixed(k))
                 {
                     // Only basic variables within the tolerance of a bound are moved. A bound is
-                    // scaled outward by a random factor between 1 + tol and 1 + 2*tol, so a zero
+                    // moved outward by tol to 2*tol times its magnitude, so a zero
                     // bound is never moved.
                     if (Math.Abs(basicValues.GetValue(i) - lowerBounds[k]) < tolerance)
                     {
-                        basicLowerBounds[i] = lowerBounds[k] *= 1 - tolerance * (1 + random.NextDouble());
+                        basicLowerBounds[i] = lowerBounds[k] -= Math.Abs(lowerBounds[k]) * tolerance * (1 + random.NextDouble());
                     }
                     else if (Math.Abs(basicValues.GetValue(i) - upperBounds[k]) < tolerance)
                     {
-                        basicUpperBounds[i] = upperBounds[k] *= 1 + tolerance * (1 + random.NextDouble());
+                        basicUpperBounds[i] = upperBounds[k] += Math.Abs(upperBounds[k]) * tolerance * (1 + random.NextDouble());
                     }
                 }
             }
@@ -695,12 +700,13 @@ namespace Extreme
                 switch (step)
                 {
                     case SolverState.Start:
+                        LoadBasicBounds();
                         if (!startsDualFeasible)
                         {
                             PerturbCostsIfDegenerate(0.25);
+                            basicCosts = basis.HB(costs);
                         }
 
-                        LoadBasicBounds();
                         state = SolverState.CheckFeasibility;
                         step = state;
                         continue;
@@ -942,13 +948,13 @@ namespace Extreme
 
                             case StepResult.Completed:
                                 // The primal phase sets MaybeDualUnbounded or Unbounded before
-                                // returning Completed. Unbounded is rewritten to Infeasible here,
-                                // but MaybeDualUnbounded becomes DualUnbounded.
+                                // returning Completed. Unbounded is kept, MaybeDualUnbounded
+                                // becomes DualUnbounded, and any other status becomes Infeasible.
                                 if (modelStatus == OptimizationModelStatus.MaybeDualUnbounded)
                                 {
                                     modelStatus = OptimizationModelStatus.DualUnbounded;
                                 }
-                                else
+                                else if (modelStatus != OptimizationModelStatus.Unbounded)
                                 {
                                     modelStatus = OptimizationModelStatus.Infeasible;
                                 }
@@ -1004,10 +1010,10 @@ namespace Extreme
 
         protected override AlgorithmStatus TestConvergence()
         {
-            // Any perturbation still in place keeps the algorithm running, so a result is never
-            // reported against perturbed costs or bounds. This also makes the same checks inside
-            // the Optimal case always pass.
-            if (costsPerturbed || boundsPerturbed)
+            // Any perturbation still in place keeps the algorithm running, so a result other than
+            // infeasible or dual infeasible is never reported against perturbed costs or bounds.
+            // This also makes the same checks inside the Optimal case always pass.
+            if ((costsPerturbed || boundsPerturbed) && modelStatus != OptimizationModelStatus.Infeasible && modelStatus != OptimizationModelStatus.DualInfeasible)
             {
                 return AlgorithmStatus.Busy;
             }
@@ -1436,10 +1442,11 @@ namespace Extreme
         private Double UpdateReducedCosts(Int32 entering, Int32 row, Double step, DenseVector<Double> target, SparseVector<Double> rowVector)
         {
             // Below DropTolerance the whole update is skipped, so no bound flips happen and the
-            // leaving and entering reduced costs are not reset. PrimalIterate always passes 0 and
-            // so never updates reduced costs.
+            // leaving and entering reduced costs are not reset. PrimalIterate passes the dual step
+            // d_q / alpha_rq.
             if (Math.Abs(step) < DropTolerance)
             {
+                flippedIndices.Clear();
                 return 0;
             }
 
@@ -1750,7 +1757,7 @@ namespace Extreme
             ComputeRho(row);
             ComputePivotRow();
 
-            UpdateReducedCosts(entering, row, 0.0, (DenseVector<Double>)reducedCosts, pivotRow);
+            UpdateReducedCosts(entering, row, reducedCosts[entering] / pivotColumn[row], (DenseVector<Double>)reducedCosts, pivotRow);
 
             // Compares the pivot element from the column (B^-1 a_q) with the one from the row
             // (rho^T a_q). A relative mismatch above 1e-9 means the factorization has lost
@@ -1940,7 +1947,7 @@ namespace Extreme
 
             // A dual objective drop of more than 1% relative, or a change over 100 times the
             // magnitude, is taken as numerical trouble and forces a refactor. A smaller drop
-            // recomputes the basic values, and near-zero changes count as degenerate, with costs
+            // recomputes the basic values and the objective, and near-zero changes count as degenerate, with costs
             // perturbed after 3 * basis.RefactorizationFrequency of them in a row.
             if (objectiveChange < -0.01 * (1 + Math.Abs(objectiveValue)) || Math.Abs(objectiveChange) > 100 * (1 + Math.Abs(objectiveValue)))
             {
@@ -1949,6 +1956,7 @@ namespace Extreme
             else if (objectiveChange < -1e-6 * (1 + Math.Abs(objectiveValue)))
             {
                 ComputeBasicValues();
+                objectiveChange = 0;
             }
             else if (objectiveChange < 1e-8 * (1 + Math.Abs(objectiveValue)))
             {
