@@ -27,10 +27,10 @@ internal abstract class WFB : VFB{
     protected WFB(DualSimplexSolver backend) : base(0){
         aqp=backend;
 
-        // With an interval of Int32.MaxValue and no updates left, fsb refactorizes on its first
-        // call until RefactorizationFrequency is set.
+        // With an interval of Int32.MaxValue and the countdown at the full interval, update
+        // counting triggers no refactorization until RefactorizationFrequency is set.
         this.refactorInterval=Int32.MaxValue;
-        this.updatesLeft=0;
+        this.updatesLeft=this.refactorInterval;
     }
 
     public bool UseSteepestEdge{
@@ -199,7 +199,7 @@ internal abstract class WFB : VFB{
                     case BFB.AB:
                         // Fixed--may be freed now.
                         if (ell[k]<u[k])
-                            base.O[k]=BFB.BB;
+                            base.O[k]=Extreme.Mathematics.Elementary.IsInfinite(ell[k]) ? (Extreme.Mathematics.Elementary.IsInfinite(u[k]) ? BFB.Z : BFB.CB) : BFB.BB;
                         break;
 
                     case BFB.BB:
