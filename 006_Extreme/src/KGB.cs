@@ -207,13 +207,10 @@ namespace Extreme
                     // is larger than the best so far.
                     var t = xj - lLower;
 
-                    if (t > result.tolerance)
+                    // With useBlandRule set, only variables whose bound is exactly zero are
+                    // recorded; a nonzero lower bound still leaves the upper bound to be tested.
+                    if (t > result.tolerance && !(useBlandRule && lLower != 0))
                     {
-                        // With useBlandRule set, only variables whose bound is exactly zero are
-                        // recorded.
-                        if (useBlandRule && lLower != 0)
-                            continue;
-
                         result.tolerance = t;
                         result.bestJ = j;
                         result.type = BFB.CB;
