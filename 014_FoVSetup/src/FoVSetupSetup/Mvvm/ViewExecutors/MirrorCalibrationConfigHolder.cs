@@ -3,6 +3,7 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using OpenCvSharp;
 using LorsaLix.Services;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using FoVSetup.Utils;
@@ -148,10 +149,10 @@ namespace FoVSetupSetup.Mvvm.ViewExecutors
                 string[] distLine = r.ReadLine()?.Split(',');
                 if (mtxLine != null && distLine != null)
                 {
-                    // double.Parse uses the current culture, so a comma-decimal locale may misread
-                    // values or throw, which lands in the catch.
-                    var mtxData = mtxLine.Select(value => double.Parse(value.Trim(' '))).ToArray();
-                    var distData = distLine.Select(value => double.Parse(value.Trim(' '))).ToArray();
+                    // Parsing uses the invariant culture, so values use a period as decimal
+                    // separator whatever the machine locale.
+                    var mtxData = mtxLine.Select(value => double.Parse(value.Trim(' '), CultureInfo.InvariantCulture)).ToArray();
+                    var distData = distLine.Select(value => double.Parse(value.Trim(' '), CultureInfo.InvariantCulture)).ToArray();
 
                     // Both counts are checked before either field is assigned, so a bad file never
                     // leaves one matrix replaced and the other old.
