@@ -48,11 +48,12 @@ public partial class FullScreenLiveView
         WindowState = WindowState.Normal;
 
         // Bounds come in device pixels, while WPF positions in device-independent units, so
-        // placement matches only at 100% scaling.
-        Left   = bounds.Left;
-        Top    = bounds.Top;
-        Width  = bounds.Width;
-        Height = bounds.Height;
+        // they are divided by the DPI scale.
+        var dpi = System.Windows.Media.VisualTreeHelper.GetDpi(this);
+        Left   = bounds.Left / dpi.DpiScaleX;
+        Top    = bounds.Top / dpi.DpiScaleY;
+        Width  = bounds.Width / dpi.DpiScaleX;
+        Height = bounds.Height / dpi.DpiScaleY;
 
         WindowState = WindowState.Normal;
     }
