@@ -56,10 +56,11 @@ public partial class FullScreenFovView
         WindowStartupLocation = WindowStartupLocation.Manual;
         WindowState = WindowState.Normal;
 
-        Left = bounds.Left;
-        Top = bounds.Top;
-        Width = bounds.Width;
-        Height = bounds.Height;
+        var dpi = System.Windows.Media.VisualTreeHelper.GetDpi(this);
+        Left = bounds.Left / dpi.DpiScaleX;
+        Top = bounds.Top / dpi.DpiScaleY;
+        Width = bounds.Width / dpi.DpiScaleX;
+        Height = bounds.Height / dpi.DpiScaleY;
         WindowState = WindowState.Normal;
     }
 
