@@ -392,6 +392,8 @@ namespace Extreme.Statistics
                 }
             }
 
+            // Divides by the cached count n, which is made current first.
+            UpdateMeanVar();
             return deviationSum / n;
         }
 
@@ -807,7 +809,7 @@ namespace Extreme.Statistics
             }
 
             DenseVector normalized = Vector.Create(Length);
-            for (int i = 0; i < dataContainer.Count; i++)
+            for (int i = 0; i < Length; i++)
             {
                 // Uses the sample standard deviation, so the result has sample variance 1 over the
                 // valid values.
@@ -1975,7 +1977,7 @@ namespace Extreme.Statistics
             {
                 double[] transformedData = new double[variable.Length];
 
-                for (int i = 0; i < variable.dataContainer.Count; i++)
+                for (int i = 0; i < variable.Length; i++)
                 {
                     transformedData[i] = Math.Sqrt(variable[i]);
                 }
@@ -1992,7 +1994,7 @@ namespace Extreme.Statistics
             {
                 double[] transformedData = new double[variable.Length];
 
-                for (int i = 0; i < variable.dataContainer.Count; i++)
+                for (int i = 0; i < variable.Length; i++)
                 {
                     transformedData[i] = Math.Exp(variable[i]);
                 }
@@ -2009,7 +2011,7 @@ namespace Extreme.Statistics
             {
                 double[] transformedData = new double[variable.Length];
 
-                for (int i = 0; i < variable.dataContainer.Count; i++)
+                for (int i = 0; i < variable.Length; i++)
                 {
                     transformedData[i] = Math.Log(variable[i]);
                 }
@@ -2026,7 +2028,7 @@ namespace Extreme.Statistics
             {
                 double[] transformedData = new double[variable.Length];
 
-                for (int i = 0; i < variable.dataContainer.Count; i++)
+                for (int i = 0; i < variable.Length; i++)
                 {
                     transformedData[i] = Math.Abs(variable[i]);
                 }
@@ -3847,13 +3849,13 @@ namespace Extreme.Statistics
                         if (variable.IsMissing(upSum))
                         {
                             upSum = downSum = 0;
-                            // On restart after a gap, this classifies by the sign of the value
-                            // itself rather than the reference.
-                            if (value > 0)
+                            // On restart after a gap, this classifies by the reference sign, as
+                            // the first pass does. A zero reference adds it to neither.
+                            if (referenceVariable[i] > 0)
                             {
                                 upSum = value;
                             }
-                            else
+                            else if (referenceVariable[i] < 0)
                             {
                                 downSum = -value;
                             }
@@ -3987,11 +3989,11 @@ namespace Extreme.Statistics
                         if (variable.IsMissing(upSum))
                         {
                             upSum = downSum = 0;
-                            if (value > 0)
+                            if (referenceVariable[i] > 0)
                             {
                                 upSum = value;
                             }
-                            else
+                            else if (referenceVariable[i] < 0)
                             {
                                 downSum = -value;
                             }
@@ -4230,24 +4232,24 @@ namespace Extreme.Statistics
 
             if (Double.IsNaN(oldValue))
             {
-                for (int i = 0; i < dataContainer.Count; i++)
+                for (int i = 0; i < Length; i++)
                 {
                     if (Double.IsNaN(this[i]))
                     {
-                        // Insert on ValueList here overwrites the value at index i. Its argument
-                        // order is value, then index.
-                        dataContainer.Insert(newValue, i);
+                        // Reads and writes through the filtered indexer, so both use the same
+                        // position.
+                        this[i] = newValue;
                         changed = true;
                     }
                 }
             }
             else
             {
-                for (int i = 0; i < dataContainer.Count; i++)
+                for (int i = 0; i < Length; i++)
                 {
                     if (this[i] == oldValue)
                     {
-                        dataContainer.Insert(newValue, i);
+                        this[i] = newValue;
                         changed = true;
                     }
                 }
@@ -4644,9 +4646,8 @@ namespace Extreme.Statistics
 
             if (IsMissing(xvalue))
             {
-                // If both values are missing this returns -1 in both orders, so missing values
-                // have no stable order among themselves.
-                return -1;
+                // Two missing values compare equal.
+                return IsMissing(yvalue) ? 0 : -1;
             }
 
             if (IsMissing(yvalue))
@@ -5204,6 +5205,7 @@ namespace Extreme.Statistics
             // The (index, item) order calls the list insertion, not the value-overwriting (value,
             // index) overload used elsewhere.
             dataContainer.Insert(index, item);
+            ResetCalculations();
         }
 
         /// <summary>
@@ -5304,8 +5306,8 @@ namespace Extreme.Statistics
             {
                 throw new ArgumentOutOfRangeException("index");
             }
-            // The removal does not reset the cached statistics.
             dataContainer.RemoveAt(index);
+            ResetCalculations();
         }
 
         /// <summary>
