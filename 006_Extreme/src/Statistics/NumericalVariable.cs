@@ -4207,7 +4207,7 @@ namespace Extreme.Statistics
 
         public double GetMidMean()
         {
-            return GetTrimmedMean(25);
+            return GetTrimmedMean(50);
         }
 
 
