@@ -13,29 +13,14 @@ namespace Extreme
     internal static class CsvWriter
     {
         /// <summary>
-        /// The custom separator is not in this set; fields holding it are quoted by the overload
-        /// that takes the separator.
+        /// The custom separator is not in this set; WriteField also quotes fields that contain it.
         /// </summary>
         private static char[] specialCharacters = new char[] { ',', '\r', '\n', '"' };
         private const string RowKeyLabel = "key";
 
         private static void WriteField(this StreamWriter writer, string value, string separator)
         {
-            if (!string.IsNullOrEmpty(separator) && value.Contains(separator))
-            {
-                writer.Write('"');
-                writer.Write(value.Replace("\"", "\"\""));
-                writer.Write('"');
-            }
-            else
-            {
-                writer.WriteField(value);
-            }
-        }
-
-        private static void WriteField(this StreamWriter writer, string value)
-        {
-            if (value.IndexOfAny(specialCharacters) >= 0)
+            if (value.IndexOfAny(specialCharacters) >= 0 || (!string.IsNullOrEmpty(separator) && value.Contains(separator)))
             {
                 writer.Write('"');
                 // Inner quotes are doubled, for example a"b becomes "a""b".
