@@ -85,10 +85,6 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         /// </summary>
         public override bool TryEnsureWritable(int index)
         {
-            // Storage is never converted, so no element can become writable.
-            if (Attributes.IsReadOnly || Length != 1 || index != 0) return false;
-            // The vector is not converted or copied here, so even a one-element vector stays
-            // read-only.
             return false;
         }
 
