@@ -638,17 +638,6 @@ namespace Extreme.Mathematics.LinearAlgebra
                 // Check that the bandwidth above the main 
                 // diagonal is the same as the bandwidth below
 
-                int off1, off2;
-                double[] storageValues = storage.Storage.Values;
-
-                // off1 points into the upper-band storage rows and off2 into the lower-band
-                // storage rows, so that the two sides of the band can be compared element by
-                // element.
-                off1 = storage.Storage.Offset + this.upperBandwidth *
-                    storage.Storage.LeadingDimension;
-                off2 = storage.Storage.Offset + upperBandwidth +
-                    this.LowerBandwidth;
-
                 for (int i = 1; i <= this.LowerBandwidth; i++)
                 {
                     // Get the i-th diagonal above the main diagonal
