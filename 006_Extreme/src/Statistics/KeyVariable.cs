@@ -373,9 +373,6 @@ namespace Extreme.Statistics
 				T oldValue = data[index];
 				if (!EqualityComparer<T>.Default.Equals(oldValue, value) && data.Contains(value))
 				{
-					// Restores the old value so the data is unchanged when the duplicate check
-					// fails.
-					data[index] = oldValue;
 					throw new ArgumentException("The key already exists.");
 				}
 				#endregion
