@@ -684,6 +684,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
             FitIfNot();
             int numPresampleObs = Math.Max(p, q);
             int numTotalObs = numPresampleObs + steps;
+            double unconditionalVariance = ParameterValues[0] / (1 - ParameterValues.GetSlice(1, numTerms - 1).Sum());
 
             Vector<double> pvec1 = Vector.Create<double>(numTotalObs);
             Vector<double> pvec2 = Vector.Create<double>(numTotalObs);
@@ -692,8 +693,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
             if (responses == null) {
                 // Unconditional standard deviation sqrt(ω/(1 - Σα - Σβ)). For example, ω=0.1 with
                 // a sum of 0.9 gives v=1.
-                double v = Math.Sqrt(ParameterValues[0] / (1 - (ParameterValues.Sum() - ParameterValues[0]
-                    - (ParameterValues.Length > numTerms ? ParameterValues[numTerms] : 0))));
+                double v = Math.Sqrt(unconditionalVariance);
 
                 for (int t = 1; t <= q; ++t) {
                     pvec1[numPresampleObs - t] = v;
@@ -711,8 +711,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
 
             if (variances == null) {
                 if (responses == null) {
-                    double v = ParameterValues[0] / (1 - (ParameterValues.Sum() - ParameterValues[0]
-                        - (ParameterValues.Length > numTerms ? ParameterValues[numTerms] : 0)));
+                    double v = unconditionalVariance;
                     for (int t = 0; t < numPresampleObs; ++t) {
                         pvec2[t] = v;
                     }
