@@ -224,10 +224,9 @@ namespace Extreme
             IVector column)
         {
             columns.Add(column);
-            // Widens the cached type with the new column's type instead of discarding the cache,
-            // since adding a column can only broaden the common ancestor.
-            if (elementType != null)
-                elementType = Types.CommonAncestor(elementType, column.ElementType);
+            // The new column may change the common ancestor (an empty frame cached object), so
+            // the cache is dropped and rebuilt on the next GetElementType call.
+            elementType = null;
 
             return this;
         }
@@ -241,8 +240,7 @@ namespace Extreme
             int index, IVector column)
         {
             columns.Insert(index, column);
-            if (elementType != null)
-                elementType = Types.CommonAncestor(elementType, column.ElementType);
+            elementType = null;
 
             return this;
         }
