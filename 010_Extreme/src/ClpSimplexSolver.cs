@@ -239,7 +239,7 @@ namespace Extreme
                     denseResult.SetValue(item.Value, item.Index);
                 }
             }
-            else if (!ReferenceEquals(denseResult, cost))
+            else
             {
                 cost.CopyTo(denseResult);
             }
