@@ -189,14 +189,16 @@ namespace Extreme.Statistics.Multivariate
             // mean of the remaining values with the mean of their logs, using a factor n -
             // (2c+5)/6. psi for the last component is never assigned and stays 0.
             this.psi = Vector.Create<double>(numberOfComponents);
-            var logsum = Math.Log(Math.Pow(this.svd[numberOfComponents - 1], 2));
-            var sum = Math.Pow(this.svd[numberOfComponents - 1], 2);
+            var e = this.svd[numberOfComponents - 1] * this.svd[numberOfComponents - 1];
+            var logsum = Math.Log(e);
+            var sum = e;
             // The loop runs backward so logsum and sum gather the trailing values from k to the
             // end in one pass.
             for (int k = numberOfComponents - 2; k >= 0; k--)
             {
-                logsum += Math.Log(Math.Pow(this.svd[k], 2));
-                sum += Math.Pow(this.svd[k], 2);
+                var ek = this.svd[k] * this.svd[k];
+                logsum += Math.Log(ek);
+                sum += ek;
                 this.psi[k] = (n - (2.0 * numberOfComponents + 5) / 6.0) *
                     (-logsum + (numberOfComponents - k) *
                     (Math.Log(sum) - Math.Log(numberOfComponents - k)));
