@@ -51,6 +51,8 @@ namespace Extreme.Tests
             decimal small = DecimalMath.Exp(-66m);
             Assert.True(small >= 0m && small < 1e-27m);
             Assert.Equal(1.0, (double)DecimalMath.Exp(-3m) / Math.Exp(-3), 12);
+            // e^-60 = 8.7565e-27, which rounds once to ...88 at the 28th decimal place.
+            Assert.Equal(0.0000000000000000000000000088m, DecimalMath.Exp(-60m));
         }
         [Fact]
         public void TriangularTransposedMultiplyAndSolve_UseTheWholeTriangle()

@@ -567,11 +567,10 @@ namespace Extreme.Mathematics
 				term = term * (value / n);
 			}
 			// The integer-exponent Pow overload undoes both reductions: 10^tens and 1.1^elevenths.
-			// Negative inputs divide them out, so e^|value| itself is never formed.
-			if (negative) return (1.0M / sum / Pow(10, tens) / Pow(1.1M, elevenths));
+			// Negative inputs divide them out, 10^tens last so the result is rounded once, and
+			// e^|value| itself is never formed.
+			if (negative) return 1.0M / (sum * Pow(1.1M, elevenths)) / Pow(10, tens);
 			sum = sum * Pow(10, tens) * Pow(1.1M, elevenths);
-			// Negative inputs have already returned above, so this inversion is not reached.
-			if (negative) return (1.0M / sum);
 			return sum;
 		}
 
