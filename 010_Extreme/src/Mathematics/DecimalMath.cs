@@ -626,21 +626,13 @@ new decimal(-53108085, -208759789, 541683145, false, 28),
             }
 
             // Pow(10, iv) and Pow(1.1m, jv) take the integer-exponent overload, which handles a
-            // negative jv by inversion.
+            // negative jv by inversion. A negative input divides by 10^iv last, so the result is
+            // rounded once.
             if (rev)
             {
-                return 1.0m / sum / Pow(10, iv) / Pow(1.1m, jv);
+                return 1.0m / (sum * Pow(1.1m, jv)) / Pow(10, iv);
             }
-            sum = sum * Pow(10, iv) * Pow(1.1m, jv);
-
-            if (rev)
-            {
-                return 1.0m / sum;
-            }
-            else
-            {
-                return sum;
-            }
+            return sum * Pow(10, iv) * Pow(1.1m, jv);
         }
 
         /// <summary>
