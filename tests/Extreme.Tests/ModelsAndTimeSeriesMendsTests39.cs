@@ -87,6 +87,9 @@ namespace Extreme.Tests
             double r1 = series.AutocorrelationFunction(1)[1];
             var info = series.GetAutocorrelationFunctionInfo(2, false, 0.95, true);
             Assert.Equal(n * (n + 2) * r1 * r1 / (n - 1), info.GetColumn<double>("Q")[1], 10);
+            // At lag n the correlation is 0, so Q stays finite and equals Q at lag n - 1.
+            var q = series.GetAutocorrelationFunctionInfo(n, false, 0.95, true).GetColumn<double>("Q");
+            Assert.Equal(q[n - 1], q[n]);
         }
 
         [Fact]

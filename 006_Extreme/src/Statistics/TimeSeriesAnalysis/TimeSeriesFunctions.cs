@@ -92,8 +92,9 @@ namespace Extreme.Statistics.TimeSeriesAnalysis {
             if (ljungBoxQ) {
                 // Ljung-Box Q statistics
                 Vector<double> q = Vector.ElementwiseDivide(Vector.ElementwisePow(acf, 2),
-                    Vector.Create<double>(acf.Length, j => n - j, ArrayMutability.MutableValues));
-                // Lag 0 has correlation 1 and is excluded from the sum.
+                    Vector.Create<double>(acf.Length, j => System.Math.Max(n - j, 1), ArrayMutability.MutableValues));
+                // Lag 0 has correlation 1 and is excluded from the sum. At lag n the correlation is 0,
+                // and the divisor 1 keeps that term 0.
                 q[0] = 0;
                 q.CumulativeSumInPlace();
                 q.MultiplyInPlace(n * (n + 2));
