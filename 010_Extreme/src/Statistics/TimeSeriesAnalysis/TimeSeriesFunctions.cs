@@ -96,10 +96,11 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
             if (ljungBoxQ)
             {
                 // Ljung-Box Q at lag h is n(n+2) times the running sum of r_k^2 / (n-k), built
-                // here by a cumulative sum after zeroing lag 0.
+                // here by a cumulative sum after zeroing lag 0. At lag n, r_n is 0 and the divisor 1
+                // keeps that term 0.
                 var q = Vector.ElementwiseDivide(
                     Vector.ElementwisePow(autocorrelation, 2),
-                    Vector.Create<double>(autocorrelation.Length, k => n - (double)k, ArrayMutability.MutableValues));
+                    Vector.Create<double>(autocorrelation.Length, k => Math.Max(n - (double)k, 1.0), ArrayMutability.MutableValues));
                 q[0] = 0;
                 q.CumulativeSumInPlace();
                 q.MultiplyInPlace(n * (n + 2));
