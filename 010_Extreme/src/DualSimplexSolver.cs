@@ -282,7 +282,6 @@ namespace Extreme
                 // Cold starts may perturb costs up front; a warm start keeps its copied basis's
                 // dual feasibility instead.
                 this.PerturbCostsIfDegenerate(0.25);
-                this.basicCosts = this.basis.FB(this.costs);
             }
             this.phase = Phase.Restart;
             this.Restart();
@@ -651,11 +650,7 @@ namespace Extreme
         {
             // Bounds are widened to contain the current basic values, making the basis primal
             // feasible for the primal cleanup that follows.
-            if (this.lowerBounds == this.model.aff)
-            {
-                this.lowerBounds = (double[]) this.model.aff.Clone();
-                this.upperBounds = (double[]) this.model.afg.Clone();
-            }
+            this.EnsurePrivateBounds();
             for (int i = 0; i < this.basis.get_FB(); i++)
             {
                 int index = this.basis.FB(i);
@@ -672,15 +667,20 @@ namespace Extreme
         public bool IsBoxed(int index) => 
             (Elementary.IsFinite(this.lowerBounds[index]) && Elementary.IsFinite(this.upperBounds[index]));
 
-        public void ShiftBounds()
+        private void EnsurePrivateBounds()
         {
-            // Shifting works on private copies of the bounds so that RestoreBounds can return to
-            // model.aff and model.afg unchanged.
             if (this.lowerBounds == this.model.aff)
             {
                 this.lowerBounds = (double[]) this.model.aff.Clone();
                 this.upperBounds = (double[]) this.model.afg.Clone();
             }
+        }
+
+        public void ShiftBounds()
+        {
+            // Shifting works on private copies of the bounds so that RestoreBounds can return to
+            // model.aff and model.afg unchanged.
+            this.EnsurePrivateBounds();
             double defaultTolerance = this.DefaultTolerance;
             for (int i = 0; i < this.basis.get_FB(); i++)
             {
@@ -751,6 +751,7 @@ namespace Extreme
             if (this.costs == this.model.afe)
             {
                 this.costs = (double[]) this.model.afe.Clone();
+                this.basicCosts = this.basis.FB(this.costs);
             }
             // Each perturbation is 100·dualTolerance plus 1e-5 relative to the cost, scaled by
             // column density and a random factor from 1 to 2, then moved by powers of ten into
@@ -1244,11 +1245,11 @@ namespace Extreme
 
         private double UpdateReducedCosts(int entering, int row, double step, DenseVector<double> target, SparseVector<double> alphaRow)
         {
+            this.flippedIndices.Clear();
             // A dual step below the drop tolerance leaves every reduced cost unchanged, so the
             // update and any bound flipping are skipped.
             if (Math.Abs(step) < this.dropTolerance)
             {
-                this.flippedIndices.Clear();
                 return 0.0;
             }
             int leaving = this.basis.FB(row);
@@ -1271,7 +1272,6 @@ namespace Extreme
             {
                 SparseVector<double> flipColumn = Vector.CreateSparse<double>(this.rowCount);
                 double objectiveChange = 0.0;
-                this.flippedIndices.Clear();
                 for (int i = 0; i < this.columnCount; i++)
                 {
                     KN kind = ((RO)this.basis).FB(i);
