@@ -472,11 +472,7 @@ namespace Extreme
 
         public void RelaxBounds()
         {
-            if (lowerBounds == model.lowerBounds || upperBounds == model.upperBounds)
-            {
-                lowerBounds = (Double[])model.lowerBounds.Clone();
-                upperBounds = (Double[])model.upperBounds.Clone();
-            }
+            EnsurePrivateBounds();
             for (Int32 i = 0; i < basis.BasisSize; i++)
             {
                 var index = basis.HB(i);
@@ -499,14 +495,19 @@ namespace Extreme
             return Elementary.IsFinite(lowerBounds[row]) && Elementary.IsFinite(upperBounds[row]);
         }
 
-        public void PerturbBounds()
+        // Make sure the local copies can be modified
+        private void EnsurePrivateBounds()
         {
-            // Make sure the local copies can be modified
             if (lowerBounds == model.lowerBounds || upperBounds == model.upperBounds)
             {
                 lowerBounds = (Double[])model.lowerBounds.Clone();
                 upperBounds = (Double[])model.upperBounds.Clone();
             }
+        }
+
+        public void PerturbBounds()
+        {
+            EnsurePrivateBounds();
 
             Double tolerance = DefaultTolerance;
 
@@ -591,6 +592,7 @@ namespace Extreme
             if (costs == model.cost)
             {
                 costs = (Double[])model.cost.Clone();
+                basicCosts = basis.HB(costs);
             }
 
             Double tolerance = options.DualFeasibilityTolerance;
@@ -704,7 +706,6 @@ namespace Extreme
                         if (!startsDualFeasible)
                         {
                             PerturbCostsIfDegenerate(0.25);
-                            basicCosts = basis.HB(costs);
                         }
 
                         state = SolverState.CheckFeasibility;
