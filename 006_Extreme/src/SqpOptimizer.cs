@@ -128,13 +128,7 @@ namespace Extreme
 
 			if (hasHessian)
 			{
-				objectiveValue = program.ObjectiveGradientAndHessian(point, gradient, hessian);
-				if (program.ExtremumType == ExtremumType.Maximum)
-				{
-					objectiveValue = -objectiveValue;
-					gradient.MultiplyInPlace(-1);
-					hessian.MultiplyInPlace(-1);
-				}
+				objectiveValue = CalculateObjectiveGradientAndHessian(point, gradient);
 				CalculateMatrixLDLt();
 			}
 			else
@@ -205,6 +199,19 @@ namespace Extreme
 			}
 			else
 				return result;
+		}
+
+		private double CalculateObjectiveGradientAndHessian(Vector<double> x, Vector<double> g)
+		{
+			double result = program.ObjectiveGradientAndHessian(x, g, hessian);
+			// Maximization is turned into minimization by negating value, gradient and Hessian.
+			if (program.ExtremumType == ExtremumType.Maximum)
+			{
+				g.MultiplyInPlace(-1);
+				hessian.MultiplyInPlace(-1);
+				return -result;
+			}
+			return result;
 		}
 
 		/* Merit function */
@@ -390,13 +397,7 @@ namespace Extreme
 			/* Calculate function value and gradient */
 			if (hasHessian)
 			{
-				objectiveValue = program.ObjectiveGradientAndHessian(point, gradient, hessian);
-				if (program.ExtremumType == ExtremumType.Maximum)
-				{
-					objectiveValue = -objectiveValue;
-					gradient.MultiplyInPlace(-1);
-					hessian.MultiplyInPlace(-1);
-				}
+				objectiveValue = CalculateObjectiveGradientAndHessian(point, gradient);
 				CalculateMatrixLDLt();
 			}
 			else
