@@ -49,17 +49,12 @@ namespace Extreme
     /// missing values.</param>
     internal EI(A[] a, bool b, bool c = false) : base(GetLength(a, c))
     {
-      // Counts the entries equal to the element type's missing value, then copies the rest into b2
-      // in their original order.
+      // GetLength left out the entries equal to the element type's missing value, so the
+      // difference is their count; the rest are copied into b2 in their original order.
       if (c) {
         var mv = ElementType<A>.MissingValue;
-        var count = 0;
+        var count = a.Length - Length;
         Func<A, A, bool> equalTo = Operations<A>.EqualTo;
-        for (var i = 0; i < a.Length; i++) {
-          if (equalTo(a[i], mv)) {
-            count++;
-          }
-        }
         if (count > 0) {
           var b2 = new A[a.Length - count];
           count = 0;
