@@ -604,7 +604,6 @@ namespace Extreme.Collections
                             // depends on each window ending at or beyond the previous window's end.
                             if (last < i)
                             {
-                                added = !values.IsMissing(i);
                                 if (added)
                                 {
                                     accumulator.Add(values.GetValue(i));
@@ -835,7 +834,6 @@ namespace Extreme.Collections
                                 // A pair is counted only when both series are present at i.
                                 // Whether it was counted is recorded so that the Remove after
                                 // reporting stays symmetric.
-                                added = (!values1.IsMissing(i) && !values2.IsMissing(i));
                                 if (added)
                                 {
                                     accumulator.Add(values1.GetValue(i), values2.GetValue(i));
