@@ -1335,8 +1335,6 @@ namespace Extreme
             // For example, 3 constraints and 2 variables give a limit of 200 iterations.
             _maxIterations = 40 * (_constraintCount + _variableCount);
             double ED = _tolerance;
-            int BX = 1;
-            int I = BX + _constraintBlockSize;
 
             _upperBoundOffset = _constraintCount + _variableCount;
 
@@ -1359,7 +1357,6 @@ namespace Extreme
                 _multipliers[N] = 0.0;
             }
 
-            int L = I - 1;
             int Q;
             for (Q = 1; Q <= _activeCount; Q++)
             {
