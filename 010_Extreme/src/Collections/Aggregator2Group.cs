@@ -181,7 +181,6 @@ namespace Extreme.Collections
                         aggregator = null;
                         return false;
                     }
-                    // The indexer assignment tolerates two threads storing the same key at once.
                     aggregators[typeof(U)] = aggregator;
                 }
             }
