@@ -79,6 +79,28 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void GenericHermitianRankUpdate_ZeroAlpha_IgnoresNaNInA()
+        {
+            var ops = new GenericLinearAlgebraOperations<double>();
+            var nan = new Complex<double>(double.NaN, double.NaN);
+            foreach (var triangle in new[] { MatrixTriangle.Upper, MatrixTriangle.Lower })
+            {
+                foreach (var beta in new[] { 1.0, 2.0 })
+                {
+                    // With alpha zero, A is not read: C = beta*C on the chosen triangle.
+                    var a = new Array2D<Complex<double>>(new[] { nan, nan }, 0, 2);
+                    var c = new Array2D<Complex<double>>(new[] { new Complex<double>(1, 0), new Complex<double>(3, 0), new Complex<double>(3, 0), new Complex<double>(1, 0) }, 0, 2);
+                    ops.HermitianRankUpdate(triangle, TransposeOperation.NoTranspose, 2, 1, 0.0, a, beta, c);
+                    Assert.Equal(beta, c[0, 0].Re);
+                    Assert.Equal(beta, c[1, 1].Re);
+                    Complex<double> off = triangle == MatrixTriangle.Upper ? c[0, 1] : c[1, 0];
+                    Assert.Equal(3 * beta, off.Re);
+                    Assert.Equal(0.0, off.Im);
+                }
+            }
+        }
+
+        [Fact]
         public void GenericSparseProduct_Transposed_NonSquare_GivesATransposeX()
         {
             // A is 3 by 2 in compressed columns: column 0 = [1, 0, 2], column 1 = [0, 3, 0].

@@ -77,13 +77,13 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             }
 
             // Quick return if possible.
-            if (n == 0 || (alpha.Equals(Operations<Complex<T>>.Zero) || k == 0) && beta.Equals(Operations<Complex<T>>.One))
+            if (n == 0 || (alpha.Equals(Operations<T>.Zero) || k == 0) && beta.Equals(Operations<T>.One))
             {
                 return;
             }
 
             // And when alpha equals zero.
-            if (alpha.Equals(Operations<Complex<T>>.Zero))
+            if (alpha.Equals(Operations<T>.Zero))
             {
                 if (upper)
                 {
@@ -148,7 +148,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                         {
                             ManagedBlas.ZeroVector(j + 1, Operations<Complex<T>>.Zero, c_j);
                         }
-                        else if (!beta.Equals(Operations<Complex<T>>.One))
+                        else if (!beta.Equals(Operations<T>.One))
                         {
                             ManagedBlas.MultiplyVectorAndAdd(j, beta, c_j);
                             c[j, j] = new Complex<T>(Operations<T>.Multiply.Invoke(beta, c[j, j].Re));
@@ -187,7 +187,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                         {
                             ManagedBlas.ZeroVector(n - j, Operations<Complex<T>>.Zero, c_j.From(j));
                         }
-                        else if (!beta.Equals(Operations<Complex<T>>.One))
+                        else if (!beta.Equals(Operations<T>.One))
                         {
                             c[j, j] = new Complex<T>(Operations<T>.Multiply.Invoke(beta, c[j, j].Re));
                             ManagedBlas.MultiplyVectorAndAdd(n - j - 1, beta, c_j.From(j + 1));
