@@ -371,8 +371,7 @@ namespace Extreme.Statistics
             var y = DependentVariable;
             // beta1 is computed from the largest absolute element of X'y, divided by the number of rows
             // times the ratio; a ratio of 0 makes it infinite.
-            var xty = x.Transpose() * y;
-            var beta1 = Math.Max(Math.Abs(xty.Max()), Math.Abs(xty.Min())) / (x.RowCount * privateData.RegularizationRatio);
+            var beta1 = (x.Transpose() * y).AbsoluteMax() / (x.RowCount * privateData.RegularizationRatio);
             // Runs from beta1 down to beta1 * range on a log scale; for example, 100 values with
             // range 1e-3 span three decades, about 14.4 values per factor of ten.
             return Vector.CreateLogarithmicRange<double>(length, 10, Math.Log10(beta1),
