@@ -270,13 +270,9 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
             }
 
             DateTimeVariable newStart, newEnd;
-            DateTime[] startBounds = new DateTime[length];
-            Array.Copy(bounds, 0, startBounds, 0, length);
-            newStart = new DateTimeVariable(startBounds);
+            newStart = new DateTimeVariable(bounds.GetRange(0, length - 1, 1));
             newStart.Name = startOfPeriod.Name;
-            DateTime[] endBounds = new DateTime[length];
-            Array.Copy(bounds, 1, endBounds, 0, length);
-            newEnd = new DateTimeVariable(endBounds);
+            newEnd = new DateTimeVariable(bounds.GetRange(1, length, 1));
             newEnd.Name = endOfPeriod.Name;
 
             TimeSeriesCollection results = new TimeSeriesCollection(newStart, newEnd);
@@ -360,7 +356,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
             if (from < 0 && dateFrom < startOfPeriod[0])
             { from = 0; }
             Int32 to = this.GetRowIndex(dateTo);
-            if (to >= endOfPeriod.Length && dateTo > endOfPeriod[endOfPeriod.Length - 1])
+            if (to >= endOfPeriod.Length)
             { to = endOfPeriod.Length - 1; }
             if (from < 0 || to < 0)
             { return null; }
