@@ -910,7 +910,6 @@ namespace Extreme
             // nb is positive here, so the loop simply walks blocks from left to right.
             while (nb > 0 ? j <= System.Math.Min(a, b) - 1 : j >= System.Math.Min(a, b) - 1)
             {
-                Array1D<Double> blockColumn = f.Column(j);
                 jb = System.Math.Min(nb, System.Math.Min(a, b) - j);
                 //
                 //  Factor the current column block, use IPIV as working array.
