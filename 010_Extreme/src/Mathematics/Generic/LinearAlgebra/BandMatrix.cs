@@ -588,17 +588,6 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 {
                     // Band matrices are not declared explicitly symmetric since they can contain 0 offsets.
                     // We therefore hereby check whether or not the matrix is actually symmetric:
-                    var source = storage;
-                    var result = source.AtLOffset;
-                    // k2 and k1 are flat indexes into the band array at the superdiagonal and
-                    // subdiagonal that mirror each other. They do not change inside the inner
-                    // loop.
-                    int k2 = result.Offset + source.UOffset * result.LeadingDimension;
-                    var source2 = storage;
-                    var result2 = source2.AtLOffset;
-                    int k1 = result2.Offset + source2.UOffset + this.LowerBandwidth;
-
-                    T[] values = storage.AtLOffset.Values;
                     // This check compares each pair of mirrored diagonals, offset o, element by
                     // element. Any mismatch makes the matrix nonsymmetric.
                     for (int o = 1; o <= LowerBandwidth; o++)
