@@ -687,8 +687,6 @@ namespace Extreme
 			switch (arrayFlags.Class)
 			{
 				case MatlabArrayClass.MxCharClass:
-					if (dimensions[0] == 1)
-						return new ValueArray<char>(arrayFlags, dimensions, msgArrayName, re, im);
 					return new ValueArray<char>(arrayFlags, dimensions, msgArrayName, re, im);
 
 				case MatlabArrayClass.MxDoubleClass:
