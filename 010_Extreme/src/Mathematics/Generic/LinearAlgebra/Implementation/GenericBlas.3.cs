@@ -74,12 +74,12 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 				WH("ZHERK ", info);
 				return;
 			}
-			if ((n == 0) || (alpha.Equals(Operations<Complex<T>>.Zero) || k == 0) && beta.Equals(Operations<Complex<T>>.One))
+			if ((n == 0) || (alpha.Equals(Operations<T>.Zero) || k == 0) && beta.Equals(Operations<T>.One))
 				return;
 
 			// This is the alpha = 0 path. Only the referenced triangle of C is touched. beta = 0
 			// clears it, and any other beta rescales it.
-			if (alpha.Equals(Operations<Complex<T>>.Zero))
+			if (alpha.Equals(Operations<T>.Zero))
 			{
 				if (upper)
 				{
@@ -143,7 +143,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 								ZJ<Complex<T>>.O(j + 1, Operations<Complex<T>>.Zero, jaj);
 								jl = j + 1;
 							}
-							else if (!beta.Equals(Operations<Complex<T>>.One))
+							else if (!beta.Equals(Operations<T>.One))
 							{
 								ZJ<T>.O(j, new Complex<T>(beta), jaj);
 								jl = j;
@@ -181,7 +181,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
 								ZJ<Complex<T>>.O(n - j, Operations<Complex<T>>.Zero, jaj.From(j));
 								jl = n;
 							}
-							else if (!beta.Equals(Operations<Complex<T>>.One))
+							else if (!beta.Equals(Operations<T>.One))
 							{
 								c[j, j] = new Complex<T>(Operations<T>.Multiply(beta, c[j, j].Re));
 								ZJ<T>.O(n - j - 1, new Complex<T>(beta), jaj.From(j + 1));
