@@ -183,8 +183,7 @@ namespace Extreme {
 						// An upper-side hit only blocks the step if the row stays independent
 						// after it is projected against the active rows. Otherwise adding it would
 						// make the active matrix singular.
-						DenseVector<double> projected = Vector.Create<double>(constraint.Length);
-						constraint.CopyTo(projected);
+						DenseVector<double> projected = constraint.ToDenseVector();
 						double norm = ConstraintNorms[index];
 						for(int k = 0; k < activeIndices.Count; k++){
 							int active = activeIndices[k];
