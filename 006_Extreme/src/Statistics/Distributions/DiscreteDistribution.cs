@@ -32,7 +32,7 @@ namespace Extreme.Statistics.Distributions
         public DiscreteDistribution(Histogram<T> values)
         {
             CheckProbabilities(values, "values");
-            Initialize(values);
+            Initialize(new Histogram<T>(values.ToArray(), values.Bins, ArrayMutability.MutableValues));
         }
 
         public DiscreteDistribution(IList<T> items, IList<double> probabilities)
@@ -52,7 +52,7 @@ namespace Extreme.Statistics.Distributions
 
         private void Initialize(Histogram<T> values)
         {
-            histogram = new Histogram<T>(values.ToArray(), values.Bins, ArrayMutability.MutableValues);
+            histogram = values;
             double sum = values.Sum();
             int n = values.Length;
             int filled = 0; // number of underfull slots
