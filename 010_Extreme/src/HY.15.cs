@@ -510,7 +510,6 @@ namespace Extreme
             double c = 0;  // return value
 
             int d = 0;
-            int e = 0;
             int f = 0;
             double i = 0;
             Array1D<Complex<double>> k = b.AsArray1D();
@@ -523,11 +522,9 @@ namespace Extreme
             }
             if (k_ != 1)
             {
-                e = a * k_;
                 d = 0;
                 // Exactly a elements are read, starting at 0 and advancing by the stride. With a
                 // negative stride the loop starts at 0 and moves downwards.
-                f = 0;
                 while (f < a)
                 {
                     i = i + Complex<double>.Abs(k[d]);
