@@ -20,7 +20,7 @@ namespace Extreme.DataAnalysis
         /// <summary>An index of the given keys, in the given order.</summary>
         public static Index<T> Create<T>(IEnumerable<T> values, bool checkForMissingValues = false)
         {
-            return values as Index<T> ?? (checkForMissingValues ? new EI<T>(values.ToArray(), false, true) : new ArrayIndex<T>(values.ToArray(), false));
+            return values as Index<T> ?? new ArrayIndex<T>(values.ToArray(), false, checkForMissingValues);
         }
 
         /// <summary>An index over <paramref name="values"/> with a ready lookup table from key to position.</summary>

@@ -10,7 +10,7 @@ namespace Extreme
     [Serializable]
     internal class ArrayIndex<T> : EI<T>
     {
-        internal ArrayIndex(T[] values, bool sorted) : base(values, sorted) { }
+        internal ArrayIndex(T[] values, bool sorted, bool checkForMissingValues = false) : base(values, sorted, checkForMissingValues) { }
     }
 
     /// <summary>
