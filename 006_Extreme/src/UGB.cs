@@ -287,7 +287,7 @@ namespace Extreme
           tempResult.SetValue(item.Value, item.Index);
         }
       }
-      else if (!ReferenceEquals(updateVector, tempResult))
+      else
       {
         updateVector.CopyTo(tempResult);
       }
