@@ -198,8 +198,10 @@ internal abstract class WFB : VFB{
 
                     case BFB.AB:
                         // Fixed--may be freed now.
-                        if (ell[k]<u[k])
-                            base.O[k]=Extreme.Mathematics.Elementary.IsInfinite(ell[k]) ? (Extreme.Mathematics.Elementary.IsInfinite(u[k]) ? BFB.Z : BFB.CB) : BFB.BB;
+                        if (ell[k]<u[k]){
+                            base.O[k]=BFB.BB;
+                            goto case BFB.BB;
+                        }
                         break;
 
                     case BFB.BB:
