@@ -75,6 +75,18 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void SimpleRegression_RegressionCurveFollowsTheFitWhenNoInterceptIsClearedAfterConstruction()
+        {
+            // The features carry no intercept, so the fit has one parameter whatever NoIntercept says later.
+            var x = Vector.Create(1.0, 2, 3, 4, 5);
+            var model = new SimpleRegressionModel(Vector.Create(1.2, 2.9, 4.1, 4.8, 5.5), x,
+                kind: SimpleRegressionKind.Exponential, noIntercept: true);
+            model.NoIntercept = false;
+            model.Fit();
+            Assert.Equal(model.Predict(2.5), model.GetRegressionCurve().ValueAt(2.5), 10);
+        }
+
+        [Fact]
         public void TimeSeries_ThirdDifferenceAndLjungBoxQ()
         {
             // The third forward difference of i^3 is 6 everywhere.

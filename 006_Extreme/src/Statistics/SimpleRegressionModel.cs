@@ -171,10 +171,11 @@ namespace Extreme.Statistics
         /// <returns>A <see cref="Curve"/> instance.</returns>
         public Curve GetRegressionCurve()
         {
-            // Without an intercept, a takes the fixed constant that Predict uses and b the single
-            // parameter. Each curve is built from three delegates: value, derivative and integral.
-            var a = noIntercept ? (kind == SimpleRegressionKind.Power || kind == SimpleRegressionKind.Exponential ? 1.0 : 0.0) : ParameterValues[0];
-            var b = ParameterValues[noIntercept ? 0 : 1];
+            // a and b are the intercept and coefficient that Predict uses, taken from the fitted
+            // kernel. Each curve is built from three delegates: value, derivative and integral.
+            CheckModelUpdated();
+            var a = RegressionKernel.Intercept;
+            var b = RegressionKernel.Coefficient;
             switch (kind)
             {
                 case SimpleRegressionKind.Linear:
@@ -475,23 +476,16 @@ namespace Extreme.Statistics
                 this.Kind = kind;
             }
 
+            public double Coefficient => Parameters.Values[NoIntercept ? 0 : 1];
+
+            // Without a fitted intercept the constant factor is fixed. Power and Exponential
+            // multiply by it, so 1 leaves the curve unscaled. The additive kinds add it, so they
+            // use 0.
+            public double Intercept => NoIntercept ? (Kind == SimpleRegressionKind.Power || Kind == SimpleRegressionKind.Exponential ? 1 : 0) : Parameters.Values[0];
+
             public double Predict(double x)
             {
-                double intercept;
-                double coefficient;
-                if (this.NoIntercept)
-                {
-                    coefficient = this.Parameters.Values[0];
-                    // Without a fitted intercept the constant factor is fixed. Power and
-                    // Exponential multiply by it, so 1 leaves the curve unscaled. The additive
-                    // kinds add it, so they use 0.
-                    intercept = Kind == SimpleRegressionKind.Power || Kind == SimpleRegressionKind.Exponential ? 1 : 0;
-                }
-                else
-                {
-                    coefficient = this.Parameters.Values[1];
-                    intercept = this.Parameters.Values[0];
-                }
+                double intercept = Intercept, coefficient = Coefficient;
                 switch (Kind)
                 {
                     case SimpleRegressionKind.Linear:
