@@ -112,6 +112,13 @@ namespace Extreme.Tests
                 new ArraySlice<double>(new double[] { 1, 1, 1 }), 0.5, new ArraySlice<double>(y));
             // A^T x = [3, 3], plus 0.5 * 10.
             Assert.Equal(new double[] { 8, 8 }, y);
+
+            // With alpha 0 only beta scales y, over its k = 2 entries; the third is not part of y.
+            y = new double[] { 10, 10, 99 };
+            new GenericSparseLinearAlgebraOperations<double>().MultiplyAndAddInPlace(TransposeOperation.Transpose, 3, 2, 0.0,
+                Structure.General, MatrixTriangle.Upper, MatrixDiagonal.NonUnit, values, rows, new[] { 0, 2 }, new[] { 2, 3 },
+                new ArraySlice<double>(new double[] { 1, 1, 1 }), 0.5, new ArraySlice<double>(y));
+            Assert.Equal(new double[] { 5, 5, 99 }, y);
         }
 
         [Fact]

@@ -609,20 +609,22 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 return;
             }
 
-            // With alpha zero, A is never read: y is cleared when beta is zero, scaled when beta
-            // is neither zero nor one, and left as is when beta is one.
+            // With alpha zero, A is never read: y (m entries, or k when A is transposed) is
+            // cleared when beta is zero, scaled when beta is neither zero nor one, and left as is
+            // when beta is one.
             if (Operations<T>.IsZero(alpha))
             {
+                int ny = transA == TransposeOperation.NoTranspose || transA == TransposeOperation.Conjugate ? m : k;
                 // Zero beta writes Zero instead of multiplying. This stays exact even if y holds
                 // values that would not vanish when multiplied by zero.
                 if (Operations<T>.IsZero(beta))
                 {
-                    VJB<T>.O(m, Operations<T>.Zero, y);
+                    VJB<T>.O(ny, Operations<T>.Zero, y);
                     return;
                 }
                 if (!Operations<T>.IsOne(beta))
                 {
-                    A.SE<T>.O(m, beta, y);
+                    A.SE<T>.O(ny, beta, y);
                 }
                 return;
             }
