@@ -585,7 +585,6 @@ while (true) {
 				ju = 1;
 				j = 0;
 				while (nb > 0 ? j <= System.Math.Min(rowCount, columnCount) - 1 : j >= System.Math.Min(rowCount, columnCount) - 1) {
-					Array1D<Complex<double>> blockColumn = band.Column(j);
 					jb = System.Math.Min(nb, System.Math.Min(rowCount, columnCount) - j);
 					i2 = System.Math.Min(lowerBandwidth-jb, rowCount-j-jb);
 					// i2 counts the rows below the block that are still inside the band storage.
