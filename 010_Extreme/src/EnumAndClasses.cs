@@ -185,7 +185,8 @@ namespace Extreme {
         switch (ind[i]) {
           case INDIC.FIXED:
             if (lowerBounds[i] < upperBounds[i]) {
-              ind[i] = Elementary.IsInfinite(lowerBounds[i]) ? (Elementary.IsInfinite(upperBounds[i]) ? INDIC.FREE : INDIC.UPPER) : INDIC.LOWER;
+              ind[i] = INDIC.LOWER;
+              goto case INDIC.LOWER;
             }
             break;
           case INDIC.LOWER:
