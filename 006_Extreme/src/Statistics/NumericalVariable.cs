@@ -3855,17 +3855,15 @@ namespace Extreme.Statistics
         {
             if (oldValue.Equals(newValue)) return;
 
-            bool isValueReplaced = false;
-
             if (double.IsNaN(oldValue))
             {
                 for (int i = 0; i < this.Length; i++)
                 {
                     // Reads and writes through the filtered indexer, so both use the same position.
+                    // The indexer's setter resets the cached statistics.
                     if (double.IsNaN(this[i]))
                     {
                         this[i] = newValue;
-                        isValueReplaced = true;
                     }
                 }
             }
@@ -3876,14 +3874,10 @@ namespace Extreme.Statistics
                     if (this[i] == oldValue)
                     {
                         this[i] = newValue;
-                        isValueReplaced = true;
                     }
                 }
 
             }
-
-            if (isValueReplaced)
-                ResetCalculations();
         }
 
         /// <summary>
