@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Extreme.Mathematics;
 using Extreme.Mathematics.Algorithms;
@@ -237,53 +235,24 @@ namespace Extreme.Tests
                 }
         }
 
-        // A MAT-file (level 5) element: its tag (type, byte count) and its data padded to 8 bytes.
-        static byte[] MatElement(int type, byte[] data)
-        {
-            var result = new List<byte>();
-            result.AddRange(BitConverter.GetBytes(type));
-            result.AddRange(BitConverter.GetBytes(data.Length));
-            result.AddRange(data);
-            while (result.Count % 8 != 0) result.Add(0);
-            return result.ToArray();
-        }
-
-        static byte[] MatArray(int flags, int[] dimensions, string name, params byte[][] parts)
-        {
-            var body = new List<byte>();
-            body.AddRange(MatElement(6, BitConverter.GetBytes(flags).Concat(new byte[4]).ToArray()));
-            body.AddRange(MatElement(5, dimensions.SelectMany(BitConverter.GetBytes).ToArray()));
-            body.AddRange(MatElement(1, System.Text.Encoding.ASCII.GetBytes(name)));
-            foreach (var part in parts) body.AddRange(part);
-            return MatElement(14, body.ToArray());
-        }
-
-        static byte[] Doubles(params double[] values) { return MatElement(9, values.SelectMany(BitConverter.GetBytes).ToArray()); }
-        static byte[] Int32s(params int[] values) { return MatElement(5, values.SelectMany(BitConverter.GetBytes).ToArray()); }
-
         [Fact]
         public void MatFileReader_ReadsComplexMultidimensionalAndSparseArrays()
         {
-            var file = new List<byte>();
-            var header = new byte[128];
-            System.Text.Encoding.ASCII.GetBytes("MATLAB 5.0 MAT-file, test").CopyTo(header, 0);
-            header[124] = 0x00; header[125] = 0x01; header[126] = (byte)'I'; header[127] = (byte)'M';
-            file.AddRange(header);
+            var file = new MatFileBytes();
             // z: a complex 2 x 3 double array; its imaginary part stored as bytes, as MATLAB packs small integers.
-            file.AddRange(MatArray(0x800 | 6, new[] { 2, 3 }, "z",
-                Doubles(1, 2, 3, 4, 5, 6), MatElement(2, new byte[] { 10, 20, 30, 40, 50, 60 })));
+            file.Array(0x800 | 6, new[] { 2, 3 }, "z",
+                file.Doubles(1, 2, 3, 4, 5, 6), file.Element(2, new byte[] { 10, 20, 30, 40, 50, 60 }));
             // n: a real 2 x 1 x 2 double array stored as bytes.
-            file.AddRange(MatArray(6, new[] { 2, 1, 2 }, "n", MatElement(2, new byte[] { 7, 8, 9, 11 })));
+            file.Array(6, new[] { 2, 1, 2 }, "n", file.Element(2, new byte[] { 7, 8, 9, 11 }));
             // s: a complex sparse 3 x 3 matrix, column 0 holding row 0, column 2 rows 2 and 1.
-            file.AddRange(MatArray(0x800 | 5, new[] { 3, 3 }, "s",
-                Int32s(0, 2, 1), Int32s(0, 1, 1, 3), Doubles(1, 2, 3), Doubles(4, 5, 6)));
+            file.Array(0x800 | 5, new[] { 3, 3 }, "s",
+                file.Int32s(0, 2, 1), file.Int32s(0, 1, 1, 3), file.Doubles(1, 2, 3), file.Doubles(4, 5, 6));
 
-            Type readerType = typeof(MatFileDataElement).Assembly.GetType("Extreme.MatFileReader", true);
-            using (var reader = (IDisposable)Activator.CreateInstance(readerType, new BinaryReader(new MemoryStream(file.ToArray()))))
+            using (var reader = file.OpenReader())
             {
-                var elements = (Dictionary<string, MatFileDataElement>)readerType.GetProperty("DataElements").GetValue(reader);
+                var elements = MatFileBytes.DataElements(reader);
                 Assert.Equal(new[] { "n", "s", "z" }, elements.Keys.OrderBy(k => k).ToArray());
-                var z = (MatFileDataElement)readerType.GetMethod("GetDataElement").Invoke(reader, new object[] { "z" });
+                var z = (MatFileDataElement)reader.GetType().GetMethod("GetDataElement").Invoke(reader, new object[] { "z" });
                 Assert.Same(elements["z"], z);
 
                 Matrix<Complex<double>> zc = z.ToComplexMatrix();
