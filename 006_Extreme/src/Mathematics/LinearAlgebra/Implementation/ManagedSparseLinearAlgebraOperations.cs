@@ -692,19 +692,21 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             // Multiply by alpha = 0 => clear
             if (alpha == 0.0)
             {
+                // y has m entries, or k when A is transposed.
+                int ny = transA == TransposeOperation.None || transA == TransposeOperation.Conjugate ? m : k;
                 // Multiply by beta = 0 => reset 
                 if (beta == 0.0)
                 {
                     // With alpha = 0 and beta = 0, y is set to zero rather than multiplied by 0,
                     // so NaN or infinity already in y does not survive.
-                    VectorOperations.SetValue(m, 0.0, y);
+                    VectorOperations.SetValue(ny, 0.0, y);
                 } 
                 // Otherwise, scale
                 else if (beta != 1.0) 
                 {
                     // With alpha = 0, only the beta scaling remains to be done. The beta == 1 case
                     // already returned above.
-                    VectorOperations.Scale(m, beta, y);
+                    VectorOperations.Scale(ny, beta, y);
                 }
                 
                 return;
