@@ -127,7 +127,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         [Obsolete("Use the corresponding Matrix<T>.Create() method instead.")]
         public DenseMatrix(int rowCount, int columnCount, T[] values,
             MatrixElementOrder elementOrder, bool reuseComponentArray)
-            : base(rowCount, columnCount, ArrayAttributes.Default | ArrayAttributes.Full)
+            : base(rowCount, columnCount, ArrayAttributes.Default | ArrayAttributes.Full | ArrayAttributes.O(elementOrder))
         {
             if (ReferenceEquals(values, null))
             {
@@ -157,8 +157,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
 
             if (elementOrder == MatrixElementOrder.ColumnMajor)
             {
-                // The constructor chained here does not set the element-order attribute, so
-                // storage is read column-major with stride RowCount.
+                // In column-major input each storage column is a matrix column, so the stride
+                // between them is RowCount.
                 this.storage = new Array2D<T>(values, 0, this.RowCount);
             }
             else
@@ -480,6 +480,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             }
 
             bool transposed = this.Attributes.IsTransposed;
+            int storageRowCount = transposed ? this.ColumnCount : this.RowCount;
+            int storageColumnCount = transposed ? this.RowCount : this.ColumnCount;
             if (transposed)
             {
                 // A superdiagonal of the matrix is a subdiagonal of its transposed storage, so the
@@ -493,7 +495,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 // Superdiagonal k starts at storage column k. For a 3x5 matrix with k = 3, the
                 // length is min(3, 5 - 3) = 2.
                 result = Vector<T>.Create(
-                    Math.Min(RowCount, ColumnCount - index),
+                    Math.Min(storageRowCount, storageColumnCount - index),
                     storage.Values,
                     storage.Offset + index * storage.LeadingDimension,
                     1 + storage.LeadingDimension);
@@ -503,7 +505,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 // Subdiagonal -k starts k elements down storage column 0, and its length shrinks
                 // by k rows.
                 result = Vector<T>.Create(
-                    Math.Min(RowCount + index, ColumnCount),
+                    Math.Min(storageRowCount + index, storageColumnCount),
                     storage.Values,
                     storage.Offset - index,
                     1 + storage.LeadingDimension);
@@ -603,9 +605,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             // block-copied.
             if (strideOrder.IsTransposed == this.Attributes.IsTransposed)
             {
+                int storageRowCount = this.Attributes.IsTransposed ? ColumnCount : RowCount;
+                int storageColumnCount = this.Attributes.IsTransposed ? RowCount : ColumnCount;
                 // A single block copy is possible only when storage columns are packed with no
                 // padding between them.
-                if (storage.LeadingDimension == RowCount)
+                if (storage.LeadingDimension == storageRowCount)
                 {
                     Array.Copy(storage.Values, storage.Offset, result.Values, 0,
                         result.Values.Length);
@@ -614,11 +618,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 {
                     int rowOffset = storage.Offset;
                     int resultOffset = 0;
-                    for (int k = 0; k < ColumnCount; k++)
+                    for (int k = 0; k < storageColumnCount; k++)
                     {
                         Array.Copy(storage.Values, rowOffset, result.Values,
-                            resultOffset, this.RowCount);
-                        resultOffset += RowCount;
+                            resultOffset, storageRowCount);
+                        resultOffset += storageRowCount;
                         rowOffset += this.storage.LeadingDimension;
                     }
                 }
@@ -1069,6 +1073,13 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             if (this.Attributes.IsTransposed)
             {
                 throw new NotSupportedException("Sorting is only supported on matrices stored in column major order.");
+            }
+
+            // The sort below works from position 0 of the array, so storage with an offset is
+            // first copied into a packed array.
+            if (storage.Offset != 0)
+            {
+                CloneData();
             }
 
             // index holds the identity permutation. index[0] is already 0 from array
@@ -1841,14 +1852,15 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 // general implementation.
                 if (transpose == TransposeOperation.Conjugate)
                 {
-                    return base.MultiplyAsLeftCore(transpose, right, result);
+                    return base.MultiplyAsLeftCore(thisTransform.IsTransposed ? transpose ^ TransposeOperation.Transpose : transpose, right, result);
                 }
 
-                if (ReferenceEquals(result, null)) result = Vector<T>.Create(RowCount);
+                int resultLength = transpose == TransposeOperation.None ? rowCount : columnCount;
+                if (ReferenceEquals(result, null)) result = Vector<T>.Create(resultLength);
                 var resultDense = result as DenseVector<T>;
                 if (ReferenceEquals(resultDense, null))
                 {
-                    resultDense = Vector<T>.Create(RowCount);
+                    resultDense = Vector<T>.Create(resultLength);
                 }
                 else if (ReferenceEquals(rightDense, resultDense))
                 {
@@ -2166,7 +2178,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 throw new DimensionMismatchException(DimensionType.Column, "matrix2", DimensionType.Row, "matrix1");
             }
 
-            return MultiplyAndAddAsRightFactorCore(matrix1, matrix2, resultMatrix, true);
+            return MultiplyAndAddAsRightFactorCore(matrix1, matrix2, resultMatrix, false);
         }
 
         internal static DenseMatrix<T> MultiplyAndAddAsRightFactorCore(
@@ -2636,8 +2648,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             }
             else
             {
-                // When the padding already has a spare slot, no move is needed here. New values
-                // are written into the row at the end.
+                // When the padding already has a spare slot, the rows from index on move down one
+                // slot within each column.
                 if (RowCount == storage.LeadingDimension)
                 {
                     int neededSize = ColumnCount * (storage.LeadingDimension + 1);
@@ -2670,6 +2682,16 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     }
                     storage = new Array2D<T>(storage.Values, storage.Offset, 
                         storage.LeadingDimension + 1);
+                }
+                else
+                {
+                    for (int j = 0; j < ColumnCount; j++)
+                    {
+                        Array.Copy(
+                            storage.Values, storage.Offset + index + j * storage.LeadingDimension,
+                            storage.Values, storage.Offset + index + 1 + j * storage.LeadingDimension,
+                            RowCount - index);
+                    }
                 }
             }
             RowCount++;
@@ -2826,6 +2848,18 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     }
                     storage = new Array2D<T>(storage.Values, storage.Offset, 
                         storage.LeadingDimension + values.RowCount);
+                }
+                else
+                {
+                    // The padding holds the new rows, so the rows from index on move down within
+                    // each column.
+                    for (int j = 0; j < ColumnCount; j++)
+                    {
+                        Array.Copy(
+                            storage.Values, storage.Offset + index + j * storage.LeadingDimension,
+                            storage.Values, storage.Offset + index + values.RowCount + j * storage.LeadingDimension,
+                            RowCount - index);
+                    }
                 }
             }
             RowCount += values.RowCount;
