@@ -1163,12 +1163,12 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         /// <returns>A subvector.</returns>
         public override Vector<T> GetSubvector(int startIndex, int endIndex, int stride, Intent intent)
         {
-            // Both bounds may equal Length. The range is inclusive, so the count is endIndex -
-            // startIndex + 1.
+            // The start index may equal Length, but the end index must be less than Length. The
+            // range is inclusive, so the count is endIndex - startIndex + 1.
             if (startIndex < 0 || startIndex > this.Length)
                 throw new ArgumentOutOfRangeException("startIndex");
 
-            if (endIndex > this.Length || endIndex < 0)
+            if (endIndex >= this.Length || endIndex < 0)
                 throw new ArgumentOutOfRangeException("endIndex");
 
             DenseVector<T> typedResult;
