@@ -239,11 +239,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         throw new ArgumentException(ExceptionMessages.GetString("dimensionMismatchNotEnoughColumns"));
 
       // When the array is shared, the diagonal cannot be forced to be real without changing the
-      // caller's matrix, so a non-real diagonal is rejected. The loop reads matrix[i, i] from the
-      // source origin, not the block start at startRow and startColumn.
+      // caller's matrix, so a non-real diagonal is rejected. The loop reads the diagonal of the
+      // block that starts at startRow and startColumn.
       if (reuseComponentArray) {
         for (int i = 0; i < dimension; i++) {
-          if (!Operations<T>.EqualTo(matrix[i, i], Operations<T>.Conjugate(matrix[i, i]))) {
+          if (!Operations<T>.EqualTo(matrix[startRow + i, startColumn + i], Operations<T>.Conjugate(matrix[startRow + i, startColumn + i]))) {
             throw new InvalidOperationException("All diagonal elements must be real.");
           }
         }
@@ -465,7 +465,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
       var result = Matrix<T>.CreateHermitian(dimension);
 
       // We need special code if it's a dense matrix.
-      if (matrix is DenseMatrix<T> denseMatrix) {
+      if (middleMatrix is null && matrix is DenseMatrix<T> denseMatrix) {
         // A row-major array read column-major is the transpose, so swapping the side gives the
         // same product on the untransposed data.
         if (denseMatrix.ElementOrder == MatrixElementOrder.RowMajor)
@@ -483,39 +483,33 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         }
       }
 
-      // We have to use a more general approach if it isn't a dense matrix
+      // We have to use a more general approach if it isn't a dense matrix or there is a middle matrix
       else {
         int i = 0;
-        // Scratch vectors are reused across iterations to avoid repeated allocation. Both have
-        // innerDimension elements.
+        // Scratch vectors are reused across iterations to avoid repeated allocation. temp has
+        // innerDimension elements and temp2 has dimension elements.
         var temp = Vector<T>.Create(innerDimension);
-        var temp2 = Vector<T>.Create(innerDimension);
+        var temp2 = Vector<T>.Create(dimension);
 
         if (side == MatrixOperationSide.Left) {
           foreach (var column in matrix.Columns) {
             // temp holds X times the current column.
             LinearOperator<T>.MultiplyInto(middleMatrix, column, temp);
-            // j is never advanced and only i changes. The loop ends once i reaches innerDimension,
-            // and the outer i++ then moves it further.
-            for (int j = i; j < innerDimension; ) {
-              LinearOperator<T>.MultiplyInto(matrix, TransposeOperation.Transpose, temp, temp2);
-              for (int k = i; k < innerDimension; k++) {
-                result[i, k] = temp2[k];
-              }
-              i++;
+            // temp2 holds column i of M^H X M.
+            LinearOperator<T>.MultiplyInto(matrix, TransposeOperation.ConjugateTranspose, temp, temp2);
+            for (int k = i; k < dimension; k++) {
+              result[k, i] = temp2[k];
             }
             i++;
           }
         }
         else {
-          foreach (var column in matrix.Columns) {
-            LinearOperator<T>.MultiplyInto(middleMatrix, column, temp);
-            for (int j = i; j < innerDimension; ) {
-              LinearOperator<T>.MultiplyInto(matrix, TransposeOperation.Transpose, temp, temp2);
-              for (int k = i; k < innerDimension; k++) {
-                result[i, k] = temp2[k];
-              }
-              i++;
+          foreach (Vector<T> row in matrix.Rows) {
+            // temp2 holds row i of M X M^H, computed as the conjugate of M times X^T times the row.
+            LinearOperator<T>.MultiplyInto(middleMatrix, TransposeOperation.Transpose, row, temp);
+            LinearOperator<T>.MultiplyInto(matrix, TransposeOperation.Conjugate, temp, temp2);
+            for (int k = i; k < dimension; k++) {
+              result[i, k] = temp2[k];
             }
             i++;
           }
@@ -675,8 +669,13 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         CoreImplementations<T>.LinearAlgebra.Swap(index1, storage.Column(index1), storage.Column(index2));
         // Second, the middle band: row index1 from column index1 + 1 to index2 - 1 swaps with
         // column index2 over the same rows. Those elements move across the diagonal of the swapped
-        // pair. Conjugation is not applied.
+        // pair, so they are conjugated, as is element (index1, index2).
         CoreImplementations<T>.LinearAlgebra.Swap(index2 - index1 - 1, storage.RowFrom(index1, index1 + 1), storage.ColumnFrom(index1 + 1, index2));
+        for (int k = index1 + 1; k < index2; k++) {
+          storage[index1, k] = Operations<T>.Conjugate(storage[index1, k]);
+          storage[k, index2] = Operations<T>.Conjugate(storage[k, index2]);
+        }
+        storage[index1, index2] = Operations<T>.Conjugate(storage[index1, index2]);
         // Third, the tails of rows index1 and index2 to the right of column index2. For example,
         // with n = 6 and indices 1 and 3, that is 6 - 4 = 2 elements each.
         CoreImplementations<T>.LinearAlgebra.Swap(ColumnCount - (index2 + 1), storage.RowFrom(index1, index2 + 1), storage.RowFrom(index2, index2 + 1));
@@ -685,6 +684,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         // Lower triangle: the same three segments mirrored, with rows and columns exchanged.
         CoreImplementations<T>.LinearAlgebra.Swap(index1, storage.Row(index1), storage.Row(index2));
         CoreImplementations<T>.LinearAlgebra.Swap(index2 - index1 - 1, storage.ColumnFrom(index1 + 1, index1), storage.RowFrom(index2, index1 + 1));
+        for (int k = index1 + 1; k < index2; k++) {
+          storage[k, index1] = Operations<T>.Conjugate(storage[k, index1]);
+          storage[index2, k] = Operations<T>.Conjugate(storage[index2, k]);
+        }
+        storage[index2, index1] = Operations<T>.Conjugate(storage[index2, index1]);
         CoreImplementations<T>.LinearAlgebra.Swap(ColumnCount - (index2 + 1), storage.ColumnFrom(index2 + 1, index1), storage.ColumnFrom(index2 + 1, index2));
       }
     }
@@ -771,8 +775,9 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         throw new ArgumentOutOfRangeException("index");
 
       // Diagonal k and diagonal -k are read from the same stored elements. The sign is normalized
-      // to point into the stored triangle: positive for upper, negative for lower. No conjugation
-      // is applied, so for complex T one of the two directions gets unconjugated values.
+      // to point into the stored triangle: positive for upper, negative for lower. A diagonal in
+      // the unstored triangle is returned as conjugated values.
+      bool conjugate = index != 0 && ((index < 0) == (triangleMode == MatrixTriangle.Upper));
       index = Math.Abs(index);
       if (triangleMode == MatrixTriangle.Lower) {
         index = -index;
@@ -794,8 +799,14 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
           storage.Offset - index, 1 + storage.LeadingDimension
           );
       }
+      if (conjugate) {
+        dv = (DenseVector<T>)dv.Clone();
+        for (int i = 0; i < dv.Length; i++) {
+          dv[i] = Operations<T>.Conjugate(dv[i]);
+        }
+      }
       if (intent == Intent.Copy) {
-        // Without a copy, the vector aliases the matrix storage.
+        // Without a copy, the vector may alias the matrix storage.
         dv = (DenseVector<T>)dv.Clone();
       }
       return dv;
@@ -921,9 +932,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
             RowCount,
             storage.Values, storage.Offset, storage.LeadingDimension
             );
+          for (int k = 0; k < v.Length; k++) {
+            v[k] = Operations<T>.Conjugate(v[k]);
+          }
           for (int i = 0; i < vector.Length; i++) {
-            // Adds factor * x[i] times x[i..], without conjugating x[i] or v. This matches a
-            // Hermitian rank update only when the values are real.
+            // Adds factor * x[i] times the conjugates of x[i..], held in v.
             temp.AddScaledInPlace(Operations<T>.Multiply(factor, vector[i]), v);
             // Moves temp to the next diagonal element, one row down and one column right, and
             // drops its last element.
@@ -941,7 +954,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
           // Lower fallback: temp walks column i from the diagonal down, with stride 1.
           var temp = Vector<T>.Create(RowCount, storage.Values, storage.Offset, 1);
           for (int i = 0; i < vector.Length; i++) {
-            temp.AddScaledInPlace(Operations<T>.Multiply(factor, vector[i]), v);
+            temp.AddScaledInPlace(Operations<T>.Multiply(factor, Operations<T>.Conjugate(vector[i])), v);
             temp.Storage = new ArraySlice<T>(
               temp.Storage.Values,
               temp.Storage.Offset + 1 + storage.LeadingDimension, temp.Storage.Stride
