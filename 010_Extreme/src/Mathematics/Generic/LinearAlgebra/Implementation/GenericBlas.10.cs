@@ -863,7 +863,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
             // transposed. A beta of one keeps the existing contents of a.
             this.SymmetricRankUpdate(
                 storageTriangle, TransposeOperation.Transpose,
-                1, n,
+                n, 1,
                 alpha,
                 x.AsArray2D(x.Stride),
                 Complex<T>.One, 
@@ -873,7 +873,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
         
         void ILinearAlgebraOperations<Complex<T>>.SymmetricRankUpdate(MatrixTriangle storageTriangle, int n, Complex<T> alpha, ArraySlice<Complex<T>> x, ArraySlice<Complex<T>> y, Array2D<Complex<T>> a)
         {
-            this.SymmetricRankUpdate(storageTriangle, TransposeOperation.Transpose, 1, n, alpha, x.AsArray2D(x.Stride), y.AsArray2D(y.Stride), Complex<T>.One, a);
+            this.SymmetricRankUpdate(storageTriangle, TransposeOperation.Transpose, n, 1, alpha, x.AsArray2D(x.Stride), y.AsArray2D(y.Stride), Complex<T>.One, a);
         }
 
         void ILinearAlgebraOperations<Complex<T>>.HermitianRankUpdate(MatrixTriangle storageTriangle, int n, Complex<T> alpha, ArraySlice<Complex<T>> x, Array2D<Complex<T>> a)
