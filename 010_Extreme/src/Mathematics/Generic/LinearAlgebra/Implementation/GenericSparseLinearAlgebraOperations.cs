@@ -195,7 +195,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
                                 if (SparseIndex.TryGetDiagonalIndex(aRows, aPointerB[i], aPointerE[i] - aPointerB[i], i, out aIndex))
                                 {
                                     // We have to find the coefficient first
-                                    blas.MultiplyAndAddInPlace(n, Operations<T>.Multiply(alpha, a[aIndex]), b.Column(i), c.Column(i));
+                                    blas.MultiplyAndAddInPlace(n, Operations<T>.Multiply(alpha, a[aIndex]), b.Row(i), c.Row(i));
                                 }
                             }
                         }
@@ -1629,7 +1629,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra.Implementation
                                 if (SparseIndex.TryGetDiagonalIndex(aRows, aPointerB[i], aPointerE[i] - aPointerB[i], i, out aIndex))
                                 {
                                     // We have to find the coefficient first
-                                    blas.MultiplyAndAddInPlace(n, alpha*a[aIndex], b.Column(i), c.Column(i));
+                                    blas.MultiplyAndAddInPlace(n, alpha*a[aIndex], b.Row(i), c.Row(i));
                                 }
                             }
                         }
