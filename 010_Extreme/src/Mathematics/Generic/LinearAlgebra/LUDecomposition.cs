@@ -449,11 +449,13 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// </returns>
         public override T EstimateConditionNumber()
         {
-            // This returns the one-norm of L, not an estimate involving the inverse.
-            T l1 = LowerTriangularFactor.OneNorm();
-            // A zero norm is reported as an infinite condition number.
-            if (Operations<T>.IsZero(l1)) return Operations<T>.PositiveInfinity;
-            return l1;
+            // The condition number is the one-norm of the matrix times the one-norm of its inverse.
+            Decompose();
+            // A singular matrix is reported as an infinite condition number.
+            if (IsSingular()) return Operations<T>.PositiveInfinity;
+            T l1 = BaseMatrix.OneNorm();
+            T inverseNorm = GetInverse(false).OneNorm();
+            return Operations<T>.Multiply(l1, inverseNorm);
         }
 
         /// <summary>
