@@ -246,10 +246,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             // caller's transpose value never reach the core multiply.
             transpose &= Operations<T>.abz;
 
-            // A null result is allocated with RowCount rows, even when a transpose is asked for.
-            // The dimension checks below run only for a caller-supplied result.
+            // A null result is allocated with RowCount rows, or ColumnCount rows when a transpose is
+            // asked for. The dimension checks below run only for a caller-supplied result.
             if (ReferenceEquals(result, null))
-                result = Matrix<T>.Create(RowCount, right.ColumnCount);
+                result = Matrix<T>.Create((transpose & TransposeOperation.Transpose) == 0 ? RowCount : ColumnCount,
+                    right.ColumnCount);
             else if ((transpose & TransposeOperation.Transpose) == 0)
             {
                 // Without a transpose, the result must have as many rows as this operator.
@@ -474,12 +475,15 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         /// <returns>A matrix with the solution vectors as its columns.</returns>
         public virtual Matrix<T> SolveInto(TransposeOperation operation, Matrix<T> rightHandSide, Matrix<T> result)
         {
-            // The right-hand side must have the same number of columns as the operator, and,
-            // depending on the transpose, the same number of columns or rows. For example, a 3x3
-            // operator with a 3x2 right-hand side fails the column check here.
-            WH(rightHandSide, "rightHandSide");
+            // The right-hand side must have as many rows as the operator has rows, or as many rows
+            // as the operator has columns for a transposed solve. Its column count is free.
+            WH((object)rightHandSide, "rightHandSide");
             if (YL.dzi(operation))
-                YH(rightHandSide, "rightHandSide");
+            {
+                if (ColumnCount != rightHandSide.RowCount)
+                    throw new DimensionMismatchException(DimensionType.Column, "rightHandSide",
+                        DimensionType.Row);
+            }
             else
                 XH(rightHandSide, "rightHandSide");
 
