@@ -170,7 +170,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 // be used.
                 var cm = matrix.ConjugateTranspose();
                 // The result is transposed back to the shape of the input matrix.
-                result = OrthogonalFactor.SolveInto(operation ^ TransposeOperation.ConjugateTranspose, cm, cm).ConjugateTranspose().AsDenseMatrix();
+                result = OrthogonalFactor.SolveInto(operation, cm, cm).ConjugateTranspose().AsDenseMatrix();
             }
             return result;
         }
