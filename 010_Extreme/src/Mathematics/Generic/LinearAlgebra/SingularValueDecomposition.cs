@@ -193,7 +193,9 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
             this.ThrowIfMatrixIfNotSquare();
 
             // Setting the request here has effect only if Decompose has not yet run.
-            requestedFactors = SingularValueDecompositionFactors.Thin;
+            if (!Done) {
+                requestedFactors = SingularValueDecompositionFactors.Thin;
+            }
 
             Decompose();
 
@@ -349,17 +351,17 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
                     operation, result, result);
             }
             else {
-                operation = operation ^ TransposeOperation.Transpose;
+                // For A^H, x = U S^-1 V^H b; for A^T, x = conj(U) S^-1 V^T b. Toggling both flags
+                // leaves the operation that the last product applies to U.
+                operation = operation ^ TransposeOperation.ConjugateTranspose;
 
                 result = MultiplyInto(rightSingularVectors,
                     operation ^ TransposeOperation.ConjugateTranspose, rightHandSide, result);
 
                 result.ElementwiseDivideInPlace(singularValues);
 
-                // Here the last product uses TransposeOperation.None instead of the remaining
-                // operation used in the matrix overload.
                 result = MultiplyInto(leftSingularVectors,
-                    TransposeOperation.None, result, result);
+                    operation, result, result);
             }
 
             return result;
