@@ -772,11 +772,15 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             Matrix<T> other, TransposeOperation rightOperation,
             Matrix<T> result)
         {
-            // With a zero factor, the sum is just this matrix, so a clone is returned without
-            // looking at other. This happens before validation, and any supplied result matrix is
-            // left untouched.
+            // With a zero factor, the sum is just this matrix (transposed if requested), so a copy
+            // is returned without looking at other. This happens before validation, and any
+            // supplied result matrix is left untouched.
             if (Operations<T>.IsZero(factor)) {
-                return this.Clone();
+                if (leftOperation == TransposeOperation.None ||
+                    leftOperation == TransposeOperation.Conjugate) {
+                    return this.Clone();
+                }
+                return this.Transpose();
             }
 
             SparseMatrix<T> sparseResult;
@@ -816,6 +820,19 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     }
                 }
 
+
+                SparseMatrix<T> sparseTarget = result as SparseMatrix<T>;
+                if (!object.ReferenceEquals(sparseTarget, null)) {
+                    int[] targetRows, targetColumns;
+                    sparseTarget.GetNonzeroComponents(out targetRows, out targetColumns);
+                    for (int k = 0; k < targetRows.Length; k++) {
+                        sparseTarget.SetValue(Operations<T>.Zero, targetRows[k], targetColumns[k]);
+                    }
+                    foreach (RowColumnValueTriplet<T> entry in sparseResult.NonzeroComponents) {
+                        sparseTarget.SetValue(entry.Value, entry.Row, entry.Column);
+                    }
+                    return sparseTarget;
+                }
 
                 return sparseResult;
             }
