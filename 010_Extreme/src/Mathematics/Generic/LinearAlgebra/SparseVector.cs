@@ -404,7 +404,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     }
                     return;
                 }
-                position = 1;
+                position = 0;
             }
             else if (position < this.count)
             {
@@ -676,7 +676,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
 
         /// <summary>
         /// A nonzero fill makes every element stored, with indices 0..n-1. The loop covers
-        /// values.Length, which can exceed Length when the arrays already had spare capacity.
+        /// Length, even when the arrays already had spare capacity.
         /// </summary>
         public override Vector<T> SetValue(T value)
         {
@@ -691,12 +691,12 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     this.values = new T[base.Length];
                     this.indices = new int[base.Length];
                 }
-                for (int i = 0; i < this.values.Length; i++)
+                for (int i = 0; i < base.Length; i++)
                 {
                     this.values[i] = value;
                     this.indices[i] = i;
                 }
-                this.count = this.values.Length;
+                this.count = base.Length;
             }
             return this;
         }
@@ -983,14 +983,15 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             }
             maxIndex = -1;
             // When some elements are unstored, an implicit zero competes, so only positive entries
-            // can win. Otherwise the comparison starts from default(T).
+            // can win. Otherwise the comparison starts from the first stored entry.
             if (this.count < base.Length)
             {
                 max = Operations<T>.Zero;
             }
             else
             {
-                max = default(T);
+                max = this.values[0];
+                maxIndex = this.indices[0];
             }
             for (index = 0; index < this.count; index++)
             {
@@ -1059,7 +1060,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             }
             else
             {
-                min = default(T);
+                min = this.values[0];
+                minIndex = this.indices[0];
             }
             for (index = 0; index < this.count; index++)
             {
