@@ -350,7 +350,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
 
       SymmetricMatrix<T> result = Matrix<T>.CreateSymmetric(size);
       var denseMatrix = matrix as DenseMatrix<T>;
-      if (!object.ReferenceEquals(denseMatrix, null))
+      if (!object.ReferenceEquals(denseMatrix, null) && object.ReferenceEquals(middleMatrix, null))
       {
         if (denseMatrix.ElementOrder == MatrixElementOrder.RowMajor)
         {
@@ -560,7 +560,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
       {
         CoreImplementations<T>.LinearAlgebra.Swap(index1, storage.Row(index1), storage.Row(index2));
 
-        CoreImplementations<T>.LinearAlgebra.Swap(index2 - index1, storage.ColumnFrom(index1 + 1, index1), storage.RowFrom(index2, index2 + 1));
+        CoreImplementations<T>.LinearAlgebra.Swap(index2 - index1 - 1, storage.ColumnFrom(index1 + 1, index1), storage.RowFrom(index2, index1 + 1));
 
         CoreImplementations<T>.LinearAlgebra.Swap(ColumnCount - (index2 + 1), storage.ColumnFrom(index2 + 1, index1), storage.ColumnFrom(index2 + 1, index2));
       }
@@ -914,7 +914,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             {
               currentSubdiagonal.AddScaledInPlace(Operations<T>.Multiply(factor, vector[row]), denseVector);
               currentSubdiagonal.Storage = new Collections.ArraySlice<T>(currentSubdiagonal.Storage.Values,
-                currentSubdiagonal.Storage.Offset + 1 + currentSubdiagonal.Storage.Stride,
+                currentSubdiagonal.Storage.Offset + 1 + storage.LeadingDimension,
                 currentSubdiagonal.Storage.Stride);
               currentSubdiagonal.Length--;
               denseVector.Storage = denseVector.Storage.Increment();
