@@ -602,7 +602,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             get
             {
                 // Reports the logical triangle, not the triangle as it is laid out in storage.
-                return _storageOptions.StorageTriangle;
+                return IsUpperTriangular ? MatrixTriangle.Upper : MatrixTriangle.Lower;
             }
         }
 
@@ -1909,7 +1909,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 if (rows <= columns)
                 {
                     l = Matrix<T>.CreateDiagonal(diagonal);
-                    u = overwriteMatrix ? Clone() : this;
+                    u = overwriteMatrix ? this : Clone();
                 }
                 else
                 {
@@ -1926,7 +1926,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 diagonal = Vector<T>.CreateConstant(Math.Min(rows, columns), Operations<T>.One);
                 if (rows >= columns)
                 {
-                    l = overwriteMatrix ? Clone() : this;
+                    l = overwriteMatrix ? this : Clone();
                     u = Matrix<T>.CreateDiagonal(diagonal);
                 }
                 else
@@ -2014,6 +2014,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
         #region Matrix properties
         public override bool IsSingular()
         {
+            if (_storageOptions.IsUnitDiagonal)
+                return false;
             int o = storage.Offset;
             // Walks the stored diagonal with stride leadingDimension + 1. Any zero entry makes the
             // triangular matrix singular.
@@ -2088,7 +2090,12 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             // When the layout already matches, only the triangle is copied. The other triangle of
             // the new array stays at its default value.
             if (ElementOrder == elementOrder)
-                CoreImplementations<T>.LinearAlgebra.Copy(TriangleMode, RowCount, RowCount, storage, newStorage);
+            {
+                if (!_storageOptions.IsTransposed)
+                    CoreImplementations<T>.LinearAlgebra.Copy(TriangleMode, RowCount, ColumnCount, storage, newStorage);
+                else
+                    CoreImplementations<T>.LinearAlgebra.Copy(IsUpperTriangular ? MatrixTriangle.Lower : MatrixTriangle.Upper, ColumnCount, RowCount, storage, newStorage);
+            }
             else
             {
                 if (!_storageOptions.IsTransposed)
@@ -2150,6 +2157,8 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             // The flag marks row-major storage, and every accessor swaps indices when it is set.
             if (elementOrder == MatrixElementOrder.RowMajor)
                 _storageOptions = _storageOptions | ArrayAttributes.Transposed;
+            else
+                _storageOptions = _storageOptions & ~ArrayAttributes.Transposed;
         }
         #endregion
 
