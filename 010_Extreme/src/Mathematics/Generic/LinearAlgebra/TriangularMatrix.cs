@@ -1291,7 +1291,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         storage.Values,
                         storage.Offset + index + storage.LeadingDimension * (1 + start),
                         storage.LeadingDimension * stride,
-                        true
+                        false
                         );
                 }
                 else
@@ -1326,7 +1326,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         storage.Values,
                         diagOffset,
                         diagStride,
-                        true
+                        false
                         );
                 }
                 else
@@ -1368,7 +1368,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         storage.Values,
                         storage.Offset + index + start * storage.LeadingDimension,
                         storage.LeadingDimension * stride,
-                        true
+                        false
                         );
                 }
                 else
@@ -1400,7 +1400,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         storage.Values,
                         diagOffset,
                         diagStride,
-                        true
+                        false
                         );
                 }
                 else
@@ -1439,7 +1439,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         storage.Values,
                         storage.Offset + (1 + start) + index * storage.LeadingDimension,
                         stride,
-                        true
+                        false
                         );
                 }
                 else
@@ -1472,7 +1472,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         storage.Values,
                         diagOffset,
                         diagStride,
-                        true
+                        false
                         );
                 }
                 else
@@ -1511,7 +1511,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         storage.Values,
                         storage.Offset + start + index * storage.LeadingDimension,
                         stride,
-                        true
+                        false
                         );
                 }
                 else
@@ -1541,7 +1541,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         storage.Values,
                         diagOffset,
                         diagStride,
-                        true
+                        false
                         );
                 }
                 else

@@ -57,7 +57,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
             if ((stride < 0) && (offset + stride * (bandLength - 1) < 0))
                 throw new ArgumentOutOfRangeException("length");
 
-            if (!makeCopy)
+            if (makeCopy)
                 CloneData();
         }
 
@@ -189,7 +189,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
 
             if (unit == JCB.V)
                 result[startIndex - 1] = Operations<T>.One;
-            else if (unit == JCB.Z)
+            else if (unit == JCB.Z && endIndex < Length)
                 result[endIndex] = Operations<T>.One;
 
             return result;
@@ -254,7 +254,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                 if (index == startIndex - 1)
                     return Operations<T>.One;
             }
-            else
+            else if (unit == JCB.Z)
             {
                 if (index == endIndex)
                     return Operations<T>.One;
@@ -435,7 +435,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         if (bandVector.startIndex < startIndex && bandVector.endIndex >= startIndex)
                             result = Operations<T>.Add(result, bandVector.Storage[startIndex - bandVector.startIndex - 1]);
                         break;
-                    default:
+                    case JCB.Z:
                         if (bandVector.endIndex > endIndex && bandVector.startIndex <= endIndex)
                             result = Operations<T>.Add(result, bandVector.Storage[endIndex - bandVector.startIndex]);
                         break;
@@ -861,14 +861,14 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                         subvector = new UnitBandVector<T>(length,
                             this.startIndex - 1 - startIndex,
                             Math.Min(length, this.endIndex - startIndex) - 1, unit, storage.Values, storage.Offset,
-                            storage.Stride, true);
+                            storage.Stride, false);
                     }
                     else
                     {
                         subvector = new UnitBandVector<T>(length,
                             this.startIndex - startIndex,
                             Math.Min(length, this.endIndex - startIndex) - 1, unit, storage.Values, storage.Offset,
-                            storage.Stride, true);
+                            storage.Stride, false);
                     }
                 }
                 else if (startIndex < this.endIndex)
@@ -882,7 +882,7 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra
                     else
                     {
                         subvector = new UnitBandVector<T>(length, 0, this.endIndex - startIndex - 1, unit,
-                            storage.Values, offset, storage.Stride, true);
+                            storage.Values, offset, storage.Stride, false);
                     }
                 }
                 else
