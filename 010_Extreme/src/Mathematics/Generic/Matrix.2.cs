@@ -640,7 +640,10 @@ namespace Extreme.Mathematics.Generic
                 }
                 else
                 {
-                    result.ValidateEqual(this, nameof(result));
+                    if (result.RowCount != this.ColumnCount || result.ColumnCount != this.RowCount)
+                    {
+                        throw new DimensionMismatchException();
+                    }
                 }
                 if (rightOperation == TransposeOperation.None || rightOperation == TransposeOperation.Conjugate)
                 {
@@ -837,10 +840,9 @@ namespace Extreme.Mathematics.Generic
                 this.ColumnCount : this.RowCount;
 
             int rightColumnCount;
-            // The comparison is against None, but the later branch tests the Transpose bit.
-            // Conjugate therefore uses the transposed dimension check while reading the right
-            // operand untransposed.
-            if (rightOperation == TransposeOperation.None)
+            // This check and the later branch both test the Transpose bit, so Conjugate uses the
+            // untransposed dimension check and reads the right operand untransposed.
+            if ((rightOperation & TransposeOperation.Transpose) == 0)
             {
                 if (thisColumnCount != matrix.RowCount)
                 {
@@ -1205,7 +1207,7 @@ namespace Extreme.Mathematics.Generic
                 throw new ArgumentNullException(nameof(factors));
             }
 
-            var temp = PushIndices(ref matrix, ref factors, 1, ref result);
+            var temp = PushIndices(ref matrix, ref factors, 0, ref result);
             return matrix.UnscaleRowsCore(factors, result).PopIndices(temp);
         }
 
