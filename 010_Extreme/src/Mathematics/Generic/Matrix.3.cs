@@ -274,6 +274,17 @@ namespace Extreme.Mathematics.Generic
                                     column.ConjugateDotProduct(rightFactor))),
                             j++);
                     break;
+
+                case TransposeOperation.Conjugate:
+                    foreach (Vector<T> row in Rows)
+                        result.SetValue(
+                            Operations<T>.Add(
+                                result.GetValue(j),
+                                Operations<T>.Multiply(
+                                    productFactor,
+                                    row.ConjugateDotProduct(rightFactor))),
+                            j++);
+                    break;
             }
 
             return result;
@@ -307,15 +318,16 @@ namespace Extreme.Mathematics.Generic
         /// <returns></returns>
         public virtual T Max()
         {
-            // The search starts from default(T) (zero for numeric types), not from the first
-            // element. An all-negative matrix therefore returns zero, and a matrix with no columns
-            // also returns zero.
+            // The search starts from the first column's maximum. A matrix with no columns
+            // returns default(T) (zero for numeric types).
             T m = default(T);
+            bool first = true;
             foreach (var column in Columns)
             {
                 var v = column.Max();
-                if (Operations<T>.Compare(v, m) > 0)
+                if (first || Operations<T>.Compare(v, m) > 0)
                     m = v;
+                first = false;
             }
             return m;
         }
@@ -344,14 +356,16 @@ namespace Extreme.Mathematics.Generic
         /// <returns></returns>
         public virtual T Min()
         {
-            // The search starts from default(T). An all-positive matrix therefore returns zero,
-            // and a matrix with no columns also returns zero.
+            // The search starts from the first column's minimum. A matrix with no columns
+            // returns default(T).
             T m = default(T);
+            bool first = true;
             foreach (var column in Columns)
             {
                 var v = column.Min();
-                if (Operations<T>.Compare(v, m) < 0)
+                if (first || Operations<T>.Compare(v, m) < 0)
                     m = v;
+                first = false;
             }
             return m;
         }
@@ -363,15 +377,16 @@ namespace Extreme.Mathematics.Generic
         /// <returns></returns>
         public virtual T AbsoluteMin()
         {
-            // Starting from default(T) with a strict less-than test means this never returns a
-            // value above the starting value. For numeric types it returns zero whatever the
-            // elements are.
+            // The search starts from the first column's smallest absolute value. A matrix with
+            // no columns returns default(T).
             T m = default(T);
+            bool first = true;
             foreach (var column in Columns)
             {
                 var v = column.AbsoluteMin();
-                if (Operations<T>.Compare(v, m) < 0)
+                if (first || Operations<T>.Compare(v, m) < 0)
                     m = v;
+                first = false;
             }
             return m;
         }
@@ -663,21 +678,21 @@ namespace Extreme.Mathematics.Generic
 
             rightOperation = YL.O(rightOperation);
 
-            // Each pass takes row j of left as the addend and writes output column j.
-            if (YL.dzi(rightOperation))
+            // Each pass takes row j of left as the addend and writes output row j.
+            if (YL.dzi(leftOperation))
             {
-                for (int j = 0; j < p; j++)
+                for (int j = 0; j < n; j++)
                     MultiplyAndAddAsLeftFactorCore(Operations<T>.One,
                         left.GetRow(j), factor, rightOperation,
                         leftFactor.GetRow(j),
-                        result.GetColumn(j));
+                        result.GetRow(j));
             }
             else
             {
-                for (int j = 0; j < p; j++)
+                for (int j = 0; j < n; j++)
                     MultiplyAndAddAsLeftFactorCore(Operations<T>.One,
                         left.GetRow(j), factor, rightOperation,
-                        leftFactor.GetColumn(j), result.GetColumn(j));
+                        leftFactor.GetColumn(j), result.GetRow(j));
             }
             return result;
         }
@@ -1156,7 +1171,7 @@ namespace Extreme.Mathematics.Generic
                     a = a.WH(null, i0);
                 if (!ReferenceEquals(rowIndexJoin, rowIndex1))
                     b = b.WH(null, i1);
-                metaData = metaData.O<T1>().EB(rowIndexJoin);
+                metaData = metaData.FB(rowIndexJoin);
             }
             else if (rowIndex0 == null)
                 metaData = metaData.FB(b.ColumnIndex);
