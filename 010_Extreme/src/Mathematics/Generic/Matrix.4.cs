@@ -1195,12 +1195,16 @@ namespace Extreme.Mathematics.Generic {
 			// Data rows start after the header rows and print the row label first, right-aligned
 			// to the label column width.
 			for (int row = columnIndexDepth; row < headingCountY; row++) {
-				string item = formattedItems[row, 0];
-				int count = columnWidths[0] - item.Length;
-				if (count > 0) {
-					result.Append(' ', count);
+				string item;
+				int count;
+				if (rowIndexDepth > 0) {
+					item = formattedItems[row, 0];
+					count = columnWidths[0] - item.Length;
+					if (count > 0) {
+						result.Append(' ', count);
+					}
+					result.Append(item);
 				}
-				result.Append(item);
 
 				for (int column = rowIndexDepth; column < headingCountX; column++) {
 					item = formattedItems[row, column];
