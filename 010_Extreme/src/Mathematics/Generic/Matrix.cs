@@ -434,8 +434,8 @@ namespace Extreme.Mathematics.Generic
             var result = new RowVectorView(this, row, startColumn, endColumn, columnStride, intent);
             // The index labels are sliced with the same start, end and stride as the data, so
             // labels stay aligned with the elements.
-            if (this.RowIndex != null)
-                result.Index = RowIndex.GetSlice(startColumn, endColumn, columnStride);
+            if (this.ColumnIndex != null)
+                result.Index = ColumnIndex.GetSlice(startColumn, endColumn, columnStride);
 
             return result;
         }
@@ -517,8 +517,8 @@ namespace Extreme.Mathematics.Generic
             var result = new ColumnVectorView(this, column, startRow, endRow, rowStride, intent);
             // The index labels are sliced with the same start, end and stride as the data, so
             // labels stay aligned with the elements.
-            if (this.ColumnIndex != null)
-                result.Index = ColumnIndex.GetSlice(startRow, endRow, rowStride);
+            if (this.RowIndex != null)
+                result.Index = RowIndex.GetSlice(startRow, endRow, rowStride);
 
             return result;
         }
@@ -1436,17 +1436,22 @@ namespace Extreme.Mathematics.Generic
         /// <returns>The resulting matrix.</returns>
         protected virtual Matrix<T> SubtractAsRightCore(T left, Matrix<T> result)
         {
-            // The copy only serves as storage when left is nonzero, because every element is then
-            // overwritten with left minus the element.
+            // The copy only serves as storage, because every element is then overwritten with
+            // left minus the element.
             result = CopyTo(result);
 
-            // With a zero minuend, the loop is skipped and the copy of this matrix is returned as
-            // is.
+            // With a zero minuend, each element is replaced by its negation.
             if (!Operations<T>.IsZero(left))
             {
                 for (int j = 0; j < ColumnCount; j++)
                     for (int i = 0; i < RowCount; i++)
                         result.SetValue(Operations<T>.Subtract(left, GetValue(i, j)), i, j);
+            }
+            else
+            {
+                for (int j = 0; j < ColumnCount; j++)
+                    for (int i = 0; i < RowCount; i++)
+                        result.SetValue(Operations<T>.Subtract(Operations<T>.Zero, GetValue(i, j)), i, j);
             }
 
             return result;
