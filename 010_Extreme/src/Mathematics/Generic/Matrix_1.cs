@@ -560,11 +560,11 @@ namespace Extreme.Mathematics.Generic
         /// <returns>A <see cref="Matrix{U}"/> containing the result.</returns>
         public Matrix<U> AggregateColumnsBy<K, U>(IList<K> groupingVector, AggregatorGroup<U> aggregator)
         {
-            // There must be one grouping value per column here, yet the grouping built from it is
+            // There must be one grouping value per row, because the grouping built from it is
             // used by the IGrouping overload. That overload aggregates down each column and
             // creates grouping.Count rows.
-            if (groupingVector.Count != ColumnCount)
-                throw new DimensionMismatchException(DimensionType.Length, "groupingVector", DimensionType.Column);
+            if (groupingVector.Count != RowCount)
+                throw new DimensionMismatchException(DimensionType.Length, "groupingVector", DimensionType.Row);
 
             var grouping = Grouping.Group(groupingVector);
 
