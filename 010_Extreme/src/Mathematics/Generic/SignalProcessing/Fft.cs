@@ -674,17 +674,17 @@ namespace Extreme.Mathematics.Generic.SignalProcessing
 				if (inputFull != null)
 					inputUB = new ComplexConjugateSignalVector<Complex<T>>(output.Length, inputFull);
 				else
-					inputUB = new ComplexConjugateSignalVector<Complex<T>>(output.Length);
+					inputUB = new ComplexConjugateSignalVector<Complex<T>>(output.Length, input.ToDenseVector());
 			}
 			if (outputFormat == RealFftFormat.OneSided)
 				inputUB.GetSubvector(1, (output.Length - 1) / 2).DivideInPlace(Operations<Complex<T>>.FromInt32(2));
 
 			BackwardTransform(inputUB, outputImpl);
 
-			// Restores the halved bins in the caller's vector. The check is on input being dense,
-			// which is exactly the case where inputUB shares its storage; a caller-supplied
-			// conjugate-signal vector stays halved.
-			if (outputFormat == RealFftFormat.OneSided && input is DenseVector<Complex<T>>)
+			// Restores the halved bins in the caller's vector. The check is on input being dense
+			// or being inputUB itself, which are exactly the cases where inputUB shares the
+			// caller's storage.
+			if (outputFormat == RealFftFormat.OneSided && (input is DenseVector<Complex<T>> || ReferenceEquals(input, inputUB)))
 				inputUB.GetSubvector(1, (output.Length - 1) / 2).MultiplyInPlace(Operations<Complex<T>>.FromInt32(2));
 
 			if (!ReferenceEquals(output, outputImpl))
@@ -743,8 +743,8 @@ namespace Extreme.Mathematics.Generic.SignalProcessing
 				if (inputFull != null)
 				{
 					// Only a dense vector starting at offset 0 with stride 1 can be wrapped
-					// directly. Any other vector has its first input.Length / 2 elements copied
-					// into a new contiguous vector.
+					// directly. Any other vector has its elements 0 through input.Length / 2 (the
+					// end index is inclusive) copied into a new contiguous vector.
 					if (inputFull.Storage.Offset == 0 && inputFull.Storage.Stride == 1)
 						inputUB = new ComplexConjugateSignalVector<Complex<T>>(input.Length, inputFull);
 					else
