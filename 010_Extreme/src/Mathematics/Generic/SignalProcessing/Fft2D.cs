@@ -561,6 +561,12 @@ namespace Extreme.Mathematics.Generic.SignalProcessing
                     else
                     {
                         var rowCount = uOutput.RowCount;
+                        if (outputFormat == RealFftFormat.OneSided)
+                        {
+                            var factor = Operations<Complex<T>>.FromInt32(2);
+                            var halfScaled = uOutput.GetSubmatrix(
+                                1, (rowCount - 1) / 2, 0, input.ColumnCount - 1).MultiplyInPlace(factor);
+                        }
                         // One-sided formats copy rows 0 through rowCount / 2 only, matching the
                         // rowCount / 2 + 1 rows required by the dimension check.
                         for (int i = 0; i <= rowCount / 2; i++)
