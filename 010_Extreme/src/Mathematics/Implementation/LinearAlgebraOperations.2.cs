@@ -94,9 +94,11 @@ namespace Extreme.Mathematics.Implementation
 
         Complex<T> ILinearAlgebraOperations<Complex<T>>.OneNorm(int n, ArraySlice<Complex<T>> x)
         {
-            // Ends in the inherited RealOneNorm; the real result is cast to Complex<T> to fit the
-            // interface.
-            return (Complex<T>)this.RealOneNorm(n, x);
+            // Sums the moduli |x[i]|; the real result is cast to Complex<T> to fit the interface.
+            T norm = Operations<T>.Zero;
+            for (int i = 0; i < n; i++)
+                norm = Operations<T>.Add(norm, x[i].Magnitude);
+            return (Complex<T>)norm;
         }
 
         void ILinearAlgebraOperations<Complex<T>>.CreateGivensRotation(
