@@ -816,7 +816,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             {
                 if (startIndex < this.startIndex)
                 {
-                    if (startIndex + length < this.startIndex)
+                    if (startIndex + length <= this.startIndex)
                         result = new ConstantVector(length, 0);
                     else
                         result = new BandVector(length,
