@@ -77,11 +77,20 @@ namespace Extreme.Mathematics.LinearAlgebra
             }
 
             ArraySlice<T> d = symMatrix.Storage.Diagonal(0);
-            // The matrix is flagged singular when the diagonal element of largest magnitude in the
+            T minPivot = default(T);
+            for (int i = 0; i < symMatrix.RowCount; i++)
+            {
+                T pivot = Operations<T>.Abs(d[i]);
+                if (i == 0 || Operations<T>.LessThan(pivot, minPivot))
+                {
+                    minPivot = pivot;
+                }
+            }
+            // The matrix is flagged singular when the diagonal element of smallest magnitude in the
             // factor is below 100 * epsilon * norm. For example, with double epsilon near 2.2e-16
             // and a norm of 10, the threshold is about 2.2e-13.
-            if (Operations<T>.LessThan(
-                d[LinearAlgebraOperations.AbsoluteMaxIndex(symMatrix.RowCount, d)],
+            if (symMatrix.RowCount > 0 && Operations<T>.LessThan(
+                minPivot,
                 Operations<T>.Multiply(
                     Operations<T>.Multiply(Operations<T>.FromInt32(100), Operations<T>.Epsilon),
                     norm)))
@@ -203,6 +212,12 @@ namespace Extreme.Mathematics.LinearAlgebra
             int info;
             TriangularMatrix<T> factor = UpperTriangularFactor as TriangularMatrix<T>;
             MatrixTriangle storedTriangle = factor.StoredTriangle;
+            if (factor.ElementOrder == MatrixElementOrder.RowMajor)
+            {
+                // Reverse the meaning of the stored triangle
+                storedTriangle = (storedTriangle == MatrixTriangle.Lower ?
+                    MatrixTriangle.Upper : MatrixTriangle.Lower);
+            }
 
             var amdResult = dmResult.EG();
             CoreImplementations<T>.Decompositions
@@ -254,9 +269,10 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             int info;
             T rcond;
-            var matrix = BaseMatrix as SymmetricMatrix<T>;
+            var matrix = LowerTriangularFactor as TriangularMatrix<T>;
             CoreImplementations<T>.Decompositions.CholeskyEstimateCondition(
-                matrix.FG.StoredTriangle, matrix.RowCount, matrix.Storage,
+                matrix.ElementOrder == MatrixElementOrder.ColumnMajor ?
+                MatrixTriangle.Lower : MatrixTriangle.Upper, matrix.RowCount, matrix.Storage,
                 norm, out rcond, out info);
             // The routine yields the reciprocal condition number, which is inverted here.
             return Operations<T>.Reciprocal(rcond);
