@@ -149,15 +149,15 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 return 0;
 
             DoubleComplex result = DoubleComplex.Zero;
-            // Sums vector, then multiplies once: value times (x0 + x1 + ...). value is not
-            // conjugated here.
+            // Sums vector, then multiplies once: the conjugate of value times (x0 + x1 + ...).
+            // value is conjugated here.
             for (int i = 0; i < vector.Length; i++)
             {
                 result += vector[i];
             }
             // One product instead of Length products. For example, value 2 with elements 1, 2 and
             // 3 gives 2 * 6 = 12.
-            return this.value * result;
+            return new DoubleComplex(this.value.Re, -this.value.Im) * result;
 
         }
 
