@@ -386,7 +386,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                                 if (storage.Offset < dest.storage.Offset + storage.Stride * index)
                                 {
                                     if (storage.Offset + storage.Stride * (Length - 1) >=
-                                        dest.storage.Offset * storage.Stride * index)
+                                        dest.storage.Offset + storage.Stride * index)
                                     {
 
                                         copyRequired = false;
@@ -926,7 +926,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             // end is one stride past the last component. Example: offset 1, stride 2, length 3
             // gives end 7, visiting 1, 3 and 5.
             int end = storage.Offset + storage.Stride * length;
-            for (int index = storage.Offset; index < end; index += storage.Stride)
+            for (int index = storage.Offset; index != end; index += storage.Stride)
             {
                 storage.Values[index] = function(storage.Values[index]);
             }
