@@ -81,7 +81,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     ComplexDenseVector rhs = this.y.ToDenseVector();
                     // Applies Q^H to the right-hand side in place; its first ColumnCount entries
                     // then feed the triangular solve and the rest are the residual part.
-                    qr.OrthogonalFactor.Solve(rhs);
+                    qr.OrthogonalFactor.Solve(rhs, true);
 
                     this.solution = rhs.GetSubvector(0, this.a.ColumnCount - 1).ToDenseVector();
                     // The entries past ColumnCount are the part of y outside the column space, so
