@@ -78,8 +78,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 
 
         /// <summary>
-        /// Builds a view over the same data with a new operation; the counts come from the whole
-        /// underlying matrix, not from the source view's range.
+        /// Builds a view over the same data with a new operation; the counts come from the source
+        /// view's range.
         /// </summary>
         private ComplexMatrixView(ComplexMatrixView view, TransposeOperation transposeOperation)
             : base(0, 0)
@@ -90,19 +90,27 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             this.rowStride = view.rowStride;
             this.columnStride = view.columnStride;
 
+            int rows = view.RowCount, columns = view.ColumnCount;
+            if (view.transposeOperation == TransposeOperation.Transpose ||
+                view.transposeOperation == TransposeOperation.ConjugateTranspose)
+            {
+                rows = view.ColumnCount;
+                columns = view.RowCount;
+            }
+
             this.transposeOperation = transposeOperation;
             if (this.transposeOperation == TransposeOperation.Transpose ||
                 this.transposeOperation == TransposeOperation.ConjugateTranspose)
             {
                 // With a transpose, view row i maps to underlying column i, so the view is as tall
-                // as the underlying matrix is wide.
-                this.rowCount = this.matrix.ColumnCount;
-                this.columnCount = this.matrix.RowCount;
+                // as the selected range is wide.
+                this.rowCount = columns;
+                this.columnCount = rows;
             }
             else
             {
-                this.rowCount = this.matrix.RowCount;
-                this.columnCount = this.matrix.ColumnCount;
+                this.rowCount = rows;
+                this.columnCount = columns;
             }
         }
 
@@ -133,7 +141,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             // For a transposed view the view's column picks the underlying row and the view's row
             // picks the underlying column, each through its own start and stride.
             return matrix.IsElementWritable(
-                    startColumn + columnStride * column, startRow + rowStride * row);
+                    startRow + rowStride * column, startColumn + columnStride * row);
         }
 
 
@@ -160,7 +168,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     // underlying matrix outside the view's range.
                     return matrix[startRow + rowStride * row, startColumn + columnStride * column];
                 case TransposeOperation.Transpose:
-                    return matrix[startColumn + columnStride * column, startRow + rowStride * row];
+                    return matrix[startRow + rowStride * column, startColumn + columnStride * row];
                 case TransposeOperation.Conjugate:
                     DoubleComplex retval =
                         matrix[startRow + rowStride * row, startColumn + columnStride * column];
@@ -168,7 +176,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     // stored value.
                     return retval.Conjugate();
                 case TransposeOperation.ConjugateTranspose:
-                    return matrix[startColumn + columnStride * column, startRow + rowStride * row].Conjugate();
+                    return matrix[startRow + rowStride * column, startColumn + columnStride * row].Conjugate();
             }
 
             // Not supposed to get there.
@@ -191,7 +199,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     matrix[startRow + rowStride * row, startColumn + columnStride * column] = value;
                     break;
                 case TransposeOperation.Transpose:
-                    matrix[startColumn + columnStride * column, startRow + rowStride * row] = value;
+                    matrix[startRow + rowStride * column, startColumn + columnStride * row] = value;
                     break;
                 case TransposeOperation.Conjugate:
                     // Writes are conjugated on the way in so that a later read, which conjugates
@@ -199,7 +207,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     matrix[startRow + rowStride * row, startColumn + columnStride * column] = value.Conjugate();
                     break;
                 case TransposeOperation.ConjugateTranspose:
-                    matrix[startColumn + columnStride * column, startRow + rowStride * row] =
+                    matrix[startRow + rowStride * column, startColumn + columnStride * row] =
                         value.Conjugate();
                     break;
             }
@@ -220,9 +228,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     newTransposeOperation = TransposeOperation.Transpose;
                     break;
                 case TransposeOperation.Transpose:
-                    // Undoing a plain transpose yields the underlying matrix itself, not a view
-                    // limited to this view's range or strides.
-                    return matrix;
+                    // Undoing a plain transpose yields a plain view limited to this view's range
+                    // and strides.
+                    newTransposeOperation = TransposeOperation.None;
+                    break;
                 case TransposeOperation.Conjugate:
                     newTransposeOperation = TransposeOperation.ConjugateTranspose;
                     break;
@@ -254,7 +263,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     newTransposeOperation = TransposeOperation.ConjugateTranspose;
                     break;
                 case TransposeOperation.Conjugate:
-                    return matrix;
+                    newTransposeOperation = TransposeOperation.None;
+                    break;
                 case TransposeOperation.ConjugateTranspose:
                     newTransposeOperation = TransposeOperation.Transpose;
                     break;
@@ -284,7 +294,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     newTransposeOperation = TransposeOperation.Transpose;
                     break;
                 case TransposeOperation.ConjugateTranspose:
-                    return matrix;
+                    newTransposeOperation = TransposeOperation.None;
+                    break;
             }
             return new ComplexMatrixView(this, newTransposeOperation);
         }
