@@ -402,7 +402,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 
             // R has to be square, ColumnCount by ColumnCount, for this solve. The returned x has
             // length ColumnCount.
-            x = upperTriangularFactor.Solve((ComplexDenseVector)x.GetSubvector(0, BaseMatrix.ColumnCount - 1), true);
+            x = trimmedUpperTriangularFactor.Solve((ComplexDenseVector)x.GetSubvector(0, BaseMatrix.ColumnCount - 1), true);
 
             columnPermutation.ApplyInverse(x);
 
@@ -419,8 +419,9 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 
             var result = upperTriangularFactor.GetDeterminant();
 
-            // An odd column permutation flips the sign of det(R). The determinant of Q is not
+            // An odd column permutation flips the sign of det(R). The determinant of Q is
             // applied to the result.
+            result = result * orthogonalFactor.GetDeterminant();
             int permSign = columnPermutation.IsEven ? 1 : -1;
             return result * (double)permSign;
         }
