@@ -207,6 +207,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 
             // Inversion needs both singular vector sets, so the request is widened before the
             // decomposition.
+            if (Done && requestedFactors != SingularValueDecompositionFactors.All)
+                throw new InvalidOperationException();
             requestedFactors = SingularValueDecompositionFactors.All;
 
             Decompose();
@@ -268,6 +270,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             if (BaseMatrix.RowCount != rightHandSide.RowCount)
                 throw MatrixHelpers.RowRowDimensionsMismatch(nameof(rightHandSide));
 
+            if (Done && requestedFactors != SingularValueDecompositionFactors.All)
+                throw new InvalidOperationException();
             requestedFactors = SingularValueDecompositionFactors.All;
             Decompose();
 
@@ -306,6 +310,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 throw new DimensionMismatchException(
                     DimensionType.Length, nameof(rightHandSide), DimensionType.Row);
 
+            if (Done && requestedFactors != SingularValueDecompositionFactors.All)
+                throw new InvalidOperationException();
             requestedFactors = SingularValueDecompositionFactors.All;
             Decompose();
 
@@ -344,6 +350,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             if (BaseMatrix.RowCount != rightHandSide.RowCount)
                 throw MatrixHelpers.RowRowDimensionsMismatch(nameof(rightHandSide));
 
+            if (Done && requestedFactors != SingularValueDecompositionFactors.All)
+                throw new InvalidOperationException();
             requestedFactors = SingularValueDecompositionFactors.All;
             Decompose();
 
@@ -378,6 +386,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 throw new DimensionMismatchException(
                     DimensionType.Length, nameof(rightHandSide), DimensionType.Row);
 
+            if (Done && requestedFactors != SingularValueDecompositionFactors.All)
+                throw new InvalidOperationException();
             requestedFactors = SingularValueDecompositionFactors.All;
 
             Decompose();
@@ -415,6 +425,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
         /// <returns>The pseudo-inverse.</returns>
         public ComplexDenseMatrix GetPseudoInverse(double tolerance)
         {
+            if (Done && requestedFactors != SingularValueDecompositionFactors.All)
+                throw new InvalidOperationException();
             requestedFactors = SingularValueDecompositionFactors.All;
             Decompose();
 
@@ -462,10 +474,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 
                 if (factors == null)
                 {
-                    // U, S and the transpose of V are multiplied in that order to rebuild A.
+                    // U, S and the conjugate transpose of V are multiplied in that order to rebuild A.
                     var res = new ComplexMatrix[] {
                         LeftSingularVectors, ComplexSingularValueMatrix, 
-                            RightSingularVectors.Transpose()
+                            RightSingularVectors.ConjugateTranspose()
                     };
                     factors = new ReadOnlyCollection<ComplexMatrix>(res);
                 }
