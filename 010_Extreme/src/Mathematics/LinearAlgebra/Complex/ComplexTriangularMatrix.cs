@@ -1167,7 +1167,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             ComplexTriangularMatrix result = (ComplexTriangularMatrix)ShallowCopy();
             if (!overwrite)
                 result.CloneData();
-            Extreme.Mathematics.LinearAlgebra.Implementation.Decompositions.TriangularInvert(this.triangleMode, this.diagonalMode, this.rowCount, result.values, out info);
+            MatrixTriangle invertTriangle = this.triangleMode;
+            if (result.storageOrder == MatrixElementOrder.RowMajor)
+                invertTriangle = this.triangleMode == MatrixTriangle.Lower ? MatrixTriangle.Upper : MatrixTriangle.Lower;
+            Extreme.Mathematics.LinearAlgebra.Implementation.Decompositions.TriangularInvert(invertTriangle, this.diagonalMode, this.rowCount, result.values, out info);
             // A positive info reports a zero diagonal element. The inverse then does not exist.
             if (info > 0)
                 throw new MatrixSingularException();
@@ -1180,8 +1183,14 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 throw ErrorHelper.MatrixShapeError();
             int info;
             double reciprocalCondition = 0.0;
+            ComplexTriangularMatrix source = this;
+            if (storageOrder == MatrixElementOrder.RowMajor)
+            {
+                source = (ComplexTriangularMatrix)ShallowCopy();
+                source.CloneData();
+            }
             Extreme.Mathematics.LinearAlgebra.Implementation.Decompositions.TriangularEstimateCondition(
-                MatrixNorm.OneNorm, this.triangleMode, this.diagonalMode, rowCount, values,
+                MatrixNorm.OneNorm, this.triangleMode, this.diagonalMode, rowCount, source.values,
                 out reciprocalCondition, out info);
             // The routine returns the reciprocal of the condition number. A zero reciprocal yields
             // positive infinity under double division.
@@ -1211,7 +1220,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 else
                 {
                     for (int i = 0; i < RowCount; i++)
-                        for (int j = 0; j < Math.Min(i, ColumnCount-1); j++)
+                        for (int j = 0; j < Math.Min(i, ColumnCount); j++)
                             result.SetValue(GetValue(i, j).Re, i, j);
                 }
             }
@@ -1227,7 +1236,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 else
                 {
                     for (int j = 0; j < ColumnCount; j++)
-                        for (int i = 0; i < Math.Min(j, RowCount-1); i++)
+                        for (int i = 0; i < Math.Min(j, RowCount); i++)
                             result.SetValue(GetValue(i, j).Re, i, j);
                 }
             }
@@ -1296,7 +1305,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             {
                 // When the order is unchanged, only the stored triangle is copied. The zero
                 // triangle of the new array stays zero.
-                Extreme.Mathematics.LinearAlgebra.Implementation.LinearAlgebra.Copy(triangleMode, rowCount, rowCount, values, newValues);
+                if (elementOrder == MatrixElementOrder.ColumnMajor)
+                    Extreme.Mathematics.LinearAlgebra.Implementation.LinearAlgebra.Copy(triangleMode, RowCount, ColumnCount, values, newValues);
+                else
+                    Extreme.Mathematics.LinearAlgebra.Implementation.LinearAlgebra.Copy(
+                        triangleMode == MatrixTriangle.Lower ? MatrixTriangle.Upper : MatrixTriangle.Lower,
+                        ColumnCount, RowCount, values, newValues);
             }
             else
             {
