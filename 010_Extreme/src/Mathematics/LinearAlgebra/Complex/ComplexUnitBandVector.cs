@@ -279,8 +279,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 			}
 		}
 		/// <summary>
-		/// Indexes past endIndex are zero. Index endIndex itself is the implicit 1 whenever unit is
-		/// not JCB.V.
+		/// Indexes past endIndex are zero. Index endIndex itself is the implicit 1 when unit is
+		/// JCB.Z.
 		/// </summary>
 		public override DoubleComplex GetValue(int index)
 		{
@@ -297,9 +297,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 			}
 			else
 			{
-				// This branch also runs for JCB.O, so index endIndex reads as 1 even without a
-				// unit element.
-				if (index == this.endIndex)
+				// Only JCB.Z has a unit element at index endIndex.
+				if (this.unit == JCB.Z && index == this.endIndex)
 				{
 					return 1.0;
 				}
@@ -390,7 +389,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 		}
 		/// <summary>
 		/// Zeroes the part before the band, copies the band, then zeroes the tail. The implicit 1
-		/// is not written.
+		/// is written when it lies inside the vector.
 		/// </summary>
 		private ComplexVector CopyToInternal(ComplexDenseVector v, int index)
 		{
@@ -398,6 +397,14 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 			CoreImplementations.LinearAlgebra.MultiplyInPlace(this.startIndex, 0.0, arraySlice);
 			CoreImplementations.LinearAlgebra.Copy(this.endIndex - this.startIndex, this.Storage, arraySlice.From(this.startIndex));
 			CoreImplementations.LinearAlgebra.MultiplyInPlace(base.Length - this.endIndex, 0.0, arraySlice.From(this.endIndex));
+			if (this.unit == JCB.V && this.startIndex > 0)
+			{
+				arraySlice[this.startIndex - 1] = 1.0;
+			}
+			else if (this.unit == JCB.Z && this.endIndex < base.Length)
+			{
+				arraySlice[this.endIndex] = 1.0;
+			}
 			return v;
 		}
 		/// <summary>
@@ -498,9 +505,9 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 				}
 				else
 				{
-					// The argument is passed first, so it is the operand that ConjugateDotProduct
+					// This vector is passed first, so it is the operand that ConjugateDotProduct
 					// conjugates.
-					result = CoreImplementations.LinearAlgebra.ConjugateDotProduct(num2 - num, complexBandVector.Storage.From(num - complexBandVector.startIndex), this.storage.From(num - this.startIndex));
+					result = CoreImplementations.LinearAlgebra.ConjugateDotProduct(num2 - num, this.storage.From(num - this.startIndex), complexBandVector.Storage.From(num - complexBandVector.startIndex));
 				}
 				if (this.unit == JCB.V)
 				{
@@ -511,7 +518,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 				}
 				else
 				{
-					if (complexBandVector.endIndex > this.endIndex && complexBandVector.startIndex <= this.endIndex)
+					if (this.unit == JCB.Z && complexBandVector.endIndex > this.endIndex && complexBandVector.startIndex <= this.endIndex)
 					{
 						result += complexBandVector.Storage[this.endIndex - complexBandVector.startIndex];
 					}
@@ -574,7 +581,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 				}
 				else
 				{
-					if (complexUnitBandVector.endIndex > this.endIndex && complexUnitBandVector.startIndex <= this.endIndex)
+					if (this.unit == JCB.Z && complexUnitBandVector.endIndex > this.endIndex && complexUnitBandVector.startIndex <= this.endIndex)
 					{
 						result += complexUnitBandVector.storage[this.endIndex - complexUnitBandVector.startIndex];
 					}
@@ -586,7 +593,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 						}
 						else
 						{
-							if (complexUnitBandVector.startIndex - 1 == this.endIndex)
+							if (this.unit == JCB.Z && complexUnitBandVector.startIndex - 1 == this.endIndex)
 							{
 								result += 1.0;
 							}
@@ -596,7 +603,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 					{
 						if (complexUnitBandVector.unit == JCB.Z)
 						{
-							if (complexUnitBandVector.endIndex == this.endIndex)
+							if (this.unit == JCB.Z && complexUnitBandVector.endIndex == this.endIndex)
 							{
 								result += 1.0;
 							}
@@ -742,7 +749,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 						}
 						else
 						{
-							complexVector = new ComplexUnitBandVector(num, this.startIndex - startIndex, Math.Min(num, this.endIndex - startIndex) - 1, this.unit, this.storage.Values, this.storage.Offset, this.storage.Stride, true);
+							complexVector = new ComplexUnitBandVector(num, this.startIndex - startIndex, Math.Min(num, this.endIndex - startIndex) - (this.unit == JCB.Z ? 0 : 1), this.unit, this.storage.Values, this.storage.Offset, this.storage.Stride, true);
 						}
 					}
 				}
@@ -759,7 +766,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 						}
 						else
 						{
-							complexVector = new ComplexUnitBandVector(num, 0, this.endIndex - startIndex - 1, this.unit, this.storage.Values, offset, this.storage.Stride, true);
+							complexVector = new ComplexUnitBandVector(num, 0, this.endIndex - startIndex - (this.unit == JCB.Z ? 0 : 1), this.unit == JCB.V ? JCB.O : this.unit, this.storage.Values, offset, this.storage.Stride, true);
 						}
 					}
 					else
