@@ -125,10 +125,16 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             int count = 0;
 
+            if (tolerance < 0)
+            {
+                // Machine epsilon for double precision, scaled by the size and the largest eigenvalue.
+                tolerance = this.eigenValues.AbsoluteMax() * this.eigenValues.Length * 2.220446049250313e-16;
+            }
+
             for (int i = 0; i < this.eigenValues.Length; i++)
             {
-                // Counts eigenvalues whose magnitude reaches the tolerance. With the default -1
-                // every eigenvalue qualifies, so the result equals n.
+                // Counts eigenvalues whose magnitude reaches the tolerance. A negative tolerance
+                // is replaced by one scaled from the largest eigenvalue magnitude.
                 if (this.eigenValues.GetValue(i).Magnitude >= tolerance)
                 {
                     count++;
