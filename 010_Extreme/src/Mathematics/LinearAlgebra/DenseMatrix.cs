@@ -679,7 +679,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         /// </summary>
         public override void SetToZero()
         {
-            if (storage.LeadingDimension == RowCount)
+            if (storage.LeadingDimension == (elementOrder == MatrixElementOrder.ColumnMajor ? RowCount : ColumnCount))
             {
                 // In this branch the elements form one contiguous run of RowCount * ColumnCount
                 // values, so a single clear covers all of them.
@@ -875,7 +875,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                 // A subdiagonal -k starts at row k, at offset k. For example, in a 4x3 matrix with
                 // k 1, the count is min(4-1, 3) = 3.
                 result = Vector.Create(
-                       Math.Min(this.RowCount + index, this.ColumnCount),
+                       Math.Min((this.elementOrder == MatrixElementOrder.ColumnMajor ? this.RowCount : this.ColumnCount) + index,
+                           this.elementOrder == MatrixElementOrder.ColumnMajor ? this.ColumnCount : this.RowCount),
                     storage.Values,
                     storage.Offset - index,
                     storage.LeadingDimension + 1);
@@ -2392,18 +2393,21 @@ namespace Extreme.Mathematics.LinearAlgebra
                         trans = TransposeOperation.None;
                         // For the untransposed product, the band vector's entries multiply matrix
                         // columns startIndex and up. In column-major storage those are picked by
-                        // the second index of From, so the row is given as startIndex here. Keep
-                        // the From arguments paired with the storage order exactly as written.
-                        currentStorage = storage.From(bandVector.startIndex, 0);
+                        // the second index of From, so the column is given as startIndex here. Keep
+                        // the From arguments paired with the storage order.
+                        currentStorage = storage.From(0, bandVector.startIndex);
+                        // n is narrowed to the band length, so the kernel reads exactly as many
+                        // vector entries as the band stores.
+                        n = bandVector.endIndex - bandVector.startIndex;
                     }
                     else
                     {
                         trans = TransposeOperation.Transpose;
                         currentStorage = storage.From(0, bandVector.startIndex);
+                        // m is narrowed to the band length here. The kernel then reads exactly as
+                        // many vector entries as the band stores.
+                        m = bandVector.endIndex - bandVector.startIndex;
                     }
-                    // m is narrowed to the band length in this branch, and n in the other branch.
-                    // The kernel then reads exactly as many vector entries as the band stores.
-                    m = bandVector.endIndex - bandVector.startIndex;
                 }
                 else
                 {
