@@ -73,12 +73,20 @@ namespace Extreme.Mathematics.LinearAlgebra
             CoreImplementations<T>.Decompositions.EigenvalueDecompose('N', 'V',
                 size, overwrittenMatrix.Storage, realParts.Storage.AsArray1D(),
                 imaginaryParts.Storage.AsArray1D(), eigenvectors.Storage, eigenvectors.Storage, out info);
+            if (info != 0)
+            {
+                throw new InvalidOperationException("The eigenvalue computation did not converge.");
+            }
 
             // Check for a zero eigenvalue
-            if (Operations<T>.IsZero(realParts.AbsoluteMin()) &&
-                Operations<T>.IsZero(imaginaryParts.AbsoluteMin()))
+            for (int i = 0; i < size; i++)
             {
-                SetSingular();
+                if (Operations<T>.IsZero(realParts.GetValue(i)) &&
+                    Operations<T>.IsZero(imaginaryParts.GetValue(i)))
+                {
+                    SetSingular();
+                    break;
+                }
             }
 
             RawEigenvectors = eigenvectors;
