@@ -196,8 +196,8 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 			var reader = Reader;
 			Matrix<double> resultMatrix;
 
-			// Both branches create the same dense matrix; symmetric data still fills only the
-			// triangle given in the file.
+			// Both branches create the same dense matrix; symmetric data is mirrored into the
+			// upper triangle as it is read.
 			if (isDense)
 			{
 				if (structure == MatrixStructure.Symmetric)
@@ -220,8 +220,8 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 			else
 			{
 				// Coordinate entries are written only where the file names them, with a mirrored
-				// negative copy for skew-symmetric data; symmetric and hermitian entries are not
-				// mirrored.
+				// copy for symmetric data and a mirrored negative copy for skew-symmetric data;
+				// hermitian entries are not mirrored.
 				ReadCoordinates(resultMatrix, reader, structure, dataType);
 			}
 
@@ -354,7 +354,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 			while (line.StartsWith("%") || line.Length == 0)
 				line = reader.ReadLine();
 
-			string[] matrixSize = line.Trim().Split(' ');
+			string[] matrixSize = line.Trim().Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 			if (matrixSize.Length < 2)
 				throw new FormatException();
 			numberOfNonZeroElements = 0;
@@ -406,6 +406,8 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 				// written, negated, at the mirrored position.
 				if (structure == MatrixStructure.SkewSymmetric)
 					resultMatrix[col, row] = -value;
+				else if (structure == MatrixStructure.Symmetric)
+					resultMatrix[col, row] = value;
 				row += 1;
 
 				// Check if end of column has been reached; reset row accordingly.
@@ -535,6 +537,8 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 					resultMatrix[row - 1, col - 1] = value;
 					if (structure == MatrixStructure.SkewSymmetric)
 						resultMatrix[col - 1, row - 1] = -value;
+					else if (structure == MatrixStructure.Symmetric)
+						resultMatrix[col - 1, row - 1] = value;
 				}
 				line = reader.ReadLine();
 			}
@@ -601,6 +605,10 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 					resultMatrix[row - 1, col - 1] = value;
 					if (structure == MatrixStructure.SkewSymmetric)
 						resultMatrix[col - 1, row - 1] = -value;
+					else if (structure == MatrixStructure.Symmetric)
+						resultMatrix[col - 1, row - 1] = value;
+					else if (structure == MatrixStructure.Hermitian && row != col)
+						resultMatrix[col - 1, row - 1] = new Complex<double>(value.Re, -value.Im);
 				}
 				line = reader.ReadLine();
 			}
