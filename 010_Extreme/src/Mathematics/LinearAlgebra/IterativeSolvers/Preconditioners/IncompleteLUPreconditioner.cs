@@ -124,7 +124,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IterativeSolvers.Preconditioners
 
 			DenseVector result = rightHandSide;
 			if (!overwrite)
-				result.CloneData();
+				result = (DenseVector)result.Clone();
 
 			// Applies (LU)^-1 as a forward substitution with L followed by a back substitution
 			// with U.
@@ -152,7 +152,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IterativeSolvers.Preconditioners
 
 			DenseVector result = rightHandSide;
 			if (!overwrite)
-				result.CloneData();
+				result = (DenseVector)result.Clone();
 
 			// The transpose of LU is U^T L^T, so the order is reversed here.
 			u.SolveTranspose(result, true);
