@@ -60,7 +60,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
         /// <summary>
         /// Returns true only when this call performed the factoring. When writeBack is false, the
-        /// factored storage is not copied back into mx, and callers must restore it with
+        /// factored storage is taken out of mx again before returning, and callers must restore it with
         /// mx.EG(factorStorage).
         /// </summary>
         private bool DecomposeCore(bool writeBack)
@@ -97,10 +97,8 @@ namespace Extreme.Mathematics.LinearAlgebra
             factorStorage = mx.EG();
             CoreImplementations<T>.Decompositions.LUDecompose(
                 mx.RowCount, mx.ColumnCount, factorStorage, (Array1D<int>)pv.O, out info);
-            if (writeBack)
-            {
-                mx.EG(factorStorage);
-            }
+            // The factors are placed in mx so that the pivots and factors below are read from them.
+            mx.EG(factorStorage);
             // A positive info means an exactly zero pivot was found; otherwise a pivot smaller in
             // magnitude than the margin also counts as singular.
             if (info > 0)
@@ -135,6 +133,10 @@ namespace Extreme.Mathematics.LinearAlgebra
                 LowerTriangularFactor = mx.ExtractLowerTriangle(
                     MatrixDiagonal.NonUnitDiagonal);
             }
+            if (!writeBack)
+            {
+                factorStorage = mx.EG();
+            }
             Done = true;
             return true;
         }
@@ -164,10 +166,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             {
                 if (decomposed)
                 {
-                    if (mx.ElementOrder == MatrixElementOrder.RowMajor)
-                    {
-                        mx.EG(factorStorage);
-                    }
+                    mx.EG(factorStorage);
                 }
                 throw new MatrixSingularException();
             }
@@ -224,10 +223,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             {
                 if (decomposed)
                 {
-                    if (mx.ElementOrder == MatrixElementOrder.RowMajor)
-                    {
-                        mx.EG(factorStorage);
-                    }
+                    mx.EG(factorStorage);
                 }
                 throw new MatrixSingularException();
             }
