@@ -78,6 +78,11 @@ namespace Extreme.Mathematics.LinearAlgebra
                 eigenVectors.Storage,
                 out info);
 
+            if (info != 0)
+            {
+                throw new InvalidOperationException("The eigenvalue decomposition failed with status " + info + ".");
+            }
+
             // Singular only when an eigenvalue is exactly zero; tiny nonzero eigenvalues do not
             // set the flag.
             if (eigenValues.AbsoluteMin() == 0)
