@@ -470,9 +470,9 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
 			int result = 0;
 			for (int i = 0; i < n; i++)
 			{
-				// Element i sits at xOffset + i * incx. Unlike the other routines, the start is
-				// not shifted here for a negative incx.
-				double modulus = x[xOffset + i * incx].Modulus;
+				// Element i sits at xOffset + i * incx. As in the other routines, the start is
+				// shifted for a negative incx.
+				double modulus = x[(incx < 0 ? xOffset - (n - 1) * incx : xOffset) + i * incx].Modulus;
 
 				// The strict comparison keeps the first of several equal maxima. If every element
 				// is zero, or n <= 0, result stays 0 and the method returns 1.
