@@ -469,20 +469,21 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
             if (m == 0 || k == 0 || (alpha == 0.0 && beta == 1.0))
                 return;
 
-            // With alpha = 0, A and x are never read. y is only cleared or scaled over its m
-            // strided elements.
+            // With alpha = 0, A and x are never read. y is only cleared or scaled over its
+            // strided elements, one per row of op(A): m, or k when transposed.
             if (alpha == 0.0)
             {
+                int ny = (transA == TransposeOperation.None || transA == TransposeOperation.Conjugate) ? m : k;
                 if (beta == 0.0)
                 {
                     // Assigns 0 instead of multiplying by beta, so NaN or infinity in y is
                     // discarded.
-                    for (int i = 0; i < m; i++)
+                    for (int i = 0; i < ny; i++)
                         y[yOffset + i * incy] = 0.0;
                 }
                 else if (beta != 1.0)
                 {
-                    for (int i = 0; i < m; i++)
+                    for (int i = 0; i < ny; i++)
                         y[yOffset + i * incy] *= beta;
                 }
                 return;
@@ -494,18 +495,18 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                     if (diagonalMode == MatrixDiagonal.UnitDiagonal)
                     {
                         for (int i = 0; i < k; i++)
-                            y[i] = beta * y[i] + alpha * x[i];
+                            y[yOffset + i * incy] = beta * y[yOffset + i * incy] + alpha * x[xOffset + i * incx];
                     }
                     else
                     {                        
                         for (int i = 0; i < k; i++)
                         {
-                            y[i] = beta * y[i];
+                            y[yOffset + i * incy] = beta * y[yOffset + i * incy];
                             int index;
                             // Looks up the stored diagonal entry of column i. A missing entry
                             // leaves only the beta * y part.
                             if (Sorting.BinarySearchIndex(aRows, aPointerB[i], aPointerE[i] - aPointerB[i], i, out index))
-                                y[i] += alpha * a[index] * x[i];
+                                y[yOffset + i * incy] += alpha * a[index] * x[xOffset + i * incx];
                         }
                     }
                     break;
