@@ -642,7 +642,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
                     for (int j = start; j < end; j++)
                     {
-                        if (this.rows[j] <= column && values[j] != 0)
+                        if (this.rows[j] < column && values[j] != 0)
                         {
                             return false;
                         }
@@ -966,7 +966,13 @@ namespace Extreme.Mathematics.LinearAlgebra
             // Shortcut for trivial cases
             if (factor == 0)
             {
-                // With factor zero the result is just a copy of this matrix.
+                // With factor zero the result is just a copy of this matrix, transposed if requested.
+                if (transposeA == TransposeOperation.Transpose ||
+                    transposeA == TransposeOperation.ConjugateTranspose)
+                {
+                    return Transpose();
+                }
+
                 return Clone();
             }
 
@@ -1975,7 +1981,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 this.nonzeroCount -= toRemove;
             }
 
-            pointerB[ColumnCount] = this.nonzeroCount;
+            pointerB[ColumnCount] = values.Length;
         }
 
         /// <summary>
@@ -2028,7 +2034,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 this.nonzeroCount -= toRemove;
             }
 
-            pointerB[ColumnCount] = this.nonzeroCount;
+            pointerB[ColumnCount] = values.Length;
         }
 
         /// <summary>
@@ -4262,6 +4268,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 if (value == 0)
                 {
                     this.count -= this.matrix.pointerE[this.column] - this.matrix.pointerB[this.column];
+                    this.matrix.nonzeroCount -= this.matrix.pointerE[this.column] - this.matrix.pointerB[this.column];
                     this.matrix.pointerE[this.column] = this.matrix.pointerB[this.column];
                 }
                 else
