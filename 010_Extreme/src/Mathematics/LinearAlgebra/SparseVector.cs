@@ -558,7 +558,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     return;
                 }
                 else
-                    position = 1;
+                    position = index > ix[0] ? 1 : 0;
             }
             else if (position < bnz)
             {
@@ -971,12 +971,12 @@ namespace Extreme.Mathematics.LinearAlgebra
                     v = new double[Length];
                     ix = new int[Length];
                 }
-                for (int i = 0; i < v.Length; i++)
+                for (int i = 0; i < Length; i++)
                 {
                     v[i] = value;
                     ix[i] = i;
                 }
-                bnz = v.Length;
+                bnz = Length;
             }
             return this;
         }
