@@ -381,7 +381,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             int sumDimension = side == MatrixOperationSide.Left ? matrix.RowCount : matrix.ColumnCount;
             SymmetricMatrix retval = CreateSymmetric(resultDimension);
             DenseMatrix denseMatrix = matrix as DenseMatrix;
-            if (denseMatrix != null)
+            if (denseMatrix != null && middleMatrix == null)
             {
                 // Make sure we deal with a row-major matrix.
                 if (denseMatrix.elementOrder == MatrixElementOrder.RowMajor)
@@ -420,40 +420,32 @@ namespace Extreme.Mathematics.LinearAlgebra
             {
                 int i = 0;
                 DenseVector a = Vector.Create(sumDimension);
-                DenseVector resultVector = Vector.Create(sumDimension);
+                DenseVector resultVector = Vector.Create(resultDimension);
                 if (side == MatrixOperationSide.Left)
                 {
                     foreach (Vector column in matrix.Columns)
                     {
                         middleMatrix.AddProductToVector(1, column, TransposeOperation.None, 0,
                             a);
-                        for (int j = i; j < sumDimension; j++)
-                        {
-                            matrix.AddProductToVector(1, column, TransposeOperation.Transpose,
-                                0, resultVector);
-                            for (int k = i; k < sumDimension; k++)
-                                retval[i, k] = resultVector[k];
-                            i++;
-                        }
+                        matrix.AddProductToVector(1, a, TransposeOperation.Transpose,
+                            0, resultVector);
+                        for (int k = i; k < resultDimension; k++)
+                            retval[i, k] = resultVector[k];
 
                         i++;
                     }
                 }
                 else
                 {
-                    foreach (Vector row in matrix.Columns)
+                    foreach (Vector row in matrix.Rows)
                     {
                         middleMatrix.AddProductToVector(1, row, TransposeOperation.None, 0,
                             a);
-                        for (int j = i; j < sumDimension; j++)
-                        {
-                            matrix.AddProductToVector(1, row, TransposeOperation.Transpose,
-                                0, resultVector);
+                        matrix.AddProductToVector(1, a, TransposeOperation.None,
+                            0, resultVector);
 
-                            for (int k = i; k < sumDimension; k++)
-                                retval[i, k] = resultVector[k];
-                            i++;
-                        }
+                        for (int k = i; k < resultDimension; k++)
+                            retval[i, k] = resultVector[k];
 
                         i++;
                     }
@@ -641,8 +633,8 @@ namespace Extreme.Mathematics.LinearAlgebra
                 CoreImplementations.LinearAlgebra.Swap(index1, storage.Row(index1), storage.Row(index2));
 
                 // Elements between the rows and columns
-                CoreImplementations.LinearAlgebra.Swap((index2 - index1), storage.ColumnFrom(index1 + 1, index1),
-                    storage.RowFrom(index2, index2 + 1));
+                CoreImplementations.LinearAlgebra.Swap((index2 - index1 - 1), storage.ColumnFrom(index1 + 1, index1),
+                    storage.RowFrom(index2, index1 + 1));
 
                 // Elements after the rows and columns.
                 CoreImplementations.LinearAlgebra.Swap((ColumnCount - (index2 + 1)), storage.ColumnFrom(index2 + 1, index1),
@@ -946,7 +938,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                 {
                     rowVector.AddScaledInPlace(factor * vector[i], denseVector);
                     rowVector.Storage = new ArraySlice<double>(rowVector.Storage.Values,
-                        rowVector.Storage.Offset + 1 + rowVector.Storage.Stride,
+                        rowVector.Storage.Offset + 1 + storage.LeadingDimension,
                         rowVector.Storage.Stride);
                     rowVector.RowCount--;
                     denseVector.Storage = denseVector.Storage.Increment();
