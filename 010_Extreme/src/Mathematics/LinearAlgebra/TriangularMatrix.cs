@@ -488,6 +488,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         index > 0)
         return new ConstantVector(Math.Min(this.ColumnCount - index, this.RowCount), 0);
 
+      int length = (index > 0) ? Math.Min(this.RowCount, this.ColumnCount - index) : Math.Min(this.RowCount + index, this.ColumnCount);
       // Row-major storage holds the transpose, whose diagonal k is this matrix's diagonal -k.
       if (this.elementOrder == MatrixElementOrder.RowMajor)
         index = -index;
@@ -495,10 +496,10 @@ namespace Extreme.Mathematics.LinearAlgebra
       // the next diagonal element. For example, with ld = 4 and k = 2 it starts at 8, then 13, 18.
       // The returned vector is a live view of the storage.
       if (index > 0)
-        return Vector.Create(Math.Min(this.RowCount, this.ColumnCount - index), storage.Values, storage.Offset + index * storage.LeadingDimension,
+        return Vector.Create(length, storage.Values, storage.Offset + index * storage.LeadingDimension,
           1 + this.storage.LeadingDimension);
       else
-        return Vector.Create(Math.Min(this.RowCount + index, this.ColumnCount), storage.Values, storage.Offset - index,
+        return Vector.Create(length, storage.Values, storage.Offset - index,
           1 + this.storage.LeadingDimension);
     }
 
@@ -685,7 +686,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         else if (norm == MatrixNorm.InfinityNorm)
           norm = MatrixNorm.OneNorm;
       }
-      return CoreImplementations.LinearAlgebra.TriangularMatrixNorm(norm, triangleMode, unitDiagonal,
+      return CoreImplementations.LinearAlgebra.TriangularMatrixNorm(norm, ((ITriangleMatrix)this).Triangle, unitDiagonal,
         rowCount, columnCount, storage);
     }
     #endregion
@@ -1153,8 +1154,9 @@ namespace Extreme.Mathematics.LinearAlgebra
       // row-major upper storage. Each column j is then scaled from its diagonal element onward.
       if ((this.elementOrder == MatrixElementOrder.ColumnMajor) ^ (this.triangleMode == MatrixTriangle.Upper))
       {
-        for (int j = 0; j < this.ColumnCount; j++)
-          CoreImplementations.LinearAlgebra.MultiplyInPlace(ColumnCount - j, factor, this.storage.ColumnFrom(j, j));
+        int rows = (this.elementOrder == MatrixElementOrder.ColumnMajor) ? this.RowCount : this.ColumnCount;
+        for (int j = 0; j < Math.Min(this.RowCount, this.ColumnCount); j++)
+          CoreImplementations.LinearAlgebra.MultiplyInPlace(rows - j, factor, this.storage.ColumnFrom(j, j));
       }
       else
       {
@@ -1252,7 +1254,7 @@ namespace Extreme.Mathematics.LinearAlgebra
       }
       else
       {
-        matrix.GetSubmatrix(0, n - 1, 1, 0, k - 1, 1, TransposeOperation.Transpose).CopyTo(resultMatrix);
+        matrix.GetSubmatrix(0, Math.Min(n, m) - 1, 1, 0, k - 1, 1, TransposeOperation.Transpose).CopyTo(resultMatrix);
         if (this.triangleMode == MatrixTriangle.Upper && m > n)
         {
           Matrix temp = matrix.GetSubmatrix(n, m - 1, 1, 0, k - 1, 1, TransposeOperation.Transpose);
@@ -1401,7 +1403,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         else
         {
           U = new DiagonalMatrix(rowCount, columnCount, d);
-          L = this.GetSubmatrix(0, columnCount - 1, 0, columnCount - 1);
+          L = this.GetSubmatrix(0, rowCount - 1, 0, rowCount - 1);
           if (!overwriteMatrix)
             L = L.Clone();
         }
@@ -1440,7 +1442,8 @@ namespace Extreme.Mathematics.LinearAlgebra
           {
             break;
           }
-          luMatrix.GetColumn(i, i + 1, rowCount - 1).MultiplyInPlace(1 / factor);
+          if (i + 1 < rowCount)
+            luMatrix.GetColumn(i, i + 1, rowCount - 1).MultiplyInPlace(1 / factor);
         }
         L = luMatrix;
 
@@ -1489,6 +1492,9 @@ namespace Extreme.Mathematics.LinearAlgebra
       // Only square matrices are checked.
       if (this.RowCount != this.ColumnCount)
         throw Guard.MatrixMustBeSquare();
+
+      if (this.unitDiagonal == MatrixDiagonal.UnitDiagonal)
+        return false;
 
       int offset = this.storage.Offset;
       for (int i = 0; i < this.RowCount; i++)
@@ -1571,7 +1577,7 @@ namespace Extreme.Mathematics.LinearAlgebra
       double rcond;
       // Condition number is determined with 1-norm.
       CoreImplementations.Decompositions.TriangularEstimateCondition(MatrixNorm.OneNorm,
-        this.triangleMode, this.unitDiagonal,
+        ((ITriangleMatrix)this).Triangle, this.unitDiagonal,
         this.RowCount, this.storage, out rcond, out info);
       // A singular matrix gives rcond = 0, so the result is positive infinity, as the remarks
       // promise.
@@ -1604,8 +1610,9 @@ namespace Extreme.Mathematics.LinearAlgebra
       // With the same order, only the triangle is copied; positions outside it stay zero in the
       // new array.
       if (this.elementOrder == elementOrder)
-        CoreImplementations.LinearAlgebra.Copy(this.triangleMode,
-          this.RowCount, this.RowCount, this.storage, newValues);
+        CoreImplementations.LinearAlgebra.Copy(((ITriangleMatrix)this).Triangle,
+          (elementOrder == MatrixElementOrder.ColumnMajor) ? this.RowCount : this.ColumnCount,
+          (elementOrder == MatrixElementOrder.ColumnMajor) ? this.ColumnCount : this.RowCount, this.storage, newValues);
       else
       {
         // When the order changes, each stored column is written as a row of the new array (or each
