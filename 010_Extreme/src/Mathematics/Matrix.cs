@@ -61,6 +61,7 @@ namespace Extreme.Mathematics
                             sparseResult.SetColumn(i, GetColumn(colIndex));
                         }
 
+                        sparseResult.EndUpdate();
                         return sparseResult;
                     }
                     else
@@ -205,6 +206,7 @@ namespace Extreme.Mathematics
                             }
                         }
 
+                        sparseResult.EndUpdate();
                         return sparseResult;
                     }
                     else
@@ -352,14 +354,12 @@ namespace Extreme.Mathematics
 
             public override bool IsElementWritable(int index)
             {
-                // The column index is passed first and the row second, the same order used for
-                // reads and writes in this view.
-                return _matrix.IsElementWritable(_startColumn + index * _columnStride, _row);
+                return _matrix.IsElementWritable(_row, _startColumn + index * _columnStride);
             }
 
             public override bool TryEnsureWritable(int index)
             {
-                if (_matrix.TryEnsureWritable(_startColumn + index * _columnStride, _row))
+                if (_matrix.TryEnsureWritable(_row, _startColumn + index * _columnStride))
                 {
                     return true;
                 }
@@ -371,7 +371,7 @@ namespace Extreme.Mathematics
                 // The end index is exclusive, so the last covered element is endIndex - 1. With
                 // start 0, stride 3 and the range [0, 4), the column bound is 9, not 12. The row
                 // span _row to _row + 1 covers just this row.
-                if (_matrix.TryEnsureWritable(_startColumn + startIndex * _columnStride, _startColumn + (endIndex - 1) * _columnStride, _row, _row + 1))
+                if (_matrix.TryEnsureWritable(_row, _row + 1, _startColumn + startIndex * _columnStride, _startColumn + (endIndex - 1) * _columnStride))
                 {
                     return true;
                 }
@@ -380,12 +380,12 @@ namespace Extreme.Mathematics
 
             public override T GetValue(int index)
             {
-                return _matrix[_startColumn + index * _columnStride, _row];
+                return _matrix[_row, _startColumn + index * _columnStride];
             }
 
             public override void SetValue(T value, int index)
             {
-                _matrix[_startColumn + index * _columnStride, _row] = value;
+                _matrix[_row, _startColumn + index * _columnStride] = value;
             }
         }
 
@@ -411,12 +411,12 @@ namespace Extreme.Mathematics
 
             public override bool IsElementWritable(int index)
             {
-                return _matrix.IsElementWritable(_column, _startRow + index * _rowStride);
+                return _matrix.IsElementWritable(_startRow + index * _rowStride, _column);
             }
 
             public override bool TryEnsureWritable(int index)
             {
-                if (_matrix.TryEnsureWritable(_column, _startRow + index * _rowStride))
+                if (_matrix.TryEnsureWritable(_startRow + index * _rowStride, _column))
                 {
                     return true;
                 }
@@ -428,7 +428,7 @@ namespace Extreme.Mathematics
                 // As for rows, endIndex is exclusive: the last row touched is _startRow +
                 // (endIndex - 1) * _rowStride, and the span _column to _column + 1 covers this
                 // column only.
-                if (_matrix.TryEnsureWritable(_column, _column + 1, _startRow + startIndex * _rowStride, _startRow + (endIndex - 1) * _rowStride))
+                if (_matrix.TryEnsureWritable(_startRow + startIndex * _rowStride, _startRow + (endIndex - 1) * _rowStride, _column, _column + 1))
                 {
                     return true;
                 }
@@ -437,13 +437,13 @@ namespace Extreme.Mathematics
 
             public override T GetValue(int index)
             {
-                var value = _matrix[_column, _startRow + (index * _rowStride)];
+                var value = _matrix[_startRow + (index * _rowStride), _column];
                 return value;
             }
 
             public override void SetValue(T value, int index)
             {
-                _matrix[_column, _startRow + index * _rowStride] = value;
+                _matrix[_startRow + index * _rowStride, _column] = value;
             }
         }
 
