@@ -265,7 +265,7 @@ namespace Extreme.Mathematics.Optimization.QuadraticProgramming
             // Cleared so that the next run starts from a zeroed guess and an empty working set.
             formulation.Clear();
 
-            Vector<double> x = InitialGuess.SetToZero();
+            Vector<double> x = InitialGuess != null ? InitialGuess.SetToZero() : null;
             if (currentWorkingSet != null)
                 currentWorkingSet.Clear();
         }
@@ -356,11 +356,12 @@ namespace Extreme.Mathematics.Optimization.QuadraticProgramming
                     else
                     {
                         ReportSuccess(initialGuess, maxStepLength * Vector.AbsoluteMax<double>(searchDirection));
+                        return;
                     }
                 }
 
-                // The point always moves by the full allowed step, and a blocking constraint, when
-                // one is found, joins the working set afterward.
+                // Unless success was reported, the point moves by the full allowed step, and a
+                // blocking constraint, when one is found, joins the working set afterward.
                 initialGuess.AddScaledInPlace(maxStepLength, searchDirection);
                 if (offBoundaryIndex >= 0)
                     currentWorkingSet.Set(offBoundaryIndex, offBoundary);
@@ -440,7 +441,7 @@ namespace Extreme.Mathematics.Optimization.QuadraticProgramming
             if (constraintMatrix.ColumnCount == 0)
             {
                 Vector<double> t = g.CopyTo(p);
-                Vector<double> x = cholesky.Solve(p, true);
+                Vector<double> x = hessian.Solve(p, true);
                 Vector<double> result = p.MultiplyInPlace(-1);
                 return;
             }
@@ -494,9 +495,9 @@ namespace Extreme.Mathematics.Optimization.QuadraticProgramming
             Vector<double> obj = g.CopyTo(vector, 0);
             Vector<double> obj2 = rhs.CopyTo(vector, n);
 
-            // For small or dense Hessians, the full symmetric (n + m)-square KKT matrix is
-            // assembled and solved densely.
-            if (n < 200 || !hessian.IsSparse)
+            // For small or dense Hessians, or when constraints are active, the full symmetric
+            // (n + m)-square KKT matrix is assembled and solved densely.
+            if (n < 200 || !hessian.IsSparse || m > 0)
             {
                 Matrix<double> matrix = Matrix.Create<double>(n + m, n + m);
                 Matrix<double> matrix2 = hessian.CopyTo(matrix);
