@@ -337,7 +337,7 @@ namespace Extreme.Mathematics.Optimization.Solvers
                 // This holds minus the Lagrangian gradient at the old point, using the already
                 // updated multipliers. After the new gradient is known, adding it gives the
                 // gradient change used in the BFGS update.
-                q = Vector.NegateInto<double>(g, null).SubtractProductInPlace(A, pi);
+                q = Vector.NegateInto<double>(g, null).AddInPlace(A*pi);
             }
 
             // Compute a new objective function value
