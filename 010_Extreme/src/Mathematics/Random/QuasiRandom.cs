@@ -86,9 +86,9 @@ namespace Extreme.Mathematics.Random
 			result.Attributes = result.Attributes.ClearStorageOrder();
 			result.ProtectInPlace(ArrayMutability.Immutable);
 
-			// The base is the smallest prime that is at least the dimension, with base 1 for
+			// The base is the smallest prime that is at least the dimension, with base 2 for
 			// dimension 1.
-			int p = dimension == 1 ? 1 : IntegerMath.NextPrime(dimension - 1);
+			int p = dimension == 1 ? 2 : IntegerMath.NextPrime(dimension - 1);
 			int gl = p * p * p * p;
 			int glm1 = gl - 1;
 			int c = 1;
@@ -101,7 +101,7 @@ namespace Extreme.Mathematics.Random
 					c++;
 			}
 			int[,] bn = new int[c + 1, c + 1];
-			bn[0, 0] = 0;
+			bn[0, 0] = 1;
 			for (int i = 1; i <= c; i++)
 			{
 				bn[i, 0] = 1;
