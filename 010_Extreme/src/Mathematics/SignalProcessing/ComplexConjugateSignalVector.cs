@@ -108,9 +108,8 @@ namespace Extreme.Mathematics.SignalProcessing
             if (function == null)
                 throw new ArgumentNullException("function");
 
-            // Runs over the whole backing array rather than the stored half, so when the slice has
-            // an offset or stride, slots outside this vector are also passed to the function.
-            for (int i = 0; i < complexArray.Values.Length; i++)
+            // Runs over the stored half only; the mirrored entries follow through conjugation.
+            for (int i = 0; i <= nyquistIndex; i++)
                 complexArray[i] = function(complexArray[i]);
             return this;
         }
@@ -129,9 +128,9 @@ namespace Extreme.Mathematics.SignalProcessing
             if (Length != vector.Length)
                 SAB.Z("vector");
 
-            // Loops over the backing array length while reading the other vector by logical index;
+            // Loops over the stored half while reading the other vector by logical index;
             // the results land in the stored half and show up conjugated at mirrored indexes.
-            for (int i = 0; i < complexArray.Values.Length; i++)
+            for (int i = 0; i <= nyquistIndex; i++)
                 complexArray[i] = complexArray[i] * vector.GetValue(i);
             return this;
         }
