@@ -587,7 +587,7 @@ namespace Extreme.Mathematics.SignalProcessing
                 if (!object.ReferenceEquals(inputDense, null))
                     inputConjugate = new ComplexConjugateSignalVector(output.Length, inputDense);
                 else
-                    inputConjugate = new ComplexConjugateSignalVector(output.Length);
+                    inputConjugate = new ComplexConjugateSignalVector(output.Length, input.ToDenseVector());
             }
             // For one-sided input, the doubled bins 1..(N-1)/2 are halved before the backward
             // transform so that the round trip returns the original signal. This step must come
