@@ -313,6 +313,8 @@ namespace Extreme.Mathematics.SignalProcessing
                     int rows = complexOutput.RowCount;
                     for (int i = 0; i <= rows/2; i++)
                         complexOutput.GetRow(i).CopyTo(output.GetRow(i));
+                    if (outputFormat == RealFftFormat.OneSided)
+                        output.GetSubmatrix(1, (rows-1)/2, 0, output.ColumnCount-1).Multiply((DoubleComplex)2);
                 }
             }
         }
@@ -420,7 +422,7 @@ namespace Extreme.Mathematics.SignalProcessing
                 inputStorage = input as ComplexDenseMatrix;
                 if (ReferenceEquals(inputStorage, null))
                     complexInput = new ComplexConjugateSignalMatrix(
-                        output.RowCount, output.ColumnCount);
+                        output.RowCount, output.ColumnCount, input.ToDenseMatrix());
                 else
                     complexInput = new ComplexConjugateSignalMatrix(
                         output.RowCount, output.ColumnCount, inputStorage);
@@ -433,7 +435,7 @@ namespace Extreme.Mathematics.SignalProcessing
 
             BackwardTransform(complexInput, denseOutput);
 
-            if ((outputFormat == RealFftFormat.OneSided) && input is ComplexDenseMatrix)
+            if ((outputFormat == RealFftFormat.OneSided) && (input is ComplexDenseMatrix || input is ComplexConjugateSignalMatrix))
                 complexInput.GetSubmatrix(1, (output.RowCount - 1)/2, 0, output.ColumnCount - 1).Multiply((DoubleComplex)2);
 
             if (!ReferenceEquals(output, denseOutput))
