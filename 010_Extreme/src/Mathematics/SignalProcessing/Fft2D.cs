@@ -389,11 +389,14 @@ namespace Extreme.Mathematics.SignalProcessing
                 else
                 {
                     // Non-dense one-sided outputs receive rows 0 to n / 2, matching the row count
-                    // checked above; OneSided values are not doubled on this path.
+                    // checked above; OneSided values are doubled on the same rows as the dense path.
                     for (int i = 0; i <= complexOutput.RowCount / 2; i++)
                     {
                         complexOutput.GetRow(i).CopyTo(output.GetRow(i));
                     }
+                    if (outputFormat == RealFftFormat.OneSided)
+                        for (int i = 1; i <= (input.RowCount - 1) / 2; i++)
+                            output.GetRow(i).MultiplyInPlace(Operations<Complex<T>>.FromInt32(2));
                 }
             }
         }
@@ -499,7 +502,7 @@ namespace Extreme.Mathematics.SignalProcessing
                 else
                 {
                     complexInput = new ComplexConjugateSignalMatrix<T>(
-                        output.RowCount, output.ColumnCount);
+                        output.RowCount, output.ColumnCount, input.ToDenseMatrix());
                 }
             }
 
