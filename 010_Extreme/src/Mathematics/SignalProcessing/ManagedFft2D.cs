@@ -105,10 +105,16 @@ namespace Extreme.Mathematics.SignalProcessing
 
 			// Rows are written to output before the columns are read, so sharing input and output
 			// is only allowed when the transform was set up for in-place use.
-			if (ReferenceEquals(input, output) && !InPlace)
+			if (input == output && !InPlace)
 				throw new InvalidOperationException("The input and output are the same, but the transform was not set up for in place calculation.");
 
 			Commit();
+
+			if (input == output)
+			{
+				ForwardTransformInPlace(output);
+				return;
+			}
 
 			int nrows = GetLength(0);
 			int ncols = GetLength(1);
@@ -218,11 +224,17 @@ namespace Extreme.Mathematics.SignalProcessing
 			if (Domain != FftDomain.Complex)
 				throw new InvalidOperationException("The domain of the FFT is not complex.");
 
-			if (ReferenceEquals(input, output))
+			if (input == output)
 				if (!InPlace)
 					throw new InvalidOperationException("The input and output are the same, but the transform was not set up for in place calculation.");
 
 			Commit();
+
+			if (input == output)
+			{
+				BackwardTransformInPlace(output);
+				return;
+			}
 
 			int nrows = GetLength(0);
 			int ncols = GetLength(1);
