@@ -15,6 +15,7 @@ namespace Extreme
 			while (true)
 			{
 				int b = a;
+				if (b == 0) break;
 				while ((b % 2) == 0) b /= 2;
 				while ((b % 3) == 0) b /= 3;
 				while ((b % 5) == 0) b /= 5;
