@@ -43,6 +43,7 @@ namespace Extreme
             // models tolerate proportionally larger rounding.
             double norm = workspace.BasicValues.Norm();
             double minRatio = range;
+            var rejected = new HashSet<int>();
 
             // First pass: relaxed bounds give the largest admissible step.
             foreach (var element in workspace.EnteringColumn.NonzeroElements)
@@ -63,6 +64,7 @@ namespace Extreme
                 // a refactorization.
                 if (ratio < -norm * pivotTolerance)
                 {
+                    rejected.Add(i);
                     if (workspace.Factorization.UpdateCount > 100)
                     {
                         workspace.Factorization.Refactor();
@@ -88,7 +90,7 @@ namespace Extreme
                 double ratio = pivot < 0.0
                     ? (workspace.BasicLowerBounds.GetValue(i) - workspace.BasicValues.GetValue(i)) / pivot
                     : (workspace.BasicUpperBounds.GetValue(i) - workspace.BasicValues.GetValue(i)) / pivot;
-                if (ratio <= minRatio)
+                if (ratio <= minRatio && !rejected.Contains(i))
                 {
                     if (Math.Abs(pivot) > bestPivot)
                     {
@@ -259,10 +261,10 @@ namespace Extreme
                             continue;
                         dTheta = (values[i] - tolerance) / pivElem;
                     }
-                    // The Harris bound grows only when a candidate's relaxed ratio falls below it
-                    // times (1 + harrisTolerance). For example, with a tolerance of 0.01 and a
-                    // current bound of 2.0, a candidate at 2.01 does not change it.
-                    if (dTheta < maxTheta * (1.0 + harrisTolerance))
+                    // The Harris bound changes only when a candidate's relaxed ratio falls below
+                    // it. For example, with a current bound of 2.0, a candidate at 2.01 does not
+                    // change it.
+                    if (dTheta < maxTheta)
                     {
                         maxTheta = dTheta;
                     }
@@ -314,7 +316,7 @@ namespace Extreme
                             continue;
                         dTheta = (values[i] - tolerance) / pivElem;
                     }
-                    if (dTheta < maxTheta * (1.0 + harrisTolerance))
+                    if (dTheta < maxTheta)
                     {
                         maxTheta = dTheta;
                     }
