@@ -67,9 +67,9 @@ namespace Extreme
                     for (i = rank.Length - 2; i >= start; i--)
                     {
                         A thisObject = ordered[i];
-                        // Going down, "greater" means the current group is still being scanned. A
-                        // smaller value fails this test, so later groups keep the top rank.
-                        if (thisObject.CompareTo(objHighest) > 0)
+                        // Going down, values only shrink, so "less than" marks the start of a
+                        // new tie group.
+                        if (thisObject.CompareTo(objHighest) < 0)
                         {
                             highest = (double) (i - start + 1);
                             objHighest = thisObject;
