@@ -538,7 +538,7 @@ namespace Extreme.Statistics {
         class MinimumAggregator : Aggregator {
             /// <inheritdoc />
             public MinimumAggregator()
-                : base(typeof(NumericalVariable)) {
+                : base() {
             }
             /// <inheritdoc />
             public override object Apply(Variable variable, int startIndex, int endIndex) {
