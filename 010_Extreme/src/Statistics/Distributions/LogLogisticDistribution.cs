@@ -102,9 +102,10 @@ namespace Extreme.Statistics.Distributions
         /// <returns>The value of the distribution function at <i>x</i>.</returns>
         public override double DistributionFunction(double x)
         {
-            // This is 1/(1 + z^-shape) with z = (x - location)/scale. For z < 0 a non-integer
-            // shape makes Math.Pow return NaN, and z = 0 gives 1/(1 + ∞) = 0. With z = 1 the value
-            // is 0.5 for any shape.
+            // This is 1/(1 + z^-shape) with z = (x - location)/scale, and zero below the location.
+            // z = 0 gives 1/(1 + ∞) = 0. With z = 1 the value is 0.5 for any shape.
+            if (x < location)
+                return 0.0;
             return 1.0 / (1 + Math.Pow((x - location) / scale, -shape));
         }
 
@@ -119,6 +120,8 @@ namespace Extreme.Statistics.Distributions
             // Standardize first so that the zero test and the power terms below work on z = (x -
             // location)/scale.
             x = (x - location) / scale;
+            if (x < 0)
+                return 0.0;
             // At z = 0 the general formula would divide by zero. The limit of z^(shape-1) is 1 for
             // shape 1, ∞ below 1 and 0 above 1, which gives the three branches.
             if (x == 0)
@@ -192,10 +195,12 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                // pibeta is computed as shape/π, and the closed-form moments below use this ratio
+                // pibeta is computed as π/shape, and the closed-form moments below use this ratio
                 // as their trigonometric argument. When a sine here reaches zero, the result
                 // becomes infinite or NaN.
-                double pibeta = shape / Constants.Pi;
+                if (shape <= 1.0)
+                    return double.PositiveInfinity;
+                double pibeta = Constants.Pi / shape;
                 return location + (scale * pibeta / Math.Sin(pibeta));
             }
         }
@@ -207,7 +212,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                double pibeta = shape / Constants.Pi;
+                double pibeta = Constants.Pi / shape;
                 double cscpibeta = 1.0 / Math.Sin(pibeta);
                 double csc2pibeta = 1.0 / Math.Sin(2.0 * pibeta);
                 // Variance = scale²·t·(2 csc 2t - t csc² t), with t = pibeta. Location does not
@@ -223,7 +228,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                double pibeta = shape / Constants.Pi;
+                double pibeta = Constants.Pi / shape;
                 double cscpibeta = 1.0 / Math.Sin(pibeta);
                 double csc2pibeta = 1.0 / Math.Sin(2.0 * pibeta);
                 double csc3pibeta = 1.0 / Math.Sin(3.0 * pibeta);
@@ -244,7 +249,7 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
-                double pibeta = shape / Constants.Pi;
+                double pibeta = Constants.Pi / shape;
                 double cscpibeta = 1.0 / Math.Sin(pibeta);
                 double csc2pibeta = 1.0 / Math.Sin(2.0 * pibeta);
                 double csc3pibeta = 1.0 / Math.Sin(3.0 * pibeta);
@@ -252,7 +257,7 @@ namespace Extreme.Statistics.Distributions
                 // The literals -93.01883004089945 and 118.4352528130723 equal -3π³ and 12π²
                 // respectively.
                 double numerator = -93.01883004089945 * cscpibeta * cscpibeta * cscpibeta * cscpibeta - 12.0 * shape * shape * Constants.Pi * cscpibeta * csc3pibeta + 4.0 * shape * shape * shape * csc4pibeta + 118.4352528130723 * shape * cscpibeta * cscpibeta * csc2pibeta;
-                double denominator = 1.772453850905516 * Elementary.Pow(Constants.Pi * cscpibeta * cscpibeta - 2.0 * shape * csc2pibeta, 2);
+                double denominator = Constants.Pi * Elementary.Pow(Constants.Pi * cscpibeta * cscpibeta - 2.0 * shape * csc2pibeta, 2);
                 // Subtracting 3 returns excess kurtosis rather than raw kurtosis.
                 return (numerator / denominator) - 3.0;
             }
