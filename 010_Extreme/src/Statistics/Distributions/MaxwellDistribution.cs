@@ -163,7 +163,7 @@ namespace Extreme.Statistics.Distributions
         {
             // Skewness and kurtosis are independent of a because a is a pure scale parameter. They
             // are therefore returned as constants.
-            get { return -0.4856928280495908; }
+            get { return 0.4856928280495908; }
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace Extreme.Statistics.Distributions
         /// </summary>
         public override double Kurtosis
         {
-            get { return 0.02704096070407354; }
+            get { return 4.0 * (-96.0 + 40.0 * Math.PI - 3.0 * Math.PI * Math.PI) / ((3.0 * Math.PI - 8.0) * (3.0 * Math.PI - 8.0)); }
         }
 
         /// <summary>
