@@ -103,7 +103,7 @@ namespace Extreme.Statistics.Distributions
 			// Right-multiplying by W^-1 T first whitens the samples to an identity sample
 			// covariance and then gives them covariance T^T T, which is the requested correlation
 			// matrix.
-			samples.Multiply(whitening.Solve(transformation));
+			samples.Multiply(whitening.Solve(transformation)).CopyTo(samples);
 
 			// Adjust the margins to follow the requested distributions.
 			// This is done by exploiting the dependence of Kendall's
