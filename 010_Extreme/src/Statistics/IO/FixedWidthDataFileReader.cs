@@ -165,9 +165,9 @@ namespace Extreme.Statistics.IO
         {
             // The reader is not disposed here, which leaves the underlying stream open.
             StreamReader reader = new StreamReader(this.Stream);
-            // A null culture is passed, so the FormatProvider and NumberStyles set on this reader
-            // are not used by this path.
-            return new FixedWidthReader(null, this.columnBreaks).ReadRows(reader, true, this.startRow, this.DecimalAsDouble, this.InferenceRows);
+            // The FormatProvider is passed on when it is a culture; the NumberStyles set on this
+            // reader are not used by this path.
+            return new FixedWidthReader(this.formatProvider as CultureInfo, this.columnBreaks).ReadRows(reader, true, this.startRow, this.DecimalAsDouble, this.InferenceRows);
         }
 
         private class FixedWidthReader : TextReader
@@ -189,11 +189,12 @@ namespace Extreme.Statistics.IO
                 {
                     int num3 = this.columnBreaks[i];
                     // With breaks {3, 7} and row "abcdefghij" this yields "abc", "defg" and the
-                    // tail "hij"; a row shorter than a break throws.
-                    list.Add(this.currentRow.Substring(startIndex, num3 - startIndex));
+                    // tail "hij"; a row shorter than a break yields shortened or empty fields.
+                    int length = this.currentRow.Length;
+                    list.Add(this.currentRow.Substring(Math.Min(startIndex, length), Math.Max(0, Math.Min(num3, length) - startIndex)));
                     startIndex = num3;
                 }
-                list.Add(this.currentRow.Substring(startIndex));
+                list.Add(this.currentRow.Substring(Math.Min(startIndex, this.currentRow.Length)));
                 return list;
             }
 
@@ -208,9 +209,9 @@ namespace Extreme.Statistics.IO
                 if (this.currentStart <= this.columnBreaks.Length)
                 {
                     int num2 = this.columnBreaks[this.currentStart - 1];
-                    return this.currentRow.Substring(num, num2 - num);
+                    return this.currentRow.Substring(Math.Min(num, this.currentRow.Length), Math.Max(0, Math.Min(num2, this.currentRow.Length) - num));
                 }
-                return this.currentRow.Substring(num);
+                return this.currentRow.Substring(Math.Min(num, this.currentRow.Length));
             }
 
             protected override bool MoveToNextRow()
