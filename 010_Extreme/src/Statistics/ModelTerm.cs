@@ -281,9 +281,9 @@ namespace Extreme.DataAnalysis.Models
         /// </returns>
         public static ModelTerm Variable(IDataFrame source, string key)
         {
-            // The column is fetched as a string column and only its runtime type is examined; a
+            // The column is fetched untyped and only its runtime type is examined; a
             // categorical vector keeps its own category index.
-            var col = (IVector)source.GetColumn<string>(key);
+            var col = source.GetColumn(key);
             var cv = col as ICategoricalVector;
             if (cv != null)
             {
@@ -592,6 +592,10 @@ namespace Extreme.DataAnalysis.Models
                             return -1;
                         if (count1 > count2)
                             return 1;
+                    }
+                    else
+                    {
+                        return 1;
                     }
                 }
                 else if (other.Kind == ModelTermKind.Interaction)
