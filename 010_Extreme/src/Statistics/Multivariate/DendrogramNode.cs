@@ -60,7 +60,7 @@ namespace Extreme.Statistics.Multivariate
             }
 
             leftChild.CollectObservationIndex(observationIndexes, index);
-            rightChild.CollectObservationIndex(observationIndexes, index);
+            rightChild.CollectObservationIndex(observationIndexes, index + leftChild.CountLeaves());
         }
 
         /// <summary>
