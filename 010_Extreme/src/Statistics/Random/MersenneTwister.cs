@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Extreme.Statistics.Random
 {
@@ -84,6 +85,7 @@ namespace Extreme.Statistics.Random
             // A single seed is remembered so Restart can repeat the single-seed initialization
             // path.
             this.seeds = new uint[1] { seed };
+            this.seededByArray = false;
             mt[0] = seed & 0xffffffff;
             for (mti = 1; mti < N; mti++)
             {
@@ -99,6 +101,7 @@ namespace Extreme.Statistics.Random
             Initialize(19650218);
 
             this.seeds = seedVector;
+            this.seededByArray = true;
 
             uint i = 1;
             uint j = 0;
@@ -143,8 +146,8 @@ namespace Extreme.Statistics.Random
         public override void Restart()
         {
             // Restart picks the path matching how the generator was seeded, so a one-element array
-            // restarts as a single seed.
-            if (seeds.Length == 1)
+            // restarts as an array (a generator stored without the flag keeps the length test).
+            if (seeds.Length == 1 && !seededByArray)
                 Initialize(seeds[0]);
             else
                 Initialize(seeds);
@@ -194,6 +197,9 @@ namespace Extreme.Statistics.Random
         private int mti = N + 1;
 
         private uint[] seeds;
+
+        [OptionalField]
+        private bool seededByArray;
 
         /// <summary>
         /// Generates the next random word.
