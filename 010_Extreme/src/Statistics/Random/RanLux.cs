@@ -259,7 +259,7 @@ namespace Extreme.Statistics.Random
         public override int Next()
         {
             // Guaranteed to be positive.
-            return (int)(NextLong() & (int.MaxValue >> 4));
+            return (int)(NextLong() & int.MaxValue);
         }
 
         /// <summary>
