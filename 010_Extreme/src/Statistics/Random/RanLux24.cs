@@ -29,9 +29,9 @@ namespace Extreme.Statistics.Random {
     ///  Gets the luxury level that was used.
     /// </summary>
     public RanLuxLuxuryLevel LuxuryLevel {
-      // This inverts the constructor formula NSKIP = 2 * level - size only when level equals size,
-      // so the level returned can differ from the one passed in.
-      get { return (RanLuxLuxuryLevel)(NSKIP + size); }
+      // This inverts the constructor formula NSKIP = 2 * level - size,
+      // so the level returned is the one passed in.
+      get { return (RanLuxLuxuryLevel)((NSKIP + size) / 2); }
     }
 
     /// <summary>
