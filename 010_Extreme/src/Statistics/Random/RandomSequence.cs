@@ -103,8 +103,8 @@ namespace Extreme.Statistics.Random
         /// </summary>
         public void Reset()
         {
-            // Reset reruns the derived setup only; the count of returned vectors is not cleared,
-            // so a full sequence stays at its end.
+            // Reset clears the count of returned vectors and reruns the derived setup.
+            m_Count = 0;
             Initialize();
         }
 
