@@ -296,11 +296,11 @@ namespace Extreme.Statistics
             const double bigf = 1099511627776.0;   // 2^40
             const double littlef = 1.0 / 1099511627776.0;
 
-            // Only elements from index 1 on are checked for sign and zero, so the first value
-            // enters the product unchecked.
-            double nthRoot = values[0];
+            // Every element, the first included, is checked for sign and zero before it enters
+            // the product.
+            double nthRoot = 1;
             int expo = 0;
-            for (int i = 1; i < values.Length; i++)
+            for (int i = 0; i < values.Length; i++)
             {
                 double newVal = values[i];
 
@@ -356,9 +356,9 @@ namespace Extreme.Statistics
             const double bigf = 1099511627776.0;   // 2^40
             const double littlef = 1.0 / 1099511627776.0;
 
-            double nthRoot = values[0];
+            double nthRoot = 1;
             int expo = 0;
-            for (int i = 1; i < values.Length; i++)
+            for (int i = 0; i < values.Length; i++)
             {
                 if (values[i] < 0)
                     throw new InvalidOperationException(Strings.notAllPositiveOrZero);
@@ -407,9 +407,9 @@ namespace Extreme.Statistics
             const double bigf = 1099511627776.0;   // 2^40
             const double littlef = 1.0 / 1099511627776.0;
 
-            double nthRoot = values[0];
+            double nthRoot = 1;
             int expo = 0;
-            for (int i = 1; i < values.Length; i++)
+            for (int i = 0; i < values.Length; i++)
             {
                 if (values[i] < 0)
                     throw new InvalidOperationException(Strings.notAllPositiveOrZero);
@@ -2080,7 +2080,7 @@ namespace Extreme.Statistics
         public static double PopulationKurtosis<T>(Vector<T> values)
         {
             Arguments.CheckNotNull(values, "values");
-            return Kurtosis(values);
+            return PopulationKurtosis(values.Cast<double>().ToArray());
         }
 
         /// <summary>
@@ -2091,7 +2091,20 @@ namespace Extreme.Statistics
         public static double PopulationKurtosis(double[] values)
         {
             Arguments.CheckNotNull(values, "values");
-            return Kurtosis(values);
+
+            if (values.Length == 0)
+                return double.NaN;
+
+            double avg = Sum(values) / values.Length;
+            double sq = 0, qt = 0;
+            for (int i = 0; i < values.Length; i++)
+            {
+                double diff = values[i] - avg;
+                double diffSq = diff * diff;
+                sq += diffSq;
+                qt += diffSq * diffSq;
+            }
+            return values.Length * qt / (sq * sq) - 3;
         }
 
         /// <summary>
