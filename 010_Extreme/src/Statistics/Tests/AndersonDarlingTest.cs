@@ -200,7 +200,7 @@ namespace Extreme.Statistics.Tests
 			else if (x < 0.340)
 				return Math.Exp(-8.318 + 42.796 * x - 59.938 * x * x) * (42.796 - 119.876 * x);
 			else if (x < 0.6)
-				return -Math.Exp(0.9177 - 4.279 * x - 1.38 * x * x) * (4.279 - 2.76 * x);
+				return -Math.Exp(0.9177 - 4.279 * x - 1.38 * x * x) * (-4.279 - 2.76 * x);
 			else
 				return -Math.Exp(1.2937 - 5.709 * x + 0.0186 * x * x) * (-5.709 + 0.0372 * x);
 		}
