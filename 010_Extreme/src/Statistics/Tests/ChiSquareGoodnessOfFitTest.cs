@@ -339,6 +339,8 @@ namespace Extreme.Statistics.Tests
 					{
 						expectedHistogram = discretePredicted.GetExpectedHistogram(observedHistogram.Index as Index<Interval<int>>, actualSum);
 					}
+					else
+						throw new InvalidOperationException("A discrete distribution requires a histogram with integer or integer interval keys.");
 				}
 				else if (continuousPredicted != null)
 				{
