@@ -220,9 +220,9 @@ namespace Extreme.Statistics.Tests
 		/// <value>The degrees of freedom.</value>
 		public double DegreesOfFreedom
 		{
-			// This counts Samples, so it does not cover the grouping form, where Samples may be
-			// absent.
-			get { return this.Samples.Count - 1; }
+			// This counts Samples when several are given; otherwise it counts the groups of
+			// Grouping.
+			get { return (this.Samples != null && this.Samples.Count > 1 ? this.Samples.Count : this.Grouping.Count) - 1; }
 		}
 	}
 }
