@@ -309,6 +309,9 @@ namespace Extreme.Statistics.Tests {
                 // Exact U values are integers, so x is rounded up. Values above the midpoint are
                 // folded onto the stored lower half by symmetry.
                 int value = (int) Math.Ceiling(x);
+                if (value > this.maxStatistic - value) {
+                    return 1.0 - DistributionFunction(this.maxStatistic - value - 1);
+                }
                 int limit = Math.Min(value, this.maxStatistic - value);
                 if (!ReferenceEquals(this.intCounts, null)) {
                     int intSum = 0;
@@ -340,8 +343,8 @@ namespace Extreme.Statistics.Tests {
                     return 0.0;
                 }
                 if (this.exactness == Extreme.Statistics.Tests.Exactness.Approximate) {
-                    // The normal density is evaluated at value ± 0.5 and the difference is taken.
-                    return (this.normal.ProbabilityDensityFunction(value + 0.5) - this.normal.ProbabilityDensityFunction(value - 0.5));
+                    // The normal distribution function is evaluated at value ± 0.5 and the difference is taken.
+                    return (this.normal.DistributionFunction(value + 0.5) - this.normal.DistributionFunction(value - 0.5));
                 }
                 if (!ReferenceEquals(this.intCounts, null)) {
                     return (((double) this.intCounts[value]) / this.totalCount);
