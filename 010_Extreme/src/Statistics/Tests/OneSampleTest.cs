@@ -75,7 +75,7 @@ namespace Extreme.Statistics.Tests
             // Results are computed first, so the summary is consistent with the current sample.
             // Sample must be non-null here, or reading Length fails.
             EnsureResults();
-            return String.Format("Number of observations: {0}", Sample.Length) + Summarize(
+            return String.Format("Number of observations: {0}", Sample.Length) + base.Summarize(
                 options);
         }
     }
