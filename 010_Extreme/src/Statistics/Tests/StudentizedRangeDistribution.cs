@@ -142,9 +142,9 @@ namespace Extreme.Statistics.Tests {
         /// Indicates whether this distribution is symmetrical (<strong>true
         /// </strong>) or not (<strong>false</strong>).
         /// </summary>
-        /// <value>Always <strong>true</strong>.</value>
+        /// <value>Always <strong>false</strong>.</value>
         public override bool IsSymmetrical {
-            get { return true; }
+            get { return false; }
         }
 
         /// <summary>
