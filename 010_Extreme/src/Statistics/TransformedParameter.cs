@@ -61,13 +61,16 @@ namespace Extreme.Statistics
                 throw new ArgumentOutOfRangeException("confidenceLevel");
             }
 
-            // The base interval is symmetric on the transformed scale and is then mapped through
-            // inv, so the result is generally asymmetric around the estimate.
+            // The base interval is symmetric on the parameter scale; its half-width is rescaled to
+            // the transformed scale, and the bounds built there are mapped through inv, so the
+            // result is generally asymmetric around the estimate.
             var interval = base.GetConfidenceInterval(confidenceLevel);
+            double halfWidth = (interval.UpperBound - interval.LowerBound)
+                / (2 * Math.Abs(derivative(transformedEstimate)));
             // The bounds stay in order only when inv is increasing; a decreasing inv would swap
             // them.
-            return new Interval(inv(interval.LowerBound), 
-                inv(interval.UpperBound));
+            return new Interval(inv(transformedEstimate - halfWidth), 
+                inv(transformedEstimate + halfWidth));
         }
 
         public override double Statistic
