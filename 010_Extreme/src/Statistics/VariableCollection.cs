@@ -853,7 +853,23 @@ namespace Extreme.Statistics
     /// <returns>An array of <see cref="object"/> containing the values of the row's variables.</returns>
     public object[] GetRow(object key)
     {
-      int i = this.GetIndex(key);
+      int i;
+      if (activeKey == null)
+      {
+        i = this.GetIndex(key);
+      }
+      else
+      {
+        Type keyType = activeKey.GetType();
+        MethodInfo indexOf = keyType.GetMethod("IndexOf",
+          BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+          null, keyType.GetGenericArguments(), null);
+        i = (int)indexOf.Invoke(activeKey, new object[] { key });
+        if (i == -1)
+        {
+          throw new ArgumentOutOfRangeException("key");
+        }
+      }
       return this.GetRow(i);
     }
 
@@ -1046,9 +1062,9 @@ namespace Extreme.Statistics
           }
           else
           {
-            // The filtered row count is restored from the current combination's FilteredLength
-            // before the filter is dropped, and the user-defined sort is kept if one was set.
-            rows.ResetObservations(activeSort.FilteredLength);
+            // The row count is restored to the unfiltered count before the filter is dropped,
+            // and the user-defined sort is kept if one was set.
+            rows.ResetObservations(realRows.Count);
             activeFilter = null;
             if (sortStatus == SortStatus.UserDefined)
             {
