@@ -69,7 +69,7 @@ namespace Extreme
 
 		public override bool IsSymmetrical
 		{
-			get { return true; }
+			get { return false; }
 		}
 
 		double CumulativeProbability(double q, double df, double ranges)
