@@ -116,6 +116,7 @@ namespace Extreme {
     }
     
     public override Complex<T> GetDeterminant() {
+      Decompose();
       // det A = det L · conj(det L) = |det L|². For example, a diagonal of L of 2 and 3i gives
       // |6i|² = 36. This reads LowerTriangularFactor, which is only set after decomposition.
       return (Complex<T>) LowerTriangularFactor.GetDeterminant().MagnitudeSquared;
@@ -199,9 +200,15 @@ namespace Extreme {
       oneNorm = LinearAlgebraOperations.HermitianMatrixNorm(MatrixNorm.OneNorm, factorized.StoredTriangle, factorized.RowCount, factorized.Storage);
       CoreImplementations<T>.Decompositions.HermitianDecompose(factorized.StoredTriangle, factorized.RowCount, factorized.Storage, pivots, out info);
       var epsilon = Operations<T>.Epsilon;
-      var minimumDiagonal = Vector.AbsoluteMin(factorized.GetDiagonal(0));
-      // The singularity test uses plain epsilon, without scaling by the dimension.
-      if (Operations<T>.LessThanOrEqual(minimumDiagonal, epsilon)) SetSingular();
+      // A zero block reported by the factorization, or a tiny 1x1 pivot, marks the matrix singular.
+      // The test of 1x1 pivots uses plain epsilon, without scaling by the dimension.
+      if (info > 0) SetSingular();
+      for (var i = 0; i < factorized.RowCount; i++) {
+        if (pivots[i] > 0) {
+          if (Operations<T>.LessThanOrEqual(factorized[i, i].Magnitude, epsilon)) SetSingular();
+        }
+        else i++;
+      }
       if (factorized.StoredTriangle == MatrixTriangle.Lower) {
         var lower = factorized.ExtractLowerTriangle();
         LowerTriangularFactor = lower;
