@@ -860,7 +860,12 @@ namespace Extreme
                         }
 
                         // A primal blocking failure becomes dual unbounded if that was suspected
-                        // earlier. Otherwise it is reported as infeasible.
+                        // earlier. An unbounded status set by the pivot is kept. Otherwise it is
+                        // reported as infeasible.
+                        if (status == OptimizationModelStatus.Unbounded)
+                        {
+                            return;
+                        }
                         if (status == OptimizationModelStatus.MaybeDualUnbounded)
                         {
                             status = OptimizationModelStatus.DualUnbounded;
@@ -1668,10 +1673,6 @@ namespace Extreme
             ComputeRowOfInverse(exitIndex);
 
             ComputePivotRow();
-            // The step passed here is 0, so UpdateReducedCosts returns at once. This call has no
-            // effect on the reduced costs; only the pivot row computed above is used, by the check
-            // below.
-            UpdateReducedCosts(entering, exitIndex, 0, reducedCosts, pivotRow);
             // After a primal pivot, two values must agree within 1e-9 relative: the leaving row's
             // entry of the entering column, and the entering entry of the freshly priced pivot
             // row. They are computed two different ways, so disagreement means the factorization
@@ -1682,6 +1683,9 @@ namespace Extreme
                 return PivotResult.NeedsRefactorization;
             }
 
+            // Reduced costs are updated with the dual step that zeroes the entering reduced cost,
+            // before the basis update so the leaving variable is still known.
+            UpdateReducedCosts(entering, exitIndex, reducedCosts[entering] / pivotRow[entering], reducedCosts, pivotRow);
             basisUpdated = UpdateBasis(exitIndex, exitDirection, entering, enteringColumn, rowOfInverse);
             double change = step * slope;
 
