@@ -292,6 +292,10 @@ namespace Extreme
                     denseVector.SetValue(nonzeroComponent.Value, nonzeroComponent.Index);
                 }
             }
+            else if (!ReferenceEquals(denseVector, right))
+            {
+                right.CopyTo(denseVector);
+            }
             double[] storageArray = denseVector.StorageArray;
             etaFile.ApplyTranspose(storageArray);
             upperTranspose.Solve(denseVector, true);
