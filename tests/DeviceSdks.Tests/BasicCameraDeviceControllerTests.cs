@@ -6,8 +6,8 @@ using Xunit;
 namespace DeviceSdks.Tests;
 
 /// <summary>
-/// No camera is attached here, so the capture opened by index delivers empty frames; the tests
-/// follow the controller's paths down to the OpenCV capture.
+/// No camera is attached here, so the capture by index does not open; the tests follow the
+/// controller's paths down to the OpenCV capture.
 /// </summary>
 public class BasicCameraDeviceControllerTests
 {
@@ -16,22 +16,11 @@ public class BasicCameraDeviceControllerTests
     {
         var controller = new BasicCameraDeviceController(new ElectronicProperties(new ElectronicType("BasicCamera"), "0"));
 
-        Assert.True(controller.Connect(new Port("Camera 0", 0)));
-        Assert.True(controller.IsConnected());
+        // A capture that does not open is reported as a failed connect, and no frame is read.
+        Assert.False(controller.Connect(new Port("Camera 0", 0)));
+        Assert.False(controller.IsConnected());
         Assert.Equal(["BasicCamera", "0"], controller.GetElectronicProperties().Select(property => property.Property));
         Assert.Equal((19, 10, 1920, 1080), (controller.GetWidthMin(), controller.GetHeightMin(), controller.GetWidthMax(), controller.GetHeightMax()));
-        using (var single = controller.GetImage())
-        {
-            Assert.NotNull(single);
-        }
-
-        var grabbed = new SemaphoreSlim(0);
-        controller.AddOnImageGrabbed(frame => grabbed.Release());
-        controller.SetResolution(640, 480);
-        Assert.True(grabbed.Wait(5000));
-        controller.Stop();
-
-        controller.Disconnect(true);
-        Assert.False(controller.IsConnected());
+        Assert.Null(controller.GetImage());
     }
 }

@@ -18,6 +18,8 @@ namespace BasicCameraModuleSdk.Device
         private bool _running;
         private Action<Mat>? _onImageGrab;
         private bool _processing;
+        private CancellationTokenSource? _pollingCts;
+        private readonly object _captureLock = new object();
 
         public BasicCameraDeviceDriver()
         {
@@ -29,6 +31,15 @@ namespace BasicCameraModuleSdk.Device
             _cameraId = cameraId;
             // Requests 1920x1080 at 30 fps; the camera may choose other values.
             _videoCapture = new VideoCapture(cameraId, VideoCaptureAPIs.DSHOW);
+            if (!_videoCapture.IsOpened())
+            {
+                lock (_captureLock)
+                {
+                    _videoCapture.Dispose();
+                    _videoCapture = null;
+                }
+                return false;
+            }
             _videoCapture.Set(VideoCaptureProperties.FrameWidth, 1920);
             _videoCapture.Set(VideoCaptureProperties.FrameHeight, 1080);
             _videoCapture.Set(VideoCaptureProperties.Fps, 30);
@@ -92,11 +103,14 @@ namespace BasicCameraModuleSdk.Device
             // 1000 / 30 = 33 ms. A reported rate of 0 also falls back to 33 ms.
             int sleepTime = _videoCapture!.Fps != 0 ? (int)Math.Round(1000 / _videoCapture.Fps) : 33;
 
+            _pollingCts?.Cancel();
+            _pollingCts = new CancellationTokenSource();
+            CancellationToken token = _pollingCts.Token;
+
             Task.Run(() =>
             {
-                // This loop never ends, not even after Disconnect, so calling Connect again starts
-                // a second loop.
-                while (true)
+                // This loop ends when Disconnect is called or when a new loop is started.
+                while (!token.IsCancellationRequested)
                 {
                     // A new frame is read only after the handlers for the previous frame have
                     // finished, so slow subscribers cause frames to be skipped.
@@ -106,6 +120,7 @@ namespace BasicCameraModuleSdk.Device
                         
                         try
                         {
+                            lock (_captureLock)
                             if (_videoCapture != null)
                             {
                                 Mat image = new Mat();
@@ -150,8 +165,12 @@ namespace BasicCameraModuleSdk.Device
         {
             Stop();
             
-            _videoCapture!.Dispose();
-            _videoCapture = null;
+            _pollingCts?.Cancel();
+            lock (_captureLock)
+            {
+                _videoCapture!.Dispose();
+                _videoCapture = null;
+            }
         }
 
         public bool IsConnected()
@@ -164,6 +183,7 @@ namespace BasicCameraModuleSdk.Device
             // Opens the camera with the default backend and without the size and rate set in
             // Connect.
             _videoCapture = new VideoCapture(_cameraId);
+            OnImageGrabbed();
             return true;
         }
 
@@ -178,8 +198,8 @@ namespace BasicCameraModuleSdk.Device
             {
                 if (_videoCapture != null)
                 {
-                    _videoCapture.Read(image);
-                    return image;
+                    if (_videoCapture.Read(image) && !image.Empty())
+                        return image;
                 }
             }
             catch (Exception e)
@@ -187,6 +207,7 @@ namespace BasicCameraModuleSdk.Device
                 Logger.LogError(e, "Exception in {Component}. Message: {Message}", GetType().Name, e.Message);
             }
             
+            image.Dispose();
             return null;
         }
     }
