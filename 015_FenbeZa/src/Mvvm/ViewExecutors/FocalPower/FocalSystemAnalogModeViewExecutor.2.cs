@@ -230,25 +230,36 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
             Model.ProgressValue = 0;
             Model.SettingPointsInProgress = true;
             PropagateModelChange(Model);
-            await Task.Run(() =>
+            try
             {
-                // The point count is sent before the points; analog mode is entered only after all
-                // points are written.
-                controller.SetAnalogNumberOfPoints(Model.StepPoints.Count);
-                int index = 0;
-                foreach (var point in Model.StepPoints)
+                await Task.Run(() =>
                 {
-                    controller.SetAnalogPoint(index, point.Voltage, point.FocalPower);
-                    index++;
-                    // Each point adds an equal share, so 4 points step progress by 25 up to 100.
-                    Model.ProgressValue += 100.0 / Model.StepPoints.Count;
+                    // The point count is sent before the points; analog mode is entered only after all
+                    // points are written.
+                    controller.SetAnalogNumberOfPoints(Model.StepPoints.Count);
+                    int index = 0;
+                    foreach (var point in Model.StepPoints)
+                    {
+                        controller.SetAnalogPoint(index, point.Voltage, point.FocalPower);
+                        index++;
+                        // Each point adds an equal share, so 4 points step progress by 25 up to 100.
+                        Model.ProgressValue += 100.0 / Model.StepPoints.Count;
+                        PropagateModelChange(Model);
+                    }
+
+                    controller.SetAnalogMode();
+                    Model.SettingPointsInProgress = false;
+                    PropagateModelChange(Model);
+                });
+            }
+            finally
+            {
+                if (Model.SettingPointsInProgress)
+                {
+                    Model.SettingPointsInProgress = false;
                     PropagateModelChange(Model);
                 }
-
-                controller.SetAnalogMode();
-                Model.SettingPointsInProgress = false;
-                PropagateModelChange(Model);
-            });
+            }
         }
 
         private bool ArePointsValuesValid()
