@@ -93,7 +93,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
         {
             var controller = ControllerHolder.GetController(WidgetId.ElectronicId);
             var talvedexDriverMode = await Task.Run(() => controller.ReaDriverMode());
-            Model.SelectedOperationMode = ModeEnumToStringConverter.ConvertModeToOperationModeString(talvedexDriverMode);
+            OperationModeChanged(ModeEnumToStringConverter.ConvertModeToOperationModeString(talvedexDriverMode));
 
             PropagateModelChange(Model);
         }
