@@ -382,23 +382,28 @@ public class FocalSystemWaveformModeViewExecutor
         PropagateModelChange(Model);
         await Task.Run(() =>
         {
-            // The step count is sent before the steps, then the parameters are written again once
-            // all points are uploaded.
-            controller.SetProgrammableStepCount(Model.StepPoints.Count);
-            foreach (var point in Model.StepPoints)
+            try
             {
-                controller.SetProgrammableStep(point.Index, point.FocalPower, (float)point.Time);
-                // Progress rises by 100 / count per point, for example 20 per point with 5 points,
-                // reaching 100 at the end.
-                Model.ProgressValue = Model.ProgressValue + 100.0 / Model.StepPoints.Count;
+                // The step count is sent before the steps, then the parameters are written again once
+                // all points are uploaded.
+                controller.SetProgrammableStepCount(Model.StepPoints.Count);
+                foreach (var point in Model.StepPoints)
+                {
+                    controller.SetProgrammableStep(point.Index, point.FocalPower, (float)point.Time);
+                    // Progress rises by 100 / count per point, for example 20 per point with 5 points,
+                    // reaching 100 at the end.
+                    Model.ProgressValue = Model.ProgressValue + 100.0 / Model.StepPoints.Count;
+                    PropagateModelChange(Model);
+                }
+
+                controller.WriteWaveformParameters(mode, period, staircase);
+            }
+            finally
+            {
+                // The flag is cleared whether or not the upload completes.
+                Model.SettingPointsInProgress = false;
                 PropagateModelChange(Model);
             }
-
-            controller.WriteWaveformParameters(mode, period, staircase);
-            // The flag is cleared only on the success path; an exception in the upload leaves it
-            // set and blocks further SetToDevice calls.
-            Model.SettingPointsInProgress = false;
-            PropagateModelChange(Model);
         });
     }
 
