@@ -284,6 +284,8 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
 
             await Task.Run(() =>
             {
+                try
+                {
                 // The step count is sent before the steps themselves.
                 controller.SetProgrammableStepCount(Model.StepPoints.Count);
                 foreach (var point in Model.StepPoints)
@@ -298,9 +300,12 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
                 // The parameters are written again after the table so the point mode runs on the
                 // uploaded steps.
                 controller.WriteWaveformParameters(mode, period, staircase);
-
-                Model.SettingPointsInProgress = false;
-                PropagateModelChange(Model);
+                }
+                finally
+                {
+                    Model.SettingPointsInProgress = false;
+                    PropagateModelChange(Model);
+                }
             });
         }
 
