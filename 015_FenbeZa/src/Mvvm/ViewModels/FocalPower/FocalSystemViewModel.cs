@@ -212,8 +212,8 @@ public class FocalSystemViewModel
     {
         ContinuousModeViewModel.ViewExecutorPlatform.PostConstructor();
         SwitchedModeViewModel.ViewExecutorPlatform.PostConstructor();
-        // Unlike the other children, the analog mode initialises through ViewExecutorModule.
-        AnalogModeViewModel.ViewExecutorModule.PostConstructor();
+        // Like the other children, the analog mode initialises through ViewExecutorPlatform.
+        AnalogModeViewModel.ViewExecutorPlatform.PostConstructor();
         WaveformModeViewModel.ViewExecutorPlatform.PostConstructor();
 
         ContinuousModeViewModel.PostConstructor();
