@@ -522,9 +522,16 @@ namespace FenbeZa.Mvvm.ViewModels.FocalPower
 
             // Float values are compared with a tolerance of 0.0001 so that rounding differences do
             // not cause endless updates.
+            // When the new maximum is not above the current minimum, the minimum is set first.
+            if (model.RangeMax <= _rangeMin.Value &&
+                !LorsaLixConstants.FloatEquals(_rangeMin.Value, model.RangeMin, 0.0001))
+            {
+                RangeMin = model.RangeMin.ToString(CultureInfo.CurrentCulture);
+            }
+
             if (!LorsaLixConstants.FloatEquals(_rangeMax.Value, model.RangeMax, 0.0001))
             {
-                // Maximum is set before minimum because each setter checks the other bound. For
+                // Otherwise maximum is set before minimum because each setter checks the other bound. For
                 // example, when moving from 0..1 to 2..3, max 3 is accepted (3 > 0) and then min 2
                 // is accepted (2 < 3). In the reverse order, min 2 would be rejected.
                 RangeMax = model.RangeMax.ToString(CultureInfo.CurrentCulture);
