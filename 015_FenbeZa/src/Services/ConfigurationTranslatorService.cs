@@ -29,9 +29,9 @@ namespace FenbeZa.Services
             // two-letter key followed by its value, so "MD2" gives mode 2. A missing or repeated
             // key throws.
             string[] basicConfiguration = configuration[0].Split(',');
-            // This field is not trimmed before Substring(2). A CH field with leading whitespace,
-            // as in " CH1", yields "H1" and fails to convert.
-            int channel = Convert.ToInt32(basicConfiguration.Single(conf => conf.Contains("CH")).Substring(2));
+            // This field is trimmed before Substring(2), so a CH field with leading whitespace,
+            // as in " CH1", yields "1".
+            int channel = Convert.ToInt32(basicConfiguration.Single(conf => conf.Contains("CH")).Trim().Substring(2));
             ETalvedexDriverMode mode =
                 (ETalvedexDriverMode) Convert.ToInt32(basicConfiguration.Single(conf => conf.Contains("MD"))
                     .Trim().Substring(2));
