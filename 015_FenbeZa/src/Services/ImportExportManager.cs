@@ -1,4 +1,5 @@
 using System.Collections.Immutable;
+using System.Globalization;
 using System.Text;
 using FenbeZa.Dto;
 using GeneralLensesModule.Services;
@@ -44,7 +45,7 @@ namespace FenbeZa.Services
             {
                 // Only the first delimiter character is written, so an exported file can be
                 // imported again with the same delimiter set.
-                sb.AppendLine($"{value.FocalPower}{GeneralModuleUiConstants.CsvDelimiter[0]}{value.Time}");
+                sb.AppendLine(FormattableString.Invariant($"{value.FocalPower}{GeneralModuleUiConstants.CsvDelimiter[0]}{value.Time}"));
             }
 
             return sb.ToString();
@@ -56,9 +57,9 @@ namespace FenbeZa.Services
 
             foreach (var value in vectorPointValues)
             {
-                // Values are formatted with the current culture, so a decimal comma can clash with
+                // Values are formatted with the invariant culture, so no decimal comma can clash with
                 // a comma delimiter.
-                sb.AppendLine($"{value.Voltage}{GeneralModuleUiConstants.CsvDelimiter[0]}{value.FocalPower}");
+                sb.AppendLine(FormattableString.Invariant($"{value.Voltage}{GeneralModuleUiConstants.CsvDelimiter[0]}{value.FocalPower}"));
             }
 
             return sb.ToString();
@@ -67,8 +68,8 @@ namespace FenbeZa.Services
         private FocalWaveformDataRow HandleStepPointsFileLine(int index, string[] fields)
         {
             // Time is parsed as int, so a file with a fractional time value makes int.Parse throw;
-            // float.Parse and int.Parse also follow the current culture.
-            return new FocalWaveformDataRow(index, float.Parse(fields[0]), int.Parse(fields[1]));
+            // float.Parse and int.Parse use the invariant culture, matching the export format.
+            return new FocalWaveformDataRow(index, float.Parse(fields[0], CultureInfo.InvariantCulture), int.Parse(fields[1], CultureInfo.InvariantCulture));
         }
 
         private FocalAnalogDataRow HandleAnalogPointsFileLine(int index, string[] fields)
@@ -76,7 +77,7 @@ namespace FenbeZa.Services
             // Analog files store voltage first and focal power second, the same order
             // CreateAnalogPointsString writes; the constructor takes them in the opposite order,
             // so the indices are deliberately swapped.
-            return new FocalAnalogDataRow(index, float.Parse(fields[1]), float.Parse(fields[0]));
+            return new FocalAnalogDataRow(index, float.Parse(fields[1], CultureInfo.InvariantCulture), float.Parse(fields[0], CultureInfo.InvariantCulture));
         }
     }
 
