@@ -130,7 +130,7 @@ namespace GeneralLensesModule.Services
             {
                 var listByteStructures = ImmutableList<EepromDataRow>.Empty;
                 var maxIndex = bytes.Count - 1;
-                for (var counter = 0; counter <= bytes.Count; counter += 8)
+                for (var counter = 0; counter < bytes.Count; counter += 8)
                 {
                     listByteStructures = listByteStructures.Add
                         (MergeOneByteEepromRows(bytes, counter, maxIndex));
