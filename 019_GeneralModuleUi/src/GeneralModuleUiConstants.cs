@@ -104,7 +104,7 @@ public static class GeneralModuleUiConstants
 
         // The current culture is tried first, so in a culture whose decimal separator is a comma,
         // "1,5" reads as 1.5 rather than being treated as a thousands group.
-        if (Double.TryParse(value, style, current, out double parsed))
+        if (Double.TryParse(value, style & ~NumberStyles.AllowThousands, current, out double parsed))
             return ((float)parsed).ToString(current);
 
         // Falls back to invariant culture, so "1.5" still parses where the decimal separator is a
@@ -123,6 +123,10 @@ public static class GeneralModuleUiConstants
         // Replacing the separator can also hit thousands separators, so "1.234,5" becomes
         // "1,234,5" under a culture using "." for decimals.
         if (Double.TryParse(converted, style, current, out parsed))
+            return ((float)parsed).ToString(current);
+
+        // Grouped input in the current culture, such as "1.234,5" where the decimal separator is a comma.
+        if (Double.TryParse(value, style, current, out parsed))
             return ((float)parsed).ToString(current);
         
         // Unparseable text comes back trimmed but otherwise unchanged, not empty.
