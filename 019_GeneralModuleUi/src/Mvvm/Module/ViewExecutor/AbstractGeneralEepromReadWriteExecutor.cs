@@ -119,7 +119,19 @@ public abstract class AbstractGeneralEepromReadWriteExecutor<TModel> : AbstractW
         PropagateModelChange(Model);
         // The device read runs off the UI thread; progress and completion reach the view through
         // PropagateModelChange.
-        Task.Run(() => ReadEepromBytes(startIndex, numberOfRows));
+        Task.Run(() =>
+        {
+            try
+            {
+                ReadEepromBytes(startIndex, numberOfRows);
+            }
+            catch (Exception e)
+            {
+                ShowNotification(e.Message, ENotificationType.Failed);
+                Model.IsRwFinished = true;
+                PropagateModelChange(Model);
+            }
+        });
     }
 
     /// <summary>
@@ -203,6 +215,7 @@ public abstract class AbstractGeneralEepromReadWriteExecutor<TModel> : AbstractW
         for (var i = 0; i < numberOfRows; i++)
         {
             var currentIndex = startIndex + i * EepromRowLength;
+            if (currentIndex >= MaxEepromIndex) yield break;
             // Download new data, if current index is bigger than the received data bytes last index
             if (bytesReceivedStartIndex + BytesPerMessage - EepromRowLength < currentIndex)
             {
@@ -215,7 +228,7 @@ public abstract class AbstractGeneralEepromReadWriteExecutor<TModel> : AbstractW
             // numberOfRows.
             if (currentIndex + dataSize > MaxEepromIndex)
             {
-                dataSize = currentIndex + dataSize - MaxEepromIndex;
+                dataSize = MaxEepromIndex - currentIndex;
                 i = numberOfRows;
             }
 
@@ -229,7 +242,7 @@ public abstract class AbstractGeneralEepromReadWriteExecutor<TModel> : AbstractW
             }
             else
             {
-                Array.Copy(eepromBytes, currentIndex - bytesReceivedStartIndex, eepromRow, 0, EepromRowLength);
+                Array.Copy(eepromBytes, currentIndex - bytesReceivedStartIndex, eepromRow, 0, dataSize);
             }
                             
             
@@ -250,7 +263,14 @@ public abstract class AbstractGeneralEepromReadWriteExecutor<TModel> : AbstractW
         {
             Model.IsRwFinished = false;
             PropagateModelChange(Model);
-            WriteNewEepromValues(isCrcUpdate);
+            try
+            {
+                WriteNewEepromValues(isCrcUpdate);
+            }
+            catch (Exception e)
+            {
+                ShowNotification(e.Message, ENotificationType.Failed);
+            }
             Model.IsRwFinished = true;
             Model.IsDoNotTurnOffMessageCollapsed = true;
             PropagateModelChange(Model);
@@ -340,9 +360,10 @@ public abstract class AbstractGeneralEepromReadWriteExecutor<TModel> : AbstractW
         }
         else
         {
-            // Each row is copied to its own Index in the buffer, so the buffer layout assumes the
-            // first row starts at 0 while writes are offset by the first row's Index.
-            Model.EepromData.ForEach(eepromRow => Array.Copy(eepromRow.Bytes, 0, eepromData, eepromRow.Index, eepromRow.Bytes.Length));
+            // Each row is copied to its Index relative to the first row, and writes are offset by
+            // the first row's Index.
+            Model.EepromData.ForEach(eepromRow => Array.Copy(eepromRow.Bytes, 0, eepromData,
+                eepromRow.Index - Model.EepromData.First().Index, eepromRow.Bytes.Length));
         }
 
         var dataIndex = Model.EepromData.First().Index;
