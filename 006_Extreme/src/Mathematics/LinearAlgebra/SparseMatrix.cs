@@ -537,7 +537,9 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             if (Operations<T>.IsZero(factor))
             {
-                return Clone();
+                if ((leftOperation == TransposeOperation.NoTranspose) || (leftOperation == TransposeOperation.Conjugate))
+                    return Clone();
+                return Transpose();
             }
             // The sparse path runs only when the other operand is sparse and the result is either
             // sparse or not given. Every other combination goes to the base implementation.
@@ -572,6 +574,17 @@ namespace Extreme.Mathematics.LinearAlgebra
                         // transposed form.
                         sum.AddAt(element.Column, element.Row, Operations<T>.Multiply(factor, element.Value));
                     }
+                }
+                // A supplied sparse result receives the sum in place of its old contents.
+                if (result is SparseMatrix<T> target)
+                {
+                    int[] targetRows, targetColumns;
+                    target.GetNonzeroElements(out targetRows, out targetColumns);
+                    for (int k = 0; k < targetRows.Length; k++)
+                        target.SetValue(Operations<T>.Zero, targetRows[k], targetColumns[k]);
+                    foreach (var element in sum.NonzeroElements)
+                        target.SetValue(element.Value, element.Row, element.Column);
+                    return target;
                 }
                 return sum;
             }
