@@ -247,8 +247,10 @@ namespace Extreme.Mathematics.LinearAlgebra {
     /// </summary>
     public override Matrix<T> GetInverse(bool overwrite) {
       CC.RequireNotNull(this, null);
-      // Overrides any earlier request. The inverse below uses both the left and the right vectors.
-      requestedFactors = SingularValueDecompositionFactors.Thin;
+      // Sets the request only before decomposing, so factors already computed stay available.
+      // The inverse below uses both the left and the right vectors.
+      if (!Done)
+        requestedFactors = SingularValueDecompositionFactors.Thin;
       Decompose();
 
       // Checked before the loop, because each term takes the reciprocal of a singular value.
