@@ -367,7 +367,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         Complex<T> ILinearAlgebraOperations<Complex<T>>.OneNorm(int n, ArraySlice<Complex<T>> x)
         {
-            return (Complex<T>)RealOneNorm(n, x);
+            T norm = Operations<T>.Zero;
+            for (int i = 0; i < n; i++)
+                norm = Operations<T>.Add(norm, x[i].Magnitude);
+            return (Complex<T>)norm;
         }
 
         void ILinearAlgebraOperations<Complex<T>>.CreateGivensRotation(ref Complex<T> da, ref Complex<T> db,
