@@ -209,6 +209,8 @@ namespace Extreme.Mathematics.LinearAlgebra
             this.diagonalMode = (MatrixDiagonal)info.GetInt32("diag");
             int kl = info.GetInt32("kl");
             int ku = info.GetInt32("ku");
+            this.lowerBandwidth = kl;
+            this.upperBandwidth = ku;
             this.structure = (MatrixStructure)info.GetInt32("structure");
             int offset = info.GetInt32("offset");
 
@@ -851,7 +853,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     return new BandVector(n, 0, n - end - 1,
                         array.Values, array.Offset, array.Stride, true);
                 }
-                return Vector.Create(n - startColumn, array);
+                return Vector.Create(n, array);
             }
 
             
@@ -897,10 +899,10 @@ namespace Extreme.Mathematics.LinearAlgebra
                 Extreme.Collections.ArraySlice<double> array = storage.GetColumn(startColumn, row);
                 if(end > 0)
                 {
-                    return new BandVector(n, 0, n - startColumn - end - 1,
+                    return new BandVector(n, 0, n - end - 1,
                         array.Values, array.Offset, array.Stride, true);
                 }
-                return Vector.Create(n - startColumn, array);
+                return Vector.Create(n, array);
             }
         }
 
@@ -1357,7 +1359,7 @@ namespace Extreme.Mathematics.LinearAlgebra
                     int end = StorageEnd(j) - lastRow;
                     int len = end - start;
                     if (len == 0)
-                        break;
+                        continue;
 
                     // copy the column onto the proper place in the result
                     ops.Copy(len,
