@@ -247,6 +247,8 @@ namespace Extreme.Mathematics.LinearAlgebra {
     /// </summary>
     public override Matrix<T> GetInverse(bool overwrite) {
       CC.RequireNotNull(this, null);
+      if (Done && (leftSingularVectors == null || rightSingularVectors == null))
+        throw new InvalidOperationException();
       // Sets the request only before decomposing, so factors already computed stay available.
       // The inverse below uses both the left and the right vectors.
       if (!Done)
@@ -445,6 +447,8 @@ namespace Extreme.Mathematics.LinearAlgebra {
       if (BaseMatrix.RowCount != rightHandSide.RowCount)
         throw ExceptionHelper.Create.NumberOfRowsMustMatch("rightHandSide");
 
+      if (Done && (leftSingularVectors == null || rightSingularVectors == null))
+        throw new InvalidOperationException();
       // A full solve needs U, S and V.
       requestedFactors = SingularValueDecompositionFactors.All;
       Decompose();
@@ -501,6 +505,8 @@ namespace Extreme.Mathematics.LinearAlgebra {
         throw new DimensionMismatchException(
           DimensionType.Length, "rightHandSide", DimensionType.Row);
 
+      if (Done && (leftSingularVectors == null || rightSingularVectors == null))
+        throw new InvalidOperationException();
       requestedFactors = SingularValueDecompositionFactors.All;
       Decompose();
 
@@ -546,6 +552,8 @@ namespace Extreme.Mathematics.LinearAlgebra {
     /// The Moore-Penrose pseudo-inverse of the matrix.
     /// </returns>
     public DenseMatrix<T> GetPseudoInverse(T tolerance) {
+      if (Done && (leftSingularVectors == null || rightSingularVectors == null))
+        throw new InvalidOperationException();
       // Both the left and right vectors are needed for the outer products.
       requestedFactors = SingularValueDecompositionFactors.All;
       Decompose();
@@ -589,9 +597,9 @@ namespace Extreme.Mathematics.LinearAlgebra {
         Decompose();
 
         if (factorList == null) {
-          // Stored in the order U, S, V transposed, matching A = U S V^H.
+          // Stored in the order U, S, V conjugate transposed, matching A = U S V^H.
           Matrix<T>[] factors = new Matrix<T>[] {
-            LeftSingularVectors, SingularValueMatrix, RightSingularVectors.Transpose()};
+            LeftSingularVectors, SingularValueMatrix, RightSingularVectors.ConjugateTranspose()};
           factorList = new ReadOnlyCollection<Matrix<T>>(factors);
         }
 
