@@ -89,6 +89,10 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         /// <returns>The rank of the matrix.</returns>
         public override int Rank(Complex<T> tolerance) {
             int rank = 0;
+            // A negative tolerance selects the default eps * n * largest eigenvalue magnitude.
+            if (Operations<T>.Sign(tolerance.Re) < 0)
+                tolerance = Operations<T>.Multiply(Operations<T>.Multiply(Operations<T>.Epsilon,
+                    Operations<T>.FromInt32(Eigenvalues.Length)), Vector.AbsoluteMax<T>(Eigenvalues));
             for (int i = 0; i < Eigenvalues.Length; i++) {
                 // Only the real part of the complex tolerance is compared against eigenvalue
                 // magnitudes, and Decompose is invoked through the Eigenvalues getter.
