@@ -123,6 +123,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         /// <returns>The rank of the matrix.</returns>
         public override int Rank(T tolerance) {
             int rank = 0;
+            // A negative tolerance selects the default eps * n * largest eigenvalue magnitude.
+            if (Operations<T>.Sign(tolerance) < 0)
+                tolerance = Operations<T>.Multiply(Operations<T>.Multiply(Operations<T>.Epsilon,
+                    Operations<T>.FromInt32(Eigenvalues.Length)),
+                    HasComplexEigenvalues ? Vector.AbsoluteMax<T>(complexEigenvalues) : Eigenvalues.AbsoluteMax());
             // With complex eigenvalues the full complex vector is counted by magnitude, since the
             // real Eigenvalues vector would miss the imaginary parts.
             if (HasComplexEigenvalues) {
