@@ -80,6 +80,10 @@ namespace Extreme
             Decompose();
             int num = 0;
             Vector<T> eigenvalues = Eigenvalues;
+            // A negative tolerance selects the default eps * n * largest eigenvalue magnitude.
+            if (Operations<T>.Sign(tolerance) < 0)
+                tolerance = Operations<T>.Multiply(Operations<T>.Multiply(Operations<T>.Epsilon,
+                    Operations<T>.FromInt32(eigenvalues.Length)), eigenvalues.AbsoluteMax());
             for (int i = 0; i < eigenvalues.Length; i++) {
                 // An eigenvalue whose magnitude equals the tolerance still counts toward the rank.
                 if (!Operations<T>.LessThan(Operations<T>.Abs(eigenvalues[i]), tolerance)) {
