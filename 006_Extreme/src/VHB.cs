@@ -141,6 +141,10 @@ namespace Extreme {
     public override int Rank(Complex<A> tolerance) {
       int result = 0;
       Vector<Complex<A>> eigenvalues = this.Eigenvalues;
+      // A negative tolerance selects the default eps * n * largest eigenvalue magnitude.
+      if (Operations<A>.Sign(tolerance.Re) < 0)
+        tolerance = Operations<A>.Multiply(Operations<A>.Multiply(Operations<A>.Epsilon,
+          Operations<A>.FromInt32(eigenvalues.Length)), Vector.AbsoluteMax<A>(eigenvalues));
       for (int i = 0; i < eigenvalues.Length; i++) {
         // An eigenvalue counts toward the rank when its absolute value is at least the real part
         // of the tolerance; the imaginary part of the tolerance is ignored. With eigenvalues 5,
