@@ -49,6 +49,8 @@ namespace Extreme
                 imaginaryComponent.Storage.AsArray1D(),
                 eigenvectorMatrix.Storage, eigenvectorMatrix.Storage,
                 out status);
+            if (status != 0)
+                throw new InvalidOperationException("The eigenvalue computation did not converge.");
 
             // The matrix is marked singular only when some eigenvalue has both its real part
             // and its imaginary part zero.
