@@ -68,9 +68,11 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
             CoreImplementations<T>.Decompositions.EigenvalueDecompose('N', 'V',
                 size, dataMatrix.Storage, values.Storage.AsArray1D(),
                 vectors.Storage, vectors.Storage, out info);
+            if (info != 0) {
+                throw new InvalidOperationException("The eigenvalue decomposition failed with status " + info + ".");
+            }
 
-            // A zero smallest eigenvalue magnitude marks the matrix singular. The info result is
-            // not checked here.
+            // A zero smallest eigenvalue magnitude marks the matrix singular.
             if (Operations<T>.IsZero(Vector.AbsoluteMin<T>(values))) {
                 SetSingular();
             }
