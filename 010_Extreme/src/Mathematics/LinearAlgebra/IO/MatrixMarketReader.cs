@@ -458,6 +458,8 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
 				resultMatrix[row, col] = value;
 				if (structure == MatrixStructure.SkewSymmetric)
 					resultMatrix[col, row] = -value;
+				else if (structure == MatrixStructure.Symmetric)
+					resultMatrix[col, row] = value;
 				row += 1;
 				
 				// Check if end of column has been reached; reset row accordingly.
