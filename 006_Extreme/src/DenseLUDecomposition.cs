@@ -28,8 +28,8 @@ namespace Extreme
         }
 
         /// <summary>
-        /// When preserve is false, the factored storage is not written back into the matrix; the
-        /// caller must do that after its native call. The return value is true only when this call
+        /// The factored storage is always written back into the matrix, so the pivot check and the
+        /// factors below read the factors. The return value is true only when this call
         /// performed the factorization.
         /// </summary>
         private bool Decompose(bool preserve)
@@ -63,8 +63,7 @@ namespace Extreme
                 (Array1D<int>)permutation.PivotStorage,
                 out status);
 
-            if (preserve)
-                factorization.SetStorage(matrixStorage);
+            factorization.SetStorage(matrixStorage);
 
             // A positive status from the native routine reports an exactly zero pivot. Otherwise,
             // any pivot smaller than epsilon in magnitude still marks the matrix as singular.
@@ -128,8 +127,8 @@ namespace Extreme
 
             if (IsSingular())
             {
-                // Before throwing, writes back the factored storage that Decompose(false) left
-                // unsaved, so the decomposition stays consistent.
+                // Before throwing, writes back the factored storage, so the decomposition stays
+                // consistent.
                 if (preserve && factorization.ElementOrder == MatrixElementOrder.RowMajor)
                     factorization.SetStorage(matrixStorage);
 
