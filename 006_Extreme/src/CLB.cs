@@ -42,9 +42,8 @@ namespace Extreme
             // The pivot array has min(rows, columns) entries, one per elimination step. info > 0
             // reports an exactly zero pivot.
             storage = factors.ftg(); Mathematics.CoreImplementations<T>.Decompositions.LUDecompose(factors.RowCount, factors.ColumnCount, storage, pivots.O, out info);
-            if (writeBack) {
-                factors.RG(storage);
-            }
+            // Written back in every case, so the pivot check and the factors below read the factors.
+            factors.RG(storage);
             if (info > 0) {
                 SetSingular();
             }
