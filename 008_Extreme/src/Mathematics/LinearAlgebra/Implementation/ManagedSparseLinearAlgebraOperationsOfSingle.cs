@@ -565,18 +565,20 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             // Scale y by beta
             if (alpha == 0.0)
             {
+                // y has m entries, or k when A is transposed.
+                int ny = transA == TransposeOperation.NoTranspose || transA == TransposeOperation.ConjugateTranspose ? m : k;
                 if (beta == 0.0f)
                 {
                     // Assigning zero, rather than multiplying by it, gives an exact 0 even when y
                     // already holds NaN or infinity.
-                    for (int i = 0; i < m; i++)
+                    for (int i = 0; i < ny; i++)
                     {
                         y[i] = 0.0f;
                     }
                 }
                 else if (beta != 1.0f)
                 {
-                    for (int i = 0; i < m; i++)
+                    for (int i = 0; i < ny; i++)
                     {
                         y[i] *= beta;
                     }
@@ -1775,16 +1777,18 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
             // Scale y by beta
             if (alpha == 0.0f)
             {
+                // y has m entries, or k when A is transposed.
+                int ny = transA == TransposeOperation.NoTranspose || transA == TransposeOperation.ConjugateTranspose ? m : k;
                 if (beta == 0.0f)
                 {
-                    for (int i = 0; i < m; i++)
+                    for (int i = 0; i < ny; i++)
                     {
                         y[i] = (Complex<Single>)0.0f;
                     }
                 }
                 else if (beta != 1.0f)
                 {
-                    for (int i = 0; i < m; i++)
+                    for (int i = 0; i < ny; i++)
                     {
                         y[i] *= beta;
                     }
