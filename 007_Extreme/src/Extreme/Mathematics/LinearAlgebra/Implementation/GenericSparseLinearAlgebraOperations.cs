@@ -1983,13 +1983,14 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 return;
             }
 
-            // With alpha zero, only beta matters: zero beta writes zeros into the first m entries,
-            // and any other beta except one scales them.
+            // With alpha zero, only beta matters: zero beta writes zeros into the ny entries of y
+            // (m, or k when A is transposed), and any other beta except one scales them.
             if (alpha.IsZero)
             {
+                int ny = transA == TransposeOperation.NoTranspose || transA == TransposeOperation.Conjugate ? m : k;
                 if (beta.IsZero)
                 {
-                    for (int i = 0; i < m; i++)
+                    for (int i = 0; i < ny; i++)
                     {
                         // The real zero is converted to Complex<T> on assignment.
                         y[i] = Operations<T>.Zero;
@@ -1999,7 +2000,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
                 if (!Operations<Complex<T>>.IsOne(beta))
                 {
-                    for (int i = 0; i < m; i++)
+                    for (int i = 0; i < ny; i++)
                     {
                         y[i] *= beta;
                     }
