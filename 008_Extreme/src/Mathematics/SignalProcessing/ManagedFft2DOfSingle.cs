@@ -144,6 +144,9 @@ namespace Extreme.Mathematics.SignalProcessing
                         "The input and output are the same, but the transform " +
                         "was not set up for in place calculation.");
                 }
+
+                this.ForwardTransformInPlace(output);
+                return;
             }
 
             this.Commit();
@@ -154,8 +157,6 @@ namespace Extreme.Mathematics.SignalProcessing
             // Transform along the rows first.
             for (Int32 m = 0; m < lengthU; m++)
             {
-                // When input and output are the same array, each row is transformed onto itself,
-                // and the 1D transform then needs to handle that aliasing itself.
                 this.fftAlongV.ForwardTransform(input.Row(m), output.Row(m));
             }
 
@@ -306,6 +307,9 @@ namespace Extreme.Mathematics.SignalProcessing
                         "The input and output are the same, but the transform " +
                         "was not set up for in place calculation.");
                 }
+
+                this.BackwardTransformInPlace(output);
+                return;
             }
 
             this.Commit();
