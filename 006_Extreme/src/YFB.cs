@@ -226,9 +226,7 @@ internal class YFB : LGB {
                 continue;
             }
 
-            // The relative slack from phaseOnePerturbation stops a marginally smaller ratio from
-            // replacing the current minimum.
-            if (x < result*(1d+phaseOnePerturbation)){
+            if (x < result){
                 result=x;
             }
             // Positions in the nonzero storage are recorded, not column indices; the caller maps
@@ -292,7 +290,7 @@ internal class YFB : LGB {
             }
 
             candidates.Add(s);
-            if (x < result*(1.0+phaseOnePerturbation)){
+            if (x < result){
                 result=x;
             }
         }
