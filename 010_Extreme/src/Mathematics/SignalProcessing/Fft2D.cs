@@ -567,12 +567,12 @@ namespace Extreme.Mathematics.SignalProcessing
                 }
                 else
                 {
-                    // Only rows 0 to RowCount / 2 are copied, since the remaining rows are implied
-                    // by conjugate symmetry.
+                    // Only columns 0 to ColumnCount / 2 are copied, since the remaining columns are
+                    // implied by conjugate symmetry.
                     complexInput = new ComplexConjugateSignalMatrix<T>(
                         input.RowCount,
                         input.ColumnCount,
-                        input.GetSubmatrix(0, input.RowCount / 2, 0, input.ColumnCount - 1).ToDenseMatrix());
+                        input.GetSubmatrix(0, input.RowCount - 1, 0, input.ColumnCount / 2).ToDenseMatrix());
                 }
             }
 
