@@ -444,7 +444,7 @@ namespace Extreme.Mathematics.SignalProcessing
 
         /// <summary>
         /// Inverse real transform that accepts either a half-spectrum matrix or a general complex
-        /// matrix, of which only the upper half of the rows is read. No explicit size check is done
+        /// matrix, of which only the first half of the columns is read. No explicit size check is done
         /// here; the dense overloads perform it.
         /// </summary>
         public void BackwardTransform(ComplexMatrix input, Matrix output)
@@ -473,13 +473,13 @@ namespace Extreme.Mathematics.SignalProcessing
                 inputStorage = input as ComplexDenseMatrix;
                 var comp = inputStorage as IComplexStorage;
                 // The half-spectrum wrapper can reuse the caller's storage only when it starts at
-                // offset 0 with unit stride. Otherwise the first RowCount/2 + 1 rows are copied
+                // offset 0 with unit stride. Otherwise the first ColumnCount/2 + 1 columns are copied
                 // into a fresh dense matrix, so the caller's matrix is never changed here.
                 if (ReferenceEquals(inputStorage, null) ||
                     comp.StorageOffset != 0 || comp.StorageIncrement != 1)
                     complexInput = new ComplexConjugateSignalMatrix(
                         input.RowCount, input.ColumnCount,
-                        input.GetSubmatrix(0, input.RowCount/2, 0, input.ColumnCount-1).ToDenseMatrix());
+                        input.GetSubmatrix(0, input.RowCount-1, 0, input.ColumnCount/2).ToDenseMatrix());
                 else
                     complexInput = new ComplexConjugateSignalMatrix(
                         input.RowCount, input.ColumnCount, inputStorage);
