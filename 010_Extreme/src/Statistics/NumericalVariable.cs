@@ -4910,10 +4910,8 @@ namespace Extreme.Statistics
                     {
                         case 1:
                             mean = x;
-                            // With a single value the population variance stays +Infinity. The
-                            // later Math.Max leaves that unchanged, so one valid value reports an
-                            // infinite variance.
-                            variance = double.PositiveInfinity;
+                            // With a single value the population variance is zero.
+                            variance = 0;
                             break;
                         case 2:
                             mean = (x + previousMean) * 0.5;
