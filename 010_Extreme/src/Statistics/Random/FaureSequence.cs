@@ -53,9 +53,9 @@ namespace Extreme.Statistics.Random
         /// </summary>
         protected override void Initialize()
         {
-            // The base is the smallest prime not below dimension minus one, with base one reserved
+            // The base is the smallest prime not below dimension minus one, with base two reserved
             // for a single dimension.
-            m_Base = Dimension == 1 ? 1 : m_Base = IntegerMath.NextPrime(Dimension - 1);
+            m_Base = Dimension == 1 ? 2 : m_Base = IntegerMath.NextPrime(Dimension - 1);
             // Starting at base to the fourth skips the first, poorly distributed points of the
             // sequence.
             m_NumberCount = m_MaxNumbers = m_Base * m_Base * m_Base * m_Base;
