@@ -122,6 +122,10 @@ namespace Extreme.Statistics.Distributions
         public override double ProbabilityDensityFunction(double x)
         {
             x = (x - location) / scale;
+            if (x < 0)
+            {
+                return 0;
+            }
 
             // At x = 0 the density limit depends on the shape: it is 1/scale at shape 1, ∞ below 1
             // and 0 above.
@@ -204,6 +208,10 @@ namespace Extreme.Statistics.Distributions
         {
             get
             {
+                if (shape <= 1)
+                {
+                    return Double.PositiveInfinity;
+                }
                 double c = Math.PI / shape;
                 return location + scale * c / Math.Sin(c);
             }
