@@ -103,7 +103,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
                     Vector.Create<double>(autocorrelation.Length, k => Math.Max(n - (double)k, 1.0), ArrayMutability.MutableValues));
                 q[0] = 0;
                 q.CumulativeSumInPlace();
-                q.MultiplyInPlace(n * (n + 2));
+                q.MultiplyInPlace(n * (n + 2.0));
                 acfInfo.AddColumn("Q", q);
                 // Q at lag k is compared against a chi-square with k degrees of freedom; lag 0
                 // gets p = 1.
