@@ -237,27 +237,34 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
             Model.SettingPointsInProgress = true;
             PropagateModelChange(Model);
 
-            await Task.Run(() =>
+            try
             {
-                // The point count is sent before the points, and analog mode is set only after all
-                // points are written.
-                controller.SetAnalogNumberOfPoints(Model.StepPoints.Count);
-                var pointNumber = 0;
-
-                foreach (var point in Model.StepPoints)
+                await Task.Run(() =>
                 {
-                    controller.SetAnalogPoint(pointNumber, point.Voltage, point.FocalPower);
+                    // The point count is sent before the points, and analog mode is set only after all
+                    // points are written.
+                    controller.SetAnalogNumberOfPoints(Model.StepPoints.Count);
+                    var pointNumber = 0;
 
-                    pointNumber++;
-                    // Each point adds an equal share. With 4 points that is 25 per point, so the
-                    // bar reaches 100 after the last one.
-                    Model.ProgressValue += 100d / Model.StepPoints.Count;
-                    PropagateModelChange(Model);
-                }
-                controller.SetAnalogMode();
+                    foreach (var point in Model.StepPoints)
+                    {
+                        controller.SetAnalogPoint(pointNumber, point.Voltage, point.FocalPower);
+
+                        pointNumber++;
+                        // Each point adds an equal share. With 4 points that is 25 per point, so the
+                        // bar reaches 100 after the last one.
+                        Model.ProgressValue += 100d / Model.StepPoints.Count;
+                        PropagateModelChange(Model);
+                    }
+                    controller.SetAnalogMode();
+                });
+            }
+            finally
+            {
+                // The flag is cleared whether or not the upload completes.
                 Model.SettingPointsInProgress = false;
                 PropagateModelChange(Model);
-            });
+            }
         }
 
         private bool ArePointsValuesValid()
