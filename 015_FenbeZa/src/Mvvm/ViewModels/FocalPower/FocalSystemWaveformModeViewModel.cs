@@ -485,7 +485,11 @@ namespace FenbeZa.Mvvm.ViewModels.FocalPower
 
             // Float values coming back from the model are compared with a tolerance. This keeps
             // rounding noise from writing the value back through the setter and re-sending it to
-            // the device.
+            // the device. When the new maximum is not above the current minimum, the minimum is set
+            // first, since each setter drops a value on the wrong side of the other bound.
+            if (model.RangeMax <= _rangeMin.Value && Math.Abs(_rangeMin.Value - model.RangeMin) > 0.0001)
+                RangeMin = model.RangeMin.ToString(CultureInfo.CurrentCulture);
+
             if (Math.Abs(_rangeMax.Value - model.RangeMax) > 0.0001)
                 RangeMax = model.RangeMax.ToString(CultureInfo.CurrentCulture);
 
