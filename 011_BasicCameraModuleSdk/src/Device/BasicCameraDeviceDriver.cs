@@ -183,6 +183,15 @@ namespace BasicCameraModuleSdk.Device
             // Opens the camera with the default backend and without the size and rate set in
             // Connect.
             _videoCapture = new VideoCapture(_cameraId);
+            if (!_videoCapture.IsOpened())
+            {
+                lock (_captureLock)
+                {
+                    _videoCapture.Dispose();
+                    _videoCapture = null;
+                }
+                return false;
+            }
             OnImageGrabbed();
             return true;
         }
