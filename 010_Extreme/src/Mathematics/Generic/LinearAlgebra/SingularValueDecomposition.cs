@@ -293,10 +293,9 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
                     operation, result, result);
             }
             else {
-                // Clears the Transpose bit so the remaining flags can be combined with
-                // ConjugateTranspose for the roles of U and V, which swap for the transposed
-                // system.
-                operation = operation ^ TransposeOperation.Transpose;
+                // For A^H, x = U S^-1 V^H B; for A^T, x = conj(U) S^-1 V^T B. Toggling both flags
+                // leaves the operation that the last product applies to U.
+                operation = operation ^ TransposeOperation.ConjugateTranspose;
 
                 result = MultiplyInto(rightSingularVectors,
                     operation ^ TransposeOperation.ConjugateTranspose, rightHandSide, result);
