@@ -173,8 +173,10 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         /// <param name="overwrite">Whether or not to overwrite the matrix decomposition with the inverse.</param>
         public override Matrix<Complex<T>> GetInverse(bool overwrite) {
             CheckState();
-            // Overwrite is ignored. We need all factors, so we force all available
-            requestedFactors = SingularValueDecompositionFactors.Thin;
+            // Overwrite is ignored. The request is set only before decomposing, so factors
+            // already computed stay available. The inverse below uses both U and V.
+            if (!Done)
+                requestedFactors = SingularValueDecompositionFactors.Thin;
             Decompose();
 
             if (IsSingular())
