@@ -306,11 +306,10 @@ namespace Extreme.Statistics
 
                     switch (count)
                     {
-                        // With a single value, the population variance is set to +Infinity, and it
-                        // stays that after the final Math.Max.
+                        // With a single value, the population variance is zero.
                         case 1:
                             this.mean = value;
-                            this.populationVariance = double.PositiveInfinity;
+                            this.populationVariance = 0;
                             break;
                         // Example: values 2 and then 4. The mean becomes 3 and the variance
                         // 0.5*(4-2)*(4-3) = 1, which is the population variance of {2, 4}.
