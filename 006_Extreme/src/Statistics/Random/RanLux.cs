@@ -238,17 +238,16 @@ namespace Extreme.Statistics.Random
 
         /// <summary>
         /// Returns a non-negative random number that is evenly distributed in
-        /// the range [0, 2<sup>27</sup>).
+        /// the range [0, 2<sup>31</sup>).
         /// </summary>
         /// <returns>
         /// A 32-bit signed integer greater than or equal to zero and less
-        /// than 2<sup>27</sup>.
+        /// than 2<sup>31</sup>.
         /// </returns>
         public override int Next()
         {
-            // Only the low 27 bits are kept, so the result is always within [0, 2^27) and never
-            // reaches int.MaxValue.
-            return (int)(MoveNext() & 0x7FFFFFF);
+            // Only the low 31 bits are kept, so the result is always non-negative.
+            return (int)(MoveNext() & int.MaxValue);
         }
 
         /// <summary>
