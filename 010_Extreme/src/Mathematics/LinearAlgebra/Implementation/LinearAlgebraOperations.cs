@@ -204,11 +204,16 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         }
 
         /// <summary>
-        /// Returns the real one-norm, wrapped as a complex number.
+        /// Returns the sum of the moduli, wrapped as a complex number.
         /// </summary>
         Complex<T> ILinearAlgebraOperations<Complex<T>>.OneNorm(int n, ArraySlice<Complex<T>> x)
         {
-            return new Complex<T>(RealOneNorm(n, x));
+            T norm = Operations<T>.Zero;
+            for (int i = 0; i < n; i++)
+            {
+                norm = Operations<T>.Add(norm, x[i].Magnitude);
+            }
+            return new Complex<T>(norm);
         }
 
         Complex<T> ILinearAlgebraOperations<Complex<T>>.FullMatrixNorm(MatrixNorm norm, int m, int n, Array2D<Complex<T>> a)
