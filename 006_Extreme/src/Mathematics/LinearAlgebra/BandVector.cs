@@ -851,7 +851,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 			{
 				if (startIndex < this.startIndex)
 				{
-					if (startIndex + subvectorLength < this.startIndex)
+					if (startIndex + subvectorLength <= this.startIndex)
 					{
 						result = new ConstantVector(subvectorLength, 0.0);
 					}
