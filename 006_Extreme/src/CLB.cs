@@ -67,9 +67,9 @@ namespace Extreme
         }
         public override Mathematics.Vector<Mathematics.Complex<T>> SolveInto(Mathematics.TransposeOperation operation, Mathematics.Vector<Mathematics.Complex<T>> rightHandSide, Mathematics.Vector<Mathematics.Complex<T>> result)
         {
-            // When the factorization happens here, writeBack is false, so for row-major factors
-            // the computed storage is copied back before throwing; later calls then see the same
-            // factors.
+            // When the factorization happens here, DecomposeCore has already written the factors
+            // back, and for row-major factors they are copied back again before throwing; later
+            // calls then see the same factors.
             CF.O((IDB) this, null); CF.O(rightHandSide, @"rightHandSide"); if (BaseMatrix.RowCount != rightHandSide.Length) { throw new Mathematics.DimensionMismatchException(Mathematics.DimensionType.Length, @"rightHandSide", Mathematics.DimensionType.Row); } var justDecomposed = DecomposeCore(false); if (IsSingular()) { if (justDecomposed) { if (factors.ElementOrder == Mathematics.MatrixElementOrder.RowMajor) { factors.RG(storage); } } throw new Mathematics.LinearAlgebra.MatrixSingularException(); }
             if (result == null) {
                 result = Mathematics.Vector.Create<Mathematics.Complex<T>>(rightHandSide.Length);
@@ -88,8 +88,8 @@ namespace Extreme
         }
         public override Mathematics.Matrix<Mathematics.Complex<T>> SolveInto(Mathematics.TransposeOperation operation, Mathematics.Matrix<Mathematics.Complex<T>> rightHandSide, Mathematics.Matrix<Mathematics.Complex<T>> result)
         {
-            // Same flow as the vector overload: validate, factor without writing back, and on a
-            // singular fresh row-major factorization copy the storage back before throwing.
+            // Same flow as the vector overload: validate, factor, and on a singular fresh
+            // row-major factorization copy the storage back before throwing.
             CF.O((IDB) this, null); CF.O(rightHandSide, "rightHandSide"); if (BaseMatrix.RowCount != rightHandSide.RowCount) { throw JDB.O(@"rightHandSide"); } var justDecomposed = DecomposeCore(false); if (IsSingular()) { if (justDecomposed) { if (factors.ElementOrder == Mathematics.MatrixElementOrder.RowMajor) { factors.RG(storage); } } throw new Mathematics.LinearAlgebra.MatrixSingularException(); }
             if (result == null) {
                 result = Mathematics.Matrix.Create<Mathematics.Complex<T>>(rightHandSide.RowCount, rightHandSide.ColumnCount);
