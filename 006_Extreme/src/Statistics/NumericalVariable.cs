@@ -827,7 +827,7 @@ namespace Extreme.Statistics
             {
                 CalculateBasicStatistics();
                 // Bessel correction: n/(n-1) times the population variance. With n = 1 this is
-                // Infinity times 1/0.
+                // zero over zero, NaN.
                 return this.populationVariance * count / (count - 1);
             }
         }
