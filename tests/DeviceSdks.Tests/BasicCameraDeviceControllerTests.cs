@@ -22,5 +22,8 @@ public class BasicCameraDeviceControllerTests
         Assert.Equal(["BasicCamera", "0"], controller.GetElectronicProperties().Select(property => property.Property));
         Assert.Equal((19, 10, 1920, 1080), (controller.GetWidthMin(), controller.GetHeightMin(), controller.GetWidthMax(), controller.GetHeightMax()));
         Assert.Null(controller.GetImage());
+
+        controller.Disconnect(true);
+        Assert.False(controller.IsConnected());
     }
 }

@@ -168,7 +168,7 @@ namespace BasicCameraModuleSdk.Device
             _pollingCts?.Cancel();
             lock (_captureLock)
             {
-                _videoCapture!.Dispose();
+                _videoCapture?.Dispose();
                 _videoCapture = null;
             }
         }
