@@ -76,21 +76,11 @@ namespace Extreme.Mathematics.LinearAlgebra
                 return false;
             }
 
-            ArraySlice<T> d = symMatrix.Storage.Diagonal(0);
-            T minPivot = default(T);
-            for (int i = 0; i < symMatrix.RowCount; i++)
-            {
-                T pivot = Operations<T>.Abs(d[i]);
-                if (i == 0 || Operations<T>.LessThan(pivot, minPivot))
-                {
-                    minPivot = pivot;
-                }
-            }
             // The matrix is flagged singular when the diagonal element of smallest magnitude in the
             // factor is below 100 * epsilon * norm. For example, with double epsilon near 2.2e-16
             // and a norm of 10, the threshold is about 2.2e-13.
             if (symMatrix.RowCount > 0 && Operations<T>.LessThan(
-                minPivot,
+                symMatrix.GetDiagonal(0).AbsoluteMin(),
                 Operations<T>.Multiply(
                     Operations<T>.Multiply(Operations<T>.FromInt32(100), Operations<T>.Epsilon),
                     norm)))
