@@ -33,11 +33,7 @@ namespace BasicCameraModuleSdk.Device
             _videoCapture = new VideoCapture(cameraId, VideoCaptureAPIs.DSHOW);
             if (!_videoCapture.IsOpened())
             {
-                lock (_captureLock)
-                {
-                    _videoCapture.Dispose();
-                    _videoCapture = null;
-                }
+                Disconnect();
                 return false;
             }
             _videoCapture.Set(VideoCaptureProperties.FrameWidth, 1920);
@@ -185,11 +181,7 @@ namespace BasicCameraModuleSdk.Device
             _videoCapture = new VideoCapture(_cameraId);
             if (!_videoCapture.IsOpened())
             {
-                lock (_captureLock)
-                {
-                    _videoCapture.Dispose();
-                    _videoCapture = null;
-                }
+                Disconnect();
                 return false;
             }
             OnImageGrabbed();
