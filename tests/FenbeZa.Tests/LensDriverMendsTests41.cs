@@ -7,10 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using CylaTo.Module;
 using FenbeZa.Dto;
-using FenbeZa.Holders;
-using FenbeZa.Module;
 using FenbeZa.Mvvm.ViewExecutors;
 using FenbeZa.Mvvm.ViewExecutors.FocalPower;
 using FenbeZa.Services;
@@ -19,10 +16,7 @@ using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using GeneralModuleUi.Services;
-using LorsaLix.Device;
-using LorsaLix.Dtos;
 using Unity;
-using Unity.Lifetime;
 using Xunit;
 
 namespace FenbeZa.Tests
@@ -32,8 +26,6 @@ namespace FenbeZa.Tests
     /// </summary>
     public class LensDriverMendsTests41
     {
-        private static readonly EntityId DriverId = new EntityId(7, "driver");
-
         /// <summary>A driver whose call of one method fails as a lost connection does; the lens limits read 10..20.</summary>
         private class FailingDriver(string failingMethod) : Castle.DynamicProxy.IInterceptor
         {
@@ -50,30 +42,9 @@ namespace FenbeZa.Tests
 
         private static UnityContainer Module(Castle.DynamicProxy.IInterceptor driver = null, string file = null)
         {
-            var container = new UnityContainer();
-            var registrar = new TalvedexDriverRegistrar();
-            registrar.Register(container, true);
-            container.RegisterType<IContextResolver, ModuleContextResolver>(new ContainerControlledLifetimeManager());
-            container.RegisterInstance<GeneralModuleCore.Services.IPollingPauseManager>(new GeneralModuleCore.Services.PollingPauseManager());
-            container.RegisterInstance<IFileHandlerManager>(new FixedFileHandler(file));
-            container.Resolve<IDeviceControllerResolver>().Resolve(
-                new ElectronicProperties(new ElectronicType(registrar.Id), "GARD1234"), DriverId, EConnectionType.ComPort);
-            if (driver != null)
-            {
-                var holder = container.Resolve<ITalvedexDriverDeviceControllerHolder>();
-                holder.Unregister(DriverId);
-                holder.Register(DriverId, new Castle.DynamicProxy.ProxyGenerator()
-                    .CreateInterfaceProxyWithoutTarget<ZalvaNex.Device.ITalvedexDriverDeviceController>(driver));
-            }
+            var container = ModuleTests.ConnectedModule(out _, file);
+            if (driver != null) ModuleTests.ReplaceDriver(container, driver);
             return container;
-        }
-
-        private static T Executor<T>(UnityContainer container) where T : IWidgetViewExecutor
-        {
-            var executor = container.Resolve<T>();
-            executor.WidgetId = new WidgetId(new EntityId(1, "widget"), DriverId, null, null);
-            executor.PostConstructor();
-            return executor;
         }
 
         private static void InCulture(string name, Action action)
@@ -93,7 +64,7 @@ namespace FenbeZa.Tests
         [Fact]
         public void PointUploadsThatFailMidwayClearTheBusyFlag()
         {
-            var analog = Executor<IFocalSystemAnalogModeViewExecutor>(Module(new FailingDriver("SetAnalogPoint")));
+            var analog = ModuleTests.Executor<IFocalSystemAnalogModeViewExecutor>(Module(new FailingDriver("SetAnalogPoint")));
             analog.SetFocalPowerBoundaries(10f, 20f);
             analog.Model.IsAnalogTransition = true;
             analog.Model.StepPoints = new(new[] { new FocalAnalogDataRow(0, 15f, 1f), new FocalAnalogDataRow(1, 20f, 10f) });
@@ -101,7 +72,7 @@ namespace FenbeZa.Tests
             Assert.ThrowsAny<Exception>(() => analog.SetToDevice().Wait());
             Assert.False(analog.Model.SettingPointsInProgress);
 
-            var waveform = Executor<IFocalSystemWaveformModeViewExecutor>(Module(new FailingDriver("SetProgrammableStep")));
+            var waveform = ModuleTests.Executor<IFocalSystemWaveformModeViewExecutor>(Module(new FailingDriver("SetProgrammableStep")));
             waveform.Model.StepPoints = new(new[] { new FocalWaveformDataRow(0, 15f, 20) });
 
             Assert.ThrowsAny<Exception>(() => waveform.SetToDevice(2f, -1f, "Step points", "Once per trigger", 100, 0).Wait());
@@ -111,7 +82,7 @@ namespace FenbeZa.Tests
         [Fact]
         public void ChannelAfterAnotherFieldOfTheStoredConfigurationIsRead()
         {
-            var executor = Executor<IConfigurationViewExecutor>(Module(new RecordingDriver("MD4, CH1, AF1.5, IF-2, IPdhcp, FL0")));
+            var executor = ModuleTests.Executor<IConfigurationViewExecutor>(Module(new RecordingDriver("MD4, CH1, AF1.5, IF-2, IPdhcp, FL0")));
 
             executor.GetConfiguration().Wait();
 

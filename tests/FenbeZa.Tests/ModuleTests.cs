@@ -64,7 +64,7 @@ namespace FenbeZa.Tests
         private static readonly EntityId DriverId = new EntityId(7, "driver");
 
         /// <summary>Registers the module as the host does (development mode) and connects one driver.</summary>
-        private static UnityContainer ConnectedModule(out ISpecificDeviceController controller)
+        internal static UnityContainer ConnectedModule(out ISpecificDeviceController controller, string file = null)
         {
             var container = new UnityContainer();
             var registrar = new TalvedexDriverRegistrar();
@@ -72,13 +72,13 @@ namespace FenbeZa.Tests
             container.RegisterType<IContextResolver, ModuleContextResolver>(new ContainerControlledLifetimeManager());
             container.RegisterInstance<GeneralModuleCore.Services.IPollingPauseManager>(new GeneralModuleCore.Services.PollingPauseManager());
             // The file dialogs (019's FileHandlerManager once 019 holds it) answer "cancelled" unless a test sets a file.
-            container.RegisterInstance<IFileHandlerManager>(new FixedFileHandler(null));
+            container.RegisterInstance<IFileHandlerManager>(new FixedFileHandler(file));
             controller = container.Resolve<IDeviceControllerResolver>().Resolve(
                 new ElectronicProperties(new ElectronicType(registrar.Id), "GARD1234"), DriverId, EConnectionType.ComPort);
             return container;
         }
 
-        private static void ReplaceDriver(UnityContainer container, RecordingDriver driver)
+        internal static void ReplaceDriver(UnityContainer container, Castle.DynamicProxy.IInterceptor driver)
         {
             var holder = container.Resolve<ITalvedexDriverDeviceControllerHolder>();
             holder.Unregister(DriverId);
@@ -86,7 +86,7 @@ namespace FenbeZa.Tests
                 .CreateInterfaceProxyWithoutTarget<ZalvaNex.Device.ITalvedexDriverDeviceController>(driver));
         }
 
-        private static T Executor<T>(UnityContainer container) where T : GeneralModuleUi.Mvvm.Module.ViewExecutor.IWidgetViewExecutor
+        internal static T Executor<T>(UnityContainer container) where T : GeneralModuleUi.Mvvm.Module.ViewExecutor.IWidgetViewExecutor
         {
             var executor = container.Resolve<T>();
             executor.WidgetId = new WidgetId(new EntityId(1, "widget"), DriverId, null, null);
