@@ -248,17 +248,13 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
                     }
 
                     controller.SetAnalogMode();
-                    Model.SettingPointsInProgress = false;
-                    PropagateModelChange(Model);
                 });
             }
             finally
             {
-                if (Model.SettingPointsInProgress)
-                {
-                    Model.SettingPointsInProgress = false;
-                    PropagateModelChange(Model);
-                }
+                // The flag is cleared whether or not the upload completes.
+                Model.SettingPointsInProgress = false;
+                PropagateModelChange(Model);
             }
         }
 
