@@ -411,7 +411,7 @@ public abstract class AbstractNotifyDataErrorInfoViewModel<TViewModel> : Bindabl
         lock (_errorLock)
         {
             // A null or unknown property name gives an empty sequence, never null.
-            if (propertyName != null && _errors.ContainsKey(propertyName)) return _errors[propertyName];
+            if (propertyName != null && _errors.ContainsKey(propertyName)) return _errors[propertyName].ToList();
 
             return Enumerable.Empty<object>();
         }
@@ -458,8 +458,8 @@ public abstract class AbstractNotifyDataErrorInfoViewModel<TViewModel> : Bindabl
 
     private void PropagateError(string propertyName, IList<string> errors)
     {
-        // The existing list is reused and cleared, so earlier results from GetErrors see the new
-        // errors.
+        // The existing list is reused and cleared; GetErrors returns copies, so earlier results
+        // keep the errors they were given.
         if (_errors.ContainsKey(propertyName))
             _errors[propertyName].Clear();
         else
