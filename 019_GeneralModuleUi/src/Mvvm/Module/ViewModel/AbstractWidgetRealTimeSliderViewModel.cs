@@ -27,12 +27,17 @@ namespace GeneralModuleUi.Mvvm.Module.ViewModel
                     return;
             }
 
-            // IsSet is only restored after setTask completes normally, so an exception leaves data
-            // unavailable to later calls.
-            await Task.Factory.StartNew(setTask);
-            lock (data)
+            // IsSet is restored after setTask finishes, whether it completes normally or throws.
+            try
             {
-                data.IsSet = true;
+                await Task.Factory.StartNew(setTask);
+            }
+            finally
+            {
+                lock (data)
+                {
+                    data.IsSet = true;
+                }
             }
         }
     }
