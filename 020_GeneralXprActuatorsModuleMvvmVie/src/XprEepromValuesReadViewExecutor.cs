@@ -74,7 +74,7 @@ namespace GeneralXprActuatorsModule.Mvvm.ViewExecutors
             // Any channel other than One reads the second block, which is six bytes further on.
             // Raw 1500 gives 1.5.
             return GetValueFromEeprom(
-                getBytes(channel == ETwoChannel.One ? 4466 : 4472, 2).Reverse().ToArray(),
+                getBytes(channel == ETwoChannel.One ? 4466 : 4472, 2)?.Reverse().ToArray(),
                 isSingleChannel,
                 value => 0.001f * value);
         }
@@ -112,7 +112,7 @@ namespace GeneralXprActuatorsModule.Mvvm.ViewExecutors
             // The two bytes are reversed before conversion, as for sensitivity. Raw 250 gives 0.01
             // * 250 = 2.5.
             return GetValueFromEeprom(
-                getBytes(channel == ETwoChannel.One ? 4470 : 4476, 2).Reverse().ToArray(),
+                getBytes(channel == ETwoChannel.One ? 4470 : 4476, 2)?.Reverse().ToArray(),
                 isSingleChannel,
                 value => 0.01f * value);
         }
