@@ -570,30 +570,30 @@ namespace GenICamDriverModule.Device
         }
 
         /// <summary>
-        /// Value is read on the controller's nullable result, so a null there throws
-        /// InvalidOperationException here instead of returning null, despite the nullable return
+        /// The controller's nullable result is returned as is, so a null there is returned here as
+        /// null, matching the nullable return
         /// type.
         /// </summary>
         public double? GetFocusStepper()
         {
-            return _sourceController.GetFocusStepper().Value;
+            return _sourceController.GetFocusStepper();
         }
 
         /// <summary>
-        /// Same as above: a null minimum from the controller throws here rather than passing
+        /// Same as above: a null minimum from the controller passes
         /// through.
         /// </summary>
         public double? GetFocusStepperMin()
         {
-            return _sourceController.GetFocusStepperMin().Value;
+            return _sourceController.GetFocusStepperMin();
         }
 
         /// <summary>
-        /// Same as above: a null maximum throws here.
+        /// Same as above: a null maximum passes through.
         /// </summary>
         public double? GetFocusStepperMax()
         {
-            return _sourceController.GetFocusStepperMax().Value;
+            return _sourceController.GetFocusStepperMax();
         }
 
         public void SetFocusStepperLowerLimit(double value)
@@ -603,21 +603,21 @@ namespace GenICamDriverModule.Device
 
         /// <summary>
         /// The lower limit and its range below follow the same rule: a null result from the
-        /// controller throws here.
+        /// controller passes through.
         /// </summary>
         public double? GetFocusStepperLowerLimit()
         {
-            return _sourceController.GetFocusStepperLowerLimit().Value;
+            return _sourceController.GetFocusStepperLowerLimit();
         }
 
         public double? GetFocusStepperLowerLimitMin()
         {
-            return _sourceController.GetFocusStepperLowerLimitMin().Value;
+            return _sourceController.GetFocusStepperLowerLimitMin();
         }
 
         public double? GetFocusStepperLowerLimitMax()
         {
-            return _sourceController.GetFocusStepperLowerLimitMax().Value;
+            return _sourceController.GetFocusStepperLowerLimitMax();
         }
 
         public void SetFocusStepperUpperLimit(double value)
@@ -627,21 +627,21 @@ namespace GenICamDriverModule.Device
 
         /// <summary>
         /// The upper limit and its range below follow the same rule: a null result from the
-        /// controller throws here.
+        /// controller passes through.
         /// </summary>
         public double? GetFocusStepperUpperLimit()
         {
-            return _sourceController.GetFocusStepperUpperLimit().Value;
+            return _sourceController.GetFocusStepperUpperLimit();
         }
 
         public double? GetFocusStepperUpperLimitMin()
         {
-            return _sourceController.GetFocusStepperUpperLimitMin().Value;
+            return _sourceController.GetFocusStepperUpperLimitMin();
         }
 
         public double? GetFocusStepperUpperLimitMax()
         {
-            return _sourceController.GetFocusStepperUpperLimitMax().Value;
+            return _sourceController.GetFocusStepperUpperLimitMax();
         }
 
         public void SetFocusInitialize(string value)
