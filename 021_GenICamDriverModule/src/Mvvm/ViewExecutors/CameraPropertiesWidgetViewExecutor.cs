@@ -165,6 +165,11 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                                });
             }
 
+            // Binning and subsampling change the region limits, so those writes finish before the
+            // region is queued.
+            await Task.WhenAll(tasks);
+            tasks.Clear();
+
             // The region of interest is always written, whatever the allowed flags say, using the
             // model's width, height and offsets as one set.
             tasks.AddRange(
@@ -173,8 +178,8 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                             Task.Run(() => controller.SetPixelSizeAndOffset(Model.Width, Model.Height, Model.OffsetX, Model.OffsetY))
                     });
 
-            // All writes queued above run at the same time on the thread pool, so they reach the
-            // device in no fixed order. Binning mode and factor, for example, can land either way
+            // The writes queued before the region run at the same time on the thread pool, so they
+            // reach the device in no fixed order. Binning mode and factor, for example, can land either way
             // round. If any write throws, the await rethrows it and the restart below is skipped.
             await Task.WhenAll(tasks);
 
