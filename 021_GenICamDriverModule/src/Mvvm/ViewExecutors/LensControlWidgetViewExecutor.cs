@@ -95,7 +95,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
             {
                 tasks.AddRange([
                     Task.Run(() => controller.SetOeLensControlEnabled(Model.IsOeLensControlEnabled)),
-                    Task.Run(() => controller.SetLensModeOption((ELensModeOptions)Enum.Parse(typeof(ELensModeOptions), Model.SelectedLensModeOption)))
+                    Task.Run(() => controller.SetLensModeOption(Enum.TryParse(Model.SelectedLensModeOption, out ELensModeOptions lensMode) ? lensMode : ConvertStringToLensModeOption(Model.SelectedLensModeOption)))
                 ]);
                 // Only the setpoint of the active lens mode is sent, and the value it drives is
                 // read back into the model in the same batch.
@@ -944,7 +944,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
         public async Task<double> GetLensCurrentMax()
         {
             var controller = ControllerHolder.GetController(WidgetId.ElectronicId);
-            var maxLensCurrent = await Task.Run(() => controller.GetMaxNegativeCurrentMax());
+            var maxLensCurrent = await Task.Run(() => controller.GetMaxPositiveCurrentMax());
             Model.LensCurrentMax = maxLensCurrent;
 
             PropagateModelChange(Model);
