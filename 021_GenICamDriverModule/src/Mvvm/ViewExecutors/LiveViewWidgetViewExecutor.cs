@@ -76,9 +76,9 @@ public class LiveViewWidgetViewExecutor : AbstractWidgetViewExecutor<LiveViewWid
     public void StopImage()
     {
         ControllerHolder.GetController(WidgetId.ElectronicId).Stop();
-        // An empty bitmap replaces the last frame so the view goes blank; it also keeps
-        // SaveImage's null check from passing on a stale frame.
-        Model.LiveViewImage = new BitmapImage();
+        // Clearing the image lets SaveImage's null check catch a stopped view instead of passing
+        // on a stale or empty frame; the view model skips a null image, so the last frame stays shown.
+        Model.LiveViewImage = null;
         SetButtonEnability(true, false, false);
     }
 
@@ -192,7 +192,7 @@ public class LiveViewWidgetViewExecutor : AbstractWidgetViewExecutor<LiveViewWid
         }
 
         var serialNumber = ControllerHolder.GetController(WidgetId.ElectronicId).GetElectronicSerialNumber();
-        // The cast holds because OnImageGrab and StopImage only assign bitmap sources.
+        // The cast holds because OnImageGrab only assigns bitmap sources and StopImage assigns null.
         SaveImageManager.SaveImage((BitmapSource)Model.LiveViewImage, serialNumber);
     }
 
