@@ -1350,11 +1350,17 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                 WidthMin = model.WidthMin;
             }
 
-            // The maximum AoI width is applied before Width, and Width before OffsetX. Each clamp
-            // in those setters reads the limits updated just before it.
+            // The maximum AoI width is applied before Width, and Width before OffsetX unless the
+            // offset shrinks. Each clamp in those setters reads the limits updated just before it.
             if (!LorsaLixConstants.FloatEquals(MaxWidthOfAoI, (float)model.MaxWidthOfAoI, 0.0001))
             {
                 MaxWidthOfAoI = model.MaxWidthOfAoI;
+            }
+
+            // A shrinking offset is applied first, so the width is capped against the new offset.
+            if ((float)model.OffsetX < _offsetX.Value - 0.0001f)
+            {
+                OffsetX = model.OffsetX.ToString(CultureInfo.CurrentCulture);
             }
 
             if (!LorsaLixConstants.FloatEquals(_width.Value, (float)model.Width, 0.0001))
