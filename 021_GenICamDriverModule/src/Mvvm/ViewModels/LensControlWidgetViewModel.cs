@@ -223,6 +223,7 @@ public class LensControlWidgetViewModel : AbstractWidgetRealTimeSliderViewModel<
         set 
         { 
             SetProperty(ref _isRealTimeInputEnabled, value);
+            RaisePropertyChanged(nameof(IsSetToDeviceEnabled));
             ViewExecutorModule.SetRealTimeInput(value);
         }
     }
