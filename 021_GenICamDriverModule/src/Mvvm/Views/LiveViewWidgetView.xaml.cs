@@ -131,8 +131,8 @@ namespace GenICamDriverModule.Mvvm.Views
             int xMax = (int)mWidth - _sizeOfROIRectange;
             int yMax = (int)mHeight - _sizeOfROIRectange;
 
-            int xPos = (int)Math.Floor(position.X / LiveViewImage.ActualWidth * mWidth);
-            int yPos = (int)Math.Floor(position.Y / LiveViewImage.ActualHeight * mHeight);
+            int xPos = (int)Math.Floor(position.X / LiveViewImage.ActualWidth * mWidth) - _sizeOfROIRectange / 2;
+            int yPos = (int)Math.Floor(position.Y / LiveViewImage.ActualHeight * mHeight) - _sizeOfROIRectange / 2;
 
             // Rounds up to a multiple of 4, e.g. 5 becomes 8 and 8 stays 8.
             xPos = (xPos + 3) & ~0x3;
@@ -142,9 +142,11 @@ namespace GenICamDriverModule.Mvvm.Views
             // past the edge.
             if (xPos > xMax) xPos = xMax;
             if (yPos > yMax) yPos = yMax;
+            if (xPos < 0) xPos = 0;
+            if (yPos < 0) yPos = 0;
 
-            // The drawn rectangle is centred on the click, while xPos and yPos are used as the
-            // area's top-left corner.
+            // The drawn rectangle is centred on the click, and xPos and yPos are the area's
+            // top-left corner, half a square up and left of the click.
             Canvas.SetLeft(FocusRectangle, position.X - FocusRectangle.Width / 2);
             Canvas.SetTop(FocusRectangle, position.Y - FocusRectangle.Height / 2);
             FocusRectangle.Visibility = Visibility.Visible;
