@@ -247,7 +247,7 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
                 using var r = new StreamReader(file);
                 var json = r.ReadToEnd();
                 var items = JsonConvert.DeserializeObject<CameraCalibration>(json);
-                _cameraCalibration = items!;
+                _cameraCalibration = items ?? throw new InvalidDataException();
                 return true;
             }
             catch
@@ -936,9 +936,11 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
         private void OnImageGrab(Mat mat)
         {
             SetColorCorrectionAvailable(mat.Width, mat.Height);
+            bool corrected = false;
             if (Model.IsColorCorrectionEnabled)
             {
                 mat = DoColorCorrection(mat);
+                corrected = true;
             }
 
             // Fast path: with neither undistortion nor grayscale, the frame goes to the view
@@ -1007,6 +1009,11 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
                 bitmapSource2.Freeze();
                 Model.LiveViewImage = bitmapSource2;
                 PropagateModelChange(Model);
+            }
+
+            if (corrected)
+            {
+                mat.Dispose();
             }
         }
 
