@@ -566,7 +566,7 @@ public class AutoFocusWidgetViewModel
         // value changes.
         get
         {
-            if (_selectedUnitType == "Current" && !_isCurrent)
+            if (_selectedUnitType == Localization.Current && !_isCurrent)
             {
                 IsCurrent = true;
             }
