@@ -296,7 +296,7 @@ public class Cam : CamBase {
       IntPtr cPtr = neoapi_csharpPINVOKE.Cam_f_get(swigCPtr);
       if (neoapi_csharpPINVOKE.SWIGPendingException.Pending) throw neoapi_csharpPINVOKE.SWIGPendingException.Retrieve();
       // A zero pointer from native code yields null rather than an empty wrapper.
-      FeatureAccess ret = (cPtr == IntPtr.Zero) ? null : new FeatureAccess(cPtr, true);
+      FeatureAccess ret = (cPtr == IntPtr.Zero) ? null : new FeatureAccess(cPtr, false);
       if (ret!=null) ret.addReference(this);
       return ret;
     } 
