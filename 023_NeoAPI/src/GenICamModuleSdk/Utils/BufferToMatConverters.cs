@@ -31,7 +31,7 @@ namespace GenICamModuleSdk.Utils
         /// </summary>
         public static OpenCvSharp.Mat Convert12BitToMat(BGAPI2.Buffer mBufferFilled, nint memPtr, int width, int height)
         {
-            const double scale = 16; // 4096/256
+            const double scale = 1.0 / 16; // 256/4096
             OpenCvSharp.Mat matMono = OpenCvSharp.Mat.FromPixelData(height, width, MatType.CV_16UC1, memPtr, width * 2);
 
             matMono.ConvertTo(matMono, MatType.CV_8UC1, scale);
@@ -41,7 +41,7 @@ namespace GenICamModuleSdk.Utils
 
         public static OpenCvSharp.Mat Convert10BitToMat(BGAPI2.Buffer mBufferFilled, nint memPtr, int width, int height)
         {
-            const double scale = 64; // 1024/16
+            const double scale = 1.0 / 4; // 256/1024
             OpenCvSharp.Mat matMono = OpenCvSharp.Mat.FromPixelData(height, width, MatType.CV_16UC1, memPtr, width*2);
 
             matMono.ConvertTo(matMono, MatType.CV_8UC1, scale);
@@ -52,7 +52,7 @@ namespace GenICamModuleSdk.Utils
         // 12位彩色图像
         public static OpenCvSharp.Mat ConvertBGR12ToMat(BGAPI2.Buffer mBufferFilled, nint memPtr, int width, int height)
         {
-            const double scale = 16; // 4096/256
+            const double scale = 1.0 / 16; // 256/4096
 
             // 指定每个像素占6个字节
             // 将mPtr转换为Mat对象
