@@ -199,9 +199,9 @@ public class ConverterSettings : IDisposable {
     } 
     get {
       IntPtr cPtr = neoapi_csharpPINVOKE.ConverterSettings_ColorTransformationMatrix_get(swigCPtr);
-      // The returned matrix is wrapped with ownership true, so disposing it deletes the native
-      // object behind the returned pointer.
-      ColorMatrix ret = (cPtr == IntPtr.Zero) ? null : new ColorMatrix(cPtr, true);
+      // The returned matrix is wrapped with ownership false, so disposing it leaves the native
+      // object behind the returned pointer to the settings that own it.
+      ColorMatrix ret = (cPtr == IntPtr.Zero) ? null : new ColorMatrix(cPtr, false);
       if (neoapi_csharpPINVOKE.SWIGPendingException.Pending) throw neoapi_csharpPINVOKE.SWIGPendingException.Retrieve();
       return ret;
     } 
