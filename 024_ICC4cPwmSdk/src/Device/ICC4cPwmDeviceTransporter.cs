@@ -336,9 +336,9 @@ namespace ICC4cPwmSdk.Device
                 Array.Copy(message1, 0, message, floatIndex*Icc4CPwmModuleSdkConstants.FloatSize,
                     Icc4CPwmModuleSdkConstants.FloatSize);
             }
-            // The memory address is the channel base plus the caller's start index plus 4 bytes
-            // per point already sent. For example, the second message starts at base + start + 40.
-            SetVpmBytes(GetChannelRegister(channel).GetVpmMemoryIndex(numberOfPoints) + requiredStartIndex + GetMessageOffset(messageIndex), message);
+            // The memory address is the channel base plus 4 bytes per point, counting from the
+            // caller's start index. For example, with start 0 the second message starts at base + 40.
+            SetVpmBytes(GetChannelRegister(channel).GetVpmMemoryIndex(numberOfPoints) + GetMessageOffset(requiredStartIndex + messageIndex), message);
         }
 
         private int GetMessageOffset(int messageIndex)
