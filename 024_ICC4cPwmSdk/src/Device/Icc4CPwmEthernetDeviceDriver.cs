@@ -100,13 +100,18 @@ namespace ICC4cPwmSdk.Device
         }
 
         /// <summary>
-        /// A single Read may return fewer than responseLength bytes, and the return count is not
-        /// checked.
+        /// Reads repeatedly until responseLength bytes arrive or the peer closes the stream.
         /// </summary>
         protected override void ReadMessage(byte[] response, int responseLength)
         {
-            // Read the first batch of the TcpServer response bytes.
-            _stream.Read(response, 0, responseLength);
+            // Read the TcpServer response bytes, which may arrive in several batches.
+            var totalRead = 0;
+            while (totalRead < responseLength)
+            {
+                var read = _stream.Read(response, totalRead, responseLength - totalRead);
+                if (read == 0) break;
+                totalRead += read;
+            }
         }
 
         protected override void WriteStringMessage(string stringMessage)
