@@ -20,7 +20,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
         public void ToggleXAxis()
         {
             // Dispatch new axis type
-            Dispatch(new ToggleEepromViewerXAxisAction(CreateNormalDistributionModel(Model.IsXAxis),CreateColorBarModel(),WidgetId));
+            Dispatch(new ToggleEepromViewerXAxisAction(CreateNormalDistributionModel(!Model.IsXAxis),CreateColorBarModel(),WidgetId));
         }
 
         private static PlotModel CreateNormalDistributionModel(bool isX)
