@@ -188,7 +188,16 @@ namespace MrE2Module.Mvvm.ViewExecutors.InputSignalStage
                 var controller = _productControllersHolder.GetController(WidgetId.ElectronicId);
                 Task.Run(() =>
                 {
-                    ReadVectorValues(controller);
+                    try
+                    {
+                        ReadVectorValues(controller);
+                    }
+                    finally
+                    {
+                        Model.ArbitraryVectorValuesEdit.ProgressVisibility = Visibility.Collapsed;
+                        PropagateModelChange(Model);
+                        _readValuesDisabled = false;
+                    }
                 });
             }
         }
@@ -281,7 +290,16 @@ namespace MrE2Module.Mvvm.ViewExecutors.InputSignalStage
 
                 Task.Run(() =>
                 {
-                    EditValuesInDevice(persistence, controller);
+                    try
+                    {
+                        EditValuesInDevice(persistence, controller);
+                    }
+                    finally
+                    {
+                        Model.ArbitraryVectorValuesEdit.SaveNotInProgress = true;
+                        Model.ArbitraryVectorValuesEdit.ProgressVisibility = Visibility.Collapsed;
+                        PropagateModelChange(Model);
+                    }
                 });
             }
         }
@@ -297,7 +315,7 @@ namespace MrE2Module.Mvvm.ViewExecutors.InputSignalStage
                 return true;
             }
 
-            if (Model.ArbitraryVectorValuesEdit.AxisCoordinates == null)
+            if (Model.ArbitraryVectorValuesEdit.AxisCoordinates == null || !Model.ArbitraryVectorValuesEdit.AxisCoordinates.Any())
             {
                 ShowNotification(Localization.NoValuesToWrite, ENotificationType.Error, 5000);
                 return true;
