@@ -373,7 +373,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
             }
         }
 
-        private void ImportSnapshotConfigFile()
+        private async void ImportSnapshotConfigFile()
         {
             // A null result is treated as a failed import and leaves the model and the device
             // untouched.
@@ -385,8 +385,15 @@ namespace MrE2Module.Mvvm.ViewExecutors
                 // read their values from Model.MrE2ConfigFile.
                 Model.MrE2ConfigFile = mrE2ConfigFile;
                 PropagateModelChange(Model);
-                UpdateDeviceConfiguration();
-                ShowNotification(Localization.ImportSuccess, ENotificationType.Success, 5000);
+                try
+                {
+                    await Task.Run(() => UpdateDeviceConfiguration());
+                    ShowNotification(Localization.ImportSuccess, ENotificationType.Success, 5000);
+                }
+                catch (Exception)
+                {
+                    ShowNotification(Localization.ImportFailed, ENotificationType.Error, 5000);
+                }
             }
             else
             {
@@ -437,8 +444,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
         }
 
         /// <summary>
-        /// Writes the four output stage limits for one axis. Each write is started on its own task
-        /// and not awaited here.
+        /// Writes the four output stage limits for one axis. Each write is sent in turn.
         /// </summary>
         private void SetOutputSignalStageSingleChannel(IMrE2ForMr15Dash30DeviceController controller, EAxis axis)
         {
@@ -446,18 +452,18 @@ namespace MrE2Module.Mvvm.ViewExecutors
             var singleChannel = axis == EAxis.EAxis_0 ? Model.MrE2ConfigFile.OutputStage.ChannelX : Model.MrE2ConfigFile.OutputStage.ChannelY;
 
             // set the output stage current limit
-            _ = Task.Run(() => controller.WriteLinearOutputStageCurrentLimit(axis, singleChannel.LinearOutputStageSystem.CurrentLimit));
+            controller.WriteLinearOutputStageCurrentLimit(axis, singleChannel.LinearOutputStageSystem.CurrentLimit);
             // set the average limit period
-            _ = Task.Run(() => controller.WriteLinearOutputStageAverageLimitPeriod(axis, singleChannel.LinearOutputStageSystem.AverageLimitPeriod));
+            controller.WriteLinearOutputStageAverageLimitPeriod(axis, singleChannel.LinearOutputStageSystem.AverageLimitPeriod);
             // set the average limit sum
-            _ = Task.Run(() => controller.WriteLinearOutputStageAverageLimitSum(axis, singleChannel.LinearOutputStageSystem.AverageLimitSum));
+            controller.WriteLinearOutputStageAverageLimitSum(axis, singleChannel.LinearOutputStageSystem.AverageLimitSum);
             // set the cooldown period
-            _ = Task.Run(() => controller.WriteLinearOutputStageCooldownPeriod(axis, singleChannel.LinearOutputStageSystem.CooldownPeriod));
+            controller.WriteLinearOutputStageCooldownPeriod(axis, singleChannel.LinearOutputStageSystem.CooldownPeriod);
         }
 
         /// <summary>
         /// Writes the control mode system and the three PID gains for one axis. Each write is
-        /// started on its own task.
+        /// sent in turn.
         /// </summary>
         private void SetControlModeStageSingleChannel(IMrE2ForMr15Dash30DeviceController controller, EAxis axis)
         {
@@ -467,30 +473,30 @@ namespace MrE2Module.Mvvm.ViewExecutors
             Enum.TryParse(singleChannel.SelectedSystem, out EMrE2ControlModeSystems controlMode);
 
             // Change the currently active control mode stage system
-            _ = Task.Run(() => controller.ChangeActiveControlModeStageSystem(controlMode, axis));
+            controller.ChangeActiveControlModeStageSystem(controlMode, axis);
             // Write the dGain of the Pid angle system
-            _ = Task.Run(() => controller.WriteControlModeAnglePidDGain(axis, singleChannel.XyCloseLoop.Dgain));
+            controller.WriteControlModeAnglePidDGain(axis, singleChannel.XyCloseLoop.Dgain);
             // Write the iGain of the PID angle system
-            _ = Task.Run(() => controller.WriteControlModeAnglePidIGain(axis, singleChannel.XyCloseLoop.Igain));
+            controller.WriteControlModeAnglePidIGain(axis, singleChannel.XyCloseLoop.Igain);
             // Write the pGain of the PID angle system
-            _ = Task.Run(() => controller.WriteControlModeAnglePidPGain(axis, singleChannel.XyCloseLoop.Pgain));
+            controller.WriteControlModeAnglePidPGain(axis, singleChannel.XyCloseLoop.Pgain);
         }
 
         /// <summary>
-        /// Writes the offset and scale for one axis. Each write is started on its own task.
+        /// Writes the offset and scale for one axis. Each write is sent in turn.
         /// </summary>
         private void SetInputConditioningStageSingleChannel(IMrE2ForMr15Dash30DeviceController controller, EAxis axis)
         {
             var singleChannel = axis == EAxis.EAxis_0 ? Model.MrE2ConfigFile.InputConditioningStage.ChannelX : Model.MrE2ConfigFile.InputConditioningStage.ChannelY;
 
             // Write the Offset and Scale parameter for the Offset and Scale system
-            _ = Task.Run(() => controller.WriteInputConditioningOffsetAndScaleOffset(axis, singleChannel.OffsetAndScalingSystem.Offset));
-            _ = Task.Run(() => controller.WriteInputConditioningOffsetAndScaleScale(axis, singleChannel.OffsetAndScalingSystem.Scale));
+            controller.WriteInputConditioningOffsetAndScaleOffset(axis, singleChannel.OffsetAndScalingSystem.Offset);
+            controller.WriteInputConditioningOffsetAndScaleScale(axis, singleChannel.OffsetAndScalingSystem.Scale);
         }
 
         /// <summary>
         /// Writes all input signal systems for one axis, then switches the active system. Each
-        /// write is started on its own task.
+        /// write is sent in turn.
         /// </summary>
         private void SetInputSignalStageSingleChannel(IMrE2ForMr15Dash30DeviceController controller, EAxis axis)
         {
@@ -500,20 +506,20 @@ namespace MrE2Module.Mvvm.ViewExecutors
             Enum.TryParse(singleChannel.SelectedSystem, out EmrE2InputStageSystems activeSystem);
 
             // Current and angle from the USB UART system
-            _ = Task.Run(() => controller.WriteInputSignalCurrent(axis, singleChannel.UsbUartSystem.Current));
-            _ = Task.Run(() => controller.WriteInputSignalAngle(axis, singleChannel.UsbUartSystem.Xy));
+            controller.WriteInputSignalCurrent(axis, singleChannel.UsbUartSystem.Current);
+            controller.WriteInputSignalAngle(axis, singleChannel.UsbUartSystem.Xy);
 
             // shape, frequency, amplitude, offset, phase delay and state of the signal generator
-            _ = Task.Run(() => controller.WriteInputSignalSignalGenerator(new SignalGeneratorValuesDto(singleChannel.SignalGeneratorSystem.Amplitude, singleChannel.SignalGeneratorSystem.Frequency, singleChannel.SignalGeneratorSystem.Offset, singleChannel.SignalGeneratorSystem.PhaseDelay, (int)shape, singleChannel.SignalGeneratorSystem.IsRunning), axis));
-            _ = Task.Run(() => controller.WriteInputSignalSignalGeneratorUnit(axis, singleChannel.SignalGeneratorSystem.UnitType));
+            controller.WriteInputSignalSignalGenerator(new SignalGeneratorValuesDto(singleChannel.SignalGeneratorSystem.Amplitude, singleChannel.SignalGeneratorSystem.Frequency, singleChannel.SignalGeneratorSystem.Offset, singleChannel.SignalGeneratorSystem.PhaseDelay, (int)shape, singleChannel.SignalGeneratorSystem.IsRunning), axis);
+            controller.WriteInputSignalSignalGeneratorUnit(axis, singleChannel.SignalGeneratorSystem.UnitType);
 
             // sample frequency, state and unit of the arbitrary vector
-            _ = Task.Run(() => controller.WriteInputSignalArbitraryVectorSampleRate(axis, singleChannel.ArbitraryVectorSystem.SampleFrequency));
-            _ = Task.Run(() => controller.WriteInputSignalArbitraryVectorUnit(axis, singleChannel.ArbitraryVectorSystem.UnitType));
-            _ = Task.Run(() => controller.WriteInputSignalArbitraryVectorRunning(axis, singleChannel.ArbitraryVectorSystem.IsRunning));
+            controller.WriteInputSignalArbitraryVectorSampleRate(axis, singleChannel.ArbitraryVectorSystem.SampleFrequency);
+            controller.WriteInputSignalArbitraryVectorUnit(axis, singleChannel.ArbitraryVectorSystem.UnitType);
+            controller.WriteInputSignalArbitraryVectorRunning(axis, singleChannel.ArbitraryVectorSystem.IsRunning);
 
             // activate the selected stage 
-            _ = Task.Run(() => controller.ChangeActiveInputStageSystem(axis, activeSystem));
+            controller.ChangeActiveInputStageSystem(axis, activeSystem);
         }
 
 
