@@ -35,6 +35,8 @@ namespace MrE2Module.Mvvm.ViewExecutors
 
         private CancellationTokenSource _cts;
 
+        private Task _demoTask;
+
         public override void PostConstructor()
         {
             base.Model = new VectorPatternDemoModel(false);
@@ -49,7 +51,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
             _cts = new CancellationTokenSource();
             // LongRunning gives the loop its own thread, which it blocks with Thread.Sleep. After
             // start, the token only stops work through the loop's own checks of _cts.
-            Task.Factory.StartNew(VectorPatternDemoLoop, _cts.Token,
+            _demoTask = Task.Factory.StartNew(VectorPatternDemoLoop, _cts.Token,
                 TaskCreationOptions.LongRunning, TaskScheduler.Current);
 
             // Each of StartDemo and StopDemo dispatches one toggle, so the two calls must
@@ -105,6 +107,13 @@ namespace MrE2Module.Mvvm.ViewExecutors
         public void StopDemo()
         {
             _cts.Cancel();
+            try
+            {
+                _demoTask.Wait();
+            }
+            catch (System.AggregateException)
+            {
+            }
             base.Dispatch(new ToggleVectorPatternDemoAction());
             // Must follow StartDemo, because _cts and the snapshot are only set there.
             RecoverStateBeforeDemo();
@@ -166,8 +175,8 @@ namespace MrE2Module.Mvvm.ViewExecutors
         /// <summary>
         /// One cycle resets scale and offset, selects Disp mode and electrical input, ramps scale
         /// up, waits 1 s, ramps down, then runs the signal generator for 10 s. Cancellation is
-        /// checked between phases and inside the ramps, but the 1 s and 10 s sleeps are not
-        /// interrupted.
+        /// checked between phases and inside the ramps, and the 1 s and 10 s waits end early on
+        /// cancellation.
         /// </summary>
         private void VectorPatternDemoLoop()
         {
@@ -191,7 +200,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
                     break;
                 }
 
-                System.Threading.Thread.Sleep(1000);
+                _cts.Token.WaitHandle.WaitOne(1000);
 
                 // i goes from 500 down to 0, 501 steps, so scale falls from 10.0 to 0.
                 VectorPatternDemoSizeChange(controller, 500, step => step >= 0, step => step - 1);
@@ -201,7 +210,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
                 }
 
                 SignalGeneratorPattern(controller);
-                System.Threading.Thread.Sleep(10000);
+                _cts.Token.WaitHandle.WaitOne(10000);
             }
         }
 
