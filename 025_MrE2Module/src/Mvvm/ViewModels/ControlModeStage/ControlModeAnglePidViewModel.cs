@@ -54,7 +54,7 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
 
         public void SetValues()
         {
-            // The validity flag, which covers PGain, IGain and DGain, is passed alongside the
+            // The validity flag, which covers PGain, IGain, DGain and CutOffFrequency, is passed alongside the
             // values.
             ViewExecutorModule.SetValues(_pGain.Value, _iGain.Value,_dGain.Value, _cutOffFrequency.Value, IsValid());
         }
@@ -71,7 +71,7 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
 
         private bool IsValid()
         {
-            return IsValid(nameof(PGain), nameof(IGain), nameof(DGain));
+            return IsValid(nameof(PGain), nameof(IGain), nameof(DGain), nameof(CutOffFrequency));
         }
 
         public string PGain
