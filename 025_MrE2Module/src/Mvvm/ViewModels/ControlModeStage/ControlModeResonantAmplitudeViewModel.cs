@@ -174,7 +174,7 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
         public void SetValues()
         {
             ViewExecutorModule.SetValues(_isEnabled, _desiredMechanicalAmplitude.Value,
-                IsValid(nameof(DesiredMechanicalAmplitude)));
+                IsValid(nameof(DesiredMechanicalAmplitudeText)));
         }
 
         public void SetDisabled()
