@@ -49,13 +49,13 @@ namespace MrE2Module.Mvvm.ViewModels.InputConditioningStage
         public void SetToDevice()
         {
             // Compares against the localized display name, so the selection must be the string
-            // from the current resources. A null selection throws here.
-            if (SelectedConditioningX.Equals(Localization.OffsetAndScaling))
+            // from the current resources. A null selection writes nothing for that axis.
+            if (string.Equals(SelectedConditioningX, Localization.OffsetAndScaling))
             {
                 OffsetAndScalingViewModelX.WriteValuesToDevice();
             }
 
-            if (SelectedConditioningY.Equals(Localization.OffsetAndScaling))
+            if (string.Equals(SelectedConditioningY, Localization.OffsetAndScaling))
             {
                 OffsetAndScalingViewModelY.WriteValuesToDevice();
             }
