@@ -25,8 +25,8 @@ namespace MrE2Module.Mvvm.ViewModels.InputSignalStage
         private EAxis Axis { get; set; }
         private int _selectedOption = 0;
         private Visibility _isCurrent = Visibility.Visible;
-        private Visibility _isAngle;
-        private Visibility _isOpticalFeedback;
+        private Visibility _isAngle = Visibility.Collapsed;
+        private Visibility _isOpticalFeedback = Visibility.Collapsed;
         private bool _isRealTime;
 
         public ICommand CurrentFocusLostCommand { get; set; }
