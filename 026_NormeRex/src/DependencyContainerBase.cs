@@ -153,5 +153,13 @@ namespace NormeRex
 		public abstract IDependencyContainer CreateChildContainer();
 
 		public abstract void Dispose();
+
+		/// <summary>
+		/// Returns null so the remoting lease never expires while the container is in use.
+		/// </summary>
+		public override object InitializeLifetimeService()
+		{
+			return null;
+		}
 	}
 }
