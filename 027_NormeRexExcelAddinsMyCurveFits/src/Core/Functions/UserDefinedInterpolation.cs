@@ -54,8 +54,8 @@ namespace NormeRex.ExcelAddins.MyCurveFits.Core.Functions
         }
 
         /// <summary>
-        /// Example: names [b, a] give the order [1, 0]. Values [vb, va] are then placed as
-        /// ordered[1]=vb and ordered[0]=va, which gives [va, vb].
+        /// Example: names [b, a] give the order [1, 0]. Values [vb, va] are then read as
+        /// ordered[0]=values[1]=va and ordered[1]=values[0]=vb, which gives [va, vb].
         /// </summary>
         private double[] OrderCoefficients(int[] desiredCoefficientIndexOrder)
         {
@@ -65,10 +65,10 @@ namespace NormeRex.ExcelAddins.MyCurveFits.Core.Functions
 
             for (var i = 0; i < desiredCoefficientIndexOrder.Length; i++)
             {
-                var value = Parameters.CoefficientValues[i];
                 var index = desiredCoefficientIndexOrder[i];
+                var value = Parameters.CoefficientValues[index];
 
-                orderedCoefficients[index] = value;
+                orderedCoefficients[i] = value;
             }
 
             return orderedCoefficients;
