@@ -151,11 +151,11 @@ namespace NormeRex.ExcelAddins.MyCurveFits
 
             IEnumerable<ErrorTemplateRow> templateRows = _errorTemplateRowsBuilder.Build();
 
-            // Seeds rows 2 onward with the built-in defaults, then the scan of A1:A100 overlays
+            // Seeds rows 2 onward with the built-in defaults, then the scan of A1:A10001 overlays
             // what the sheet actually holds, including custom messages in column B.
             ApplyTemplateRows(templateRows);
 
-            IEnumerable<IWorksheetCell> updatedCells = customErrorsSheet["A1:A100"];
+            IEnumerable<IWorksheetCell> updatedCells = customErrorsSheet["A1:A10001"];
 
             ApplyCustomTemplatesFromRange(customErrorsSheet, updatedCells);
 
