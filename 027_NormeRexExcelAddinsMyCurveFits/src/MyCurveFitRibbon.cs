@@ -179,9 +179,9 @@ namespace NormeRex.ExcelAddins.MyCurveFits
 
         private void Refresh()
         {
-            // Throws if called before Ribbon_Load has stored the handle, for example on a workbook
+            // Does nothing if called before Ribbon_Load has stored the handle, for example on a workbook
             // activation that happens before the ribbon loads.
-            _ribbonUi.Invalidate();
+            _ribbonUi?.Invalidate();
         }
 
         public void OnActiveNewLicenseButtonPressed(IRibbonControl control)
