@@ -58,17 +58,17 @@ namespace NormeRex.ExcelAddins.MyCurveFits.Registry
             string lpSubKey,
             uint ulOptions,
             int samDesired,
-            out int
+            out nuint
                 phkResult);
 
 
         [DllImport("Advapi32.dll", EntryPoint = "RegCloseKey")]
-        private static extern uint RegCloseKey(int hKey);
+        private static extern uint RegCloseKey(nuint hKey);
 
 
         [DllImport("advapi32.dll", EntryPoint = "RegQueryValueEx", CharSet = CharSet.Unicode)]
         static extern int RegQueryValueEx(
-            int hKey,
+            nuint hKey,
             string lpValueName,
             int lpReserved,
             ref Microsoft.Win32.RegistryValueKind lpType,
@@ -106,7 +106,7 @@ namespace NormeRex.ExcelAddins.MyCurveFits.Registry
             samValue |= regKey;
 
             // Zero means no key was opened, so the finally block closes only a real handle.
-            var resultKeyPointer = 0;
+            var resultKeyPointer = nuint.Zero;
 
             try
             {
@@ -150,7 +150,7 @@ namespace NormeRex.ExcelAddins.MyCurveFits.Registry
 
             finally
             {
-                if (resultKeyPointer != 0)
+                if (resultKeyPointer != nuint.Zero)
                 {
                     RegCloseKey(resultKeyPointer);
                 }
