@@ -242,6 +242,13 @@ public class ElectronicsViewExecutor : AbstractAddRemoveWidgetViewExecutor<IElec
 
         var electronicItemState = _electronicsManager.Connect(devicePort, requiredElectronics);
 
+        if (electronicItemState == null)
+        {
+            ShowNotification(Localization.Localization.FailedToConnect, ENotificationType.ERROR,
+                5000);
+            return;
+        }
+
         await UpdateElectronicUi(electronicItemState);
     }
 
