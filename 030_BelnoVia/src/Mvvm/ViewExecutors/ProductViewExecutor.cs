@@ -198,7 +198,7 @@ namespace BelnoVia.Mvvm.ViewExecutors
 				controller.AssignProducts(isPeriodic);
 
 			var newProducts = controller.ProductTypesList.ToList();
-			var oldProductDtos = _productManager.GetProducts(electronic);
+			var oldProductDtos = _productManager.GetProducts(electronic) ?? [];
 			// Types in the holder but not reported by the controller are removed, together with
 			// their widgets, before new types are added.
 			var productTypesOutdated = oldProductDtos
