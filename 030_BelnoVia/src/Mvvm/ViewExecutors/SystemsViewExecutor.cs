@@ -91,8 +91,8 @@ public class SystemsViewExecutor : AbstractAddRemoveWidgetViewExecutor<ISystemsS
     }
 
     /// <summary>
-    /// Reads the selections without null checks, so an electronic and a product must both be
-    /// selected. Widgets without a product id throw at the ProductId comparison.
+    /// Closes the widgets related to the selections as the systems list counts them: a widget
+    /// without a product id matches on the electronic alone.
     /// </summary>
     public void CloseAll()
     {
@@ -102,7 +102,7 @@ public class SystemsViewExecutor : AbstractAddRemoveWidgetViewExecutor<ISystemsS
         {
             foreach (var widget in dashboard.WidgetList)
             {
-                if (widget.WidgetWrapperId.WidgetId.ElectronicId.Equals(selectedElectronic.Id) && widget.WidgetWrapperId.WidgetId.ProductId.Equals(selectedProduct.Id))
+                if (IsWidgetRelatedToElectronicProduct(widget, selectedElectronic, selectedProduct))
                 {
                     WidgetViewHolder.GetWidgetViewModel(widget.WidgetWrapperId.WidgetId).PostClose();
                     WidgetViewHolder.UnregisterView(widget.WidgetWrapperId);
