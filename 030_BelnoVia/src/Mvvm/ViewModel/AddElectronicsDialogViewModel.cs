@@ -237,12 +237,13 @@ public class AddElectronicsDialogViewModel : AbstractDialogViewModel<IAddElectro
             DeviceDetails = new ObservableCollection<DeviceDetailDto>(model.ComPorts);   
         }
 
-        // After each update the first entry is selected again, so a selection the user made is
-        // overwritten whenever the model changes.
+        // After each update the first entry is selected only when nothing is selected or the
+        // current selection is no longer in the list.
         if (DeviceDetails.Count > 0)
         {
             DevicesFound = true;
-            SelectedItem = DeviceDetails.First();
+            if (SelectedItem == null || !DeviceDetails.Contains(SelectedItem))
+                SelectedItem = DeviceDetails.First();
         }
         else
         {
@@ -252,7 +253,8 @@ public class AddElectronicsDialogViewModel : AbstractDialogViewModel<IAddElectro
         if (EthernetDeviceDetails.Count > 0)
         {
             EthernetDevicesFound = true;
-            SelectedEthernetItem = EthernetDeviceDetails.First();
+            if (SelectedEthernetItem == null || !EthernetDeviceDetails.Contains(SelectedEthernetItem))
+                SelectedEthernetItem = EthernetDeviceDetails.First();
         }
         else
         {
@@ -262,7 +264,8 @@ public class AddElectronicsDialogViewModel : AbstractDialogViewModel<IAddElectro
         if (SetupList.Count > 0)
         {
             SetupsFound = true;
-            SelectedSetup = SetupList.First();
+            if (SelectedSetup == null || !SetupList.Contains(SelectedSetup))
+                SelectedSetup = SetupList.First();
         }
         else
         {
