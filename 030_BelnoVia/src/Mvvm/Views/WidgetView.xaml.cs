@@ -217,6 +217,7 @@ public partial class WidgetView : UserControl
         }
         // Re-raises the wheel event: the scroll viewer handles it when it can scroll, otherwise
         // the parent does, so the dashboard scrolls past widgets that have no scrollbar.
+        e.Handled = true;
         var eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta) { RoutedEvent = MouseWheelEvent, Source = sender };
         var parent = ((ScrollViewer)sender).Parent as UIElement;
         if (((ScrollViewer)sender).ComputedVerticalScrollBarVisibility == Visibility.Visible)
