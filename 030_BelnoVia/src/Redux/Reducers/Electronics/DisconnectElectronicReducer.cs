@@ -34,7 +34,7 @@ namespace BelnoVia.Redux.Reducers.Electronics
                     // 1, and removing index 0 selects the item that was at index 1, which then
                     // becomes index 0. When only one item was in the list, the selection becomes
                     // null.
-                    var newSelectionIndex = (oldListIndex == originalListCount - 1) ? oldListIndex - 1 : oldListIndex;
+                    var newSelectionIndex = (oldListIndex == originalListCount - 1) ? oldListIndex - 1 : oldListIndex + 1;
                     newSelection = newState.ToolboxState.Electronics.List[newSelectionIndex];
                 }
                 
