@@ -24,6 +24,10 @@ namespace BelnoVia.Redux.Reducers.Products
             // The product is looked up by equality. Every product is copied so that the new list
             // shares no item objects with the old state.
             var productListIndex = newState.ToolboxState.Products.List.FindIndex(pr => Equals(pr, action.Product));
+            if (productListIndex < 0)
+            {
+                return state;
+            }
             var productListAfterUpdate = newState.ToolboxState.Products.List.Select(product => product.Copy()).ToList();
             // The original state is returned when the flag is unchanged, so nothing downstream
             // sees a change.
