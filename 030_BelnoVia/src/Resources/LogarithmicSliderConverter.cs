@@ -33,7 +33,7 @@ namespace BelnoVia.Resources
         {
             return Array.ConvertAll(targetTypes, targetType =>
             {
-                if (targetType == typeof(double) || value is double)
+                if (value is double || (targetType == typeof(double) && !(value is string)))
                 {
                     var number = Math.Round(-12.5 + 12.5 * Math.Exp(2 * Math.Log(9) * (double)value));
                     return number.ToString(CultureInfo.CurrentCulture);
