@@ -58,8 +58,11 @@ public class ApplicationUpdateManager : IApplicationUpdateManager
                                 System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.Yes)
                         {
                             Directory.CreateDirectory(DownloadFolderFullPath);
-                            var updateWindow = new UpdateProgressWindow(downloadLink);
-                            updateWindow.ShowDialog();
+                            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                            {
+                                var updateWindow = new UpdateProgressWindow(downloadLink);
+                                updateWindow.ShowDialog();
+                            });
                         }
                     }
                 }
