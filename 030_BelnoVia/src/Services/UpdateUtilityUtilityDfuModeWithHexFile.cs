@@ -231,7 +231,7 @@ namespace BelnoVia.Services
                 case EUpdateOperations.GetDfuDevices:
                     return " -l usb";
                 case EUpdateOperations.UpdateFirmware:
-                    return " STM32_Programmer_CLI.exe -c port=" + device.Id + "  -d \"" + filePath + "\"";
+                    return " -c port=" + device.Id + "  -d \"" + filePath + "\"";
                 case EUpdateOperations.GetBackFromDfu:
                     return " -c port=" + device.Id + " -ob BOOT_ADD0=0x80";
                 default:
