@@ -52,6 +52,7 @@ public class FirmwareUpdateDriverService : IFirmwareUpdateDriverService
                 {
                     WindowStyle = ProcessWindowStyle.Normal,
                     FileName = DriverInstallerPath,
+                    UseShellExecute = true,
                     Verb = "runas"
                 }
             };
