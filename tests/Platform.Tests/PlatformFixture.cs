@@ -14,23 +14,26 @@ using Unity;
 namespace Platform.Tests;
 
 /// <summary>
-/// A working directory with the test module in the Modules folder, restored on dispose.
+/// The test module in the Modules folder next to the executable, and a working directory elsewhere;
+/// both removed and the working directory restored on dispose.
 /// </summary>
 internal sealed class PlatformFixture : IDisposable
 {
     private readonly string _previousDirectory = Directory.GetCurrentDirectory();
     private readonly string _directory = Path.Combine(Path.GetTempPath(), "platform-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _modulesDirectory = Path.Combine(AppContext.BaseDirectory, "Modules");
 
     /// <summary>
-    /// The loader reads the folder as @".\Modules\": on Windows that is Modules in the working
-    /// directory; on Linux the same string names one folder, which is made here under that name.
+    /// The loader reads the Modules folder of the application base directory, whatever the working
+    /// directory is; the working directory is moved to an empty folder meanwhile.
     /// </summary>
     public static PlatformFixture LayOutModulesFolder()
     {
         var fixture = new PlatformFixture();
-        var moduleDirectory = Path.Combine(fixture._directory, @".\Modules\", "XprTestModule");
+        var moduleDirectory = Path.Combine(fixture._modulesDirectory, "XprTestModule");
         Directory.CreateDirectory(moduleDirectory);
-        File.Copy(Path.Combine(AppContext.BaseDirectory, "PlatformTestModule.dll"), Path.Combine(moduleDirectory, "PlatformTestModule.dll"));
+        Directory.CreateDirectory(fixture._directory);
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "PlatformTestModule.dll"), Path.Combine(moduleDirectory, "PlatformTestModule.dll"), true);
         Directory.SetCurrentDirectory(fixture._directory);
         return fixture;
     }
@@ -66,5 +69,6 @@ internal sealed class PlatformFixture : IDisposable
     {
         Directory.SetCurrentDirectory(_previousDirectory);
         Directory.Delete(_directory, true);
+        Directory.Delete(_modulesDirectory, true);
     }
 }

@@ -218,9 +218,9 @@ namespace EvmeVo.Services
 
         private IList<IModuleRegistrar> LoadModules()
         {
-            // Relative path, so modules are found relative to the current working directory, not
-            // the executable location.
-            var directories = Directory.GetDirectories(@".\Modules\");
+            // Resolved against the application base directory, so modules are found next to the
+            // executable regardless of the current working directory.
+            var directories = Directory.GetDirectories(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules"));
             return LoadModules(directories);
         }
 
