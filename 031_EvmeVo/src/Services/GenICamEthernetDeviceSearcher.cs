@@ -90,6 +90,8 @@ namespace EvmeVo.Services
                                 {
                                     ((EthernetCameraDeviceDetailDto) dev).GenTlProducer = sys.DisplayName;
                                 }
+
+                                device.Close();
                             }
                             else
                             {
