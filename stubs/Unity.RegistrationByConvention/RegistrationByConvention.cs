@@ -59,16 +59,22 @@ namespace Unity.RegistrationByConvention
     {
         /// <summary>
         /// Maps every type from each of its getFromTypes(type) under getName(type), with a fresh
-        /// getLifetimeManager(type) per mapping.
+        /// getLifetimeManager(type) per mapping. Two types of one call that map the same type under the
+        /// same name replace each other only with overwriteExistingMappings, else it throws.
         /// </summary>
         public static IUnityContainer RegisterTypes(this IUnityContainer container, IEnumerable<Type> types,
             Func<Type, IEnumerable<Type>> getFromTypes, Func<Type, string> getName,
-            Func<Type, ITypeLifetimeManager> getLifetimeManager)
+            Func<Type, ITypeLifetimeManager> getLifetimeManager, bool overwriteExistingMappings = false)
         {
+            var mapped = new HashSet<(Type, string)>();
             foreach (var type in types.ToList())
             {
                 foreach (var from in getFromTypes(type) ?? Type.EmptyTypes)
                 {
+                    if (!mapped.Add((from, getName(type))) && !overwriteExistingMappings)
+                    {
+                        throw new InvalidOperationException($"{from} is already mapped under the name '{getName(type)}'.");
+                    }
                     container.RegisterType(from, type, getName(type), getLifetimeManager(type));
                 }
             }

@@ -184,7 +184,8 @@ namespace CylaTo.Module
                 GetLoadableConcreteTypes(assemblies).Where(type => typeof(TInterface).IsAssignableFrom(type)),
                 type => new[] { typeof(TInterface) },
                 WithName.Default,
-                type => new ContainerControlledLifetimeManager()
+                type => new ContainerControlledLifetimeManager(),
+                overwriteExistingMappings: true
             );
         }
 
