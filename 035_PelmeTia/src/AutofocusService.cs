@@ -223,7 +223,8 @@ namespace PelmeTia
             controller.SetInputSignalStageSystem(EChannel.Channel1, EInputSignalStageSystem.EFocalPowerControl);
 
 			// Capture stops at the first null frame, so fewer than frameCount images can come
-			// back. A mismatch with the predicted values is only logged.
+			// back. A mismatch with the predicted values is logged, and both lists are cut to the
+			// shorter length.
 			while (imagesCont.Count != frameCount)
             {
                 Mat frame = camera.GetMatImage();
@@ -252,6 +253,9 @@ namespace PelmeTia
 			if (valueCont.Count != contrastCont.Count)
 			{
 				Console.WriteLine($"Do not correspond: {coarseSweepStep}[mA or FP] with len value-contrast: {valueCont.Count}-{contrastCont.Count}");
+				int pairedCount = Math.Min(valueCont.Count, contrastCont.Count);
+				valueCont = valueCont.Take(pairedCount).ToList();
+				contrastCont = contrastCont.Take(pairedCount).ToList();
 			}
 
             // Values that appear more than once, such as those on a held plateau, are removed
@@ -610,10 +614,9 @@ namespace PelmeTia
         private void MergeSweeps(List<double> diopter1, List<double> diopter2, List<double> contrast1, List<double> contrast2,
             out List<double> diopterFinal, out List<double> contrastFinal)
         {
-            // If no element qualifies, FirstOrDefault yields 0.0. IndexOf then finds an actual 0.0
-            // entry or returns −1, and −1 skips that part of the merge.
-            int index1 = diopter1.IndexOf(diopter1.FirstOrDefault(diopter => diopter >= diopter2[0] - 0.2));
-            int index2 = diopter1.IndexOf(diopter1.FirstOrDefault(diopter => diopter >= diopter2.Last() + 0.2));
+            // If no element qualifies, FindIndex returns −1, and −1 skips that part of the merge.
+            int index1 = diopter1.FindIndex(diopter => diopter >= diopter2[0] - 0.2);
+            int index2 = diopter1.FindIndex(diopter => diopter >= diopter2.Last() + 0.2);
 
             diopterFinal = new List<double>();
             contrastFinal = new List<double>();
