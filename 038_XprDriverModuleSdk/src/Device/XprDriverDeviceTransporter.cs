@@ -233,9 +233,9 @@ public class XprDriverDeviceTransporter : AbstractKummenbergSpecificDeviceTransp
             Array.Copy(value, 0, pointBytes, i * 4, 4);
         }
 
-        // Byte target = channel block + requiredStartIndex + message offset. For example, channel
-        // 1 with 25 points and the message at index 10 gives 100 + s + 40.
-        SetVpmBytes(GetStartIndex(numberOfPoints, channel) + requiredStartIndex + GetMessageOffset(messageIndex),
+        // Byte target = channel block + 4 * requiredStartIndex + message offset. For example, channel
+        // 1 with 25 points and the message at index 10 gives 100 + 4s + 40.
+        SetVpmBytes(GetStartIndex(numberOfPoints, channel) + requiredStartIndex * 4 + GetMessageOffset(messageIndex),
             pointBytes);
     }
 }
