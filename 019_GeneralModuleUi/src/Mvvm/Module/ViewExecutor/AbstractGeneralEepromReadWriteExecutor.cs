@@ -222,6 +222,7 @@ public abstract class AbstractGeneralEepromReadWriteExecutor<TModel> : AbstractW
                 bytesReceivedStartIndex = currentIndex;
                 eepromBytes = GetEepromBytes(currentIndex, 
                     Math.Min(BytesPerMessage, (numberOfRows - i) * EepromRowLength));
+                if (eepromBytes is null) yield break;
             }
             
             // A row crossing MaxEepromIndex ends the loop after this row by pushing i to
