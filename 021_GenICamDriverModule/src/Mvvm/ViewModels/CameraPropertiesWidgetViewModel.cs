@@ -1385,11 +1385,17 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                 HeightMin = model.HeightMin;
             }
 
-            // The maximum AoI height is applied before Height, and Height before OffsetY, for the
-            // same clamping reason as width and offset X.
+            // The maximum AoI height is applied before Height, and Height before OffsetY unless the
+            // offset shrinks, for the same clamping reason as width and offset X.
             if (!LorsaLixConstants.FloatEquals(MaxHeightOfAoI, (float)model.MaxHeightOfAoI, 0.0001))
             {
                 MaxHeightOfAoI = model.MaxHeightOfAoI;
+            }
+
+            // A shrinking offset is applied first, so the height is capped against the new offset.
+            if ((float)model.OffsetY < _offsetY.Value - 0.0001f)
+            {
+                OffsetY = model.OffsetY.ToString(CultureInfo.CurrentCulture);
             }
 
             if (!LorsaLixConstants.FloatEquals(_height.Value, (float)model.Height, 0.0001))
