@@ -34,10 +34,10 @@ namespace MrE2Module.Mvvm.ViewModels.OutputStage
         public void SetToDevice()
         {
             // Only an axis whose selection equals the localized linear output stage name gets its
-            // values written. Any other selection skips that axis.
-            if (SelectedOutputSignalX.Equals(Localization.LinearOutputStage))
+            // values written. Any other selection, or none yet, skips that axis.
+            if (string.Equals(SelectedOutputSignalX, Localization.LinearOutputStage))
                 LinearOutputStageViewModelX.WriteValuesToDevice();
-            if (SelectedOutputSignalY.Equals(Localization.LinearOutputStage))
+            if (string.Equals(SelectedOutputSignalY, Localization.LinearOutputStage))
                 LinearOutputStageViewModelY.WriteValuesToDevice();
         }
 
