@@ -95,7 +95,7 @@ public class ElectronicPortChangeHandler : IElectronicPortChangeHandler
                 _electronicsViewExecutor.AddWidgetToDashboard(
                     widget.RelatedSystem,
                     targetElectronic,
-                    widget.WidgetWrapperId.WidgetId.ProductId == null ? null : products.FirstOrDefault(),
+                    widget.WidgetWrapperId.WidgetId.ProductId == null ? null : products?.FirstOrDefault(),
                     widget.WidgetWrapperId.DashboardId);
             });
         });
