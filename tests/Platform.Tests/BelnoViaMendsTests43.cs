@@ -1,0 +1,78 @@
+using System.Collections.Immutable;
+using BelnoVia.Mvvm.Models;
+using BelnoVia.Mvvm.ViewModel;
+using BelnoVia.Redux.Actions;
+using BelnoVia.Redux.Reducers.Electronics;
+using BelnoVia.Redux.Reducers.Products;
+using BelnoVia.Redux.State;
+using BelnoVia.Utils;
+using EvmeVo.Dtos;
+using LorsaLix.Device;
+using LorsaLix.Dtos;
+using Xunit;
+
+namespace Platform.Tests;
+
+public class BelnoViaMendsTests43
+{
+    private static ElectronicItemState Electronic(string name) =>
+        new(name, new ElectronicProperties(new ElectronicType("XPR-Driver", null), name), null, false);
+
+    /// <summary>
+    /// The store's state as the start builds it, with the given electronics and products listed.
+    /// </summary>
+    private static ReduxState State(ImmutableList<ElectronicItemState> electronics, ElectronicItemState selected,
+        ImmutableList<ProductItemState> products) =>
+        new(new AppWindow(1.0, null),
+            new ToolboxState(new ToolboxPropertiesState(240, true), new ElectronicsState(electronics, true, selected),
+                new ProductsState(products, true, null), new DeviceSystemsState([], true)),
+            new WorkspaceState(ImmutableList.Create(new DashboardState("Dashboard", ImmutableList<WidgetWrapperState>.Empty, NamingUtils.GetNewDashboardId())),
+                ImmutableList<WidgetHolderItem>.Empty, 0),
+            new DialogState([], true, [], true, []));
+
+    [Fact]
+    public void DisconnectingTheSelectedFirstOfTwoElectronicsSelectsTheOtherOne()
+    {
+        var first = Electronic("XPR1");
+        var second = Electronic("XPR2");
+
+        var state = new DisconnectElectronicReducer().Execute(State(ImmutableList.Create(first, second), first, ImmutableList<ProductItemState>.Empty),
+            new DisconnectElectronicAction(first));
+
+        Assert.Equal(second, Assert.Single(state.ToolboxState.Electronics.List));
+        Assert.Equal(second, state.ToolboxState.Electronics.Selected);
+    }
+
+    [Fact]
+    public void ASafeRemoveFlagForAProductNoLongerListedLeavesTheStateAsItIs()
+    {
+        var electronic = Electronic("XPR1");
+        var listed = new ProductItemState("XPR-20", electronic.Id, new ProductProperties(new ProductType("XPR-20 (XPR-Driver)"), "1"));
+        var gone = new ProductItemState("XPR-20", electronic.Id, new ProductProperties(new ProductType("XPR-20 (XPR-Driver)"), "2"));
+        var before = State(ImmutableList.Create(electronic), electronic, ImmutableList.Create(listed));
+
+        var after = new ChangeSafelyRemoveAvailable().Execute(before, new SafelyRemoveAvailableChanged(true, gone));
+
+        Assert.Same(before, after);
+    }
+
+    private sealed class AddElectronicsDialog : AddElectronicsDialogViewModel
+    {
+        public void Apply(AddElectronicsDialogModel model) => OnViewExecutorChange(model);
+    }
+
+    [Fact]
+    public void TheUsersPortChoiceInTheAddDialogSurvivesTheSearchFinishedUpdate()
+    {
+        var ports = ImmutableList.Create(
+            new DeviceDetailDto(new ComPort(6), Electronic("XPR1")),
+            new DeviceDetailDto(new ComPort(7), Electronic("XPR2")));
+        var dialog = new AddElectronicsDialog();
+        dialog.Apply(new AddElectronicsDialogModel([], false, [], ports, true));
+
+        dialog.SelectedItem = ports[1];
+        dialog.Apply(new AddElectronicsDialogModel([], true, [], ports, true));
+
+        Assert.Same(ports[1], dialog.SelectedItem);
+    }
+}
