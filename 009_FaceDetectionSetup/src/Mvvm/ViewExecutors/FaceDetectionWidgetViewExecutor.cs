@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
@@ -159,8 +160,8 @@ public class FaceDetectionWidgetViewExecutor : AbstractWidgetViewExecutor<FaceDe
     {
         return new UltraFaceParameter
         {
-            BinFilePath = selectedModel == 0 ? "Modules\\FaceDetectionSetup\\Resources\\RFB-320.bin" : "Modules\\FaceDetectionSetup\\Resources\\slim_320.bin",
-            ParamFilePath = selectedModel == 0 ? "Modules\\FaceDetectionSetup\\Resources\\RFB-320.param" : "Modules\\FaceDetectionSetup\\Resources\\slim_320.param",
+            BinFilePath = Path.Combine(AppContext.BaseDirectory, selectedModel == 0 ? "Modules\\FaceDetectionSetup\\Resources\\RFB-320.bin" : "Modules\\FaceDetectionSetup\\Resources\\slim_320.bin"),
+            ParamFilePath = Path.Combine(AppContext.BaseDirectory, selectedModel == 0 ? "Modules\\FaceDetectionSetup\\Resources\\RFB-320.param" : "Modules\\FaceDetectionSetup\\Resources\\slim_320.param"),
             InputWidth = 320,
             InputLength = 240,
             NumThread = 1,
