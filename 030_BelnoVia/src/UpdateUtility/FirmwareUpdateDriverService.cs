@@ -15,9 +15,9 @@ public class FirmwareUpdateDriverService : IFirmwareUpdateDriverService
     private const string FileRepositoryFolder = "FileRepository";
     private const string StmDriverPrefix = "stm32bootloader";
     /// <summary>
-    /// A relative path, resolved against the current working directory.
+    /// Resolved against the application base directory, whatever the working directory is.
     /// </summary>
-    private const string DriverInstallerPath = ".\\UpdateUtility\\DFU_Driver\\STM32Bootloader.bat";
+    private static readonly string DriverInstallerPath = Path.Combine(AppContext.BaseDirectory, "UpdateUtility\\DFU_Driver\\STM32Bootloader.bat");
 
     /// <summary>
     /// The driver counts as installed when the system driver store has a folder whose name starts
