@@ -221,7 +221,7 @@ namespace BelnoVia.Services
             CreateNoWindow = true,
             Arguments = GetCommandArguments(updateOperation, filePath, device),
             WindowStyle = ProcessWindowStyle.Hidden,
-            FileName = @"UpdateUtility/bin/STM32_Programmer_CLI.exe"
+            FileName = Path.Combine(AppContext.BaseDirectory, @"UpdateUtility/bin/STM32_Programmer_CLI.exe")
         };
 
         private string GetCommandArguments(EUpdateOperations updateOperation, string filePath, DfuDevice device)
