@@ -60,10 +60,9 @@ namespace GeneralAutofocusSetup.Services
         protected void MergeSweeps(List<double> diopter1, List<double> diopter2, List<double> contrast1,
             List<double> contrast2, out List<double> diopterFinal, out List<double> contrastFinal)
         {
-            // FirstOrDefault gives 0 when nothing matches, so IndexOf finds -1 only if 0 is not in
-            // diopter1; if 0 is present, index of 0 is used.
-            var idxTruncFine = diopter1.IndexOf(diopter1.FirstOrDefault(diopter => diopter >= diopter2[0] - 0.2));
-            var idxTruncCoarse = diopter1.IndexOf(diopter1.FirstOrDefault(diopter => diopter >= diopter2.Last() + 0.2));
+            // FindIndex gives -1 when nothing matches, and -1 skips that part of the merge.
+            var idxTruncFine = diopter1.FindIndex(diopter => diopter >= diopter2[0] - 0.2);
+            var idxTruncCoarse = diopter1.FindIndex(diopter => diopter >= diopter2.Last() + 0.2);
 
             diopterFinal = new List<double>();
             contrastFinal = new List<double>();
