@@ -53,6 +53,15 @@ namespace NormeRex.ExcelAddins.MyCurveFits
         {
             Logger.Write.Fatal(message, exception);
         }
+
+        /// <summary>
+        /// Returns null so the remoting lease never expires while callers in another AppDomain hold this
+        /// instance.
+        /// </summary>
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
     }
 
     public static class Logger
