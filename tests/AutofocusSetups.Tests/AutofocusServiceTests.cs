@@ -30,6 +30,19 @@ public class AutofocusServiceTests
     }
 
     [Fact]
+    public void BasicCameraAutofocus_WithThePeakNearTheUpperEndMergesTheSweepsInAscendingOrder()
+    {
+        float lens = 0;
+
+        // The sharpness peaks at 1.9 diopters; the coarse sweep from -2 to 2 passes 0.
+        var results = new AutofocusBasicCamServiceManager().Autofocus(new AutofocusBasicCamParameters(null,
+            () => SyntheticFocus.Frame(lens - 1.4, color: true), 0, 0, 96, 96, value => lens = value, 0, -2, 2, 0.05f, 0.25f));
+
+        var merged = results.RealPlotValues.OpticalPower;
+        Assert.Equal(merged.Order(), merged);
+    }
+
+    [Fact]
     public void GenICamAutofocus_CropsTheCameraKeepingItsExposureAndPausesBufferEventsDuringTheSweeps()
     {
         var bench = new Bench();
