@@ -179,11 +179,15 @@ public class GenICamGardasoftSetupTests
         var loaded = JsonConvert.DeserializeObject<CameraCalibration>(File.ReadAllText(AppDataFile("autofocus_config.json")));
         filesFake.Answers["GetFilePathWithOpenFileDialog"] = _ => Path.Combine(folder, "bad.json");
         executor.ExecuteMenuItem(1001);
+        File.WriteAllText(Path.Combine(folder, "null.json"), "null");
+        filesFake.Answers["GetFilePathWithOpenFileDialog"] = _ => Path.Combine(folder, "null.json");
+        executor.ExecuteMenuItem(1001);
         executor.ExecuteMenuItem(1002);
         filesFake.Answers["GetFolderPath"] = _ => folder;
 
         Assert.Equal(1000, loaded.Mtx[0]);
-        Assert.Equal(new[] { (Localization.ConfigLoaded, ENotificationType.Info), (Localization.ConfigFailed, ENotificationType.Error) }, _notifications);
+        Assert.Equal(new[] { (Localization.ConfigLoaded, ENotificationType.Info), (Localization.ConfigFailed, ENotificationType.Error),
+            (Localization.ConfigFailed, ENotificationType.Error) }, _notifications);
         Assert.Equal(defaults, File.ReadAllText(AppDataFile("autofocus_config.json")));
         Assert.Equal(folder, executor.SelectSavingFolder());
         Assert.Equal(folder, executor.LoadPathFromFile());
