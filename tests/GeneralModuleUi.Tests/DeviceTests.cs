@@ -4,10 +4,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using GeneralModuleCore.Device.Zendalin;
 using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
+using GeneralModuleUi.Mvvm.Module.ViewModel;
 using GeneralModuleUi.Services;
 using Unity;
 using Unity.Interception;
@@ -73,6 +75,20 @@ namespace GeneralModuleUi.Tests
         public override void WriteNewEepromValuesWithCrc(bool isCrcUpdate) { }
     }
 
+    /// <summary>The 32-byte memory of <see cref="MemoryExecutor" />, where nothing from byte 16 on can be read.</summary>
+    public class HalfReadableMemoryExecutor : MemoryExecutor
+    {
+        protected override byte[] GetEepromBytes(int currentIndex, int length) =>
+            currentIndex >= 16 ? null : base.GetEepromBytes(currentIndex, length);
+    }
+
+    public class SliderViewModel : AbstractWidgetRealTimeSliderViewModel<PollingExecutor, LampModel, SliderViewModel>
+    {
+        public override void OnViewExecutorChange(LampModel model) { }
+
+        public Task Set(FloatDataModel data, Action setTask) => SetWhenAvailable(data, setTask);
+    }
+
     public class DeviceTests
     {
         [Fact]
@@ -125,6 +141,36 @@ namespace GeneralModuleUi.Tests
             Assert.Equal(executor.Memory.Skip(8).Take(16), executor.Model.RenderedEepromData.SelectMany(row => row.Bytes));
             Assert.Equal(new[] { (8, 16), (0, 16), (16, 16) }, executor.Reads);
             Assert.Equal(executor.Memory, executor.CheckedImage);
+            Assert.Equal(new[] { "EEPROM data failed CRC check." }, notes);
+        }
+
+        [Fact]
+        public async Task ASetThatThrowsDoesNotBlockTheNextSetOfTheSameValue()
+        {
+            var viewModel = new SliderViewModel();
+            var data = new FloatDataModel(1);
+
+            await Assert.ThrowsAsync<TimeoutException>(() => viewModel.Set(data, () => throw new TimeoutException("no answer")));
+            var sent = false;
+            await viewModel.Set(data, () => sent = true);
+
+            Assert.True(sent);
+        }
+
+        [Fact]
+        public void EepromReadThatGetsNothingForALaterBlockShowsTheRowsReadBefore()
+        {
+            var executor = new HalfReadableMemoryExecutor();
+            executor.PostConstructor();
+            var notes = new ConcurrentQueue<string>();
+            executor.ShowNotificationEvent += (text, type, ms) => notes.Enqueue(text);
+            var finished = new ManualResetEventSlim();
+            executor.OnModelChange += model => { if (model.IsRwFinished) finished.Set(); };
+
+            executor.ReadEeprom(0, 4);
+
+            Assert.True(finished.Wait(5000));
+            Assert.Equal(new[] { 0, 8 }, executor.Model.RenderedEepromData.Select(row => row.Index));
             Assert.Equal(new[] { "EEPROM data failed CRC check." }, notes);
         }
     }

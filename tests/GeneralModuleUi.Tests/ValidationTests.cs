@@ -15,6 +15,17 @@ namespace GeneralModuleUi.Tests
         public bool IsGainValid() => IsValid(nameof(GainText));
     }
 
+    public class NameViewModel : AbstractNotifyDataErrorInfoViewModel<NameViewModel>
+    {
+        private string _name = "";
+
+        public NameViewModel() => Rules.AddCustom(nameof(Name), x => $"'{x._name}' is longer than 3", x => x._name.Length <= 3);
+
+        public string Name { get => _name; set => SetProperty(ref _name, value, nameof(Name)); }
+
+        public bool IsNameValid() => IsValid(nameof(Name));
+    }
+
     public class ValidationTests
     {
         [Fact]
@@ -29,6 +40,21 @@ namespace GeneralModuleUi.Tests
             viewModel.GainText = "5";
             Assert.True(viewModel.IsGainValid());
             Assert.Equal("5", viewModel.GainText);
+        }
+
+        [Fact]
+        public void ErrorsHandedOutEarlierKeepTheirTextWhenTheRuleIsEvaluatedAgain()
+        {
+            var viewModel = new NameViewModel();
+            viewModel.Name = "abcd";
+            Assert.False(viewModel.IsNameValid());
+            var earlier = viewModel.GetErrors(nameof(NameViewModel.Name));
+
+            viewModel.Name = "abcdef";
+            Assert.False(viewModel.IsNameValid());
+
+            Assert.Equal(new object[] { "'abcd' is longer than 3" }, earlier);
+            Assert.Equal(new object[] { "'abcdef' is longer than 3" }, viewModel.GetErrors(nameof(NameViewModel.Name)));
         }
     }
 }
