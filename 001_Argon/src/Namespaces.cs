@@ -19,8 +19,5 @@ namespace CDSOccurrenceProbability { }
 namespace Common { }
 namespace CommonCalculator { }
 namespace DevComponents.Editors { }
-namespace Extreme.Mathematics.Curves.Nonlinear { }
-namespace Extreme.Mathematics.LinearAlgebra { }
 namespace Extreme.Numerics { }
-namespace Extreme.Statistics { }
 namespace WeldaTo.Common { }
