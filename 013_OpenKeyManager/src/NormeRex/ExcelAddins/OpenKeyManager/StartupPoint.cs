@@ -6,9 +6,9 @@ namespace NormeRex.ExcelAddins.OpenKeyManager
 	{
 		static void Main(string[] args)
 		{
-			var parametersParser = new OpenKeysManager(LaunchParametersParser.Parse(args));
+			var openKeysManager = new OpenKeysManager(LaunchParametersParser.Parse(args));
 			// Any failure during setup is swallowed, so the helper reports no error.
-			parametersParser.SetupOpenKeys();
+			openKeysManager.SetupOpenKeys();
 		}
 	}
 }
