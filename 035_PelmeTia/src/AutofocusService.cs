@@ -1,4 +1,5 @@
 using ICC4cPwmSdk.Device;
+using ICC4cPwmSdk.Device.Registers;
 using ICC4cPwmSdk.Dtos;
 using GenICamModuleSdk.Device;
 using MathNet.Numerics;
@@ -363,11 +364,11 @@ namespace PelmeTia
             double amplitude = (signalEnd - signalStart) / 2;
 
             // Channel 1's generator registers: channel 0's 24578-24581 and 24587, + 256.
-            controller.SetValue(24834, 5);
-            controller.SetValue(24835, (float)(1.0 / focalTime));
-            controller.SetValue(24836, (float)amplitude);
-            controller.SetValue(24837, (float)(amplitude + signalStart));
-            controller.SetValue(24843, noSteps);
+            controller.SetValue((int)EIcc4CRegisters.InputStageSignalGeneratorShapeChannel1, (int)EInputSignalSignalGeneratorShape.EStairUpDownTrigger);
+            controller.SetValue((int)EIcc4CRegisters.InputStageSignalGeneratorFrequencyChannel1, (float)(1.0 / focalTime));
+            controller.SetValue((int)EIcc4CRegisters.InputStageSignalGeneratorAmplitudeChannel1, (float)amplitude);
+            controller.SetValue((int)EIcc4CRegisters.InputStageSignalGeneratorOffsetChannel1, (float)(amplitude + signalStart));
+            controller.SetValue((int)EIcc4CRegisters.InputStageSignalGeneratorStairNumberChannel1, noSteps);
             // In this sweep, the trigger shift is the lens settle time, not the coarse-sweep
             // shift.
             controller.SetInputSignalSignalGeneratorTriggerTimeShift(EChannel.Channel1, lensSettleTime);
