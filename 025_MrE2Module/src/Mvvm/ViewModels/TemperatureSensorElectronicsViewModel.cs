@@ -1,6 +1,7 @@
 using MrE2Module.Mvvm.Models;
 using MrE2Module.Mvvm.ViewExecutors;
 using MrE2Module.Resources.Localization;
+using MrE2Module.Utils;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
 using Prism.Commands;
 using System.Windows.Input;
@@ -36,7 +37,7 @@ namespace MrE2Module.Mvvm.ViewModels
         {
             // The allowed range for the electronics threshold is 0 to 100.
             Rules.AddRange(nameof(TemperatureThresholdElectronic), Localization.InputSignal_UsbUart_Validation_ElectronicTemperature,
-                       0d, 100d, x => x._temperatureThresholdElectronic, true, true);
+                       MrE2Constants.Limits.TemperatureLimitElectronicMin, MrE2Constants.Limits.TemperatureLimitElectronicMax, x => x._temperatureThresholdElectronic, true, true);
         }
 
         public int ProxyBoardTemperature

@@ -1,6 +1,7 @@
 using MrE2Module.Mvvm.Models;
 using MrE2Module.Mvvm.ViewExecutors;
 using MrE2Module.Resources.Localization;
+using MrE2Module.Utils;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
 using Prism.Commands;
 using System.Windows.Input;
@@ -34,7 +35,7 @@ namespace MrE2Module.Mvvm.ViewModels
             // The allowed range for the mirror threshold is 0 to 85, lower than the electronics
             // limit.
             Rules.AddRange(nameof(TemperatureThresholdMirror), Localization.InputSignal_UsbUart_Validation_TemperatureThreshold,
-                0d, 85d, x => x._temperatureThresholdMirror, true, true);
+                MrE2Constants.Limits.TemperatureLimitDeviceMin, MrE2Constants.Limits.TemperatureLimitDeviceMax, x => x._temperatureThresholdMirror, true, true);
         }
 
         public int MirrorTemperature

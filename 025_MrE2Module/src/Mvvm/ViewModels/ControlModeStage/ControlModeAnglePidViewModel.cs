@@ -4,6 +4,7 @@ using GeneralModuleUi.Mvvm.Module.ViewModel;
 using MrE2Module.Mvvm.Models.ControlModeStage;
 using MrE2Module.Mvvm.ViewExecutors.ControlModeStage;
 using MrE2Module.Resources.Localization;
+using MrE2Module.Utils;
 using MrE2ModuleSdk.Dto;
 using GeneralModuleUi.Dto;
 using Unity;
@@ -63,10 +64,10 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
         {
             // Gains must be zero or more, with no upper bound. The cut-off frequency must lie in 0
             // to 5000.
-            Rules.AddRange(nameof(PGain), Localization.ControlMode_PID_PGain, from: 0.0, to: double.PositiveInfinity, x => x._pGain.Value);
-            Rules.AddRange(nameof(IGain), Localization.ControlMode_PID_IGain, from: 0.0, to: double.PositiveInfinity, x => x._iGain.Value);
-            Rules.AddRange(nameof(DGain), Localization.ControlMode_PID_DGain, from: 0.0, to: double.PositiveInfinity, x => x._dGain.Value);
-            Rules.AddRange(nameof(CutOffFrequency), Localization.ControlMode_PID_CutOffFrequency, from: 0, to: 5000, x => x._cutOffFrequency.Value);
+            Rules.AddRange(nameof(PGain), Localization.ControlMode_PID_PGain, from: MrE2Constants.Limits.PidGainMin, to: MrE2Constants.Limits.PidGainMax, x => x._pGain.Value);
+            Rules.AddRange(nameof(IGain), Localization.ControlMode_PID_IGain, from: MrE2Constants.Limits.PidGainMin, to: MrE2Constants.Limits.PidGainMax, x => x._iGain.Value);
+            Rules.AddRange(nameof(DGain), Localization.ControlMode_PID_DGain, from: MrE2Constants.Limits.PidGainMin, to: MrE2Constants.Limits.PidGainMax, x => x._dGain.Value);
+            Rules.AddRange(nameof(CutOffFrequency), Localization.ControlMode_PID_CutOffFrequency, from: MrE2Constants.Limits.CutOffFrequencyMin, to: MrE2Constants.Limits.CutOffFrequencyMax, x => x._cutOffFrequency.Value);
         }
 
         private bool IsValid()

@@ -4,6 +4,7 @@ using GeneralModuleUi.Mvvm.Module.ViewModel;
 using MrE2Module.Mvvm.Models.ControlModeStage;
 using MrE2Module.Mvvm.ViewExecutors.ControlModeStage;
 using MrE2Module.Resources.Localization;
+using MrE2Module.Utils;
 using MrE2ModuleSdk.Dto;
 using GeneralModuleUi.Dto;
 using Unity;
@@ -55,9 +56,9 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
         protected override void AddValidationRules()
         {
             // Each gain must be zero or more, with no upper bound.
-            Rules.AddRange(nameof(PGain), Localization.ControlMode_PID_PGain, from: 0.0, to: double.PositiveInfinity, x => x._pGain.Value);
-            Rules.AddRange(nameof(IGain), Localization.ControlMode_PID_IGain, from: 0.0, to: double.PositiveInfinity, x => x._iGain.Value);
-            Rules.AddRange(nameof(DGain), Localization.ControlMode_PID_DGain, from: 0.0, to: double.PositiveInfinity, x => x._dGain.Value);
+            Rules.AddRange(nameof(PGain), Localization.ControlMode_PID_PGain, from: MrE2Constants.Limits.PidGainMin, to: MrE2Constants.Limits.PidGainMax, x => x._pGain.Value);
+            Rules.AddRange(nameof(IGain), Localization.ControlMode_PID_IGain, from: MrE2Constants.Limits.PidGainMin, to: MrE2Constants.Limits.PidGainMax, x => x._iGain.Value);
+            Rules.AddRange(nameof(DGain), Localization.ControlMode_PID_DGain, from: MrE2Constants.Limits.PidGainMin, to: MrE2Constants.Limits.PidGainMax, x => x._dGain.Value);
         }
 
         public string PGain

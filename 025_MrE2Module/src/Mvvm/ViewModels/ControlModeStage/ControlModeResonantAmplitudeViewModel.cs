@@ -7,6 +7,7 @@ using GeneralModuleUi.Mvvm.Module.ViewModel;
 using MrE2Module.Mvvm.Models.ControlModeStage;
 using MrE2Module.Mvvm.ViewExecutors.ControlModeStage;
 using MrE2Module.Resources.Localization;
+using MrE2Module.Utils;
 using MrE2ModuleSdk.Dto;
 using Unity;
 
@@ -164,8 +165,8 @@ namespace MrE2Module.Mvvm.ViewModels.ControlModeStage
             // Desired amplitude must lie in the range 0 to 12.5; the rule is keyed on
             // DesiredMechanicalAmplitudeText.
             Rules.AddRange(nameof(DesiredMechanicalAmplitudeText), Localization.ResonantAmplitude_DesiredMechanicalAmplitude_ValidationRule,
-                0,
-                12.5,
+                MrE2Constants.Limits.DesiredMechanicalAmplitudeMin,
+                MrE2Constants.Limits.DesiredMechanicalAmplitudeMax,
                 x => x._desiredMechanicalAmplitude.Value,
                 true,
                 true);

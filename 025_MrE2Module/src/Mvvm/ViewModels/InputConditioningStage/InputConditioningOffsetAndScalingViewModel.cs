@@ -4,6 +4,7 @@ using System.Windows.Input;
 using MrE2Module.Mvvm.Models.InputConditioningStage;
 using MrE2Module.Mvvm.ViewExecutors.InputConditioningStage;
 using MrE2Module.Resources.Localization;
+using MrE2Module.Utils;
 using MrE2ModuleSdk.Dto;
 using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
@@ -100,8 +101,8 @@ namespace MrE2Module.Mvvm.ViewModels.InputConditioningStage {
         {
             // Offset must lie in -1 to 1 and scale in -10 to 10. The rules are keyed by the text
             // property names that IsValid checks.
-            Rules.AddRange(nameof(OffsetText), Localization.InputConditioning_OffsetAndScale_Validation_Offset, from: -1, to: 1, x => x._offset.Value);
-            Rules.AddRange(nameof(ScaleText), Localization.InputConditioning_OffsetAndScale_Validation_Scale, from: -10, to: 10, x => x._scale.Value);
+            Rules.AddRange(nameof(OffsetText), Localization.InputConditioning_OffsetAndScale_Validation_Offset, from: MrE2Constants.Limits.OffsetMin, to: MrE2Constants.Limits.OffsetMax, x => x._offset.Value);
+            Rules.AddRange(nameof(ScaleText), Localization.InputConditioning_OffsetAndScale_Validation_Scale, from: MrE2Constants.Limits.ScaleMin, to: MrE2Constants.Limits.ScaleMax, x => x._scale.Value);
         }
 
         private bool IsValid()

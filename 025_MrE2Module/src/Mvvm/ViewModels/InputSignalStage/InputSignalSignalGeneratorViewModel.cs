@@ -8,6 +8,7 @@ using GeneralModuleUi.Mvvm.Module.ViewModel;
 using MrE2Module.Mvvm.Models.InputSignalStage;
 using MrE2Module.Mvvm.ViewExecutors.InputSignalStage;
 using MrE2Module.Resources.Localization;
+using MrE2Module.Utils;
 using Localization = MrE2Module.Resources.Localization.Localization;
 using MrE2ModuleSdk.Dto;
 
@@ -127,9 +128,9 @@ namespace MrE2Module.Mvvm.ViewModels.InputSignalStage
             Rules.AddRange(
                 nameof(OffsetText), Localization.InputSignal_SignalGenerator_Validation_Offset, GetOffsetMinValue, GetMaxValue, axisValue => axisValue._offset.Value);
             Rules.AddRange(
-                nameof(FrequencyText), Localization.InputSignal_SignalGenerator_Validation_Frequency, 0, 1000, axisValue => axisValue._frequency.Value);
+                nameof(FrequencyText), Localization.InputSignal_SignalGenerator_Validation_Frequency, MrE2Constants.Limits.FrequencyMin, MrE2Constants.Limits.FrequencyMax, axisValue => axisValue._frequency.Value);
             Rules.AddRange(
-                nameof(PhaseDelayText), Localization.InputSignal_SignalGenerator_Validation_PhaseDelay, 0, 360, axisValue => axisValue._phaseDelay.Value);
+                nameof(PhaseDelayText), Localization.InputSignal_SignalGenerator_Validation_PhaseDelay, MrE2Constants.Limits.PhaseDelayMin, MrE2Constants.Limits.PhaseDelayMax, axisValue => axisValue._phaseDelay.Value);
         }
 
         /// <summary>

@@ -11,6 +11,7 @@ using GeneralModuleCore.Dtos;
 using Prism.Commands;
 using Unity;
 using MrE2Module.Resources.Localization;
+using MrE2Module.Utils;
 using Localization = MrE2Module.Resources.Localization.Localization;
 
 namespace MrE2Module.Mvvm.ViewModels.InputSignalStage
@@ -113,13 +114,13 @@ namespace MrE2Module.Mvvm.ViewModels.InputSignalStage
             // Current must be in the range -0.3 to 0.3. Optical feedback and angle must be in the
             // range -1 to 1.
             Rules.AddRange(nameof(CurrentText), Localization.InputSignal_UsbUart_Validation_Current,
-                -0.3,
-                0.3, x => x._current.Value, true, true);
+                MrE2Constants.Limits.CurrentMin,
+                MrE2Constants.Limits.CurrentMax, x => x._current.Value, true, true);
             Rules.AddRange(nameof(OpticalFeedbackText), Localization.InputSignal_UsbUart_Validation_OpticalFeedback,
-                -1d, 1d, x => x._opticalFeedback.Value, true, true);
+                MrE2Constants.Limits.OpticalFeedbackMin, MrE2Constants.Limits.OpticalFeedbackMax, x => x._opticalFeedback.Value, true, true);
             Rules.AddRange(nameof(AngleText), Localization.InputSignal_UsbUart_Validation_Angle,
-                -1d,
-                1d, x => x._angle.Value, true, true);
+                MrE2Constants.Limits.AngleMin,
+                MrE2Constants.Limits.AngleMax, x => x._angle.Value, true, true);
         }
 
         public Visibility IsCurrent

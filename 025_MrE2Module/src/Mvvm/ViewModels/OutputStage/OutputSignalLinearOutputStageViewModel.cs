@@ -6,6 +6,7 @@ using GeneralModuleUi.Mvvm.Module.ViewModel;
 using MrE2Module.Mvvm.Models.OutputStage;
 using MrE2Module.Mvvm.ViewExecutors.OutputStage;
 using MrE2Module.Resources.Localization;
+using MrE2Module.Utils;
 using MrE2ModuleSdk.Dto;
 using Unity;
 using DelegateCommand = Prism.Commands.DelegateCommand;
@@ -116,16 +117,16 @@ namespace MrE2Module.Mvvm.ViewModels.OutputStage
         {
             Rules.AddRange(nameof(CurrentLimitText),
                 Localization.OutputSignal_LinearOutputStage_Validation_CurrentLimit,
-                0d,0.7, x => x._currentLimit.Value);
+                MrE2Constants.Limits.CurrentLimitMin,MrE2Constants.Limits.CurrentLimitMax, x => x._currentLimit.Value);
             Rules.AddRange(nameof(AverageLimitPeriodText),
                 Localization.OutputSignal_LinearOutputStage_Validation_AverageLimitPeriod,
-                0d,10d, x => x._averageLimitPeriod.Value);
+                MrE2Constants.Limits.AverageLimitPeriodMin,MrE2Constants.Limits.AverageLimitPeriodMax, x => x._averageLimitPeriod.Value);
             Rules.AddRange(nameof(AverageLimitSumText),
                 Localization.OutputSignal_LinearOutputStage_Validation_AverageLimitSum,
-                0d,0.7, x => x._averageLimitSum.Value);
+                MrE2Constants.Limits.AverageLimitSumMin,MrE2Constants.Limits.AverageLimitSumMax, x => x._averageLimitSum.Value);
             Rules.AddRange(nameof(CooldownPeriodText),
                 Localization.OutputSignal_LinearOutputStage_Validation_CooldownPeriod,
-                0d, 600d, x => x._cooldownPeriod.Value);
+                MrE2Constants.Limits.CooldownPeriodMin, MrE2Constants.Limits.CooldownPeriodMax, x => x._cooldownPeriod.Value);
         }
         #endregion
 
