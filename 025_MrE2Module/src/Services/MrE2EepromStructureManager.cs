@@ -17,7 +17,7 @@ namespace MrE2Module.Services
 		/// </summary>
 		public IEepromStructure InitializeStructure(byte[] eepromData)
 		{
-			return eepromData.Length < 1024 ? null : new MrE2EepromStructure(eepromData);
+			return eepromData.Length < MrE2Constants.EepromMirror.MaxMirrorEepromIndex ? null : new MrE2EepromStructure(eepromData);
 		}
 
 		public void UpdateEepromCrc(ISpecificDeviceController controller, IEepromStructure eepromStructure)

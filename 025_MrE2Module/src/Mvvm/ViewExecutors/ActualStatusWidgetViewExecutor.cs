@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using LiveCharts.Defaults;
 using MrE2Module.Holders;
 using MrE2Module.Mvvm.Models;
+using MrE2Module.Utils;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using LiveCharts;
@@ -33,7 +34,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
         /// The 1000 passed to the base class is the polling period, so the device is read once per
         /// second.
         /// </summary>
-        public ActualStatusWidgetViewExecutor() : base(1000)
+        public ActualStatusWidgetViewExecutor() : base(MrE2Constants.ActualStatusReadInterval)
         {
             
         }

@@ -93,7 +93,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
         /// <summary>
         /// Rows are 8 bytes and each message carries 16 bytes, so one message covers two rows.
         /// </summary>
-        public BoardMrE2EepromReadWriteViewExecutor() : base(128, 8, MrE2Constants.EepromMirror.ReparseEepromInterval,
+        public BoardMrE2EepromReadWriteViewExecutor() : base(MrE2Constants.MaxBoardEepromIndex, MrE2Constants.EepromRowLength, MrE2Constants.EepromMirror.ReparseEepromInterval,
             16)
         {
         }

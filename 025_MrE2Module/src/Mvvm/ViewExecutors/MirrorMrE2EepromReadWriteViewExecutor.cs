@@ -27,8 +27,8 @@ namespace MrE2Module.Mvvm.ViewExecutors
         [Dependency]
         public GeneralModuleUi.Services.IEepromStructureManager EepromStructureManager { protected get; set; }
 
-        public MirrorMrE2EepromReadWriteViewExecutor() : base(1024,
-            8,
+        public MirrorMrE2EepromReadWriteViewExecutor() : base(MrE2Constants.EepromMirror.MaxMirrorEepromIndex,
+            MrE2Constants.EepromRowLength,
             MrE2Constants.EepromMirror.ReparseEepromInterval,
             16) {}
 

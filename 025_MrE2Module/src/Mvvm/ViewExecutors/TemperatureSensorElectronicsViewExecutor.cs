@@ -5,6 +5,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
     using MrE2Module.Holders;
     using MrE2Module.Mvvm.Models;
     using MrE2Module.Redux.Actions;
+    using MrE2Module.Utils;
     using LorsaLix.Dtos;
     using System.Threading.Tasks;
 
@@ -32,7 +33,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
         /// <summary>
         /// 2000 is the period handed to the base class for calling PeriodicUpdateModel.
         /// </summary>
-        public TemperatureSensorElectronicsViewExecutor() : base(2000)
+        public TemperatureSensorElectronicsViewExecutor() : base(MrE2Constants.TemperatureReadInterval)
         {
         }
 

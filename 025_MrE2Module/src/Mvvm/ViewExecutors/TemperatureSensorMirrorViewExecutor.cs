@@ -9,6 +9,7 @@ using Unity;
 using GeneralModuleUi.Redux;
 using GeneralModuleUi.Resources;
 using MrE2Module.Redux.Actions;
+using MrE2Module.Utils;
 // ReSharper disable AsyncVoidLambda
 
 namespace MrE2Module.Mvvm.ViewExecutors
@@ -27,7 +28,7 @@ namespace MrE2Module.Mvvm.ViewExecutors
         /// 2000 is the polling period handed to the periodic base class, which drives
         /// PeriodicUpdateModel.
         /// </summary>
-        public TemperatureSensorMirrorViewExecutor() : base(2000)
+        public TemperatureSensorMirrorViewExecutor() : base(MrE2Constants.TemperatureReadInterval)
         {
         }
 

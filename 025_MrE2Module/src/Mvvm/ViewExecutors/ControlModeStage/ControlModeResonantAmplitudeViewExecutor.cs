@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using MrE2Module.Holders;
 using MrE2Module.Mvvm.Models.ControlModeStage;
+using MrE2Module.Utils;
 using MrE2ModuleSdk.Device;
 using MrE2ModuleSdk.Dto;
 using Unity;
@@ -102,7 +103,7 @@ namespace MrE2Module.Mvvm.ViewExecutors.ControlModeStage
         /// 1000 is passed to the base class as the update period.
         /// </summary>
         public ControlModeResonantAmplitudeViewExecutor()
-            : base(1000)
+            : base(MrE2Constants.ResonantAmplitudeReadInterval)
         {
         }
 
