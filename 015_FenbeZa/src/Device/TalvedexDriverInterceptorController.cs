@@ -1,277 +1,272 @@
 using ZalvaNex.Device;
-using ZalvaNex.Utils;
 using LorsaLix.Device;
 using LorsaLix.Dtos;
 
-namespace FenbeZa.Device
+namespace FenbeZa.Device;
+
+/// <summary>
+/// Separate interface so the container can resolve the intercepted controller type.
+/// </summary>
+public interface ITalvedexDriverInterceptorController : ITalvedexDriverDeviceController;
+
+/// <summary>
+/// Wraps a TalvedexDriverDeviceController that it constructs itself and forwards every member to it
+/// unchanged, which gives the interception behaviour registered in the registrar a type to attach
+/// to.
+/// </summary>
+public class TalvedexDriverInterceptorController : ITalvedexDriverInterceptorController
 {
+  /// <summary>
+  /// Assigned only in the constructor; this instance is the only one holding a reference to it.
+  /// </summary>
+  private ITalvedexDriverDeviceController _sourceController;
 
-    /// <summary>
-    /// Forwards every member to one TalvedexDriverDeviceController that it creates and owns. The
-    /// registrar sets up interface interception, so calls through
-    /// ITalvedexDriverInterceptorController pass the interception behavior before they reach the
-    /// device.
-    /// </summary>
-    public class TalvedexDriverInterceptorController : ITalvedexDriverInterceptorController
-    {
-        private ITalvedexDriverDeviceController _sourceController;
+  public TalvedexDriverInterceptorController(ElectronicProperties electronicsType, bool isEthernetConnection)
+  {
+    // Each wrapper builds its own inner controller, so two wrappers never share device state.
+    _sourceController = new TalvedexDriverDeviceController(electronicsType, isEthernetConnection);
+  }
 
-        public TalvedexDriverInterceptorController(
-            ElectronicProperties electronicsType,
-            bool isEthernetConnection)
-        {
-            // The parameter names electronicsType and isEthernetConnection are matched by name
-            // through the resolver's ParameterOverrides.
-            _sourceController = new TalvedexDriverDeviceController(electronicsType, isEthernetConnection);
-        }
+  /// <summary>
+  /// The null-forgiving operator only silences the compiler; a null from the inner controller is
+  /// still passed on.
+  /// </summary>
+  public ElectronicProperties ElectronicsType => _sourceController.ElectronicsType!;
+  public ProductProperties[] ProductTypesList => _sourceController.ProductTypesList;
 
-        #region Overrides of IDeviceController
+  public bool Connect(IDevicePort port)
+  {
+    return _sourceController.Connect(port);
+  }
 
-        public ElectronicProperties ElectronicsType => _sourceController.ElectronicsType;
+  /// <summary>
+  /// isPeriodic defaults to false here, and the value is forwarded as given.
+  /// </summary>
+  public void AssignProducts(bool isPeriodic = false)
+  {
+    _sourceController.AssignProducts(isPeriodic);
+  }
 
-        public ProductProperties[] ProductTypesList => _sourceController.ProductTypesList;
+  public bool Connect(IIpAddressPortPair ipPair)
+  {
+    return _sourceController.Connect(ipPair);
+  }
 
-        /// <summary>
-        /// This call goes through the IDeviceController interface, while the IP overload below
-        /// calls the controller directly.
-        /// </summary>
-        public bool Connect(IDevicePort port)
-        {
-            return ((IDeviceController)_sourceController).Connect(port);
-        }
+  public bool IsProductRefreshAllowed()
+  {
+    return _sourceController.IsProductRefreshAllowed();
+  }
 
-        public void AssignProducts()
-        {
-            _sourceController.AssignProducts();
-        }
+  public void Disconnect(bool cleanUp)
+  {
+    _sourceController.Disconnect(cleanUp);
+  }
 
-        public bool Connect(IIpAddressPortPair ipPair)
-        {
-            return _sourceController.Connect(ipPair);
-        }
+  public bool IsConnected()
+  {
+    return _sourceController.IsConnected();
+  }
 
-        public void Disconnect()
-        {
-            ((IDeviceController)_sourceController).Disconnect();
-        }
+  public bool Reconnect()
+  {
+    return _sourceController.Reconnect();
+  }
 
-        public bool IsConnected()
-        {
-            return ((IDeviceController)_sourceController).IsConnected();
-        }
+  public IProperty[] GetElectronicProperties()
+  {
+    return _sourceController.GetElectronicProperties();
+  }
 
-        public bool Reconnect()
-        {
-            return ((IDeviceController)_sourceController).Reconnect();
-        }
+  public IProperty[] GetProductProperties(ProductProperties product)
+  {
+    return _sourceController.GetProductProperties(product);
+  }
 
-        public IProperty[] GetElectronicProperties()
-        {
-            return _sourceController.GetElectronicProperties();
-        }
+  public IDeviceErrorState[] GetDeviceErrorsAndWarnings()
+  {
+    return _sourceController.GetDeviceErrorsAndWarnings();
+  }
 
-        public IProperty[] GetProductProperties(ProductProperties product)
-        {
-            return _sourceController.GetProductProperties(product);
-        }
+  public void ResetErrorFlags()
+  {
+    _sourceController.ResetErrorFlags();
+  }
 
-        public IDeviceErrorState[] GetDeviceErrorsAndWarnings()
-        {
-            return _sourceController.GetDeviceErrorsAndWarnings();
-        }
+  public void CleanUpDevice()
+  {
+    _sourceController.CleanUpDevice();
+  }
 
-        public void ResetErrorFlags()
-        {
-            _sourceController.ResetErrorFlags();
-        }
+  public string GetLensSerialNumber()
+  {
+    return _sourceController.GetLensSerialNumber();
+  }
 
-        public void CleanUpDevice()
-        {
-            _sourceController.CleanUpDevice();
-        }
+  public string GetLensModel()
+  {
+    return _sourceController.GetLensModel();
+  }
 
-        #endregion
+  public string GetFirmwareVersion()
+  {
+    return _sourceController.GetFirmwareVersion();
+  }
 
-        #region Implementation of ITalvedexDriverDeviceController
+  public float ReadActualFocalPower()
+  {
+    return _sourceController.ReadActualFocalPower();
+  }
 
-        public string GetLensSerialNumber()
-        {
-            return _sourceController.GetLensSerialNumber();
-        }
+  public float ReadMinimumFocalPower()
+  {
+    return _sourceController.ReadMinimumFocalPower();
+  }
 
-        public string GetLensModel()
-        {
-            return _sourceController.GetLensModel();
-        }
+  public float ReadMaximumFocalPower()
+  {
+    return _sourceController.ReadMaximumFocalPower();
+  }
 
-        public string GetFirmwareVersion()
-        {
-            return _sourceController.GetFirmwareVersion();
-        }
+  public void WriteFocalPowerContinuousMode(float focalPower)
+  {
+    _sourceController.WriteFocalPowerContinuousMode(focalPower);
+  }
 
-        public float ReadActualFocalPower()
-        {
-            return _sourceController.ReadActualFocalPower();
-        }
+  /// <summary>
+  /// Same value as the continuous-mode write, going to a separate inner method.
+  /// </summary>
+  public void WriteFocalPowerNoResponseContinuousMode(float focalPower)
+  {
+    _sourceController.WriteFocalPowerNoResponseContinuousMode(focalPower);
+  }
 
-        public float ReadMinimumFocalPower()
-        {
-            return _sourceController.ReadMinimumFocalPower();
-        }
+  /// <summary>
+  /// The active value is passed before the idle value, and that order is kept when forwarding.
+  /// </summary>
+  public void WriteActiveIdleFocalPowerSwitchedMode(float activeFocalPower, float idleFocalPower)
+  {
+    _sourceController.WriteActiveIdleFocalPowerSwitchedMode(activeFocalPower, idleFocalPower);
+  }
 
-        public float ReadMaximumFocalPower()
-        {
-            return _sourceController.ReadMaximumFocalPower();
-        }
+  public void WriteTriggerSenseFlag(bool activeFlag)
+  {
+    _sourceController.WriteTriggerSenseFlag(activeFlag);
+  }
 
-        public void WriteFocalPowerContinuousMode(float focalPower)
-        {
-            _sourceController.WriteFocalPowerContinuousMode(focalPower);
-        }
+  public bool ReadTriggerSenseFlag()
+  {
+    return _sourceController.ReadTriggerSenseFlag();
+  }
 
-        public void WriteFocalPowerNoResponseContinuousMode(float focalPower)
-        {
-            _sourceController.WriteFocalPowerNoResponseContinuousMode(focalPower);
-        }
+  public float ReadActiveFocalPower()
+  {
+    return _sourceController.ReadActiveFocalPower();
+  }
 
-        /// <summary>
-        /// Argument order is active first, then idle.
-        /// </summary>
-        public void WriteActiveIdleFocalPowerSwitchedMode(float activeFocalPower, float idleFocalPower)
-        {
-            _sourceController.WriteActiveIdleFocalPowerSwitchedMode(activeFocalPower, idleFocalPower);
-        }
+  public float ReadIdleFocalPower()
+  {
+    return _sourceController.ReadIdleFocalPower();
+  }
 
-        public void WriteTriggerSenseFlag(bool activeFlag)
-        {
-            _sourceController.WriteTriggerSenseFlag(activeFlag);
-        }
+  public void SaveConfigurationToMemory()
+  {
+    _sourceController.SaveConfigurationToMemory();
+  }
 
-        public bool ReadTriggerSenseFlag()
-        {
-            return _sourceController.ReadTriggerSenseFlag();
-        }
+  public void ClearConfiguration()
+  {
+    _sourceController.ClearConfiguration();
+  }
 
-        public float ReadActiveFocalPower()
-        {
-            return _sourceController.ReadActiveFocalPower();
-        }
+  public string[] ReadConfiguration()
+  {
+    return _sourceController.ReadConfiguration();
+  }
 
-        public float ReadIdleFocalPower()
-        {
-            return _sourceController.ReadIdleFocalPower();
-        }
+  /// <summary>
+  /// The member name is spelled exactly as in the implemented interface, so renaming it here alone
+  /// would break the build.
+  /// </summary>
+  public ETalvedexDriverMode ReaDriverMode()
+  {
+    return _sourceController.ReaDriverMode();
+  }
 
-        public void SaveConfigurationToMemory()
-        {
-            _sourceController.SaveConfigurationToMemory();
-        }
+  /// <summary>
+  /// Passes both current limits and both focal power limits through unchanged, in the same order.
+  /// </summary>
+  public void SetNoEepromConfiguration(float minimumCurrentValue, float maximumCurrentValue, float minimumFocalPower, float maximumFocalPower)
+  {
+    _sourceController.SetNoEepromConfiguration(minimumCurrentValue, maximumCurrentValue, minimumFocalPower, maximumFocalPower);
+  }
 
-        public void ClearConfiguration()
-        {
-            _sourceController.ClearConfiguration();
-        }
+  public float ReadTemperature()
+  {
+    return _sourceController.ReadTemperature();
+  }
 
-        public string[] ReadConfiguration()
-        {
-            return _sourceController.ReadConfiguration();
-        }
+  /// <summary>
+  /// The maximum comes before the minimum, and that order is kept when forwarding.
+  /// </summary>
+  public void WriteWaveformRange(float rangeMaxValue, float rangeMinValue)
+  {
+    _sourceController.WriteWaveformRange(rangeMaxValue, rangeMinValue);
+  }
 
-        public ETalvedexDriverMode ReaDriverMode()
-        {
-            return _sourceController.ReaDriverMode();
-        }
+  /// <summary>
+  /// staircase defaults to 0 here, below StaircaseMin, so callers needing staircase must pass a
+  /// value.
+  /// </summary>
+  public void WriteWaveformParameters(ETalvedexDriverMode waveform, int period, int staircase = 0)
+  {
+    _sourceController.WriteWaveformParameters(waveform, period, staircase);
+  }
 
-        /// <summary>
-        /// Limits are forwarded in this order: minimum current, maximum current, minimum power,
-        /// maximum power.
-        /// </summary>
-        public void SetNoEepromConfiguration(float minimumCurrentValue, float maximumCurrentValue, float minimumFocalPower, float maximumFocalPower)
-        {
-            _sourceController.SetNoEepromConfiguration(minimumCurrentValue, maximumCurrentValue, minimumFocalPower, maximumFocalPower);
-        }
+  public void SetProgrammableStepCount(int stepPointsCount)
+  {
+    _sourceController.SetProgrammableStepCount(stepPointsCount);
+  }
 
-        public float ReadTemperature()
-        {
-            return _sourceController.ReadTemperature();
-        }
+  public void SetProgrammableStep(int index, float focalPower, float time)
+  {
+    _sourceController.SetProgrammableStep(index, focalPower, time);
+  }
 
-        /// <summary>
-        /// The maximum comes before the minimum here, unlike the other pairs. Swapping the
-        /// arguments inverts the range.
-        /// </summary>
-        public void WriteWaveformRange(float rangeMaxValue, float rangeMinValue)
-        {
-            _sourceController.WriteWaveformRange(rangeMaxValue, rangeMinValue);
-        }
+  public void TurnOffNonLinearAnalogTransition()
+  {
+    _sourceController.TurnOffNonLinearAnalogTransition();
+  }
 
-        /// <summary>
-        /// When omitted, staircase is forwarded as 0.
-        /// </summary>
-        public void WriteWaveformParameters(ETalvedexDriverMode waveform, int period, int staircase = 0)
-        {
-            _sourceController.WriteWaveformParameters(waveform, period, staircase);
-        }
+  public void SetAnalogMode()
+  {
+    _sourceController.SetAnalogMode();
+  }
 
-        public void SetProgrammableStepCount(int stepPointsCount)
-        {
-            _sourceController.SetProgrammableStepCount(stepPointsCount);
-        }
+  public void SetAnalogNumberOfPoints(int pointsCount)
+  {
+    _sourceController.SetAnalogNumberOfPoints(pointsCount);
+  }
 
-        /// <summary>
-        /// Time is a float here, while FocalWaveformDataRow stores it as an int.
-        /// </summary>
-        public void SetProgrammableStep(int index, float focalPower, float time)
-        {
-            _sourceController.SetProgrammableStep(index, focalPower, time);
-        }
+  public void SetAnalogPoint(int index, float voltage, float focalPower)
+  {
+    _sourceController.SetAnalogPoint(index, voltage, focalPower);
+  }
 
-        public void TurnOffNonLinearAnalogTransition()
-        {
-            _sourceController.TurnOffNonLinearAnalogTransition();
-        }
+  public float ReadActualAnalogInputVoltage()
+  {
+    return _sourceController.ReadActualAnalogInputVoltage();
+  }
 
-        public void SetAnalogMode()
-        {
-            _sourceController.SetAnalogMode();
-        }
+  /// <summary>
+  /// index and length are passed to the inner controller without any range check.
+  /// </summary>
+  public byte[] GetEepromBytes(int index, int length)
+  {
+    return _sourceController.GetEepromBytes(index, length);
+  }
 
-        public void SetAnalogNumberOfPoints(int pointsCount)
-        {
-            _sourceController.SetAnalogNumberOfPoints(pointsCount);
-        }
-
-        /// <summary>
-        /// Voltage comes before focal power, the reverse of the FocalAnalogDataRow constructor.
-        /// </summary>
-        public void SetAnalogPoint(int index, float voltage, float focalPower)
-        {
-            _sourceController.SetAnalogPoint(index, voltage, focalPower);
-        }
-
-        public float ReadActualAnalogInputVoltage()
-        {
-            return _sourceController.ReadActualAnalogInputVoltage();
-        }
-
-        #endregion
-
-        #region Implementation of IEepromStorageController
-
-        /// <summary>
-        /// Index and length are passed on without checks.
-        /// </summary>
-        public byte[] GetEepromBytes(int index, int length)
-        {
-            return _sourceController.GetEepromBytes(index, length);
-        }
-
-        public void SetEepromBytes(int index, byte[] bytes)
-        {
-            _sourceController.SetEepromBytes(index, bytes);
-        }
-
-        #endregion
-    }
-
+  public void SetEepromBytes(int index, byte[] bytes)
+  {
+    _sourceController.SetEepromBytes(index, bytes);
+  }
 }

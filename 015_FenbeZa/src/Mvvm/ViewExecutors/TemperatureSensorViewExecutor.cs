@@ -1,34 +1,28 @@
 using FenbeZa.Holders;
 using FenbeZa.Mvvm.Models;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
-using Unity.Attributes;
+using Unity;
 
-namespace FenbeZa.Mvvm.ViewExecutors
-{
-    public class TemperatureSensorViewExecutor : AbstractPeriodicModelUpdateWidgetViewExecutor<TemperatureSensorModel>, ITemperatureSensorViewExecutor
-    {
-        [Dependency]
-        public ITalvedexDriverDeviceControllerHolder DeviceControllerHolder { private get; set; }
-        
-        public override void PostConstructor()
-        {
-            // The temperature shows 0 until the first periodic read completes.
-            Model = new TemperatureSensorModel(0);
-        }
+namespace FenbeZa.Mvvm.ViewExecutors;
 
-        public TemperatureSensorViewExecutor() : base(2000)
-        {
-        }
-
-        /// <summary>
-        /// Runs on each periodic tick from the base class. It reads the temperature synchronously
-        /// and propagates the model every time, even if the value is unchanged.
-        /// </summary>
-        protected override void PeriodicUpdateModel()
-        {
-            var productController = DeviceControllerHolder.GetController(WidgetId.ElectronicId);
-            Model.LensTemperature = productController.ReadTemperature();
-            PropagateModelChange(Model);
-        }
+/// <summary>
+/// Polls the lens temperature every 2000 milliseconds and pushes each reading to the view.
+/// </summary>
+public class TemperatureSensorViewExecutor : AbstractPeriodicModelUpdateWidgetViewExecutor<TemperatureSensorModel>, ITemperatureSensorViewExecutor {
+    [Dependency]
+    public ITalvedexDriverDeviceControllerHolder DeviceControllerHolder { private get; set; }
+    public override void PostConstructor() {
+        // Shows 0 until the first poll completes.
+        Model = new TemperatureSensorModel(0);
+    }
+    public TemperatureSensorViewExecutor() : base(2000) {
+    }
+    /// <summary>
+    /// Looks up the controller on every tick rather than caching it.
+    /// </summary>
+    protected override void PeriodicUpdateModel() {
+        var controller = DeviceControllerHolder.GetController(WidgetId!.ElectronicId);
+        Model.LensTemperature = controller.ReadTemperature();
+        PropagateModelChange(Model);
     }
 }

@@ -1,53 +1,45 @@
+using System.Threading.Tasks;
+using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using FenbeZa.Holders;
 using FenbeZa.Mvvm.Models.FocalPower;
 using ZalvaNex.Device;
-using GeneralModuleUi.Mvvm.Module.ViewExecutor;
-using System.Threading.Tasks;
-using Unity.Attributes;
+using Unity;
 
 namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
 {
     /// <summary>
-    /// View executor for MVVM 'FocalSystemContinuousModeModule'.
+    /// Screen logic for continuous mode, which holds one fixed focal power value.
     /// </summary>
-    public class FocalSystemContinuousModeViewExecutor : AbstractWidgetViewExecutor<FocalSystemContinuousModeModel>,
-                                                         IFocalSystemContinuousModeViewExecutor
+    public class FocalSystemContinuousModeViewExecutor : AbstractWidgetViewExecutor<FocalSystemContinuousModeModel>, IFocalSystemContinuousModeViewExecutor
     {
-        /// <summary>
-        /// Gets or sets ITalvedexDriverDeviceControllerHolder.
-        /// </summary>
         [Dependency]
         public ITalvedexDriverDeviceControllerHolder ProductControllerHolder { private get; set; }
 
-        /// <inheritdoc />
         public override void ExecuteMenuItem(int actionItemId)
         {
-            // Only item 0 exists, and it reads only while this mode is selected.
-            if (actionItemId == 0)
+            // Reading from the device is possible only while this mode is selected.
+            if (actionItemId == 0 && Model.IsModeSelected)
             {
-                if(Model.IsModeSelected)
-                {
-                    GetValuesFromDevice();
-                }
+                GetValuesFromDevice();
             }
         }
 
-        /// <inheritdoc />
         public async Task GetValuesFromDevice()
         {
-            var controller = ProductControllerHolder.GetController(WidgetId.ElectronicId);
-            // The device read runs off the calling thread. The model changes only after it
-            // returns.
+            var controller =
+                ProductControllerHolder.GetController(WidgetId.ElectronicId);
             Model.FocalPower = await Task.Run(() => controller.ReadActualFocalPower());
             PropagateModelChange(Model);
         }
 
-        /// <inheritdoc />
         public override void PostConstructor()
         {
             Model = new FocalSystemContinuousModeModel(false, 0f);
         }
 
+        /// <summary>
+        /// Updates only the on-screen value; nothing is sent to the device.
+        /// </summary>
         public void ChangeValueInState(float value)
         {
             Model.FocalPower = value;
@@ -56,37 +48,47 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
 
         public async Task ChangeValueInDeviceAsync(float value, bool isRealTime, bool isValid)
         {
-            // Without real-time editing, or with an invalid value, only the state changes and the
-            // device is not written.
-            if(!isRealTime || !isValid)
+            // Device writes happen only for real-time edits that have passed validation; anything
+            // else changes the screen state only.
+            if (!isRealTime || !isValid)
             {
                 return;
             }
-                
-            var controller = ProductControllerHolder.GetController(WidgetId.ElectronicId);
-            // AttachedToParent makes an enclosing parent task, if there is one, wait for this
-            // write.
-            await Task.Factory.StartNew(() => controller.WriteFocalPowerContinuousMode(value), TaskCreationOptions.AttachedToParent);
+
+            var controller =
+                ProductControllerHolder.GetController(WidgetId.ElectronicId);
+
+            await Task.Factory.StartNew(() => 
+                controller.WriteFocalPowerContinuousMode(value), TaskCreationOptions.AttachedToParent);
         }
 
         public async Task<float> GetFocalPowerMinimum()
         {
-            var controller = ProductControllerHolder.GetController(WidgetId.ElectronicId);
+            var controller =
+                ProductControllerHolder.GetController(WidgetId.ElectronicId);
+
             return await Task.Run(() => controller.ReadMinimumFocalPower());
         }
 
         public async Task<float> GetFocalPowerMaximum()
         {
-            var controller = ProductControllerHolder.GetController(WidgetId.ElectronicId);
+            var controller =
+                ProductControllerHolder.GetController(WidgetId.ElectronicId);
+
             return await Task.Run(() => controller.ReadMaximumFocalPower());
         }
 
+        /// <summary>
+        /// The device is written first, so the model shows the new value only after the write
+        /// returns without throwing.
+        /// </summary>
         public async Task FocalPowerSetToDevice(float focalPowerValue)
         {
-            var controller = ProductControllerHolder.GetController(WidgetId.ElectronicId);
-            // The model is updated only after the write completes. If the write throws, the model
-            // keeps its previous value.
+            var controller =
+                ProductControllerHolder.GetController(WidgetId.ElectronicId);
+
             await Task.Run(() => controller.WriteFocalPowerContinuousMode(focalPowerValue));
+
             Model.FocalPower = focalPowerValue;
             PropagateModelChange(Model);
         }
