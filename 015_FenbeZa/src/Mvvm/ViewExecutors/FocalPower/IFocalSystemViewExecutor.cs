@@ -19,6 +19,6 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
         /// </summary>
         float GetFocalPowerMinimum();
         float GetFocalPowerMaximum();
-        void SetNoEepromConfiguration(float minimumCurrentValue, float maximumCurrentValue, float value, float f);
+        void SetNoEepromConfiguration(float minimumCurrentValue, float maximumCurrentValue, float minimumFocalPower, float maximumFocalPower);
     }
 }
