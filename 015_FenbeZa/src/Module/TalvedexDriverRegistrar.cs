@@ -7,6 +7,7 @@ using EepromDecodersModule.EepromDecoders;
 using FenbeZa.Device;
 using FenbeZa.Mvvm.ViewExecutors.FocalPower;
 using FenbeZa.Mvvm.ViewModels.FocalPower;
+using FenbeZa.Utils;
 using ZalvaNex.Device;
 using ZalvaNex.Utils;
 using GeneralModuleUi.Device;
@@ -107,8 +108,8 @@ public class TalvedexDriverRegistrar : AbstractModuleRegistrar
     // The same view model type is registered under two names so that two independent instances can
     // be resolved, one of them for waveform mode; the names must match the constants in
     // FenbeZaConstants.
-    container.RegisterType<FocalSystemContinuousModeViewModel, FocalSystemContinuousModeViewModel>("FocalSystemContinuousModeViewModelSpecificName", new PerResolveLifetimeManager());
-    container.RegisterType<FocalSystemContinuousModeViewModel, FocalSystemContinuousModeViewModel>("FocalSystemContinuousModeViewModelSpecificNameWaveform", new PerResolveLifetimeManager());
+    container.RegisterType<FocalSystemContinuousModeViewModel, FocalSystemContinuousModeViewModel>(FenbeZaConstants.FocalSystemContinuousModeViewModelSpecificName, new PerResolveLifetimeManager());
+    container.RegisterType<FocalSystemContinuousModeViewModel, FocalSystemContinuousModeViewModel>(FenbeZaConstants.FocalSystemContinuousModeViewModelSpecificNameWaveform, new PerResolveLifetimeManager());
     container.RegisterType<IFocalSystemContinuousModeViewExecutor, FocalSystemContinuousModeViewExecutor>(new TransientLifetimeManager());
   }
 

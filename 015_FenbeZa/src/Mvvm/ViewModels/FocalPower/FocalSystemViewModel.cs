@@ -4,6 +4,7 @@ using System.Collections.Immutable;
 using System.Windows.Input;
 using FenbeZa.Mvvm.Models.FocalPower;
 using FenbeZa.Mvvm.ViewExecutors.FocalPower;
+using FenbeZa.Utils;
 using GeneralModuleUi.Dto;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
@@ -83,7 +84,7 @@ public class FocalSystemViewModel
         }
     }
 
-    [Dependency("FocalSystemContinuousModeViewModelSpecificName")]
+    [Dependency(FenbeZaConstants.FocalSystemContinuousModeViewModelSpecificName)]
     public FocalSystemContinuousModeViewModel ContinuousModeViewModel { get; set; }
 
     [Dependency]

@@ -2,6 +2,7 @@ using FenbeZa.Dto;
 using FenbeZa.Mvvm.Models.FocalPower;
 using FenbeZa.Mvvm.ViewExecutors.FocalPower;
 using FenbeZa.Resources;
+using FenbeZa.Utils;
 using GeneralModuleUi.Dto;
 using GeneralModuleUi;
 using GeneralModuleUi.Mvvm.Module.Model;
@@ -35,7 +36,7 @@ namespace FenbeZa.Mvvm.ViewModels.FocalPower
         private bool _isModeSelected;
         private bool _isRunning;
 
-        [Dependency("FocalSystemContinuousModeViewModelSpecificNameWaveform")]
+        [Dependency(FenbeZaConstants.FocalSystemContinuousModeViewModelSpecificNameWaveform)]
         public FocalSystemContinuousModeViewModel ContinuousModeViewModel { get; set; }
 
         private ObservableCollection<string> _waveformTypes = new ObservableCollection<string>();
