@@ -1,5 +1,6 @@
 using FenbeZa.Holders;
 using FenbeZa.Mvvm.Models;
+using FenbeZa.Utils;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using Unity;
 
@@ -15,7 +16,7 @@ public class TemperatureSensorViewExecutor : AbstractPeriodicModelUpdateWidgetVi
         // Shows 0 until the first poll completes.
         Model = new TemperatureSensorModel(0);
     }
-    public TemperatureSensorViewExecutor() : base(2000) {
+    public TemperatureSensorViewExecutor() : base(FenbeZaConstants.TemperatureReadInterval) {
     }
     /// <summary>
     /// Looks up the controller on every tick rather than caching it.
