@@ -11,6 +11,7 @@ using LiveCharts;
 using FenbeZa.Mvvm.Models.FocalPower;
 using FenbeZa.Dto;
 using FenbeZa.Resources;
+using FenbeZa.Utils;
 using LorsaLix.Dtos;
 using System.Collections.Immutable;
 using GeneralModuleCore.Dtos;
@@ -127,7 +128,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
         {
             // Ten rows is the most the device accepts (see IsNumberOfPointsValid), so inserting
             // stops there.
-            if (Model.StepPoints.Count == 10)
+            if (Model.StepPoints.Count == FenbeZaConstants.Limits.MaximumNumberOfAnalogPoints)
             {
                 return;
             }
@@ -176,7 +177,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
                                                                                   ? point 
                                                                                   : new FocalAnalogDataRow(newPoint.Index, 
                                                                                                            newPoint.FocalPower.Clamp(_minimumFocalPower, _maximumFocalPower),
-                                                                                                           newPoint.Voltage.Clamp(0f, 10f));
+                                                                                                           newPoint.Voltage.Clamp(FenbeZaConstants.Limits.MinimumVoltage, FenbeZaConstants.Limits.MaximumVoltage));
                                                                           })
                                                                           .OrderBy(orderPoint => orderPoint.Voltage)
                                                                           .Select((indexPoint, index) => new FocalAnalogDataRow(index, indexPoint.FocalPower, indexPoint.Voltage)).ToList());
@@ -279,7 +280,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
                     return false;
                 }
 
-                if(point.Voltage < 0f || point.Voltage > 10f)
+                if(point.Voltage < FenbeZaConstants.Limits.MinimumVoltage || point.Voltage > FenbeZaConstants.Limits.MaximumVoltage)
                 {
                     ShowNotification(Localization.VoltageRangeNotification + $" ({point.Index}, 0 - 10)", ENotificationType.Failure);
                     return false;
@@ -291,7 +292,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
 
         private bool IsNumberOfPointsValid()
         {
-            return Model.StepPoints.Count >= 2 && Model.StepPoints.Count <= 10;
+            return Model.StepPoints.Count >= FenbeZaConstants.Limits.MinimumNumberOfAnalogPoints && Model.StepPoints.Count <= FenbeZaConstants.Limits.MaximumNumberOfAnalogPoints;
         }
 
         public void SetFocalPowerBoundaries(float minimum, float maximum)
@@ -302,7 +303,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
 
         public void AddCurrentAnalogPoint()
         {
-            if (Model.StepPoints.Count == 10)
+            if (Model.StepPoints.Count == FenbeZaConstants.Limits.MaximumNumberOfAnalogPoints)
             {
                 return;
             }
