@@ -4,6 +4,7 @@ using FenbeZa.Mvvm.Models.FocalPower;
 using FenbeZa.Redux.Actions.FocalPower;
 using FenbeZa.Resources;
 using FenbeZa.Services;
+using FenbeZa.Utils;
 using ZalvaNex.Device;
 using LorsaLix.Dtos;
 using System.Collections.Generic;
@@ -338,7 +339,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
         public void AddCurrentRowToGrid()
         {
             // The grid holds at most 20 rows.
-            if (Model.StepPoints.Count == 20)
+            if (Model.StepPoints.Count == FenbeZaConstants.Limits.MaximumNumberOfWaveformPoints)
             {
                 return;
             }
@@ -386,7 +387,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
         public override void InsertRow(FocalWaveformDataRow selectedRow)
         {
             // The same 20-row cap applies as in AddCurrentRowToGrid.
-            if (Model.StepPoints.Count == 20)
+            if (Model.StepPoints.Count == FenbeZaConstants.Limits.MaximumNumberOfWaveformPoints)
             {
                 return;
             }
