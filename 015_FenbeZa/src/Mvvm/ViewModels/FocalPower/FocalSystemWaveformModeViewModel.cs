@@ -430,8 +430,8 @@ namespace FenbeZa.Mvvm.ViewModels.FocalPower
             Rules.AddRange(
                 nameof(PeriodText),
                 Localization.Period,
-                50d,
-                3000d,
+                FenbeZaConstants.Limits.PeriodMin,
+                FenbeZaConstants.Limits.PeriodMax,
                 x => x._period.Value,
                 true,
                 true
@@ -439,8 +439,8 @@ namespace FenbeZa.Mvvm.ViewModels.FocalPower
             Rules.AddRange(
                 nameof(NumberOfStaircaseStepsText),
                 Localization.NumberOfStaircaseSteps,
-                3d,
-                50d,
+                FenbeZaConstants.Limits.StaircaseMin,
+                FenbeZaConstants.Limits.StaircaseMax,
                 x => x._numberOfStaircaseSteps.Value,
                 true,
                 true
