@@ -103,7 +103,7 @@ namespace GeneralLensesModule.Mvvm.ViewExecutors
       // rows. For example, 250 bytes gives 256 and 257 gives 264. Integer division would drop the
       // partial row.
       var eepromSize = (int)Math.Ceiling(GetTotalNumberOfBytesInEeprom() / 8) * 8;
-      UpdateMaxEepromIndex((int)eepromSize);
+      UpdateMaxEepromIndex(eepromSize);
       return eepromSize;
     }
 
