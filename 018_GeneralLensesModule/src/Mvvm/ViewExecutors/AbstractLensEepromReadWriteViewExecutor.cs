@@ -7,6 +7,7 @@ using System.Reflection;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralLensesModule.Services;
+using GeneralLensesModule.Utils;
 using GeneralModuleUi.Resources;
 using log4net;
 using LorsaLix.Dtos;
@@ -22,11 +23,8 @@ namespace GeneralLensesModule.Mvvm.ViewExecutors
   {
     protected static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
-    /// <summary>
-    /// 256 and 8 equal GeneralLensesModuleConstants.Eeprom.EepromSize and BytesPerRow.
-    /// </summary>
     protected AbstractLensEepromReadWriteViewExecutor(int bytesPerMessage)
-      : base(256, 8, 0, bytesPerMessage)
+      : base(GeneralLensesModuleConstants.Eeprom.EepromSize, GeneralLensesModuleConstants.Eeprom.BytesPerRow, 0, bytesPerMessage)
     {
     }
 
@@ -102,7 +100,7 @@ namespace GeneralLensesModule.Mvvm.ViewExecutors
       // The total is a double, so the division keeps fractions and Ceiling rounds up to whole
       // rows. For example, 250 bytes gives 256 and 257 gives 264. Integer division would drop the
       // partial row.
-      var eepromSize = (int)Math.Ceiling(GetTotalNumberOfBytesInEeprom() / 8) * 8;
+      var eepromSize = (int)Math.Ceiling(GetTotalNumberOfBytesInEeprom() / GeneralLensesModuleConstants.Eeprom.BytesPerRow) * GeneralLensesModuleConstants.Eeprom.BytesPerRow;
       UpdateMaxEepromIndex(eepromSize);
       return eepromSize;
     }
@@ -112,7 +110,7 @@ namespace GeneralLensesModule.Mvvm.ViewExecutors
     /// </summary>
     protected virtual double GetTotalNumberOfBytesInEeprom()
     {
-      return 256;
+      return GeneralLensesModuleConstants.Eeprom.EepromSize;
     }
     protected override void DispatchChangeEepromDataAction(List<GeneralModuleUi.Dto.EepromDataRow> eepromData)
     {

@@ -4,6 +4,7 @@ using EepromDecodersModule.EepromDecoders;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
 using GeneralLensesModule.Mvvm.Models;
 using GeneralLensesModule.Mvvm.ViewExecutors;
+using GeneralLensesModule.Utils;
 using LiveCharts;
 using LiveCharts.Defaults;
 using Prism.Commands;
@@ -85,7 +86,7 @@ namespace GeneralLensesModule.Mvvm.ViewModels
         {
             // There are 8 bytes per row, so a 256-byte EEPROM gives 32 rows. The call also updates
             // the executor's maximum EEPROM index as a side effect.
-            NumberOfRows = ViewExecutorModule.GetNumberOfBytesInEeprom() / 8;
+            NumberOfRows = ViewExecutorModule.GetNumberOfBytesInEeprom() / GeneralLensesModuleConstants.Eeprom.BytesPerRow;
 
             base.PostRegistration();
         }
