@@ -28,7 +28,7 @@ namespace GeneralLensesModule.Mvvm.ViewExecutors
     {
       // Cuts one page out of all points. For example, offset 20 with 10 rows per page shows rows
       // 20–29. With the default page size of 0 the page is empty.
-      Model.RenderedStepPoints = new ObservableCollection<TGridRowType>( Model.StepPoints.Skip((int)Model.StepPointsPageOffset).Take((int)Model.StepPointsRowsPerPage));
+      Model.RenderedStepPoints = new ObservableCollection<TGridRowType>( Model.StepPoints.Skip(Model.StepPointsPageOffset).Take(Model.StepPointsRowsPerPage));
       Model.StepPointsNumberOfRows = Model.StepPoints.Count;
     }
 
