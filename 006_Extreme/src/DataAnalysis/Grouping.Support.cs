@@ -311,7 +311,7 @@ namespace Extreme.Collections
                 FillDates(endDate, Increment(endDate, ascending ? 2 * period : -2 * period), after);
                 if (after.Count > 0) dates.Add(after[0]);
             }
-            return Index.Create((System.Collections.Generic.IEnumerable<DateTime>)dates, false);
+            return Index.Create(dates, false);
         }
     }
 }

@@ -40,8 +40,8 @@ namespace Extreme.Mathematics
             Func<T, T> noUnary = a => throw NotSupported();
             Func<T, T, T> noBinary = (a, b) => throw NotSupported();
 
-            Compare = group != null ? group.Compare : (Func<T, T, int>)Comparer<T>.Default.Compare;
-            EqualTo = group != null ? group.Equals : (Func<T, T, bool>)EqualityComparer<T>.Default.Equals;
+            Compare = group != null ? group.Compare : Comparer<T>.Default.Compare;
+            EqualTo = group != null ? group.Equals : EqualityComparer<T>.Default.Equals;
             Add = group != null ? group.Add : noBinary;
             Subtract = group != null ? group.Subtract : noBinary;
             Negate = group != null ? group.Negate : noUnary;
@@ -54,9 +54,9 @@ namespace Extreme.Mathematics
                 catch (NotSupportedException) { }
             }
             Multiply = ring != null ? ring.Multiply : noBinary;
-            FromInt32 = ring != null ? ring.FromInt32 : (Func<int, T>)(n => (T)Convert.ChangeType(n, typeof(T)));
-            ToInt32 = ring != null ? ring.ToInt32 : (Func<T, int>)(a => Convert.ToInt32(a));
-            ScaleByPowerOfTwo = ring != null ? ring.ScaleByPowerOfTwo : (Func<T, int, T>)((a, n) => throw NotSupported());
+            FromInt32 = ring != null ? ring.FromInt32 : (n => (T)Convert.ChangeType(n, typeof(T)));
+            ToInt32 = ring != null ? ring.ToInt32 : (a => Convert.ToInt32(a));
+            ScaleByPowerOfTwo = ring != null ? ring.ScaleByPowerOfTwo : ((a, n) => throw NotSupported());
             if (ring != null)
             {
                 One = ring.One;
@@ -67,7 +67,7 @@ namespace Extreme.Mathematics
             Divide = division != null ? division.Divide : euclid != null ? euclid.IntegerDivide : noBinary;
             Reciprocal = division != null ? division.Reciprocal : noUnary;
             Remainder = euclid != null ? euclid.Remainder : noBinary;
-            FromDouble = real != null ? real.FromDouble : (Func<double, T>)(x => (T)Convert.ChangeType(x, typeof(T)));
+            FromDouble = real != null ? real.FromDouble : (x => (T)Convert.ChangeType(x, typeof(T)));
             if (real != null) { Epsilon = real.Epsilon; Pi = real.Pi; MinPositiveValue = real.MinPositiveValue; }
             Sqrt = real != null ? real.Sqrt : noUnary;
             Exp = real != null ? real.Exp : noUnary;
@@ -80,11 +80,11 @@ namespace Extreme.Mathematics
             Floor = real != null ? real.Floor : noUnary;
             Ceiling = real != null ? real.Ceiling : noUnary;
             if (ieee != null) { NaN = ieee.NaN; PositiveInfinity = ieee.PositiveInfinity; }
-            IsNaN = ieee != null ? ieee.IsNaN : (Func<T, bool>)(a => false);
-            IsFinite = ieee != null ? ieee.IsFinite : (Func<T, bool>)(a => true);
+            IsNaN = ieee != null ? ieee.IsNaN : (a => false);
+            IsFinite = ieee != null ? ieee.IsFinite : (a => true);
 
             IsReal = complex == null;
-            Conjugate = complex != null ? complex.Conjugate : (Func<T, T>)(a => a);
+            Conjugate = complex != null ? complex.Conjugate : (a => a);
             ConjugateMultiply = complex != null ? complex.ConjugateMultiply : Multiply;
             TransposeOperationMask = TransposeMask = SupportedTransposeOperations = AllowedRightTransposeOperations = abz = IsReal ? TransposeOperation.Transpose : TransposeOperation.ConjugateTranspose;
 

@@ -18,7 +18,7 @@ namespace Extreme.Statistics
         {
             bool logY = kind == SimpleRegressionKind.Power || kind == SimpleRegressionKind.Exponential;
             Func<double, double> tx = kind == SimpleRegressionKind.Logarithmic || kind == SimpleRegressionKind.Power ? Math.Log
-                : kind == SimpleRegressionKind.Inverse ? (Func<double, double>)(v => 1 / v) : (v => v);
+                : kind == SimpleRegressionKind.Inverse ? (v => 1 / v) : (v => v);
             var x = input.Features.AsVector<double>();
             var y = input.Targets.AsVector<double>();
             var linear = ModelInput.Create();

@@ -111,7 +111,7 @@ namespace Extreme.DataAnalysis.Models
             Set(new IVector[] { values }, null);
         }
 
-        public void Populate(Vector<double> values) { Populate(values, (string)null); }
+        public void Populate(Vector<double> values) { Populate(values, null); }
 
         public void Populate(Vector<double> values, string name)
         {

@@ -64,7 +64,7 @@ namespace Extreme.DataAnalysis.Models
 
         internal ModelTermCollection ExpandToCategoricalTerms()
         {
-            var expanded = (ModelTermCollection)Expand(false);
+            var expanded = Expand(false);
             return new ModelTermCollection(expanded.Where(t => t.Kind == ModelTermKind.Categorical), false);
         }
 

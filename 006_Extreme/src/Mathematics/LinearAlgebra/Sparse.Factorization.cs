@@ -228,7 +228,7 @@ namespace Extreme.Mathematics.LinearAlgebra
             if ((uint)column >= (uint)ColumnCount || startRow != 0 || endRow != RowCount - 1 || rowStride != 1)
                 return base.GetColumn(column, startRow, endRow, rowStride, intent);
             var view = new ColumnView(this, column);
-            return intent == Intent.ReadOnlyCopy || intent == Intent.WritableCopy ? (Vector<T>)view.ToSparseVector() : view;
+            return intent == Intent.ReadOnlyCopy || intent == Intent.WritableCopy ? view.ToSparseVector() : view;
         }
 
         /// <summary>Lets the storage hold no more than the stored elements.</summary>

@@ -76,7 +76,7 @@ namespace Extreme.Mathematics.Optimization
     /// </summary>
     public class NonlinearProgram : OptimizationModel
     {
-        public NonlinearProgram() : base((Func<string, DecisionVariable>)null) { }
+        public NonlinearProgram() : base(null) { }
 
         /// <summary>A program over <paramref name="variableCount"/> variables without bounds.</summary>
         public NonlinearProgram(int variableCount) : this()

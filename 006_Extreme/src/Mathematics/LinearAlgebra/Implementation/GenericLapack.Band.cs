@@ -168,7 +168,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
                 else if (ab.LeadingDimension < kd + 1) info = -5;
                 if (info != 0) { Report(IsComplex ? "ZPBTRF" : "DPBTRF", info); return; }
                 // The stored element (i, j) of the triangle, zero-based.
-                Func<int, int, int> row = upper ? (Func<int, int, int>)((i, j) => kd + i - j) : (i, j) => i - j;
+                Func<int, int, int> row = upper ? ((i, j) => kd + i - j) : (i, j) => i - j;
                 for (int j = 0; j < n; j++)
                 {
                     Real<T> ajj = Re(ab[row(j, j), j]);
