@@ -17,8 +17,7 @@ namespace Extreme.Mathematics
 
         public static DenseVector<T> Create<T>(int length, T[] values, bool useInPlace, ArrayMutability mutability)
         {
-            var result = new DenseVector<T>(length, values, useInPlace);
-            return result;
+            return new DenseVector<T>(length, values, useInPlace);
         }
 
         public static DenseVector<T> Create<T>(int length, T[] values, int offset, int stride) { return new DenseVector<T>(length, values, offset, stride); }
