@@ -7,7 +7,7 @@ namespace A
     // standardized real 2-by-2 Schur form (DLANV2), the complex single-shift QR iteration (ZLAHQR), a complex QR sweep
     // with given shifts (ZLAQR5), the reordering of a complex Schur form (ZTREXC) and the multishift driver of the
     // real Schur form (DLAQR0), which here runs the double-shift iteration; the first column of a double-shift product
-    // (DLAQR1), which the real multishift sweep of VE.12.cs calls.
+    // (DLAQR1), which the real multishift sweep of VE.RealMultishiftSweep.cs calls.
     internal partial class VE<T0>
     {
         /// <summary>
