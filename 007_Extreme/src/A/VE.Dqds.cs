@@ -3,7 +3,7 @@ namespace A
     using Extreme.Collections;
     using Extreme.Mathematics;
 
-    // The dqds singular value routines of the generic LAPACK ports that no file holds: the step of DLASQ2 (VE0.cs
+    // The dqds singular value routines of the generic LAPACK ports that no file holds: the step of DLASQ2 (VE.DqdsDriverAndBidiagonalSingularValues.cs
     // holds DLASQ1 and DLASQ2) with its deflation checks (DLASQ3), shift choice (DLASQ4) and transforms with (DLASQ5)
     // and without (DLASQ6) a shift. The qd array is indexed as in the
     // reference: element j (one-based) of Z is z[j - 1]; i0 and n0 are one-based, pp is 0 or 1 (2 on the first call).
