@@ -5,7 +5,7 @@ using Extreme.Mathematics.LinearAlgebra.Implementation;
 using A;
 
 // The double-precision LAPACK routines the ports of HY call and no file holds: the small bidiagonal SVD (DLASDQ),
-// the dqds singular values (DLASQ1, by the generic port of VE0.cs), the complex reciprocal scaling (ZDRSCL) and norm estimator (ZLACN2), the row
+// the dqds singular values (DLASQ1, by the generic port of VE.DqdsDriverAndBidiagonalSingularValues.cs), the complex reciprocal scaling (ZDRSCL) and norm estimator (ZLACN2), the row
 // interchanges of a real matrix (DLASWP), the balancing of a complex matrix and its back-transformation (ZGEBAL,
 // ZGEBAK), the reduction of a Hermitian matrix to tridiagonal form (ZHETRD) and the product of a triangular factor
 // with its transpose (DLAUUM).
