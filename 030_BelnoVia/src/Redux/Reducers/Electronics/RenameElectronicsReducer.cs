@@ -20,17 +20,17 @@ namespace BelnoVia.Redux.Reducers.Electronics
             var newState = state.Copy();
 
             // A new item is built with the same inner id and the new name.
-            var renamedProduct = GetRenamedProduct(action.ItemToRename, action.NewName);
+            var renamedElectronic = GetRenamedElectronic(action.ItemToRename, action.NewName);
 
-            UpdateProducts(state, action.ItemToRename, newState, renamedProduct);
+            UpdateElectronics(state, action.ItemToRename, newState, renamedElectronic);
             // Only widgets tied directly to the electronic are renamed, meaning those with a
             // matching electronic id and no product id. Widgets for products are left alone.
-            UpdateWidgets(action.ItemToRename, newState, renamedProduct);
+            UpdateWidgets(action.ItemToRename, newState, renamedElectronic);
 
             return newState;
         }
 
-        private void UpdateWidgets(ElectronicItemState itemToRename, ReduxState newState, ElectronicItemState renamedProduct)
+        private void UpdateWidgets(ElectronicItemState itemToRename, ReduxState newState, ElectronicItemState renamedElectronic)
         {
             foreach (var dashboard in newState.WorkspaceState.Dashboards)
             {
@@ -38,23 +38,23 @@ namespace BelnoVia.Redux.Reducers.Electronics
                 {
                     // RenameWidget replaces the dashboard's widget list, so the query is changing
                     // the list it iterates over. Each pass replaces a different widget.
-                    RenameWidget(renamedProduct.Id.Name, dashboard, widget);
+                    RenameWidget(renamedElectronic.Id.Name, dashboard, widget);
                 }
             }
         }
 
-        private static void UpdateProducts(ReduxState state, ElectronicItemState itemToRename, ReduxState newState, ElectronicItemState renamedProduct)
+        private static void UpdateElectronics(ReduxState state, ElectronicItemState itemToRename, ReduxState newState, ElectronicItemState renamedElectronic)
         {
-            newState.ToolboxState.Electronics.List = state.ToolboxState.Electronics.List.Replace(itemToRename, renamedProduct);
+            newState.ToolboxState.Electronics.List = state.ToolboxState.Electronics.List.Replace(itemToRename, renamedElectronic);
             // The renamed electronic becomes the selected one.
-            newState.ToolboxState.Electronics.Selected = renamedProduct;
+            newState.ToolboxState.Electronics.Selected = renamedElectronic;
         }
 
-        private static ElectronicItemState GetRenamedProduct(ElectronicItemState itemToRename, string newName)
+        private static ElectronicItemState GetRenamedElectronic(ElectronicItemState itemToRename, string newName)
         {
             var entityId = new EntityId(itemToRename.Id.Id, newName);
-            var renamedProduct = new ElectronicItemState(entityId, itemToRename.Properties, itemToRename.ConnectionType, itemToRename.RequiredDevices);
-            return renamedProduct;
+            var renamedElectronic = new ElectronicItemState(entityId, itemToRename.Properties, itemToRename.ConnectionType, itemToRename.RequiredDevices);
+            return renamedElectronic;
         }
     }
 }
