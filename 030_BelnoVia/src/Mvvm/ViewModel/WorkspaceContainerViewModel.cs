@@ -92,7 +92,7 @@ namespace BelnoVia.Mvvm.ViewModel
                     return null;
                 }
 
-                return DashboardList[SelectedDashboardIndex] as DashboardModel;
+                return DashboardList[SelectedDashboardIndex];
             }
         }
 
