@@ -130,7 +130,7 @@ namespace C1.Win.C1FlexGrid
                     DataGridViewColumn dc = i < ColumnCount ? Columns[i] : null;
                     if (dc == null || (dc is DataGridViewComboBoxColumn) != combo)
                     {
-                        DataGridViewColumn n = combo ? new DataGridViewComboBoxColumn { DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing, FlatStyle = FlatStyle.Flat } : (DataGridViewColumn)new DataGridViewTextBoxColumn();
+                        DataGridViewColumn n = combo ? new DataGridViewComboBoxColumn { DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing, FlatStyle = FlatStyle.Flat } : new DataGridViewTextBoxColumn();
                         n.SortMode = DataGridViewColumnSortMode.NotSortable;
                         if (dc != null) Columns.RemoveAt(i);
                         Columns.Insert(i, n);

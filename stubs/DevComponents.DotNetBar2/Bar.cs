@@ -95,7 +95,7 @@ namespace DevComponents.DotNetBar
             var ui = item.CreateUi(inMenu);
             if (ui == null) return new ToolStripItem[0];
             if (!item.BeginGroup) return new[] { ui };
-            ToolStripItem sep = inMenu ? (ToolStripItem)new ToolStripSeparator() : new ToolStripSeparator();
+            ToolStripItem sep = new ToolStripSeparator();
             return new[] { sep, ui };
         }
 

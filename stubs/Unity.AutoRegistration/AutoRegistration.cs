@@ -144,7 +144,7 @@ namespace Unity.AutoRegistration
             foreach (var from in _firstInterfaceOnly ? interfaces.Take(1) : interfaces)
             {
                 container.RegisterType(from, type, _typeName ? type.Name : null,
-                    _singleton ? new ContainerControlledLifetimeManager() : (ITypeLifetimeManager)new TransientLifetimeManager());
+                    _singleton ? new ContainerControlledLifetimeManager() : new TransientLifetimeManager());
             }
         }
     }
