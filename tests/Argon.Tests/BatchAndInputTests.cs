@@ -26,7 +26,7 @@ namespace Argon.Tests
     /// <summary>
     /// Batch runs, stored inputs, curve files and the windows that take them in.
     /// </summary>
-    public class BatchAndInputMendsTests
+    public class BatchAndInputTests
     {
         static T Field<T>(object owner, string name)
         {
