@@ -16,7 +16,7 @@ namespace CylaTo.Tests
         }
     }
 
-    public class ModuleRegistrarMendsTests43
+    public class SingletonRegistrationTests
     {
         [Fact]
         public void SingletonsFor_an_interface_with_two_implementations_keeps_one_shared_mapping()
