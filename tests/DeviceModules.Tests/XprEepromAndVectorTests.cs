@@ -10,7 +10,7 @@ using XprDriverModuleSdk.Utils;
 
 namespace DeviceModules.Tests;
 
-public class XprMendsTests43
+public class XprEepromAndVectorTests
 {
     private class NoModel : AbstractWidgetModel;
 
