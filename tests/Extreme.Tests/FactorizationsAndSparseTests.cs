@@ -9,7 +9,7 @@ using MatrixStructure = Extreme.Mathematics.LinearAlgebra.MatrixStructure;
 namespace Extreme.Tests
 {
     // Issue 41 mends: LU of row-major matrices solved first, sparse products with alpha zero.
-    public class FactorizationsAndSparseMendsTests41
+    public class FactorizationsAndSparseTests
     {
         [Fact]
         public void LUDecomposition_RowMajorMatrixSolvedFirst_IsJudgedOnItsPivots()

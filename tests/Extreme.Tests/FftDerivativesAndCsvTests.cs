@@ -10,7 +10,7 @@ using Index = Extreme.DataAnalysis.Index;
 
 namespace Extreme.Tests
 {
-    public class LinearProgrammingAndArraysMendsTests
+    public class FftDerivativesAndCsvTests
     {
         // A vector that is neither dense nor conjugate-symmetric, so the transforms take their general path.
         sealed class PlainVector : Vector<Complex<double>>

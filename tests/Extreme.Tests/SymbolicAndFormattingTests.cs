@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class SymbolicAndFormattingMendsTests
+    public class SymbolicAndFormattingTests
     {
         private class Cubic
         {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class CoreArraysAndMatricesMendsTests39
+    public class CoreArraysAndMatricesTests
     {
         [Fact]
         public void AkimaSpline_WhereBothWeightsVanish_AveragesTheTwoAdjacentSecants()

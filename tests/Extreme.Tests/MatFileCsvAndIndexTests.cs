@@ -10,7 +10,7 @@ using Index = Extreme.DataAnalysis.Index;
 
 namespace Extreme.Tests
 {
-    public class LinearProgrammingAndIoMendsTests39
+    public class MatFileCsvAndIndexTests
     {
         [Fact]
         public void MatFileReader_ReadsRowStringAndVariablesAfterCellArray()

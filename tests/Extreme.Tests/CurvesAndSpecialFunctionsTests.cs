@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class CurvesAndSpecialFunctionsMendsTests
+    public class CurvesAndSpecialFunctionsTests
     {
         static readonly double[] xs = { 0, 1, 2, 3, 4, 5 };
         static readonly double[] ys = { 1.1, 2.9, 5.2, 6.8, 9.1, 11.0 };

@@ -9,7 +9,7 @@ using Index = Extreme.DataAnalysis.Index;
 
 namespace Extreme.Tests
 {
-    public class DataFrameCollectionsMendsTests39
+    public class DataFrameCollectionsTests
     {
         [Fact]
         public void ExpandingWindow_MembersIncludeTheWindowsOwnElement()

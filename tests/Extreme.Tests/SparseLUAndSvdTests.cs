@@ -6,7 +6,7 @@ using Xunit;
 namespace Extreme.Tests
 {
     // Issue 41 mends: LU condition number, SVD factors after the inverse.
-    public class LinearAlgebraMendsTests41
+    public class SparseLUAndSvdTests
     {
         [Fact]
         public void SparseLUDecomposition_EstimateConditionNumber_IsNormTimesInverseNorm()

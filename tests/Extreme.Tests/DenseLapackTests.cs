@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class DenseLapackMendsTests
+    public class DenseLapackTests
     {
         [Fact]
         public void EigenvalueDecomposition_IsNotSingular_WhenOnlyDifferentEigenvaluesHaveAZeroPart()

@@ -8,7 +8,7 @@ using Structure = Extreme.Mathematics.LinearAlgebra.MatrixStructure;
 
 namespace Extreme.Tests
 {
-    public class SinglePrecisionMendsTests39
+    public class SinglePrecisionTests
     {
         static T Make<T>(params object[] args)
         {

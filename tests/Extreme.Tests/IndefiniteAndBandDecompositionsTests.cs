@@ -8,7 +8,7 @@ using Xunit;
 namespace Extreme.Tests
 {
     // Issue 39 mends: indefinite and band factorizations, Hermitian eigen factors.
-    public class DecompositionsMendsTests39
+    public class IndefiniteAndBandDecompositionsTests
     {
         static Complex<double> C(double re, double im) { return new Complex<double>(re, im); }
 

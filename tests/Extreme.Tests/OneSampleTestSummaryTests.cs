@@ -5,7 +5,7 @@ using Xunit;
 namespace Extreme.Tests
 {
     // Issue 41 mends: statistical tests.
-    public class StatisticalTestsMendsTests41
+    public class OneSampleTestSummaryTests
     {
         [Fact]
         public void OneSampleTest_Summarize_AddsTheObservationCountToTheBaseSummary()

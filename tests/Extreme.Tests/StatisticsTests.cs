@@ -11,7 +11,7 @@ using Index = Extreme.DataAnalysis.Index;
 namespace Extreme.Tests
 {
     // Issue 41 mends: log-logistic density and mean, fixed-width reading, Mersenne Twister restart, model term order.
-    public class StatisticsMendsTests41
+    public class StatisticsTests
     {
         static Stream Text(string text) => new MemoryStream(Encoding.UTF8.GetBytes(text));
 

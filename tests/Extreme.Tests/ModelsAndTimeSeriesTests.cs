@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class ModelsAndTimeSeriesMendsTests39
+    public class ModelsAndTimeSeriesTests
     {
         [Fact]
         public void LinearRegression_ExternallyStudentizedResidualsAndDffitsUseTheDeletedResiduals()

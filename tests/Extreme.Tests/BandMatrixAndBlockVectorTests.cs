@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class MatrixRenderingsMendsTests
+    public class BandMatrixAndBlockVectorTests
     {
         static TriangularMatrix<double> UpperTriangle()
         {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class DistributionsAndTestsMendsTests39
+    public class DistributionsAndHypothesisTests
     {
         [Fact]
         public void LogDensities_AtTheLowerBoundOfAUniformBetaAndBelowZeroForAnExponential()

@@ -11,7 +11,7 @@ using Structure = Extreme.Mathematics.LinearAlgebra.MatrixStructure;
 
 namespace Extreme.Tests
 {
-    public class DecompositionsAndDataMendsTests
+    public class DecompositionsAndDataTests
     {
         static Complex<double> C(double re, double im) { return new Complex<double>(re, im); }
 

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class StatisticsVariablesMendsTests39
+    public class StatisticsHelpersTests
     {
         // The helpers below are internal to the library, so they are reached through reflection.
         static readonly Assembly Library = typeof(Extreme.Statistics.Filter).Assembly;
