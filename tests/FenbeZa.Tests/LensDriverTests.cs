@@ -24,7 +24,7 @@ namespace FenbeZa.Tests
     /// <summary>
     /// Cases for the issue 41 mends of the lens driver module and the module UI parts it builds on.
     /// </summary>
-    public class LensDriverMendsTests41
+    public class LensDriverTests
     {
         /// <summary>A driver whose call of one method fails as a lost connection does; the lens limits read 10..20.</summary>
         private class FailingDriver(string failingMethod) : Castle.DynamicProxy.IInterceptor
