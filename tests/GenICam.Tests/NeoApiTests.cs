@@ -7,7 +7,7 @@ namespace GenICam.Tests;
 /// <summary>
 /// Cases for the issue 43 mends of the GenICam SDK (023).
 /// </summary>
-public class NeoApiMendsTests43
+public class NeoApiTests
 {
     [Fact]
     public void MonoFramesOf12And10Bits_AreScaledDownTo8Bits()
