@@ -7,7 +7,7 @@ namespace GeneralModuleCore.Tests;
 /// Lens images built bit by bit (first bit = least significant bit of byte 0), laid out as the
 /// version 6.2 decoder the platform registers (LensEepromV6S2StructureDecoder) reads them.
 /// </summary>
-public class EepromAndCameraMendsTests
+public class LensEepromV6S2LayoutTests
 {
     private static void Put(byte[] image, int startBit, int bitLength, long value)
     {
