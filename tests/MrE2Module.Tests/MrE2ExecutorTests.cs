@@ -23,12 +23,12 @@ namespace MrE2Module.Tests;
 /// <summary>
 /// Executors of the MR-E-2 widgets over the simulated development board.
 /// </summary>
-public class MrE2ExecutorMendsTests43 : IDisposable
+public class MrE2ExecutorTests : IDisposable
 {
     private static readonly EntityId Board = new(1, "DVLP1234");
     private readonly MrE2ForMr15Dash30DeviceController _controller;
 
-    public MrE2ExecutorMendsTests43()
+    public MrE2ExecutorTests()
     {
         MrE2ModuleSdkConstants.IsDevelopment = true;
         _controller = new MrE2ForMr15Dash30DeviceController(new ElectronicProperties(new ElectronicType("MR-E-2"), "DVLP1234"));

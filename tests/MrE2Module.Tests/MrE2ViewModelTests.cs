@@ -41,7 +41,7 @@ public class ExecutorFake : DispatchProxy
 /// The view models of issue 43's mends, with their executors faked, as the module builds them
 /// (executor set, then PostConstructor).
 /// </summary>
-public class MrE2ViewModelMendsTests43
+public class MrE2ViewModelTests
 {
     [Fact]
     public void AnglePidSetValues_FlagsACutOffFrequencyAbove5000AsInvalid()
