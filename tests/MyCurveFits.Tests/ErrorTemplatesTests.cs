@@ -5,7 +5,7 @@ using Xunit;
 
 namespace MyCurveFits.Tests
 {
-    public class ErrorTemplatesMendsTests43
+    public class ErrorTemplatesTests
     {
         [Fact]
         public void Initialize_ReadsTheCustomMessagesOfRowsPast100()
