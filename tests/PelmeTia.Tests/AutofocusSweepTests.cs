@@ -5,7 +5,7 @@ namespace PelmeTia.Tests;
 /// <summary>
 /// The autofocus sweeps of issue 43's mends on synthetic frames.
 /// </summary>
-public class PelmeTiaMendsTests43
+public class AutofocusSweepTests
 {
     [Fact]
     public void ContinuousCoarseSweep_WhenTheCameraStopsEarlyPairsTheFramesItGot()
