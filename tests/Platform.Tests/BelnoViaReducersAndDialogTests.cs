@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Platform.Tests;
 
-public class BelnoViaMendsTests43
+public class BelnoViaReducersAndDialogTests
 {
     private static ElectronicItemState Electronic(string name) =>
         new(name, new ElectronicProperties(new ElectronicType("XPR-Driver", null), name), null, false);
