@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SetupModules.Tests;
 
-public class FaceDetectionMendsTests39
+public class CameraMatrixFileTests
 {
     // A matrix file with period decimals is read the same on a machine whose locale uses a decimal comma.
     [Fact]
