@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    // Issue 41 mends: Cholesky singularity and condition estimate, complex one-norm, complex SVD factors, eigenvalue rank.
+    // Cholesky singularity and condition estimate, complex one-norm, complex SVD factors, eigenvalue rank.
     public class DecompositionRankAndNormTests
     {
         static Complex<double> C(double re, double im) { return new Complex<double>(re, im); }

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    // Decompositions whose older, out-of-build renderings were mended: the same faults in the in-build classes.
+    // Faults fixed in the older, out-of-build renderings of these decompositions, checked in the in-build classes.
     public class DecompositionSolveAndDeterminantTests
     {
         static Complex<double> C(double re, double im) { return new Complex<double>(re, im); }

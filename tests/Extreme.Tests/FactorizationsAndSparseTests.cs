@@ -8,7 +8,7 @@ using MatrixStructure = Extreme.Mathematics.LinearAlgebra.MatrixStructure;
 
 namespace Extreme.Tests
 {
-    // Issue 41 mends: LU of row-major matrices solved first, sparse products with alpha zero.
+    // LU of row-major matrices solved first, sparse products with alpha zero.
     public class FactorizationsAndSparseTests
     {
         [Fact]

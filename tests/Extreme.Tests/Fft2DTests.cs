@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    // Issue 41 mends: 2D FFTs with the same matrix as input and output, and with general (not dense) matrices.
+    // 2D FFTs with the same matrix as input and output, and with general (not dense) matrices.
     public class Fft2DTests
     {
         sealed class PlainMatrix : Matrix<Complex<double>>

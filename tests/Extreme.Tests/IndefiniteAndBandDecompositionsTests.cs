@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    // Issue 39 mends: indefinite and band factorizations, Hermitian eigen factors.
+    // Indefinite and band factorizations, Hermitian eigen factors.
     public class IndefiniteAndBandDecompositionsTests
     {
         static Complex<double> C(double re, double im) { return new Complex<double>(re, im); }

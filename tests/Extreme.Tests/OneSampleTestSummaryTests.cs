@@ -4,7 +4,6 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    // Issue 41 mends: statistical tests.
     public class OneSampleTestSummaryTests
     {
         [Fact]

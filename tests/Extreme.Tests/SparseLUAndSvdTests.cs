@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    // Issue 41 mends: LU condition number, SVD factors after the inverse.
+    // LU condition number, SVD factors after the inverse.
     public class SparseLUAndSvdTests
     {
         [Fact]

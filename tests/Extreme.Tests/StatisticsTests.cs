@@ -10,7 +10,7 @@ using Index = Extreme.DataAnalysis.Index;
 
 namespace Extreme.Tests
 {
-    // Issue 41 mends: log-logistic density and mean, fixed-width reading, Mersenne Twister restart, model term order.
+    // Log-logistic density and mean, fixed-width reading, Mersenne Twister restart, model term order.
     public class StatisticsTests
     {
         static Stream Text(string text) => new MemoryStream(Encoding.UTF8.GetBytes(text));
