@@ -22,7 +22,7 @@ using Xunit;
 namespace FenbeZa.Tests
 {
     /// <summary>
-    /// Cases for the issue 41 mends of the lens driver module and the module UI parts it builds on.
+    /// Cases of the lens driver module and the module UI parts it builds on.
     /// </summary>
     public class LensDriverTests
     {
