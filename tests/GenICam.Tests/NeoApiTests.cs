@@ -5,7 +5,7 @@ using Xunit;
 namespace GenICam.Tests;
 
 /// <summary>
-/// Cases for the issue 43 mends of the GenICam SDK (023).
+/// Cases of the GenICam SDK (023).
 /// </summary>
 public class NeoApiTests
 {
