@@ -38,7 +38,7 @@ public class ExecutorFake : DispatchProxy
 }
 
 /// <summary>
-/// The view models of issue 43's mends, with their executors faked, as the module builds them
+/// The MR-E-2 view models, with their executors faked, as the module builds them
 /// (executor set, then PostConstructor).
 /// </summary>
 public class MrE2ViewModelTests
