@@ -3,7 +3,7 @@ using Xunit;
 namespace PelmeTia.Tests;
 
 /// <summary>
-/// The autofocus sweeps of issue 43's mends on synthetic frames.
+/// Autofocus sweeps on synthetic frames.
 /// </summary>
 public class AutofocusSweepTests
 {
