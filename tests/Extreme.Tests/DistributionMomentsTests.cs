@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class DistributionsTests2
+    public class DistributionMomentsTests
     {
         [Fact]
         public void InverseChiSquare_DistributionAndSurvivorNotSwapped()

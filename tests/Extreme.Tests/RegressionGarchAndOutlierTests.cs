@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class StatisticsModelsTests2
+    public class RegressionGarchAndOutlierTests
     {
         // Hours studied and pass (1) or fail (0) of 20 students. The maximum likelihood fit is
         // logit p = -4.0777 + 1.5046 hours (standard errors 1.7610, 0.6287), log-likelihood -8.0299 against

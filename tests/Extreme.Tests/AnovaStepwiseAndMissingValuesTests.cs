@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class StatisticsModelsTests3
+    public class AnovaStepwiseAndMissingValuesTests
     {
         static DataFrame<long, string> UnbalancedGroups()
         {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class LapackTests2
+    public class LapackPrecisionAndSizeTests
     {
         static readonly Quad Tolerance = (Quad)1e-28;
 

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class OptimizationAndSparseTests2
+    public class LinearProgramSparseAndQuasiRandomTests
     {
         [Fact]
         public void LinearProgram_DualSimplex_ReportsShadowPrices()
