@@ -30,7 +30,7 @@ public class SimulatedCameraTests
         Assert.True(frames.TryTake(out var grabbed, 5000));
         Assert.Equal((640, 480, 3), grabbed);
         camera.Stop();
-        ((IDeviceController)camera).Disconnect(true);
+        camera.Disconnect(true);
         Assert.False(camera.IsConnected());
     }
 }
