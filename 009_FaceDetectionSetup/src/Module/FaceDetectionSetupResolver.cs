@@ -32,7 +32,7 @@ namespace FaceDetectionSetup.Module
         {
             // SingleOrDefault throws if more than one controller of a type is passed in; a missing
             // one gives null, which is passed on as is.
-            var electroniczController = controllerList.SingleOrDefault(controller => controller is ITalvedexDriverDeviceController) as ITalvedexDriverDeviceController;
+            var gardasoftController = controllerList.SingleOrDefault(controller => controller is ITalvedexDriverDeviceController) as ITalvedexDriverDeviceController;
             var mrcController = controllerList.SingleOrDefault(controller => controller is IElE4DeviceController) as IElE4DeviceController;
             var iccController = controllerList.SingleOrDefault(controller => controller is IIcc4CPwmDeviceController) as IIcc4CPwmDeviceController;
 
@@ -50,7 +50,7 @@ namespace FaceDetectionSetup.Module
                 // FaceDetectionSetupInterceptorController, or Unity cannot bind the values.
                 setupController = Resolver.Resolve<IFaceDetectionSetupInterceptorController>(
                     new Unity.Resolution.ParameterOverride("electronicsType", electronicType),
-                    new Unity.Resolution.ParameterOverride("lensDriver", new GeneralSetupLensDriver(electroniczController, mrcController, iccController)),
+                    new Unity.Resolution.ParameterOverride("lensDriver", new GeneralSetupLensDriver(gardasoftController, mrcController, iccController)),
                     new Unity.Resolution.ParameterOverride("mrEController", mrEController),
                     new Unity.Resolution.ParameterOverride("wideCamera", new GeneralSetupCamera(null, basOrGenCamController[0] as GenICamModuleSdk.Device.IGenICamDeviceController)),
                     new Unity.Resolution.ParameterOverride("mirrorCamera", new GeneralSetupCamera(null, basOrGenCamController[1] as GenICamModuleSdk.Device.IGenICamDeviceController))
@@ -60,7 +60,7 @@ namespace FaceDetectionSetup.Module
             {
                 setupController = Resolver.Resolve<IFaceDetectionSetupInterceptorController>(
                     new Unity.Resolution.ParameterOverride("electronicsType", electronicType),
-                    new Unity.Resolution.ParameterOverride("lensDriver", new GeneralSetupLensDriver(electroniczController, mrcController, iccController)),
+                    new Unity.Resolution.ParameterOverride("lensDriver", new GeneralSetupLensDriver(gardasoftController, mrcController, iccController)),
                     new Unity.Resolution.ParameterOverride("mrEController", mrEController),
                     new Unity.Resolution.ParameterOverride("wideCamera", new GeneralSetupCamera(basOrGenCamController[0] as BasicCameraModuleSdk.Device.IBasicCameraDeviceController, null)),
                     new Unity.Resolution.ParameterOverride("mirrorCamera", new GeneralSetupCamera(basOrGenCamController[1] as BasicCameraModuleSdk.Device.IBasicCameraDeviceController, null))
