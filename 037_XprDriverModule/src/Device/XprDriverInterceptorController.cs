@@ -93,7 +93,7 @@ namespace XprDriverModule.Device
         public void WriteInputSystemStageArbitraryVector(EChannel channel) => _sourceController.WriteInputSystemStageArbitraryVector(channel);
 
         public void WriteArbitraryVectorValues(EChannel channel, IList<float> values, int requiredStartIndex = 0) => _sourceController.WriteArbitraryVectorValues(channel, values, requiredStartIndex);
-        public void WriteInputSignalArbitraryVectorRunning(bool channel, bool running) => _sourceController.WriteInputSignalArbitraryVectorRunning(channel, running);
+        public void WriteInputSignalArbitraryVectorRunning(bool channel0Running, bool channel1Running) => _sourceController.WriteInputSignalArbitraryVectorRunning(channel0Running, channel1Running);
         public void WriteInputSignalArbitraryVectorSamplingFrequency(EChannel channel, float frequency) => _sourceController.WriteInputSignalArbitraryVectorSamplingFrequency(channel, frequency);
 
         public void WriteInputSignalArbitraryVectorUnitType(EChannel channel, EUnitType unitType) => _sourceController.WriteInputSignalArbitraryVectorUnitType(channel, unitType);
