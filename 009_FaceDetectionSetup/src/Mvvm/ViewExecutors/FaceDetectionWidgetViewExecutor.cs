@@ -141,8 +141,8 @@ public class FaceDetectionWidgetViewExecutor : AbstractWidgetViewExecutor<FaceDe
     public override void PostConstructor()
     {
         Model = new FaceDetectionWidgetModel([
-            new ActionButtonContextMenuItem(Localization.LoadCalibrationJson, 100),
-            new ActionButtonContextMenuItem(Localization.ResetDefaultConfig, 101)
+            new ActionButtonContextMenuItem(Localization.LoadCalibrationJson, FaceDetectionSetupConstants.LoadCalibrationJson),
+            new ActionButtonContextMenuItem(Localization.ResetDefaultConfig, FaceDetectionSetupConstants.ResetDefaultConfig)
         ]);
 
         // One-shot timer that re-enables face tracking after a user click.
@@ -238,16 +238,16 @@ public class FaceDetectionWidgetViewExecutor : AbstractWidgetViewExecutor<FaceDe
         var controller = ControllerHolder.GetController(WidgetId.ElectronicId);
         switch (actionItemId)
         {
-            case 99:
+            case FaceDetectionSetupConstants.LoadCameraMatrixId:
                 LoadMatrix();
                 break;
-            case 98:
+            case FaceDetectionSetupConstants.LoadAutofocusCalibrationId:
                 LoadAutofocusParameters();
                 break;
-            case 100:
+            case FaceDetectionSetupConstants.LoadCalibrationJson:
                 LoadCalibrationJson();
                 break;
-            case 101:
+            case FaceDetectionSetupConstants.ResetDefaultConfig:
                 ConfigHolder.SetDefaultFaceDetectionConfig(Model.IsGenIcam, controller.MrEController is IMrE3DeviceController);
                 InvokeSharedEvent((long)SharedEvents.FaceDetectionSetupChanged);
                 ReloadNewFaceDetectionConfig(ControllerHolder.GetController(WidgetId.ElectronicId));
