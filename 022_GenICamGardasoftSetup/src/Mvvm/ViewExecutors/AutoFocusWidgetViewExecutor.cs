@@ -88,15 +88,15 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
                 {
                     new ActionButtonContextMenuItem(
                         GenICamGardasoftSetup.Resources.Localization.MenuItem_SetDistortionCalibration,
-                        1001
+                        GenICamGardasoftSetupConstants.MenuItem_SetAutofocusCalibration
                     ),
                     new ActionButtonContextMenuItem(
                         GenICamGardasoftSetup.Resources.Localization.MenuItem_SetColorCorrection,
-                        1003
+                        GenICamGardasoftSetupConstants.MenuItem_SetColorCorrection
                     ),
                     new ActionButtonContextMenuItem(
                         GenICamGardasoftSetup.Resources.Localization.MenuItem_ResetCalibration,
-                        1002
+                        GenICamGardasoftSetupConstants.MenuItem_ResetCalibration
                     )
                 },
                 0.0f,
@@ -162,16 +162,16 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
         {
             switch (actionItemId)
             {
-                case 1:
+                case GenICamGardasoftSetupConstants.ReadMinMAxCurrentMenuItem:
                     SetUpdateCurrentRange(true);
                     break;
-                case 1001:
+                case GenICamGardasoftSetupConstants.MenuItem_SetAutofocusCalibration:
                     LoadAutofocusCalibration();
                     break;
-                case 1003:
+                case GenICamGardasoftSetupConstants.MenuItem_SetColorCorrection:
                     LoadAutofocusColorCorrectionConfig();
                     break;
-                case 1002:
+                case GenICamGardasoftSetupConstants.MenuItem_ResetCalibration:
                     // Reset goes back to the default calibration, rebuilds the matrices, persists
                     // the defaults and drops the color correction, both file and in memory.
                     _cameraCalibration = new CameraCalibration(
@@ -722,7 +722,7 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
             {
                 // This adds another menu item on every call that finds an ICC-4C controller, so
                 // repeated calls add it again.
-                Model.ActionList = Model.ActionList.Add(new ActionButtonContextMenuItem(GenICamGardasoftSetup.Resources.Localization.ReadMinMaxCurrent, 1));
+                Model.ActionList = Model.ActionList.Add(new ActionButtonContextMenuItem(GenICamGardasoftSetup.Resources.Localization.ReadMinMaxCurrent, GenICamGardasoftSetupConstants.ReadMinMAxCurrentMenuItem));
             }
             return isIcc4C;
         }
