@@ -19,7 +19,7 @@ namespace ICC4cPwmSdk.Device
         [Offset(0)]
         UPOC         = 5,
         /// <summary>
-        /// 0xFF stands outside the 0 to 4 range, so values read from the device that are not listed
+        /// 0xFF stands outside the 0 to 5 range, so values read from the device that are not listed
         /// here will not match any member.
         /// </summary>
         [Offset(0)]
