@@ -31,7 +31,7 @@ namespace GeneralAutofocusSetup.Services
         {
             FindTheFit(AutofocusSetupConstants.FitInitialization.DiopterExample,
                 AutofocusSetupConstants.FitInitialization.ContrastExample,
-                46.68192875282829, 0, out _, out _);
+                AutofocusSetupConstants.FitInitialization.ThresholdExample, 0, out _, out _);
         }
 
         protected void RemoveOldPictures(string savePath)
