@@ -176,7 +176,7 @@ namespace ICC4cPwmSdk.Device
             {
                 ChangeActiveChannel(channel);
                 // The device takes this specific float as the unlock value.
-                SetRegisterValue(EIcc4CRegisters.DeviceEepromLock, 0.434995f);
+                SetRegisterValue(EIcc4CRegisters.DeviceEepromLock, Icc4CPwmModuleSdkConstants.DeviceEepromUnlockValue);
             }
         }
 
