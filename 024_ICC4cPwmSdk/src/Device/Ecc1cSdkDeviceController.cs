@@ -3,6 +3,7 @@ using System.IO.Ports;
 using System.Threading;
 using ICC4cPwmSdk.Device.InputStage;
 using ICC4cPwmSdk.Dtos;
+using ICC4cPwmSdk.Utils;
 using LorsaLix.Device;
 using LorsaLix.Dtos;
 
@@ -22,7 +23,7 @@ namespace ICC4cPwmSdk.Device
     public class Ecc1cSdkDeviceController : IEccSignalFlowManager
     {
         private readonly Icc4CPwmDeviceController _controller =
-            new Icc4CPwmDeviceController(new ElectronicProperties(new ElectronicType("ICC-4c"), null), false);
+            new Icc4CPwmDeviceController(new ElectronicProperties(new ElectronicType(Icc4CPwmModuleSdkConstants.Icc4CDriver), null), false);
 
         public Ecc1cSdkDeviceController()
         {
