@@ -1,3 +1,5 @@
+using EepromDecodersModule.Resources;
+
 namespace EepromDecodersModule.EepromDecoders
 {
     public class LensEepromStructureDeterminationService : ILensEepromStructureDeterminationService
@@ -6,7 +8,7 @@ namespace EepromDecodersModule.EepromDecoders
         {
             // The lens type is ignored; every input, including null or empty, yields the same
             // 256-byte size.
-            return 256;
+            return EepromDecodersConstants.DefaultEepromSize;
         }
     }
 }
