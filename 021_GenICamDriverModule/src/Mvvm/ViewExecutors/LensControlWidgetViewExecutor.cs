@@ -4,6 +4,7 @@ using GenICamDriverModule.Holders;
 using GenICamDriverModule.Mvvm.Models;
 using GenICamDriverModule.Resources;
 using GenICamModuleSdk.Device;
+using GeneralModuleUi;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using Unity;
@@ -32,7 +33,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
             // default AOI size, lens mode and config data selections; the converters below match
             // against these same texts.
             Model = new LensControlWidgetModel(
-                new[] { new ActionButtonContextMenuItem(Localization.GetValuesFromDevice, 0) },
+                new[] { new ActionButtonContextMenuItem(Localization.GetValuesFromDevice, GeneralModuleUiConstants.ReadValuesFromDeviceMenuItemId) },
                 false,
                 [Localization.LensControl_GartaVik_ConfigData_EEPROM, Localization.LensControl_GartaVik_ConfigData_Manual],
                 [Localization.LensControl_GartaVik_LensMode_CurrentMode, Localization.LensControl_GartaVik_LensMode_PowerMode],
@@ -51,7 +52,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
         {
             // Action 0 is the single menu entry created in the model, which reloads all values
             // from the device.
-            if (actionId == 0)
+            if (actionId == GeneralModuleUiConstants.ReadValuesFromDeviceMenuItemId)
             {
                 GetValuesFromDevice();
             }
