@@ -6,6 +6,7 @@ using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using GenICamDriverModule.Mvvm.Models;
 using GenICamDriverModule.Resources;
 using GenICamModuleSdk.Device;
+using GeneralModuleUi;
 using GenICamDriverModule.Holders;
 
 namespace GenICamDriverModule.Mvvm.ViewExecutors
@@ -30,7 +31,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
             Model = new CameraPropertiesWidgetModel(
                     new ActionButtonContextMenuItem[]
                     {
-                            new(Localization.GetValuesFromDevice, 0)
+                            new(Localization.GetValuesFromDevice, GeneralModuleUiConstants.ReadValuesFromDeviceMenuItemId)
                     },
                     false,
                     new List<string>()
@@ -59,7 +60,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
         public override void ExecuteMenuItem(int actionId)
         {
             // Any other action id is ignored.
-            if (actionId == 0)
+            if (actionId == GeneralModuleUiConstants.ReadValuesFromDeviceMenuItemId)
                 GetValuesFromDevice();
         }
         public async Task SetToDevice()
