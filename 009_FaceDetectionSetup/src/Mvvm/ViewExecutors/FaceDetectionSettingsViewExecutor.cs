@@ -1,4 +1,5 @@
 using FaceDetectionSetup.Mvvm.Models;
+using GeneralModuleUi;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
 using Unity;
 
@@ -59,7 +60,7 @@ namespace FaceDetectionSetup.Mvvm.ViewExecutors
             // not persisted.
             ConfigHolder.SetSelectedFaceDetectionModel(selectedFaceDetectionModel);
             
-            InvokeSharedEvent(3L);
+            InvokeSharedEvent(GeneralModuleUiConstants.SharedEventCodes.ReloadSettings);
 
             // Reloads so the model shows the values actually held, including the float-rounded
             // offsets.

@@ -3,6 +3,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using FaceDetectionSetup.Mvvm.Models;
 using FaceDetectionSetup.Mvvm.ViewExecutors;
+using GeneralModuleUi;
 using GeneralModuleUi.Mvvm.Module.ViewModel;
 using LorsaLix;
 using Prism.Commands;
@@ -213,7 +214,7 @@ public class FaceDetectionWidgetViewModel :
     /// </summary>
     protected override void ElectronicSharedEventInvoked(WidgetId widgetId, long eventCode)
     {
-        if (eventCode == 3)
+        if (eventCode == GeneralModuleUiConstants.SharedEventCodes.ReloadSettings)
         {
             ViewExecutorModule.SetFaceDetectionModel();
         }
