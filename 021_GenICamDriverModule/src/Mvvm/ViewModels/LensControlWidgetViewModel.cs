@@ -52,7 +52,7 @@ public class LensControlWidgetViewModel : AbstractWidgetRealTimeSliderViewModel<
     /// </summary>
     protected override void ElectronicSharedEventInvoked(WidgetId widgetId, long eventCode)
     {
-        if (eventCode == 1L)
+        if (eventCode == (long)EGenICamLensControlWidgetEvent.UpdateFocalPower)
         {
             if (IsFocalPowerAllowed)
             {
