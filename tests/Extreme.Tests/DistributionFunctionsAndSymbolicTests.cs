@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class MissingCoreTests
+    public class DistributionFunctionsAndSymbolicTests
     {
         [Fact]
         public void ExponentialDistribution_MomentFunctionAndDistributionFunction()
