@@ -26,7 +26,7 @@ namespace Extreme
             if (Done) {
                 return false;
             }
-            if (null == (Mathematics.Matrix<Mathematics.Complex<T>>)factors) {
+            if (null == factors) {
                 if (BaseMatrix is DenseMatrix<Mathematics.Complex<T>> && Overwrite) {
                     factors = (DenseMatrix<Mathematics.Complex<T>>)BaseMatrix;
                 }
@@ -70,7 +70,7 @@ namespace Extreme
             // When the factorization happens here, DecomposeCore has already written the factors
             // back, and for row-major factors they are copied back again before throwing; later
             // calls then see the same factors.
-            CF.O((IDB) this, null); CF.O(rightHandSide, @"rightHandSide"); if (BaseMatrix.RowCount != rightHandSide.Length) { throw new Mathematics.DimensionMismatchException(Mathematics.DimensionType.Length, @"rightHandSide", Mathematics.DimensionType.Row); } var justDecomposed = DecomposeCore(false); if (IsSingular()) { if (justDecomposed) { if (factors.ElementOrder == Mathematics.MatrixElementOrder.RowMajor) { factors.RG(storage); } } throw new Mathematics.LinearAlgebra.MatrixSingularException(); }
+            CF.O(this, null); CF.O(rightHandSide, @"rightHandSide"); if (BaseMatrix.RowCount != rightHandSide.Length) { throw new Mathematics.DimensionMismatchException(Mathematics.DimensionType.Length, @"rightHandSide", Mathematics.DimensionType.Row); } var justDecomposed = DecomposeCore(false); if (IsSingular()) { if (justDecomposed) { if (factors.ElementOrder == Mathematics.MatrixElementOrder.RowMajor) { factors.RG(storage); } } throw new Mathematics.LinearAlgebra.MatrixSingularException(); }
             if (result == null) {
                 result = Mathematics.Vector.Create<Mathematics.Complex<T>>(rightHandSide.Length);
             }
@@ -90,7 +90,7 @@ namespace Extreme
         {
             // Same flow as the vector overload: validate, factor, and on a singular fresh
             // row-major factorization copy the storage back before throwing.
-            CF.O((IDB) this, null); CF.O(rightHandSide, "rightHandSide"); if (BaseMatrix.RowCount != rightHandSide.RowCount) { throw JDB.O(@"rightHandSide"); } var justDecomposed = DecomposeCore(false); if (IsSingular()) { if (justDecomposed) { if (factors.ElementOrder == Mathematics.MatrixElementOrder.RowMajor) { factors.RG(storage); } } throw new Mathematics.LinearAlgebra.MatrixSingularException(); }
+            CF.O(this, null); CF.O(rightHandSide, "rightHandSide"); if (BaseMatrix.RowCount != rightHandSide.RowCount) { throw JDB.O(@"rightHandSide"); } var justDecomposed = DecomposeCore(false); if (IsSingular()) { if (justDecomposed) { if (factors.ElementOrder == Mathematics.MatrixElementOrder.RowMajor) { factors.RG(storage); } } throw new Mathematics.LinearAlgebra.MatrixSingularException(); }
             if (result == null) {
                 result = Mathematics.Matrix.Create<Mathematics.Complex<T>>(rightHandSide.RowCount, rightHandSide.ColumnCount);
             }

@@ -130,7 +130,7 @@ namespace Extreme
     public DenseVector<A> RG(SparseVector<A> rightHandSide)
     {
       DenseVector<A> denseVector = Vector.Create<A>(rightHandSide.Length);
-      this.RG((LJB<A>)rightHandSide, denseVector);
+      this.RG(rightHandSide, denseVector);
       return denseVector;
     }
 

@@ -50,7 +50,7 @@ namespace Extreme
             }
             // Also reached when Overwrite is set but the base matrix is not dense, because the
             // cast then yields null.
-            if (a == (Matrix<Complex<A>>)null)
+            if (a == null)
             {
                 a = BaseMatrix.ToDenseMatrix();
             }
@@ -60,7 +60,7 @@ namespace Extreme
             {
                 b = SecondaryBaseMatrix as DenseMatrix<Complex<A>>;
             }
-            if (b == (Matrix<Complex<A>>)null)
+            if (b == null)
             {
                 b = SecondaryBaseMatrix.ToDenseMatrix();
             }
@@ -191,7 +191,7 @@ namespace Extreme
                 null);
 
             var prod = Vector.Create<A>(n);
-            ((IArrayFunctions<A, int, ArraySlice<A>>)CoreImplementations<A>.VectorFunctions).Divide(k + l, alpha, beta, prod.Storage);
+            CoreImplementations<A>.VectorFunctions.Divide(k + l, alpha, beta, prod.Storage);
 
             GeneralizedSingularValues = new ComposedComplexVector<A>(prod, null);
 

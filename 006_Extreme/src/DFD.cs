@@ -73,7 +73,7 @@ namespace Extreme
         public DFD(int obsno, DickeyFullerTestType testType)
         {
             // An exact match on a tabulated sample size uses that row alone with no interpolation.
-            row = Array.BinarySearch(row_nm, (double)obsno);
+            row = Array.BinarySearch(row_nm, obsno);
             if (row >= 0)
             {
                 this.row2 = row;

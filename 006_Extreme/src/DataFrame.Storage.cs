@@ -138,7 +138,7 @@ namespace Extreme
                     return SelectRows(subset.AsSlice);
                 }
 
-                return Map(a => a.GetValues((IEnumerable<int>)subset));
+                return Map(a => a.GetValues(subset));
             }
 
             return SelectRows(subset.Indexes);
@@ -195,7 +195,7 @@ namespace Extreme
                     {
                         try
                         {
-                            vectors[i] = ((IVector)this[i]).As<T>();
+                            vectors[i] = this[i].As<T>();
                             rowCount = vectors[i].Length;
                             ++validColumns;
                         }

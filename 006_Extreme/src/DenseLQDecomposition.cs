@@ -226,7 +226,7 @@ namespace Extreme
 
                 DenseMatrix<A> resultMatrix = result as DenseMatrix<A>;
 
-                if ((object)resultMatrix == null)
+                if (resultMatrix == null)
                     resultMatrix = Matrix.Create<A>(leftFactor.RowCount, leftFactor.ColumnCount);
 
                 Matrix<A> temporaryMatrix = leftFactor.CopyTo(resultMatrix);

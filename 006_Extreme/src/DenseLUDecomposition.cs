@@ -60,7 +60,7 @@ namespace Extreme
                 factorization.RowCount,
                 factorization.ColumnCount,
                 matrixStorage,
-                (Array1D<int>)permutation.PivotStorage,
+                permutation.PivotStorage,
                 out status);
 
             factorization.SetStorage(matrixStorage);
@@ -157,7 +157,7 @@ namespace Extreme
                 RowCount,
                 1,
                 matrixStorage,
-                (Array1D<int>)permutation.PivotStorage,
+                permutation.PivotStorage,
                 resultStorage.AsArray2DFrom(0, result.Length),
                 out status);
 
@@ -218,7 +218,7 @@ namespace Extreme
                 RowCount,
                 result.ColumnCount,
                 matrixStorage,
-                (Array1D<int>)permutation.PivotStorage,
+                permutation.PivotStorage,
                 resultStorage,
                 out status);
 
@@ -270,7 +270,7 @@ namespace Extreme
             int status;
             CoreImplementations<A>.Decompositions.LUInvert(
                 work.RowCount, work.Storage,
-                (Array1D<int>)permutation.PivotStorage, out status);
+                permutation.PivotStorage, out status);
 
             return work;
         }

@@ -1533,7 +1533,7 @@ namespace Extreme
             // after ReplaceBasic so the entering index is no longer nonbasic.
             if (flipBoundsOnUpdate)
             {
-                ((VFB)basis).HB(flippedIndices);
+                basis.HB(flippedIndices);
             }
         }
 
@@ -1689,7 +1689,7 @@ namespace Extreme
 
                 objectiveValue += objectiveChange;
 
-                ((VFB)basis).HB(varIndices);
+                basis.HB(varIndices);
             }
         }
 

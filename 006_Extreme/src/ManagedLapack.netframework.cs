@@ -364,7 +364,7 @@ namespace Extreme
                 {
                 // lgn is ceil(log2 n). The logarithm can round down, so the power check may
                 // correct it, and the check is applied twice to cover a shortfall of up to two.
-                lgn = (int)(Math.Log((double)n) / Math.Log(2));
+                lgn = (int)(Math.Log(n) / Math.Log(2));
                 if ((int)Mathematics.Elementary.Pow(2, lgn) < n)
                     {
                     lgn++;

@@ -70,43 +70,43 @@ namespace Extreme {
 
         public bool AllowsNumerical {
             get {
-                return (this.flags & VU.Z) != (VU)0;
+                return (this.flags & VU.Z) != 0;
             }
         }
 
         public bool AllowsCategorical {
             get {
-                return (this.flags & VU.AB) != (VU)0;
+                return (this.flags & VU.AB) != 0;
             }
         }
         public bool UsesAbsoluteEncoding {
             get {
-                return (this.flags & VU.CB) != (VU)0;
+                return (this.flags & VU.CB) != 0;
             }
         }
         public bool AllowsDummyVariables {
             get {
-                return (this.flags & VU.BB) != (VU)0;
+                return (this.flags & VU.BB) != 0;
             }
         }
         public bool UsesFullDummyEncoding {
             get {
-                return (this.flags & VU.DB) != (VU)0;
+                return (this.flags & VU.DB) != 0;
             }
         }
         public bool IsNumericKind {
             get {
-                return (this.flags & VU.EB) != (VU)0;
+                return (this.flags & VU.EB) != 0;
             }
         }
         public bool IsCategoricalKind {
             get {
-                return (this.flags & VU.FB) != (VU)0;
+                return (this.flags & VU.FB) != 0;
             }
         }
         public bool IsMixedKind {
             get {
-                return (this.flags & VU.GB) != (VU)0;
+                return (this.flags & VU.GB) != 0;
             }
         }
 

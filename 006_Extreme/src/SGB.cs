@@ -191,8 +191,8 @@ namespace Extreme
 				// Each row and both of its side vectors, arb and ara, are divided by the same
 				// scale, which leaves the row's constraint unchanged.
 				alv.constraintMatrix.UnscaleRowsInPlace(rowMax);
-				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackUpperBounds.Storage, rowMax.Storage, alv.slackUpperBounds.Storage);
-				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackLowerBounds.Storage, rowMax.Storage, alv.slackLowerBounds.Storage);
+                CoreImplementations<double>.VectorFunctions.Divide(rowMax.Length, alv.slackUpperBounds.Storage, rowMax.Storage, alv.slackUpperBounds.Storage);
+                CoreImplementations<double>.VectorFunctions.Divide(rowMax.Length, alv.slackLowerBounds.Storage, rowMax.Storage, alv.slackLowerBounds.Storage);
 			}
 			else
 			{
@@ -220,8 +220,8 @@ namespace Extreme
 						}
 					}
 				}
-				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackUpperBounds.Storage, rowMax.Storage, alv.slackUpperBounds.Storage);
-				((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackLowerBounds.Storage, rowMax.Storage, alv.slackLowerBounds.Storage);
+                CoreImplementations<double>.VectorFunctions.Divide(rowMax.Length, alv.slackUpperBounds.Storage, rowMax.Storage, alv.slackUpperBounds.Storage);
+                CoreImplementations<double>.VectorFunctions.Divide(rowMax.Length, alv.slackLowerBounds.Storage, rowMax.Storage, alv.slackLowerBounds.Storage);
 				for (int n = 0; n < columnCount; n++)
 				{
 					if (columnMax.GetValue(n) == 0.0)
@@ -295,8 +295,8 @@ namespace Extreme
 				rowMax.SetValue(RoundToPowerOfTwo(rowMax.GetValue(j)), j);
 			}
 			alv.constraintMatrix.UnscaleRowsInPlace(rowMax);
-			((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackUpperBounds.Storage, rowMax.Storage, alv.slackUpperBounds.Storage);
-			((IArrayFunctions<double, int, ArraySlice<double>>)CoreImplementations<double>.VectorFunctions).Divide(rowMax.Length, alv.slackLowerBounds.Storage, rowMax.Storage, alv.slackLowerBounds.Storage);
+            CoreImplementations<double>.VectorFunctions.Divide(rowMax.Length, alv.slackUpperBounds.Storage, rowMax.Storage, alv.slackUpperBounds.Storage);
+            CoreImplementations<double>.VectorFunctions.Divide(rowMax.Length, alv.slackLowerBounds.Storage, rowMax.Storage, alv.slackLowerBounds.Storage);
 			rowScales = rowMax;
 			columnScales = null;
 			DenseVector<double> costs = Vector.Create(columnCount, alv.cost, useInPlace: true, ArrayMutability.MutableStructure);

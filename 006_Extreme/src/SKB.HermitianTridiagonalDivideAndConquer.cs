@@ -542,7 +542,7 @@ namespace Extreme
             permOffset = sortOffset + order + 1 + order + order - 1;
             // Node numbering: the tree's 2^levels leaves come first, then each higher level adds
             // 2^(levels-level) nodes. current is this problem's slot.
-            pointer = (int)((int)(Elementary.Pow(2.0, levels)) + 1);
+            pointer = (int)(Elementary.Pow(2.0, levels)) + 1;
             index = 0;
             while (index <= currentLevel - 2)
             {
@@ -813,7 +813,7 @@ namespace Extreme
                     intWork[(index + 1) / 2] = intWork[index + 2];
                     index = index + 2;
                 }
-                problemCount = (int)((problemCount + 1) / 2) - 1;
+                problemCount = (problemCount + 1) / 2 - 1;
                 currentLevel = currentLevel + 1;
             }
             index = 0;

@@ -90,7 +90,7 @@ namespace Extreme
                 lwkopt = System.Math.Max(3 * nsr / 2, (Int32)work[0].Re);
                 if (lwork == -1)
                 {
-                    work[0] = new Complex<Double>((Double)lwkopt, 0.0);
+                    work[0] = new Complex<Double>(lwkopt, 0.0);
                     return;
                 }
                 nmin = AB(12, "ZLAQR0", jbcmpz, n, ilo, ihi, lwork);
@@ -331,7 +331,7 @@ namespace Extreme
                     info = kbot + 1;
                 }
             }
-            work[0] = new Complex<Double>((Double)lwkopt, 0.0);
+            work[0] = new Complex<Double>(lwkopt, 0.0);
         }
 
         // Multiplies the M by N complex matrix A by the real scalar CTO/CFROM without over/underflow.

@@ -72,7 +72,7 @@ namespace Extreme
 			var converged = false;
 			var job = new string(' ', 2);
 			var dummy = new Array2D<Complex<double>>(1, 1);
-			var abs1 = (Func<Complex<double>,double>)(Fortran.Z);
+			var abs1 = Fortran.Z;
 			info = 0;
 
 			if (n == 0) {
@@ -453,7 +453,7 @@ namespace Extreme
 			var ldh = h.LeadingDimension;
 			var ldv = v.LeadingDimension;
 			var ldt = t.LeadingDimension;
-			var abs1 = (Func<Complex<double>,double>)(Fortran.Z);
+			var abs1 = Fortran.Z;
 
 			// The window is clipped to the active block; windows of one or two rows need no
 			// workspace.
@@ -506,7 +506,7 @@ namespace Extreme
 
 			// Entries below this threshold count as negligible; it scales with n so rounding in
 			// long sums is covered.
-			smallNumber = safeMinimum * (((double)n) / ulp);
+			smallNumber = safeMinimum * (n / ulp);
 
 			jw = Math.Min(windowSize, bottom - top + 1);
 			windowTop = bottom - jw;

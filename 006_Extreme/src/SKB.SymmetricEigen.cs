@@ -217,7 +217,7 @@ namespace Extreme
 
             // work might have changed
             lwkopt = (int)Math.Max(lwkopt, work[0]);
-            liopt = (int)Math.Max(liopt, iwork[0]);
+            liopt = Math.Max(liopt, iwork[0]);
 
             // The back-transformation runs only when eigenvectors were requested and the solve
             // succeeded. Otherwise a holds partial or destroyed data.
@@ -1604,7 +1604,7 @@ namespace Extreme
                     // lgn approximates ceil(log2 n). The floating-point log can come out one
                     // short, so up to two corrections follow. For example, for n = 20 the log
                     // gives 4, 2^4 = 16 < 20, so lgn becomes 5.
-                    lgn = (int)(Math.Log((double)n) / Math.Log(2.0));
+                    lgn = (int)(Math.Log(n) / Math.Log(2.0));
 
                     if ((int)Elementary.Pow(2.0, lgn) < n)
                     {

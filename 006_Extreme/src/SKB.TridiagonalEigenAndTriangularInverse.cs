@@ -547,7 +547,7 @@ namespace Extreme
                 }
                 else if( icompz == 1 )
                 {
-                    lgn = (int)( Math.Log( (double)n ) / Math.Log( 2.0 ) );
+                    lgn = (int)( Math.Log(n) / Math.Log( 2.0 ) );
                     if( (int)Elementary.Pow( 2.0, lgn ) < n )
                         lgn = lgn + 1;
                     if( (int)Elementary.Pow( 2.0, lgn ) < n )

@@ -79,7 +79,7 @@ namespace Extreme
             if (r != null)
                 RightSingularVectors = r.ConjugateTranspose();
 
-            SingularValues = new ComposedComplexVector<A>(Vector.Create(rank, e, true, ArrayMutability.MutableStructure), (Vector<A>)null);
+            SingularValues = new ComposedComplexVector<A>(Vector.Create(rank, e, true, ArrayMutability.MutableStructure), null);
 
             // Singular values come back in descending order, so a zero last entry means the matrix
             // is rank deficient.

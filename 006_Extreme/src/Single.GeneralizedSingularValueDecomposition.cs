@@ -107,7 +107,7 @@ namespace Extreme
 
             var vector = Vector.Create<A>(columnCount);
 
-            ((IArrayFunctions<A, int, ArraySlice<A>>)CoreImplementations<A>.VectorFunctions).Divide(
+            CoreImplementations<A>.VectorFunctions.Divide(
                 k + l, alpha, beta, vector.Storage);
 
             GeneralizedSingularValues = vector;

@@ -11,7 +11,7 @@ namespace Extreme
         : EigenvalueDecomposition<T>
     {
         public SymmetricEigenvalueDecomposition(SymmetricMatrix<T> matrix, bool overwrite) : base(matrix, overwrite) {
-            Contract.O((object)matrix, "matrix");
+            Contract.O(matrix, "matrix");
         }
 
         public override void Decompose() {
@@ -36,7 +36,7 @@ namespace Extreme
             CoreImplementations<T>.Decompositions.SymmetricEigenvalueDecompose('V', matrix.SG.StoredTriangle, n, matrix.Storage, vector.Storage.Values, out info);
             // A zero eigenvalue means the matrix is singular; inverse and solve then throw instead
             // of dividing by zero.
-            if (Operations<T>.IsZero(Vector.AbsoluteMin((Vector<T>)vector))) {
+            if (Operations<T>.IsZero(Vector.AbsoluteMin(vector))) {
                 SetSingular();
             }
             Eigenvalues = vector;
@@ -94,8 +94,8 @@ namespace Extreme
         }
 
         public override Vector<T> SolveInto(TransposeOperation operation, Vector<T> rightHandSide, Vector<T> result) {
-            Contract.O((IDB)this, null);
-            Contract.O((object)rightHandSide, "rightHandSide");
+            Contract.O(this, null);
+            Contract.O(rightHandSide, "rightHandSide");
             if (base.BaseMatrix.RowCount != rightHandSide.Length) {
                 throw new DimensionMismatchException(DimensionType.Length, "rightHandSide", DimensionType.Row);
             }
@@ -118,8 +118,8 @@ namespace Extreme
         }
 
         public override Matrix<T> SolveInto(TransposeOperation operation, Matrix<T> rightHandSide, Matrix<T> result) {
-            Contract.O((IDB)this, null);
-            Contract.O((object)rightHandSide, "rightHandSide");
+            Contract.O(this, null);
+            Contract.O(rightHandSide, "rightHandSide");
             if (base.BaseMatrix.RowCount != rightHandSide.RowCount) {
                 throw Error.O("rightHandSide");
             }

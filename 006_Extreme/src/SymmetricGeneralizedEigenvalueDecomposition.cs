@@ -45,7 +45,7 @@ namespace Extreme
             if (info != 0) {
                 throw new InvalidOperationException("The generalized eigenvalue problem could not be solved.");
             }
-            if (Operations<T>.IsZero(Vector.AbsoluteMin((Vector<T>)vector))) {
+            if (Operations<T>.IsZero(Vector.AbsoluteMin(vector))) {
                 SetSingular();
             }
             Eigenvalues = vector;

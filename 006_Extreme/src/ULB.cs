@@ -38,7 +38,7 @@ namespace Extreme
                 return;
             }
 
-            if (null == (object)factoredMatrix)
+            if (null == factoredMatrix)
             {
                 if (BaseMatrix is DenseMatrix<A> && Overwrite)
                 {
@@ -127,7 +127,7 @@ namespace Extreme
 
         public override A GetDeterminant()
         {
-            CF.O((IDB)this, null);
+            CF.O(this, null);
             Decompose();
             // The determinant is the product of the triangular diagonal times the determinant of
             // the orthogonal part, which is a product of one sign per reflector.
@@ -305,7 +305,7 @@ namespace Extreme
 
             private void EnsureExplicitMatrix()
             {
-                if (null != (object)explicitMatrix)
+                if (null != explicitMatrix)
                 {
                     return;
                 }

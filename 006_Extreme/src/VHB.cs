@@ -175,8 +175,8 @@ namespace Extreme {
     /// the base matrix.</exception>
     public override Vector<Complex<A>> SolveInto(TransposeOperation operation,
       Vector<Complex<A>> rightHandSide, Vector<Complex<A>> result) {
-      CF.O((IDB)this, null);
-      CF.O((object)rightHandSide, "rightHandSide");
+      CF.O(this, null);
+      CF.O(rightHandSide, "rightHandSide");
       // Dimensions are checked before Decompose, so a mismatch throws without paying for the
       // decomposition.
       if (this.BaseMatrix.RowCount != rightHandSide.Length) {
@@ -224,7 +224,7 @@ namespace Extreme {
     /// the base matrix.</exception>
     public override Matrix<Complex<A>> SolveInto(TransposeOperation operation,
       Matrix<Complex<A>> rightHandSide, Matrix<Complex<A>> result) {
-      CF.O((IDB)this, null);
+      CF.O(this, null);
       CF.O((object)rightHandSide, "rightHandSide");
       if (this.BaseMatrix.RowCount != rightHandSide.RowCount) {
         throw JDB.O("rightHandSide");

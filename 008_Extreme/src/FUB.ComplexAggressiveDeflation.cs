@@ -67,7 +67,7 @@ namespace Extreme
             // nothing else is touched.
             if (workLength == -1)
             {
-                work[0] = new Complex<float>((float)lwkOpt, 0f);
+                work[0] = new Complex<float>(lwkOpt, 0f);
                 return;
             }
             shiftCount = 0;
@@ -88,7 +88,7 @@ namespace Extreme
             // The threshold scales with the order n so that tiny subdiagonals are treated as
             // negligible relative to rounding. For example, with n = 100 it is 100 * safeMin /
             // ulp.
-            smallNum = safeMin * ((float)n / ulp);
+            smallNum = safeMin * (n / ulp);
             jw = Math.Min(windowSize, kBot - kTop + 1);
             // kwTop is the first row of the deflation window, so the window covers kwTop..kBot,
             // which is jw rows.
@@ -280,7 +280,7 @@ namespace Extreme
             // eigenvalues.
             deflatedCount = jw - shiftCount;
             shiftCount = shiftCount - infQr;
-            work[0] = new Complex<float>((float)lwkOpt, 0f);
+            work[0] = new Complex<float>(lwkOpt, 0f);
         }
 
         /// <summary>

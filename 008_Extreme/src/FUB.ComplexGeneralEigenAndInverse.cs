@@ -32,7 +32,7 @@ namespace Extreme
             optimalWork = n * blockSize;
             // The optimal size is reported in work[0] even before argument checks, so that a
             // workspace query can read it.
-            work[0] = new Complex<float>((float)optimalWork);
+            work[0] = new Complex<float>(optimalWork);
             // workLength == -1 means a workspace-size query: arguments are checked and work[0] is
             // set, but nothing is computed.
             workspaceQuery = workLength == -1;
@@ -182,7 +182,7 @@ namespace Extreme
             }
 
             // work[0] finally reports the size actually needed by the path taken.
-            work[0] = new Complex<float>((float)workNeeded);
+            work[0] = new Complex<float>(workNeeded);
         }
 
         public static void O(char job, MatrixOperationSide side, int n, int ilo, int ihi, Array1D<float> scale, int m,
@@ -459,7 +459,7 @@ namespace Extreme
                                 // scale records the 1-based index of the row or column swapped
                                 // into position m; the back-transformation reads it with a cast to
                                 // int.
-                                scale[m] = (float)(j + 1);
+                                scale[m] = j + 1;
                                 if (j != m)
                                 {
                                     operations.Swap(high, a.Column(j), a.Column(m));
@@ -512,7 +512,7 @@ namespace Extreme
 
                             if (found)
                             {
-                                scale[m] = (float)(j + 1);
+                                scale[m] = j + 1;
                                 if (j != m)
                                 {
                                     operations.Swap(high, a.Column(j), a.Column(m));
@@ -782,7 +782,7 @@ namespace Extreme
                 // 4160 = 65 * 64 is the space for the 65-row T-matrix block of the largest allowed
                 // block size (64), stored after the n * blockSize panel.
                 optimalWork = n * blockSize + 4160;
-                work[0] = new Complex<float>((float)optimalWork);
+                work[0] = new Complex<float>(optimalWork);
             }
 
             if (info != 0)
@@ -879,7 +879,7 @@ namespace Extreme
             O(n, i + 1, ihi, a, tau, work, out iinfo);
             // work[0] reports the optimal size computed from the initial block size, not the one
             // actually used.
-            work[0] = new Complex<float>((float)optimalWork);
+            work[0] = new Complex<float>(optimalWork);
         }
 
         public static void O(char jobvl, char jobvr, int n, Array2D<Complex<float>> a, Array1D<Complex<float>> w,
@@ -995,7 +995,7 @@ namespace Extreme
                     maxWork = System.Math.Max(maxWork, System.Math.Max(hsWork, minWork));
                 }
 
-                work[0] = new Complex<float>((float)maxWork);
+                work[0] = new Complex<float>(maxWork);
                 if (workLength < minWork && workspaceQuery == false)
                 {
                     info = -12;
@@ -1171,7 +1171,7 @@ namespace Extreme
             }
 
             // work[0] again reports the optimal workspace, since the subroutines overwrite it.
-            work[0] = new Complex<float>((float)maxWork);
+            work[0] = new Complex<float>(maxWork);
         }
     }
 }

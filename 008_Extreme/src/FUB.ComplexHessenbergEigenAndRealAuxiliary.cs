@@ -36,7 +36,7 @@ namespace Extreme
             wantz = initz || compz == 'V';
             // Minimum workspace is reported up front so a workspace query returns at least max(1,
             // n) even if validation fails later.
-            work[0] = new Complex<float>((float)System.Math.Max(1, n), 0f);
+            work[0] = new Complex<float>(System.Math.Max(1, n), 0f);
             lquery = lwork == -1;
             info = 0;
             // Arguments are checked in parameter order so info holds the negative position of the
@@ -88,7 +88,7 @@ namespace Extreme
             if (lquery)
             {
                 Z(wantt, wantz, n, ilo, ihi, h, w, ilo, ihi, z, work, lwork, out info);
-                work[0] = new Complex<float>((float)System.Math.Max(work[0].Re, (float)System.Math.Max(1, n)), 0f);
+                work[0] = new Complex<float>((float)System.Math.Max(work[0].Re, System.Math.Max(1, n)), 0f);
                 return;
             }
             // Rows and columns outside ilo..ihi are already triangular, so their eigenvalues are
@@ -159,7 +159,7 @@ namespace Extreme
                 }
             }
             // work[0] reports the workspace actually used, never less than max(1, n).
-            work[0] = new Complex<float>((float)System.Math.Max((float)System.Math.Max(1, n), work[0].Re), 0f);
+            work[0] = new Complex<float>((float)System.Math.Max(System.Math.Max(1, n), work[0].Re), 0f);
         }
         /// <summary>
         /// Estimates the one-norm of a matrix by reverse communication: start with kase = 0, then
@@ -283,7 +283,7 @@ namespace Extreme
             {
                 // Entries are ±(1 + i/(n-1)), for example n = 3 gives 1, -1.5, 2; n is at least 2
                 // here because n = 1 returned earlier.
-                x[i] = altsgn * (1f + (float)i / (float)(n - 1));
+                x[i] = altsgn * (1f + i / (float)(n - 1));
                 altsgn = -altsgn;
             }
             kase = 1;

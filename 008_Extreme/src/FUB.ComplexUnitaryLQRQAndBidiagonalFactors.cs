@@ -32,7 +32,7 @@ namespace Extreme
 		  LWKOPT = System.Math.Max(1, m) * NB;
 		  // work[0] holds the optimal size even before validation, so a query can read it back
 		  // after the early return.
-		  work[0] = new Extreme.Mathematics.Complex<float>((float)LWKOPT);
+		  work[0] = new Extreme.Mathematics.Complex<float>(LWKOPT);
 		  LQUERY = lwork == -1;
 		  //
 		  //     Test the input arguments
@@ -188,7 +188,7 @@ namespace Extreme
 		    }
 		  }
 		  //
-		  work[0] = new Extreme.Mathematics.Complex<float>((float)IWS);
+		  work[0] = new Extreme.Mathematics.Complex<float>(IWS);
 		}
 
 		/// <summary>
@@ -279,7 +279,7 @@ namespace Extreme
 		  }
 		  else if (LQUERY)
 		  {
-		    work[0] = new Extreme.Mathematics.Complex<float> ((float)LWKOPT);
+		    work[0] = new Extreme.Mathematics.Complex<float> (LWKOPT);
 		    return;
 		  }
 		  //
@@ -367,7 +367,7 @@ namespace Extreme
 		      }
 		    }
 		  }
-		  work[0] = new Extreme.Mathematics.Complex<float> ((float)LWKOPT);
+		  work[0] = new Extreme.Mathematics.Complex<float> (LWKOPT);
 		}
 
 		/// <summary>
@@ -621,7 +621,7 @@ namespace Extreme
 		      // NB=32 give 3200+4160=7360.
 		      LWKOPT = System.Math.Max(1, NW) * NB + 4160;
 		    }
-		    work[0] = new Extreme.Mathematics.Complex<float> ((float)LWKOPT);
+		    work[0] = new Extreme.Mathematics.Complex<float> (LWKOPT);
 		  }
 		  if (info != 0)
 		  {
@@ -728,7 +728,7 @@ namespace Extreme
 		      O(side, TRANST, 'F', 'R', MI, NI, IB, a.From(I, I), work.AsArray2DFrom(IWT, 65), c.From(IC, JC), work.AsArray2DFrom(0, LDWORK));
 		    }
 		  }
-		  work[0] = new Extreme.Mathematics.Complex<float> ((float)LWKOPT);
+		  work[0] = new Extreme.Mathematics.Complex<float> (LWKOPT);
 		}
 
 		/// <summary>
@@ -850,7 +850,7 @@ namespace Extreme
 		    {
 		      LWKOPT = 1;
 		    }
-		    work[0] = new Extreme.Mathematics.Complex<float> ((float)LWKOPT);
+		    work[0] = new Extreme.Mathematics.Complex<float> (LWKOPT);
 		  }
 		  if (info != 0)
 		  {
@@ -951,7 +951,7 @@ namespace Extreme
 		      AB(side, TRANST, MI, NI, NQ - 1, a.From(0, 1), tau, c.From(I1, I2), work, lwork, out IINFO);
 		    }
 		  }
-		  work[0] = new Extreme.Mathematics.Complex<float> ((float)LWKOPT);
+		  work[0] = new Extreme.Mathematics.Complex<float> (LWKOPT);
 		}
 
 		/// <summary>
@@ -1183,7 +1183,7 @@ namespace Extreme
 		      NB = System.Math.Min(64, AB(1, "CUNMRQ", Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(side).ToString() + (Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(trans).ToString()), m, n, k, - 1));
 		      LWKOPT = NW * NB + 4160;
 		    }
-		    work[0] = new Extreme.Mathematics.Complex<float> ((float)LWKOPT);
+		    work[0] = new Extreme.Mathematics.Complex<float> (LWKOPT);
 		  }
 		  if (info != 0)
 		  {
@@ -1280,7 +1280,7 @@ namespace Extreme
 		      O(side, TRANST, 'B', 'R', MI, NI, IB, a.From(I, 0), work.AsArray2DFrom(IWT, 65), c, work.AsArray2DFrom(0, LDWORK));
 		    }
 		  }
-		  work[0] = new Extreme.Mathematics.Complex<float> ((float)LWKOPT);
+		  work[0] = new Extreme.Mathematics.Complex<float> (LWKOPT);
 		}
 	}
 }

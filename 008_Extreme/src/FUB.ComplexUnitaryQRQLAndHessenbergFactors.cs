@@ -74,7 +74,7 @@ namespace Extreme
 				// factor, which starts at offset iwt and has leading dimension 65. For example, nw
 				// = 100 and nb = 32 give 3200 + 4160 = 7360.
 				lwkopt = Math.Max(1, nw) * nb + (64 + 1) * 64;
-				work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+				work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 			}
 			if (info != 0) {
 				Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.ReportError("CUNMQR", -info);
@@ -147,7 +147,7 @@ namespace Extreme
 						}
 						// On success, work[0] reports the optimal size even if a smaller nb was
 						// used.
-						work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+						work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 					}
 				}
 			}
@@ -212,7 +212,7 @@ namespace Extreme
 					nb = AB(1, "CUNMQR", (Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(side).ToString() + Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(trans).ToString()), m, nh, nh, -1);
 				}
 				lwkopt = Math.Max(1, nw) * nb;
-				work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+				work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 			}
 			if (info != 0) {
 				Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.ReportError("CUNMHR", -info);
@@ -240,7 +240,7 @@ namespace Extreme
 						// and column ilo-1, with tau shifted to match. Only the nh rows or columns
 						// of c from index ilo are affected.
 						O(side, trans, mi, ni, nh, a.From(ilo, ilo - 1), tau.From(ilo - 1), c.From(i1, i2), work, lwork, out iinfo);
-						work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+						work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 					}
 				}
 			}
@@ -330,7 +330,7 @@ namespace Extreme
 			// when a query is made with bad arguments.
 			nb = AB(1, "CUNGQR", " ", m, n, k, -1);
 			lwkopt = Math.Max(1, n) * nb;
-			work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+			work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 			lquery = lwork == -1;
 			if (m < 0) {
 				info = -1;
@@ -419,7 +419,7 @@ namespace Extreme
 						}
 						// Unlike the related routines, this returns iws, the workspace needed by
 						// the path taken, rather than lwkopt.
-						work[0] = new Extreme.Mathematics.Complex<float>((float)iws);
+						work[0] = new Extreme.Mathematics.Complex<float>(iws);
 					}
 				}
 			}
@@ -456,7 +456,7 @@ namespace Extreme
 			if (info == 0) {
 				nb = AB(1, "CUNGQR", " ", nh, nh, nh, -1);
 				lwkopt = Math.Max(1, nh) * nb;
-				work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+				work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 			}
 			if (info != 0) {
 				Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.ReportError("CUNGHR", -info);
@@ -503,7 +503,7 @@ namespace Extreme
 							// column j.
 							DB(nh, nh, nh, a.From(ilo, ilo), tau.From(ilo - 1), work, lwork, out iinfo);
 						}
-						work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+						work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 					}
 				}
 			}
@@ -666,7 +666,7 @@ namespace Extreme
 					nb = Math.Min(64, AB(1, "CUNMQL", (Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(side).ToString() + Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(trans).ToString()), m, n, k, -1));
 					lwkopt = nw * nb + (64 + 1) * 64;
 				}
-				work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+				work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 			}
 			if (info != 0) {
 				Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.ReportError("CUNMQL", -info);
@@ -721,7 +721,7 @@ namespace Extreme
 								i = i + i3;
 							}
 						}
-						work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+						work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 					}
 				}
 			}
@@ -793,7 +793,7 @@ namespace Extreme
 					}
 				}
 				lwkopt = Math.Max(1, nw) * nb;
-				work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+				work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 			}
 			if (info != 0) {
 				Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.ReportError("CUNMTR", -info);
@@ -831,7 +831,7 @@ namespace Extreme
 							// offset by one row (left) or one column (right).
 							O(side, trans, mi, ni, nq - 1, a.From(1, 0), tau, c.From(i1, i2), work, lwork, out iinfo);
 						}
-						work[0] = new Extreme.Mathematics.Complex<float>((float)lwkopt);
+						work[0] = new Extreme.Mathematics.Complex<float>(lwkopt);
 					}
 				}
 			}

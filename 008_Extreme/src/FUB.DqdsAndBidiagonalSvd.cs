@@ -234,7 +234,7 @@ namespace Extreme
 
 			// Tree depth is log2(n/(n0+1)); for example, n = 100 and n0 = 24 give fac about 2, so
 			// lvl is 3.
-			float fac = (float)Math.Log((float)Math.Max(1, n) / (float)(n0 + 1)) / (float)Math.Log(2.0);
+			float fac = (float)Math.Log(Math.Max(1, n) / (float)(n0 + 1)) / (float)Math.Log(2.0);
 			lvl = (int)(fac) + 1;
 
 			ik = n / 2;
@@ -719,7 +719,7 @@ namespace Extreme
 			q[2 * n + 1] = e;
 			q[2 * n + 2] = iter;
 			// Division count per n^2 and failure percentage, stored as performance diagnostics.
-			q[2 * n + 3] = (float)ndiv / (float)(int)Extreme.Mathematics.Elementary.Pow(n, 2);
+			q[2 * n + 3] = ndiv / (float)(int)Extreme.Mathematics.Elementary.Pow(n, 2);
 			q[2 * n + 4] = 100f * nfail / iter;
 		}
 		/// <summary>

@@ -327,7 +327,7 @@ namespace Extreme
                            "SORGQR", " ", n, 1, n, -1)
                              + 7));
                 }
-                work[0] = (float)lwkopt;
+                work[0] = lwkopt;
                 // A workspace that is too small is only an error when this is not a size query.
                 if (lwork < lwkmin && !lquery)
                 {
@@ -638,7 +638,7 @@ namespace Extreme
                             bnrm, n, 1, beta.AsArray2DFrom(0, n), out ierr);
             }
             // work[0] is set again because the stages above use the start of the workspace.
-            work[0] = (float)lwkopt;
+            work[0] = lwkopt;
         }
         /// <summary>
         /// Unblocked product of C with Q or Q' from the QR form, where Q = H(1)...H(k) and the
@@ -850,7 +850,7 @@ namespace Extreme
                 // The optimal workspace is nw*nb plus the T block. For example, nw = 100 and nb =
                 // 64 give 10560.
                 lwkopt = Math.Max(1, nw) * nb + 4160;
-                work[0] = (float)lwkopt;
+                work[0] = lwkopt;
             }
             if (info != 0)
             {
@@ -932,7 +932,7 @@ namespace Extreme
                     i += i3;
                 }
             }
-            work[0] = (float)lwkopt;
+            work[0] = lwkopt;
         }
         /// <summary>
         /// Multiplies C by the orthogonal matrix from a Hessenberg reduction. Its nh = ihi-ilo
@@ -1023,7 +1023,7 @@ namespace Extreme
                     nb = AB(1, "SORMQR", (Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(side).ToString() + Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(trans).ToString()), m, nh, nh, -1);
                 }
                 lwkopt = Math.Max(1, nw) * nb;
-                work[0] = (float)lwkopt;
+                work[0] = lwkopt;
             }
             if (info != 0)
             {
@@ -1059,7 +1059,7 @@ namespace Extreme
             CB(side, trans, mi,
                    ni, nh, a.From(ilo, ilo - 1), tau.From(ilo - 1),
                     c.From(i1, i2), work, lwork, out iinfo);
-            work[0] = (float)(lwkopt);
+            work[0] = lwkopt;
         }
         /// <summary>
         /// Unblocked generation of the first n columns of Q = H(1)...H(k) in place. Requires m
@@ -1149,7 +1149,7 @@ namespace Extreme
             info = 0;
             lwkopt = AB(1, "SORGQR", " ", m, n, k, -1);
             nb = Math.Max(1, n) * lwkopt;
-            work[0] = (float)nb;
+            work[0] = nb;
             lquery = lwork == -1;
             if (m < 0)
             {
@@ -1257,7 +1257,7 @@ namespace Extreme
                     }
                 }
             }
-            work[0] = (float)iws;
+            work[0] = iws;
         }
         /// <summary>
         /// Builds the orthogonal matrix of a Hessenberg reduction in place. It shifts the reflector
@@ -1302,7 +1302,7 @@ namespace Extreme
             {
                 nb = AB(1, "SORGQR", " ", nh, nh, nh, -1);
                 lwkopt = Math.Max(1, nh) * nb;
-                work[0] = (float)lwkopt;
+                work[0] = lwkopt;
             }
             if (info != 0)
             {
@@ -1347,7 +1347,7 @@ namespace Extreme
                 DB(nh, nh, nh, a.From(ilo, ilo), tau.From(ilo - 1),
                        work, lwork, out iinfo);
             }
-            work[0] = (float)lwkopt;
+            work[0] = lwkopt;
         }
         /// <summary>
         /// Unblocked product of C with Q from the QL form. Reflector i ends at row nq-k+i of A, so

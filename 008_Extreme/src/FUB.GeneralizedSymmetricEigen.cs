@@ -55,7 +55,7 @@ namespace Extreme
                 lwmin = 1;
             } else if (wantVectors) {
                 liwmin = 5*n + 3;
-                lwmin = 6*n + 2*(int) Elementary.Pow((double) n, 2) + 1;
+                lwmin = 6*n + 2*(int) Elementary.Pow(n, 2) + 1;
             } else {
                 liwmin = 1;
                 lwmin = 2*n + 1;
@@ -116,8 +116,8 @@ namespace Extreme
             O(computeVectors, triangle, n, a, w, work, workLength, iwork, iworkLength, out info);
             // The reported sizes are the larger of this routine's minimum and what the inner
             // solver reported.
-            lopt = (int) Math.Max((float) lopt, work[0]);
-            liopt = (int) Math.Max((float) liopt, (float) iwork[0]);
+            lopt = (int) Math.Max(lopt, work[0]);
+            liopt = (int) Math.Max(liopt, (float) iwork[0]);
 
             // The eigenvectors are transformed back only when the eigensolve succeeded. Types 1
             // and 2 solve with the factor, and type 3 multiplies by it.

@@ -135,7 +135,7 @@ namespace Extreme {
 			if (info == 0) {
 				blockSize = AB(1, "CHETRD", ManagedLapack.Encode(triangle).ToString(), n, -1, -1, -1);
 				optimalWork = n * blockSize;
-				work[0] = new Complex<float>((float)optimalWork);
+				work[0] = new Complex<float>(optimalWork);
 			}
 			if (info != 0) {
 				ManagedLapack.ReportError("CHETRD", -info);
@@ -215,7 +215,7 @@ namespace Extreme {
 				O(triangle, n - i, a.From(i, i), diagonal.From(i), offDiagonal.From(i), tau.From(i), out innerInfo);
 			}
 			// Report the optimal workspace again, since the work buffer was used as scratch.
-			work[0] = new Complex<float>((float)optimalWork);
+			work[0] = new Complex<float>(optimalWork);
 		}
 
 		/// <summary>
@@ -275,7 +275,7 @@ namespace Extreme {
 					realWorkOpt = realWorkMin;
 					intWorkOpt = intWorkMin;
 				}
-				work[0] = new Complex<float>((float)workOpt);
+				work[0] = new Complex<float>(workOpt);
 				realWork[0] = realWorkOpt;
 				intWork[0] = intWorkOpt;
 				if (workLength < workMin && !query) {
@@ -359,7 +359,7 @@ namespace Extreme {
 				}
 				CoreImplementations<float>.LinearAlgebra.MultiplyInPlace(count, 1f / sigma, eigenvalues);
 			}
-			work[0] = new Complex<float>((float)workOpt);
+			work[0] = new Complex<float>(workOpt);
 			realWork[0] = realWorkOpt;
 			intWork[0] = intWorkOpt;
 		}
@@ -652,7 +652,7 @@ namespace Extreme {
 			if (info == 0) {
 				blockSize = AB(1, "CHETRF", ManagedLapack.Encode(triangle).ToString(), n, -1, -1, -1);
 				optimalWork = n * blockSize;
-				work[0] = new Complex<float>((float)optimalWork);
+				work[0] = new Complex<float>(optimalWork);
 			}
 			if (info != 0) {
 				ManagedLapack.ReportError("CHETRF", -info);
@@ -727,7 +727,7 @@ namespace Extreme {
 					k += blockCount;
 				}
 			}
-			work[0] = new Complex<float>((float)optimalWork);
+			work[0] = new Complex<float>(optimalWork);
 		}
 	}
 }

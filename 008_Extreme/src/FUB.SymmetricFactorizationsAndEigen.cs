@@ -245,7 +245,7 @@ namespace Extreme
                 // example N=1000 and nb=32 gives 32000.
                 nb = AB(1, "SSYTRD", Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(UPLO).ToString(), N, -1, -1, -1);
                 lwkopt = N * nb;
-                WORK[0] = (float)lwkopt;
+                WORK[0] = lwkopt;
             }
             if (INFO != 0) {
                 Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.ReportError("SSYTRD", -INFO);
@@ -323,7 +323,7 @@ namespace Extreme
                 // TAU land at offset i.
                 Z(UPLO, N - i, A.From(i, i), D.From(i), E.From(i), TAU.From(i), out iinfo);
             }
-            WORK[0] = (float)lwkopt;
+            WORK[0] = lwkopt;
         }
         
         /// <summary>
@@ -408,7 +408,7 @@ namespace Extreme
                         liwmin = 5 * N + 3;
                         // Minimum sizes for eigenvectors: for N=10 that is 6*10+2*100+1 = 261
                         // floats and 5*10+3 = 53 ints.
-                        lwmin = 6 * N + 2 * (int)Extreme.Mathematics.Elementary.Pow((double)N, 2) + 1;
+                        lwmin = 6 * N + 2 * (int)Extreme.Mathematics.Elementary.Pow(N, 2) + 1;
                     } else {
                         liwmin = 1;
                         lwmin = 2 * N + 1;
@@ -420,7 +420,7 @@ namespace Extreme
                 }
                 // The sizes are written even when the given workspace is too small, so a caller
                 // can read them after the error.
-                WORK[0] = (float)lopt;
+                WORK[0] = lopt;
                 IWORK[0] = liopt;
                 if (LWORK < lwmin && !lquery) {
                     INFO = -8;
@@ -493,7 +493,7 @@ namespace Extreme
             if (iscale == 1) {
                 Extreme.Mathematics.CoreImplementations<float>.LinearAlgebra.MultiplyInPlace(N, 1f / sigma, (Extreme.Collections.ArraySlice<float>)W);
             }
-            WORK[0] = (float)lopt;
+            WORK[0] = lopt;
             IWORK[0] = liopt;
         }
         
@@ -798,7 +798,7 @@ namespace Extreme
             if (INFO == 0) {
                 nb = AB(1, "SSYTRF", Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.Encode(UPLO).ToString(), N, -1, -1, -1);
                 lwkopt = N * nb;
-                WORK[0] = (float)lwkopt;
+                WORK[0] = lwkopt;
             }
             if (INFO != 0) {
                 Extreme.Mathematics.LinearAlgebra.Implementation.ManagedLapack.ReportError("SSYTRF", -INFO);
@@ -865,7 +865,7 @@ namespace Extreme
                     k += kb;
                 }
             }
-            WORK[0] = (float)lwkopt;
+            WORK[0] = lwkopt;
         }
     }
 }

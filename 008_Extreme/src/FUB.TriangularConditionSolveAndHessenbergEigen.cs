@@ -27,30 +27,30 @@ namespace Extreme
             Extreme.Collections.Array1D<int> isave = new Extreme.Collections.Array1D<int>(3);
             int lda = a.LeadingDimension;
 
-            info = (int)0;
+            info = 0;
             upper = uplo == Extreme.Mathematics.MatrixTriangle.Upper;
             onenrm = norm == Extreme.Mathematics.MatrixNorm.OneNorm;
             nounit = diag == Extreme.Mathematics.MatrixDiagonal.NonUnitDiagonal;
 
             if (!onenrm && norm != Extreme.Mathematics.MatrixNorm.InfinityNorm)
             {
-                info = (int)-1;
+                info = -1;
             }
             else if (!upper && uplo != Extreme.Mathematics.MatrixTriangle.Lower)
             {
-                info = (int)-2;
+                info = -2;
             }
             else if (!nounit && diag != Extreme.Mathematics.MatrixDiagonal.UnitDiagonal)
             {
-                info = (int)-3;
+                info = -3;
             }
             else if (n < 0)
             {
-                info = (int)-4;
+                info = -4;
             }
             else if (lda < System.Math.Max(1, n))
             {
-                info = (int)-6;
+                info = -6;
             }
 
             if (info != 0)
@@ -60,7 +60,7 @@ namespace Extreme
             if (n == 0)
             {
                 // An empty matrix is defined to be perfectly conditioned.
-                rcond = (int)1; return;
+                rcond = 1; return;
             }
             rcond = 0;
 
@@ -78,14 +78,14 @@ namespace Extreme
 
                 if (onenrm)
                 {
-                    kase1 = (int)(1);
+                    kase1 = 1;
                 }
                 else
                 {
-                    kase1 = (int)(2);
+                    kase1 = 2;
                 }
 
-                kase = (int)(0);
+                kase = 0;
                 while (true)
                 {
                     // Reverse-communication estimator: each call either requests a product with A
@@ -112,7 +112,7 @@ namespace Extreme
                     // After the first solve the column norms stored in work[2n..] are reused, so
                     // later calls skip recomputing them.
                     normin = Extreme.Mathematics.MatrixNorm.OneNorm;
-                    if (scale != (float)(1))
+                    if (scale != 1)
                     {
                         ix = Extreme.Mathematics.CoreImplementations<F>.LinearAlgebra.AbsoluteMaxIndex(n, work);
                         xnorm = System.Math.Abs(work[ix]);
@@ -133,7 +133,7 @@ namespace Extreme
                 {
                     // Dividing in two steps avoids forming anorm*ainvnm, which could overflow.
                     // Example: anorm=4, ainvnm=0.5 gives rcond 0.5.
-                    rcond = (float)(1) / anorm / ainvnm;
+                    rcond = 1 / anorm / ainvnm;
                 }
             }
         }
@@ -145,7 +145,7 @@ namespace Extreme
             int lda = a.LeadingDimension;
             int ldb = b.LeadingDimension;
 
-            info = (int)(0);
+            info = 0;
             nounit = diag == Extreme.Mathematics.MatrixDiagonal.NonUnitDiagonal;
 
             switch (uplo)
@@ -154,31 +154,31 @@ namespace Extreme
                 case Extreme.Mathematics.MatrixTriangle.Lower:
                     if (trans != Extreme.Mathematics.TransposeOperation.None && trans != Extreme.Mathematics.TransposeOperation.Transpose && trans != Extreme.Mathematics.TransposeOperation.ConjugateTranspose)
                     {
-                        info = (int)-2;
+                        info = -2;
                     }
                     else if (!nounit && diag != Extreme.Mathematics.MatrixDiagonal.UnitDiagonal)
                     {
-                        info = (int)-3;
+                        info = -3;
                     }
                     else if (n < 0)
                     {
-                        info = (int)-4;
+                        info = -4;
                     }
                     else if (nrhs < 0)
                     {
-                        info = (int)-5;
+                        info = -5;
                     }
                     else if (lda < System.Math.Max(1, n))
                     {
-                        info = (int)-7;
+                        info = -7;
                     }
                     else if (ldb < System.Math.Max(1, n))
                     {
-                        info = (int)-9;
+                        info = -9;
                     }
                     break;
                 default:
-                    info = (int)-1;
+                    info = -1;
                     break;
             }
 
@@ -229,34 +229,34 @@ namespace Extreme
             Extreme.Collections.Array1D<int> isave = new Extreme.Collections.Array1D<int>(3);
             int ldab = ab.LeadingDimension;
 
-            info = (int)0;
+            info = 0;
             upper = uplo == Extreme.Mathematics.MatrixTriangle.Upper;
             onenrm = norm == Extreme.Mathematics.MatrixNorm.OneNorm;
             nounit = diag == Extreme.Mathematics.MatrixDiagonal.NonUnitDiagonal;
 
             if (!onenrm && norm != Extreme.Mathematics.MatrixNorm.InfinityNorm)
             {
-                info = (int)-1;
+                info = -1;
             }
             else if (!upper && uplo != Extreme.Mathematics.MatrixTriangle.Lower)
             {
-                info = (int)-2;
+                info = -2;
             }
             else if (!nounit && diag != Extreme.Mathematics.MatrixDiagonal.UnitDiagonal)
             {
-                info = (int)-3;
+                info = -3;
             }
             else if (n < 0)
             {
-                info = (int)-4;
+                info = -4;
             }
             else if (kd < 0)
             {
-                info = (int)-5;
+                info = -5;
             }
             else if (ldab < kd + 1)
             {
-                info = (int)-7;
+                info = -7;
             }
 
             if (info != 0)
@@ -265,7 +265,7 @@ namespace Extreme
             }
             if (n == 0)
             {
-                rcond = (int)1; return;
+                rcond = 1; return;
             }
             rcond = 0;
 
@@ -281,14 +281,14 @@ namespace Extreme
 
                 if (onenrm)
                 {
-                    kase1 = (int)(1);
+                    kase1 = 1;
                 }
                 else
                 {
-                    kase1 = (int)(2);
+                    kase1 = 2;
                 }
 
-                kase = (int)(0);
+                kase = 0;
                 while (true)
                 {
                     // Same reverse-communication loop and work layout as the full triangular
@@ -307,7 +307,7 @@ namespace Extreme
                         FUB.O(uplo, Extreme.Mathematics.TransposeOperation.Transpose, diag, normin, n, kd, ab, work, out scale, work.From(2 * n), out info);
                     }
                     normin = Extreme.Mathematics.MatrixNorm.OneNorm;
-                    if (scale != (float)(1))
+                    if (scale != 1)
                     {
                         ix = Extreme.Mathematics.CoreImplementations<F>.LinearAlgebra.AbsoluteMaxIndex(n, work);
                         xnorm = System.Math.Abs(work[ix]);
@@ -321,7 +321,7 @@ namespace Extreme
 
                 if (ainvnm != 0)
                 {
-                    rcond = (float)(1) / anorm / ainvnm;
+                    rcond = 1 / anorm / ainvnm;
                 }
             }
         }
@@ -335,41 +335,41 @@ namespace Extreme
             int ldab = ab.LeadingDimension;
             int ldb = b.LeadingDimension;
 
-            info = (int)(0);
+            info = 0;
             nounit = diag == Extreme.Mathematics.MatrixDiagonal.NonUnitDiagonal;
             upper = uplo == Extreme.Mathematics.MatrixTriangle.Upper;
 
             if (!upper && uplo != Extreme.Mathematics.MatrixTriangle.Lower)
             {
-                info = (int)-1;
+                info = -1;
             }
             else if (trans != Extreme.Mathematics.TransposeOperation.None && trans != Extreme.Mathematics.TransposeOperation.Transpose && trans != Extreme.Mathematics.TransposeOperation.ConjugateTranspose)
             {
-                info = (int)-2;
+                info = -2;
             }
             else if (!nounit && diag != Extreme.Mathematics.MatrixDiagonal.UnitDiagonal)
             {
-                info = (int)-3;
+                info = -3;
             }
             else if (n < 0)
             {
-                info = (int)-4;
+                info = -4;
             }
             else if (kd < 0)
             {
-                info = (int)-5;
+                info = -5;
             }
             else if (nrhs < 0)
             {
-                info = (int)-6;
+                info = -6;
             }
             else if (ldab < kd + 1)
             {
-                info = (int)-8;
+                info = -8;
             }
             else if (ldb < System.Math.Max(1, n))
             {
-                info = (int)-10;
+                info = -10;
             }
 
             if (info != 0)
@@ -439,40 +439,40 @@ namespace Extreme
             wantz = initz || compz == 'V';
             // The minimal workspace is reported up front, so a workspace query gets a value even
             // before validation finishes.
-            work[0] = (float)(System.Math.Max(1, n));
+            work[0] = System.Math.Max(1, n);
             lquery = lwork == -1;
-            info = (int)(0);
+            info = 0;
             if (job != 'E' && !wantt)
             {
-                info = (int)-1;
+                info = -1;
             }
             else if (compz != 'N' && !wantz)
             {
-                info = (int)-2;
+                info = -2;
             }
             else if (n < 0)
             {
-                info = (int)-3;
+                info = -3;
             }
             else if (ilo < 1 || ilo > System.Math.Max(1, n))
             {
-                info = (int)-4;
+                info = -4;
             }
             else if (ihi < System.Math.Min(ilo, n) || ihi > n)
             {
-                info = (int)-5;
+                info = -5;
             }
             else if (ldh < System.Math.Max(1, n))
             {
-                info = (int)-7;
+                info = -7;
             }
             else if (ldz < 1 || wantz && ldz < System.Math.Max(1, n))
             {
-                info = (int)-11;
+                info = -11;
             }
             else if (lwork < System.Math.Max(1, n) && !lquery)
             {
-                info = (int)-13;
+                info = -13;
             }
 
             if (info != 0)
@@ -488,10 +488,10 @@ namespace Extreme
                 // A workspace query only asks the large-matrix routine for its needs. Nothing in h
                 // is changed.
                 Z(wantt, wantz, n, ilo, ihi, h, wr, wi, ilo, ihi, z, work, lwork, out info);
-                work[0] = System.Math.Max((float)(System.Math.Max(1, n)), work[0]);
+                work[0] = System.Math.Max(System.Math.Max(1, n), work[0]);
                 return;
             }
-            i = (int)0;
+            i = 0;
             // Rows outside ilo..ihi are assumed already triangular, so their eigenvalues are the
             // diagonal entries, which are real (wi = 0). Loops use 0-based indices for the 1-based
             // ilo and ihi.
@@ -500,7 +500,7 @@ namespace Extreme
                 wr[i] = h[i, i];
                 wi[i] = 0;
             }
-            i = (int)ihi;
+            i = ihi;
             for (; i < n; i++)
             {
                 wr[i] = h[i, i];
@@ -519,10 +519,10 @@ namespace Extreme
                 wi[ilo - 1] = 0;
                 return;
             }
-            nmin = (int)(FUB.AB(12, "SHSEQR", job.ToString() + compz.ToString(), n, ilo, ihi, lwork));
+            nmin = FUB.AB(12, "SHSEQR", job.ToString() + compz.ToString(), n, ilo, ihi, lwork);
             // The crossover is never below 11, whatever the tuning value, so small problems always
             // use the small-matrix routine.
-            nmin = (int)(System.Math.Max(11, nmin));
+            nmin = System.Math.Max(11, nmin);
             if (n > nmin)
             {
                 Z(wantt, wantz, n, ilo, ihi, h, wr, wi, ilo, ihi, z, work, lwork, out info);
@@ -534,7 +534,7 @@ namespace Extreme
                 // kbot. The larger routine retries that leading part.
                 if (info > 0)
                 {
-                    kbot = (int)info;
+                    kbot = info;
                     // The larger routine needs at least 49 rows. A smaller h is embedded in the
                     // 49x49 local hl so the retry can run without changing the caller's array
                     // sizes.
@@ -573,7 +573,7 @@ namespace Extreme
             }
             // The reported workspace is never below max(1,n), even if a routine above reported
             // less.
-            work[0] = System.Math.Max((float)(System.Math.Max(1, n)), work[0]);
+            work[0] = System.Math.Max(System.Math.Max(1, n), work[0]);
         }
     }
 }

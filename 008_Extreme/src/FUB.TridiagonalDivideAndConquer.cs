@@ -112,11 +112,11 @@ namespace Extreme
                     if (vectorMode == 1) {
                         // In 'V' mode the space covers the merge buffers plus a size by size copy
                         // of z at offset storez = size*size.
-                        lwmin = 3*size + 2*size*lgn + 4*(int) Elementary.Pow((double) size, 2) + 1;
+                        lwmin = 3*size + 2*size*lgn + 4*(int) Elementary.Pow(size, 2) + 1;
                         liwmin = 6*size + 5*size*lgn + 6;
                     } else {
                         if (vectorMode == 2) {
-                            lwmin = 4*size + (int) Elementary.Pow((double) size, 2) + 1;
+                            lwmin = 4*size + (int) Elementary.Pow(size, 2) + 1;
                             liwmin = 5*size + 3;
                         }
                     }

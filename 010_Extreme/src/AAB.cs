@@ -285,7 +285,7 @@ namespace Extreme
                 // The mean distance over all pairs in the combined cluster. Two singletons at
                 // distance 4 give 2 * 4 / (2 * 1) = 4. Sizes 2 and 1 give a denominator of 3 * 2,
                 // which is 3 pairs once the 2 cancels.
-                return (2 * (this.withinSums[i] + this.withinSums[j] + SimilarityMatrix[i, j]) / (double)((ni + nj) * (ni + nj - 1)));
+                return (2 * (this.withinSums[i] + this.withinSums[j] + SimilarityMatrix[i, j]) / ((ni + nj) * (ni + nj - 1)));
             }
 
             #endregion

@@ -21,7 +21,7 @@ namespace Extreme
             int num5 = base.GetClusterSize(j);
             // Average over all pairs in the union: n(n-1)/2 pairs, so for sizes 1 and 1 this is
             // the plain distance.
-            return ((2.0 * num2) / ((double)((num4 + num5) * ((num4 + num5) - 1))));
+            return ((2.0 * num2) / ((num4 + num5) * ((num4 + num5) - 1)));
         }
 
         protected override void NotifyMerge(int i, int j)

@@ -94,7 +94,7 @@ namespace Extreme
                                 // by the same amount keeps their ratio, up to truncation below the
                                 // guard bits. The shift is zero when B is already short.
                                 int offset =
-                                    (int)Math.Max(0, R.B.BitCount - (goal.BinaryPrecision + 32));
+                                    Math.Max(0, R.B.BitCount - (goal.BinaryPrecision + 32));
                                 R.D >>= offset;
                                 R.B >>= offset;
                                 BigFloat S = new BigFloat(R.D, goal, RoundingMode.TowardsNearest);

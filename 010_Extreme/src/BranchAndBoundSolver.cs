@@ -89,7 +89,7 @@ namespace Extreme
                 // is seen.
                 while (queue.Count > 0)
                 {
-                    Parallel.ForEach((Partitioner<TNode>)PB.O<TNode>(queue), parallelOptions, node => ProcessNode(node));
+                    Parallel.ForEach(PB.O<TNode>(queue), parallelOptions, node => ProcessNode(node));
                     // Stop requests only take effect between passes, so nodes already handed to
                     // workers still finish.
                     if (stopRequested || token.IsCancellationRequested) break;

@@ -11,7 +11,7 @@ namespace Extreme
         protected override double ComputeSimilarity(int m, int i, int j)
         {
             // Old size of j over the combined old sizes of i and j, taken before i's size is increased.
-            double num = ((double)base.GetClusterSize(j)) / ((double)base.GetClusterSize(i) + (double)base.GetClusterSize(j));
+            double num = base.GetClusterSize(j) / (base.GetClusterSize(i) + (double)base.GetClusterSize(j));
             SimilarityMatrix num2 = base.Matrix;
             // A Lance-Williams style update: weights num and 1 - num, with a penalty on the
             // distance between i and j.

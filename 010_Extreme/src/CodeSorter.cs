@@ -46,7 +46,7 @@ namespace Extreme
         {
             int firstLength = first.Length;
             int secondLength = second.Length;
-            if ((((long)firstLength) * ((long)secondLength)) > 0x7fffffffL)
+            if ((firstLength * ((long)secondLength)) > 0x7fffffffL)
             {
                 keyCount = 1;
                 return SortByCode(first.Length, firstCodes, out offsets);

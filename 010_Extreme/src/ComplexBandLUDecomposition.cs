@@ -61,7 +61,7 @@ namespace Extreme {
     }
     
     public override Vector<Complex<T>> SolveInto(TransposeOperation operation, Vector<Complex<T>> rightHandSide, Vector<Complex<T>> result) {
-      CC.O((BN) this, null);
+      CC.O(this, null);
       CC.O(rightHandSide, "rightHandSide");
       if (BaseMatrix.RowCount != rightHandSide.Length) throw new DimensionMismatchException(DimensionType.Length, "rightHandSide", DimensionType.Row);
       Decompose();
@@ -81,7 +81,7 @@ namespace Extreme {
     }
     
     public override Matrix<Complex<T>> SolveInto(TransposeOperation operation, Matrix<Complex<T>> rightHandSide, Matrix<Complex<T>> result) {
-      CC.O((BN) this, null);
+      CC.O(this, null);
       CC.O(rightHandSide, "rightHandSide");
       if (BaseMatrix.RowCount != rightHandSide.RowCount) throw CN.O("rightHandSide");
       Decompose();

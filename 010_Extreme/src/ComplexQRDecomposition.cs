@@ -214,7 +214,7 @@ namespace Extreme
                 this.explicitMatrix.GetDiagonal().SetValue(Operations<Complex<T>>.One);
                 // Q is formed once by applying it to the identity (its leading columns for the thin
                 // factor) in place, and then cached.
-                this.Multiply(MatrixOperationSide.Left, TransposeOperation.None, (Matrix<Complex<T>>)this.explicitMatrix, (Matrix<Complex<T>>)this.explicitMatrix);
+                this.Multiply(MatrixOperationSide.Left, TransposeOperation.None, explicitMatrix, explicitMatrix);
             }
 
             public override Complex<T>[] ToArray(MatrixElementOrder elementOrder)

@@ -729,8 +729,8 @@ namespace Extreme
 
             /* === Extract knobs ==================================================== */
 
-            int dense_row_count = Math.Max(0, (int)Math.Min(knobs[DENSE_ROW] * columnCount, (double)columnCount));
-            int dense_col_count = Math.Max(0, (int)Math.Min(knobs[DENSE_COL] * rowCount, (double)rowCount));
+            int dense_row_count = Math.Max(0, (int)Math.Min(knobs[DENSE_ROW] * columnCount, columnCount));
+            int dense_col_count = Math.Max(0, (int)Math.Min(knobs[DENSE_COL] * rowCount, rowCount));
 
             DEBUG1("colamd: densecount: %d %d\n", dense_row_count, dense_col_count);
 
@@ -1234,7 +1234,7 @@ namespace Extreme
                         hash %= (uint)(columnCount + 1);
 
                         DEBUG4(" Hash = %d, columnCount = %d.\n", hash, columnCount);
-                        ASSERT((long)hash <= columnCount);
+                        ASSERT(hash <= columnCount);
 
                         head_column = head[(int)hash];
                         // Hash buckets share head with the degree lists. If list "hash" has a

@@ -177,7 +177,7 @@ namespace Extreme
                     }
                     // Dividing by sqrt(n) keeps thresh a relative bound. The max with 6*n*n*unfl
                     // keeps thresh positive when sminoa is zero.
-                    sminoa /= Math.Sqrt((double)n);
+                    sminoa /= Math.Sqrt(n);
                     thresh = Math.Max(tol * sminoa, 6 * n * n * unfl);
                 }
                 else {

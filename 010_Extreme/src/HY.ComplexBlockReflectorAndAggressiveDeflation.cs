@@ -218,7 +218,7 @@ namespace Extreme
 				optimalLength = windowOrder + System.Math.Max(queryLength1, queryLength2);
 			}
 			if (workLength == - 1) {
-				work[0] = new Extreme.Mathematics.Complex<double>((double)optimalLength, 0);
+				work[0] = new Extreme.Mathematics.Complex<double>(optimalLength, 0);
 				return;
 			}
 			shiftCount = 0;
@@ -393,7 +393,7 @@ namespace Extreme
 			// eigenvalues are excluded from the shifts that are returned.
 			deflatedCount = windowOrder - shiftCount;
 			shiftCount = shiftCount - unconverged;
-			work[0] = new Extreme.Mathematics.Complex<double>((double)optimalLength, 0);
+			work[0] = new Extreme.Mathematics.Complex<double>(optimalLength, 0);
 		}
 
 		/// <summary>

@@ -138,7 +138,7 @@ namespace Extreme
                     hswork = (Int32)work[0].Re;
                     maxwrk = Math.Max(maxwrk, Math.Max(hswork, minwrk));
                 }
-                work[0] = new Complex<Double>((Double)maxwrk);
+                work[0] = new Complex<Double>(maxwrk);
                 // The minimum 2*n holds tau plus n entries for Hessenberg reduction. With n=5 the
                 // call needs lwork >= 10.
                 if (lwork < minwrk && !lquery)
@@ -359,7 +359,7 @@ namespace Extreme
             }
 
             // Written again because the calls above used work[0] as scratch.
-            work[0] = new Complex<Double>((Double)maxwrk);
+            work[0] = new Complex<Double>(maxwrk);
         }
 
         /// <summary>
@@ -449,7 +449,7 @@ namespace Extreme
             info = 0;
             nb = Z(1, "ZGEQRF", " ", m, n, -1, -1);
             // The preferred size n*nb is published before validation, so a size query returns it.
-            work[0] = new Complex<Double>(((Double)(n * nb)));
+            work[0] = new Complex<Double>(n * nb);
             lquery = lwork == -1;
             if (m < 0)
             {
@@ -547,7 +547,7 @@ namespace Extreme
                 V(m - i, n - i, a.From(i, i), tau.From(i), work, out iinfo);
             }
 
-            work[0] = new Complex<double>(((Double)iws));
+            work[0] = new Complex<double>(iws);
         }
 
         /// <summary>
@@ -613,7 +613,7 @@ namespace Extreme
                     nb = Z(1, "ZGEQRF", " ", m, n, -1, -1);
                     lwkopt = (n + 1) * nb;
                 }
-                work[0] = new Complex<double>(((Double)lwkopt));
+                work[0] = new Complex<double>(lwkopt);
 
                 if (lwork < iws && !lquery)
                 {
@@ -751,7 +751,7 @@ namespace Extreme
                 }
 
             }
-            work[0] = new Complex<Double>(((Double)iws));
+            work[0] = new Complex<Double>(iws);
         }
 
         /// <summary>
@@ -973,7 +973,7 @@ namespace Extreme
             // nb is clamped to at least 1, so the blocked loop always advances.
             nb = Math.Max(1, Z(1, "ZGEBRD", " ", m, n, -1, -1));
             lwkopt = (m + n) * nb;
-            work[0] = new Complex<Double>(((Double)lwkopt));
+            work[0] = new Complex<Double>(lwkopt);
             lquery = lwork == -1;
             if (m < 0)
             {
@@ -1093,7 +1093,7 @@ namespace Extreme
             /*     Use unblocked code to reduce the remainder of the matrix */
 
             O(m - i, n - i, a.From(i, i), d.From(i), e.From(i), tauq.From(i), taup.From(i), work, out iinfo);
-            work[0] = new Complex<Double>(((Double)ws));
+            work[0] = new Complex<Double>(ws);
         }
 
         /// <summary>
@@ -1180,7 +1180,7 @@ namespace Extreme
             info = 0;
             nb = Z(1, "ZGELQF", " ", m, n, -1, -1);
             // The preferred size m*nb is published before validation for size queries.
-            work[0] = new Complex<Double>(((Double)(m * nb)));
+            work[0] = new Complex<Double>(m * nb);
             lquery = lwork == -1;
             if (m < 0)
             {
@@ -1285,7 +1285,7 @@ namespace Extreme
                 Z(m - i, n - i, a.From(i, i), tau.From(i), work, out iinfo);
             }
 
-            work[0] = new Complex<Double>(((Double)iws));
+            work[0] = new Complex<Double>(iws);
         }
     }
 }

@@ -83,7 +83,7 @@ namespace Extreme
         }
         // Sizes are stored before the workspace lengths are checked, so a size query reports them
         // even when the given lengths are too small.
-        work [ 0 ] = new Complex < double > ( ( double ) lopt ) ;
+        work [ 0 ] = new Complex < double > (lopt) ;
         rwork [ 0 ] = lropt ;
         iwork [ 0 ] = liopt ;
         // Length checks are skipped during a query, because -1 would always fail them.
@@ -192,7 +192,7 @@ namespace Extreme
         Extreme . Mathematics .  LinearAlgebra . Implementation .  LinearAlgebraOperations .  MultiplyInPlace < double >  ( imax , 1.0 / sigma , ( Extreme . Collections . ArraySlice < double >  ) w  ) ;
       }
       // Sizes are stored again because the call used work, rwork and iwork as scratch.
-      work [ 0 ] = new Complex < double > ( ( double ) lopt ) ;
+      work [ 0 ] = new Complex < double > (lopt) ;
       rwork [ 0 ] = lropt ;
       iwork [ 0 ] = liopt ;
     }

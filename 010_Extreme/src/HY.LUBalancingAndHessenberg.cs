@@ -548,7 +548,7 @@ namespace Extreme {
                                 target = end - 1;
                                 // Records the 1-based row that was swapped into this position. The
                                 // back-transformation reads it as an integer.
-                                scale[target] = (double)(candidate + 1);
+                                scale[target] = candidate + 1;
                                 if (candidate != target)  {
                                     ops.Swap(end, matrix.Column(candidate), matrix.Column(target));
                                     // Swapping both the row and the column is a similarity
@@ -587,7 +587,7 @@ namespace Extreme {
                             }
                             if (found)  {
                                 target = start;
-                                scale[target] = (double)(candidate + 1);
+                                scale[target] = candidate + 1;
                                 if (candidate != target)  {
                                     ops.Swap(end, matrix.Column(candidate), matrix.Column(target));
                                     ops.Swap(order - start, matrix.RowFrom(candidate, start), matrix.RowFrom(target, start));

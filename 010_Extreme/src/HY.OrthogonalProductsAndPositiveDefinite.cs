@@ -231,7 +231,7 @@ namespace Extreme
                     // 3200.
                     optimalWork = workWidth * blockWidth;
                 }
-                work[0] = (double)optimalWork;
+                work[0] = optimalWork;
                 // The minimum size check comes after work[0] is written, so a caller given error
                 // -12 still gets the optimal size.
                 if (workLength < workWidth && !query)
@@ -334,7 +334,7 @@ namespace Extreme
             }
             // work[0] is written again at the end because the work array was used as scratch and
             // the optimal size was overwritten.
-            work[0] = (double)optimalWork;
+            work[0] = optimalWork;
         }
 
         /// <summary>
@@ -432,7 +432,7 @@ namespace Extreme
                 // The tuning query uses dimensions reduced by one, matching the sub-problem
                 // actually solved below.
                 optimalWork = Math.Max(1, workWidth) * blockWidth;
-                work[0] = (double)optimalWork;
+                work[0] = optimalWork;
             }
             if (info != 0)
             {
@@ -483,7 +483,7 @@ namespace Extreme
 
                 AB(side, transpose, subRows, subColumns, order - 1, reflectors.From(1, 0), tau, matrix.From(rowOffset, columnOffset), work, workLength, out subInfo);
             }
-            work[0] = (double)optimalWork;
+            work[0] = optimalWork;
         }
 
         /// <summary>

@@ -109,7 +109,7 @@ namespace Extreme
                 {
                     // lgn is the ceiling of log2(n); the two increments correct floating-point
                     // rounding in the log, e.g. n = 100 gives 6 and is raised to 7.
-                    lgn = (int)(Math.Log((double)n) / Math.Log(2.0));
+                    lgn = (int)(Math.Log(n) / Math.Log(2.0));
                     if (Elementary.Pow(2.0, lgn) < n)
                         lgn++;
                     if (Elementary.Pow(2.0, lgn) < n)

@@ -240,7 +240,7 @@ namespace Extreme
                         {
                             // Reference comparison finds the exact shared instance. It works
                             // because LevelEncodedTerm is cached.
-                            if ((object)arguments[i] == (object)commonTerms[0])
+                            if (arguments[i] == commonTerms[0])
                             {
                                 arguments[i] = encodedTerm.Term;
                                 uniTerm = new InteractionTerm(arguments);

@@ -371,7 +371,7 @@ namespace Extreme
             for (int i = 0; i < leftIndex.ColumnCount; i++)
             {
                 // this wont change the quotient operation but just in case of overflow
-                var newQuo = (long)quoMul * (long)numBins[i];
+                var newQuo = quoMul * (long)numBins[i];
                 if (newQuo > int.MaxValue)
                 {
                     prevI++;

@@ -25,7 +25,7 @@ namespace Extreme
             // The values are copied into a new array, so later changes to the source sequence do
             // not reach the vector.
             TValue[] array = ((IEnumerable<TValue>)values).ToArray();
-            return Vector.Create<TValue, TKey>((IList<TValue>)array, (IList<TKey>)index, mutability);
+            return Vector.Create<TValue, TKey>(array, index, mutability);
         }
 
         public IVector V(int length, bool categorical)
@@ -123,7 +123,7 @@ namespace Extreme
         public Extreme.DataAnalysis.IIndex Z(IVector values, out int[] levelIndexes)
         {
             GDB<TValue> builder = new GDB<TValue>();
-            levelIndexes = builder.EG((IList<TValue>)values.As<TValue>(), true);
+            levelIndexes = builder.EG(values.As<TValue>(), true);
             return builder.EG(true);
         }
 

@@ -16,7 +16,7 @@ namespace Extreme
             int num3 = base.GetClusterSize(m);
             // Each term is weighted by the sizes of m and of one merged cluster and divided by the
             // total size; with all sizes 1 this is (2a + 2b - c) / 3.
-            return (((((num3 + clusterSize) * matrix[m, j]) + ((num3 + num2) * matrix[m, i])) - (num3 * matrix[j, i])) / ((double)((clusterSize + num2) + num3)));
+            return (((((num3 + clusterSize) * matrix[m, j]) + ((num3 + num2) * matrix[m, i])) - (num3 * matrix[j, i])) / ((clusterSize + num2) + num3));
         }
     }
 }

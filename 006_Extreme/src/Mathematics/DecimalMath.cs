@@ -727,7 +727,7 @@ namespace Extreme.Mathematics
 			int rnex = (int) exponent;
 			// Integral exponents go to the exact repeated-multiplication path, which also accepts
 			// negative bases.
-			if (exponent == (decimal) rnex) return Pow(value, rnex);
+			if (exponent == rnex) return Pow(value, rnex);
 			if (value == decimal.Zero)
 			{
 				if (exponent < decimal.Zero)
@@ -741,7 +741,7 @@ namespace Extreme.Mathematics
 			var integral = Truncate(exponent);
 			// The exponent is split into an integer power and a fractional remainder, which keeps
 			// the Exp argument small.
-			if (integral == (decimal) rnex) return Pow(value, rnex) * Exp((exponent - integral) * Log(value));
+			if (integral == rnex) return Pow(value, rnex) * Exp((exponent - integral) * Log(value));
 			return Exp(exponent * Log(value));
 		}
 

@@ -1913,8 +1913,8 @@ namespace Extreme.Mathematics
                                 // When no value is wanted, the summation node itself is returned.
                                 // That is only reached while only derivatives are being emitted,
                                 // so the value is not needed there.
-                                return resultVariable == null ? 
-                                    (Expression)summation : resultVariable;
+                                return resultVariable == null ?
+                                    summation : resultVariable;
                             }
 
                         default:

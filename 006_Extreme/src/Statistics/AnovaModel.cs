@@ -58,10 +58,10 @@ namespace Extreme.Statistics
         {
             // A null name is passed with the vector. The cast picks the string overload of
             // Populate.
-            Data.Targets.Populate(observationVariable, (string)null);
+            Data.Targets.Populate(observationVariable, null);
             // The cast selects the enumerable overload, so each categorical vector becomes one
             // feature.
-            Data.Features.Populate((IEnumerable<ICategoricalVector>)factors);
+            Data.Features.Populate(factors);
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Extreme.Statistics
             get { return Data.Targets.AsVector<double>(); }
             // Setting the response replaces the targets with a null name, the same way the vector
             // constructor does.
-            set { Data.Targets.Populate(value, (string)null); }
+            set { Data.Targets.Populate(value, null); }
         }
 
         /// <summary>

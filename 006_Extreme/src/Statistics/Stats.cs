@@ -2295,7 +2295,7 @@ namespace Extreme.Statistics {
                             // Only the lower triangle is filled, because the result is symmetric.
                             for (int column= 0; column <= row; column++) {
                                 Extreme.Mathematics.Vector<T> vc= (row == column) ? vr : matrix.Columns[column];
-                                result[row, column] = CovarianceWithMeans((System.Collections.Generic.IList<T>) vr, columnMeans[row], (System.Collections.Generic.IList<T>) vc, columnMeans[column]);
+                                result[row, column] = CovarianceWithMeans(vr, columnMeans[row], vc, columnMeans[column]);
                             }
                         }
                         break;

@@ -461,14 +461,14 @@ namespace A {
 				length = AF.stringTable[offset];
 				offset++;
 			} else if ((AF.stringTable[offset] & 64) == 0) {
-				length = ((int)AF.stringTable[offset] & -129) << 8;
-				length |= (int)AF.stringTable[offset + 1];
+				length = (AF.stringTable[offset] & -129) << 8;
+				length |= AF.stringTable[offset + 1];
 				offset += 2;
 			} else {
-				length = ((int)AF.stringTable[offset] & -193) << 24;
-				length |= (int)AF.stringTable[offset + 1] << 16;
-				length |= (int)AF.stringTable[offset + 2] << 8;
-				length |= (int)AF.stringTable[offset + 3];
+				length = (AF.stringTable[offset] & -193) << 24;
+				length |= AF.stringTable[offset + 1] << 16;
+				length |= AF.stringTable[offset + 2] << 8;
+				length |= AF.stringTable[offset + 3];
 				offset += 4;
 			}
 			// A zero length yields an empty string without touching the bytes that follow the

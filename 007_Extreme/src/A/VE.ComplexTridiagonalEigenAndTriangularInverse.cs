@@ -538,11 +538,11 @@ namespace A {
 
                     lwmin = V * V;
                     // For V = 100 and lgn = 7, this is lrwmin = 300 + 1400 + 40000 + 1 = 41701.
-                    lrwmin = 3 * V + 2 * V * lgn + 4 * (int)Elementary.Pow((double)V, 2) + 1;
+                    lrwmin = 3 * V + 2 * V * lgn + 4 * (int)Elementary.Pow(V, 2) + 1;
                     liwmin = 6 * V + 5 * V * lgn + 6;
                 } else if (compz == 2) {
                     lwmin = 1;
-                    lrwmin = 4 * V + 2 * (int)Elementary.Pow((double)V, 2) + 1;
+                    lrwmin = 4 * V + 2 * (int)Elementary.Pow(V, 2) + 1;
                     liwmin = 5 * V + 3;
                 }
 

@@ -608,7 +608,7 @@ internal partial class VE<T0>
         qd[2 * n + 2] = 
         Extreme.Mathematics.Operations<T0>.FromInt32.Invoke(iterations);
         qd[2 * n + 3] = Extreme.Mathematics.Operations<T0>.Divide.Invoke(Extreme.Mathematics.Operations<T0>.FromInt32.Invoke(divisions), 
-        Extreme.Mathematics.Operations<T0>.FromInt32.Invoke((int )Extreme.Mathematics.Elementary.Pow((double )n, 2)));
+        Extreme.Mathematics.Operations<T0>.FromInt32.Invoke((int )Extreme.Mathematics.Elementary.Pow(n, 2)));
         qd[2 * n + 4] = Extreme.Mathematics.Operations<T0>.Divide.Invoke(Extreme.Mathematics.Operations<T0>.Multiply.Invoke(Extreme.Mathematics.Operations<T0>.FromInt32.Invoke(100), 
         Extreme.Mathematics.Operations<T0>.FromInt32.Invoke(failures)), 
         Extreme.Mathematics.Operations<T0>.FromInt32.Invoke(iterations));

@@ -39,14 +39,14 @@ internal partial class VE<T0>
                     // forming the updated matrix: a(0..i,i) -= A(0..i,i+1..n-1) * conj(W row i),
                     // then the same with A and W swapped.
                     ops.MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation.None,
-                        i+1,n-i-1,Extreme.Mathematics.Operations< Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Complex<T0>.One),
+                        i+1,n-i-1,Extreme.Mathematics.Operations< Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Complex<T0>.One),
                         a.From(0,i+1),w.RowFrom(i,iw+1),Extreme.Mathematics.Complex<T0>.One,
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.Column(i));
                     O(n-i-1,w.RowFrom(i,iw+1));
                     O(n-i-1,a.RowFrom(i,i+1));
                     ops.MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation.None,i+1,
                         n-i-1,
-                        Extreme.Mathematics.Operations< Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Complex<T0>.One),
+                        Extreme.Mathematics.Operations< Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Complex<T0>.One),
                         w.From(0,iw+1),a.RowFrom(i,i+1),Extreme.Mathematics.Complex<T0>.One,
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.Column(i));
                     O(n-i-1,a.RowFrom(i,i+1));
@@ -58,10 +58,10 @@ internal partial class VE<T0>
                 {
                     // alpha enters as the superdiagonal entry a[i-1,i]. V returns it as the real
                     // beta stored in e[i-1], and tau[i-1] receives the reflector scalar.
-                    alpha=(Extreme.Mathematics.Complex<T0>)a[i-1,i];
+                    alpha= a[i - 1, i];
                     VE<T0>.V(i,ref alpha,(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.Column(i),
                         out tau.Values[tau.GetIndex(i-1)]);
-                    e[i-1]=(T0)alpha.Re;
+                    e[i-1]= alpha.Re;
                     // The reflector's leading element is implicitly one. It is written into
                     // a[i-1,i] so that column i can act as the full vector v in the products
                     // below. For the upper case this cell is overwritten and the code here does
@@ -81,7 +81,7 @@ internal partial class VE<T0>
                             (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.Column(i),Extreme.Mathematics.Complex<T0>.Zero,
                             (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i+1,iw));
                         ops.MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation.None,
-                            i,n-i-1,Extreme.Mathematics.Operations< Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Complex<T0>.One),
+                            i,n-i-1,Extreme.Mathematics.Operations< Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Complex<T0>.One),
                             a.From(0,i+1),(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i+1,iw),
                             Extreme.Mathematics.Complex<T0>.One,(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(iw));
                         ops.MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation.ConjugateTranspose,
@@ -89,17 +89,17 @@ internal partial class VE<T0>
                             (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.Column(i),Extreme.Mathematics.Complex<T0>.Zero,
                             (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i+1,iw));
                         ops.MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation.None,
-                            i,n-i-1,Extreme.Mathematics.Operations< Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Complex<T0>.One),
+                            i,n-i-1,Extreme.Mathematics.Operations< Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Complex<T0>.One),
                             w.From(0,iw+1),(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i+1,iw),
                             Extreme.Mathematics.Complex<T0>.One,(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(iw));
                     }
-                    ops.MultiplyInPlace(i,(Extreme.Mathematics.Complex<T0>)tau[i-1],
+                    ops.MultiplyInPlace(i, tau[i - 1],
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(iw));
                     // alpha = -(1/2) * tau * (w^H v). Adding alpha*v to w gives the vector used in
                     // the symmetric rank-2 update A - v w^H - w v^H.
-                    alpha=Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Multiply((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Multiply(new Extreme.Mathematics.Complex<T0>(Extreme.Mathematics.Operations<T0>.FromDouble((double)0.5),Extreme.Mathematics.Operations<T0>.Zero),(Extreme.Mathematics.Complex<T0>)tau[i-1]),ops.ConjugateDotProduct(i,(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(iw),
+                    alpha=Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Multiply(Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Multiply(new Extreme.Mathematics.Complex<T0>(Extreme.Mathematics.Operations<T0>.FromDouble((double)0.5), Extreme.Mathematics.Operations<T0>.Zero), tau[i - 1]), ops.ConjugateDotProduct(i, (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(iw),
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.Column(i))));
-                    ops.MultiplyAndAddInPlace(i,(Extreme.Mathematics.Complex<T0>)alpha,
+                    ops.MultiplyAndAddInPlace(i, alpha,
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.Column(i),(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(iw));
                 }
             }
@@ -114,26 +114,26 @@ internal partial class VE<T0>
                 a[i,i]=new Extreme.Mathematics.Complex<T0>(a[i,i].Re);
                 O(i,w.Row(i));
                 ops.MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation.None,n-i,i,
-                    Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Complex<T0>.One),
+                    Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Complex<T0>.One),
                     a.From(i,0),w.Row(i),
                     Extreme.Mathematics.Complex<T0>.One,(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.ColumnFrom(i,i));
                 O(i,w.Row(i));
                 O(i,a.Row(i));
                 ops.MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation.None,n-i,i,
-                    Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Complex<T0>.One),
+                    Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Complex<T0>.One),
                     w.From(i,0),a.Row(i),Extreme.Mathematics.Complex<T0>.One,
                     (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.ColumnFrom(i,i));
                 O(i,a.Row(i));
                 a[i,i]=new Extreme.Mathematics.Complex<T0>(a[i,i].Re);
                 if(i+1<n)
                 {
-                    alpha=(Extreme.Mathematics.Complex<T0>)a[i+1,i];
+                    alpha= a[i + 1, i];
                     // The reflector acts on rows i+1..n-1. The slice starts at row min(i+2, n-1),
                     // so when i+1 == n-1 it points at a valid row and has length zero.
                     VE<T0>.V(n-i-1,ref alpha,
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.ColumnFrom(Math.Min(i+3,n)-1,i),
                         out tau.Values[tau.GetIndex(i)]);
-                    e[i]=(T0)alpha.Re;
+                    e[i]= alpha.Re;
                     // The unit leading element is written in place, as in the upper case, before v
                     // = a(i+1..n-1, i) is used in the products.
                     a[i+1,i]=Extreme.Mathematics.Complex<T0>.One;
@@ -146,7 +146,7 @@ internal partial class VE<T0>
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.ColumnFrom(i+1,i),Extreme.Mathematics.Complex<T0>.Zero,
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(i));
                     ops.MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation.None,n-i-1,
-                        i,Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Complex<T0>.One),
+                        i,Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Complex<T0>.One),
                         a.From(i+1,0),(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(i),
                         Extreme.Mathematics.Complex<T0>.One,
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i+1,i));
@@ -155,15 +155,15 @@ internal partial class VE<T0>
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.ColumnFrom(i+1,i),Extreme.Mathematics.Complex<T0>.Zero,
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(i));
                     ops.MultiplyAndAddInPlace(Extreme.Mathematics.TransposeOperation.None,n-i-1,
-                        i,Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Complex<T0>.One),
+                        i,Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Complex<T0>.One),
                         w.From(i+1,0),(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.Column(i),
                         Extreme.Mathematics.Complex<T0>.One,
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i+1,i));
-                    ops.MultiplyInPlace(n-i-1,(Extreme.Mathematics.Complex<T0>)tau[i],
+                    ops.MultiplyInPlace(n-i-1, tau[i],
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i+1,i));
-                    alpha=Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Multiply((Extreme.Mathematics.Complex<T0>)Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Multiply(new Extreme.Mathematics.Complex<T0>(Extreme.Mathematics.Operations<T0>.FromDouble((double)0.5),Extreme.Mathematics.Operations<T0>.Zero),(Extreme.Mathematics.Complex<T0>)tau[i]),ops.ConjugateDotProduct(n-i-1,
-                        (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i+1,i),(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.ColumnFrom(i+1,i))));
-                    ops.MultiplyAndAddInPlace(n-i-1,(Extreme.Mathematics.Complex<T0>)alpha,
+                    alpha=Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Negate(Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Multiply(Extreme.Mathematics.Operations<Extreme.Mathematics.Complex<T0>>.Multiply(new Extreme.Mathematics.Complex<T0>(Extreme.Mathematics.Operations<T0>.FromDouble((double)0.5), Extreme.Mathematics.Operations<T0>.Zero), tau[i]), ops.ConjugateDotProduct(n - i - 1,
+                        (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i + 1, i), (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.ColumnFrom(i + 1, i))));
+                    ops.MultiplyAndAddInPlace(n-i-1, alpha,
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)a.ColumnFrom(i+1,i),
                         (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)w.ColumnFrom(i+1,i));
                 }
@@ -209,30 +209,30 @@ internal partial class VE<T0>
         T0 tau=Extreme.Mathematics.Operations<T0>.Zero;
         T0 t=Extreme.Mathematics.Operations<T0>.Zero;
         T0 tol=Extreme.Mathematics.Operations<T0>.Zero;
-        int ldq=(int)q.LeadingDimension;
-        int ldq2=(int)q2.LeadingDimension;
+        int ldq= q.LeadingDimension;
+        int ldq2= q2.LeadingDimension;
         info=0;
         // The info codes are minus the position of the failing argument in the parameter list. The
         // error is reported and the method returns without changing anything.
         if(n<0)
         {
-            info=-(int)2;
+            info=-2;
         }
         else if(qsiz<n)
         {
-            info=-(int)3;
+            info=-3;
         }
         else if(ldq<Math.Max(1,n))
         {
-            info=-(int)5;
+            info=-5;
         }
         else if(cutpnt<Math.Min(1,n)||cutpnt>n)
         {
-            info=-(int)8;
+            info=-8;
         }
         else if(ldq2<Math.Max(1,n))
         {
-            info=-(int)12;
+            info=-12;
         }
         if(info!=0)
         {
@@ -253,28 +253,28 @@ internal partial class VE<T0>
         // the same: 2*|rho| * (z/sqrt2)(z/sqrt2)^T.
         if(Extreme.Mathematics.Operations<T0>.LessThan(rho,Extreme.Mathematics.Operations<T0>.Zero))
         {
-            ops.MultiplyInPlace(n2,Extreme.Mathematics.Operations<T0>.Negate((T0)Extreme.Mathematics.Operations<T0>.One),(Extreme.Collections.ArraySlice<T0>)z.From(n1p1));
+            ops.MultiplyInPlace(n2,Extreme.Mathematics.Operations<T0>.Negate(Extreme.Mathematics.Operations<T0>.One),(Extreme.Collections.ArraySlice<T0>)z.From(n1p1));
         }
-        t=Extreme.Mathematics.Operations<T0>.Divide((T0)Extreme.Mathematics.Operations<T0>.One,Extreme.Mathematics.Operations<T0>.Sqrt((T0)Extreme.Mathematics.Operations<T0>.FromInt32((int)2)));
+        t=Extreme.Mathematics.Operations<T0>.Divide(Extreme.Mathematics.Operations<T0>.One, Extreme.Mathematics.Operations<T0>.Sqrt(Extreme.Mathematics.Operations<T0>.FromInt32(2)));
         j=0;
         for(;j<n;j++)
         {
             indx[j]=j+1;
         }
-        ops.MultiplyInPlace(n,(T0)t,(Extreme.Collections.ArraySlice<T0>)z);
-        rho=Extreme.Mathematics.Operations<T0>.Abs(Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.FromInt32((int)2),rho));
+        ops.MultiplyInPlace(n, t, (Extreme.Collections.ArraySlice<T0>)z);
+        rho=Extreme.Mathematics.Operations<T0>.Abs(Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.FromInt32(2),rho));
         i=cutpnt;
         // indxq for the second half is local to that subproblem. Adding cutpnt turns it into a
         // 1-based index into the whole array.
         for(;i<n;i++)
         {
-            indxq[i]=indxq[i]+(int)cutpnt;
+            indxq[i]=indxq[i]+ cutpnt;
         }
         i=0;
         for(;i<n;i++)
         {
-            dlamda[i]=(T0)d[indxq[i]-1];
-            w[i]=(T0)z[indxq[i]-1];
+            dlamda[i]= d[indxq[i] - 1];
+            w[i]= z[indxq[i] - 1];
         }
         // This merges the two separately sorted halves of dlamda into one ascending order in indx.
         // The order is 1-based.
@@ -282,18 +282,18 @@ internal partial class VE<T0>
         i=0;
         for(;i<n;i++)
         {
-            d[i]=(T0)dlamda[indx[i]-1];
-            z[i]=(T0)w[indx[i]-1];
+            d[i]= dlamda[indx[i] - 1];
+            z[i]= w[indx[i] - 1];
         }
         jmax=ops.AbsoluteMaxIndex(n,(Extreme.Collections.ArraySlice<T0>)z);
         imax=ops.AbsoluteMaxIndex(n,(Extreme.Collections.ArraySlice<T0>)d);
-        eps=(T0)cc('E');
+        eps= cc('E');
         // tol = 8 * eps * max|d|. Any z component whose rho*|z| is at or below tol is treated as
         // zero and its eigenpair deflates.
-        tol=Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.FromInt32((int)8),eps),Extreme.Mathematics.Operations<T0>.Abs((T0)d[imax]));
+        tol=Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.FromInt32(8),eps),Extreme.Mathematics.Operations<T0>.Abs(d[imax]));
         // When even the largest weighted z component is negligible, every eigenvalue deflates. k
         // stays 0 and the vectors are only reordered into sorted order.
-        if(Extreme.Mathematics.Operations<T0>.LessThanOrEqual(Extreme.Mathematics.Operations<T0>.Multiply(rho,Extreme.Mathematics.Operations<T0>.Abs((T0)z[jmax])),tol))
+        if(Extreme.Mathematics.Operations<T0>.LessThanOrEqual(Extreme.Mathematics.Operations<T0>.Multiply(rho,Extreme.Mathematics.Operations<T0>.Abs(z[jmax])),tol))
         {
             k=0;
             j=0;
@@ -315,9 +315,9 @@ internal partial class VE<T0>
             // This finds the first non-deflated index jlam. Deflated indices are pushed onto the
             // tail of indxp, filling from position n-1 downwards. If every j deflates, allDeflated
             // skips the main scan.
-            if(Extreme.Mathematics.Operations<T0>.LessThanOrEqual(Extreme.Mathematics.Operations<T0>.Multiply(rho,Extreme.Mathematics.Operations<T0>.Abs((T0)z[j])),tol))
+            if(Extreme.Mathematics.Operations<T0>.LessThanOrEqual(Extreme.Mathematics.Operations<T0>.Multiply(rho,Extreme.Mathematics.Operations<T0>.Abs(z[j])),tol))
             {
-                k2=k2-(int)1;
+                k2=k2- 1;
                 indxp[k2]=j+1;
                 if(j+1!=n)
                 {
@@ -338,9 +338,9 @@ internal partial class VE<T0>
                 {
                     break;
                 }
-                if(Extreme.Mathematics.Operations<T0>.LessThanOrEqual(Extreme.Mathematics.Operations<T0>.Multiply(rho,Extreme.Mathematics.Operations<T0>.Abs((T0)z[j])),tol))
+                if(Extreme.Mathematics.Operations<T0>.LessThanOrEqual(Extreme.Mathematics.Operations<T0>.Multiply(rho,Extreme.Mathematics.Operations<T0>.Abs(z[j])),tol))
                 {
-                    k2=k2-(int)1;
+                    k2=k2- 1;
                     indxp[k2]=j+1;
                 }
                 else
@@ -359,9 +359,9 @@ internal partial class VE<T0>
                     // back-transformation.
                     if(Extreme.Mathematics.Operations<T0>.LessThanOrEqual(Extreme.Mathematics.Operations<T0>.Abs(Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.Multiply(t,s),c)),tol))
                     {
-                        z[j]=(T0)tau;
+                        z[j]= tau;
                         z[jlam]=Extreme.Mathematics.Operations<T0>.Zero;
-                        givptr=givptr+(int)1;
+                        givptr=givptr+ 1;
                         givcol[0,givptr-1]=indxq[indx[jlam]-1];
                         givcol[1,givptr-1]=indxq[indx[j]-1];
                         givnum[0,givptr-1]=s;
@@ -371,9 +371,9 @@ internal partial class VE<T0>
                         // The rotation mixes d[jlam] and d[j]. Both values are computed from the
                         // old entries before either is written, so t holds the new d[jlam].
                         t=Extreme.Mathematics.Operations<T0>.Add(Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.Multiply(d[jlam],s),s),Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.Multiply(d[j],c),c));
-                        d[j]=(T0)Extreme.Mathematics.Operations<T0>.Add(Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.Multiply(d[jlam],c),c),Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.Multiply(d[j],s),s));
-                        d[jlam]=(T0)t;
-                        k2=k2-(int)1;
+                        d[j]= Extreme.Mathematics.Operations<T0>.Add(Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.Multiply(d[jlam], c), c), Extreme.Mathematics.Operations<T0>.Multiply(Extreme.Mathematics.Operations<T0>.Multiply(d[j], s), s));
+                        d[jlam]= t;
+                        k2=k2- 1;
                         i=0;
                         // This is an insertion sort of jlam into the deflated tail, so the tail
                         // stays in ascending order of d.
@@ -381,16 +381,16 @@ internal partial class VE<T0>
                         {
                             indxp[k2+i]=indxp[k2+i+1];
                             indxp[k2+i+1]=jlam+1;
-                            i=i+(int)1;
+                            i=i+ 1;
                         }
                         indxp[k2+i]=jlam+1;
                         jlam=j;
                     }
                     else
                     {
-                        k=k+(int)1;
-                        w[k-1]=(T0)z[jlam];
-                        dlamda[k-1]=(T0)d[jlam];
+                        k=k+ 1;
+                        w[k-1]= z[jlam];
+                        dlamda[k-1]= d[jlam];
                         indxp[k-1]=jlam+1;
                         jlam=j;
                     }
@@ -398,16 +398,16 @@ internal partial class VE<T0>
             }
             // The last pending jlam is never compared against a successor, so it is always kept as
             // non-deflated.
-            k=k+(int)1;
-            w[k-1]=(T0)z[jlam];
-            dlamda[k-1]=(T0)d[jlam];
+            k=k+ 1;
+            w[k-1]= z[jlam];
+            dlamda[k-1]= d[jlam];
             indxp[k-1]=jlam+1;
         }
         j=0;
         for(;j<n;j++)
         {
             js=indxp[j]-1;
-            dlamda[j]=(T0)d[js];
+            dlamda[j]= d[js];
             perm[j]=indxq[indx[js]-1];
             ops.Copy(qsiz,(Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)q.Column(perm[j]-1),
                 (Extreme.Collections.ArraySlice<Extreme.Mathematics.Complex<T0>>)q2.Column(j));
@@ -457,23 +457,23 @@ internal partial class VE<T0>
         int k=0;
         int n2=0;
         int ptr=0;
-        int ldq=(int)q.LeadingDimension;
+        int ldq= q.LeadingDimension;
         info=0;
         if(n<0)
         {
-            info=-(int)1;
+            info=-1;
         }
         else if(Math.Min(1,n)>cutpnt||n<cutpnt)
         {
-            info=-(int)2;
+            info=-2;
         }
         else if(qsiz<n)
         {
-            info=-(int)3;
+            info=-3;
         }
         else if(ldq<Math.Max(1,n))
         {
-            info=-(int)9;
+            info=-9;
         }
         if(info!=0)
         {
@@ -524,7 +524,7 @@ internal partial class VE<T0>
                 q,rwork.From(iq));
             // qstore grows by k*k, the size of the secular eigenvector block. qptr for the next
             // problem is set before info is checked.
-            qptr[curr+1]=qptr[curr]+(int)Extreme.Mathematics.Elementary.Pow((double)k,(double)2);
+            qptr[curr+1]=qptr[curr]+(int)Extreme.Mathematics.Elementary.Pow(k, (double)2);
             if(info!=0)
             {
                 return;
@@ -533,7 +533,7 @@ internal partial class VE<T0>
             n2=n-k;
             // After deflation, d[0..k-1] and d[k..n-1] are each ascending. This merges them into
             // indxq.
-            O(n1,n2,d,1,-(int)1,indxq);
+            O(n1,n2,d,1,-1, indxq);
             return;
         }
         // With nothing left for the secular equation, d is already in order and indxq becomes the

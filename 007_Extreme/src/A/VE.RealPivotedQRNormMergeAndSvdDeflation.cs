@@ -38,7 +38,7 @@ namespace A
                 if (pvt != i)
                 {
                     ops.Swap(rowCount, (matrix.Column(pvt)), (matrix.Column(i)));
-                    itemp = (int)pivots[pvt];
+                    itemp = pivots[pvt];
                     pivots[pvt] = pivots[i];
                     pivots[i] = itemp;
                     // Only slot pvt is overwritten because the values of column i are discarded
@@ -68,7 +68,7 @@ namespace A
                     aii = matrix[offsetRow, i];
                     matrix[offsetRow, i] = Operations<T0>.One;
 
-                    VE<T0>.O(MatrixOperationSide.Left, rowCount - offsetRow, columnCount - i - 1, (matrix.ColumnFrom(offsetRow, i)), (tau[i]), matrix.From(offsetRow, i + 1), work.From((int)0));
+                    VE<T0>.O(MatrixOperationSide.Left, rowCount - offsetRow, columnCount - i - 1, (matrix.ColumnFrom(offsetRow, i)), (tau[i]), matrix.From(offsetRow, i + 1), work.From(0));
                     matrix[offsetRow, i] = aii;
                 }
 
@@ -144,8 +144,8 @@ namespace A
                     ops.Swap(rowCount, (matrix.Column(pvt)), (matrix.Column(k)));
                     // Only the first k entries of the rows of f are filled so far, so only those
                     // are swapped.
-                    ops.Swap((int)k, (f.Row(pvt)), (f.Row(k)));
-                    itemp = (int)pivots[pvt];
+                    ops.Swap(k, (f.Row(pvt)), (f.Row(k)));
+                    itemp = pivots[pvt];
                     pivots[pvt] = pivots[k];
                     pivots[k] = itemp;
                     partialNorms[pvt] = partialNorms[k];
@@ -346,8 +346,8 @@ namespace A
         public static void O(int n1, int n2, Array1D<T0> values, int stride1, int stride2, Array1D<int> index)
         {
             int ind = 0, ind1, ind2, n1sv, n2sv;
-            n1sv = (int)n1 - 1;
-            n2sv = (int)n2 - 1;
+            n1sv = n1 - 1;
+            n2sv = n2 - 1;
             if (stride1 > 0)
             {
                 ind1 = 0;
@@ -504,7 +504,7 @@ namespace A
             // lower block.
             Extreme.TIB.O(nlp1, 1, coltyp.From(1));
 
-            Extreme.TIB.O((int)(n - nlp2 + 1), 2, coltyp.From(nlp2));
+            Extreme.TIB.O(n - nlp2 + 1, 2, coltyp.From(nlp2));
 
             i = nlp2;
             while (i <= n)
@@ -516,16 +516,16 @@ namespace A
             i = 1;
             while (i <= n)
             {
-                dsigma[i] = d[(int)(idxq[i] - 1)];
-                u2[i, 0] = z[(int)(idxq[i] - 1)];
-                idxc[i] = coltyp[(int)(idxq[i] - 1)];
+                dsigma[i] = d[idxq[i] - 1];
+                u2[i, 0] = z[idxq[i] - 1];
+                idxc[i] = coltyp[idxq[i] - 1];
                 i = i + 1;
             }
-            VE<T0>.O((int)nl, (int)nr, dsigma.From(1), 1, 1, idx.From(1));
+            VE<T0>.O(nl, nr, dsigma.From(1), 1, 1, idx.From(1));
             i = 1;
             while (i <= n)
             {
-                jp = (int)idx[i];
+                jp = idx[i];
                 d[i] = dsigma[jp];
                 z[i] = u2[jp, 0];
                 coltyp[i] = idxc[jp];
@@ -538,7 +538,7 @@ namespace A
             // singular value d[n].
             tol = Operations<T0>.Multiply(Operations<T0>.Multiply(Operations<T0>.FromInt32(8), eps), Math<T0>.Max(Operations<T0>.Abs(d[n]), tol));
             k = 1;
-            k2 = (int)n + 1;
+            k2 = n + 1;
             bool allDeflated = false;
             j = 1;
             while (true)
@@ -552,7 +552,7 @@ namespace A
                 if (Operations<T0>.LessThanOrEqual(Operations<T0>.Abs(z[j]), tol))
                 {
                     k2 = k2 - 1;
-                    idxp[(int)k2] = (int)j + 1;
+                    idxp[k2] = j + 1;
                     coltyp[j] = 4;
                     if (j == n)
                     {
@@ -576,7 +576,7 @@ namespace A
                     if (Operations<T0>.LessThanOrEqual(Operations<T0>.Abs(z[j]), tol))
                     {
                         k2 = k2 - 1;
-                        idxp[(int)k2] = (int)j + 1;
+                        idxp[k2] = j + 1;
                         coltyp[j] = 4;
                     }
                     else if (Operations<T0>.LessThanOrEqual(Operations<T0>.Abs(Operations<T0>.Subtract(d[j], d[jprev])), tol))
@@ -588,8 +588,8 @@ namespace A
                         s = Operations<T0>.Negate(Operations<T0>.Divide((s), (tau)));
                         z[j] = tau;
                         z[jprev] = Operations<T0>.Zero;
-                        idxjp = idxq[(int)idx[jprev]] - 1;
-                        idxj = idxq[(int)idx[j]] - 1;
+                        idxjp = idxq[idx[jprev]] - 1;
+                        idxj = idxq[idx[j]] - 1;
                         // Positions at or before the left block are shifted back one, matching the
                         // shift made at the start.
                         if (idxjp <= nlp1)
@@ -611,23 +611,23 @@ namespace A
 
                         coltyp[jprev] = 4;
                         k2 = k2 - 1;
-                        idxp[(int)k2] = (int)jprev + 1;
+                        idxp[k2] = jprev + 1;
                         jprev = j;
                     }
                     else
                     {
                         k = k + 1;
-                        u2[(int)k - 1, (int)0] = z[jprev];
-                        dsigma[(int)k - 1] = d[jprev];
-                        idxp[(int)k - 1] = (int)jprev + 1;
+                        u2[k - 1, 0] = z[jprev];
+                        dsigma[k - 1] = d[jprev];
+                        idxp[k - 1] = jprev + 1;
                         jprev = j;
                     }
                 }
 
                 k = k + 1;
-                u2[(int)k - 1, (int)0] = z[jprev];
-                dsigma[(int)k - 1] = d[jprev];
-                idxp[(int)k - 1] = (int)jprev + 1;
+                u2[k - 1, 0] = z[jprev];
+                dsigma[k - 1] = d[jprev];
+                idxp[k - 1] = jprev + 1;
             }
 
             Extreme.TIB.O(4, (0), ctot);
@@ -635,7 +635,7 @@ namespace A
             int slot, value;
             while (j <= n)
             {
-                ct = (int)coltyp[j] - 1;
+                ct = coltyp[j] - 1;
                 slot = ct;
                 value = (ctot[slot]);
                 ctot[slot] = value + 1;
@@ -652,9 +652,9 @@ namespace A
             j = 1;
             while (j <= n)
             {
-                jj = (int)idxp[j] - 1;
-                ct = (int)coltyp[(int)jj] - 1;
-                idxc[(int)psm[ct] - 1] = (int)j + 1;
+                jj = idxp[j] - 1;
+                ct = coltyp[jj] - 1;
+                idxc[psm[ct] - 1] = j + 1;
                 slot = ct;
                 value = psm[slot];
                 psm[slot] = value + 1;
@@ -664,10 +664,10 @@ namespace A
             j = 1;
             while (j <= n)
             {
-                jj = (int)idxp[j] - 1;
-                dsigma[j] = d[(int)jj];
-                idxj = idxq[(int)idx[(int)idxp[(int)idxc[j] - 1] - 1]] - 1;
-                if (idxj <= (int)nlp1)
+                jj = idxp[j] - 1;
+                dsigma[j] = d[jj];
+                idxj = idxq[idx[idxp[idxc[j] - 1] - 1]] - 1;
+                if (idxj <= nlp1)
                 {
                     idxj = idxj - 1;
                 }
@@ -715,7 +715,7 @@ namespace A
 
             ops.Copy(k - 1, u2.ColumnFrom(1, 0), z.From(1));
 
-            VE<T0>.O(MatrixTriangle.Lower, (int)n + 1, 1, Operations<T0>.Zero, Operations<T0>.Zero, u2);
+            VE<T0>.O(MatrixTriangle.Lower, n + 1, 1, Operations<T0>.Zero, Operations<T0>.Zero, u2);
             u2[nlp1, 0] = Operations<T0>.One;
             if (m > n)
             {

@@ -218,7 +218,7 @@ namespace Extreme.Collections
             DateTime[] dates = new DateTime[length];
             FillDates(startDate, length, sortOrder, dates);
             // The false argument is passed unchanged for both date lists built by this class.
-            return Index.Create((System.Collections.Generic.IEnumerable<DateTime>)dates, false);
+            return Index.Create(dates, false);
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace Extreme.Collections
         {
             var list = new System.Collections.Generic.List<DateTime>();
             FillDates(startDate, endDate, list);
-            return Index.Create((System.Collections.Generic.IEnumerable<DateTime>)list, false);
+            return Index.Create(list, false);
         }
 
         /// <summary>

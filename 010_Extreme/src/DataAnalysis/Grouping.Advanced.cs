@@ -110,7 +110,7 @@ namespace Extreme.DataAnalysis
             {
                 // Boundaries are rounded up, so earlier buckets get the extra element. Example:
                 // N=10, count=3 gives boundaries 0, 4, 7, 10, and buckets of 4, 3 and 3.
-                counts[i] = (int)Math.Ceiling(((double)i) * N / (double)count);
+                counts[i] = (int)Math.Ceiling(i * N / count);
             }
             // The last boundary is always the full length, whatever the rounding gave.
             counts[counts.Length - 1] = values.Count;

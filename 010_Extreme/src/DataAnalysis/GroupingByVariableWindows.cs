@@ -31,7 +31,7 @@ namespace Extreme.DataAnalysis
             public override IEnumerable<int> GetIndexes(int index)
             {
                 int count = Count;
-                var dateIndex = this.Index as Index<A>;
+                var dateIndex = Index;
                 int beginnningIndex = index;
                 var beginningDate = dateIndex[index];
                 // Find the last value to be included in this group

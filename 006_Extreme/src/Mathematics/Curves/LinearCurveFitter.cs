@@ -275,7 +275,7 @@ namespace Extreme.Mathematics.Curves
                 double squaredResidualsSum = (WeightVector != null && 
                     !(WeightVector is ConstantVector<double>)) ?
                     WeightVector.DotProduct(
-                        Vector.ElementwisePow((Vector<double>)Residuals, 2)) :
+                        Vector.ElementwisePow(Residuals, 2)) :
                     Residuals.NormSquared();
             
                 // Compute the estimate of the standard deviation.

@@ -480,21 +480,21 @@ namespace Extreme.Mathematics.Intern
             {
                 case 1:
                     g.P = x;
-                    g.Q = (long)A(n) * m;
+                    g.Q = A(n) * m;
                     g.T = g.P;
                     break;
                 case 2:
-                    BigInteger TOfN = m * (long)A(n);
-                    BigInteger TOfN1 = m * (long)A(n + 1);
+                    BigInteger TOfN = m * A(n);
+                    BigInteger TOfN1 = m * A(n + 1);
                     g.P = powerOfX[2];
                     g.Q = TOfN * TOfN1;
                     g.R = 1;
                     g.T = (TOfN1 + x) * x;
                     break;
                 case 3:
-                    BigInteger Tn = m * (long)A(n);
-                    BigInteger Tn1 = m * (long)A(n + 1);
-                    BigInteger Tn2 = m * (long)A(n + 2);
+                    BigInteger Tn = m * A(n);
+                    BigInteger Tn1 = m * A(n + 1);
+                    BigInteger Tn2 = m * A(n + 2);
                     // powerOfX is keyed by range length. A range's P is the same for every range
                     // of that length, so each power is computed once. The dictionary is not
                     // synchronized, so this path runs serially.
@@ -507,10 +507,10 @@ namespace Extreme.Mathematics.Intern
                     g.T = g.P + x * Tn2 * (x + Tn1);
                     break;
                 case 4:
-                    BigInteger Tn0 = m * (long)A(n);
-                    BigInteger Tn11 = m * (long)A(n + 1);
-                    BigInteger Tn20 = m * (long)A(n + 2);
-                    BigInteger Tn3 = m * (long)A(n + 3);
+                    BigInteger Tn0 = m * A(n);
+                    BigInteger Tn11 = m * A(n + 1);
+                    BigInteger Tn20 = m * A(n + 2);
+                    BigInteger Tn3 = m * A(n + 3);
                     BigInteger XX = powerOfX[2];
                     if (powerOfX.TryGetValue(4, out g.P))
                     {

@@ -93,7 +93,7 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             // Both counts are converted to double before multiplying. In int, 100000 × 100000
             // would overflow. An empty matrix with zero rows or columns gives NaN here.
-            get { return nonzeroCount / ((double)RowCount * (double)ColumnCount); }
+            get { return nonzeroCount / (RowCount * (double)ColumnCount); }
         }
 
         /// <summary>

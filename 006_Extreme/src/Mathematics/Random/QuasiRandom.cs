@@ -142,7 +142,7 @@ namespace Extreme.Mathematics.Random
                             temp += c[x, v] * a[x];
                         }
                         a[v] = temp % d;
-                        faureVectorData[u] += (double)a[v] * r2;
+                        faureVectorData[u] += a[v] * r2;
                         r2 *= r1;
                     }
                 }

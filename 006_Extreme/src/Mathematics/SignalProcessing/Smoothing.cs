@@ -875,7 +875,7 @@ namespace Extreme.Mathematics.SignalProcessing
             Require.ArgumentNotNull(signal, "signal");
 
             return Lowess(
-                Vector.CreateRange((double)signal.Length, ArrayMutability.Immutable),
+                Vector.CreateRange(signal.Length, ArrayMutability.Immutable),
                 signal,
                 GetWindowLength(signal, smoothingFactor), 1, robustSteps, delta);
         }
@@ -913,7 +913,7 @@ namespace Extreme.Mathematics.SignalProcessing
             Require.ArgumentNotNull(signal, "signal");
 
             return Lowess(
-                Vector.CreateRange((double)signal.Length, ArrayMutability.Immutable),
+                Vector.CreateRange(signal.Length, ArrayMutability.Immutable),
                 signal,
                 windowLength,
                 1,
@@ -958,7 +958,7 @@ namespace Extreme.Mathematics.SignalProcessing
                     "windowLength", "The window length must be odd.");
 
             return Lowess(
-                Vector.CreateRange((double)signal.Length, ArrayMutability.Immutable),
+                Vector.CreateRange(signal.Length, ArrayMutability.Immutable),
                 signal,
                 windowLength,
                 2,
@@ -999,7 +999,7 @@ namespace Extreme.Mathematics.SignalProcessing
             Require.ArgumentNotNull(signal, "signal");
 
             return Lowess(
-                Vector.CreateRange((double)signal.Length, ArrayMutability.Immutable),
+                Vector.CreateRange(signal.Length, ArrayMutability.Immutable),
                 signal,
                 GetWindowLength(signal, smoothingFactor), 2, robustSteps, delta);
         }
@@ -1179,7 +1179,7 @@ namespace Extreme.Mathematics.SignalProcessing
                 Require.ArgumentNotNull(signal, "signal");
 
                 return Lowess(
-                    Vector.CreateRange((double)signal.Length, ArrayMutability.Immutable),
+                    Vector.CreateRange(signal.Length, ArrayMutability.Immutable),
                     signal,
                     windowLength,
                     degree,

@@ -294,7 +294,7 @@ namespace Extreme.Mathematics.SignalProcessing
                 // For an even length, multiplying by exp(i*pi*k/len) shifts the transform by half
                 // a sample, so the window has no single centre sample.
                 var modifierVector = Vector.Create(
-                coefficientFunction.Length, i => coefficientFunction[i] * Complex<double>.ExpI((double)i * Constants.Pi / len),
+                coefficientFunction.Length, i => coefficientFunction[i] * Complex<double>.ExpI(i * Constants.Pi / len),
                 ArrayMutability.Immutable);
 
                 windowFunctionVector = Vector.FourierTransform<double>(modifierVector).GetRealPart();

@@ -495,7 +495,7 @@ public class HypergeometricDistribution : DiscreteDistribution {
   /// <inheritdoc/>
   public override double Mean {
     get {
-      return ((double)this.tagged * (double)this.samples) / ((double)this.tagged + this.untagged);
+      return (tagged * (double)this.samples) / ((double)this.tagged + this.untagged);
     }
   }
 
@@ -503,7 +503,7 @@ public class HypergeometricDistribution : DiscreteDistribution {
   public override double Variance {
     get {
       double n = this.tagged + this.untagged;
-      return (double)this.samples * (double)this.tagged * this.untagged * (n - this.samples) / ((n * n) * (n - 1));
+      return samples * (double)this.tagged * this.untagged * (n - this.samples) / ((n * n) * (n - 1));
     }
   }
 
@@ -511,7 +511,7 @@ public class HypergeometricDistribution : DiscreteDistribution {
   public override double Skewness {
     get {
       // The population minus 2 is in the denominator. A population of 2 divides by zero.
-      return ((double)(this.untagged - this.tagged) * (double)(this.untagged + this.tagged - 2 * this.samples)) / (this.tagged + this.untagged - 2) * Math.Sqrt((this.tagged + this.untagged - 1) / ((double)this.tagged * (double)this.untagged * (double)this.samples * (this.tagged + this.untagged - this.samples)));
+      return ((this.untagged - this.tagged) * (double)(this.untagged + this.tagged - 2 * this.samples)) / (this.tagged + this.untagged - 2) * Math.Sqrt((this.tagged + this.untagged - 1) / (tagged * (double)this.untagged * samples * (this.tagged + this.untagged - this.samples)));
     }
   }
 
@@ -519,7 +519,7 @@ public class HypergeometricDistribution : DiscreteDistribution {
   public override double Kurtosis {
     get {
       double n = this.tagged + this.untagged;
-      return -3 + (-1 + n) * n * n * (n * (1 + n) - 6 * (n - this.samples) * this.samples + 3.0 * this.tagged * this.untagged * (n * n * (-2 + this.samples) + 6 * (n - this.samples) * this.samples - n * this.samples * this.samples) / (n * n)) / (this.tagged * (double)this.untagged * (-3 + n) * (-2 + n) * (n - this.samples) * (double)this.samples);
+      return -3 + (-1 + n) * n * n * (n * (1 + n) - 6 * (n - this.samples) * this.samples + 3.0 * this.tagged * this.untagged * (n * n * (-2 + this.samples) + 6 * (n - this.samples) * this.samples - n * this.samples * this.samples) / (n * n)) / (this.tagged * (double)this.untagged * (-3 + n) * (-2 + n) * (n - this.samples) * samples);
     }
   }
 }

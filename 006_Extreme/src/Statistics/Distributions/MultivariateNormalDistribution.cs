@@ -115,7 +115,7 @@ namespace Extreme.Statistics.Distributions
         private void CreateFactor()
         {
             // The cast forces a reference comparison in case Matrix overloads ==.
-            if ((object)factor != null) return;
+            if (factor != null) return;
 
             if (factor == null)
             {
@@ -475,7 +475,7 @@ namespace Extreme.Statistics.Distributions
                 prime = IntegerMath.NextPrime(prime);
                 // The √prime steps (√2, √3, √5, ...) give a Kronecker-style lattice for each
                 // dimension.
-                shifts[j] = Math.Sqrt((double)prime);
+                shifts[j] = Math.Sqrt(prime);
             }
 
             int sequenceCount = 12;

@@ -147,7 +147,7 @@ namespace Extreme.Statistics.Distributions
                 // Steps the Poisson weight and beta density from index j to j-1 using their
                 // recurrences, with no new Gamma calls.
                 factor *= ((double)j + 0.5f) / del;
-                pdfBetaPart *= (double)j / ((nu / 2 + j) * x);
+                pdfBetaPart *= j / ((nu / 2 + j) * x);
                 i++;
             }
 
@@ -160,7 +160,7 @@ namespace Extreme.Statistics.Distributions
                 // Forward recurrence from the saved peak values, so the upward sweep starts at n+1
                 // without recomputing.
                 prevPoissonFactor *= del / ((double)m + 0.5f);
-                prevPdfBetaPart *= x * (nu / 2f + (double)m) / m;
+                prevPdfBetaPart *= x * (nu / 2f + m) / m;
 
                 double betaPart = prevPdfBetaPart;
                 double term = prevPoissonFactor * betaPart;
@@ -225,7 +225,7 @@ namespace Extreme.Statistics.Distributions
 
                 factor *= ((double)j + 0.5f) / del;
                 betaPart += pdfBetaPart;
-                pdfBetaPart *= (double)j / (x * (nu / 2f + (double)j - 1f));
+                pdfBetaPart *= j / (x * (nu / 2f + j - 1f));
                 i++;
             }
 
@@ -237,7 +237,7 @@ namespace Extreme.Statistics.Distributions
                 prevPoissonFactor *= del / ((double)m + 0.5f);
                 // Forward recurrence for the increment, whose subtraction below gives I(n+m+1,
                 // ν/2; x) at each step.
-                prevPdfBetaPart *= x * (nu / 2f + (double)m - 1f) / m;
+                prevPdfBetaPart *= x * (nu / 2f + m - 1f) / m;
 
                 prevBetaPart -= prevPdfBetaPart;
                 double localBetaPart = prevPoissonFactor * prevBetaPart;
@@ -319,7 +319,7 @@ namespace Extreme.Statistics.Distributions
             while (true)
             {
                 prevPoissonFactor *= del / ((double)m + 0.5f);
-                prevPdfBetaPart *= x * (nu / 2f + (double)m - 1f) / m;
+                prevPdfBetaPart *= x * (nu / 2f + m - 1f) / m;
                 prevBetaPart += prevPdfBetaPart;
                 double localI = prevPoissonFactor * prevBetaPart;
 
@@ -328,7 +328,7 @@ namespace Extreme.Statistics.Distributions
                     localI += betaPart * factor;
                     factor *= ((double)k + 0.5f) / del;
                     betaPart -= pdfBetaPart;
-                    pdfBetaPart *= (double)k / (x * (nu / 2f + (double)k - 1f));
+                    pdfBetaPart *= k / (x * (nu / 2f + k - 1f));
                 }
 
                 sum += localI;

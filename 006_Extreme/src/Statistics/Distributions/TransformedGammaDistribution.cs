@@ -101,8 +101,8 @@ namespace Extreme.Statistics.Distributions {
       var z = Math.Pow(x / scale, shape2);
 
       return Elementary.Pow(scale, order) / Special.Gamma(shape1)
-        * (Special.Gamma(shape1 + (double)order / shape2)
-        - Special.IncompleteGamma(shape1 + (double)order / shape2, z));
+        * (Special.Gamma(shape1 + order / shape2)
+        - Special.IncompleteGamma(shape1 + order / shape2, z));
     }
 
     /// <summary>

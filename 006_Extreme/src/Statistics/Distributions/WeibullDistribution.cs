@@ -179,7 +179,7 @@ namespace Extreme.Statistics.Distributions {
       if (shape == 1 && location >= 0) return Math.Exp(location / scale) * Elementary.Pow(scale, order) * (Special.IncompleteGamma(1 + order, location / scale) - Special.IncompleteGamma(1 + order, x / scale));
       // With location 0, the partial moment is λ^k·[Γ(1+k/s) - Γ(1+k/s, (x/λ)^s)]. Other locations
       // fall back to numerical integration in the base class.
-      if (location == 0) return Elementary.Pow(scale, order) * (Special.Gamma(1 + (double)order / shape) - Special.IncompleteGamma(1 + (double)order / shape, Math.Pow(x / scale, shape)));
+      if (location == 0) return Elementary.Pow(scale, order) * (Special.Gamma(1 + order / shape) - Special.IncompleteGamma(1 + order / shape, Math.Pow(x / scale, shape)));
       return base.MomentFunction(order, x);
     }
 

@@ -82,7 +82,7 @@ namespace Extreme.Statistics.Multivariate
                     // a counts 1-1 pairs, b 1-0 pairs, c 0-1 pairs and d 0-0 pairs. Example: x =
                     // 1,1,0,0 and y = 1,0,1,0 gives a=b=c=d=1, so the result is 2/4 = 0.5. Empty
                     // vectors give 0/0 = NaN.
-                    return (double)(a + d)/(double)(a + b + c + d);
+                    return (a + d) / (double)(a + b + c + d);
                 };
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace Extreme.Statistics.Multivariate
                     if (t == 0)
                         return 1.0;
 
-                    return (double) a/(double) t;
+                    return a / (double) t;
                 };
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Extreme.Statistics.Multivariate
                     CountBinaryVariables(x, y, out a, out b, out c, out d);
                     // Unlike Jaccard, the denominator includes d, so two all-zero vectors score 0;
                     // empty vectors give NaN.
-                    return (double)a/(double)(a + b + c + d);
+                    return a / (double)(a + b + c + d);
                 };
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Extreme.Statistics.Multivariate
                     int a, b, c, d;
                     CountBinaryVariables(x, y, out a, out b, out c, out d);
                     // The range is [-1, 1], and the result is -1 when every position disagrees.
-                    return (double)(a + d - (b + c))/(double)(a + b + c + d);
+                    return (a + d - (b + c)) / (double)(a + b + c + d);
                 };
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Extreme.Statistics.Multivariate
                     if (den == 0)
                         return 1.0;
 
-                    return (double) a/(double) den;
+                    return a / (double) den;
                 };
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace Extreme.Statistics.Multivariate
                     CountBinaryVariables(x, y, out a, out b, out c, out d);
                     
                     // There is no zero guard, so empty vectors produce NaN.
-                    return (double)(2 * (a + d))/(double)(2 * (a + d) + (b + c));
+                    return 2 * (a + d) / (double)(2 * (a + d) + (b + c));
                 };
 
         /// <summary>
@@ -224,7 +224,7 @@ namespace Extreme.Statistics.Multivariate
                     CountBinaryVariables(x, y, out a, out b, out c, out d);
                     // Mismatches are weighted twice. Example: a=b=c=d=1 gives 2/6 ≈ 0.333. Empty
                     // vectors produce NaN.
-                    return (double)(a + d)/(double)(a + d + 2 * (b + c));
+                    return (a + d) / (double)(a + d + 2 * (b + c));
 				};
 
         /// <summary>
@@ -249,7 +249,7 @@ namespace Extreme.Statistics.Multivariate
 
                     // The int product (a + b) * (a + c) is computed before the cast to double and
                     // can overflow for very long vectors.
-                    return a/Math.Sqrt((double) ((a + b)*(a + c)));
+                    return a/Math.Sqrt((a + b) * (a + c));
                 };
 
         /// <summary>
@@ -276,11 +276,11 @@ namespace Extreme.Statistics.Multivariate
                     
                     // Products are formed in long so that a*d and b*c cannot overflow int.
                     // Example: a=3, b=1, c=1, d=3 gives (9 - 1) / (9 + 1) = 0.8.
-                    double p = ((long)a * (long)d) - ((long)b * (long)c);
+                    double p = (a * (long)d) - (b * (long)c);
                     if (p == 0.0)
                         return 0.0;
                     
-                    return p / (((long)a * (long)d) + ((long)b * (long)c));
+                    return p / ((a * (long)d) + (b * (long)c));
 				};
 
         
@@ -310,10 +310,10 @@ namespace Extreme.Statistics.Multivariate
                     if (a + b == 0 || a + c == 0 || c + d == 0 || b + d == 0)
                         return 0.0;
 
-                    return 0.25 * (((double)a/(double)(a + b)) 
-                        + ((double)a/(double)(a + c)) 
-                        + ((double)d/(double)(c + d)) 
-                        + ((double)d/(double)(b + d)));
+                    return 0.25 * ((a / (double)(a + b)) 
+                        + (a / (double)(a + c)) 
+                        + (d / (double)(c + d)) 
+                        + (d / (double)(b + d)));
 				};
 
         /// <summary>
@@ -338,8 +338,8 @@ namespace Extreme.Statistics.Multivariate
                     if (a + b == 0 || a + c == 0)
                         return 0.0;
                     
-                    return 0.5 * (((double)a/(double)(a + b))
-                        + ((double)a/(double)(a + c)));
+                    return 0.5 * ((a / (double)(a + b))
+                        + (a / (double)(a + c)));
 				};
 
 
@@ -368,11 +368,11 @@ namespace Extreme.Statistics.Multivariate
                     // This is the phi coefficient, (ad - bc) / sqrt of the four marginal products.
                     // The margins are cast to double so the product under the square root does not
                     // overflow int.
-                    double p = ((double)a * (double)d) - ((double)b * (double)c);
+                    double p = (a * (double)d) - (b * (double)c);
                     if (p == 0.0)
                         return 0.0;
                     
-                    return p / System.Math.Sqrt((double)(a + b) * (double)(a + c) * (d + b) * (d + c));
+                    return p / System.Math.Sqrt((a + b) * (double)(a + c) * (d + b) * (d + c));
 				};
 
         #endregion // Distance measures for binary spaces

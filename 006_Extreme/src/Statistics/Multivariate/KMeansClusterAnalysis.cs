@@ -407,7 +407,7 @@ namespace Extreme.Statistics.Multivariate
                     // Only the distance to the assigned center is filled. Other entries of
                     // pointCenterDistances stay 0, which acts as a valid lower bound.
                     assignedClusterDistances[i] = pointCenterDistances[i,
-                        assignments[i]] = ((Vector<double>)normalizedDataColumns[i]
+                        assignments[i]] = (normalizedDataColumns[i]
                         - dataColumnVectors[assignments[i]]).Norm();
                 }
             }
@@ -837,7 +837,7 @@ namespace Extreme.Statistics.Multivariate
                 for (int i = 0; i < assignedClusterDistances.Length; i++)
                 {
                     if (updateNeeded[i])
-                        assignedClusterDistances[i] = ((Vector<double>)
+                        assignedClusterDistances[i] = (
                         normalizedDataColumns[i] - dataColumnVectors[assignments[i]])
                         .Norm();
                 }

@@ -130,7 +130,7 @@ namespace Extreme.Statistics.Multivariate
         /// Constructs a PCA model from an array of vectors.
         /// </summary>
         public PrincipalComponentAnalysis(Vector<double>[] variables) :
-            base(variables, (Vector<double>)null)
+            base(variables, null)
         {
         }
 

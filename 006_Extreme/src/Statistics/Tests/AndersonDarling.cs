@@ -282,7 +282,7 @@ namespace Extreme.Statistics.Tests
         /// Creates a new <see cref="AndersonDarlingTest"/>.
         /// </summary>
         public AndersonDarlingTest()
-            : base((Vector<double>)null, HypothesisType.OneTailedUpper, 0.05, null)
+            : base(null, HypothesisType.OneTailedUpper, 0.05, null)
         {
         }
 

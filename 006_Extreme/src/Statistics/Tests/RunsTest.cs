@@ -40,7 +40,7 @@ namespace Extreme.Statistics.Tests
             // Here n holds 2·n1·n2, not the sample size. With n1 = n2 = 5, n = 50 and n12 = 10, so
             // the expected number of runs is 1 + 50/10 = 6, and the variance is 50·40/(100·9) ≈
             // 2.22.
-            double n = 2 * (double)n1 * (double)n2;
+            double n = 2 * (double)n1 * n2;
             double n12 = (double)n1 + n2;
             expectedMean = 1.0 + n/(n1 + n2);
             double sigma = System.Math.Sqrt(n*(n - n12)/(n12*n12*(n12 - 1)));

@@ -94,7 +94,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
                         lmd.NoIntercept = false;
                         break;
                     case DickeyFullerTestType.ConstandAndTrend:
-                        var c1 = Vector.CreateRange((double)(pp - 1), (double)(nl - 1), ArrayMutability.Immutable);
+                        var c1 = Vector.CreateRange(pp - 1, nl - 1, ArrayMutability.Immutable);
                         lmd = new LinearRegressionModel(dx, ldx, c1);
                         lmd.NoIntercept = false;
                         break;
@@ -137,7 +137,7 @@ namespace Extreme.Statistics.TimeSeriesAnalysis
                         lmd.NoIntercept = false;
                         break;
                     case DickeyFullerTestType.ConstandAndTrend:
-                        var tmp2 = Vector.CreateRange((double)pp, (double)nl, ArrayMutability.Immutable).CopyTo(ComDsc.GetColumn(1));
+                        var tmp2 = Vector.CreateRange(pp, nl, ArrayMutability.Immutable).CopyTo(ComDsc.GetColumn(1));
                         lmd = new LinearRegressionModel(dx, ComDsc, false);
                         lmd.NoIntercept = false;
                         break;

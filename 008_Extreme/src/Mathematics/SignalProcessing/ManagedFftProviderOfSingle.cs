@@ -190,7 +190,7 @@ namespace Extreme.Mathematics.SignalProcessing
         {
             // The product is computed in 64 bits so that a size such as 70000 by 70000 is caught
             // here instead of overflowing.
-            Int64 totalLength = (Int64)rowCount * (Int64)columnCount;
+            Int64 totalLength = rowCount * (Int64)columnCount;
 
             if (totalLength > Int32.MaxValue)
             {
@@ -219,7 +219,7 @@ namespace Extreme.Mathematics.SignalProcessing
         public override Fft2D<Single> Create2DComplexFft(
             Int32 rowCount, Int32 columnCount)
         {
-            Int64 totalLength = (Int64)rowCount * (Int64)columnCount;
+            Int64 totalLength = rowCount * (Int64)columnCount;
 
             if (totalLength > Int32.MaxValue)
             {

@@ -318,7 +318,7 @@ namespace Extreme.Mathematics.Curves
 			// c_j, scaled for the interval.
 			for (int j = this.Degree - 2; j > 0; j--)
 			{
-				dp[j - 1] = dp[j + 1] + higherBound * 2.0 * (double)j * this.Parameters[j];
+				dp[j - 1] = dp[j + 1] + higherBound * 2.0 * j * this.Parameters[j];
 			}
 
 			// The derivative keeps the same interval so it can be evaluated at the same x values.
@@ -346,10 +346,10 @@ namespace Extreme.Mathematics.Curves
 			{
 				// Integration coefficients C_i = (c_{i-1} - c_{i+1}) / (2i), with the interval
 				// width folded into scale.
-				newParameters[i] = scale * (Parameters[i - 1] - Parameters[i + 1]) / (double)i;
+				newParameters[i] = scale * (Parameters[i - 1] - Parameters[i + 1]) / i;
 			}
-			newParameters[degree] = scale * Parameters[degree - 1] / (double)degree;
-			newParameters[degree + 1] = scale * Parameters[degree] / (double)(degree + 1);
+			newParameters[degree] = scale * Parameters[degree - 1] / degree;
+			newParameters[degree + 1] = scale * Parameters[degree] / (degree + 1);
 
 			scale = 1.0 / (b - a);
 			// Both bounds are mapped onto [-1, 1] so the antiderivative series can be evaluated at

@@ -30,11 +30,11 @@ namespace Extreme.Mathematics.Generic
         {
             if (exponent <= 0)
             {
-                return (int)(value >> -exponent);
+                return value >> -exponent;
             }
             else
             {
-                return (int)(value << exponent);
+                return value << exponent;
             }
         }
         #endregion

@@ -30,11 +30,11 @@ namespace Extreme.Mathematics.Generic
         {
             if (exponent <= 0)
             {
-                return (uint)(value >> -exponent);
+                return value >> -exponent;
             }
             else
             {
-                return (uint)(value << exponent);
+                return value << exponent;
             }
         }
         #endregion

@@ -361,7 +361,7 @@ namespace Extreme.Mathematics.SignalProcessing
                 // before any reshaping of the caller's matrix.
                 if (denseComplexOutput.Storage.Values != complexOutput.InternalMatrix.Values)
                 {
-                    complexOutput.CopyTo((Matrix<Complex<T>>)denseComplexOutput);
+                    complexOutput.CopyTo(denseComplexOutput);
                 }
                 if (outputFormat == RealFftFormat.TwoSided)
                 {

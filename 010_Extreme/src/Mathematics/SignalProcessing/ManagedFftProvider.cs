@@ -95,7 +95,7 @@ namespace Extreme.Mathematics.SignalProcessing
 		{
 			// The product is computed in long so that an oversized grid is rejected instead of
 			// overflowing int.
-			long length = (long)rowCount * (long)columnCount;
+			long length = rowCount * (long)columnCount;
 			if (length > int.MaxValue) throw new System.ArgumentOutOfRangeException("rowCount");
 			if (length <= realThreshold || nativeProvider == null)
 				return new ManagedFft2D(this, FftDomain.Real, rowCount, columnCount);
@@ -104,7 +104,7 @@ namespace Extreme.Mathematics.SignalProcessing
 
 		public override Fft2D<double> Create2DComplexFft(int rowCount, int columnCount)
 		{
-			long length = (long)rowCount * (long)columnCount;
+			long length = rowCount * (long)columnCount;
 			if (length > int.MaxValue) throw new System.ArgumentOutOfRangeException("rowCount");
 			if (length <= complexThreshold || nativeProvider == null)
 				return new ManagedFft2D(this, FftDomain.Complex, rowCount, columnCount);

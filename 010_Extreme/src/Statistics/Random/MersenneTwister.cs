@@ -110,7 +110,7 @@ namespace Extreme.Statistics.Random
 
             for (; k > 0; --k)
             {
-                mt[i] = (uint)((mt[i] ^ ((mt[i - 1] ^ (mt[i - 1] >> 30)) * 1664525)) + seedVector[j] + j);
+                mt[i] = (mt[i] ^ ((mt[i - 1] ^ (mt[i - 1] >> 30)) * 1664525)) + seedVector[j] + j;
                 mt[i] &= 0xffffffff;
                 ++i;
                 ++j;

@@ -23,7 +23,7 @@ namespace Extreme.Statistics.Tests
         /// </summary>
         /// <param name="hypothesisType">One- or two-sided test.</param>
         protected OneSampleTest(HypothesisType hypothesisType)
-            : base(hypothesisType, 0.05, (ContinuousDistribution)null)
+            : base(hypothesisType, 0.05, null)
         {
         }
 

@@ -84,7 +84,7 @@ namespace Extreme.Mathematics.DataAnalysis.IO
                 if (intCount >= floatCount)
                     return new IntegerCollector();
                 else
-                    return (generalize ? (VectorCollector)new DoubleCollector() : new DecimalCollector());
+                    return (generalize ? new DoubleCollector() : new DecimalCollector());
             }
 
             // Reached only when no sample parsed as a number, so numeric-looking dates never win

@@ -1641,7 +1641,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 			lwork = (int)work[0];
 			work = new Array1D<double>(lwork);
 			// The iwork size is returned as an int in iwork[0].
-			liwork = (int)iwork[0];
+			liwork = iwork[0];
 			iwork = new Array1D<int>(liwork);
 
 			// The second call must pass both queried lengths; leaving either at -1 would repeat

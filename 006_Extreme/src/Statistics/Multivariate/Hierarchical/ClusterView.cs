@@ -261,7 +261,7 @@ namespace Extreme.Statistics.Multivariate.Hierarchical
         {
             // Uses the counts of rr and nr before the merge combines them; e.g. counts 3 and 1 give
             // alpha = 0.25.
-            double alpha = (double)getCount(nr)/((double)getCount(rr) + (double)getCount(nr));
+            double alpha = getCount(nr) / (getCount(rr) + (double)getCount(nr));
             SimilarityMatrix distanceMatrix = SimilarityMatrix;
             return alpha*distanceMatrix[nr, r] + (1 - alpha)*distanceMatrix[rr, r] - alpha*(1 - alpha)*distanceMatrix[rr, nr];
         }

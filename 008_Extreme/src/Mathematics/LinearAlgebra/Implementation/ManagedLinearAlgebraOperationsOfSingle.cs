@@ -423,8 +423,8 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
     public override void CreateModifiedGivensRotation(ref float d1, ref float d2,
         ref float x1, float y1, float[] param)
     {
-        CF.O((Object)param, "param");
-        CF.O((Array)param, 5, "param");
+        CF.O(param, "param");
+        CF.O(param, 5, "param");
 
         // Initialize output variables.
         float h11 = 0, h12 = 0, h21 = 0, h22 = 0;
@@ -1325,7 +1325,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         // The work estimate uses long arithmetic, so m*n*k does not wrap before it is compared
         // with the threshold.
         if (nativeImplementation != null &&
-            (long)m * (long)n * k > matrixMatrixTuningLimits.Value0)
+            m * (long)n * k > matrixMatrixTuningLimits.Value0)
         {
             nativeImplementation.MultiplyAndAddInPlace(transA, transB, m, n, k, alpha, a, b, beta, c);
             return;
@@ -1334,7 +1334,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         // Matrix multiplication is O(n^3), 
         // addition is O(n^2). We want addition to be about as costly as 
         // 10,000 floating point operations.
-        int maxThreads = (int)Math.Min(MaxDegreeOfParallelism, (long)m * (long)k * n / 20000);
+        int maxThreads = (int)Math.Min(MaxDegreeOfParallelism, m * (long)k * n / 20000);
 
         // A single thread skips the threaded multiplier and uses the plain managed kernel.
         if (maxThreads > 1)
@@ -1367,7 +1367,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         }
 
         if (nativeImplementation != null &&
-            (long)m * (long)n * n > matrixMatrixTuningLimits.Value1)
+            m * (long)n * n > matrixMatrixTuningLimits.Value1)
         {
             nativeImplementation.SymmetricMultiplyAndAddInPlace(side,
                 storedTriangle, m, n, alpha, a, b, beta, c);
@@ -1412,7 +1412,7 @@ public partial class ManagedLinearAlgebraOperationsOfSingle :
         }
 
         if (nativeImplementation != null &&
-            (long)m * (long)n * n > matrixMatrixTuningLimits.Value2)
+            m * (long)n * n > matrixMatrixTuningLimits.Value2)
         {
             nativeImplementation.TriangularMultiplyInPlace(
                 side, storedTriangle, transA, diag, m, n, alpha, a, b);

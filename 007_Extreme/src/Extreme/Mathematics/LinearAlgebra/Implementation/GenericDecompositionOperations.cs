@@ -499,7 +499,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         {
             // The size is computed in long, so the n cubed measure does not overflow int for large
             // n. For n = 5 it is 125, which is above 100 and goes to the provider.
-            if (nativeOperations != null && (long)n * (long)n * n > threshold.Value)
+            if (nativeOperations != null && n * (long)n * n > threshold.Value)
             {
                 nativeOperations.TriangularInvert(storedTriangle, diag, n, a, out info);
                 return;
@@ -509,7 +509,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void TriangularSolve(MatrixTriangle storedTriangle, TransposeOperation trans, MatrixDiagonal diag, int n, int nrhs, Array2D<T> a, Array2D<T> b, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)n * nrhs > threshold.Value)
+            if (nativeOperations != null && n * (long)n * nrhs > threshold.Value)
             {
                 nativeOperations.TriangularSolve(storedTriangle, trans, diag, n, nrhs, a, b, out info);
                 return;
@@ -519,7 +519,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void TriangularEstimateCondition(MatrixNorm norm, MatrixTriangle storedTriangle, MatrixDiagonal diag, int n, Array2D<T> a, out T rcond, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)n > threshold.Value)
+            if (nativeOperations != null && n * (long)n > threshold.Value)
             {
                 nativeOperations.TriangularEstimateCondition(norm, storedTriangle, diag, n, a, out rcond, out info);
                 return;
@@ -533,7 +533,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void CholeskyEstimateCondition(MatrixTriangle storedTriangle, int n, Array2D<T> a, T anorm, out T rcond, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)n > threshold.Value)
+            if (nativeOperations != null && n * (long)n > threshold.Value)
             {
                 nativeOperations.CholeskyEstimateCondition(storedTriangle, n, a, anorm, out rcond, out info);
                 return;
@@ -546,7 +546,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void CholeskyDecompose(MatrixTriangle storedTriangle, int n, Array2D<T> a, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)n * n > threshold.Value)
+            if (nativeOperations != null && n * (long)n * n > threshold.Value)
             {
                 nativeOperations.CholeskyDecompose(storedTriangle, n, a, out info);
                 return;
@@ -556,7 +556,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void CholeskyInvert(MatrixTriangle storedTriangle, int n, Array2D<T> a, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)n * n > threshold.Value)
+            if (nativeOperations != null && n * (long)n * n > threshold.Value)
             {
                 nativeOperations.CholeskyInvert(storedTriangle, n, a, out info);
                 return;
@@ -566,7 +566,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void CholeskySolve(MatrixTriangle storedTriangle, int n, int nrhs, Array2D<T> a, Array2D<T> b, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)n * nrhs > threshold.Value)
+            if (nativeOperations != null && n * (long)n * nrhs > threshold.Value)
             {
                 nativeOperations.CholeskySolve(storedTriangle, n, nrhs, a, b, out info);
                 return;
@@ -598,7 +598,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         {
             // The measure grows with the bandwidth. A band with kl + ku = 0 always runs managed,
             // whatever its size.
-            if (nativeOperations != null && (long)m * (long)n * (kl + ku) > threshold.Value)
+            if (nativeOperations != null && m * (long)n * (kl + ku) > threshold.Value)
             {
                 nativeOperations.BandLUDecompose(m, n, kl, ku, ab, ipiv, out info);
                 return;
@@ -608,7 +608,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void BandLUSolve(TransposeOperation trans, int n, int kl, int ku, int nrhs, Array2D<T> ab, Array1D<int> ipiv, Array2D<T> b, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)nrhs * (kl + ku) > threshold.Value)
+            if (nativeOperations != null && n * (long)nrhs * (kl + ku) > threshold.Value)
             {
                 nativeOperations.BandLUSolve(trans, n, kl, ku, nrhs, ab, ipiv, b, out info);
                 return;
@@ -618,7 +618,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void BandLUEstimateCondition(MatrixNorm norm, int n, int kl, int ku, Array2D<T> ab, Array1D<int> ipiv, T anorm, out T rcond, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)(kl + ku) > threshold.Value)
+            if (nativeOperations != null && n * (long)(kl + ku) > threshold.Value)
             {
                 nativeOperations.BandLUEstimateCondition(norm, n, kl, ku, ab, ipiv, anorm, out rcond, out info);
                 return;
@@ -631,7 +631,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
         public override void BandTriangularSolve(MatrixTriangle storedTriangle, TransposeOperation trans, MatrixDiagonal diag, int n, int kd, int nrhs, Array2D<T> ab, Array2D<T> b, out int info)
         {
             // If kd is zero the product is zero, so a diagonal band always runs managed.
-            if (nativeOperations != null && (long)n * (long)nrhs * kd > threshold.Value)
+            if (nativeOperations != null && n * (long)nrhs * kd > threshold.Value)
             {
                 nativeOperations.BandTriangularSolve(storedTriangle, trans, diag, n, kd, nrhs, ab, b, out info);
                 return;
@@ -641,7 +641,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void BandCholeskyDecompose(MatrixTriangle storedTriangle, int n, int kd, Array2D<T> ab, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)n * kd > threshold.Value)
+            if (nativeOperations != null && n * (long)n * kd > threshold.Value)
             {
                 nativeOperations.BandCholeskyDecompose(storedTriangle, n, kd, ab, out info);
                 return;
@@ -651,7 +651,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void BandCholeskySolve(MatrixTriangle storedTriangle, int n, int kd, int nrhs, Array2D<T> ab, Array2D<T> b, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)nrhs * kd > threshold.Value)
+            if (nativeOperations != null && n * (long)nrhs * kd > threshold.Value)
             {
                 nativeOperations.BandCholeskySolve(storedTriangle, n, kd, nrhs, ab, b, out info);
                 return;
@@ -661,7 +661,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void BandCholeskyEstimateCondition(MatrixTriangle storedTriangle, int n, int kd, Array2D<T> ab, T aNorm, out T rcond, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)n * kd > threshold.Value)
+            if (nativeOperations != null && n * (long)n * kd > threshold.Value)
             {
                 nativeOperations.BandCholeskyEstimateCondition(storedTriangle, n, kd, ab, aNorm,
                     out rcond, out info);
@@ -710,7 +710,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Implementation
 
         public override void EigenvalueDecompose(char jobvl, char jobvr, int n, Array2D<T> a, Array1D<T> wr, Array1D<T> wi, Array2D<T> vl, Array2D<T> vr, out int info)
         {
-            if (nativeOperations != null && (long)n * (long)n * n > threshold.Value)
+            if (nativeOperations != null && n * (long)n * n > threshold.Value)
             {
                 nativeOperations.EigenvalueDecompose(jobvl, jobvr, n, a, wr, wi, vl, vr, out info);
                 return;
