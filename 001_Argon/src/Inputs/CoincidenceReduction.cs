@@ -146,7 +146,7 @@ namespace Argon.Inputs
                 switch (reader.Name)
                 {                    
                     case "Name":
-                        this.Name = (string)reader.ReadElementContentAsString();
+                        this.Name = reader.ReadElementContentAsString();
                         break;
                     case "ReductionFactor":
                         this.ReductionFactor = (double)reader.ReadElementContentAsDouble();

@@ -952,18 +952,18 @@ namespace Argon.UserControls
           // cannot change while it is being enumerated.
           foreach (DockContainerItem item in hazesotemList)
           {
-            ((item as DockContainerItem).Tag as UserControlHazardAssessment).CheckForValidInput -= checkForValidInput;
-            ((item as DockContainerItem).Tag as UserControlHazardAssessment).CheckForChangedInputDataStudy -= checkForChangedInput;
-            ((item as DockContainerItem).Tag as UserControlHazardAssessment).Dispose();
+            (item.Tag as UserControlHazardAssessment).CheckForValidInput -= checkForValidInput;
+            (item.Tag as UserControlHazardAssessment).CheckForChangedInputDataStudy -= checkForChangedInput;
+            (item.Tag as UserControlHazardAssessment).Dispose();
 
             bar.Items.Remove(item);
           }
 
           foreach (DockContainerItem item in voltsysItemList)
           {
-            ((item as DockContainerItem).Tag as UserControlVoltageSystem).CheckForValidInput -= checkForValidInput;
-            ((item as DockContainerItem).Tag as UserControlVoltageSystem).CheckForChangedInputData -= checkForChangedInput;
-            ((item as DockContainerItem).Tag as UserControlVoltageSystem).Dispose();
+            (item.Tag as UserControlVoltageSystem).CheckForValidInput -= checkForValidInput;
+            (item.Tag as UserControlVoltageSystem).CheckForChangedInputData -= checkForChangedInput;
+            (item.Tag as UserControlVoltageSystem).Dispose();
 
             bar.Items.Remove(item);
           }

@@ -339,9 +339,9 @@ namespace Argon.Reports.BatchProcessing
             // A missing title falls back to "Argon Report", and a missing fixed scope to
             // "(Unavailable)". Background and additional scope become DBNull when blank.
             dataRow[headerTable.TitleColumn.ColumnName] = !String.IsNullOrWhiteSpace(myReportData.ReportTitle) ? myReportData.ReportTitle.Trim() : "Argon Report";
-            dataRow[headerTable.BackgroundColumn.ColumnName] = String.IsNullOrWhiteSpace(myReportData.ReportBackground) ? (Object)DBNull.Value : myReportData.ReportBackground.Trim();
+            dataRow[headerTable.BackgroundColumn.ColumnName] = String.IsNullOrWhiteSpace(myReportData.ReportBackground) ? DBNull.Value : myReportData.ReportBackground.Trim();
             dataRow[headerTable.ScopeFixedColumn.ColumnName] = (!String.IsNullOrWhiteSpace(myReportData.ScopeFixed)) ? myReportData.ScopeFixed.Trim() : "(Unavailable)";
-            dataRow[headerTable.ScopeAdditionalColumn.ColumnName] = String.IsNullOrWhiteSpace(myReportData.ScopeAdditional) ? (Object)DBNull.Value : myReportData.ScopeAdditional.Trim();
+            dataRow[headerTable.ScopeAdditionalColumn.ColumnName] = String.IsNullOrWhiteSpace(myReportData.ScopeAdditional) ? DBNull.Value : myReportData.ScopeAdditional.Trim();
             headerTable.Rows.Add(dataRow);
             reportViewer1.LocalReport.DataSources.Add(new ReportDataSource("Header", headerTable));
         }
@@ -516,7 +516,7 @@ namespace Argon.Reports.BatchProcessing
             }
 
             dataRow[dataTable.RiskTextColumn.ColumnName] =
-                String.IsNullOrWhiteSpace(riskText) ? (Object)DBNull.Value : riskText.Trim();
+                String.IsNullOrWhiteSpace(riskText) ? DBNull.Value : riskText.Trim();
             dataTable.Rows.Add(dataRow);
             reportViewer1.LocalReport.DataSources.Add(new ReportDataSource("RiskProbability", dataTable));
         }
@@ -559,7 +559,7 @@ namespace Argon.Reports.BatchProcessing
                     dataRow[contactProfileDataTable.SoilResColumn.ColumnName] = contactProfile.SoilRes;
                     dataRow[contactProfileDataTable.SurfaceLayerColumn.ColumnName] = contactProfile.SurfaceLayer;
                     // A null PercentEPR becomes DBNull rather than empty text.
-                    dataRow[contactProfileDataTable.PercentEPRColumn.ColumnName] = contactProfile.PercentEPR == null ? (Object)DBNull.Value : contactProfile.PercentEPR.ToString();
+                    dataRow[contactProfileDataTable.PercentEPRColumn.ColumnName] = contactProfile.PercentEPR == null ? DBNull.Value : contactProfile.PercentEPR.ToString();
                     dataRow[contactProfileDataTable.ContactScenarioColumn.ColumnName] = contactProfile.ContactScenario;
                     dataRow[contactProfileDataTable.IndividualNumberContactsColumn.ColumnName] = contactProfile.IndividualNumContacts.ToString();
                     dataRow[contactProfileDataTable.IndividualContactDurationColumn.ColumnName] = contactProfile.IndividualContactsDuration.ToString();
