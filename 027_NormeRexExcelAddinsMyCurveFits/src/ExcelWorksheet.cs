@@ -68,7 +68,7 @@ namespace NormeRex.ExcelAddins.MyCurveFits
         /// <summary>
         /// The first cell of the single-cell range is taken; row and column are 1-based.
         /// </summary>
-        public IWorksheetCell this[int row, int column] => (_worksheet.Cells[row, column] as Range)
+        public IWorksheetCell this[int row, int column] => _worksheet.Cells[row, column]
             .EnumerateCells()
             .Select(x => new WorksheetCell(x))
             .First();

@@ -18,7 +18,7 @@ namespace NormeRex.ExcelAddins.MyCurveFits
         /// Each element from EnumerateCells is wrapped as one column, and the wrappers are built
         /// lazily while enumerating.
         /// </summary>
-        public IEnumerable<IWorksheetColumn> this[string range] => (_worksheet.Columns[range] as Range)
+        public IEnumerable<IWorksheetColumn> this[string range] => _worksheet.Columns[range]
             .EnumerateCells()
             .Select(x => new WorksheetColumn(x));
     }

@@ -109,7 +109,7 @@ namespace NormeRex.CurveFits.Utility
                     var op = _text[_pos - 1];
                     var l = left;
                     var r = Term();
-                    left = op == '+' ? (c, x) => l(c, x) + r(c, x) : (Func<double[], double, double>) ((c, x) => l(c, x) - r(c, x));
+                    left = op == '+' ? (c, x) => l(c, x) + r(c, x) : ((c, x) => l(c, x) - r(c, x));
                 }
                 return left;
             }
@@ -122,7 +122,7 @@ namespace NormeRex.CurveFits.Utility
                     var op = _text[_pos - 1];
                     var l = left;
                     var r = Unary();
-                    left = op == '*' ? (c, x) => l(c, x) * r(c, x) : (Func<double[], double, double>) ((c, x) => l(c, x) / r(c, x));
+                    left = op == '*' ? (c, x) => l(c, x) * r(c, x) : ((c, x) => l(c, x) / r(c, x));
                 }
                 return left;
             }
@@ -173,7 +173,7 @@ namespace NormeRex.CurveFits.Utility
                     if (string.Equals(name, "pi", StringComparison.OrdinalIgnoreCase))
                         return (c, x) => Math.PI;
                     var index = _resolveName(name);
-                    return index < 0 ? (c, x) => x : (Func<double[], double, double>) ((c, x) => c[index]);
+                    return index < 0 ? (c, x) => x : ((c, x) => c[index]);
                 }
                 throw Error($"Unexpected '{ch}'");
             }

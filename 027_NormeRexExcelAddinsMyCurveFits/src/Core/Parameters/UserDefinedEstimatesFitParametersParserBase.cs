@@ -69,7 +69,7 @@ namespace NormeRex.ExcelAddins.MyCurveFits.Core.Parameters
         /// </summary>
         protected bool IsEstimatesValid(object[,] estimates)
         {
-            var array = estimates as object[,];
+            var array = estimates;
             for (var i = array.GetLowerBound(0); i <= array.GetUpperBound(0); i++)
                 for (var j = array.GetLowerBound(1); j <= array.GetUpperBound(1); j++)
                 {

@@ -54,6 +54,6 @@ namespace NormeRex.CurveFits.Fits.Compiled
             }).ToArray();
 
         private static double? Parse(string value) =>
-            string.IsNullOrWhiteSpace(value) ? (double?) null : double.Parse(value, CultureInfo.CurrentCulture);
+            string.IsNullOrWhiteSpace(value) ? null : double.Parse(value, CultureInfo.CurrentCulture);
     }
 }
