@@ -94,9 +94,9 @@ namespace ElE4ModuleSdk.Device
         private byte[] BuildMessageAndSend(ElE4CommandType command, byte[] dataPayloadAsBytes = null, bool withResponse = false)
         {
             var textMessageAsBytes = dataPayloadAsBytes == null ? 
-                GeneralModuleCoreConstants.StringToByteArray(((CommandType) command).SendCommandIdentifier) : 
-                Combine(GeneralModuleCoreConstants.StringToByteArray(((CommandType) command).SendCommandIdentifier), dataPayloadAsBytes);
-            var response = ((IElE4GeneralDeviceDriver)Driver).SendCommandWithResponseLocked(textMessageAsBytes, command.ResponseLength);
+                GeneralModuleCoreConstants.StringToByteArray(command.SendCommandIdentifier) : 
+                Combine(GeneralModuleCoreConstants.StringToByteArray(command.SendCommandIdentifier), dataPayloadAsBytes);
+            var response = Driver.SendCommandWithResponseLocked(textMessageAsBytes, command.ResponseLength);
             return response;
         }
         

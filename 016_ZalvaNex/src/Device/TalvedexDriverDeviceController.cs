@@ -87,7 +87,7 @@ public class TalvedexDriverDeviceController : AbstractDeviceController<ITalvedex
     {
         // The cast picks the port-based Connect of the transporter's base interface, separate from
         // the IP overload above.
-        return ((IDeviceTransporter)_transporter).Connect(port);
+        return _transporter.Connect(port);
     }
 
     public ProductProperties[] ProductTypesList { get; private set; }

@@ -31,7 +31,7 @@ public class GenICamDeviceControllerResolver : IDeviceControllerResolver
 
         // The resolved controller is cast to IGenICamDeviceController, so the registered
         // implementation must provide both interfaces.
-        ProductControllersHolder.Register(id, (IGenICamDeviceController)ctrl);
+        ProductControllersHolder.Register(id, ctrl);
 
         return ctrl;
     }

@@ -46,7 +46,7 @@ namespace ICC4cPwmSdk.Device
         {
             // The cast gives the conditional a common type, so either driver can be assigned
             // through the interface.
-            Driver = isEthernetConnection ? new Icc4CPwmEthernetDeviceDriver() : (IIcc4CPwmDeviceDriver) new Icc4CPwmDeviceDriver();
+            Driver = isEthernetConnection ? new Icc4CPwmEthernetDeviceDriver() : new Icc4CPwmDeviceDriver();
         }
 
         protected override IEnumerable<IDeviceErrorState> SpecificDeviceErrorList =>

@@ -31,7 +31,7 @@ namespace ICC4cPwmSdk.Device
         {
             // The cast is needed so the conditional has a common type for both branches.
             _transporter = Icc4CPwmModuleSdkConstants.IsDevelopment
-                ? (IIcc4CPwmDeviceTransporter)new DummyIcc4CPwmTransporter()
+                ? new DummyIcc4CPwmTransporter()
                 : new Icc4CPwmDeviceTransporter(isEthernetConnection);
             _deviceTypeTranslatorService = new DeviceTypeTranslatorService();
             ElectronicsType = electronicProperties;

@@ -31,44 +31,44 @@ namespace XprDriverModule.Device
         /// `as` yields null when the wrapped controller lacks that interface, so the call throws
         /// NullReferenceException rather than InvalidCastException.
         /// </summary>
-        public ElectronicProperties ElectronicsType => (_sourceController as IElectronicController).ElectronicsType;
-        public ProductProperties[] ProductTypesList => (_sourceController as ISpecificDeviceController).ProductTypesList;
+        public ElectronicProperties ElectronicsType => _sourceController.ElectronicsType;
+        public ProductProperties[] ProductTypesList => _sourceController.ProductTypesList;
 
-        public bool Connect(IDevicePort port) => (_sourceController as IDeviceController).Connect(port);
+        public bool Connect(IDevicePort port) => _sourceController.Connect(port);
 
         /// <summary>
         /// Callers going through the interface get the interface's default for isPeriodic, not this
         /// one.
         /// </summary>
-        public void AssignProducts(bool isPeriodic = false) => (_sourceController as ISpecificDeviceController)
+        public void AssignProducts(bool isPeriodic = false) => _sourceController
             .AssignProducts(isPeriodic);
 
-        public bool Connect(IIpAddressPortPair ipPair) => (_sourceController as ISpecificDeviceController).Connect(ipPair);
+        public bool Connect(IIpAddressPortPair ipPair) => _sourceController.Connect(ipPair);
 
-        public bool IsProductRefreshAllowed() => (_sourceController as ISpecificDeviceController).IsProductRefreshAllowed();
+        public bool IsProductRefreshAllowed() => _sourceController.IsProductRefreshAllowed();
 
-        public void Disconnect(bool cleanUp) => (_sourceController as IDeviceController).Disconnect(cleanUp);
+        public void Disconnect(bool cleanUp) => _sourceController.Disconnect(cleanUp);
 
-        public bool IsConnected() => (_sourceController as IDeviceController).IsConnected();
+        public bool IsConnected() => _sourceController.IsConnected();
 
-        public bool Reconnect() => (_sourceController as IDeviceController).Reconnect();
+        public bool Reconnect() => _sourceController.Reconnect();
 
-        public IProperty[] GetElectronicProperties() => (_sourceController as ISpecificDeviceController)
+        public IProperty[] GetElectronicProperties() => _sourceController
             .GetElectronicProperties();
 
-        public IProperty[] GetProductProperties(ProductProperties product) => (_sourceController as ISpecificDeviceController)
+        public IProperty[] GetProductProperties(ProductProperties product) => _sourceController
             .GetProductProperties(product);
 
-        public IDeviceErrorState[] GetDeviceErrorsAndWarnings() => (_sourceController as ISpecificDeviceController).GetDeviceErrorsAndWarnings();
+        public IDeviceErrorState[] GetDeviceErrorsAndWarnings() => _sourceController.GetDeviceErrorsAndWarnings();
 
-        public void ResetErrorFlags() => (_sourceController as ISpecificDeviceController).ResetErrorFlags();
+        public void ResetErrorFlags() => _sourceController.ResetErrorFlags();
 
-        public void CleanUpDevice() => (_sourceController as IDeviceController).CleanUpDevice();
-        public bool GoToDfuMode() => (_sourceController as ISpecificKummenbergDeviceController).GoToDfuMode();
-        public bool ChangeModeToPro() => (_sourceController as ISpecificKummenbergDeviceController).ChangeModeToPro();
-        public bool ChangeModeToSimple() => (_sourceController as ISpecificKummenbergDeviceController).ChangeModeToSimple();
+        public void CleanUpDevice() => _sourceController.CleanUpDevice();
+        public bool GoToDfuMode() => _sourceController.GoToDfuMode();
+        public bool ChangeModeToPro() => _sourceController.ChangeModeToPro();
+        public bool ChangeModeToSimple() => _sourceController.ChangeModeToSimple();
 
-        public string GetElectronicSerialNumber() => (_sourceController as ISpecificKummenbergDeviceController).GetElectronicSerialNumber();
+        public string GetElectronicSerialNumber() => _sourceController.GetElectronicSerialNumber();
 
         /// <summary>
         /// These members belong to IXprDriverDeviceController itself, so no cast is needed.

@@ -1286,129 +1286,129 @@ namespace GenICamDriverModule.Mvvm.ViewModels
 
             // The model's binning limits are cast to float only for the comparison, then assigned
             // directly.
-            if (!LorsaLixConstants.FloatEquals(HorizontalBinningMin, (float)model.HorizontalBinningMin, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(HorizontalBinningMin, model.HorizontalBinningMin, 0.0001))
             {
                 HorizontalBinningMin = model.HorizontalBinningMin;
             }
 
-            if (!LorsaLixConstants.FloatEquals(HorizontalBinningMax, (float)model.HorizontalBinningMax, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(HorizontalBinningMax, model.HorizontalBinningMax, 0.0001))
             {
                 HorizontalBinningMax = model.HorizontalBinningMax;
             }
 
-            if (!LorsaLixConstants.FloatEquals(_horizontalBinning.Value, (float)model.HorizontalBinning, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(_horizontalBinning.Value, model.HorizontalBinning, 0.0001))
             {
                 HorizontalBinning = model.HorizontalBinning.ToString(CultureInfo.CurrentCulture);
             }
 
-            if (!LorsaLixConstants.FloatEquals(VerticalBinningMin, (float)model.VerticalBinningMin, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(VerticalBinningMin, model.VerticalBinningMin, 0.0001))
             {
                 VerticalBinningMin = model.VerticalBinningMin;
             }
 
-            if (!LorsaLixConstants.FloatEquals(VerticalBinningMax, (float)model.VerticalBinningMax, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(VerticalBinningMax, model.VerticalBinningMax, 0.0001))
             {
                 VerticalBinningMax = model.VerticalBinningMax;
             }
 
-            if (!LorsaLixConstants.FloatEquals(_verticalBinning.Value, (float)model.VerticalBinning, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(_verticalBinning.Value, model.VerticalBinning, 0.0001))
             {
                 VerticalBinning = model.VerticalBinning.ToString(CultureInfo.CurrentCulture);
             }
 
-            if (!LorsaLixConstants.FloatEquals(HorizontalSubSamplingMin, (float)model.HorizontalSubSamplingMin, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(HorizontalSubSamplingMin, model.HorizontalSubSamplingMin, 0.0001))
             {
                 HorizontalSubSamplingMin = model.HorizontalSubSamplingMin;
             }
 
-            if (!LorsaLixConstants.FloatEquals(HorizontalSubSamplingMax, (float)model.HorizontalSubSamplingMax, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(HorizontalSubSamplingMax, model.HorizontalSubSamplingMax, 0.0001))
             {
                 HorizontalSubSamplingMax = model.HorizontalSubSamplingMax;
             }
 
-            if (!LorsaLixConstants.FloatEquals(_horizontalSubSampling.Value, (float)model.HorizontalSubSampling, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(_horizontalSubSampling.Value, model.HorizontalSubSampling, 0.0001))
             {
                 HorizontalSubSampling = model.HorizontalSubSampling.ToString(CultureInfo.CurrentCulture);
             }
 
-            if (!LorsaLixConstants.FloatEquals(VerticalSubSamplingMin, (float)model.VerticalSubSamplingMin, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(VerticalSubSamplingMin, model.VerticalSubSamplingMin, 0.0001))
             {
                 VerticalSubSamplingMin = model.VerticalSubSamplingMin;
             }
 
-            if (!LorsaLixConstants.FloatEquals(VerticalSubSamplingMax, (float)model.VerticalSubSamplingMax, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(VerticalSubSamplingMax, model.VerticalSubSamplingMax, 0.0001))
             {
                 VerticalSubSamplingMax = model.VerticalSubSamplingMax;
             }
 
-            if (!LorsaLixConstants.FloatEquals(_verticalSubSampling.Value, (float)model.VerticalSubSampling, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(_verticalSubSampling.Value, model.VerticalSubSampling, 0.0001))
             {
                 VerticalSubSampling = model.VerticalSubSampling.ToString(CultureInfo.CurrentCulture);
             }
 
-            if (!LorsaLixConstants.FloatEquals(WidthMin, (float)model.WidthMin, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(WidthMin, model.WidthMin, 0.0001))
             {
                 WidthMin = model.WidthMin;
             }
 
             // The maximum AoI width is applied before Width, and Width before OffsetX unless the
             // offset shrinks. Each clamp in those setters reads the limits updated just before it.
-            if (!LorsaLixConstants.FloatEquals(MaxWidthOfAoI, (float)model.MaxWidthOfAoI, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(MaxWidthOfAoI, model.MaxWidthOfAoI, 0.0001))
             {
                 MaxWidthOfAoI = model.MaxWidthOfAoI;
             }
 
             // A shrinking offset is applied first, so the width is capped against the new offset.
-            if ((float)model.OffsetX < _offsetX.Value - 0.0001f)
+            if (model.OffsetX < _offsetX.Value - 0.0001f)
             {
                 OffsetX = model.OffsetX.ToString(CultureInfo.CurrentCulture);
             }
 
-            if (!LorsaLixConstants.FloatEquals(_width.Value, (float)model.Width, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(_width.Value, model.Width, 0.0001))
             {
                 Width = model.Width.ToString(CultureInfo.CurrentCulture);
             }
 
-            if (!LorsaLixConstants.FloatEquals(OffsetXMin, (float)model.OffsetXMin, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(OffsetXMin, model.OffsetXMin, 0.0001))
             {
                 OffsetXMin = model.OffsetXMin;
             }
 
             // OffsetX is clamped against OffsetXMax, which uses the width set above. Reordering
             // these blocks would clamp against a stale width.
-            if (!LorsaLixConstants.FloatEquals(_offsetX.Value, (float)model.OffsetX, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(_offsetX.Value, model.OffsetX, 0.0001))
             {
                 OffsetX = model.OffsetX.ToString(CultureInfo.CurrentCulture);
             }
 
-            if (!LorsaLixConstants.FloatEquals(HeightMin, (float)model.HeightMin, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(HeightMin, model.HeightMin, 0.0001))
             {
                 HeightMin = model.HeightMin;
             }
 
             // The maximum AoI height is applied before Height, and Height before OffsetY unless the
             // offset shrinks, for the same clamping reason as width and offset X.
-            if (!LorsaLixConstants.FloatEquals(MaxHeightOfAoI, (float)model.MaxHeightOfAoI, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(MaxHeightOfAoI, model.MaxHeightOfAoI, 0.0001))
             {
                 MaxHeightOfAoI = model.MaxHeightOfAoI;
             }
 
             // A shrinking offset is applied first, so the height is capped against the new offset.
-            if ((float)model.OffsetY < _offsetY.Value - 0.0001f)
+            if (model.OffsetY < _offsetY.Value - 0.0001f)
             {
                 OffsetY = model.OffsetY.ToString(CultureInfo.CurrentCulture);
             }
 
-            if (!LorsaLixConstants.FloatEquals(_height.Value, (float)model.Height, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(_height.Value, model.Height, 0.0001))
             {
                 Height = model.Height.ToString(CultureInfo.CurrentCulture);
             }
-            if (!LorsaLixConstants.FloatEquals(OffsetYMin, (float)model.OffsetYMin, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(OffsetYMin, model.OffsetYMin, 0.0001))
             {
                 OffsetYMin = model.OffsetYMin;
             }
 
-            if (!LorsaLixConstants.FloatEquals(_offsetY.Value, (float)model.OffsetY, 0.0001))
+            if (!LorsaLixConstants.FloatEquals(_offsetY.Value, model.OffsetY, 0.0001))
             {
                 OffsetY = model.OffsetY.ToString(CultureInfo.CurrentCulture);
             }

@@ -895,10 +895,10 @@ namespace GenICamGardasoftSetup.Mvvm.ViewExecutors
         public void SetPixelSizeLimits()
         {
             var cameraController = ControllerHolder.GetController(WidgetId.ElectronicId).CameraController;
-            Model.MinimumPixelWidth = (int) cameraController.GetWidthMin();
-            Model.MinimumPixelHeight = (int) cameraController.GetHeightMin();
-            Model.MaximumPixelHeight = (int) cameraController.GetHeightMax();
-            Model.MaximumPixelWidth = (int) cameraController.GetWidthMax();
+            Model.MinimumPixelWidth = cameraController.GetWidthMin();
+            Model.MinimumPixelHeight = cameraController.GetHeightMin();
+            Model.MaximumPixelHeight = cameraController.GetHeightMax();
+            Model.MaximumPixelWidth = cameraController.GetWidthMax();
         }
 
         /// <summary>

@@ -363,7 +363,7 @@ namespace GenICamGardasoftSetup.Mvvm.Views
 				{
 					viewModel.ShowNotification(Localization.AutofocusWidgetView_Error_ExposureTimeAF, ENotificationType.Error);
 
-					exposureTimeAF = (float)1000;
+					exposureTimeAF = 1000;
 				}
 
 				viewModel.StartAutoFocus(xfi, yfi, xf, yf, settleTime, minFl, maxFl, deltaFp, deltaFpCoarse,
@@ -498,7 +498,7 @@ namespace GenICamGardasoftSetup.Mvvm.Views
 				((AutoFocusWidgetViewModel)DataContext)
 					.ShowNotification(Localization.AutofocusWidgetView_Error_ExposureTimeAF, ENotificationType.Error);
 
-				exposureTimeAF = (float)1000;
+				exposureTimeAF = 1000;
 			}
 
 			var activeMonitorIndex = GetActiveMonitorIndex();

@@ -26,7 +26,7 @@ namespace GenICamModuleSdk.Device
             // The transporter is fixed for the controller's lifetime. Switching between
             // development and real hardware needs a new controller.
             _transporter = GenICamSdkConstants.IsDevelopment
-                ? (IGenICamDeviceTransporter)new DummyGenICamDeviceTransporter()
+                ? new DummyGenICamDeviceTransporter()
                 : new GenICamDeviceTransporter();
             ElectronicsType = electronicsType;
             // Empty and get-only, so this controller never lists any supported product types.

@@ -225,22 +225,22 @@ namespace GenICamModuleSdk.Device
                 // Step is Width times the bytes per pixel, e.g. width 1920 gives 1920 for Mono8
                 // and 5760 for BGR8. The Mat points at the buffer memory rather than copying it.
                 var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_8UC1,
-                    (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
-                    (long)(int)mBufferFilled.Width);
+                    (IntPtr)(mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
+                    (int)mBufferFilled.Width);
                 return mat1;
             }
             else if (mBufferFilled.PixelFormat == "BGR8" || mBufferFilled.PixelFormat == "BGR8Packed")
             {
                 var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_8UC3,
-                    (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
-                    (long)((int)mBufferFilled.Width * 3));
+                    (IntPtr)(mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
+                    (int)mBufferFilled.Width * 3);
                 return mat1;
             }
             else if (mBufferFilled.PixelFormat == "BayerRG8" || mBufferFilled.PixelFormat == "BayerGB8")
             {
                 var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_8UC1,
-                    (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
-                    (long)(int)mBufferFilled.Width);
+                    (IntPtr)(mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
+                    (int)mBufferFilled.Width);
                 // OpenCV names its Bayer codes by a different reference pixel than the GenICam
                 // format names, so BayerRG maps to BayerBG2BGR and BayerGB maps to BayerGR2BGR.
                 var mat2 = new Mat();
@@ -256,8 +256,8 @@ namespace GenICamModuleSdk.Device
             else if (mBufferFilled.PixelFormat == "Mono16")
             {
                 Mat mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
-                    (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
-                    (long)((int)mBufferFilled.Width * 2));
+                    (IntPtr)(mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
+                    (int)mBufferFilled.Width * 2);
                 return mat1;
             }
             else if (mBufferFilled.PixelFormat == "Mono12")
@@ -265,7 +265,7 @@ namespace GenICamModuleSdk.Device
                 //create Mat object (12Bit packed in 16Bit container => 2byte per pixel)
                 Mat mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
                     mBufferFilled.MemPtr,
-                    (long)((int)mBufferFilled.Width * 2));
+                    (int)mBufferFilled.Width * 2);
 
                 //Fill the unused bits (left side) with zeros
                 mat1.ConvertTo(mat1, MatType.CV_16UC1, 16, 0);
@@ -279,7 +279,7 @@ namespace GenICamModuleSdk.Device
                 //create Mat object (10Bit packed in 16Bit container => 2byte per pixel)
                 Mat mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
                     mBufferFilled.MemPtr,
-                    (long)((int)mBufferFilled.Width * 2));
+                    (int)mBufferFilled.Width * 2);
 
                 //Fill the unused bits (left side) with zeros
                 mat1.ConvertTo(mat1, MatType.CV_16UC1, 64, 0);
@@ -292,15 +292,15 @@ namespace GenICamModuleSdk.Device
                 // Three 16-bit channels take 6 bytes per pixel, e.g. width 1920 gives a step of
                 // 11520.
                 var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC3,
-                    (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
-                    (long)((int)mBufferFilled.Width * 3 * 2));
+                    (IntPtr)(mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
+                    (int)mBufferFilled.Width * 3 * 2);
                 return mat1;
             }
             else if (mBufferFilled.PixelFormat == "BGR12")
             {
                 var mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC3,
-                    (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
-                    (long)((int)mBufferFilled.Width * 3 * 2));
+                    (IntPtr)(mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
+                    (int)mBufferFilled.Width * 3 * 2);
 
                 //Fill the unused bits (left side) with zeros
                 mat1.ConvertTo(mat1, MatType.CV_16UC3, 16, 0);
@@ -311,8 +311,8 @@ namespace GenICamModuleSdk.Device
             {
                 //create Mat object (12Bit packed in 16Bit container => 2byte per pixel)
                 Mat mat1 = Mat.FromPixelData((int)mBufferFilled.Height, (int)mBufferFilled.Width, MatType.CV_16UC1,
-                    (IntPtr)((long)(IntPtr)mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
-                    (long)((int)mBufferFilled.Width * 2));
+                    (IntPtr)(mBufferFilled.MemPtr + (long)mBufferFilled.ImageOffset),
+                    (int)mBufferFilled.Width * 2);
 
                 //Fill the unused bits (left side) with zeros
                 mat1.ConvertTo(mat1, MatType.CV_16UC1, 16, 0);

@@ -18,7 +18,7 @@ namespace ICC4cPwmSdk.Device.Properties
         public OccupiedChannelsProperty(List<EChannel> eChannels = null)
         {
             Property = eChannels == null 
-                ? (string)null 
+                ? null
                 : string.Join(", ", eChannels.ConvertAll(channel => (int)channel));
         }
 

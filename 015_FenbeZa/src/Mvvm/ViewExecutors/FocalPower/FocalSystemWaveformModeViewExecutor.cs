@@ -105,7 +105,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
             // becomes 250 and 0.02 becomes 20, which is raised to 50.
             Model.Period = configuration.WaveformConfiguration.Period * 1000 < 50 ? 50 : (int)(configuration.WaveformConfiguration.Period * 1000);
             // Fewer than 3 staircase steps is raised to 3. For example, 2 becomes 3.
-            Model.Staircase = configuration.WaveformConfiguration.StaircaseSteps < 3 ? 3 : (int)configuration.WaveformConfiguration.StaircaseSteps;
+            Model.Staircase = configuration.WaveformConfiguration.StaircaseSteps < 3 ? 3 : configuration.WaveformConfiguration.StaircaseSteps;
 
             var mode = ConverterService.ConvertModeToWaveformTriggerPair(configuration.BasicConfiguration.DriverMode);
             Model.SelectedWaveform = mode.WaveformType;
@@ -291,7 +291,7 @@ namespace FenbeZa.Mvvm.ViewExecutors.FocalPower
                 controller.SetProgrammableStepCount(Model.StepPoints.Count);
                 foreach (var point in Model.StepPoints)
                 {
-                    controller.SetProgrammableStep(point.Index, point.FocalPower, (float)point.Time);
+                    controller.SetProgrammableStep(point.Index, point.FocalPower, point.Time);
                     // Each step adds 100 / count. For example, 8 points add 12.5 each and reach
                     // 100.
                     Model.ProgressValue += 100d / Model.StepPoints.Count;
