@@ -129,6 +129,20 @@ public class LensEepromDecoderTests
     }
 
     [Fact]
+    public void Version63Image_MinOperatingTemperatureTakesTheMinus100Offset()
+    {
+        var image = new byte[512];
+        Put(image, 8, 8, 6);
+        Put(image, 16, 8, 3);
+        // Raw 80 stands for -20 °C, as in the other layouts that store the temperature plus 100.
+        Put(image, 177, 8, 80);
+
+        var decoded = new LensEepromV63StructureDecoder().DecodeEeprom(image);
+
+        Assert.Equal(-20, Convert.ToInt32(Value(decoded.EepromValues, "Min operating temperature")));
+    }
+
+    [Fact]
     public void Version16Image_DecodesSectionsCalibrationBlocksAndSmartStepCrc()
     {
         var image = new byte[256];

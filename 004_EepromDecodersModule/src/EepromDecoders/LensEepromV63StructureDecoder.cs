@@ -12,8 +12,8 @@ namespace EepromDecodersModule.EepromDecoders
     public class LensEepromV63StructureDecoder : AbstractLensEepromV6StructureDecoder
     {
         /// <summary>
-        /// Min operating temperature is raw with no offset, as in 6.2. Drift time constant 2 is
-        /// also raw here, without a ushort cast. Drift Gain 4 is raw/10000000, so raw 1023 gives
+        /// Min operating temperature keeps the -100 offset, so raw 125 gives 25. Drift time
+        /// constant 2 is raw here, without a ushort cast. Drift Gain 4 is raw/10000000, so raw 1023 gives
         /// about 0.0001023. Time constant 3 is raw*20, so raw 511 gives 10220. Number of series
         /// starts at bit 296 and is raw + 1. The final 300 equals its end (296 + 4).
         /// </summary>
@@ -35,7 +35,7 @@ namespace EepromDecodersModule.EepromDecoders
             new EepromValue("Absolute max positive current", 150, 10, EValueType.Uint, value => value),
             new EepromValue("Absolute max negative current", 160, 10, EValueType.Uint, value => value),
             new EepromValue("Max damage temperature", 170, 7, EValueType.Uint, value => value),
-            new EepromValue("Min operating temperature", 177, 8, EValueType.Uint, value => value),
+            new EepromValue("Min operating temperature", 177, 8, EValueType.Uint, value => (ushort) value - 100),
             new EepromValue("Drift Parameter Temperature", 185, 10, EValueType.Float,
                 value => (float) value / 10f - 10f),
             new EepromValue("Drift Gain Tempco", 195, 10, EValueType.Float,
