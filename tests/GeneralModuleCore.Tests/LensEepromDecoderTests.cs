@@ -143,6 +143,22 @@ public class LensEepromDecoderTests
     }
 
     [Fact]
+    public void Version63Image_DriftParametersScaleTheirRawCounts()
+    {
+        var image = new byte[512];
+        Put(image, 8, 8, 6);
+        Put(image, 16, 8, 3);
+        // Raw 350 stands for 350 / 10 - 10 = 25 °C, raw 500 for 500 / 20 = 25 time units.
+        Put(image, 185, 10, 350);
+        Put(image, 235, 9, 500);
+
+        var decoded = new LensEepromV63StructureDecoder().DecodeEeprom(image);
+
+        Assert.Equal(25.0, Convert.ToDouble(Value(decoded.EepromValues, "Drift Parameter Temperature")), 3);
+        Assert.Equal(25.0, Convert.ToDouble(Value(decoded.EepromValues, "Drift time constant 1 up")), 3);
+    }
+
+    [Fact]
     public void Version16Image_DecodesSectionsCalibrationBlocksAndSmartStepCrc()
     {
         var image = new byte[256];
