@@ -77,9 +77,13 @@ namespace Extreme.Mathematics.Curves
 
             int index = 0;
             // Row i of the matrix gets the basis values at xValues[i]. When the matrix has more
-            // rows than xValues, indexing xValues past its end fails.
+            // rows than xValues, the rows past the last point are left unchanged.
             foreach (DenseVector<double> row in values.Rows)
+            {
+                if (index == xValues.Length)
+                    break;
                 FillValues(xValues[index++], row);
+            }
         }
 
         /// <summary>
@@ -113,7 +117,11 @@ namespace Extreme.Mathematics.Curves
 
             int index = 0;
             foreach (DenseVector<double> row in derivatives.Rows)
+            {
+                if (index == xValues.Length)
+                    break;
                 FillDerivatives(xValues[index++], row);
+            }
         }
 
         /// <summary>

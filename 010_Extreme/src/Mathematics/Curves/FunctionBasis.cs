@@ -93,9 +93,8 @@ namespace Extreme.Mathematics.Curves
                 throw new DimensionMismatchException(DimensionType.Column, "values",
                     Strings.DimensionMismatchNotEnoughColumns);
             }
-            // Extra rows are allowed here, but the loop below still visits every row and reads
-            // xValues[i++], so a matrix with more rows than points indexes past the end of
-            // xValues.
+            // Extra rows are allowed here; the loop below stops after the last point and leaves
+            // them unchanged.
             if (values.RowCount < xValues.Length)
             {
                 throw new DimensionMismatchException(DimensionType.Row, "values",
@@ -106,6 +105,8 @@ namespace Extreme.Mathematics.Curves
             int i = 0;
             foreach (DenseVector<double> row in values.Rows)
             {
+                if (i == xValues.Length)
+                    break;
                 this.FillValues(xValues[i++], row);
             }
         }
@@ -158,11 +159,12 @@ namespace Extreme.Mathematics.Curves
                     Strings.DimensionMismatchNotEnoughRows);
             }
 
-            // Row i takes the derivatives at point i; a matrix with more rows than points indexes
-            // past the end of xValues.
+            // Row i takes the derivatives at point i; rows past the last point are left unchanged.
             int i = 0;
             foreach (DenseVector<double> row in derivatives.Rows)
             {
+                if (i == xValues.Length)
+                    break;
                 this.FillDerivatives(xValues[i++], row);
             }
         }
