@@ -23,5 +23,21 @@ namespace Extreme.Tests
             Assert.Equal(new[] { 0.5, 0.5, 0.5, -1.0, 0.0, 7.0 }, values.ToArray(MatrixElementOrder.RowMajor));
             Assert.Equal(new[] { 0.0, 1.0, 0.0, 1.0, 0.0, 7.0 }, derivatives.ToArray(MatrixElementOrder.RowMajor));
         }
+
+        [Fact]
+        public void ExplicitThinLQFactorOfAWideMatrix()
+        {
+            // C = [[1, 1, 1], [0, 1, 2]]: the explicit thin Q1 is 2×3 with orthonormal rows and L1·Q1 = C.
+            var c = Matrix.Create(2, 3, new double[] { 1, 0, 1, 1, 1, 2 }, MatrixElementOrder.ColumnMajor);
+            var lq = c.GetLQDecomposition();
+            var q1 = Matrix.Create(2, 3, lq.ThinOrthogonalFactor.ToArray(MatrixElementOrder.ColumnMajor), MatrixElementOrder.ColumnMajor);
+            Matrix<double> rebuilt = lq.TrimmedLowerTriangularFactor * q1;
+            Matrix<double> q1q1t = q1 * q1.Transpose();
+            for (int i = 0; i < 2; i++)
+            {
+                for (int j = 0; j < 3; j++) Assert.Equal(c[i, j], rebuilt[i, j], 12);
+                for (int j = 0; j < 2; j++) Assert.Equal(i == j ? 1.0 : 0.0, q1q1t[i, j], 12);
+            }
+        }
     }
 }
