@@ -1987,6 +1987,12 @@ namespace Extreme.Mathematics
                 {
                     resultVector.Multiply(beta);
                 }
+                // The Conjugate mode conjugates the whole result at the end, so the beta-scaled
+                // part is conjugated here first to come out unchanged.
+                if (trans == TransposeOperation.Conjugate)
+                {
+                    resultVector.ToConjugate();
+                }
                 // The alpha == 1 branch only saves one complex multiplication per column. Both
                 // branches must stay identical apart from that factor.
                 if (alpha == DoubleComplex.One)
@@ -2016,13 +2022,13 @@ namespace Extreme.Mathematics
                         }
                         else
                         {
-                            resultVector.Add(alpha * vector.GetValue(columnIndex++).Conjugate(), column);
+                            resultVector.Add((alpha * vector.GetValue(columnIndex++)).Conjugate(), column);
                         }
                     }
                 }
-                // In the Conjugate mode, the loop above scales by conjugated entries of the
-                // vector, and then the whole result vector is conjugated here, including any part
-                // that came from beta. Any change to either step changes what this mode returns.
+                // In the Conjugate mode, the loop above adds the columns scaled by conjugated
+                // entries (times conjugated alpha) to the conjugated result, so conjugating it here
+                // gives alpha·conj(A)·x plus the beta-scaled result.
                 if (trans == TransposeOperation.Conjugate)
                 {
                     resultVector.ToConjugate();

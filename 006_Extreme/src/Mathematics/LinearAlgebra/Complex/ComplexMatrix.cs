@@ -1867,6 +1867,13 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                resultVector.Multiply(beta);
             }
 
+            // The Conjugate mode conjugates the whole result at the end, so the beta-scaled part
+            // is conjugated here first to come out unchanged.
+            if (trans == TransposeOperation.Conjugate)
+            {
+               resultVector.ToConjugate();
+            }
+
             // if alpha is 1, multiply without it
             if (alpha == 1)
             {
@@ -1894,13 +1901,13 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                   }
                   else
                   {
-                     resultVector.Add(alpha * vector.GetValue(j++).Conjugate(), column);
+                     resultVector.Add((alpha * vector.GetValue(j++)).Conjugate(), column);
                   }
                }
             }
 
-            // The whole result vector is conjugated here, including any part carried over from
-            // beta times the old contents.
+            // The whole result vector is conjugated here, which turns the conjugated terms above
+            // into alpha·conj(A)·x and gives back the beta-scaled contents.
             if (trans == TransposeOperation.Conjugate)
             {
                resultVector.ToConjugate();
