@@ -2063,7 +2063,7 @@ namespace Extreme.Mathematics
                     {
                         // The existing (beta-scaled) value is read back and added to, rather than
                         // overwritten. This keeps the "add to result" contract.
-                        resultVector.SetValue(resultVector.GetValue(rowIndex) + column.DotProduct(vector), rowIndex);
+                        resultVector.SetValue(resultVector.GetValue(rowIndex) + (trans == TransposeOperation.Transpose ? column.Conjugate() : column).DotProduct(vector), rowIndex);
                         rowIndex++;
                     }
                 }
@@ -2071,7 +2071,7 @@ namespace Extreme.Mathematics
                 {
                     foreach (ComplexVector column in Columns)
                     {
-                        resultVector.SetValue(resultVector.GetValue(rowIndex) + alpha * column.DotProduct(vector), rowIndex);
+                        resultVector.SetValue(resultVector.GetValue(rowIndex) + alpha * (trans == TransposeOperation.Transpose ? column.Conjugate() : column).DotProduct(vector), rowIndex);
                         rowIndex++;
                     }
                 }

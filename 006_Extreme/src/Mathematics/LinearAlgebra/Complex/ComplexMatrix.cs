@@ -1948,7 +1948,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                   // The dot product is added to the entry as it stands, so contents left after the
                   // beta step are kept.
                   resultVector.SetValue(
-                      resultVector.GetValue(dot) + column.DotProduct(vector),
+                      resultVector.GetValue(dot) + (trans == TransposeOperation.Transpose ? column.Conjugate() : column).DotProduct(vector),
                       dot);
                   dot++;
                }
@@ -1958,7 +1958,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                foreach (ComplexVector column in Columns)
                {
                   resultVector.SetValue(
-                      resultVector.GetValue(dot) + alpha*column.DotProduct(vector),
+                      resultVector.GetValue(dot) + alpha*(trans == TransposeOperation.Transpose ? column.Conjugate() : column).DotProduct(vector),
                       dot);
                   dot++;
                }
