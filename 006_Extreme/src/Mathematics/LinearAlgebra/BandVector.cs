@@ -336,8 +336,8 @@ namespace Extreme.Mathematics.LinearAlgebra
 				throw new ComponentReadOnlyException();
 
 			int i;
-			int j = b.offset;
-			for (i = b.startIndex; i < startIndex + index; i++)
+			int j = b.offset + b.stride * Math.Max(0, index - b.startIndex);
+			for (i = Math.Max(b.startIndex, index); i < startIndex + index; i++)
 			{
 				b.data[j] = 0.0;
 				j += b.stride;
@@ -346,7 +346,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 			Kernel.Level1.Dcopy(endIndex - startIndex, data, this.offset, this.stride, b.data, j, b.stride);
 			j += b.stride * (endIndex - startIndex);
 
-			for (i = index + endIndex; i < b.endIndex; i++)
+			for (i = index + endIndex; i < Math.Min(b.endIndex, index + length); i++)
 			{
 				b.data[j] = 0.0;
 				j += b.stride;

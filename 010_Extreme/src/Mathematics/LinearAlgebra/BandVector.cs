@@ -370,19 +370,21 @@ namespace Extreme.Mathematics.LinearAlgebra
             // For target band [2,8), index 1 and this band starting at 3, it is 3 + 1 - 2 = 2.
             int priorZeros = Math.Max(0,
                 this.startIndex + index - target.StartIndex);
-            if (priorZeros > 0)
+            int skipped = Math.Max(0, index - target.StartIndex);
+            if (priorZeros > skipped)
             {
-                ArrayMath.Copy(priorZeros, 0, target.storage);
+                ArrayMath.Copy(priorZeros - skipped, 0, target.storage.From(skipped));
             }
 
             CoreImplementations.LinearAlgebra.Copy(
                 this.endIndex - this.startIndex, this.storage,
                 target.storage.From(priorZeros));
 
-            // postZeros counts the target band slots after the copied values. For a target end of
-            // 8, index 1 and this end of 5, it is 8 - 6 = 2.
+            // postZeros counts the target band slots after the copied values, up to the end of the
+            // copied range. For a target end of 8, index 1, this end of 5 and a length of 7, it is
+            // 8 - 6 = 2.
             int postZeros = Math.Max(0,
-                target.endIndex - (index + this.endIndex));
+                Math.Min(target.endIndex, index + this.Length) - (index + this.endIndex));
             if (postZeros > 0)
             {
                 ArrayMath.Copy(postZeros, 0, target.storage.From(

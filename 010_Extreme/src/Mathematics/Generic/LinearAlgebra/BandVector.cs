@@ -552,17 +552,18 @@ public sealed class BandVector<T> : Vector<T>
 
 		// Fill in zeroes if necessary.
 		int startOffset = Math.Max(0, this.startIndex + index - vector.StartIndex);
-		if (startOffset > 0)
+		int skipped = Math.Max(0, index - vector.StartIndex);
+		if (startOffset > skipped)
 		{
-			MO.O<T>(startOffset, Operations<T>.Zero, vector.storage);
+			MO.O<T>(startOffset - skipped, Operations<T>.Zero, vector.storage.From(skipped));
 		}
 
 		// Copy the elements.
 		CoreImplementations<T>.LinearAlgebra.Copy(endIndex - startIndex, this.storage, vector.storage.From(startOffset));
 
-		// Number of target cells after the shifted source band (both ends exclusive). These cells
-		// are also cleared.
-		int endOffset = Math.Max(0, vector.endIndex - (index + endIndex));
+		// Number of target cells after the shifted source band (both ends exclusive), up to the end
+		// of the copied range. These cells are also cleared.
+		int endOffset = Math.Max(0, Math.Min(vector.endIndex, index + this.Length) - (index + endIndex));
 		if (endOffset > 0)
 		{
 			MO.O<T>(endOffset, Operations<T>.Zero,
