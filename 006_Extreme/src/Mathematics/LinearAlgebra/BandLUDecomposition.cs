@@ -267,20 +267,23 @@ namespace Extreme.Mathematics.LinearAlgebra
             {
                 GeneralMatrix result = new GeneralMatrix(matrix.rowCount, matrix.columnCount);
                 GeneralVector temp = (GeneralVector)matrix.GetRow(0);
+                // The interchanges are replayed in order on the row numbers, so each row is read
+                // from the source row that the in-place branch moves to its position.
+                int[] sourceRows = new int[matrix.rowCount];
+                for (int k = 0; k < sourceRows.Length; k++)
+                {
+                    sourceRows[k] = k;
+                }
+                for (int k = 0; k < piv.Length; k++)
+                {
+                    int swap = sourceRows[k];
+                    sourceRows[k] = sourceRows[piv[k] - 1];
+                    sourceRows[piv[k] - 1] = swap;
+                }
                 int i = 0;
                 foreach (GeneralVector row in result.Rows)
                 {
-                    // Rows beyond the pivot count are copied without reordering. Each row is read
-                    // from the source at its pivot position, which does not compose the
-                    // interchanges sequentially the way the in-place branch does.
-                    if (i < piv.Length)
-                    {
-                        temp.offset = matrix.offset + (piv[i++] - 1) * multiplier;
-                    }
-                    else
-                    {
-                        temp.offset = matrix.offset + (i++) * multiplier;
-                    }
+                    temp.offset = matrix.offset + sourceRows[i++] * multiplier;
                     temp.CopyTo(row);
                 }
                 return result;
