@@ -586,8 +586,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 return this;
             }
 
-            // The general path works on a conjugated copy so each column update adds factor * x[j]
-            // * conj(x[i]).
+            // The general path works on a conjugated copy so each upper-mode update adds
+            // factor * x[j] * conj(x[i]).
             generalX = vector.ToGeneralVector();
             generalX.ToConjugate();
 
@@ -613,8 +613,9 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             }
             else
             {
-                // In lower mode the view walks along a row with stride 1, which with the
-                // conjugated multiplier fills the stored lower triangle.
+                // In lower mode the view walks down column j with stride 1; the copy is conjugated
+                // back so that the conjugated multiplier adds factor * x[i] * conj(x[j]).
+                generalX.ToConjugate();
                 var columnVector = new ComplexGeneralVector(this.rowCount, this.data, this.offset, 1);
                 for (var j = 0; j < vector.Length; j++)
                 {
