@@ -102,10 +102,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
             // Check the path
             if (path == null)
                 ThrowException.ArgumentNull("path");
-            // The file must already exist; its previous contents are replaced by the new output.
-            if (!File.Exists(path))
-                throw new FileNotFoundException(null, path);
-
+            // Create makes the file, or replaces the previous contents of an existing one.
             // The stream is closed once writing finishes, because the StreamWriter in the overload
             // below disposes it.
             WriteMatrix(matrix, File.Create(path), format);
@@ -155,7 +152,7 @@ namespace Extreme.Mathematics.LinearAlgebra.IO
             if (path == null)
                 ThrowException.ArgumentNull("path");
 
-            // Unlike the real overload this does not require the file to exist; Create creates
+            // Like the real overload this does not require the file to exist; Create creates
             // it or truncates any existing content.
             WriteComplexMatrix(matrix, File.Create(path), format);
         }
