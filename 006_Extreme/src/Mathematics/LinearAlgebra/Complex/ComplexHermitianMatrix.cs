@@ -1077,6 +1077,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     DimensionType.Length, "resultVector", DimensionType.Row);
             }
 
+            // conj(A) equals A^T for a self-adjoint A, so both take the conjugating path below.
+            if (trans == TransposeOperation.Conjugate)
+            {
+                trans = TransposeOperation.Transpose;
+            }
+
             var general = vector as ComplexGeneralVector;
             if (general == null)
             {
@@ -1093,9 +1099,17 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             }
             else if (trans == TransposeOperation.Transpose)
             {
-                // The caller's general vector is conjugated in place and is not restored
-                // afterward.
-                general.ToConjugate();
+                // A conjugated copy is used, so the caller's general vector is left unchanged.
+                general = general.Conjugate().ToGeneralVector();
+            }
+
+            if (trans == TransposeOperation.Transpose)
+            {
+                // alpha A^T x + beta y = conj(conj(alpha) A conj(x) + conj(beta) conj(y)), so y and
+                // the factors are conjugated before the kernel as well.
+                resultVector.ToConjugate();
+                alpha = alpha.Conjugate();
+                beta = beta.Conjugate();
             }
 
             ComplexKernel.Level2.Zhemv(
@@ -1106,8 +1120,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 
             if (trans == TransposeOperation.Transpose)
             {
-                // The kernel has already added beta times resultVector, which is conjugated along
-                // with the product.
+                // The kernel has already added conj(beta) times the conjugated resultVector, so
+                // conjugating the sum gives alpha A^T x + beta y.
                 resultVector.ToConjugate();
             }
 
