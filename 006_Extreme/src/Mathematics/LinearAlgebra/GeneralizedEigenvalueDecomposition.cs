@@ -123,6 +123,9 @@ namespace Extreme.Mathematics.LinearAlgebra {
                 // is needed if a derived class set only the real results.
                 _complexEigenvalues = new ComposedComplexVector<T>(Eigenvalues, null);
             }
+            if (_complexEigenvalueNumerators == null) {
+                _complexEigenvalueNumerators = new ComposedComplexVector<T>(EigenvalueNumerators, null);
+            }
             if (_complexEigenvectors == null) {
                 _complexEigenvectors = new ComposedComplexMatrix<T>(Eigenvectors, null);
             }
@@ -138,8 +141,6 @@ namespace Extreme.Mathematics.LinearAlgebra {
         /// </summary>
         public Vector<Complex<T>> ComplexEigenvalueNumerators {
             get {
-                // DeriveComplexEigenpairs never fills _complexEigenvalueNumerators, so this stays
-                // null unless a derived class sets it.
                 DeriveComplexEigenpairs();
                 return _complexEigenvalueNumerators;
             }
