@@ -247,9 +247,9 @@ namespace Extreme.Statistics.Distributions
                 )
             {
                 if ((ah >= 100.0) && (ak >= 100.0))
-                    return 1.0;
-                if ((ah <= -100.0) && (ak <= -100.0))
                     return 0.0;
+                if ((ah <= -100.0) && (ak <= -100.0))
+                    return 1.0;
                 if (ah >= 100.0)
                     return Phi(ak);
                 if (ak >= 100.0)
