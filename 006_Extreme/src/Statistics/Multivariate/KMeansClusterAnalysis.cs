@@ -639,11 +639,15 @@ namespace Extreme.Statistics.Multivariate
                                     }
                                 }
                                 // This relies on every flagged cluster having at least one
-                                // assigned point. Clusters that are not flagged keep their
-                                // previous mean in the target buffer.
+                                // assigned point. Clusters that are not flagged get their
+                                // current center copied into the target buffer.
                                 mean.MultiplyInPlace(1.0 / labelCount);
                                 clustersSizes[i] = labelCount;
                                 flags[i] = false;
+                            }
+                            else
+                            {
+                                dataColumnVectors[i].CopyTo(averages[i]);
                             }
                         }
                     });

@@ -1,0 +1,39 @@
+using System;
+using System.Linq;
+using Extreme.Mathematics;
+using Extreme.Statistics;
+using Extreme.Statistics.Multivariate;
+using Extreme.Statistics.Random;
+using Xunit;
+
+namespace Extreme.Tests
+{
+    public class AnovaRowsDensityLinkAndKMeansTests
+    {
+        [Fact]
+        public void KMeans_EachCenterIsTheMeanOfItsMembers()
+        {
+            // A group far from two groups near each other: the far cluster's members stay put while the
+            // near ones trade points. At convergence every center is the mean of its members.
+            var x = new double[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 100, 101, 103 };
+            var data = Matrix.Create(x.Length, 1, x, MatrixElementOrder.ColumnMajor);
+            foreach (var method in new[] { KMeansInitializationMethod.RandomCenters, KMeansInitializationMethod.KMeansPlusPlus })
+            {
+                for (int seed = 1; seed <= 20; seed++)
+                {
+                    var kmeans = new KMeansClusterAnalysis(data, 3)
+                    {
+                        RandomNumberGenerator = new MersenneTwister(seed),
+                        InitializationMethod = method
+                    };
+                    kmeans.Fit();
+                    foreach (var cluster in kmeans.Clusters)
+                    {
+                        double mean = cluster.MemberIndexes.ToArray().Average(i => x[i]);
+                        Assert.Equal(mean, cluster.Center[0], 9);
+                    }
+                }
+            }
+        }
+    }
+}
