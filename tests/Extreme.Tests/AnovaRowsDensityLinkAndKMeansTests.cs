@@ -11,6 +11,16 @@ namespace Extreme.Tests
     public class AnovaRowsDensityLinkAndKMeansTests
     {
         [Fact]
+        public void NegativeBinomialLink_IsLogOfMuOverMuPlusOneOverK()
+        {
+            // k = 2: l(mu) = ln(mu / (mu + 1/2)), whose inverse is 1 / (k (e^-eta - 1)).
+            var link = LinkFunction.NegativeBinomial(2);
+            Assert.Equal(Math.Log(1.0 / 1.5), link.ValueAt(1.0), 12);
+            Assert.Equal(Math.Log(2.0 / 2.5), link.ValueAt(2.0), 12);
+            Assert.Equal(2.0, link.Inverse(link.ValueAt(2.0)), 10);
+        }
+
+        [Fact]
         public void KMeans_EachCenterIsTheMeanOfItsMembers()
         {
             // A group far from two groups near each other: the far cluster's members stay put while the

@@ -528,7 +528,7 @@ namespace Extreme.Statistics
         }
         /// <summary>
         /// A link function for negative binomial models, given as
-        /// <c>l(x) = x/ln(1+x/k)</c>.
+        /// <c>l(x) = ln(x/(x+1/k))</c>.
         /// </summary>
         public static LinkFunction NegativeBinomial(int numberOfTrials)
         {
@@ -554,7 +554,7 @@ namespace Extreme.Statistics
             {
                 // 1.0 / this.k is a floating-point division, so a positive k gives a fractional
                 // offset inside the log.
-                return x / Math.Log(x + 1.0 / this.k);
+                return Math.Log(x / (x + 1.0 / this.k));
             }
 
             public override double DerivativeAt(double x)
@@ -705,7 +705,7 @@ namespace Extreme.Statistics
         /// </item>
         /// <item>
         /// <term>"nbinom(k)", where <c>k</c> is any integer greater than 0</term>
-        /// <description>A link function, given as <c>l(x) = x/ln(1+x/k)</c>.</description>
+        /// <description>A link function, given as <c>l(x) = ln(x/(x+1/k))</c>.</description>
         /// </item>
         /// <item>
         /// <term>
