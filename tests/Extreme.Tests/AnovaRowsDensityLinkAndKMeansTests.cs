@@ -21,6 +21,15 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void NegativeBinomialLink_DerivativeIsOneOverTheVariance()
+        {
+            // k = 2: V(mu) = mu (1 + 2 mu), so l'(2) = 1 / (2 * 5) = 0.1 and l'(3) = 1 / 21.
+            var link = LinkFunction.NegativeBinomial(2);
+            Assert.Equal(0.1, link.DerivativeAt(2.0), 12);
+            Assert.Equal(1.0 / 21, link.DerivativeAt(3.0), 12);
+        }
+
+        [Fact]
         public void KMeans_EachCenterIsTheMeanOfItsMembers()
         {
             // A group far from two groups near each other: the far cluster's members stay put while the

@@ -559,7 +559,7 @@ namespace Extreme.Statistics
 
             public override double DerivativeAt(double x)
             {
-                return 1 / (x * (x + this.k));
+                return 1 / (x * (1 + this.k * x));
             }
 
             public override double SecondDerivativeAt(double x,
