@@ -30,6 +30,15 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void OddsPowerZero_SecondDerivativeIsTheLogitOne()
+        {
+            // p = 0 is the logit: l''(x) = -1/x^2 + 1/(1-x)^2, at x = 0.25: -16 + 16/9.
+            var link = LinkFunction.OddsPower(0);
+            Assert.Equal(-16 + 16.0 / 9, link.SecondDerivativeAt(0.25, link.DerivativeAt(0.25)), 10);
+            Assert.Equal(-16 + 16.0 / 9, LinkFunction.Logit.SecondDerivativeAt(0.25, LinkFunction.Logit.DerivativeAt(0.25)), 10);
+        }
+
+        [Fact]
         public void KMeans_EachCenterIsTheMeanOfItsMembers()
         {
             // A group far from two groups near each other: the far cluster's members stay put while the

@@ -640,7 +640,7 @@ namespace Extreme.Statistics
                 }
                 else
                 {
-                    return -firstDerivative * firstDerivative * (2 * x - 1);
+                    return firstDerivative * firstDerivative * (2 * x - 1);
                 }
             }
 
