@@ -11,6 +11,23 @@ namespace Extreme.Tests
     public class AnovaRowsDensityLinkAndKMeansTests
     {
         [Fact]
+        public void KernelDensity_AtValues_TakesTheIndexOfTheValues()
+        {
+            // Four sorted samples with keys, densities asked at two keyed values. Triangular kernel, bandwidth 1:
+            // at 0.5 the samples 0 and 1 each add 0.5, so the density is 1 / 4; the same holds at 2.5.
+            var triangle = new Kernel(a => Math.Max(1 - Math.Abs(a), 0), new Interval<double>(-1, 1));
+            var input = Vector.Create(0.0, 1.0, 2.0, 3.0);
+            input.Index = Extreme.DataAnalysis.Index.Create(new[] { "a", "b", "c", "d" });
+            var values = Vector.Create(0.5, 2.5);
+            values.Index = Extreme.DataAnalysis.Index.Create(new[] { 0.5, 2.5 });
+            var density = KernelDensity.Estimate(input, triangle, values, 1.0);
+            Assert.Equal(new[] { 0.25, 0.25 }, density.ToArray());
+            Assert.NotNull(density.Index);
+            Assert.Equal(2, density.Index.Length);
+            Assert.Equal(new object[] { 0.5, 2.5 }, density.Index.Cast<object>().ToArray());
+        }
+
+        [Fact]
         public void NegativeBinomialLink_IsLogOfMuOverMuPlusOneOverK()
         {
             // k = 2: l(mu) = ln(mu / (mu + 1/2)), whose inverse is 1 / (k (e^-eta - 1)).

@@ -238,9 +238,9 @@ namespace Extreme.Statistics
 			});
 
 			Vector<double> output = ArrayMath.ToVector(result, ArrayMutability.MutableStructure);
-			// The result holds one density per entry of values, yet it takes the Index of the
-			// input vector. The grid overload overwrites this Index with the evaluation points.
-			output.Index = input.Index;
+			// The result holds one density per entry of values, so it takes the Index of values.
+			// The grid overload overwrites this Index with the evaluation points.
+			output.Index = values.Index;
 			return output.DivideInPlace(bandwidth * input.Length);
 		}
 
