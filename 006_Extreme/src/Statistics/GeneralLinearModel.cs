@@ -137,7 +137,7 @@ namespace Extreme.Statistics
 			string caption, double degreesOfFreedom,
 			double sumOfSquares)
 		{
-			anovaTable.SetRow(0, new AnovaRow(anovaTable, caption, degreesOfFreedom, sumOfSquares, rowType));
+			anovaTable.SetRow(anovaTable.Rows.Count - (rowType == AnovaRowType.Error ? 2 : 1), new AnovaRow(anovaTable, caption, degreesOfFreedom, sumOfSquares, rowType));
 		}
 
 		/// <summary>
