@@ -71,6 +71,8 @@ namespace Extreme.Statistics.Tests
             var sample = Sample;
             int sampleSize = Sample.Length;
 
+            actualOutliers = 0;
+            Distribution = null;
             z = Vector.Create<double>(maxOutliers);
             lastIndex = new int[maxOutliers];
             statTests = new SimpleHypothesisTest[maxOutliers];
@@ -165,6 +167,7 @@ namespace Extreme.Statistics.Tests
                 // The upper bound is checked only when a sample is already set.
                 if (value < 1 || (Sample != null && value > Sample.Length))
                     throw new ArgumentOutOfRangeException("value");
+                ClearCalculatedValues();
                 maxOutliers = value;
             }
         }
