@@ -169,6 +169,7 @@ namespace Extreme.Statistics.Tests
             }
             set
             {
+                InvalidateResults();
                 populationMean = value;
             }
         }
@@ -187,6 +188,7 @@ namespace Extreme.Statistics.Tests
             {
                 if (value < 0)
                     throw new ArgumentOutOfRangeException("value");
+                InvalidateResults();
                 populationStandardDeviation = value;
             }
         }
@@ -207,6 +209,7 @@ namespace Extreme.Statistics.Tests
             {
                 if (Sample != null)
                     throw CannotSetError("SampleMean");
+                InvalidateResults();
                 sampleMean = value;
             }
         }
@@ -229,6 +232,7 @@ namespace Extreme.Statistics.Tests
                     throw CannotSetError("SampleSize");
                 if (value < 1)
                     throw new ArgumentOutOfRangeException("value");
+                InvalidateResults();
                 sampleSize = value;
             }
         }
