@@ -98,7 +98,7 @@ namespace Extreme.Statistics.Tests
             get { return difference; }
             // Changing the difference, a count or a proportion after construction affects the next
             // call to CalculateStatistic, which reads the fields directly.
-            set { difference = value; }
+            set { ClearCalculatedValues(); difference = value; }
         }
 
         /// <summary>
@@ -119,6 +119,7 @@ namespace Extreme.Statistics.Tests
                     throw new ArgumentOutOfRangeException("value");
                 }
                 
+                ClearCalculatedValues();
                 this.count1 = value;
             }
         }
@@ -140,6 +141,7 @@ namespace Extreme.Statistics.Tests
                     throw new ArgumentOutOfRangeException("value");
                 }
                 
+                ClearCalculatedValues();
                 this.proportion1 = value;
             }
         }
@@ -161,6 +163,7 @@ namespace Extreme.Statistics.Tests
                     throw new ArgumentOutOfRangeException("value");
                 }
                 
+                ClearCalculatedValues();
                 this.count2 = value;
             }
         }
@@ -182,6 +185,7 @@ namespace Extreme.Statistics.Tests
                     throw new ArgumentOutOfRangeException("value");
                 }
                 
+                ClearCalculatedValues();
                 this.proportion2 = value;
             }
         }
