@@ -83,6 +83,7 @@ namespace Extreme.Statistics.Tests
             {
                 if (value < 0 || value > 1)
                     throw new ArgumentOutOfRangeException("value");
+                ClearCalculatedValues();
                 sampleProportion = value;
             }
         }
@@ -98,6 +99,7 @@ namespace Extreme.Statistics.Tests
             }
             set
             {
+                ClearCalculatedValues();
                 condition = value;
             }
         }
@@ -109,6 +111,7 @@ namespace Extreme.Statistics.Tests
         /// <param name="condition">The condition.</param>
         public void SetCondition<T>(Func<T, bool> condition)
         {
+            ClearCalculatedValues();
             // The typed predicate is wrapped so that it can be stored as Func<object, bool>. Items
             // that are not of type T throw InvalidCastException when the condition is evaluated.
             this.condition = delegate(object x) { return condition((T)x); };
@@ -132,6 +135,7 @@ namespace Extreme.Statistics.Tests
                     throw CannotSetError("SampleCount");
                 // At least two observations are required.
                 Verify.Argument.IsNotLessThan(value, 2, "value");
+                ClearCalculatedValues();
                 sampleCount = value;
             }
         }
@@ -154,6 +158,7 @@ namespace Extreme.Statistics.Tests
                     throw CannotSetError("SampleProportion");
                 if (value < 0 || value > 1)
                     throw new ArgumentOutOfRangeException("value");
+                ClearCalculatedValues();
                 populationProportion = value;
             }
         }
