@@ -46,6 +46,9 @@ namespace Extreme.Tests
             Assert.Equal((3 - Math.Sqrt(3)) / 2, ged.Eigenvalues[0], 12);
             Assert.Equal((3 + Math.Sqrt(3)) / 2, ged.Eigenvalues[1], 12);
             Assert.Equal(1.0, ged.EigenvalueDenominators[1]);
+            // The denominators are all one, so the complex numerators are the eigenvalues themselves.
+            Assert.Equal((3 + Math.Sqrt(3)) / 2, ged.ComplexEigenvalueNumerators[1].Re, 12);
+            Assert.Equal(0.0, ged.ComplexEigenvalueNumerators[1].Im);
 
             // Complex pair: A = [[1, i], [0, 2]], B = I: the eigenvalues of A, 1 and 2.
             var ac = Matrix.Create(2, 2, new[] { C(1, 0), C(0, 0), C(0, 1), C(2, 0) }, MatrixElementOrder.ColumnMajor);
@@ -83,6 +86,16 @@ namespace Extreme.Tests
                     Assert.Equal(i == j ? 1.0 : 0.0, qtq[i, j], 12);
                     if (i < 2) Assert.Equal(a[i, j], rebuilt[i, j], 12);
                 }
+
+            // The explicit thin factor Q1 is 2×3 with orthonormal rows, and L1·Q1 = A.
+            DenseMatrix<double> q1 = Dense(lq.ThinOrthogonalFactor);
+            Matrix<double> thinRebuilt = lq.TrimmedLowerTriangularFactor * q1;
+            Matrix<double> q1q1t = q1 * q1.Transpose();
+            for (int i = 0; i < 2; i++)
+            {
+                for (int j = 0; j < 3; j++) Assert.Equal(a[i, j], thinRebuilt[i, j], 12);
+                for (int j = 0; j < 2; j++) Assert.Equal(i == j ? 1.0 : 0.0, q1q1t[i, j], 12);
+            }
         }
 
         [Fact]

@@ -129,31 +129,20 @@ public class LensEepromDecoderTests
     }
 
     [Fact]
-    public void Version63Image_MinOperatingTemperatureTakesTheMinus100Offset()
+    public void Version63Image_TemperaturesAndDriftParametersScaleTheirRawCounts()
     {
         var image = new byte[512];
         Put(image, 8, 8, 6);
         Put(image, 16, 8, 3);
         // Raw 80 stands for -20 °C, as in the other layouts that store the temperature plus 100.
         Put(image, 177, 8, 80);
-
-        var decoded = new LensEepromV63StructureDecoder().DecodeEeprom(image);
-
-        Assert.Equal(-20, Convert.ToInt32(Value(decoded.EepromValues, "Min operating temperature")));
-    }
-
-    [Fact]
-    public void Version63Image_DriftParametersScaleTheirRawCounts()
-    {
-        var image = new byte[512];
-        Put(image, 8, 8, 6);
-        Put(image, 16, 8, 3);
         // Raw 350 stands for 350 / 10 - 10 = 25 °C, raw 500 for 500 / 20 = 25 time units.
         Put(image, 185, 10, 350);
         Put(image, 235, 9, 500);
 
         var decoded = new LensEepromV63StructureDecoder().DecodeEeprom(image);
 
+        Assert.Equal(-20, Convert.ToInt32(Value(decoded.EepromValues, "Min operating temperature")));
         Assert.Equal(25.0, Convert.ToDouble(Value(decoded.EepromValues, "Drift Parameter Temperature")), 3);
         Assert.Equal(25.0, Convert.ToDouble(Value(decoded.EepromValues, "Drift time constant 1 up")), 3);
     }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Extreme.Tests
 {
-    public class AnovaRowsDensityLinkAndKMeansTests
+    public class KernelDensityLinkAndKMeansTests
     {
         [Fact]
         public void KernelDensity_AtValues_TakesTheIndexOfTheValues()
@@ -28,20 +28,14 @@ namespace Extreme.Tests
         }
 
         [Fact]
-        public void NegativeBinomialLink_IsLogOfMuOverMuPlusOneOverK()
+        public void NegativeBinomialLink_IsLogOfMuOverMuPlusOneOverK_WithOneOverTheVarianceAsDerivative()
         {
             // k = 2: l(mu) = ln(mu / (mu + 1/2)), whose inverse is 1 / (k (e^-eta - 1)).
             var link = LinkFunction.NegativeBinomial(2);
             Assert.Equal(Math.Log(1.0 / 1.5), link.ValueAt(1.0), 12);
             Assert.Equal(Math.Log(2.0 / 2.5), link.ValueAt(2.0), 12);
             Assert.Equal(2.0, link.Inverse(link.ValueAt(2.0)), 10);
-        }
-
-        [Fact]
-        public void NegativeBinomialLink_DerivativeIsOneOverTheVariance()
-        {
-            // k = 2: V(mu) = mu (1 + 2 mu), so l'(2) = 1 / (2 * 5) = 0.1 and l'(3) = 1 / 21.
-            var link = LinkFunction.NegativeBinomial(2);
+            // V(mu) = mu (1 + 2 mu), so l'(2) = 1 / (2 * 5) = 0.1 and l'(3) = 1 / 21.
             Assert.Equal(0.1, link.DerivativeAt(2.0), 12);
             Assert.Equal(1.0 / 21, link.DerivativeAt(3.0), 12);
         }
