@@ -140,8 +140,8 @@ namespace Extreme.Statistics
 		protected void SetAnovaRow(AnovaRowType rowType, string caption, double degreesOfFreedom,
 			double sumOfSquares)
 		{
-			// This always writes row 0 and ignores the row index, unlike SetAnovaModelRow.
-			anovaTable.SetRow(0, new AnovaRow(anovaTable, caption,
+			// The error row is the second to last row and the total row is the last row.
+			anovaTable.SetRow(anovaTable.Rows.Count - (rowType == AnovaRowType.Error ? 2 : 1), new AnovaRow(anovaTable, caption,
 				degreesOfFreedom, sumOfSquares, rowType));
 		}
 
