@@ -150,15 +150,15 @@ namespace Extreme
         }
 
         /// <summary>
-        /// Returns this instance when it is already an OI; otherwise it copies Index,
-        /// RowLookupIndex, label and missing value into a new OI.
+        /// Returns this instance when it is already an OI; otherwise it copies RowLookupIndex,
+        /// ColumnLookupIndex, label and missing value into a new OI.
         /// </summary>
         public OI<A> AsUnfrozen()
         {
             var asUnfrozen = this as OI<A>;
             if (!(this is OI<A>))
             {
-                asUnfrozen = new OI<A>(this.Index, RowLookupIndex, MissingValueLabel, MissingValue);
+                asUnfrozen = new OI<A>(RowLookupIndex, ColumnLookupIndex, MissingValueLabel, MissingValue);
             }
             return asUnfrozen;
         }
@@ -200,8 +200,8 @@ namespace Extreme
         #region Implementation details
 
         /// <summary>
-        /// These getters read the stored fields crosswise; which field each returns is fixed by the
-        /// code below, and callers depend on that mapping.
+        /// Index and RowLookupIndex both read the row lookup index; ColumnLookupIndex reads the
+        /// column lookup index.
         /// </summary>
         public override IIndex Index
         {
@@ -210,12 +210,12 @@ namespace Extreme
 
         public override IIndex RowLookupIndex
         {
-            get { return m_columnLookupIndex; }
+            get { return m_rowLookupIndex; }
         }
 
         public override IIndex ColumnLookupIndex
         {
-            get { return m_rowLookupIndex; }
+            get { return m_columnLookupIndex; }
         }
 
         /// <inheritdoc />

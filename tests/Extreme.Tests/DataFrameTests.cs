@@ -63,6 +63,21 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void ColumnIndexMappingKeepsRowAndColumnLookupIndexesApart()
+        {
+            Type type = typeof(Vector).Assembly.GetType("Extreme.MI`1", true).MakeGenericType(typeof(double));
+            object empty = type.GetField("TheIndexMapping").GetValue(null);
+            IIndex rows = Index.Create(new[] { "a", "b" }), columns = Index.Create(new[] { "x", "y" });
+            object mapping = type.GetMethod("WithRowLookupIndex").Invoke(empty, new object[] { rows });
+            mapping = type.GetMethod("WithColumnLookupIndex").Invoke(mapping, new object[] { columns });
+            Assert.Same(rows, type.GetProperty("RowLookupIndex").GetValue(mapping));
+            Assert.Same(columns, type.GetProperty("ColumnLookupIndex").GetValue(mapping));
+            object unfrozen = type.GetMethod("AsUnfrozen").Invoke(mapping, null);
+            Assert.Same(rows, type.GetProperty("RowLookupIndex").GetValue(unfrozen));
+            Assert.Same(columns, type.GetProperty("ColumnLookupIndex").GetValue(unfrozen));
+        }
+
+        [Fact]
         public void VectorSortsAndFillsMissingValues()
         {
             var values = Vector.Create(3.0, double.NaN, 1.0, double.NaN, double.NaN);
