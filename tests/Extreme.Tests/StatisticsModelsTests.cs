@@ -89,6 +89,15 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void NegativeBinomialFamily_LogLikelihoodIsTheLogOfTheProbability()
+        {
+            // k = 2, mean 1.5, y = 3: Gamma(3.5) / (Gamma(0.5) 3!) * 0.25^0.5 * 0.75^3 = 0.06591796875.
+            ModelFamily family = ModelFamily.NegativeBinomial(2);
+            double logLikelihood = family.KernelLogLikelihood(3, 1.5, 1, 1) + family.RemainderLogLikelihood(3, 1.5, 1, 1);
+            Assert.Equal(Math.Log(0.06591796875), logLikelihood, 10);
+        }
+
+        [Fact]
         public void KMeans_FindsTwoWellSeparatedClusters()
         {
             // Four points around (0, 0) and four around (10, 10), interleaved.

@@ -390,7 +390,7 @@ namespace Extreme.Statistics
                         y * Math.Log(numberOfTrials * mu)
                         - (y + 1.0 / numberOfTrials) * Math.Log(1 + numberOfTrials * mu)
                         + Special.LogGamma(y + 1.0 / numberOfTrials)
-                        - Special.LogGamma(numberOfTrials));
+                        - Special.LogGamma(1.0 / numberOfTrials));
                 }
             }
 

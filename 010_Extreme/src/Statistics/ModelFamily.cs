@@ -446,7 +446,7 @@ namespace Extreme.Statistics
                 }
                 return s*(y*Math.Log(k*mu) - (y + 1.0/k)*
                     Math.Log(1 + k * mu) +
-                    Special.LogGamma(y + 1.0/k) - Special.LogGamma(k));
+                    Special.LogGamma(y + 1.0/k) - Special.LogGamma(1.0/k));
             }
 
             public override double RemainderLogLikelihood(double y, double mu,
