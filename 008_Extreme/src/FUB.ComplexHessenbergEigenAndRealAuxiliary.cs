@@ -341,7 +341,7 @@ namespace Extreme
             {
                 info = -3;
             }
-            else if (normIn != MatrixNorm.MaximumAbsoluteColumnSum && normIn != MatrixNorm.MaximumAbsoluteColumnSum)
+            else if (!System.Enum.IsDefined(typeof(MatrixNorm), normIn))
             {
                 info = -4;
             }

@@ -221,5 +221,26 @@ namespace Extreme.Tests
             // An invalid argument comes back as an exception naming the argument, as in double precision.
             Assert.Throws<ArithmeticException>(() => lapack.LUDecompose(-1, 3, new Array2D<float>(3, 3), pivots, out int bad));
         }
+
+        [Fact]
+        public void SinglePrecisionBandTriangularSolve_UsesColumnNormsTheCallerSupplies()
+        {
+            // SLATBS with normin other than OneNorm takes cnorm as given. Upper band (kd = 1) of
+            // [[2, 1, 0], [0, 3, 1], [0, 0, 4]], b = A·(1, 2, 3) = (4, 9, 12); the off-diagonal column norms are (0, 1, 1).
+            var fub = typeof(ManagedLapackOfSingle).Assembly.GetType("Extreme.FUB", true);
+            var solve = Array.Find(fub.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public), m =>
+                m.Name == "O" && m.GetParameters().Length == 11 && m.GetParameters()[5].ParameterType == typeof(int)
+                && m.GetParameters()[6].ParameterType == typeof(Array2D<float>));
+            var ab = new Array2D<float>(new float[] { 0, 2, 1, 3, 1, 4 }, 0, 2);
+            var x = new Array1D<float>(new float[] { 4, 9, 12 });
+            var args = new object[] { MatrixTriangle.Upper, TransposeOperation.None, MatrixDiagonal.NonUnitDiagonal, MatrixNorm.InfinityNorm,
+                3, 1, ab, x, 0f, new Array1D<float>(new float[] { 0, 1, 1 }), 0 };
+            solve.Invoke(null, args);
+            Assert.Equal(0, (int)args[10]);
+            Assert.Equal(1f, (float)args[8]);
+            for (int i = 0; i < 3; i++)
+                Assert.True(Math.Abs(x[i] - (i + 1)) < 1e-5f);
+        }
+
     }
 }
