@@ -132,7 +132,7 @@ namespace Extreme
 			}
 
 			// Choose a shift
-			AB(i0, n0, z, pp, n0in, dmin, dmin1, dmin2, dn, dn1, dn2, out tau, out ttype, ref g);
+			AB(i0, n0, z, pp, n0in, dmin, dmin1, dmin2, dn, dn1, dn2, out tau, ref ttype, ref g);
 
 			// Start the qd iteration
 			bool done = false;

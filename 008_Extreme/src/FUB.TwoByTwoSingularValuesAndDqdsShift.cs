@@ -74,12 +74,11 @@ namespace Extreme
         /// <summary>
         /// Chooses the shift for the next dqds step on rows a..b of the qd array c, with stride 4
         /// and ping-pong index i; l, m, n are the latest minimum and related d values, and v
-        /// returns the shift type that steers later choices.
+        /// brings in the last shift type and returns the new one, which steers later choices.
         /// </summary>
-        public static void AB(int a, int b, Array1D<float> c, int i, int k, float l, float m, float n, float p, float q, float s, out float u, out int v, ref float w)
+        public static void AB(int a, int b, Array1D<float> c, int i, int k, float l, float m, float n, float p, float q, float s, out float u, ref int v, ref float w)
         {
             u = 0f;
-            v = 0;
 
             var pos = 0;
             var end = 0;

@@ -242,5 +242,22 @@ namespace Extreme.Tests
                 Assert.True(Math.Abs(x[i] - (i + 1)) < 1e-5f);
         }
 
+        [Fact]
+        public void SinglePrecisionDqdsShift_GrowsOnRepeatedType6Steps()
+        {
+            // SLASQ4: when the minimum d matches none of dn, dn1, dn2 the shift is g·dmin with g = 1/4 the first time
+            // and g moved a third of the way to 1 on each following call of the same type.
+            var fub = typeof(ManagedLapackOfSingle).Assembly.GetType("Extreme.FUB", true);
+            var shift = Array.Find(fub.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public), m =>
+                m.Name == "AB" && m.GetParameters().Length == 14);
+            var args = new object[] { 1, 3, new Array1D<float>(20), 0, 3, 1f, 2f, 3f, 4f, 5f, 6f, 0f, 0, 0f };
+            shift.Invoke(null, args);
+            Assert.Equal(-6, (int)args[12]);
+            Assert.Equal(0.25f, (float)args[11]);
+            shift.Invoke(null, args);
+            Assert.Equal(-6, (int)args[12]);
+            Assert.Equal(0.25f + 0.333f * 0.75f, (float)args[13], 5);
+            Assert.Equal((float)args[13], (float)args[11], 5);
+        }
     }
 }
