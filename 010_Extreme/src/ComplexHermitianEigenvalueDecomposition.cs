@@ -37,7 +37,9 @@ namespace Extreme
             }
             int dim = hermMat.RowCount;
             int errCode;
-            DenseMatrix<Complex<A>> Z = Matrix.Create<Complex<A>>(dim, dim);
+            // Z is a dense view of the working copy's storage, which the routine overwrites with
+            // the eigenvectors.
+            DenseMatrix<Complex<A>> Z = Matrix.Create<Complex<A>>(dim, dim, hermMat.Storage, MatrixElementOrder.ColumnMajor, ArrayMutability.MutableValues);
             DenseVector<A> W = Vector.Create<A>(dim);
             CoreImplementations<A>.Decompositions.HermitianEigenvalueDecompose(
                 'V', hermMat.StoredTriangle, dim, hermMat.Storage, W.Storage.AsArray1D(), out errCode);
