@@ -78,7 +78,7 @@ namespace Extreme
                 // The inverse is built as the sum of (1/λi) times the outer product of eigenvector
                 // i; with eigenvalues 2 and 4 the weights are 0.5 and 0.25.
                 inverse.AddOuterProduct((Complex<A>) Operations<A>.Reciprocal.Invoke(eigenvalues[i].Re), 
-                    eigenvectors.GetRow(i));
+                    eigenvectors.GetColumn(i));
             }
             return inverse;
         }
