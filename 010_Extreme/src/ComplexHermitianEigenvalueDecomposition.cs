@@ -125,7 +125,12 @@ namespace Extreme
             Vector<Complex<A>> eigenvalues = this.Eigenvalues;
             Matrix<Complex<A>> eigenvectors = this.Eigenvectors;
             // Solves by projecting onto the eigenvectors, scaling each component by 1/λ, then
-            // mapping back; the three steps must run in this order.
+            // mapping back; the three steps must run in this order. A equals Aᴴ, so None acts as
+            // ConjugateTranspose (the projection Vᴴ) and Conjugate as Transpose.
+            if ((operation & TransposeOperation.Transpose) == 0)
+            {
+                operation ^= TransposeOperation.ConjugateTranspose;
+            }
             result = LinearOperator<Complex<A>>.MultiplyInto(eigenvectors, operation, rightHandSide, result);
             result.ElementwiseDivideInPlace(eigenvalues);
             // XOR with ConjugateTranspose flips the operation, so the back-transform uses the
@@ -150,6 +155,10 @@ namespace Extreme
             }
             Vector<Complex<A>> eigenvalues = this.Eigenvalues;
             Matrix<Complex<A>> eigenvectors = this.Eigenvectors;
+            if ((operation & TransposeOperation.Transpose) == 0)
+            {
+                operation ^= TransposeOperation.ConjugateTranspose;
+            }
             result = LinearOperator<Complex<A>>.MultiplyInto(eigenvectors, operation, rightHandSide, result);
             // Divides row i by eigenvalue i, the matrix form of the vector elementwise division.
             result.UnscaleRowsInPlace(eigenvalues);
