@@ -171,14 +171,15 @@ namespace Extreme
             get
             {
                 this.Decompose();
-                // The factor list is built on first access and reused afterwards.
+                // The factor list is built on first access and reused afterwards, in the order V,
+                // D, Vᴴ, whose product is the matrix.
                 if (this.factors == null)
                 {
                     Matrix<Complex<A>>[] list = new Matrix<Complex<A>>[]
                     {
-                        this.Eigenvectors.ConjugateTranspose(),
+                        this.Eigenvectors,
                         Matrix.CreateDiagonal<Complex<A>>(this.Eigenvalues),
-                        this.Eigenvectors
+                        this.Eigenvectors.ConjugateTranspose()
                     };
                     this.factors = new ReadOnlyCollection<Matrix<Complex<A>>>(list);
                 }
