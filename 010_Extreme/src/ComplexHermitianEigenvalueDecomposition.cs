@@ -96,6 +96,12 @@ namespace Extreme
             this.Decompose();
             int num = 0;
             Vector<Complex<A>> eigenvalues = this.Eigenvalues;
+            // A negative tolerance selects the default eps * n * largest eigenvalue magnitude.
+            if (Operations<A>.Sign.Invoke(tolerance.Re) < 0)
+            {
+                tolerance = Operations<A>.Multiply.Invoke(Operations<A>.Multiply.Invoke(Operations<A>.Epsilon,
+                    Operations<A>.FromInt32.Invoke(eigenvalues.Length)), Vector.AbsoluteMax<A>(eigenvalues));
+            }
             for (int i = 0; i < eigenvalues.Length; i++)
             {
                 // Counts eigenvalues whose real magnitude is at least tolerance.Re; with tolerance
