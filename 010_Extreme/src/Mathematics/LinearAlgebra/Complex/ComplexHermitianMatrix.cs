@@ -402,7 +402,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             // matrix holds the mirrored entry, which must be conjugated.
             if (row > column)
             {
-                if (triangleMode == MatrixTriangle.Lower)
+                if (triangleMode == MatrixTriangle.Upper)
                 {
                     DoubleComplex tmp = values[column, row];
                     return tmp.Conjugate();
@@ -411,7 +411,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             }
             else if (row < column)
             {
-                if (triangleMode == MatrixTriangle.Lower)
+                if (triangleMode == MatrixTriangle.Upper)
                 {
                     return values[row, column];
                 }
@@ -445,7 +445,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             // A write always lands in the stored triangle: a value aimed at the other triangle is
             // stored conjugated at the mirrored position, so reading it back gives the value
             // written.
-            if (triangleMode == MatrixTriangle.Lower)
+            if (triangleMode == MatrixTriangle.Upper)
             {
                 if (row < column)
                 {
