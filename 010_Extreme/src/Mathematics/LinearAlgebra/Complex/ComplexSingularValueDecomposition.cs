@@ -185,12 +185,18 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
         /// <returns>The determinant of a matrix.</returns>
         public override DoubleComplex GetDeterminant()
         {
+            // The phase comes from both singular vector sets, so the request is widened before
+            // the decomposition.
+            if (Done && requestedFactors != SingularValueDecompositionFactors.All)
+                throw new InvalidOperationException();
+            requestedFactors = SingularValueDecompositionFactors.All;
+
             Decompose();
 
-            // This is the product of the singular values, which equals |det A|. The phase of the
-            // determinant is not recovered.
-            DoubleComplex result = singularValues[0];
-            for (int i = 1; i < singularValues.Length; i++)
+            // The product of the singular values equals |det A|; det U times the conjugate of
+            // det V gives the phase.
+            DoubleComplex result = leftSingularVectors.GetDeterminant() * rightSingularVectors.GetDeterminant().Conjugate();
+            for (int i = 0; i < singularValues.Length; i++)
                 result *= singularValues.GetValue(i);
 
             return result;
