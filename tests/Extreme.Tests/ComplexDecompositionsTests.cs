@@ -40,6 +40,18 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void SingularValueDecompositionDeterminant_KeepsTheSignAndPhase()
+        {
+            // det(i·[[3, 0], [4, 5]]) = -15 and det([[1, 2], [i, 3]]) = 3 - 2i; the singular values alone give 15 and |3 - 2i|.
+            var a = Matrix.Create(2, 2, new[] { C(0, 3), C(0, 4), C(0, 0), C(0, 5) }, MatrixElementOrder.ColumnMajor);
+            var b = Matrix.Create(2, 2, new[] { C(1, 0), C(0, 1), C(2, 0), C(3, 0) }, MatrixElementOrder.ColumnMajor);
+            Assert.True((a.GetSingularValueDecomposition(SingularValueDecompositionFactors.All, false).GetDeterminant() - C(-15, 0)).Magnitude < 1e-12);
+            Assert.True((b.GetSingularValueDecomposition(SingularValueDecompositionFactors.SingularValues, false).GetDeterminant() - C(3, -2)).Magnitude < 1e-12);
+            // det([[1, 2], [3, 4]]) = -2.
+            Assert.Equal(-2.0, Matrix.Create(2, 2, new double[] { 1, 3, 2, 4 }, MatrixElementOrder.ColumnMajor).GetSingularValueDecomposition(SingularValueDecompositionFactors.All, false).GetDeterminant(), 12);
+        }
+
+        [Fact]
         public void ComplexCholeskyInverse_TimesTheMatrixIsTheIdentity()
         {
             // P = [[4, 2 + 2i, 0], [2 - 2i, 5, 1 + i], [0, 1 - i, 3]] is Hermitian positive definite.

@@ -231,12 +231,20 @@ namespace Extreme.Mathematics.LinearAlgebra {
     /// determinant.
     /// </returns>
     public override T GetDeterminant() {
+      if (Done && (leftSingularVectors == null || rightSingularVectors == null))
+        throw new InvalidOperationException();
+      // The sign or phase comes from the singular vectors, so both sides are requested before
+      // decomposing.
+      if (!Done)
+        requestedFactors |= SingularValueDecompositionFactors.All;
       Decompose();
 
-      // Product of all singular values, e.g. 3, 2 and 0.5 give 3.
-      T determinant = singularValues[0];
+      // det U times the conjugate of det V times all singular values, e.g. det U = 1, det V = -1
+      // and 3, 2 and 0.5 give -3.
+      T determinant = Operations<T>.Multiply(leftSingularVectors.GetDeterminant(),
+        Operations<T>.Conjugate(rightSingularVectors.GetDeterminant()));
 
-      for (int i = 1; i < singularValues.Length; i++)
+      for (int i = 0; i < singularValues.Length; i++)
         determinant = Operations<T>.Multiply(determinant, singularValues.GetValue(i));
 
       return determinant;
