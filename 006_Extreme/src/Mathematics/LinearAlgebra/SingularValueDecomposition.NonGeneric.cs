@@ -214,16 +214,19 @@ namespace Extreme.Mathematics.LinearAlgebra
 		}
 
 		/// <summary>
-		/// Multiplies all singular values. For example, 3, 2 and 0.5 give 3.
+		/// Multiplies all singular values and the determinants of U and V, which give the sign.
+		/// For example, 3, 2 and 0.5 with det U = 1 and det V = -1 give -3.
 		/// </summary>
 		public override double GetDeterminant()
 		{
+			// Put all factors
+			requestedFactors = SingularValueDecompositionFactors.All;
 			Decompose();
 
 			// Calculate product of values
-			double result = s[0];
+			double result = u.GetDeterminant() * v.GetDeterminant();
 
-			for (int i = 1; i < s.Length; i++)
+			for (int i = 0; i < s.Length; i++)
 				result *= s.GetValue(i);
 
 			return result;

@@ -52,10 +52,14 @@ namespace Extreme.Mathematics.LinearAlgebra
             // The determinant is defined only for square matrices, so this is checked before any
             // decomposition work.
             Verify.Square(this);
+            // The sign or phase comes from the singular vectors, so they are requested before
+            // decomposing.
+            requestedFactors = SingularValueDecompositionFactors.Thin;
             Decompose();
-            // The determinant is the product of the singular values.
-            T d = singularValues[0];
-            for (int i = 1; i < singularValues.Length; i++)
+            // The determinant is det U times the conjugate of det V times the product of the
+            // singular values.
+            T d = Operations<T>.Multiply(U.GetDeterminant(), Operations<T>.Conjugate(V.GetDeterminant()));
+            for (int i = 0; i < singularValues.Length; i++)
             {
                 d = Operations<T>.Multiply(d, (singularValues.GetValue(i)));
             }

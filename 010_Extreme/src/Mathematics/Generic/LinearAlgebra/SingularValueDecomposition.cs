@@ -167,12 +167,20 @@ namespace Extreme.Mathematics.Generic.LinearAlgebra {
         /// The determinant.
         /// </returns>
         public override T GetDeterminant() {
+            // The sign or phase comes from the singular vectors. Setting the request here has
+            // effect only if Decompose has not yet run.
+            if (!Done) {
+                requestedFactors = SingularValueDecompositionFactors.Thin;
+            }
+
             Decompose();
 
-            // Singular values are non-negative, so this product is the absolute value of the
-            // determinant. For values 3 and 2 it gives 6.
-            T determinant = singularValues[0];
-            for (int i = 1; i < singularValues.Length; i++) {
+            // Singular values are non-negative, so their product is the absolute value of the
+            // determinant; det U times the conjugate of det V gives its sign or phase. For values
+            // 3 and 2 with det U = 1 and det V = -1 it gives -6.
+            T determinant = Operations<T>.Multiply(leftSingularVectors.GetDeterminant(),
+                Operations<T>.Conjugate(rightSingularVectors.GetDeterminant()));
+            for (int i = 0; i < singularValues.Length; i++) {
                 determinant = Operations<T>.Multiply(determinant,
                     singularValues.GetValue(i));
             }
