@@ -608,9 +608,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             if (this.columnCount != rightHandSide.Length)
                 throw new DimensionMismatchException(DimensionType.Length, "rightHandSide", DimensionType.Column);
 
-            // Only the leading columnCount rows take part in the solve, so a tall matrix is
-            // accepted and a wide one is rejected.
+            // Only the leading columnCount rows take part in the solve, so a tall upper matrix (its
+            // extra rows are zero) is accepted; a tall lower one, whose extra rows would be left
+            // out, and a wide one are rejected.
             if (this.rowCount < this.columnCount)
+                throw new DimensionMismatchException(Resources.GetString("matrixNotSquareInstance"));
+            if (this.columnCount < this.rowCount && this.triangleMode == MatrixTriangleMode.Lower)
                 throw new DimensionMismatchException(Resources.GetString("matrixNotSquareInstance"));
 
             // A zero on the diagonal makes a triangular matrix singular; this check is made before

@@ -553,9 +553,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                 throw new ArgumentNullException("rightHandSide");
             if (ColumnCount != rightHandSide.Length)
                 throw new DimensionMismatchException(DimensionType.Length, "rightHandSide", DimensionType.Column);
-            // Only the leading ColumnCount square block is used, so a matrix with more rows than
-            // columns is accepted.
+            // Only the leading ColumnCount square block is used, so an upper matrix with more rows
+            // than columns (its extra rows are zero) is accepted; a lower one is not, because its
+            // extra rows would be left out.
             if (RowCount < ColumnCount)
+                throw new DimensionMismatchException(Strings.Get("matrixNotSquareInstance"));
+            if (ColumnCount < RowCount && this.triangleMode == MatrixTriangle.Lower)
                 throw new DimensionMismatchException(Strings.Get("matrixNotSquareInstance"));
 
             // Check singularity.
