@@ -54,16 +54,16 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                                 if (alpha != 1)
                                     BlasLevel1.DscalUnitary(alpha, actualN, b, bSubOffset + i, ldb);
 
-                                // Each index here moves one column (lda or ldb) per step, so ka
-                                // walks across row i of A while kb walks down row k of B.
-                                for (int k = i + 1, ka = ia + lda, kb = bSubOffset + ldb;
-                                    k < m; k++, ka += lda, kb += ldb)
+                                // ka moves one column (lda) per step, walking across row i of
+                                // A, while kb is the start of row k of B, read with stride ldb.
+                                for (int k = i + 1, ka = ia + lda, kb = bSubOffset + k;
+                                    k < m; k++, ka += lda, kb++)
                                 {
                                     var temp = a[ka];
                                     // Zero entries are skipped, which avoids a full row update for
                                     // sparse rows of A.
                                     if (temp != 0)
-                                        BlasLevel1.Daxpy(actualN, temp, b, kb, 1, b, bSubOffset + i, ldb);
+                                        BlasLevel1.Daxpy(actualN, temp, b, kb, ldb, b, bSubOffset + i, ldb);
                                 }
                             }
                         });
@@ -87,12 +87,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                             {
                                 if (alpha != 1)
                                     BlasLevel1.DscalUnitary(alpha, actualN, b, bSubOffset + i, ldb);
-                                for (int k = i + 1, ka = ia + lda, kb = bSubOffset + ldb;
-                                    k < m; k++, ka += lda, kb += ldb)
+                                for (int k = i + 1, ka = ia + lda, kb = bSubOffset + k;
+                                    k < m; k++, ka += lda, kb++)
                                 {
                                     var temp = a[ka];
                                     if (temp != 0)
-                                        BlasLevel1.Daxpy(actualN, temp, b, kb, 1, b, bSubOffset + i, ldb);
+                                        BlasLevel1.Daxpy(actualN, temp, b, kb, ldb, b, bSubOffset + i, ldb);
                                 }
                             }
                         });
@@ -118,12 +118,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                             {
                                 if (alpha != 1)
                                     BlasLevel1.DscalUnitary(alpha, actualN, b, bSubOffset + i, ldb);
-                                for (int k = i + 1, ka = ia + 1, kb = bSubOffset + ldb * k;
-                                    k < m; k++, ka++, kb += ldb)
+                                for (int k = i + 1, ka = ia + 1, kb = bSubOffset + k;
+                                    k < m; k++, ka++, kb++)
                                 {
                                     var temp = a[ka];
                                     if (temp != 0)
-                                        BlasLevel1.Daxpy(actualN, temp, b, kb, 1, b, bSubOffset + i, ldb);
+                                        BlasLevel1.Daxpy(actualN, temp, b, kb, ldb, b, bSubOffset + i, ldb);
                                 }
                                 // The row is divided by the diagonal entry at the end, so a zero
                                 // diagonal yields infinities or NaN rather than an exception.
@@ -153,12 +153,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                             {
                                 if (alpha != 1)
                                     BlasLevel1.DscalUnitary(alpha, actualN, b, bSubOffset + i, ldb);
-                                for (int k = i + 1, ka = ia + 1, kb = bSubOffset + ldb * k;
-                                    k < m; k++, ka++, kb += ldb)
+                                for (int k = i + 1, ka = ia + 1, kb = bSubOffset + k;
+                                    k < m; k++, ka++, kb++)
                                 {
                                     double temp = a[ka];
                                     if (temp != 0)
-                                        BlasLevel1.Daxpy(actualN, temp, b, kb, 1, b, bSubOffset + i, ldb);
+                                        BlasLevel1.Daxpy(actualN, temp, b, kb, ldb, b, bSubOffset + i, ldb);
                                 }
                             }
                         });
@@ -187,12 +187,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                                 if (alpha != 1)
                                     BlasLevel1.DscalUnitary(alpha, actualN, b, ibs, ldb);
                                 // ka steps by 1, walking down column i of A below the diagonal.
-                                for (int k = i + 1, ka = ia + 1, kb = bSubOffset + ldb * k;
-                                    k < m; k++, ka++, kb += ldb)
+                                for (int k = i + 1, ka = ia + 1, kb = bSubOffset + k;
+                                    k < m; k++, ka++, kb++)
                                 {
                                     var temp = a[ka];
                                     if (temp != 0)
-                                        BlasLevel1.Daxpy(actualN, temp, b, kb, 1, b, ibs, ldb);
+                                        BlasLevel1.Daxpy(actualN, temp, b, kb, ldb, b, ibs, ldb);
                                 }
                                 // The diagonal factor is applied last, after alpha and the
                                 // off-diagonal terms; a zero diagonal is not checked.
@@ -224,12 +224,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                                 if (alpha != 1)
                                     BlasLevel1.DscalUnitary(alpha, actualN, b, ibs, ldb);
 
-                                for (int k = i + 1, ka = ia + 1, kb = bSubOffset + ldb * k;
-                                    k < m; k++, ka++, kb += ldb)
+                                for (int k = i + 1, ka = ia + 1, kb = bSubOffset + k;
+                                    k < m; k++, ka++, kb++)
                                 {
                                     var temp2 = a[ka];
                                     if (temp2 != 0)
-                                        BlasLevel1.Daxpy(actualN, temp2, b, kb, 1, b, ibs, ldb);
+                                        BlasLevel1.Daxpy(actualN, temp2, b, kb, ldb, b, ibs, ldb);
                                 }
                             }
                         });
@@ -258,12 +258,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                                     BlasLevel1.DscalUnitary(alpha, actualN, b, ibs, ldb);
                                 // ka steps by lda, walking along row i of the stored lower
                                 // triangle, which is column i of the transpose.
-                                for (int k = i + 1, ka = ia + lda, kb = bSubOffset + ldb * k;
-                                    k < m; k++, ka += lda, kb += ldb)
+                                for (int k = i + 1, ka = ia + lda, kb = bSubOffset + k;
+                                    k < m; k++, ka += lda, kb++)
                                 {
                                     var temp = a[ka];
                                     if (temp != 0)
-                                        BlasLevel1.Daxpy(actualN, temp, b, kb, 1, b, ibs, ldb);
+                                        BlasLevel1.Daxpy(actualN, temp, b, kb, ldb, b, ibs, ldb);
                                 }
                                 // Division by the diagonal comes after alpha and the off-diagonal
                                 // updates.
@@ -296,12 +296,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                                 double temp2;
                                 if (alpha != 1)
                                     BlasLevel1.DscalUnitary(alpha, actualN, b, ibs, ldb);
-                                for (int k = i + 1, ka = ia + lda, kb = bSubOffset + ldb * k;
-                                    k < m; k++, ka += lda, kb += ldb)
+                                for (int k = i + 1, ka = ia + lda, kb = bSubOffset + k;
+                                    k < m; k++, ka += lda, kb++)
                                 {
                                     temp2 = a[ka];
                                     if (temp2 != 0)
-                                        BlasLevel1.Daxpy(actualN, temp2, b, kb, 1, b, ibs, ldb);
+                                        BlasLevel1.Daxpy(actualN, temp2, b, kb, ldb, b, ibs, ldb);
                                 }
                             }
                         });
