@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Threading;
 using System.Threading.Tasks;
 using EvmeVo.Dtos;
 using EvmeVo.Services;
@@ -6,6 +7,7 @@ using GenICamDriverModule.Module;
 using GenICamModuleSdk.Device;
 using LorsaLix.Device;
 using LorsaLix.Dtos;
+using OpenCvSharp;
 using Unity;
 using Xunit;
 
@@ -21,14 +23,20 @@ public class SimulatedCameraTests
         var camera = (IGenICamDeviceController)resolver.Resolve(found.ElectronicItem.Properties, found.ElectronicItem.Id,
             EConnectionType.Ethernet);
         Assert.True(camera.Connect(new CameraIpAddressPortPair(found.IpPair, found.GenTlProducer)));
-        var frames = new BlockingCollection<(int Width, int Height, int Channels)>();
-        camera.AddOnImageGrabEvent(frame => frames.Add((frame.Width, frame.Height, frame.Channels())));
+        var frames = new BlockingCollection<(int Width, int Height, int Channels, bool Unchanged)>();
+        camera.AddOnImageGrabEvent(frame =>
+        {
+            // The camera sends more frames while the handler works; the frame handed on stays as it came.
+            var first = frame.At<Vec3b>(0, 0);
+            Thread.Sleep(300);
+            frames.Add((frame.Width, frame.Height, frame.Channels(), frame.At<Vec3b>(0, 0).Equals(first)));
+        });
 
         camera.SetPixelSizeAndOffset(640, 480, 16, 16);
         camera.ContinuousShot();
 
         Assert.True(frames.TryTake(out var grabbed, 5000));
-        Assert.Equal((640, 480, 3), grabbed);
+        Assert.Equal((640, 480, 3, true), grabbed);
         camera.Stop();
         camera.Disconnect(true);
         Assert.False(camera.IsConnected());

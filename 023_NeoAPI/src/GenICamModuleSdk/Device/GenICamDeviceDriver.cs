@@ -201,7 +201,10 @@ namespace GenICamModuleSdk.Device
                         if (!buffer.IsIncomplete)
                         {
                             var frame = BufferToMat(buffer);
-                            InvokeNewMat(frame);
+                            // The callback gets a clone, as in GetMatImage, because the buffer is
+                            // requeued below while the callback may still run.
+                            InvokeNewMat(frame.Clone());
+                            frame.Dispose();
                         }
                         else
                             _processing = false;
