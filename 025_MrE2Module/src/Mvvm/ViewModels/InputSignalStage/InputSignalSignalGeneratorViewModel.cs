@@ -538,11 +538,23 @@ namespace MrE2Module.Mvvm.ViewModels.InputSignalStage
                 return;
             }
 
-            // The running state is applied before the values and the unit last. Until the unit is
-            // applied, the limit functions still see the previous unit.
+            // The running state is applied first and the unit before the values, so the limit
+            // functions that validate the values see the model's unit, not the -1 of a view model
+            // that has had no unit yet.
             if (IsRunning != model.IsRunning)
             {
                 IsRunning = model.IsRunning;
+            }
+
+            // This is applied before the unit, so UnitChanged receives the model's real-time flag.
+            if (_isRealTimeInputEnabled != model.IsRealTimeInputEnabled)
+            {
+                IsRealTimeInputEnabled = model.IsRealTimeInputEnabled;
+            }
+
+            if (SelectedOption != (int)model.Unit)
+            {
+                SelectedOption = (int)model.Unit;
             }
 
             // Only a difference above 0.0001 reassigns the value. A value echoed back with float
@@ -570,17 +582,6 @@ namespace MrE2Module.Mvvm.ViewModels.InputSignalStage
             if (_shape != (int)model.ValuesForAxis.Shape)
             {
                 Shape = (int) model.ValuesForAxis.Shape;
-            }
-
-            // This is applied before the unit, so UnitChanged receives the model's real-time flag.
-            if (_isRealTimeInputEnabled != model.IsRealTimeInputEnabled)
-            {
-                IsRealTimeInputEnabled = model.IsRealTimeInputEnabled;
-            }
-
-            if (SelectedOption != (int)model.Unit)
-            {
-                SelectedOption = (int)model.Unit;
             }
         }
     }
