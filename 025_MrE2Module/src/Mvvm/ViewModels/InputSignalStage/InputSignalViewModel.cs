@@ -373,12 +373,13 @@ namespace MrE2Module.Mvvm.ViewModels.InputSignalStage
             SelectedSignalY = model.SelectedSignalY;
             
             // Guarded so that ToggleRealTime is not sent again on every model update. The start
-            // button stays hidden while real-time input is on.
+            // button stays hidden while real-time input is on; it follows the model on every
+            // update, also when it echoes a real-time value the user already set.
             if (IsRealTimeInputEnabled != model.IsRealTime)
             {
                 IsRealTimeInputEnabled = model.IsRealTime;
-                IsStartButtonVisibleAndEnabled = !model.IsRealTime;
             }
+            IsStartButtonVisibleAndEnabled = !model.IsRealTime;
             
             if (ProgressVisibility != model.ArbitraryVectorValuesEdit.ProgressVisibility)
             {
