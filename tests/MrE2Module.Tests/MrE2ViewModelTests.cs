@@ -1,6 +1,11 @@
 using System.Reflection;
+using GeneralModuleUi.Mvvm.Module.Model;
 using MrE2Module.Mvvm.Models.ControlModeStage;
+using MrE2Module.Mvvm.Models.InputConditioningStage;
+using MrE2Module.Mvvm.Models.OutputStage;
 using MrE2Module.Mvvm.ViewExecutors.ControlModeStage;
+using MrE2Module.Mvvm.ViewExecutors.InputConditioningStage;
+using MrE2Module.Mvvm.ViewExecutors.OutputStage;
 using MrE2Module.Mvvm.ViewModels.ControlModeStage;
 using MrE2Module.Mvvm.ViewModels.InputConditioningStage;
 using MrE2Module.Mvvm.ViewModels.OutputStage;
@@ -79,5 +84,21 @@ public class MrE2ViewModelTests
 
         inputConditioning.SetToDevice();
         outputSignal.SetToDevice();
+    }
+
+    [Fact]
+    public void StartButtons_HideWhenTheModelEchoesRealTimeSetByTheUser()
+    {
+        var (outputSignalExecutor, _) = ExecutorFake.Of<IOutputSignalViewExecutor>(null);
+        var outputSignal = new OutputSignalViewModel { ViewExecutor1 = outputSignalExecutor };
+        outputSignal.IsRealTimeInputEnabled = true;
+        outputSignal.OnViewExecutorChange(new OutputSignalModel(new ActionButtonContextMenuItem[0], null, null, null, true));
+        Assert.False(outputSignal.IsStartButtonVisibleAndEnabled);
+
+        var (inputConditioningExecutor, _) = ExecutorFake.Of<IInputConditioningViewExecutor>(null);
+        var inputConditioning = new InputConditioningViewModel { ViewExecutor1 = inputConditioningExecutor };
+        inputConditioning.IsRealTimeInputEnabled = true;
+        inputConditioning.OnViewExecutorChange(new InputConditioningModel(new ActionButtonContextMenuItem[0], null, null, null, true));
+        Assert.False(inputConditioning.IsStartButtonVisibleAndEnabled);
     }
 }

@@ -197,14 +197,14 @@ namespace MrE2Module.Mvvm.ViewModels.InputConditioningStage
             SelectedConditioningX = model.SelectedConditioningX;
             SelectedConditioningY = model.SelectedConditioningY;
 
-            // Real-time mode and the start button change together: while real-time is on, the
-            // start button is hidden and disabled. The button is only touched when the mode
-            // actually changes.
+            // While real-time is on, the start button is hidden and disabled. The mode is only
+            // set when it actually changes; the button follows the model on every update, also
+            // when it echoes a mode the user already set.
             if (IsRealTimeInputEnabled != model.IsRealTime)
             {
                 IsRealTimeInputEnabled = model.IsRealTime;
-                IsStartButtonVisibleAndEnabled = !model.IsRealTime;
             }
+            IsStartButtonVisibleAndEnabled = !model.IsRealTime;
         }
     }
 }

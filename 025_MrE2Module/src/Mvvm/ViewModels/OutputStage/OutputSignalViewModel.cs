@@ -144,13 +144,14 @@ namespace MrE2Module.Mvvm.ViewModels.OutputStage
             SelectedOutputSignalY = model.SelectedOutputSignalY;
 
             // The start button is hidden whenever real-time input is on, because values go live
-            // then. Both flags change only when real-time differs, and the setter notifies the
-            // executor again.
+            // then. The flag changes only when real-time differs, and the setter notifies the
+            // executor again. The button follows the model on every update, also when it echoes
+            // a real-time value the user already set.
             if (IsRealTimeInputEnabled != model.IsRealTime)
             {
                 IsRealTimeInputEnabled = model.IsRealTime;
-                IsStartButtonVisibleAndEnabled = !model.IsRealTime;
             }
+            IsStartButtonVisibleAndEnabled = !model.IsRealTime;
         }
     }
 }
