@@ -13,6 +13,7 @@ using FenbeZa.Module;
 using FenbeZa.Mvvm.Models.FocalPower;
 using FenbeZa.Mvvm.ViewExecutors;
 using FenbeZa.Mvvm.ViewExecutors.FocalPower;
+using FenbeZa.Mvvm.ViewModels.FocalPower;
 using FenbeZa.Redux.Actions.FocalPower;
 using FenbeZa.Services;
 using GeneralModuleUi.Dto;
@@ -210,6 +211,16 @@ namespace FenbeZa.Tests
 
             Assert.True(reduced.IsRealTime && reduced.ContinuousModeModel.IsRealTime && reduced.SwitchedModeModel.IsRealTime && reduced.WaveformModeModel.IsRealTime);
             Assert.Equal(1, reducer.Id);
+        }
+
+        [Fact]
+        public void StartButtonHidesWhenTheModelEchoesRealTimeSetByTheUser()
+        {
+            var container = ConnectedModule(out _);
+            var viewModel = new FocalSystemViewModel { ViewExecutor1 = Executor<IFocalSystemViewExecutor>(container) };
+            viewModel.IsRealTimeInputEnabled = true;
+            viewModel.OnViewExecutorChange(new FocalSystemModel(new GeneralModuleUi.Mvvm.Module.Model.ActionButtonContextMenuItem[0], ImmutableList<string>.Empty, null, true, true));
+            Assert.False(viewModel.IsStartButtonVisibleAndEnabled);
         }
 
         [Fact]

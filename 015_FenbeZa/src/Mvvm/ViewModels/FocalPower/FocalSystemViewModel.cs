@@ -293,10 +293,10 @@ public class FocalSystemViewModel
         if (IsRealTimeInputEnabled != model.IsRealTime)
         {
             IsRealTimeInputEnabled = model.IsRealTime;
-            // The start button is shown and enabled only while real-time input is off, and it is
-            // updated only together with a real-time change.
-            IsStartButtonVisibleAndEnabled = !model.IsRealTime;
         }
+        // The start button is shown and enabled only while real-time input is off; it follows the
+        // model on every update, also when the model echoes a real-time value the user already set.
+        IsStartButtonVisibleAndEnabled = !model.IsRealTime;
         if (IsRealTimeInputAllowed != model.IsRealTimeInputAllowed)
         {
             IsRealTimeInputAllowed = model.IsRealTimeInputAllowed;
