@@ -37,6 +37,12 @@ public class SimulatedCameraTests
 
         Assert.True(frames.TryTake(out var grabbed, 5000));
         Assert.Equal((640, 480, 3, true), grabbed);
+        // With a software trigger, a frame the camera gives back stays as it came while the next frames are taken.
+        camera.UnregisterNewBufferEvent();
+        var image = camera.GetMatImage();
+        var pixel = image.At<Vec3b>(0, 0);
+        for (int i = 0; i < 4; i++) camera.GetMatImage();
+        Assert.Equal(pixel, image.At<Vec3b>(0, 0));
         camera.Stop();
         camera.Disconnect(true);
         Assert.False(camera.IsConnected());

@@ -835,10 +835,13 @@ namespace GenICamModuleSdk.Device
                 {
                     var mat1 = BufferToMat(bufferFilled);
                     // The callback gets a clone because InvokeNewMat disposes what it is given;
-                    // the caller gets mat1.
+                    // the caller gets a clone too, because the buffer mat1 points into is
+                    // requeued below.
                     var copy = mat1.Clone();
                     InvokeNewMat(copy);
-                    return mat1;
+                    var frame = mat1.Clone();
+                    mat1.Dispose();
+                    return frame;
                 }
 
                 return retries > 0 ? GetMatImage(retries - 1) : null;
