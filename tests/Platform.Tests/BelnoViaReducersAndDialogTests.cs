@@ -56,6 +56,29 @@ public class BelnoViaReducersAndDialogTests
         Assert.Same(before, after);
     }
 
+    /// <summary>
+    /// Opening a section of the collapsed toolbox reopens the toolbox; the state it came from stays
+    /// collapsed.
+    /// </summary>
+    [Theory]
+    [InlineData(nameof(ToggleProductCollapseAction))]
+    public void TogglingASectionOfTheCollapsedToolboxLeavesThePreviousStateAsItWas(string action)
+    {
+        var before = State(ImmutableList<ElectronicItemState>.Empty, null, ImmutableList<ProductItemState>.Empty);
+        before.ToolboxState = new ToolboxState(new ToolboxPropertiesState(40, false), new ElectronicsState([], false, null),
+            new ProductsState([], false, null), new DeviceSystemsState([], false));
+
+        var after = action switch
+        {
+            _ => new ToggleCollapseProductsReducer().Execute(before, new ToggleProductCollapseAction())
+        };
+
+        Assert.True(after.ToolboxState.ToolboxProperties.Expanded);
+        Assert.True(after.ToolboxState.Products.Expanded || after.ToolboxState.Systems.Expanded);
+        Assert.False(before.ToolboxState.ToolboxProperties.Expanded);
+        Assert.False(before.ToolboxState.Electronics.Expanded || before.ToolboxState.Products.Expanded || before.ToolboxState.Systems.Expanded);
+    }
+
     private sealed class AddElectronicsDialog : AddElectronicsDialogViewModel
     {
         public void Apply(AddElectronicsDialogModel model) => OnViewExecutorChange(model);

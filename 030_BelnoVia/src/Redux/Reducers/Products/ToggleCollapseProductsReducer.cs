@@ -12,15 +12,18 @@ public class ToggleCollapseProductsReducer : AbstractReducer<ReduxState, ToggleP
     /// </summary>
     protected override ReduxState ExecuteReducer(ReduxState state, ToggleProductCollapseAction action)
     {
-        // Only the top level is copied, so ToolboxState and Products here are the same objects the
-        // old state holds.
+        // ToolboxState and each section changed here are copied first, so the old state keeps its
+        // own objects.
         var newState = state.Copy();
+        newState.ToolboxState = newState.ToolboxState.Copy();
+        newState.ToolboxState.Products = newState.ToolboxState.Products.Copy();
 
         newState.ToolboxState.Products.Expanded = !state.ToolboxState.Products.Expanded;
 
         if (!state.ToolboxState.ToolboxProperties.Expanded)
         {
             newState.ToolboxState.ToolboxProperties = new ToolboxPropertiesState(240, true);
+            newState.ToolboxState.Systems = newState.ToolboxState.Systems.Copy();
             newState.ToolboxState.Systems.Expanded = true;
         }
 
