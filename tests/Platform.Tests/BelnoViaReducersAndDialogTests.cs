@@ -4,6 +4,7 @@ using BelnoVia.Mvvm.ViewModel;
 using BelnoVia.Redux.Actions;
 using BelnoVia.Redux.Reducers.Electronics;
 using BelnoVia.Redux.Reducers.Products;
+using BelnoVia.Redux.Reducers.Systems;
 using BelnoVia.Redux.State;
 using BelnoVia.Utils;
 using EvmeVo.Dtos;
@@ -62,6 +63,7 @@ public class BelnoViaReducersAndDialogTests
     /// </summary>
     [Theory]
     [InlineData(nameof(ToggleProductCollapseAction))]
+    [InlineData(nameof(SystemsToggleCollapseAction))]
     public void TogglingASectionOfTheCollapsedToolboxLeavesThePreviousStateAsItWas(string action)
     {
         var before = State(ImmutableList<ElectronicItemState>.Empty, null, ImmutableList<ProductItemState>.Empty);
@@ -70,7 +72,8 @@ public class BelnoViaReducersAndDialogTests
 
         var after = action switch
         {
-            _ => new ToggleCollapseProductsReducer().Execute(before, new ToggleProductCollapseAction())
+            nameof(ToggleProductCollapseAction) => new ToggleCollapseProductsReducer().Execute(before, new ToggleProductCollapseAction()),
+            _ => new ToggleCollapseSystemsReducer().Execute(before, new SystemsToggleCollapseAction())
         };
 
         Assert.True(after.ToolboxState.ToolboxProperties.Expanded);

@@ -13,9 +13,10 @@ namespace BelnoVia.Redux.Reducers.Systems
         protected override ReduxState ExecuteReducer(ReduxState state, SystemsToggleCollapseAction action)
         {
             var copiedState = state.Copy();
+            copiedState.ToolboxState = copiedState.ToolboxState.Copy();
 
-            // Systems is changed without being copied, so this may also change the earlier state's
-            // objects.
+            // Systems is copied before it changes, so the earlier state keeps its own objects.
+            copiedState.ToolboxState.Systems = copiedState.ToolboxState.Systems.Copy();
             copiedState.ToolboxState.Systems.Expanded = !state.ToolboxState.Systems.Expanded;
             
             if (!state.ToolboxState.ToolboxProperties.Expanded)
