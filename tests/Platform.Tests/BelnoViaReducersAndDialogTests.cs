@@ -64,6 +64,7 @@ public class BelnoViaReducersAndDialogTests
     [Theory]
     [InlineData(nameof(ToggleProductCollapseAction))]
     [InlineData(nameof(SystemsToggleCollapseAction))]
+    [InlineData(nameof(ToggleElectronicsCollapseAction))]
     public void TogglingASectionOfTheCollapsedToolboxLeavesThePreviousStateAsItWas(string action)
     {
         var before = State(ImmutableList<ElectronicItemState>.Empty, null, ImmutableList<ProductItemState>.Empty);
@@ -73,7 +74,8 @@ public class BelnoViaReducersAndDialogTests
         var after = action switch
         {
             nameof(ToggleProductCollapseAction) => new ToggleCollapseProductsReducer().Execute(before, new ToggleProductCollapseAction()),
-            _ => new ToggleCollapseSystemsReducer().Execute(before, new SystemsToggleCollapseAction())
+            nameof(SystemsToggleCollapseAction) => new ToggleCollapseSystemsReducer().Execute(before, new SystemsToggleCollapseAction()),
+            _ => new ToggleCollapseElectronicsReducer().Execute(before, new ToggleElectronicsCollapseAction())
         };
 
         Assert.True(after.ToolboxState.ToolboxProperties.Expanded);
