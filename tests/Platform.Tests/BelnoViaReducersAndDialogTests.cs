@@ -1,13 +1,24 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Collections.Immutable;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using BelnoVia.Dto;
 using BelnoVia.Mvvm.Models;
+using BelnoVia.Mvvm.ViewExecutors;
 using BelnoVia.Mvvm.ViewModel;
 using BelnoVia.Redux.Actions;
 using BelnoVia.Redux.Reducers.Electronics;
 using BelnoVia.Redux.Reducers.Products;
 using BelnoVia.Redux.Reducers.Systems;
 using BelnoVia.Redux.State;
+using BelnoVia.Resources.Localization;
+using BelnoVia.Services;
 using BelnoVia.Utils;
 using EvmeVo.Dtos;
+using EvmeVo.Services;
 using LorsaLix.Device;
 using LorsaLix.Dtos;
 using Xunit;
@@ -82,6 +93,50 @@ public class BelnoViaReducersAndDialogTests
         Assert.True(after.ToolboxState.Products.Expanded || after.ToolboxState.Systems.Expanded);
         Assert.False(before.ToolboxState.ToolboxProperties.Expanded);
         Assert.False(before.ToolboxState.Electronics.Expanded || before.ToolboxState.Products.Expanded || before.ToolboxState.Systems.Expanded);
+    }
+
+    /// <summary>
+    /// A stand-in whose every member answers through the given function, by member name.
+    /// </summary>
+    public class Fake<T> : DispatchProxy
+    {
+        private Func<string, object> _answer;
+
+        public static T Of(Func<string, object> answer)
+        {
+            var fake = Create<T, Fake<T>>();
+            ((Fake<T>)(object)fake)._answer = answer;
+            return fake;
+        }
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args) => _answer(targetMethod.Name);
+    }
+
+    [Fact]
+    public void ARecoveryWhoseProgrammerCallThrowsWarnsTheUserAndEnablesTheRecoverButtonAgain()
+    {
+        var utility = Fake<IUpdateUtility>.Of(name => name switch
+        {
+            nameof(IUpdateUtility.IsSupportedRequiredUpdateManager) => true,
+            nameof(IUpdateUtility.GetDfuDevices) => new[] { new DfuDevice("USB1", "DFU in FS Mode") },
+            _ => throw new IOException("The programmer could not be started.")
+        });
+        var executor = new RecoveryWidgetViewExecutor
+        {
+            UpdateUtilityResolverService = Fake<IUpdateUtilityResolverService>.Of(_ => new List<IUpdateUtility> { utility }),
+            ElectronicsManager = Fake<IElectronicsManager>.Of(_ => ImmutableList<DeviceDetailDto>.Empty)
+        };
+        executor.PostConstructor();
+        executor.ChangeElectronicType("XPR-Driver");
+        var notifications = new BlockingCollection<string>();
+        var enabledAgain = new ManualResetEventSlim();
+        executor.ShowNotificationEvent += (text, _, _) => notifications.Add(text);
+        executor.OnModelChange += model => { if (model.RecoverEnabled) enabledAgain.Set(); };
+
+        executor.RecoverDevice(executor.Model.SelectedDfuDevice);
+
+        Assert.True(enabledAgain.Wait(TimeSpan.FromSeconds(10)));
+        Assert.Equal(Localization.FailedDeviceRecovery, Assert.Single(notifications));
     }
 
     private sealed class AddElectronicsDialog : AddElectronicsDialogViewModel

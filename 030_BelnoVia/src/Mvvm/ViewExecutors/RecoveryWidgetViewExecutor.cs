@@ -123,34 +123,44 @@ namespace BelnoVia.Mvvm.ViewExecutors
                 PropagateModelChange(Model);
                 Task.Run(() =>
                 {
-                    // Port and DFU counts are taken before and after the recovery;
-                    // CheckRecoveryResults judges success by comparing them.
-                    var portsBeforeRecover = GetDevicesStatus(out var dfuDevicesBeforeRecover);
-
-                    // GetSupportedUpdateManager is not null-checked here; the "NoElectronic" guard
-                    // above is what keeps a type selected.
-                    if (GetSupportedUpdateManager().GetDeviceFromDfuMode(selectedDfuDevice))
+                    try
                     {
-                        // Waits 1.5 s so the device can leave DFU mode and reappear as a port
-                        // before the counts are taken again.
-                        Thread.Sleep(1500);
-                        var portsAfterRecover = GetDevicesStatus(out var dfuDevicesAfterRecover);
+                        // Port and DFU counts are taken before and after the recovery;
+                        // CheckRecoveryResults judges success by comparing them.
+                        var portsBeforeRecover = GetDevicesStatus(out var dfuDevicesBeforeRecover);
 
-                        CheckRecoveryResults(
-                            portsBeforeRecover,
-                            portsAfterRecover,
-                            dfuDevicesBeforeRecover,
-                            dfuDevicesAfterRecover);
+                        // GetSupportedUpdateManager is not null-checked here; a type that no utility
+                        // supports ends in the catch below, as a failed recovery.
+                        if (GetSupportedUpdateManager().GetDeviceFromDfuMode(selectedDfuDevice))
+                        {
+                            // Waits 1.5 s so the device can leave DFU mode and reappear as a port
+                            // before the counts are taken again.
+                            Thread.Sleep(1500);
+                            var portsAfterRecover = GetDevicesStatus(out var dfuDevicesAfterRecover);
+
+                            CheckRecoveryResults(
+                                portsBeforeRecover,
+                                portsAfterRecover,
+                                dfuDevicesBeforeRecover,
+                                dfuDevicesAfterRecover);
+                        }
+                        else
+                        {
+                            ShowNotification(
+                                Localization.FailedDeviceRecovery,
+                                ENotificationType.Warning,
+                                5000);
+                        }
                     }
-                    else
+                    catch (Exception)
                     {
                         ShowNotification(
                             Localization.FailedDeviceRecovery,
                             ENotificationType.Warning,
                             5000);
                     }
-                    // This runs on both paths, so the list is refreshed and the button enabled
-                    // again after success or failure.
+                    // This runs on every path, so the list is refreshed and the button enabled
+                    // again after success, failure or an exception.
                     LoadDfuDevices();
                     Model.RecoverEnabled = true;
                     PropagateModelChange(Model);
