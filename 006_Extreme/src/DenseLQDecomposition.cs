@@ -353,7 +353,7 @@ namespace Extreme
                 Matrix<A> rightHandSide,
                 Matrix<A> result)
             {
-                return MultiplyInPlace(MatrixOperationSide.Left, operation ^ TransposeOperation.Transpose,
+                return MultiplyInPlace(MatrixOperationSide.Left, operation ^ TransposeOperation.ConjugateTranspose,
                     rightHandSide, result);
             }
 
