@@ -1026,6 +1026,12 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     DimensionType.Length, "resultVector", DimensionType.Row);
             }
 
+            // conj(A) equals A^T for a Hermitian A, so both take the conjugating path below.
+            if (trans == TransposeOperation.Conjugate)
+            {
+                trans = TransposeOperation.Transpose;
+            }
+
             ComplexDenseVector m = vector as ComplexDenseVector;
             if (object.ReferenceEquals(m, null))
             {
@@ -1044,10 +1050,18 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             {
                 if (trans == TransposeOperation.Transpose)
                 {
-                    // This conjugates the caller's dense vector in place, so its contents change
-                    // as a side effect of the call.
-                    m.ToConjugate();
+                    // A conjugated copy is used, so the caller's dense vector is left unchanged.
+                    m = m.Conjugate().ToDenseVector();
                 }
+            }
+
+            if (trans == TransposeOperation.Transpose)
+            {
+                // alpha A^T x + beta y = conj(conj(alpha) A conj(x) + conj(beta) conj(y)), so y and
+                // the factors are conjugated before the product as well.
+                resultVector.ToConjugate();
+                alpha = alpha.Conjugate();
+                beta = beta.Conjugate();
             }
 
             CoreImplementations.LinearAlgebra.HermitianMultiplyAndAddInPlace(
@@ -1055,8 +1069,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
 
             if (trans == TransposeOperation.Transpose)
             {
-                // Undoes the conjugation from before the product; beta*resultVector was also added
-                // before this step, so it ends up conjugated as well.
+                // The product has already added conj(beta) times the conjugated resultVector, so
+                // conjugating the sum gives alpha A^T x + beta y.
                 resultVector.ToConjugate();
             }
 
