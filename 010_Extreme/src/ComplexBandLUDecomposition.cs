@@ -37,8 +37,9 @@ namespace Extreme {
       if (storage.IsVoid) {
         // The view starts lowerBandwidth rows before the stored band. This leaves lowerBandwidth
         // extra superdiagonal rows, so U can hold lowerBandwidth + upperBandwidth superdiagonals
-        // after pivoting.
-        if (Overwrite) storage = ((BandMatrix<Complex<T>>) BaseMatrix).Storage.From(-lowerBandwidth, 0);  else storage = bandMatrix.ToGeneralBandMatrix(true).Storage.From(-lowerBandwidth, 0);
+        // after pivoting. The matrix's own storage is used only when it was allocated with those
+        // rows; otherwise a general copy is made.
+        if (Overwrite && bandMatrix.Storage.Offset >= lowerBandwidth) storage = ((BandMatrix<Complex<T>>) BaseMatrix).Storage.From(-lowerBandwidth, 0);  else storage = bandMatrix.ToGeneralBandMatrix(true).Storage.From(-lowerBandwidth, 0);
       }
       // The one-norm is taken before factoring because the condition estimate needs the norm of
       // the original matrix, not the factors.

@@ -130,6 +130,25 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void ComplexBandLU_OverwritingABandWithNoRoomForFillIn_StillSolves()
+        {
+            // 1 on the diagonal, 3 below it, i above it: each column pivots on the row below.
+            var band = Matrix.CreateBanded<Complex<double>>(4, 4, 1, 1);
+            for (int i = 0; i < 4; i++)
+            {
+                band[i, i] = C(1, 0);
+                if (i > 0) band[i, i - 1] = C(3, 0);
+                if (i < 3) band[i, i + 1] = C(0, 1);
+            }
+            var x = Vector.Create(C(1, 0), C(0, 1), C(2, -1), C(-1, 0));
+            Vector<Complex<double>> b = band * x;
+
+            Vector<Complex<double>> solution = band.GetLUDecomposition(true).Solve(b);
+            for (int i = 0; i < 4; i++)
+                Assert.True((solution[i] - x[i]).Magnitude < 1e-12);
+        }
+
+        [Fact]
         public void SymmetricIndefiniteDecomposition_SolvesAndGivesTheDeterminant()
         {
             // An indefinite symmetric matrix: its zero diagonal forces 2 x 2 pivots. det = -3 · ... computed densely below.

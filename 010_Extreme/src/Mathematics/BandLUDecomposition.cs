@@ -53,8 +53,9 @@ namespace Extreme.Mathematics
             if (decomposition.IsVoid)
             {
                 // In overwrite mode the factors replace the caller's band storage, so the original
-                // matrix values are lost.
-                if (base.Overwrite)
+                // matrix values are lost; that storage is used only when it was allocated with the
+                // extra rows, otherwise a copy is made.
+                if (base.Overwrite && bandMatrix.Storage.Offset >= lowerBandWidth)
                     decomposition =
                         ((BandMatrix) (base.BaseMatrix)).Storage
                             .From(-lowerBandWidth, 0);

@@ -87,10 +87,12 @@ namespace Extreme.Mathematics.LinearAlgebra
                 return;
             }
 
-            // Use the matrix itself or a general band copy of it
+            // Use the matrix itself when it was allocated with room for the fill-in, or a general
+            // band copy of it
             if (lu == null)
             {
-                if (BaseMatrix is BandMatrix && Overwrite)
+                if (BaseMatrix is BandMatrix && Overwrite
+                    && ((BandMatrix)BaseMatrix).offset == ((BandMatrix)BaseMatrix).lowerBandwidth)
                 {
                     lu = (BandMatrix)BaseMatrix;
                 }
