@@ -373,9 +373,9 @@ namespace Extreme.Mathematics.LinearAlgebra
 			}
 			Kernel.Level1.Dcopy(endIndex - startIndex, data, this.offset, this.stride, array, startIndex, 1);
 			i += endIndex - startIndex;
-			// Every position after the band up to the array's full length is zeroed, even when the
-			// array is longer than this vector.
-			for (; i < array.Length; i++)
+			// Every position after the band up to the vector's length is zeroed; elements of a
+			// longer array past that are left unchanged.
+			for (; i < length; i++)
 			{
 				array[i] = 0.0;
 			}

@@ -593,8 +593,8 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 			if (array == null) {
 				ThrowException.ArgumentNull("array");
 			}
-			// The array may be longer than the vector. Every slot in it is rewritten, and slots
-			// from length onward are set to zero.
+			// The array may be longer than the vector. Slots up to length are rewritten, and
+			// slots from length onward are left unchanged.
 			if (length > array.Length) {
 				throw new DimensionMismatchException(DimensionType.Row, "array", Resources.GetString("dimensionMismatchNotEnoughElements"));
 			}
@@ -608,7 +608,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex {
 			ComplexKernel.Level1.Zcopy(this.endIndex - this.startIndex, data, offset, stride, array, startIndex, 1);
 
 			overwritten = endIndex;
-			while (overwritten < array.Length) {
+			while (overwritten < length) {
 				array[overwritten] = DoubleComplex.Zero;
 				overwritten++;
 			}

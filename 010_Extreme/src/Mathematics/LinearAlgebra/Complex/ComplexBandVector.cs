@@ -456,15 +456,15 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                     ExceptionMessages.GetMessage("dimensionMismatchNotEnoughElements"));
             }
             int i = 0;
-            // Writes leading zeros, then the band, then zeros up to the full array length. Any
-            // extra tail of array past Length is zeroed too.
+            // Writes leading zeros, then the band, then zeros up to Length. Any extra tail of
+            // array past Length is left unchanged.
             for (; i < startIndex; i++)
             {
                 array[i] = DoubleComplex.Zero;
             }
             CoreImplementations.LinearAlgebra.Copy(endIndex - startIndex, StorageHelper.GetStorage(this), new ArraySlice<DoubleComplex>(array, startIndex));
             i += endIndex - startIndex;
-            for (; i < array.Length; i++)
+            for (; i < this.Length; i++)
             {
                 array[i] = DoubleComplex.Zero;
             }
