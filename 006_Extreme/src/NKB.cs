@@ -1491,7 +1491,7 @@ namespace Extreme
                 for (int j = range.Item1; j < range.Item2; j++)
                 {
                     Array1D<double> cColumn = this.c.Column(j);
-                    VectorOperations.Scale(this.size, this.beta, cColumn);
+                    VectorOperations.Scale(this.size - j, this.beta, cColumn.From(j));
                     for (int i = j; i < this.size; i++)
                     {
                         cColumn[i] = cColumn[i] + (this.alpha * VectorOperations.Dot(this.inner, this.a.Column(i), this.a.Column(j)));

@@ -1156,9 +1156,8 @@ namespace Extreme
                     for (int j = start; j < end; j++)
                     {
                         Array1D<float> cColumn = c.Column(j);
-                        // This branch scales all n entries of column j, including those above the
-                        // diagonal, which the update loop that follows never writes.
-                        BLAS.Scale(n, beta, cColumn);
+                        // Only rows j through n - 1 of column j belong to the lower triangle.
+                        BLAS.Scale(n - j, beta, cColumn.From(j));
                         for (int i = j; i < n; i++)
                         {
                             cColumn[i] += alpha * BLAS.Dot(k, a.Column(i), a.Column(j));

@@ -259,5 +259,21 @@ namespace Extreme.Tests
             Assert.Equal(0.25f + 0.333f * 0.75f, (float)args[13], 5);
             Assert.Equal((float)args[13], (float)args[11], 5);
         }
+
+        [Fact]
+        public void ParallelSymmetricRankUpdate_LowerTransposeLeavesTheUpperTriangle()
+        {
+            // C = Aᵀ·A + 2·C on the lower triangle, A = [1, 2] (1x2); C's upper entry (0, 1) is not stored and stays 7.
+            LinearAlgebraOperations<double> blas = new ManagedCoreProvider().LinearAlgebraOperations;
+            var c = new Array2D<double>(new double[] { 1, 1, 7, 1 }, 0, 2);
+            blas.SymmetricRankUpdate(MatrixTriangle.Lower, TransposeOperation.Transpose, 2, 1, 1.0, new Array2D<double>(new double[] { 1, 2 }, 0, 1), 2.0, c);
+            Assert.Equal(new[] { 3.0, 4.0, 7.0, 6.0 }, c.Values);
+
+            var single = (LinearAlgebraOperations<float>)Activator.CreateInstance(
+                typeof(ManagedLapackOfSingle).Assembly.GetType("Extreme.ParallelLinearAlgebraOperationsOfSingle", true), 2);
+            var cs = new Array2D<float>(new float[] { 1, 1, 7, 1 }, 0, 2);
+            single.SymmetricRankUpdate(MatrixTriangle.Lower, TransposeOperation.Transpose, 2, 1, 1f, new Array2D<float>(new float[] { 1, 2 }, 0, 1), 2f, cs);
+            Assert.Equal(new[] { 3f, 4f, 7f, 6f }, cs.Values);
+        }
     }
 }
