@@ -61,6 +61,26 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void RanLux24_DefaultLuxuryLevelIs201()
+        {
+            // Level 201 skips 2 * 201 - 24 = 378 values after every 24; level 12 skips none.
+            var byDefault = new RanLux24(5);
+            var level201 = new RanLux24(5, (RanLuxLuxuryLevel)201);
+            var unskipped = new RanLux24(5, (RanLuxLuxuryLevel)12);
+            var d = new double[48];
+            var e = new double[48];
+            var u = new double[48];
+            for (int i = 0; i < 48; i++)
+            {
+                d[i] = byDefault.NextDouble();
+                e[i] = level201.NextDouble();
+                u[i] = unskipped.NextDouble();
+            }
+            Assert.Equal(e, d);
+            Assert.NotEqual(u, d);
+        }
+
+        [Fact]
         public void CorrelatedSamples_HaveTheRequestedCorrelation()
         {
             var r = Matrix.CreateSymmetric<double>(2);

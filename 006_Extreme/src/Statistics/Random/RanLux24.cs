@@ -41,7 +41,8 @@ namespace Extreme.Statistics.Random
             // Seeding runs before p is set, but Initialize never reads p, so the order is
             // harmless.
             Initialize(seed);
-            if (luxuryLevel == 0) luxuryLevel = RanLuxLuxuryLevel.Default;
+            // The default level is 201, which discards 2 * 201 - 24 = 378 values per block of 24.
+            if (luxuryLevel == 0) luxuryLevel = (RanLuxLuxuryLevel)201;
             // For example, a level of 100 gives p = 2 * 100 - 24 = 176 discarded values per block
             // of 24.
             p = 2 * (int)luxuryLevel - r;

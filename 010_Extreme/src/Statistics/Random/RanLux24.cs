@@ -42,9 +42,9 @@ namespace Extreme.Statistics.Random {
     /// which must be greater than or equal to 24.</param>
     public RanLux24(int seed, RanLuxLuxuryLevel luxuryLevel) {
       InitLux(seed);
-      // A zero luxury level is taken to mean the default.
+      // A zero luxury level is taken to mean the default level, 201.
       if (luxuryLevel == 0)
-        luxuryLevel = RanLuxLuxuryLevel.Default;
+        luxuryLevel = (RanLuxLuxuryLevel)201;
       // NSKIP is the number of values discarded after each group of 24 outputs.
       NSKIP = (int)(2 * (int)luxuryLevel - size);
     }
