@@ -74,5 +74,18 @@ namespace Extreme.Tests
                 }
             }
         }
+
+        [Fact]
+        public void KMeans_OneClusterHasAZeroClusterDistance()
+        {
+            // Center (4, 4): every point is in cluster 0, at distances sqrt(13), sqrt(2), sqrt(5), sqrt(18).
+            var kmeans = new KMeansClusterAnalysis(Matrix.Create(new double[,] { { 1, 2 }, { 3, 5 }, { 5, 2 }, { 7, 7 } }), 1);
+            kmeans.Fit();
+            Assert.Equal(new[] { 0, 0, 0, 0 }, kmeans.Predictions.ToArray());
+            Assert.Equal(Math.Sqrt(18), kmeans.GetDistancesToCenters()[3], 12);
+            var distances = kmeans.GetClusterDistances();
+            Assert.Equal(1, distances.RowCount);
+            Assert.Equal(0.0, distances[0, 0]);
+        }
     }
 }

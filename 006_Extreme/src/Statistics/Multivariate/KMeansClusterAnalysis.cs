@@ -357,6 +357,7 @@ namespace Extreme.Statistics.Multivariate
                 result.Centers = dataColumnVectors;
                 result.predictionsByRow = assignments;
                 result.Predictions = Vector.CreateCategorical(Index.Create(1), assignments, ArrayMutability.Immutable);
+                result.ClusterToClusterDistances = Matrix.CreateSymmetric<double>(1);
             }
 
             private void InitializeFromAssignments(int K, Random rng)
