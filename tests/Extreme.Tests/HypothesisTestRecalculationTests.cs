@@ -58,6 +58,20 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void OneSampleKolmogorovSmirnovTest_RecalculatesAfterDistributionChange()
+        {
+            // 0.1..0.4 against uniform on [0, 1]: D = 1 - 0.4 = 0.6.
+            var test = new OneSampleKolmogorovSmirnovTest(Vector.Create(0.1, 0.2, 0.3, 0.4), x => x);
+            Assert.Equal(0.6, test.Statistic, 12);
+            // Against uniform on [0, 0.4]: F = 0.25, 0.5, 0.75, 1 at the points, D = 0.25.
+            test.DistributionFunction = x => x / 0.4;
+            Assert.Equal(0.25, test.Statistic, 12);
+            // Against uniform on [0, 0.8]: F = 0.125 .. 0.5, D = 1 - 0.5 = 0.5.
+            test.SetDistribution(new Extreme.Statistics.Distributions.ContinuousUniformDistribution(0, 0.8));
+            Assert.Equal(0.5, test.Statistic, 12);
+        }
+
+        [Fact]
         public void OneSampleZTestOfProportion_RecalculatesAfterPropertiesChange()
         {
             // (0.4 - 0.3) / sqrt(0.3 * 0.7 / 100) = 2.1821789.

@@ -113,6 +113,7 @@ namespace Extreme.Statistics.Tests
             set
             {
                 Verify.Value.IsNotNull(value, "value");
+                InvalidateResults();
                 this.distributionFunction = value;
             }
         }
@@ -127,6 +128,7 @@ namespace Extreme.Statistics.Tests
 
             // Only the distribution function is kept; later changes to the distribution object's
             // parameters can still show through the delegate.
+            InvalidateResults();
             this.distributionFunction = distribution.DistributionFunction;
         }
 
