@@ -298,9 +298,9 @@ namespace Extreme
 
             public override Matrix<A> SolveInto(TransposeOperation operation, Matrix<A> rightHandSide, Matrix<A> result)
             {
-                // Solving with the matrix multiplies by the transpose operation flipped relative
-                // to the one requested.
-                return MultiplyMatrix(MatrixOperationSide.Left, operation ^ TransposeOperation.Transpose, rightHandSide, result);
+                // Solving with the matrix multiplies by the conjugate transpose of the operation
+                // requested, as the vector overload does.
+                return MultiplyMatrix(MatrixOperationSide.Left, operation ^ TransposeOperation.ConjugateTranspose, rightHandSide, result);
             }
 
             private void EnsureExplicitMatrix()
