@@ -2379,7 +2379,7 @@ namespace Extreme.Mathematics.LinearAlgebra
 
             ArraySplice<double> sv = data.GetSortingKeys();
             int count = sv.Length;
-            Array.Copy(sv.Values, sv.Offset, rows, pointerB[i], count);
+            Array.Copy(sv.Keys.Values, sv.Keys.Offset, rows, pointerB[i], count);
             Array.Copy(sv.Values, sv.Offset, values, pointerB[i], count);
 
             this.nonzeroCount += count;
