@@ -185,8 +185,9 @@ namespace Extreme {
         /// <param name="rowIndex">Index of the row.</param>
         /// 
         public ArraySlice<T> RowVector(int rowIndex) {
-            // The run length is taken from the leading dimension minus one rather than from the
-            // element count.
+            // The third argument is the stride: element (i, j) sits at storage row i + dj - j of
+            // column j, so each step to the next column moves one storage row up, a stride of the
+            // leading dimension minus one.
             return values.VectorFrom(
                 rowIndex + dj, 0,
                 values.LeadingDimension - 1);
@@ -223,8 +224,8 @@ namespace Extreme {
         /// <param name="colIndex">Index of the col.</param>
         /// 
         public ArraySlice<T> RowFrom(int rowIndex, int colIndex) {
-            // The run starts at element (rowIndex, colIndex) and moves along storage row rowIndex
-            // + dj - colIndex.
+            // The run starts at element (rowIndex, colIndex) and moves along the matrix row with
+            // the same stride as RowVector.
             return values.VectorFrom(rowIndex + dj - colIndex, colIndex, values.LeadingDimension - 1);
         }
 
