@@ -1549,11 +1549,21 @@ namespace Extreme.Mathematics
                 ThrowException.ArgumentNull("matrix");
             }
 
+            // A conjugated operand is read through its conjugate view, so the cases below are
+            // left with plain and transposed operands only.
+            if (transposeB == TransposeOperation.Conjugate || transposeB == TransposeOperation.ConjugateTranspose)
+            {
+                matrix = matrix.Conjugate();
+                transposeB = (transposeB == TransposeOperation.Conjugate) ? TransposeOperation.None : TransposeOperation.Transpose;
+            }
+            if (transposeA == TransposeOperation.Conjugate || transposeA == TransposeOperation.ConjugateTranspose)
+            {
+                return Conjugate().Add((transposeA == TransposeOperation.Conjugate) ? TransposeOperation.None : TransposeOperation.Transpose, transposeB, factor, matrix);
+            }
+
             ComplexGeneralMatrix sum;
             if (transposeA == TransposeOperation.None)
             {
-                // A conjugated but untransposed B keeps B's shape, so it is checked like None.
-                // Note that the loop adds B's values without conjugating them.
                 if (transposeB == TransposeOperation.None || transposeB == TransposeOperation.Conjugate)
                 {
                     // Check dimension compatibility

@@ -1354,6 +1354,18 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             ThrowException.ArgumentNull("matrix");
          }
 
+         // A conjugated operand is read through its conjugate view, so the cases below are left
+         // with plain and transposed operands only.
+         if (transposeB == TransposeOperation.Conjugate || transposeB == TransposeOperation.ConjugateTranspose)
+         {
+            matrix = matrix.Conjugate();
+            transposeB = (transposeB == TransposeOperation.Conjugate) ? TransposeOperation.None : TransposeOperation.Transpose;
+         }
+         if (transposeA == TransposeOperation.Conjugate || transposeA == TransposeOperation.ConjugateTranspose)
+         {
+            return Conjugate().Add((transposeA == TransposeOperation.Conjugate) ? TransposeOperation.None : TransposeOperation.Transpose, transposeB, factor, matrix);
+         }
+
          ComplexGeneralMatrix result;
          int j;
 
