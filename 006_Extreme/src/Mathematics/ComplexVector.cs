@@ -140,7 +140,7 @@ namespace Extreme.Mathematics
         /// <param name="realComponents"></param>
         /// <param name="imaginaryComponents"></param>
         /// <returns></returns>
-        public ComplexGeneralVector Create(double[] realComponents, double[] imaginaryComponents)
+        public static ComplexGeneralVector Create(double[] realComponents, double[] imaginaryComponents)
         {
             if (realComponents == null)
             {
