@@ -231,11 +231,10 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             {
                 for (var i = 0; i < dimension; i++)
                 {
-                    // For the upper triangle, row i of the block from its diagonal onward becomes
-                    // column i from its diagonal downward, which stores the conjugate-transposed
-                    // layout.
+                    // For the upper triangle, row i of the block from its diagonal onward is
+                    // copied straight into the result's row i.
                     matrix.GetRow(startRow + i, startColumn + i, startColumn + dimension - 1).CopyTo(
-                        result.GetColumn(i, i, dimension - 1));
+                        result.GetRow(i, i, dimension - 1));
                 }
             }
             else
