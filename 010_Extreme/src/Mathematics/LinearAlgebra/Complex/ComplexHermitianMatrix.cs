@@ -248,7 +248,7 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
             ComplexHermitianMatrix m = new ComplexHermitianMatrix(dimension);
             // Only the requested triangle of the source block is read; entries of the other
             // triangle of the source are ignored, and the conjugate rule reconstructs them.
-            if (triangleMode == MatrixTriangle.Lower)
+            if (triangleMode == MatrixTriangle.Upper)
             {
                 for (int i = 0; i < dimension; i++)
                 {
