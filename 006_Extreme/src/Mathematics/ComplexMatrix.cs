@@ -1805,6 +1805,19 @@ namespace Extreme.Mathematics
                 // below run only when the other operand is not a ComplexGeneralMatrix.
                 return matrix.Multiply(side == MatrixOperationSide.Left ? MatrixOperationSide.Right : MatrixOperationSide.Left, transposeB, transposeA, this);
             }
+
+            // A conjugated operand is read through its conjugate view, so the cases below are left
+            // with plain and transposed operands only.
+            if (transposeB == TransposeOperation.Conjugate || transposeB == TransposeOperation.ConjugateTranspose)
+            {
+                matrix = matrix.Conjugate();
+                transposeB = (transposeB == TransposeOperation.Conjugate) ? TransposeOperation.None : TransposeOperation.Transpose;
+            }
+            if (transposeA == TransposeOperation.Conjugate || transposeA == TransposeOperation.ConjugateTranspose)
+            {
+                return Conjugate().Multiply(side, (transposeA == TransposeOperation.Conjugate) ? TransposeOperation.None : TransposeOperation.Transpose, transposeB, matrix);
+            }
+
             ComplexGeneralMatrix product;
             if (transposeA == TransposeOperation.None)
             {

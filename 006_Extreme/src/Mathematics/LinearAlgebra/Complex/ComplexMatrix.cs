@@ -1652,6 +1652,18 @@ namespace Extreme.Mathematics.LinearAlgebra.Complex
                        : MatrixOperationSide.Right, transposeB, transposeA, this);
          }
 
+         // A conjugated operand is read through its conjugate view, so the cases below are left
+         // with plain and transposed operands only.
+         if (transposeB == TransposeOperation.Conjugate || transposeB == TransposeOperation.ConjugateTranspose)
+         {
+            matrix = matrix.Conjugate();
+            transposeB = (transposeB == TransposeOperation.Conjugate) ? TransposeOperation.None : TransposeOperation.Transpose;
+         }
+         if (transposeA == TransposeOperation.Conjugate || transposeA == TransposeOperation.ConjugateTranspose)
+         {
+            return Conjugate().Multiply(side, (transposeA == TransposeOperation.Conjugate) ? TransposeOperation.None : TransposeOperation.Transpose, transposeB, matrix);
+         }
+
          // general version (computes a slow product that does not use BLAS operations)
          ComplexGeneralMatrix result;
          int j;
