@@ -95,6 +95,22 @@ public class BelnoViaReducersAndDialogTests
         Assert.False(before.ToolboxState.Electronics.Expanded || before.ToolboxState.Products.Expanded || before.ToolboxState.Systems.Expanded);
     }
 
+    [Fact]
+    public void RefreshingTheSystemsLeavesThePreviousStatesSystemsListAsItWas()
+    {
+        var before = State(ImmutableList<ElectronicItemState>.Empty, null, ImmutableList<ProductItemState>.Empty);
+        var system = Fake<GeneralModuleUi.Device.IUiDeviceSystem>.Of(name => name == "get_Id" ? 7L : "Temperature");
+        var reducer = new RefreshSystemsReducer
+        {
+            PortfolioConfigurationHolder = Fake<EvmeVo.Holders.IPortfolioConfigurationHolder>.Of(_ => ImmutableList.Create(7L))
+        };
+
+        var after = reducer.Execute(before, new RefreshSystemsAction([system]));
+
+        Assert.Single(after.ToolboxState.Systems.List);
+        Assert.Empty(before.ToolboxState.Systems.List);
+    }
+
     /// <summary>
     /// A stand-in whose every member answers through the given function, by member name.
     /// </summary>

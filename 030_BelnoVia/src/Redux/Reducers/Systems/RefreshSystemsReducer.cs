@@ -27,9 +27,10 @@ namespace BelnoVia.Redux.Reducers.Systems
             // The electronic may be null when nothing is selected; it is passed on as it is.
             var electronicSystems = _configurationHolder.GetAvailableSystems(electronic);
             
-            // Systems.List is set on the ToolboxState reached through the copied state; without a
-            // copy of ToolboxState or Systems here, this may also change the earlier state's
-            // objects.
+            // ToolboxState and Systems are copied before Systems.List is set, so the earlier state
+            // keeps its own objects.
+            statesCopy.ToolboxState = statesCopy.ToolboxState.Copy();
+            statesCopy.ToolboxState.Systems = statesCopy.ToolboxState.Systems.Copy();
             statesCopy.ToolboxState.Systems.List = action.Systems.Select(system => new SystemState(
                 new LorsaLix.Dtos.EntityId(system.Id,GetSystemLabel(state, system.Label) ), electronicSystems.Contains(system.Id)))
                 .ToImmutableList();
