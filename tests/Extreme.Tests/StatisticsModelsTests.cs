@@ -279,6 +279,23 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void LogisticRegression_BinaryProbabilitiesOfAFeatureMatrixWithoutIntercept()
+        {
+            var hours = Vector.Create(0.5, 0.75, 1, 1.25, 1.5, 1.75, 1.75, 2, 2.25, 2.5, 2.75, 3, 3.25, 3.5, 4, 4.25, 4.5, 4.75, 5, 5.5);
+            var pass = Vector.Create(0.0, 0, 0, 0, 0, 0, 1, 0, 1, 0, 1, 0, 1, 0, 1, 1, 1, 1, 1, 1);
+            var model = new LogisticRegressionModel(new DataFrame<long, string>().AddColumn("hours", hours).AddColumn("pass", pass), "pass", "hours");
+            model.Fit();
+            // Each row of the matrix gets the probabilities that the row alone gets: p = 1 / (1 + exp(-(b0 + b1 x))).
+            var probabilities = model.PredictProbabilities(Matrix.Create(20, 1, (i, j) => hours[i]), Extreme.DataAnalysis.Models.ModelInputFormat.BaseFeatures);
+            for (int i = 0; i < 20; i++)
+            {
+                var p = 1 / (1 + Math.Exp(-(model.ParameterValues[0] + model.ParameterValues[1] * hours[i])));
+                Assert.Equal(p, probabilities[i, 1], 10);
+                Assert.Equal(1 - p, probabilities[i, 0], 10);
+            }
+        }
+
+        [Fact]
         public void ChiSquareGoodnessOfFit_OnIntervalHistogram()
         {
             var normal = new Statistics.Distributions.NormalDistribution();

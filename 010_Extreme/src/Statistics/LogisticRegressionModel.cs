@@ -358,7 +358,7 @@ namespace Extreme.Statistics
                 else
                 {
                     var l = p.SetValue(this.ParameterValues[0])
-                        .AddProductInPlace(features, this.ParameterValues);
+                        .AddProductInPlace(features, Coefficients);
                 }
 
                 var odds = p.MapInPlace(LogisticRegressionModel.ComputeLogit);
