@@ -296,6 +296,19 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void LogisticRegression_NominalLikelihoodRatioTestDegreesOfFreedom()
+        {
+            // Three categories and one feature: 4 parameters against the 2 intercepts of the constant-only model, so
+            // the statistic 2 (-8.098593 + 12.930676) = 9.664166 has 2 degrees of freedom and p = exp(-9.664166 / 2).
+            var y = Vector.Create("a", "a", "b", "a", "a", "b", "c", "b", "b", "c", "b", "c").AsCategorical();
+            var model = new LogisticRegressionModel(y, new[] { Vector.Create(1.0, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12) }, null, LogisticRegressionMethod.Nominal);
+            model.Fit();
+            var test = model.GetLikelihoodRatioTest();
+            Assert.Equal(9.664166, test.Statistic, 5);
+            Assert.Equal(Math.Exp(-test.Statistic / 2), test.PValue, 8);
+        }
+
+        [Fact]
         public void ChiSquareGoodnessOfFit_OnIntervalHistogram()
         {
             var normal = new Statistics.Distributions.NormalDistribution();

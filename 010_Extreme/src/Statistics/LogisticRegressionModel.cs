@@ -489,7 +489,7 @@ namespace Extreme.Statistics
                     int n = this.DependentVariable.CategoryIndex.Length;
                     return new SimpleHypothesisTest(
                         2 * (LogLikelihood - GetBaseLogLikelihood()),
-                        new ChiSquareDistribution(ParameterValues.Count - n));
+                        new ChiSquareDistribution(ParameterValues.Count - (n - 1)));
 
                 default:
                     throw new NotSupportedException();
