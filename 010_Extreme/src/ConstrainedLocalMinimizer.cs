@@ -245,7 +245,7 @@ namespace Extreme {
       // The Lagrangian gradient at the old point must be taken before g is overwritten with the
       // new gradient below.
       if (!if_VariableMetric) {
-        nabla = Vector.NegateInto(g, null).SubtractProductInPlace(jacobian, cmin);
+        nabla = Vector.NegateInto(g, null).AddProductInPlace(jacobian, cmin);
       }
       if (if_VariableMetric) {
         currentObjectiveValue = nonlinearProgram.ObjectiveFunction(currentPoint, g, hessian);
