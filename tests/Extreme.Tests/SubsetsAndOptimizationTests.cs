@@ -28,6 +28,14 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void Subset_IntersectionOfARangeEndingWhereAWrappingRangeStarts_IsEmpty()
+        {
+            var s = Subset.Intersection(new Subset(10, 4, 7), new Subset(10, 7, 3));
+            Assert.Empty(s);
+            Assert.Equal(0, s.Length);
+        }
+
+        [Fact]
         public void MoreThuenteLineSearch_MeetsBothWolfeConditions_AndChecksNewFactors()
         {
             var search = new MoreThuenteLineSearch(new QuasiNewtonOptimizer())

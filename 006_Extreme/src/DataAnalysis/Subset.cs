@@ -376,7 +376,7 @@ namespace Extreme.DataAnalysis
         return new Subset(originalLength, indexes, true);
       }
 
-      if (subset1.EndIndex < subset2.StartIndex)
+      if (subset1.EndIndex <= subset2.StartIndex)
       {
         return Subset.Empty;
       }
