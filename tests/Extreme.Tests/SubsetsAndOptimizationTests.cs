@@ -36,6 +36,13 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void Subset_ApplySortToAWrappingRange_OrdersItsIndexes()
+        {
+            var sorted = new Subset(10, 8, 2).ApplySort(Subset.Reverse(10));
+            Assert.Equal(new[] { 9, 8, 1, 0 }, sorted.ToArray());
+        }
+
+        [Fact]
         public void MoreThuenteLineSearch_MeetsBothWolfeConditions_AndChecksNewFactors()
         {
             var search = new MoreThuenteLineSearch(new QuasiNewtonOptimizer())

@@ -261,10 +261,9 @@ namespace Extreme.DataAnalysis
         newindexes = new int[this.Length];
         for (int i = 0; i < newindexes.Length; i++)
         {
-          newindexes[i] = this.startIndex + i;
-          // This loop adds startIndex + i with no wrap, so the lookup assumes a range that does
-          // not run past the end.
-          combinedSubset[i] = lookupTable[this.startIndex + i];
+          // The indexer wraps a range that runs past the end back to the start.
+          newindexes[i] = this[i];
+          combinedSubset[i] = lookupTable[newindexes[i]];
         }
       }
       else
