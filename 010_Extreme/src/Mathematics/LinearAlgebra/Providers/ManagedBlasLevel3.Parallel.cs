@@ -47,19 +47,20 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
 
                             // Rows run top to bottom because row i is built only from rows k > i,
                             // which are still unchanged when row i is overwritten.
-                            for (int i = 0, ia = aOffset; i < m; i++, ia += lda)
+                            // ia steps along the diagonal, so it is A(i,i) for row i.
+                            for (int i = 0, ia = aOffset; i < m; i++, ia += lda + 1)
                             {
-                                // Row i is scaled before the other rows are added, so those
-                                // additions are not multiplied by alpha.
-                                if (alpha != 1)
-                                    BlasLevel1.DscalUnitary(alpha, actualN, b, bSubOffset + i, ldb);
+                                // Row i is scaled by alpha times A(i,i) before the other rows are
+                                // added, each with its factor times alpha.
+                                if (alpha * a[ia] != 1)
+                                    BlasLevel1.DscalUnitary(alpha * a[ia], actualN, b, bSubOffset + i, ldb);
 
                                 // ka moves one column (lda) per step, walking across row i of
                                 // A, while kb is the start of row k of B, read with stride ldb.
                                 for (int k = i + 1, ka = ia + lda, kb = bSubOffset + k;
                                     k < m; k++, ka += lda, kb++)
                                 {
-                                    var temp = a[ka];
+                                    var temp = alpha * a[ka];
                                     // Zero entries are skipped, which avoids a full row update for
                                     // sparse rows of A.
                                     if (temp != 0)
@@ -83,14 +84,14 @@ namespace Extreme.Mathematics.LinearAlgebra.Providers
                             var actualN = range.Item2 - range.Item1;
                             var bSubOffset = bOffset + ldb * range.Item1;
 
-                            for (int i = 0, ia = aOffset; i < m; i++, ia += lda)
+                            for (int i = 0, ia = aOffset; i < m; i++, ia += lda + 1)
                             {
                                 if (alpha != 1)
                                     BlasLevel1.DscalUnitary(alpha, actualN, b, bSubOffset + i, ldb);
                                 for (int k = i + 1, ka = ia + lda, kb = bSubOffset + k;
                                     k < m; k++, ka += lda, kb++)
                                 {
-                                    var temp = a[ka];
+                                    var temp = alpha * a[ka];
                                     if (temp != 0)
                                         BlasLevel1.Daxpy(actualN, temp, b, kb, ldb, b, bSubOffset + i, ldb);
                                 }
