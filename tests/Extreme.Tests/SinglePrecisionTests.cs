@@ -152,5 +152,17 @@ namespace Extreme.Tests
                 new ArraySlice<float>(new float[] { 1, 3 }), new ArraySlice<float>(y));
             Assert.Equal(new float[] { 1, 1 }, y);
         }
+
+        [Fact]
+        public void ParallelSingle_UnitLowerTransposedSolve_RunsFromTheLastEntry()
+        {
+            // Unit lower L = [[1, 0, 0], [2, 1, 0], [3, 4, 1]] in column-major order: L^T y = [6, 5, 1] gives y = [1, 1, 1].
+            var ops = (LinearAlgebraOperations<float>)Activator.CreateInstance(
+                typeof(ManagedLapackOfSingle).Assembly.GetType("Extreme.ParallelLinearAlgebraOperationsOfSingle", true), 2);
+            var y = new float[] { 6, 5, 1 };
+            ops.TriangularSolveInPlace(MatrixTriangle.Lower, TransposeOperation.Transpose, MatrixDiagonal.Unit, 3,
+                new Array2D<float>(new float[] { 1, 2, 3, 0, 1, 4, 0, 0, 1 }, 0, 3), new ArraySlice<float>(y));
+            Assert.Equal(new float[] { 1, 1, 1 }, y);
+        }
     }
 }
