@@ -61,6 +61,26 @@ namespace Extreme.Tests
                 Assert.Equal(signal[j], back[j], 12);
         }
 
+        // A tone in the even elements of one array, transformed into its odd elements (stride 2): bin 3 holds N, the
+        // others 0, and the tone is left as it was.
+        [Fact]
+        public void ComplexFft_SameArrayStrideTwo_WritesTheSpectrumAtTheOutputStride()
+        {
+            const int n = 8;
+            var data = new Complex<double>[2 * n];
+            for (int j = 0; j < n; j++)
+                data[2 * j] = Complex<double>.ExpI(2 * Math.PI * 3 * j / n);
+
+            Fft<double>.CreateComplex(n).ForwardTransform(
+                new ArraySlice<Complex<double>>(data, 0, 2), new ArraySlice<Complex<double>>(data, 1, 2));
+            for (int k = 0; k < n; k++)
+            {
+                Assert.Equal(k == 3 ? n : 0, data[2 * k + 1].Re, 10);
+                Assert.Equal(0, data[2 * k + 1].Im, 10);
+                Assert.Equal(Math.Cos(2 * Math.PI * 3 * k / n), data[2 * k].Re, 12);
+            }
+        }
+
         // No native library lies beside the assembly here: asking for native keeps the managed FFT, which still transforms.
         [Fact]
         public void UseNative_WithoutNativeLibrary_KeepsManagedFft()

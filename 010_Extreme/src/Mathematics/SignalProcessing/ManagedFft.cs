@@ -397,13 +397,12 @@ public sealed partial class ManagedFft : Fft<double>
 		int outputOffset = output.Offset;
 		int outputStride = output.Stride;
 		// The recursion writes output while it is still reading input, so aliased arrays go
-		// through the scratch buffer. The copy assumes unit output stride, because it copies
-		// length contiguous elements.
+		// through the contiguous scratch buffer, which is then copied out with the output stride.
 		if (inputValues == outputValues)
 		{
 			Reserve(ref buffer, length);
-			new ComputeStep(units, buffer, outputStride, inputValues, inputStride, inverse).ComputeNextStep(0, inputOffset, 1, 0);
-			Array.Copy(buffer, 0, outputValues, outputOffset, length);
+			new ComputeStep(units, buffer, 1, inputValues, inputStride, inverse).ComputeNextStep(0, inputOffset, 1, 0);
+			LinearAlgebraOperations.Copy(length, buffer, output);
 			return;
 		}
 		new ComputeStep(units, outputValues, outputStride, inputValues, inputStride, inverse).ComputeNextStep(outputOffset, inputOffset, 1, 0);
