@@ -81,6 +81,25 @@ namespace Extreme.Tests
             }
         }
 
+        // The same in single precision.
+        [Fact]
+        public void SinglePrecision_ComplexFft_SameArrayStrideTwo_WritesTheSpectrumAtTheOutputStride()
+        {
+            const int n = 8;
+            var data = new Complex<float>[2 * n];
+            for (int j = 0; j < n; j++)
+                data[2 * j] = Complex<float>.ExpI((float)(2 * Math.PI * 3 * j / n));
+
+            Fft<float>.CreateComplex(n).ForwardTransform(
+                new ArraySlice<Complex<float>>(data, 0, 2), new ArraySlice<Complex<float>>(data, 1, 2));
+            for (int k = 0; k < n; k++)
+            {
+                Assert.Equal(k == 3 ? n : 0, data[2 * k + 1].Re, 4);
+                Assert.Equal(0, data[2 * k + 1].Im, 4);
+                Assert.Equal((float)Math.Cos(2 * Math.PI * 3 * k / n), data[2 * k].Re, 6);
+            }
+        }
+
         // No native library lies beside the assembly here: asking for native keeps the managed FFT, which still transforms.
         [Fact]
         public void UseNative_WithoutNativeLibrary_KeepsManagedFft()

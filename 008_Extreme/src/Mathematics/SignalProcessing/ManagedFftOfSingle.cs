@@ -369,15 +369,15 @@ namespace Extreme.Mathematics.SignalProcessing
                 // Precompute and cache length-dependent variables.
                 ButterflyArguments args = new ButterflyArguments(
                     this.butterflies, this.tempArray,
-                    targetStride, sourceValues, sourceStride,
+                    1, sourceValues, sourceStride,
                     inverse);
 
-                // The target offset is 0 here because the result is built in tempArray and copied
-                // to targetOffset afterwards.
+                // The target offset is 0 and the stride 1 here because the result is built in
+                // tempArray and copied to the target afterwards.
                 args.PerformDFT(0, sourceOffset, 1, 0);
 
-                // copy temp back into input
-                Array.Copy(this.tempArray, 0, targetValues, targetOffset, n);
+                // copy temp back into the target
+                LinearAlgebraOperations.Copy(n, this.tempArray, target);
             }
             else
             {
