@@ -63,6 +63,30 @@ namespace Extreme.Tests
             Assert.Equal(signalOfSingle[2, 3].Re, dataOfSingle[2, 3].Re, 3);
         }
 
+        // A one-sided forward transform into a dense matrix of n / 2 + 1 rows gives rows 0 to n / 2 of the spectrum,
+        // row 1 doubled.
+        [Fact]
+        public void RealFft2D_DenseOneSidedOutput_GetsTheFirstRowsOfTheSpectrum()
+        {
+            int n = 4;
+            var signal = Matrix.Create<double>(n, n);
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < n; j++)
+                    signal[i, j] = 1 + i + 2 * j + (i * j) % 3;
+            var fft = Fft2D<double>.CreateReal(n, n);
+            var spectrum = Matrix.Create<Complex<double>>(n, n);
+            fft.ForwardTransform(signal, spectrum, RealFftFormat.TwoSided);
+
+            var oneSided = Matrix.Create<Complex<double>>(n / 2 + 1, n);
+            fft.ForwardTransform(signal, oneSided, RealFftFormat.OneSided);
+            for (int j = 0; j < n; j++)
+            {
+                AssertClose(spectrum[0, j], oneSided[0, j], $"row 0, column {j}");
+                AssertClose(2 * spectrum[1, j], oneSided[1, j], $"row 1, column {j}");
+                AssertClose(spectrum[2, j], oneSided[2, j], $"row 2, column {j}");
+            }
+        }
+
         // A real 2D transform through a general complex matrix: the one-sided forward transform doubles the rows that
         // have a mirrored partner, and the backward transform reads the caller's values.
         [Fact]

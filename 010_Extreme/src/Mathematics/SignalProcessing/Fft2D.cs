@@ -338,7 +338,10 @@ namespace Extreme.Mathematics.SignalProcessing
             // by one, since the core transform only writes that layout.
             if (complexOutput == null)
             {
-                denseComplexOutput = output as DenseMatrix<Complex<T>>;
+                // Only a two-sided output has the rows and columns of the stored half; a one-sided
+                // output keeps the first rows instead and gets them copied below.
+                if (outputFormat == RealFftFormat.TwoSided)
+                    denseComplexOutput = output as DenseMatrix<Complex<T>>;
                 if (denseComplexOutput != null)
                 {
                     // Wrapping a dense output lets the transform write straight into the caller's
@@ -388,8 +391,8 @@ namespace Extreme.Mathematics.SignalProcessing
                 }
                 else
                 {
-                    // Non-dense one-sided outputs receive rows 0 to n / 2, matching the row count
-                    // checked above; OneSided values are doubled on the same rows as the dense path.
+                    // One-sided outputs receive rows 0 to n / 2, matching the row count checked
+                    // above; OneSided values are doubled on rows 1 to (n - 1) / 2.
                     for (int i = 0; i <= complexOutput.RowCount / 2; i++)
                     {
                         complexOutput.GetRow(i).CopyTo(output.GetRow(i));
