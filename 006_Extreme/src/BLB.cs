@@ -315,12 +315,19 @@ namespace Extreme
             }
 
             /// <summary>
-            /// Q is unitary, so the determinant, the condition number and non-singularity are
-            /// returned without doing any computation.
+            /// Q is unitary, so the condition number and non-singularity are returned without
+            /// doing any computation; the determinant is the product of those of the reflectors.
             /// </summary>
             public override Complex<A> GetDeterminant()
             {
-                return Operations<Complex<A>>.One;
+                dec.Decompose();
+                var result = Operations<Complex<A>>.One;
+                // Q is made of the adjoints of the reflectors, so one with scalar tau has
+                // determinant -conj(tau)/tau, and 1 when tau is zero.
+                for (int i = 0; i < dec.tau.Length; i++)
+                    if (dec.tau[i] != Operations<Complex<A>>.Zero)
+                        result = -result * dec.tau[i].Conjugate() / dec.tau[i];
+                return result;
             }
 
             public override Matrix<Complex<A>> GetInverse(bool overwrite)

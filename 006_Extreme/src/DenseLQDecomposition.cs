@@ -386,11 +386,18 @@ namespace Extreme
 
             /// <summary>
             /// An orthogonal matrix has determinant ±1, condition number 1 and full rank, and is
-            /// never singular; the results below are fixed rather than computed.
+            /// never singular; only the sign of the determinant is computed, the rest is fixed.
             /// </summary>
             public override A GetDeterminant()
             {
-                return Operations<A>.One;
+                factorization.Decompose();
+                A value = Operations<A>.One;
+                // Each reflector with a nonzero scalar flips the sign, as in the decomposition's
+                // determinant.
+                for (int i = 0; i < factorization.scalars.Length; i++)
+                    if (!Operations<A>.IsZero(factorization.scalars[i]))
+                        value = Operations<A>.Negate(value);
+                return value;
             }
 
             /// <summary>

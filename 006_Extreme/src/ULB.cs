@@ -335,7 +335,19 @@ namespace Extreme
 
             public override A GetDeterminant()
             {
-                return Operations<A>.One;
+                decomposition.Decompose();
+                A determinant = Operations<A>.One;
+                // Each reflector with a nonzero scalar has determinant -1, as in the
+                // decomposition's determinant.
+                for (int i = 0; i < decomposition.householderScalars.Length; i++)
+                {
+                    if (!Operations<A>.IsZero(decomposition.householderScalars[i]))
+                    {
+                        determinant = Operations<A>.Negate(determinant);
+                    }
+                }
+
+                return determinant;
             }
 
             public override Matrix<A> GetInverse(bool overwrite)

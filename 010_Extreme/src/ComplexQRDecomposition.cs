@@ -225,9 +225,20 @@ namespace Extreme
 
             public override Complex<T> GetDeterminant()
             {
-                // A unitary matrix is nonsingular with condition number 1, so these members return
-                // constants without factorizing.
-                return Operations<Complex<T>>.One;
+                // A unitary matrix is nonsingular with condition number 1, so the members below
+                // return constants; its determinant is the product of those of the reflectors:
+                // -tau/conj(tau) for a scalar tau, and 1 when tau is zero.
+                this.decomposition.Decompose();
+                Complex<T> determinant = Operations<Complex<T>>.One;
+                for (int k = 0; k < this.decomposition.householderScalars.Length; k++)
+                {
+                    Complex<T> tau = this.decomposition.householderScalars[k];
+                    if (tau != Operations<Complex<T>>.Zero)
+                    {
+                        determinant = -determinant * tau / tau.Conjugate();
+                    }
+                }
+                return determinant;
             }
 
             public override Matrix<Complex<T>> GetInverse(bool overwrite)

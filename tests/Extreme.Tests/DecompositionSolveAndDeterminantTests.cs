@@ -44,6 +44,23 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void OrthogonalFactorDeterminant_IsThatOfTheExplicitFactor()
+        {
+            // [[1, 3], [2, 4]] takes one reflection with a nonzero scalar, so its Q has determinant -1.
+            var a = Matrix.Create(2, 2, new double[] { 1, 2, 3, 4 }, MatrixElementOrder.ColumnMajor);
+            Assert.Equal(-1.0, a.GetLQDecomposition().OrthogonalFactor.GetDeterminant(), 12);
+            Assert.Equal(-1.0, a.GetQRDecomposition().OrthogonalFactor.GetDeterminant(), 12);
+
+            // A complex reflection with scalar tau has the determinant -tau/conj(tau), which need not be real.
+            var c = Matrix.Create(3, 3, new[] { C(1, 2), C(0, 1), C(3, -1), C(2, 0.5), C(1, 1), C(0, -2), C(1, 0), C(2, 3), C(-1, 1) }, MatrixElementOrder.ColumnMajor);
+            foreach (var q in new[] { c.GetLQDecomposition().OrthogonalFactor, c.GetQRDecomposition().OrthogonalFactor })
+            {
+                var explicitQ = Matrix.Create(3, 3, q.ToArray(MatrixElementOrder.ColumnMajor), MatrixElementOrder.ColumnMajor);
+                Assert.True((q.GetDeterminant() - explicitQ.GetLUDecomposition().GetDeterminant()).Magnitude < 1e-12, q.GetType().Name);
+            }
+        }
+
+        [Fact]
         public void ComplexSingularValueDecomposition_SolvesTransposedSystems()
         {
             var a = Matrix.Create(2, 2, new[] { C(1, 2), C(0, 1), C(3, -1), C(2, 0.5) }, MatrixElementOrder.ColumnMajor);
