@@ -121,19 +121,10 @@ namespace Extreme
 
             Decompose();
 
-            // The diagonal product of L is adjusted for the sign of Q, which is built from
-            // reflectors that each have determinant -1 unless tau is zero. This code flips the
-            // sign by rank parity and again when the last tau equals 2.
+            // The diagonal product of L is multiplied by the determinant of Q, the product of
+            // those of its reflectors.
             var result = factors.GetDiagonal().Product();
-            var rank = Math.Min(factors.RowCount, factors.ColumnCount);
-
-            if ((rank & 1) == 0)
-                result = -result;
-
-            // Reads tau[rank - 1], so it relies on rank being at least 1. Empty matrices set Done
-            // without any factors, so they are not valid input here.
-            if (tau[rank - 1] == Operations<Complex<A>>.FromInt32(2))
-                result = -result;
+            result *= OrthogonalFactor.GetDeterminant();
 
             return result;
         }

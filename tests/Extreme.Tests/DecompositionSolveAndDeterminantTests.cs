@@ -61,6 +61,14 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void ComplexLQDecompositionDeterminant_IsTheMatrixDeterminant()
+        {
+            // det [[1 + 2i, 2 + 0.5i, 1], [i, 1 + i, 2 + 3i], [3 - i, -2i, -1 + i]] = -2 + 7i.
+            var c = Matrix.Create(3, 3, new[] { C(1, 2), C(0, 1), C(3, -1), C(2, 0.5), C(1, 1), C(0, -2), C(1, 0), C(2, 3), C(-1, 1) }, MatrixElementOrder.ColumnMajor);
+            Assert.True((c.GetLQDecomposition().GetDeterminant() - C(-2, 7)).Magnitude < 1e-12);
+        }
+
+        [Fact]
         public void ComplexSingularValueDecomposition_SolvesTransposedSystems()
         {
             var a = Matrix.Create(2, 2, new[] { C(1, 2), C(0, 1), C(3, -1), C(2, 0.5) }, MatrixElementOrder.ColumnMajor);
