@@ -69,6 +69,17 @@ namespace Extreme.Tests
         }
 
         [Fact]
+        public void PermutationMatrixQRDecomposition_WithoutOverwrite_KeepsItsFactorWhenTheMatrixIsInvertedInPlace()
+        {
+            // Column 0 of the cyclic permutation matrix has its 1 in row 1; after inverting in place, in row 2.
+            var p = new PermutationMatrix(new Permutation(new[] { 1, 2, 0 }));
+            var q = p.GetQRDecomposition(false).OrthogonalFactor;
+            p.GetInverse(true);
+            Assert.Equal(0.0, p[1, 0]);
+            Assert.Equal(1.0, q[1, 0]);
+        }
+
+        [Fact]
         public void ComplexSingularValueDecomposition_SolvesTransposedSystems()
         {
             var a = Matrix.Create(2, 2, new[] { C(1, 2), C(0, 1), C(3, -1), C(2, 0.5) }, MatrixElementOrder.ColumnMajor);

@@ -179,10 +179,10 @@ namespace Extreme.Mathematics.LinearAlgebra
         {
             int rowCount = RowCount;
             Matrix<double> qFactor = this;
-            // The factorization is Q = this and R = I. A copy is taken only when the caller
-            // permits overwriting, so the Q factor never shares storage with a matrix that may be
-            // changed.
-            if (overwriteMatrix)
+            // The factorization is Q = this and R = I. A copy is taken unless the caller permits
+            // overwriting, so the Q factor never changes with a matrix that the caller keeps and
+            // may change, for example by inverting it in place.
+            if (!overwriteMatrix)
             {
                 qFactor = Clone();
             }
